@@ -1,0 +1,1118 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+class CnEquip : MonoBehaviour
+{
+    #region enum & delegate & Manager
+	public enum FuncType
+	{
+		SetEquipMode,
+		ItemMove,
+		UseItem,        
+        SetNanoInfo,
+		ModeExit,
+        ItemQuick,
+        NanoAniEnd,
+		Max
+	};
+	
+	private cnAvatarStatus status;
+    private cnOwnAvatarStatus ownstatus;
+    private Status bagicstatus;
+	
+	private CnEquip.ManagerFunc[] arrayCallFunc = new ManagerFunc[(int)CnEquip.FuncType.Max];
+
+	public delegate void ManagerFunc(cnEvent myevent);
+	
+    public delegate void delScroll(float fVal);
+    #endregion
+
+    #region Members
+    public CnEquip.delScroll pDelScroll;
+    private bool bNanoCreated = false;
+
+    private int iInvenMode;
+    private bool bSend;
+
+    private bool bOldLockCursor;
+
+    Panel_UserClothes avatarTab;
+    Panel_PCStuffScript inventoryTab;
+    Panel_Equip equipmentTab;
+    #endregion
+
+    #region Mono
+	void Awake()
+	{
+		arrayCallFunc[(int)CnEquip.FuncType.SetEquipMode] = new ManagerFunc(SetEquipMode);
+		arrayCallFunc[(int)CnEquip.FuncType.ItemMove] = new ManagerFunc(ReceiveItemMove);
+		arrayCallFunc[(int)CnEquip.FuncType.UseItem] = new ManagerFunc(UseItem);        
+        arrayCallFunc[(int)CnEquip.FuncType.SetNanoInfo] = new ManagerFunc(SetNanoInfo);
+		arrayCallFunc[(int)CnEquip.FuncType.ModeExit] = new ManagerFunc(ModeExit);
+        arrayCallFunc[(int)CnEquip.FuncType.ItemQuick] = new ManagerFunc(ReceiveItemQuick);
+        arrayCallFunc[(int)CnEquip.FuncType.NanoAniEnd] = new ManagerFunc(ReceiveNanoAniEnd);
+
+        inventoryTab = GUIManager.AssignGUIComponent<Panel_PCStuffScript>();
+        equipmentTab = GUIManager.AssignGUIComponent<Panel_Equip>();
+        avatarTab = GUIManager.AssignGUIComponent<Panel_UserClothes>();
+    }
+
+    void Exit()
+    {
+        cnEvent myevent = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.OpenInven);
+        cnEvent.SendEvent(myevent, (int)TutorialManager.eTutorialSequence.OpenInven);
+
+        Send(false);
+        Screen.lockCursor = bOldLockCursor;
+
+        //플레이어의 조작을 풂.
+        myevent = new cnEvent((int)MainProcess.FuncType.ControlEnable, (int)MainProcess.eCtrl.Move);
+        cnEvent.SendEvent(myevent);
+
+
+        SoundUtil.StopUIModeSound();
+        avatarTab.FreeAssets();
+
+        cnAvatarAnimation charaAni = (cnAvatarAnimation)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarAnimation));
+        cnAvatarStatus status = (cnAvatarStatus)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus));
+
+        if (charaAni.iVehicle > 0)
+            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.hightshadow, false);
+    }
+    
+    void Update()
+    {
+		if(cnSystemMessageManager.IsSysPopUp() || bSend || GameFrame.bHelp)
+			GUI.enabled = false;
+		else
+			GUI.enabled = true;
+
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+        {
+            cnEvent Exitevent = new cnEvent((int)HUD_Manager_Script.FuncType.CheckHUDState, (int)HUD_Manager_Script.eHUDState.MenuWindow);
+            cnEvent.SendEvent(Exitevent);
+            if (!bSend && Exitevent.iReturn == 1 && !cnSystemMessageManager.IsSysPopUp())
+            {
+                Exitevent = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+                cnEvent.SendEvent(Exitevent);
+
+                int bDead = (int)Exitevent[0];
+				if (bDead == 0)
+					Exit();
+			}
+		}
+
+		if( !bSend && !cnSystemMessageManager.IsSysPopUp() )
+		{
+            // The same key that opened a tab closes the screen. The other key switches tabs, and
+            // that is handled below.
+            if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowItemInven) && inventoryTab.ActiveInventoryTab == 0)
+               || (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowNanoInven) && inventoryTab.ActiveInventoryTab == 1))
+                {
+                    cnEvent evtCheckDead = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+
+                    cnEvent.SendEvent(evtCheckDead);
+
+                    int bDead = (int)evtCheckDead[0];
+                    if( bDead == 0 ) Exit();
+                }
+        }
+
+        // These run after the close check above. If Exit ran this frame, the tab can still flip.
+        // They are not gated by bSend.
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowItemInven) && inventoryTab.ActiveInventoryTab == 1)
+            inventoryTab.ActiveInventoryTab = 0;
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowNanoInven) && inventoryTab.ActiveInventoryTab == 0)
+            inventoryTab.ActiveInventoryTab = 1;
+
+        avatarTab.SetNanoInfo();
+
+        if (GUI.enabled == true)
+        {
+            if (pDelScroll != null)
+            {
+				// The slot axis is clamped to -1..1 and scaled, so one scroll step moves at most
+				// 75 units in either direction.
+				float pVal = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.Slot), -1, 1) * 75.0f;
+                pDelScroll(pVal);
+            }
+        }
+
+        // The timer only runs after ReceiveNanoAniEnd starts it.
+        if (bNanoSkillAnimation)
+            fNanoSkillAnimationTimer -= Time.deltaTime;
+        if (bNanoSkillAnimation && fNanoSkillAnimationTimer < 0)
+        {
+            bNanoSkillAnimation = false;
+            avatarTab.bNanoTuningAnimation = false;
+            Destroy(TuningNano);
+        }
+
+        if (avatarTab)
+            avatarTab.DoUpdate();
+		if (inventoryTab)
+            inventoryTab.DoUpdate();
+		if (equipmentTab)
+            equipmentTab.DoUpdate();
+    }
+
+	void OnGUI()
+	{
+        if (avatarTab)
+            avatarTab.DoGUI();
+		if (inventoryTab)
+            inventoryTab.DoGUI();
+		if (equipmentTab)
+            equipmentTab.DoGUI();
+    }
+    #endregion
+
+    #region Dialog Response
+
+    void CloseDlg()
+    {
+		// Closing is ignored while a request is pending or when the player is dead. Handlers are
+		// unhooked before the death check, so a dead player cannot close the screen a second time.
+		if( !bSend )
+		{
+			cnEvent Exitevent = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+			cnEvent.SendEvent(Exitevent);
+
+            inventoryTab.closeDialog -= CloseDlg;
+            inventoryTab.clickHelp -= ClickHelp;
+
+			if((int)Exitevent[0] == 0)
+				Exit();
+		}
+    }
+    #endregion
+
+    #region Receive Event
+	public void ReceiveEvent(cnEvent myevent)
+	{
+		// ElementFuncNumber must be within FuncType below Max, since there are no bounds or null
+		// checks.
+		arrayCallFunc[(int)myevent.ElementFuncNumber](myevent);
+	}
+    #endregion
+
+    #region ReceivePacket
+    public void ReceivePacket(cnEvent myEvent)
+	{
+		// Replies for this screen clear the busy flag. Only some of them set iReturn to 1 to mark
+		// the packet as consumed.
+		csSocketData sData = (csSocketData)myEvent[0];
+
+		if( sData != null )
+		{
+			uint eType = sData.GetPacketType();
+			switch(eType)
+			{
+                case csDefines.P_FE2CL_REP_PC_ITEM_MOVE_SUCC:
+                    {
+                        sP_FE2CL_PC_ITEM_MOVE_SUCC Data = sData.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);
+                        cnEvent tempEvent = new cnEvent((int)FuncType.ItemMove);
+                        cnEvent.SendEvent(tempEvent, new object[] { (int)Data.eFrom, Data.iFromSlotNum, (int)Data.eTo, Data.iToSlotNum });
+
+                        cnAvatarAnimation charaAni = (cnAvatarAnimation)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarAnimation));
+                        cnAvatarStatus status = (cnAvatarStatus)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus));
+
+                        if (charaAni.iVehicle > 0)
+                            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.hightshadow, false);
+
+                        Send(false);
+                        myEvent.iReturn = 1;
+                        break;
+                    }
+                case csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC:
+                    {
+                        Logger.Log("csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC");
+
+                        Send(false);
+                        myEvent.iReturn = 1;
+                        break;
+                    }
+                case csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_FAIL:
+                    {
+                        Logger.Log("csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_FAIL");
+                        myEvent.iReturn = 1;
+
+                        Send(false);
+                        break;
+                    }
+				case csDefines.P_FE2CL_REP_NANO_ACTIVE_SUCC:
+					{
+						sP_FE2CL_REP_NANO_ACTIVE_SUCC Data = sData.GetStructT<sP_FE2CL_REP_NANO_ACTIVE_SUCC>(0);
+						
+						Send(false);
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_NANO_CREATE_SUCC:
+                    {
+                        sP_FE2CL_REP_PC_NANO_CREATE_SUCC Data = sData.GetStructT<sP_FE2CL_REP_PC_NANO_CREATE_SUCC>(0);
+                        // Remembers that this equip follows a creation, so the next
+                        // NANO_EQUIP_SUCC also sends an activate request for the slot the server
+                        // confirms.
+                        bNanoCreated = true;
+
+						// Looks for the first empty companion slot among slots 0 to 2. If all
+						// three are occupied, iSlotNum ends at 3 and the equip request targets
+						// slot 0 instead.
+						int iSlotNum = 0;
+						for( iSlotNum = 0; iSlotNum < 3; iSlotNum ++ )
+						{
+							if( ownstatus.iNanoSlot[iSlotNum] == 0 )
+								break;
+						}
+
+						int iNewSlotNum = 0;
+						if( iSlotNum < 3 )
+							iNewSlotNum = iSlotNum;
+
+						sP_CL2FE_REQ_NANO_EQUIP sPacket;
+
+						sPacket.iNanoID = Data.Nano.iID;
+						sPacket.iNanoSlotNum = (short)iNewSlotNum;
+						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP)), (uint)csDefines.P_CL2FE_REQ_NANO_EQUIP, sPacket);
+
+						Send(false);
+						myEvent.iReturn = 1;
+
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_NANO_CREATE_FAIL:
+					{
+						sP_FE2CL_REP_PC_NANO_CREATE_FAIL Data = sData.GetStructT<sP_FE2CL_REP_PC_NANO_CREATE_FAIL>(0);
+
+						Send(false);
+						myEvent.iReturn = 1;				
+						break;
+					}
+				case csDefines.P_FE2CL_REP_NANO_TUNE_SUCC:
+					{
+						sP_FE2CL_REP_NANO_TUNE_SUCC Data = sData.GetStructT<sP_FE2CL_REP_NANO_TUNE_SUCC>(0);
+
+						Send(false);
+
+						cnEvent cn = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cn[0] = sData;
+						cnEvent.SendEvent(cn);
+
+						myEvent.iReturn = 1;
+						NanoTuneAimation(Data);
+						break;
+					}
+				// The tune fail reply does not clear bSend.
+				case csDefines.P_FE2CL_REP_NANO_TUNE_FAIL:
+					{
+						cnEvent cn = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cn[0] = sData;
+						cnEvent.SendEvent(cn);
+
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_IL_COMBINATE_SUCC:
+					{
+						Send(false);
+						myEvent.iReturn = 1;
+
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_IL_COMBINATE_FAIL:
+					{
+						Send(false);
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_IL_COMBINATE_FAIL_CLIENT:
+					{
+						Send(false);
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_ITEM_USE_SUCC:
+					{           
+						Send(false);
+						myEvent.iReturn = 1;
+
+                        cnEvent TutoMSG = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.UseConditionItem);
+                        cnEvent.SendEvent(TutoMSG);
+
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_ITEM_USE_FAIL:
+					{
+						sP_FE2CL_REP_PC_ITEM_USE_FAIL Data = sData.GetStructT<sP_FE2CL_REP_PC_ITEM_USE_FAIL>(0);
+						Send(false);
+						myEvent.iReturn = 1;				
+						break;
+					}
+				case csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC:
+					{
+						sP_FE2CL_REP_NANO_EQUIP_SUCC Data = sData.GetStructT<sP_FE2CL_REP_NANO_EQUIP_SUCC>(0);
+						
+						cnEvent callEvent = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						callEvent[0] = sData;
+						cnEvent.SendEvent(callEvent);
+
+						// The flag is cleared before the activate request goes out, so each
+						// creation triggers exactly one automatic activation. Equips started by
+						// the player itself never get one.
+						if( bNanoCreated )
+						{
+							bNanoCreated = false;
+							sP_CL2FE_REQ_NANO_ACTIVE sPacket;
+							sPacket.iNanoSlotNum = Data.iNanoSlotNum;
+							cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)), (uint)csDefines.P_CL2FE_REQ_NANO_ACTIVE, sPacket);
+						}
+
+						Send(false);
+						break;
+					}
+				case csDefines.P_FE2CL_REP_NANO_UNEQUIP_SUCC:
+					{
+						sP_FE2CL_REP_NANO_UNEQUIP_SUCC Data = sData.GetStructT<sP_FE2CL_REP_NANO_UNEQUIP_SUCC>(0);
+						
+						Send(false);					
+
+						cnEvent callEvent = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						callEvent[0] = sData;
+						cnEvent.SendEvent(callEvent);
+                        break;
+					}
+				// Entering bark mode closes this screen and opens the bazaar with all control
+				// disabled, just like the local storage path in UseItem.
+				case csDefines.P_FE2CL_REP_PC_BARKER_MODE_START_SUCC:
+					{
+						Send(false);
+						Exit();                       
+
+                        cnEvent mycn = new cnEvent((int)GameGUIManager.FuncType.GetGameMenu);
+                        mycn[0] = (int)GameGUIManager.GameMenu.Bazaar;
+                        cnEvent.SendEvent(mycn);
+
+                        mycn = new cnEvent((int)MainProcess.FuncType.ControlDisable, MainProcess.eCtrl.All);
+                        cnEvent.SendEvent(mycn);
+
+						cnFirstUseSysManager.CheckCondition(30);
+						break;
+					}
+				case csDefines.P_FE2CL_REP_PC_BARKER_MODE_START_FAIL:
+					{
+						Send(false);
+						break;
+					}
+                // Register Quickslot
+                case csDefines.P_FE2CL_REP_PC_REGIST_QUICK_SLOT_SUCC:
+                    {
+                        sP_FE2CL_REP_PC_REGIST_QUICK_SLOT_SUCC Data = sData.GetStructT<sP_FE2CL_REP_PC_REGIST_QUICK_SLOT_SUCC>(0);
+
+                        // The slot number comes straight from the reply and indexes quickSlot
+                        // without a bounds check, so it must be a valid index into that array.
+                        ownstatus.quickSlot[Data.iSlotNum].iID = Data.iItemID;
+                        ownstatus.quickSlot[Data.iSlotNum].iType = Data.iItemType;
+
+                        // The ItemMove event with -1/0/-1/0 arguments is used only to refresh the
+                        // panels. ReceiveItemMove sees from == to and returns without sending
+                        // anything.
+                        cnEvent callEvent = new cnEvent((int)FuncType.ItemMove);
+                        cnEvent.SendEvent(callEvent, new object[] { (int)-1, 0, (int)-1, 0 });
+
+                        Send(false);
+                        break;
+                    }
+				default:
+					break;				
+			}			
+		}
+	}
+	#endregion
+
+    #region ReceiveEvent
+
+//-------------------------------------------------------	
+	private void ReceiveItemMove(cnEvent myevent)
+	{
+		sP_CL2FE_REQ_ITEM_MOVE move;
+
+		move.eFrom = (eItemLocation)myevent[0];
+		move.iFromSlotNum = (int)myevent[1];
+		move.eTo = (eItemLocation)myevent[2];
+		move.iToSlotNum = (int)myevent[3];
+
+        // Dropping an item back onto its own slot is ignored, so no request is sent and the busy
+        // flag is not set.
+        if ((move.eFrom == move.eTo) && (move.iFromSlotNum == move.iToSlotNum))
+            return;
+
+		cnEvent cMyEvent = new cnEvent((int)Inventory.FuncType.GetSlot, 0);		
+		cnEvent.SendEvent(cMyEvent, (int)move.eFrom, 0, move.iFromSlotNum);
+
+		OCSlotEntity slotEntity = (OCSlotEntity)cMyEvent[0];
+
+		if( slotEntity == null )
+			return;
+
+		// The event must carry a fifth argument, because it is read here even though the value is
+		// never used afterwards.
+		InventoryManagerScript.PlayerInventoryItem item = (InventoryManagerScript.PlayerInventoryItem)myevent[4];
+		// A destination location of 0 goes through EquipItem, which checks requirements and never
+		// sets the busy flag. Every other destination sends a raw move request and waits for the
+		// server.
+		if(move.eTo == 0) EquipItem(slotEntity, move.iToSlotNum);
+		else { cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)), (uint)csDefines.P_CL2FE_REQ_ITEM_MOVE, move); Send(true); }
+		myevent.iReturn = 1;
+    }
+
+    private void ReceiveItemQuick(cnEvent myevent)
+    {
+        sP_CL2FE_REQ_PC_REGIST_QUICK_SLOT move;
+
+        move.iSlotNum = (int)myevent[0];
+        move.iItemType = (short)myevent[1];
+        move.iItemID = (short)myevent[2];
+
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGIST_QUICK_SLOT)), (uint)csDefines.P_CL2FE_REQ_PC_REGIST_QUICK_SLOT, move); 
+        Send(true); 
+
+        myevent.iReturn = 1;
+    }
+
+	private void ModeExit(cnEvent myevent)
+	{
+		Exit();
+	}
+//-------------------------------------------------------	
+	
+	#endregion
+
+    #region Function
+    public void EquipItem(OCSlotEntity entity, int EquipPos)
+    {
+        cnEvent callEvent = null;
+        sItemHead gItem = entity.Item;
+        // Only item types below 7 and the face type can be equipped. Anything else leaves without
+        // a message.
+        if (gItem.iItemType >= 7 && gItem.iItemType != (int)InventoryManagerScript.sItemType.eItemType_Face)	// Equip
+            return;
+
+        int iEquipType = 0;
+        int iTableID = 0;
+
+        sItemHead iEntityItem = entity.Item;
+        sSerialNumber iserial = new sSerialNumber(iEntityItem.iSerial);
+        switch (iEntityItem.iItemType)
+        {
+            case (int)InventoryManagerScript.sItemType.eItemType_FootStep:
+                iTableID = (int)ItemTableScript.StepID.STEP_ID;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Earring:
+                iTableID = (int)ItemTableScript.StepID.EARRING_ID;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Glove:
+                iTableID = (int)ItemTableScript.StepID.GLOVE_ID;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Chest:
+                iTableID = (int)ItemTableScript.StepID.UPPER_ID;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Right:
+                iTableID = (int)ItemTableScript.StepID.RIGHT_EAR;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Pant:
+                iTableID = (int)ItemTableScript.StepID.LOWER_ID;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Face:
+                iTableID = (int)ItemTableScript.StepID.FACE_ID;
+                break;
+        }
+
+        sItemHead iitem = entity.Item;
+        // The upper 16 bits of iItemOpt hold the table ID of a combined item. For example,
+        // iItemOpt 0x00050003 gives mix ID 5. With combining on, the level check uses the base
+        // item, while the sex and mentor checks use the combined item.
+        int iMixid = ((iitem.iItemOpt >> 16) & 0x0000ffff);
+        if (localized.combine == eCombine.eCombine_On && iMixid > 0)
+        {
+            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            cnEvent.SendEvent(callEvent, iTableID, 0, entity.Item.iItemTableID);
+
+            ItemElement stepele = (ItemElement)callEvent[0];
+
+            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            cnEvent.SendEvent(callEvent, iTableID, 0, iMixid);
+
+            ItemElement mixele = (ItemElement)callEvent[0];
+
+            // This reads stepele before the null check just below, so a missing table entry fails
+            // here and never reaches the "non Data" log.
+            Logger.Log("statele.m_iMinreqlev " + stepele.m_iMinReqLev + "");
+
+            if ((stepele == null) || (mixele == null))
+            {
+                Logger.Log("non Data");
+            }
+            else
+            {
+                if (stepele.m_iMinReqLev > bagicstatus.iLevel)
+                    iEquipType = 1;
+                if (mixele.m_iReqSex != (int)eSex.Both && mixele.m_iReqSex != status.iGender)
+                    iEquipType = 2;
+                if (mixele.m_iMentor != 0 && mixele.m_iMentor != ownstatus.iGuide)
+                    iEquipType = 3;
+                if (iserial.IsPremiumMemberItem() && UserContainer.GetPlayerContainer().IsFreePlayer())
+                    iEquipType = 4;
+            }
+        }
+        else
+        {
+            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            cnEvent.SendEvent(callEvent, iTableID, 0, entity.Item.iItemTableID);	// Payload
+
+            ItemElement fitemEle = (ItemElement)callEvent[0];
+
+            if (fitemEle == null)
+            {
+                Logger.Log("non Data");
+            }
+            else
+            {
+                if (fitemEle.m_iMinReqLev > bagicstatus.iLevel)
+                    iEquipType = 1;
+                if (fitemEle.m_iReqSex != (int)eSex.Both && fitemEle.m_iReqSex != status.iGender)
+                    iEquipType = 2;
+                if (fitemEle.m_iMentor != 0 && fitemEle.m_iMentor != ownstatus.iGuide)
+                    iEquipType = 3;
+                if (iserial.IsPremiumMemberItem() && UserContainer.GetPlayerContainer().IsFreePlayer())
+                    iEquipType = 4;
+            }
+        }
+
+		if( iEquipType == 0 )
+		{
+			// The equip request is sent only from inventory slot type 1. Other slot types that
+			// pass every check do nothing.
+			if( entity.SlotType == 1 )
+			{
+				sP_CL2FE_REQ_ITEM_MOVE move;
+
+				move.eFrom = eItemLocation.eIL_Inven;
+				move.eTo = eItemLocation.eIL_Equip;			
+				move.iFromSlotNum = entity.Colum;
+				
+				// Add conditional to keep left/right footstep depths from clashing
+
+				if (EquipPos == (int)ItemTableScript.StepID.RIGHT_EAR && entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_FootStep)
+				{
+					move.iToSlotNum = (int)ItemTableScript.StepID.RIGHT_EAR;
+				}
+				else if (entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Right)
+				{
+					move.iToSlotNum = (int)ItemTableScript.StepID.RIGHT_FOOT;
+				}
+				else
+				{
+					move.iToSlotNum = entity.Item.iItemType;
+				}
+		
+				if((move.eFrom == move.eTo) && (move.iFromSlotNum == move.iToSlotNum))
+					return;
+				
+				Logger.Log("Equip succ");
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)), (uint)csDefines.P_CL2FE_REQ_ITEM_MOVE, move);
+			}
+		}
+		else
+		{
+			Logger.Log("Equip fail");
+			cnSystemMessageElement msg = null;
+			switch(iEquipType)
+			{
+				case 1:
+	                msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 17);
+					break;
+				case 2:
+					// The message depends on the player's own gender: 133 is shown when the player
+					// is male, 134 otherwise.
+					if (status.iGender == (int)eSex.Male)
+	                    msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 133);
+					else
+	                    msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 134);
+					break;
+				case 3:
+	                msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 92);
+					break;
+				case 4:
+					msg = cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_FaileOk, this.gameObject, "", "", "Premium member items may only be equipped by premium members.");
+					break;
+				default:
+					break;
+			}
+			if (msg != null)
+				msg.IconTexture = entity.pIconImage;
+		}
+    }
+
+    /// <summary>
+    /// Entry point of the screen. It caches the player's status components that EquipItem and
+    /// UseItem read later, saves the cursor lock so Exit can restore it, and wires the close and
+    /// help handlers. Those handlers are removed again only in CloseDlg.
+    /// </summary>
+    public void SetEquipMode(cnEvent recEvent)
+    {
+        cnEvent mycn = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+        cnEvent.SendEvent(mycn);
+
+        Transform player = (Transform)mycn[0];
+        ownstatus = (cnOwnAvatarStatus)player.GetComponent(typeof(cnOwnAvatarStatus));
+		status = (cnAvatarStatus)player.GetComponent(typeof(cnAvatarStatus));
+        bagicstatus = (Status)player.GetComponent(typeof(Status));
+        bOldLockCursor = Screen.lockCursor;
+        Screen.lockCursor = false;
+
+        Send(false);
+        
+        SoundUtil.PlayUIModeSound();
+
+        iInvenMode = (int)recEvent[0];
+        // The scroll delegate is set only here, so Update does no wheel scrolling until the screen
+        // has been opened at least once.
+        pDelScroll = new delScroll(inventoryTab.Scroll);
+
+        switch ((eInvenMode)recEvent[0])
+        {
+			case eInvenMode.eInvenMode_Item:
+				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
+				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoCulture);
+
+				//카메라를 셋팅하며 켜질 GUI를 지정.
+				inventoryTab.closeDialog += CloseDlg;
+				inventoryTab.clickHelp += ClickHelp;
+				inventoryTab.ActiveInventoryTab = 0;
+				inventoryTab.ShowWindow();
+				avatarTab.ShowWindow();
+				equipmentTab.ShowWindow();
+				break;
+			case eInvenMode.eInvenMode_NanoBook:
+				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
+				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoCulture);
+
+				//카메라를 셋팅하며 켜질 GUI를 지정.
+				inventoryTab.closeDialog += CloseDlg;
+				inventoryTab.clickHelp += ClickHelp;
+				inventoryTab.ActiveInventoryTab = 1;
+				inventoryTab.ShowWindow();
+				avatarTab.ShowWindow();
+				equipmentTab.ShowWindow();
+				break;
+			case eInvenMode.eInvenMode_NanoManager:
+				break;
+			case eInvenMode.eInvenMode_NanoTuner:
+				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
+				// Unlike the other modes, the tuner camera is given a target Transform that must
+				// be in recEvent[1].
+				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoTuner, (Transform)recEvent[1]);
+
+				//카메라를 셋팅하며 켜질 GUI를 지정.
+				inventoryTab.closeDialog += CloseDlg;
+				inventoryTab.clickHelp += ClickHelp;
+				inventoryTab.ActiveInventoryTab = 1;
+				inventoryTab.ShowWindow();
+				avatarTab.ShowWindow();
+				equipmentTab.ShowWindow();
+				break;
+			default:
+				break;
+        }
+		recEvent.iReturn = 1;
+    }
+
+	public void UseItem(cnEvent recEvent)
+	{
+		Logger.Log("CnEquip.UseItem called.");
+
+		cnEvent cMyEvent = new cnEvent((int)Inventory.FuncType.GetSlot, 0);
+		
+		// Slot type 1 is the inventory. The slot number is in recEvent[0], and recEvent[1] and [2]
+		// carry the companion flag and the companion slot.
+		cnEvent.SendEvent(cMyEvent, (int)1, 0, (int)recEvent[0]);
+
+		OCSlotEntity slotEntity = (OCSlotEntity)cMyEvent[0];
+
+        // slotEntity is dereferenced without a null check, so an empty slot throws here.
+        Logger.Log("Using item type: " + slotEntity.Item.iItemType.ToString());
+
+        if (slotEntity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Chest)
+		{
+			sP_CL2FE_REQ_ITEM_CHEST_OPEN Data = new sP_CL2FE_REQ_ITEM_CHEST_OPEN();
+
+			Data.iSlotNum = (int)recEvent[0];
+			Data.ChestItem.iID = (short)slotEntity.Item.iItemTableID;
+			Data.ChestItem.iOpt = (int)slotEntity.Item.iItemOpt;
+			Data.ChestItem.iType = (short)slotEntity.Item.iItemType;
+			Data.ChestItem.iTimeLimit = 0; // not limit
+
+			Data.eIL = eItemLocation.eIL_Inven;
+
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)csDefines.P_CL2FE_REQ_ITEM_CHEST_OPEN, Data);
+			Send(true);
+        }
+        else if (slotEntity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_General)
+        {
+            int iUseNano = (int)recEvent[1];
+
+			cnEvent ItemChk = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+
+			cnEvent.SendEvent(ItemChk, (int)InventoryManagerScript.sItemType.eItemType_General, 0, (int)slotEntity.Item.iItemTableID);
+
+            GeneralItemElement element = (GeneralItemElement)ItemChk[0];
+
+			// The log reads element.m_iItemName before element is checked for null.
+			Logger.Log("General element is" + element.m_iItemName + ".");
+
+            if (element != null)
+            {
+				if (element.m_iItemType == (int)eGeneralItem.MONEY_BOX || element.m_iItemType == (int)eGeneralItem.AMIE_INCREASE || element.m_iItemType == (int)eGeneralItem.NANO_POTION || element.m_iItemType == (int)eGeneralItem.VEHICLE_CONTAINER)
+				{
+					Logger.Log("sP_CL2FE_REQ_ITEM_USE allocated for a boost container.");
+
+					sP_CL2FE_REQ_ITEM_USE Data;
+					Data.eIL = eItemLocation.eIL_Inven;
+					Logger.Log("Using inventory slot number: " + (int)recEvent[0]);
+					Data.iSlotNum = (int)recEvent[0];
+					Data.iNanoSlot = 0;
+
+					cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_USE)), (uint)csDefines.P_CL2FE_REQ_ITEM_USE, Data);
+					Send(true);
+
+					Logger.Log("sP_CL2FE_REQ_ITEM_USE for boost container has been sent to the server.");
+				}
+				else if (element != null && element.m_iItemType == (int)eGeneralItem.STORAGE)
+				{
+					Logger.Log("Element is not null and is a store type.");
+
+					cnEvent callEvent = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+					cnEvent.SendEvent(callEvent);
+
+					// Storage (shop) items need a map building entry for the current map, no
+					// active bazaar cooldown, a map that allows bark mode, and a player standing
+					// on the ground inside the allowed area.
+					sMapBuilding mapInfo = (sMapBuilding)GameTableManager.FindElement(GameTableManager.ElementTable.MapBuilding, ownstatus.iCurrentMapNum);
+					if( mapInfo == null )
+					{
+						cnEvent callSystem = new cnEvent((int)cnSystemMessageManager.eSystemFunc.SendMessageOk);
+						callSystem[0] = localized.TalkBox.Message.MSG_FAILURE_NOT_ENOUGH_SPACE_DISPLAY;
+						cnEvent.SendEvent(callSystem);
+
+						return;
+					}
+                    else if (Timers.SinceServerTime(ownstatus.Timer.MyBazaarTime) <= TimeSpan.FromMilliseconds((double)ownstatus.Timer.iBazaarCoolTime))
+                    {
+                        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, localized.TalkBox.Message.MSG_FAILURE_BAZAAR_COOLTIME_ERROR);
+                    }
+					else if (mapInfo != null
+						&& mapInfo.iAllowsPCBarkMode != (int)eBarkModeAllow.IMPOSSIBLE //Forbidden mapInfo.iAllowsPCBarkMode
+						&& EnvGeomUtil.IsInHorizon(0x01, UserPosition.Attribute, 0x04) == true // AmIInkArea
+						&& EnvGeomUtil.IsInHorizon(cnOwnAvatarStatus.Position, MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position), 0.5f) == true)	// AmIOnGround
+					{
+						callEvent = new cnEvent((int)CnAvatar.FuncType.GetAvatarList);
+						cnEvent.SendEvent(callEvent);
+
+						IEnumerator iter = callEvent.ValueList.GetEnumerator();
+						while (iter.MoveNext() == true)
+						{
+							Transform target = (Transform)iter.Current;
+							Status status = (Status)target.GetComponent(typeof(Status));
+
+							// [Warning] sqrMagnitude return squre of magnitude.
+							Vector3 dist = status.transform.position - cnOwnAvatarStatus.Position;
+							if (dist.sqrMagnitude < 1) // magnitude < 1
+							{
+								cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, localized.TalkBox.Message.MSG_FAILURE_OTHER_BAZAAR);
+								return;
+							}
+						}
+						cnEvent mycn;
+						mycn = new cnEvent((int)GameGUIManager.FuncType.GetGameMenu);
+						mycn[0] = (int)GameGUIManager.GameMenu.Bazaar;
+						cnEvent.SendEvent(mycn);
+
+						mycn = new cnEvent((int)MainProcess.FuncType.ControlDisable, MainProcess.eCtrl.All);
+						cnEvent.SendEvent(mycn);
+
+						// Exit runs after the bazaar menu has been opened and all control
+						// disabled. Exit then re-enables movement, so the order decides which
+						// state is left in the end.
+						Exit();
+
+						// Check Tuto Event
+						mycn = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.OpenShopWindow);
+						cnEvent.SendEvent(mycn);
+
+						// Where the selling window opens depends on the slot type. 1 is the
+						// inventory and opens the bazaar sell mode, 2 opens the bank and 3 opens
+						// the storage bank in post-sell mode.
+						if( slotEntity.SlotType == 1 )
+						{
+							mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
+							mycn[0] = (int)Panel_Bazaar.EventType.SetBazaarMode;
+							mycn[1] = (int)PersonalStoreWindow.Mode.Sell;
+							mycn[2] = (int)slotEntity.Colum;
+							cnEvent.SendEvent(mycn);
+						}
+                        else if (slotEntity.SlotType == 2)
+                        {
+                            mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
+                            mycn[0] = (int)eCharacterGUIType.Bank;
+                            mycn[1] = (int)PersonalStoreWindow.Mode.Sell_Post; // Sell_Post, Buy_Post
+                            mycn[2] = (int)slotEntity.Colum;
+                            cnEvent.SendEvent(mycn);
+                        }
+                        else if (slotEntity.SlotType == 3)
+                        {
+                            mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
+                            mycn[0] = (int)eCharacterGUIType.StorageBank;
+                            mycn[1] = (int)PersonalStoreWindow.Mode.Sell_Post; // Sell_Post, Buy_Post
+                            mycn[2] = (int)slotEntity.Colum;
+                            cnEvent.SendEvent(mycn);
+                        }
+					}
+					else
+					{
+						cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "Can't open store area. " + (UserPosition.Attribute & 0x01) + " " + (UserPosition.Attribute & 0x04) + " " + (EnvGeomUtil.IsInHorizon(cnOwnAvatarStatus.Position, MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position), 0.5f)) + " " + base.transform.position.y + " " + MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position) + " " + Mathf.Abs(base.transform.position.y - MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position)) + " " + (Mathf.Abs(base.transform.position.y - MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position)) < 0.5f));
+					}
+
+				}
+				else
+				{
+					Logger.Log("sP_CL2FE_REQ_ITEM_USE allocated for itemID < boost.");
+
+					sP_CL2FE_REQ_ITEM_USE Data;
+					Data.eIL = eItemLocation.eIL_Inven;
+					Data.iSlotNum = (int)recEvent[0];
+					if(iUseNano > 0) {
+						int slotnum = (int)recEvent[2];
+						ItemChk = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+						// slotnum indexes iNanoSlot with no range check and must be 0 to 2, the
+						// three slots searched after creation.
+						cnEvent.SendEvent(ItemChk, (int)GameTableManager.ElementTable.Nano, 0, ownstatus.iNanoSlot[slotnum]);
+						NanoElement element2 = (NanoElement)ItemChk[0];
+						// A stim pack works on a companion only when its attribute equals the
+						// companion's style + 1. For example, style 2 needs m_iStimPackAttri 3.
+						if (element != null && element2 != null && element.m_iStimPackAttri != (element2.m_iStyle+1))
+						{
+		                    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.NANO_ATTRI_DOESNT_MATCH);
+							return;
+						}
+						Data.iNanoSlot = (short)slotnum;
+					}
+					else {
+						if (localized.cashitem == eUseCashItem.eUseCashItem_On)
+						{
+							if(element.m_iItemType == (int)eGeneralItem.STIM_PACK)
+							{
+								if( GameCondition.IsItemCoolTime(element.m_iLinkSkill) == true )
+								{
+									ItemChk = new cnEvent((int)GameTableManager.FuncType.GetTable);
+									cnEvent.SendEvent(ItemChk, GameTableManager.ElementTable.Message);
+									MessageTableScript messageTable = (MessageTableScript)ItemChk[0];
+
+									CnGuiChat.AddEventString(4, messageTable.GetAt(0, CnGuiChat.MSG_ITEM_COOLTIME).m_szString);
+									return;
+								}
+							}
+							else if(element.m_iItemType == (int)eGeneralItem.RANDOM_WARP)
+							{
+								cnEvent mycn = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+								cnEvent.SendEvent(mycn);
+
+								Transform player = (Transform)mycn[0];
+								cnAvatarThirdPersonMove move = (cnAvatarThirdPersonMove)player.GetComponent(typeof(cnAvatarThirdPersonMove));
+
+								// A random warp is used locally and never sends ITEM_USE. It does
+								// nothing outside combat... rather, it runs only when not in
+								// combat and not on a broomstick, and it is refused in task war
+								// and in instance maps. The teleport itself starts only after the
+								// screen has exited.
+								if (!GameCondition.IsEventCondition(eCondition.eC_Combat) && move.MoveTYPE != cnAvatarStatus.MoveType.BroomStick)
+								{
+									ItemChk = new cnEvent((int)GameCondition.FuncType.IsEventCondition, (int)eCondition.eC_TaskWarPVP);
+									cnEvent.SendEvent(ItemChk);
+
+									if( (bool)ItemChk[0] == true )
+									{
+										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.SYS_IMPOSSIBLE_IN_TASKWAR);
+										return;
+									}
+
+									// This reads the status straight from the player transform
+									// rather than from the cached field, which this local hides
+									// within this block.
+									cnOwnAvatarStatus ownstatus = (cnOwnAvatarStatus)player.GetComponent(typeof(cnOwnAvatarStatus));
+									if( ownstatus.bInsMap == true )	// TIMING WARNING
+									{
+										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.RANDOM_WARP_USE_FAIL);
+										return;
+									}
+
+									Exit();
+
+									ItemChk = new cnEvent((int)GameCondition.FuncType.AddCondition, (int)eCondition.eC_Teleport);
+									cnEvent.SendEvent(ItemChk);
+
+									ItemChk = new cnEvent((int)RenderManager.FuncType.StartTeleport, (int)0, (bool)true, (eItemLocation)eItemLocation.eIL_Inven, (int)recEvent[0]);
+									cnEvent.SendEvent(ItemChk);
+								}
+								return;
+							}
+						}
+						Data.iNanoSlot = 0;
+					}
+						
+					cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_USE)), (uint)csDefines.P_CL2FE_REQ_ITEM_USE, Data);
+					Send(true);     
+					Logger.Log("sP_CL2FE_REQ_ITEM_USE sent to server.");
+                }
+            }
+        }
+
+        recEvent.iReturn = 1;
+	} 
+
+    public void DeleteItem(cnEvent myevent)
+    {
+		InventoryManagerScript.PlayerInventoryItem item = (InventoryManagerScript.PlayerInventoryItem)myevent[1];
+
+		// The slot is kept in a field until the player confirms the dialog, and the confirmation
+		// is then sent by name as "DeleteItemOk". A second delete request before confirmation
+		// overwrites the slot.
+		iDeleteItem = item.SlotID;
+
+        cnSystemMessageElement msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 153, "DeleteItemOk");
+        
+		msg.IconTexture = item.icon;
+		if (item.ItemType == InventoryManagerScript.sItemType.eItemType_General)
+			msg.iDeleteNums = item.iOpt;
+    }
+
+    private void DeleteItemOk()
+    {
+        sP_CL2FE_REQ_PC_ITEM_DELETE Data;
+
+        Data.iSlotNum = iDeleteItem;
+        Data.eIL = eItemLocation.eIL_Inven;
+
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, Data);
+        Send(true);
+    }
+
+    int iDeleteItem;
+
+    public void HammerItem(cnEvent myevent)
+    {
+		InventoryManagerScript.PlayerInventoryItem item = (InventoryManagerScript.PlayerInventoryItem)myevent[1];
+
+        // The slot is kept the same way as for delete. The confirmation calls "HammerItemOk" by
+        // name, so renaming that method breaks the dialog.
+        iHammerItem = item.SlotID;
+
+        cnSystemMessageElement msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 257, "HammerItemOk");
+
+        msg.IconTexture = item.icon;
+    }
+
+    private void HammerItemOk()
+    {
+        
+        sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM Data;
+
+        Data.iItemSlot = iHammerItem;
+
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, Data);
+        Send(true);
+    }
+
+    int iHammerItem;
+
+    public void SetNanoInfo(cnEvent ev)
+    {
+        avatarTab.SetNanoInfo();
+    }
+
+	/// <summary>
+	/// Single busy flag for the whole screen and its three panels: set to true whenever a request
+	/// goes to the server, and cleared by the matching reply in ReceivePacket. While true, Update
+	/// disables GUI input and blocks Escape and the toggle keys, so every send path needs a reply
+	/// case that calls Send(false).
+	/// </summary>
+	void Send(bool send)
+	{
+		bSend = send;
+        avatarTab.bSend = send;
+        inventoryTab.bSend = send;
+        equipmentTab.bSend = send;
+    }
+    #endregion
+
+    void ClickHelp()
+    {
+        cnEvent cMyEvent = new cnEvent((int)TutorialManager.FuncType.ShowTutorialSequenceHelp);
+
+        if (iInvenMode == (int)eInvenMode.eInvenMode_Item)
+            cnEvent.SendEvent(cMyEvent, (int)TutorialManager.ePCstuffScript.ITEM);
+        else
+            cnEvent.SendEvent(cMyEvent, (int)TutorialManager.ePCstuffScript.NANO);
+    }
+
+    #region NanoTuneAimation
+    public GameObject TuningNano;
+    
+	float fNanoSkillAnimationTimer = 0f;
+	bool bNanoSkillAnimation = false;
+    void NanoTuneAimation(sP_FE2CL_REP_NANO_TUNE_SUCC tune)
+    {
+        Logger.Log("NanoTuneAimation");
+        sNanoInfo info;
+        info = new sNanoInfo();
+        info.iNanoID = tune.iNanoID;
+
+        if (TuningNano == null)
+        {
+            TuningNano = new GameObject("TuningNano");
+            TuningNano.AddComponent(typeof(NanoAnimation));
+            TuningNano.AddComponent(typeof(NanoMoveControllerClone));
+        }
+
+        NanoAnimation ani = (NanoAnimation)TuningNano.GetComponent(typeof(NanoAnimation));
+        NanoMoveControllerClone move = (NanoMoveControllerClone)TuningNano.GetComponent(typeof(NanoMoveControllerClone));
+
+        NanoTableScript nTable = (NanoTableScript)TableContainer.GetTable((int)GameTableManager.ElementTable.Nano);
+
+        // The tuned skill ID is matched against the companion's three tune entries and picks start
+        // animation 1 to 3. If none match, iStartSkillAni keeps its previous value.
+        if (nTable.m_pNanoData[tune.iNanoID].m_iTune[0] == tune.iSkillID)
+            move.iStartSkillAni = 1;
+        else if (nTable.m_pNanoData[tune.iNanoID].m_iTune[1] == tune.iSkillID)
+            move.iStartSkillAni = 2;
+        else if (nTable.m_pNanoData[tune.iNanoID].m_iTune[2] == tune.iSkillID)
+            move.iStartSkillAni = 3;
+
+        move.SetType(info);
+        // This places the preview object far from the scene so that only the tuning camera renders
+        // it.
+        TuningNano.transform.position = new Vector3(0.0f, 0.0f, -2400.0f);
+
+		avatarTab.cmNanoTuningAnimation.SendMessage("SetAvatar", TuningNano.transform);
+        avatarTab.bNanoTuningAnimation = true;
+    }
+
+    private void ReceiveNanoAniEnd(cnEvent myevent)
+    {
+        Logger.Log("ReceiveNanoAniEnd");
+        // Cleanup is deferred: Update counts down 1 second, then clears the tuning flag and
+        // destroys TuningNano, which NanoTuneAimation recreates on the next tune.
+        bNanoSkillAnimation = true;
+		fNanoSkillAnimationTimer = 1f;
+    }
+	#endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This class declares no members.
+/// </summary>
+public class ItemTag {
+
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty class; it declares no members.
+/// </summary>
+public class netDefine 
+{
+}

@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// One int, four bytes, matching Size.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 4, CharSet = CharSet.Unicode /*chars are two bytes wide*/, Pack = 4)]
+public struct sP_CL2FE_REQ_PC_COMBAT_END
+{
+    [MarshalAs(UnmanagedType.I4)]
+    public int iPC_ID;
+};

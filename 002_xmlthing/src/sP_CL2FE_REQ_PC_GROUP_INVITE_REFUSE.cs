@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// One int, four bytes.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 4, CharSet = CharSet.Unicode /*chars are two bytes wide*/, Pack = 4)]
+public struct sP_CL2FE_REQ_PC_GROUP_INVITE_REFUSE
+{
+    [MarshalAs(UnmanagedType.I4)]
+    public int iID_From;
+};
