@@ -1,0 +1,58 @@
+// Part of the stand-in for the game engine: the host's side of it, which the player and the tests call to drive the frames and the input device.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		static string s_dataPath = Directory.GetCurrentDirectory();
+		public static float FrameStep = 1f / 30f;
+
+		// the data folder: Application.dataPath
+		public static string DataPath { get { return s_dataPath; } set { s_dataPath = value; } }
+
+		// one frame: pending Awake/OnEnable/Start, Update, Invoke and coroutines, LateUpdate, OnGUI (for each queued
+		// input a layout and an event pass, then a layout and a repaint pass), end-of-frame coroutines and destroys; then Time advances
+		public static void Frame() { EngineCore.Frame(); }
+
+		// input for the next frame: a click (mouse down and up) at a point, in screen coordinates from the top left
+		public static void Click(float x, float y)
+		{
+			Vector2 p = new Vector2(x, y);
+			Input.Queue(new Event { type = EventType.MouseDown, m_mouse = p, button = 0, clickCount = 1 });
+			Input.Queue(new Event { type = EventType.MouseUp, m_mouse = p, button = 0, clickCount = 1 });
+		}
+		// typed text: a key-down event for each character
+		public static void Type(string text)
+		{
+			foreach (char c in text)
+			{
+				KeyCode k = c >= 'A' && c <= 'Z' ? (KeyCode)char.ToLowerInvariant(c) : c < 128 ? (KeyCode)c : KeyCode.None;
+				Input.Queue(new Event { type = EventType.KeyDown, keyCode = k, character = c });
+			}
+		}
+		// a key pressed and released in the frame
+		public static void Key(KeyCode key)
+		{
+			Input.Queue(new Event { type = EventType.KeyDown, keyCode = key });
+			Input.Queue(new Event { type = EventType.KeyUp, keyCode = key });
+		}
+
+		// the GUI controls of the last frame's repaint, one a line: Kind "text" x,y,w,h
+		public static string Screen() { return GUIState.ScreenText(); }
+
+		// every object destroyed; time, input, PlayerPrefs and the engine's static state cleared
+		public static void Reset()
+		{
+			EngineCore.Reset();
+			Input.Reset();
+			GUIState.Reset();
+			PlayerPrefs.s_values.Clear();
+			Shader.Reset();
+			UnityEngine.Screen.s_width = 1024;
+			UnityEngine.Screen.s_height = 768;
+			Random.rng = new System.Random(0);
+		}
+	}
+}
