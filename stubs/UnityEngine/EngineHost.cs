@@ -52,6 +52,15 @@ namespace UnityEngine
 			Shader.Reset();
 			UnityEngine.Screen.s_width = 1024;
 			UnityEngine.Screen.s_height = 768;
+			UnityEngine.Screen.fullScreen = UnityEngine.Screen.lockCursor = false;
+			Time.fixedDeltaTime = 0.02f;
+			RenderSettings.fog = false;
+			RenderSettings.fogColor = Color.gray;
+			RenderSettings.fogDensity = 0.01f;
+			AudioListener.volume = 1f;
+			QualitySettings.anisotropicFiltering = AnisotropicFiltering.Disable;
+			QualitySettings.masterTextureLimit = 0;
+			QualitySettings.softVegetation = false;
 			Random.rng = new System.Random(0);
 		}
 	}

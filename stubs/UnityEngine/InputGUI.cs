@@ -24,7 +24,7 @@ namespace UnityEngine
 		internal static List<Event> s_events = new List<Event>();
 		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
 		static bool s_clicked;
-		static Vector2 s_mouse;
+		internal static Vector2 s_mouse;
 
 		internal static void Queue(Event e) { s_pending.Add(e); }
 		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_clicked = false; s_mouse = Vector2.zero; }
@@ -274,9 +274,9 @@ namespace UnityEngine
 				RunPass(scripts, new Event { type = EventType.Layout, m_mouse = e.m_mouse });
 				RunPass(scripts, e);
 			}
-			RunPass(scripts, new Event { type = EventType.Layout });
+			RunPass(scripts, new Event { type = EventType.Layout, m_mouse = Input.s_mouse });
 			s_controls = new List<Control>();
-			RunPass(scripts, new Event { type = EventType.Repaint });
+			RunPass(scripts, new Event { type = EventType.Repaint, m_mouse = Input.s_mouse });
 			s_lastScreen = s_controls;
 			s_controls = new List<Control>();
 		}

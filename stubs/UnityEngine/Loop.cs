@@ -179,12 +179,13 @@ namespace UnityEngine
 			obj.m_destroyed = true;
 			s_assets.Remove(obj);
 		}
-		static void RunDestroys(bool endOfFrame)
+		// at the end of the frame: what was destroyed in it, and what was to be destroyed by this time
+		static void RunDestroys()
 		{
 			for (int i = 0; i < s_destroys.Count; i++)
 			{
 				KeyValuePair<Object, float> d = s_destroys[i];
-				if (d.Value <= s_time || (endOfFrame && d.Value <= s_time + EngineHost.FrameStep * 0.5f))
+				if (d.Value <= s_time + EngineHost.FrameStep * 0.5f)
 				{
 					s_destroys.RemoveAt(i--);
 					DestroyNow(d.Key);
@@ -433,13 +434,12 @@ namespace UnityEngine
 				scripts = Scripts();
 			}
 			foreach (MonoBehaviour mb in scripts) if (mb.m_live && mb.m_started) Call(mb, "Update");
-			RunDestroys(false);
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (MonoBehaviour mb in Scripts()) if (mb.m_live && mb.m_started) Call(mb, "LateUpdate");
 			GUIState.RunFrame(Scripts());
 			RunCoroutines(true);
-			RunDestroys(true);
+			RunDestroys();
 			s_frame++;
 			s_time += EngineHost.FrameStep;
 		}
