@@ -37,7 +37,8 @@ namespace UnityEngine
 			s_clicked = false;
 			foreach (Event e in s_events)
 			{
-				if (e.type == EventType.MouseDown) { s_clicked = true; s_mouse = e.m_mouse; }
+				if (e.type == EventType.MouseDown) { s_clicked = true; s_mouse = e.m_mouse; s_keys.Add(KeyCode.Mouse0); }
+				if (e.type == EventType.MouseUp) s_keysUp.Add(KeyCode.Mouse0);
 				if (e.type == EventType.KeyDown && e.keyCode != KeyCode.None) s_keys.Add(e.keyCode);
 				if (e.type == EventType.KeyUp && e.keyCode != KeyCode.None) s_keysUp.Add(e.keyCode);
 			}

@@ -280,11 +280,14 @@ namespace UnityEngine
 			foreach (Transform child in st.m_children) CloneTree(child.gameObject, g, map, made);
 			return g;
 		}
+		// a script's serialized fields (the public ones), an engine component's whole state
 		static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
 		{
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					f.SetValue(dst, Remap(f.GetValue(src), map));
+					if (t.Assembly == typeof(Object).Assembly || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)))
+						f.SetValue(dst, Remap(f.GetValue(src), map));
+			if (src.GetType().Assembly == typeof(Object).Assembly) dst.Cloned();
 		}
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
