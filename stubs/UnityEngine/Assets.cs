@@ -98,7 +98,7 @@ namespace UnityEngine
 			return AssetStore.Load(AssetStore.Find(EngineHost.DataPath, rel), Path.GetFileNameWithoutExtension(assetPath), type);
 		}
 		public static void UnloadUnusedAssets() { }
-		public static void GarbageCollectAssets() { }
+		public static AsynchronousOperation GarbageCollectAssets(int maxTime) { return new AsynchronousOperation(); }
 	}
 
 	internal static class AssetStore

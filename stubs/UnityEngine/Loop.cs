@@ -508,12 +508,9 @@ namespace UnityEngine
 		public static void Quit() { Debug.Log("Application.Quit"); EngineCore.ApplicationQuit(); }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 		public static void ExternalCall(string functionName, params object[] args) { Debug.Log("Application.ExternalCall " + functionName); }
-		public static void LoadLevel(string name) { }
-		public static void LoadLevel(int index) { }
+		// engine scenes are not here: loading one adds nothing
 		public static void LoadLevelAdditive(string name) { }
-		public static void LoadLevelAdditive(int index) { }
-		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name) { return new AsynchronousOperation(); }
-		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(int index) { return new AsynchronousOperation(); }
+		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { return new AsynchronousOperation(); }
 		public static void PreloadAndGarbageCollect() { }
 	}
 
