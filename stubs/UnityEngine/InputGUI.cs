@@ -546,14 +546,14 @@ namespace UnityEngine
 		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, C(text), style); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, C(image), style); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Rect s = GUIState.ToScreen(position); GUIState.TakeName(s); GUIState.Record("Label", content.Shown, s, true); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { GUIState.Record("Label", content.Shown, position, false); }
 
 		public static void Box(Rect position, string text) { Box(position, C(text), skin.box); }
 		public static void Box(Rect position, Texture image) { Box(position, C(image), skin.box); }
 		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, C(text), style); }
 		public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, C(image), style); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { Rect s = GUIState.ToScreen(position); GUIState.TakeName(s); GUIState.Record("Box", content.Shown, s, true); }
+		public static void Box(Rect position, GUIContent content, GUIStyle style) { GUIState.Record("Box", content.Shown, position, false); }
 
 		public static bool Button(Rect position, string text) { return Button(position, C(text), skin.button); }
 		public static bool Button(Rect position, Texture image) { return Button(position, C(image), skin.button); }

@@ -393,12 +393,15 @@ namespace UnityEngine
 			object w = c.wait;
 			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
-			if (w is WaitForSeconds) return s_time >= c.resumeAt - 1e-4f;
 			if (w is Coroutine) return ((Coroutine)w).done;
-			if (w is WWW) return ((WWW)w).isDone && c.lastFrame < s_frame;
-			if (w is AsynchronousOperation) return ((AsynchronousOperation)w).isDone && c.lastFrame < s_frame;
-			return c.lastFrame < s_frame;
+			// the rest resume in a later frame at the soonest
+			if (c.lastFrame >= s_frame) return false;
+			if (w is WaitForSeconds) return s_time >= c.resumeAt - 1e-4f;
+			if (w is WWW) return ((WWW)w).isDone;
+			if (w is AsynchronousOperation) return ((AsynchronousOperation)w).isDone;
+			return true;
 		}
+		// until none is ready (a coroutine waiting on one that just ended goes on in the same frame); at the end of the frame, once each
 		static void RunCoroutines(bool endOfFrame)
 		{
 			bool progress = true;
@@ -412,7 +415,7 @@ namespace UnityEngine
 					if (mb.m_destroyed || mb.m_gameObject == null || !mb.m_gameObject.m_active) continue;
 					if (!Ready(c, endOfFrame)) continue;
 					Step(c);
-					progress = true;
+					progress = !endOfFrame;
 				}
 			}
 		}
