@@ -114,7 +114,8 @@ namespace UnityEngine
 		public int subMeshCount { get { return 1; } }
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 		// the meshes' vertices moved by their matrices, one after the other, and their triangles
-		public void CombineMeshes(CombineInstance[] combine)
+		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
 		{
 			List<Vector3> v = new List<Vector3>(), n = new List<Vector3>();
 			List<Vector2> t = new List<Vector2>();
@@ -123,8 +124,8 @@ namespace UnityEngine
 			{
 				if (c.mesh == null) continue;
 				int start = v.Count;
-				foreach (Vector3 p in c.mesh.vertices) v.Add(c.transform.MultiplyPoint3x4(p));
-				foreach (Vector3 p in c.mesh.normals) n.Add(c.transform.MultiplyVector(p).normalized);
+				foreach (Vector3 p in c.mesh.vertices) v.Add(useMatrices ? c.transform.MultiplyPoint3x4(p) : p);
+				foreach (Vector3 p in c.mesh.normals) n.Add(useMatrices ? c.transform.MultiplyVector(p).normalized : p);
 				t.AddRange(c.mesh.uv);
 				foreach (int i in c.mesh.triangles) tri.Add(start + i);
 			}
@@ -226,6 +227,7 @@ namespace UnityEngine
 	{
 		public static void DrawTexture(Rect screenRect, Texture texture) { GUIState.Record("Texture", texture != null ? texture.name : "", screenRect, true); }
 		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { DrawTexture(screenRect, texture); }
+		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 	public static class RenderSettings
 	{
@@ -356,6 +358,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
 	}

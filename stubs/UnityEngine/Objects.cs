@@ -142,6 +142,8 @@ namespace UnityEngine
 		public override string name { get { return m_gameObject != null ? m_gameObject.name : base.name; } set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; } }
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		public bool CompareTag(string t) { return m_gameObject.tag == t; }
+		// the old shorthand for gameObject.active
+		public bool active { get { return m_gameObject.active; } set { m_gameObject.active = value; } }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
