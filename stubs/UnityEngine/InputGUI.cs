@@ -101,10 +101,6 @@ namespace UnityEngine
 		public GUIContent(string text) { this.text = text ?? ""; }
 		public GUIContent(Texture image) { this.image = image; }
 		public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
-		public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
-		public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip ?? ""; }
-		public GUIContent(string text, Texture image, string tooltip) { this.text = text ?? ""; this.image = image; this.tooltip = tooltip ?? ""; }
-		public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
 		internal string Shown { get { return text.Length == 0 && image != null ? "<" + image.name + ">" : text; } }
 	}
 

@@ -86,7 +86,6 @@ namespace UnityEngine
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; name = source.name; m_values = new Dictionary<string, object>(source.m_values); }
-		public Material(string contents) { shader = Shader.Find(""); }
 		internal Material() { shader = Shader.Find(""); }
 		internal override void Cloned() { m_values = new Dictionary<string, object>(m_values); }
 		T Get<T>(string p, T d) { object v; return m_values.TryGetValue(p, out v) && v is T ? (T)v : d; }
