@@ -31,16 +31,30 @@ namespace UnityEngine
 		}
 
 		// ---- looking up types and methods by name
+		// a class by its name, in the assemblies loaded or those the program references (the game's scripts)
 		internal static Type FindType(string name)
 		{
 			Type t;
 			if (s_types.TryGetValue(name, out t)) return t;
+			t = FindLoaded(name);
+			Assembly entry = Assembly.GetEntryAssembly();
+			if (t == null && entry != null)
+			{
+				foreach (AssemblyName n in entry.GetReferencedAssemblies())
+					try { Assembly.Load(n); } catch (Exception) { }
+				t = FindLoaded(name);
+			}
+			if (t != null) s_types[name] = t;
+			return t;
+		}
+		static Type FindLoaded(string name)
+		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-				if (t != null) break;
+				Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
+				if (t != null) return t;
 			}
-			return s_types[name] = t;
+			return null;
 		}
 		static MethodInfo FindMethod(Type type, string name, int args)
 		{
