@@ -31,17 +31,16 @@ namespace UnityEngine
 		}
 
 		// ---- looking up types and methods by name
-		// a class by its name, in the assemblies loaded or those the program references (the game's scripts)
+		// a class by its name, in the assemblies loaded or in those beside the program (the game's scripts)
 		internal static Type FindType(string name)
 		{
 			Type t;
 			if (s_types.TryGetValue(name, out t)) return t;
 			t = FindLoaded(name);
-			Assembly entry = Assembly.GetEntryAssembly();
-			if (t == null && entry != null)
+			if (t == null)
 			{
-				foreach (AssemblyName n in entry.GetReferencedAssemblies())
-					try { Assembly.Load(n); } catch (Exception) { }
+				foreach (string dll in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+					try { Assembly.LoadFrom(dll); } catch (Exception) { }
 				t = FindLoaded(name);
 			}
 			if (t != null) s_types[name] = t;
@@ -524,7 +523,8 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static void Quit() { Debug.Log("Application.Quit"); EngineCore.ApplicationQuit(); }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
-		public static void ExternalCall(string functionName, params object[] args) { Debug.Log("Application.ExternalCall " + functionName); }
+		// there is no hosting web page
+		public static void ExternalCall(string functionName, params object[] args) { }
 		// engine scenes are not here: loading one adds nothing
 		public static void LoadLevelAdditive(string name) { }
 		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { return new AsynchronousOperation(); }
@@ -539,7 +539,13 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Console.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace); }
+		// the exception and where it was thrown in the game's code (the engine's own frames left out)
+		public static void LogException(Exception e)
+		{
+			Console.WriteLine(e.GetType().Name + ": " + e.Message);
+			foreach (string line in (e.StackTrace ?? "").Split('\n'))
+				if (!line.Contains(" System.Reflection.") && !line.Contains(" UnityEngine.EngineCore.")) Console.WriteLine(line.TrimEnd());
+		}
 		public static void Break() { }
 	}
 
