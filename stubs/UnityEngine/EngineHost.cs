@@ -12,6 +12,10 @@ namespace UnityEngine
 		// the data folder: Application.dataPath
 		public static string DataPath { get { return s_dataPath; } set { s_dataPath = value; } }
 
+		// loads a scene: the objects made in build (with their components and fields set there) get their Awake and
+		// OnEnable when build returns, all of them, in the order they were made; Start comes with the first frame
+		public static void LoadScene(Action build) { EngineCore.LoadScene(build); }
+
 		// one frame: pending Awake/OnEnable/Start, Update, Invoke and coroutines, LateUpdate, OnGUI (for each queued
 		// input a layout and an event pass, then a layout and a repaint pass), end-of-frame coroutines and destroys; then Time advances
 		public static void Frame() { EngineCore.Frame(); }

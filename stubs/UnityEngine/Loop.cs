@@ -110,9 +110,21 @@ namespace UnityEngine
 			if (mb != null && go.m_active && !go.m_isAsset) Awaken(mb);
 			return c;
 		}
+		// while a scene loads, no script wakes: all wake when it is loaded
+		static bool s_loading;
+		internal static void LoadScene(Action build)
+		{
+			s_loading = true;
+			try { build(); }
+			finally { s_loading = false; }
+			foreach (GameObject go in s_objects.ToArray())
+				if (go.m_active && !go.m_destroyed)
+					foreach (Component c in go.m_components.ToArray())
+						if (c is MonoBehaviour && !c.m_destroyed) Awaken((MonoBehaviour)c);
+		}
 		static void Awaken(MonoBehaviour mb)
 		{
-			if (mb.m_awoken) return;
+			if (mb.m_awoken || s_loading) return;
 			mb.m_awoken = true;
 			Call(mb, "Awake");
 			UpdateLive(mb);
