@@ -226,6 +226,8 @@ namespace UnityEngine
 	{
 		public static void DrawTexture(Rect screenRect, Texture texture) { GUIState.Record("Texture", texture != null ? texture.name : "", screenRect, true); }
 		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { DrawTexture(screenRect, texture); }
+		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder) { DrawTexture(screenRect, texture); }
+		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) { DrawTexture(screenRect, texture); }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 	public static class RenderSettings
