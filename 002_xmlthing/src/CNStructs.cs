@@ -590,3 +590,15 @@ public struct sNanoTuneNeedItemInfo2CL
     [MarshalAs(UnmanagedType.Struct)]
     public sItemBase ItemBase;
 }
+
+namespace CNShared
+{
+    /// <summary>
+    /// Name lengths of the shared structs that have no csDefines size (the PC name lengths are
+    /// csDefines.SIZEOF_PC_FIRST_NAME and SIZEOF_PC_LAST_NAME); each counts without the terminator.
+    /// </summary>
+    public static class CNStructs
+    {
+        public const int iEP_NAME_LEN = 32;
+    }
+}

@@ -54,6 +54,7 @@ public struct sP_CL2FE_REQ_PC_WARP_USE_NPC
 	[MarshalAs(UnmanagedType.I4)] public int iSSP;//Server-Side Prediction, used to corroborate global object tables.
 }
 
+#if false // the fuller copy of sP_CL2FE_REQ_PC_GOTO is in sP_CL2FE_REQ_PC_GOTO.cs
 [StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 public struct sP_CL2FE_REQ_PC_GOTO
 {
@@ -61,6 +62,7 @@ public struct sP_CL2FE_REQ_PC_GOTO
 	[MarshalAs(UnmanagedType.I4)] public int iToY;
 	[MarshalAs(UnmanagedType.I4)] public int iToZ;
 }
+#endif
 
 [StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 public struct sP_CL2FE_REQ_PC_JUMPTO
@@ -71,8 +73,8 @@ public struct sP_CL2FE_REQ_PC_JUMPTO
 	/// The + 1 leaves room for the null terminator, so a name of exactly iFIRST_NAME_LEN chars
 	/// still fits. Each char is 2 bytes.
 	/// </summary>
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (CNShared.CNStructs.iFIRST_NAME_LEN + 1))]			public string szTargetPC_FirstName;
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (CNShared.CNStructs.iLAST_NAME_LEN + 1))]			public string szTargetPC_LastName;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = ((int)csDefines.SIZEOF_PC_FIRST_NAME + 1))]			public string szTargetPC_FirstName;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = ((int)csDefines.SIZEOF_PC_LAST_NAME + 1))]			public string szTargetPC_LastName;
 	/// <summary>
 	/// Pack = 4 aligns this long only to 4 bytes, so its offset depends on the two name widths
 	/// above. Changing either constant moves it.
@@ -173,6 +175,7 @@ public struct sP_CL2FE_REQ_CHARGE_NANO_STAMINA
 #endregion
 
 #region ITEM_PARAMETERS
+#if false // the fuller copy of sP_CL2FE_REQ_PC_GIVE_ITEM is in sP_CL2FE_REQ_PC_GIVE_ITEM.cs
 [StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 public struct sP_CL2FE_REQ_PC_GIVE_ITEM
 {
@@ -187,6 +190,7 @@ public struct sP_CL2FE_REQ_PC_GIVE_ITEM
 	[MarshalAs(UnmanagedType.I4)]  public int iEquipSlotNum;
 	[MarshalAs(UnmanagedType.I4)]  public int iTargetPCID;
 }
+#endif
 
 [StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 public struct sP_CL2FE_REQ_SAY
@@ -194,7 +198,7 @@ public struct sP_CL2FE_REQ_SAY
 	/// <summary>
 	/// The message is cut to CHAT_MESSAGE_MAX_LEN - 1 UTF-16 chars so the null terminator fits.
 	/// </summary>
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = AssetConstantClient.CHAT_MESSAGE_MAX_LEN)] public string szSay;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (int)csDefines.CHAT_MAX_STRING)] public string szSay;
 }
 
 [StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
@@ -352,8 +356,8 @@ public struct sP_FE2CL_REP_GET_BUDDY_LOCATION_SUCC
 	/// </summary>
 	[MarshalAs(UnmanagedType.I4)]  public int eTargetPCSearchBy;			// eCN_GM_TargetSearchBy
 	[MarshalAs(UnmanagedType.I4)]  public int iTargetPC_ID;
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = CNShared.CNStructs.iFIRST_NAME_LEN + 1)]		public string szTargetPC_FirstName;
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = CNShared.CNStructs.iLAST_NAME_LEN + 1)]		public string szTargetPC_LastName;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (int)csDefines.SIZEOF_PC_FIRST_NAME + 1)]		public string szTargetPC_FirstName;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (int)csDefines.SIZEOF_PC_LAST_NAME + 1)]		public string szTargetPC_LastName;
 	[MarshalAs(UnmanagedType.I8)]  public long iTargetPC_UID;
 	[MarshalAs(UnmanagedType.I4)]  public int iFromX;
 	[MarshalAs(UnmanagedType.I4)]  public int iFromY;
@@ -370,8 +374,8 @@ public struct sP_FE2CL_REP_GET_BUDDY_LOCATION_FAIL
 	/// </summary>
 	[MarshalAs(UnmanagedType.I4)]  public int eTargetSearchBy;				// eCN_GM_TargetSearchBy
 	[MarshalAs(UnmanagedType.I4)]  public int iTargetPC_ID;
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = CNShared.CNStructs.iFIRST_NAME_LEN + 1)]	public string szTargetPC_FirstName;
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = CNShared.CNStructs.iLAST_NAME_LEN + 1)]		public string szTargetPC_LastName;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (int)csDefines.SIZEOF_PC_FIRST_NAME + 1)]	public string szTargetPC_FirstName;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (int)csDefines.SIZEOF_PC_LAST_NAME + 1)]		public string szTargetPC_LastName;
 	[MarshalAs(UnmanagedType.I8)]  public long iTargetPC_UID;
 };
 #endregion
@@ -534,6 +538,7 @@ public struct sP_CL2FE_PC_STREETSTALL_REQ_REGIST_ITEM
 	[MarshalAs(UnmanagedType.I4)]  public int iPrice;
 }
 
+#if false // the fuller copy of sP_FE2CL_PC_STREETSTALL_REP_REGIST_ITEM_SUCC is in Packet.cs
 [StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 public struct sP_FE2CL_PC_STREETSTALL_REP_REGIST_ITEM_SUCC
 {
@@ -543,6 +548,7 @@ public struct sP_FE2CL_PC_STREETSTALL_REP_REGIST_ITEM_SUCC
 	[MarshalAs(UnmanagedType.I4)] public int iStreetStallPC_ID;
 
 }
+#endif
 
 [StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 public struct sP_FE2CL_PC_STREETSTALL_EDIT_ARTICLE

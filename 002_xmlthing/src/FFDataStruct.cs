@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using Fenvito;
+
 /************************************************************/
 /*  Auto-Generated File, DO NOT MODIFY                        */
 /***********************************************************/
