@@ -386,11 +386,11 @@ public class CnCharCreationMode : MonoBehaviour
 		sP_CL2LS_REQ_SAVE_CHAR_TUTOR	tutorPacket = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
 		tutorPacket.iPC_UID				= iPC_UID;
 		tutorPacket.iTutorialFlag		= 1;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)EPacketType.PAKTYPE_CL2LS_REQ_SAVE_CHAR_TUTOR, tutorPacket);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR, tutorPacket);
 
 		sP_CL2LS_REQ_CHAR_SELECT	tutorialOut		= new sP_CL2LS_REQ_CHAR_SELECT();
 		tutorialOut.iPC_UID							= iPC_UID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)EPacketType.PAKTYPE_CL2LS_REQ_CHAR_SELECT, tutorialOut);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT, tutorialOut);
 
 		cnEvent LoginEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager);
 		cnEvent.SendEvent(LoginEvent);
@@ -406,10 +406,10 @@ public class CnCharCreationMode : MonoBehaviour
 		csSocketData SocketData = (csSocketData)myEvent[0];
 		if (SocketData != null)
 		{
-			EPacketType	protocol = SocketData.GetPacketType();
+			uint	protocol = SocketData.GetPacketType();
 		    switch (protocol)
             {
-              	case EPacketType.PAKTYPE_LS2CL_REP_CHAR_CREATE_SUCC:
+              	case csDefines.P_LS2CL_REP_CHAR_CREATE_SUCC:
 					// The character now exists on the server. Select it, go back to the
 					// select-character menu mode, and have the DB manager set up its first-run
 					// data.
@@ -425,7 +425,7 @@ public class CnCharCreationMode : MonoBehaviour
 					Logger.Log("P_LS2CL_REP_CHAR_CREATE_SUCC");
 	                break;
 	                
-	            case EPacketType.PAKTYPE_LS2CL_REP_CHAR_CREATE_FAIL:
+	            case csDefines.P_LS2CL_REP_CHAR_CREATE_FAIL:
 					Logger.Log("P_LS2CL_REP_CHAR_CREATE_FAIL");
 					// Creation failure is only logged. The screen stays as it is, so the player
 					// can try again.
@@ -433,7 +433,7 @@ public class CnCharCreationMode : MonoBehaviour
 					Logger.Log(outpacket.iErrorCode.ToString());
 	                break;
 
-	            case EPacketType.PAKTYPE_LS2CL_REP_CHAR_SELECT_SUCC:
+	            case csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
 					Logger.Log("P_LS2CL_REP_CHAR_SELECT_SUCC");
 					// Stays 0 for any locale other than English or Chinese. The shard request then
 					// goes out with shard 0.
@@ -461,13 +461,13 @@ public class CnCharCreationMode : MonoBehaviour
 				    ShardData.ShardNum    = (sbyte)iShardNum;			
 				    cnEvent ShardPacket = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);	
                     csSocketData SocketPacket = new csSocketData();
-				    SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)EPacketType.PAKTYPE_CL2LS_REQ_SHARD_SELECT);
+				    SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
                     SocketPacket.SetStruct(ShardData, 0);
 				    ShardPacket[0] = SocketPacket;
 				    cnEvent.SendEvent(ShardPacket);
 					break;
 
-	            case EPacketType.PAKTYPE_LS2CL_REP_SHARD_SELECT_SUCC:
+	            case csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
 	                Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
 				    sP_LS2CL_REP_SHARD_SELECT_SUCC ShardSelectPacket = SocketData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);	
 				    
@@ -503,7 +503,7 @@ public class CnCharCreationMode : MonoBehaviour
 					    EnterData.iEnterSerialKey = c;
 					    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);
                         csSocketData EnterPacket = new csSocketData();
-						EnterPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)EPacketType.PAKTYPE_CL2FE_REQ_PC_ENTER);
+						EnterPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
 				        EnterPacket.SetStruct(EnterData, 0);
 				        SetCmd[0] = EnterPacket;
 					    cnEvent.SendEvent(SetCmd);
@@ -513,7 +513,7 @@ public class CnCharCreationMode : MonoBehaviour
                     myEvent.iReturn = 1;
 					break;
 
-	            case EPacketType.PAKTYPE_LS2CL_REP_SHARD_SELECT_FAIL:
+	            case csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
 	                sP_LS2CL_REP_SHARD_SELECT_FAIL ShardFailPacket = SocketData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
 					string strShardSelect = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", ShardFailPacket.iErrorCode);
 	                Logger.Log(strShardSelect);
@@ -541,14 +541,14 @@ public class CnCharCreationMode : MonoBehaviour
 					}
 	                break;
 	                
-				case EPacketType.PAKTYPE_FE2CL_REP_PC_ENTER_FAIL:
+				case csDefines.P_FE2CL_REP_PC_ENTER_FAIL:
 				    sP_FE2CL_REP_PC_ENTER_FAIL      m_FEReceivePacket_FAIL = SocketData.GetStructT<sP_FE2CL_REP_PC_ENTER_FAIL>(0);
 					Logger.Log("PC Enter fail (error code : " + m_FEReceivePacket_FAIL.iErrorCode + ")");
 				    // After a world-entry failure the player is only offered the end-game box.
 				    cnSystemMessageManager.SendSystemMessageBox(gameObject, text.SYS_GAME_END, "EndGame");
 				    break;
 
-				case EPacketType.PAKTYPE_FE2CL_REP_PC_ENTER_SUCC:
+				case csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
 				    // Trigger effects are loaded before switching to the intro mode, which
 				    // receives the enter packet.
 				    cnEvent m_SimulatorFSMEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.LoadData);
@@ -1424,7 +1424,7 @@ public class CnCharCreationMode : MonoBehaviour
 
         cnEvent OutPacketEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);	
         csSocketData SocketPacket = new csSocketData();
-		SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)EPacketType.PAKTYPE_CL2LS_REQ_CHAR_CREATE );
+		SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE );
         SocketPacket.SetStruct(CreatePacket, 0);
 		OutPacketEvent[0] = SocketPacket;
         cnEvent.SendEvent(OutPacketEvent);

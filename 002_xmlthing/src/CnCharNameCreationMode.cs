@@ -98,7 +98,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 		{
 			switch( packet.GetPacketType() )
 			{
-				case (int)PACKETID.ID_LS_TO_CL_CHECK_CHAR_NAME_SUCC:
+				case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_SUCC:
 					{
 					    Logger.Log("P_LS2CL_REP_CHECK_CHAR_NAME_SUCC");
 						sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC>(0);
@@ -130,7 +130,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 								packet2Move.szLastName = packetRecv.szLastName;
 
 							    csSocketData send = new csSocketData();
-								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_CHANGE_CHAR_NAME);
+								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_CHANGE_CHAR_NAME);
 								send.SetStruct(packet2Move, 0);
 								eventMove[0] = send;
 								cnEvent.SendEvent(eventMove);
@@ -158,7 +158,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 								packet2Move.iSlotNum =(sbyte)iSlotNum;
 
 							    csSocketData send = new csSocketData();
-								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_SAVE_CHAR_NAME);
+								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_SAVE_CHAR_NAME);
 								send.SetStruct(packet2Move, 0);
 								eventMove[0] = send;
 								cnEvent.SendEvent(eventMove);
@@ -169,7 +169,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					myEvent.iReturn = 1;
 					break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHECK_CHAR_NAME_FAIL:
+				case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_FAIL:
 				    // A random name that fails the server check is silently regenerated instead of
 				    // showing an error.
 				    if(guiNameCreation.bRandomName == true)
@@ -202,7 +202,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 				    myEvent.iReturn = 1;
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_SAVE_CHAR_NAME_SUCC:
+				case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_SUCC:
 					{
 						sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC>(0);
 						// Outside generation, the user must confirm the message box; its callback
@@ -233,7 +233,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_SAVE_CHAR_NAME_FAIL:
+				case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_FAIL:
 					{
 						sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL>(0);
 					    guiNameCreation.bGUIEnabled = true;
@@ -252,7 +252,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 				    myEvent.iReturn = 1;
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHANGE_CHAR_NAME_SUCC:
+				case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_SUCC:
 					{
 						sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC>(0);
 						// On a rename, confirmation leads to TempNameOk, which sends the character
@@ -268,7 +268,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					        packet2Move.iPC_UID = iPCUID;
 
 						    csSocketData send = new csSocketData();
-					        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)PACKETID.ID_CL_TO_LS_CHAR_SELECT_REQUEST);
+					        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 						    send.SetStruct(packet2Move, 0);
 						    eventMove[0] = send;
 					        cnEvent.SendEvent(eventMove);
@@ -279,7 +279,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 					break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHANGE_CHAR_NAME_FAIL:
+				case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL:
 					{
 						sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL>(0);
 					    Logger.Log("P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL " + packetRecv.iErrorCode);
@@ -288,7 +288,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-			    case (int)PACKETID.ID_LS_TO_CL_CHAR_SELECT_SUCC:
+			    case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
 					{
 					    Logger.Log("P_LS2CL_REP_CHAR_SELECT_SUCC");
 
@@ -324,7 +324,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						cnEvent eventMove = new cnEvent(3, 2);
 
 					    csSocketData send = new csSocketData();
-						send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (uint)PACKETID.ID_CL_TO_LS_SHARD_SELECT_REQUEST);
+						send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (uint)csDefines.P_CL2LS_REQ_SHARD_SELECT);
 						send.SetStruct(packetResponse, 0);
 						eventMove[0] = send;
 					    cnEvent.SendEvent(eventMove);
@@ -334,7 +334,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHAR_SELECT_FAIL:
+				case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_FAIL:
 					{
 						sP_LS2CL_REP_CHAR_SELECT_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>(0);
 					    Logger.Log("P_LS2CL_REP_CHAR_SELECT_FAIL" + packetRecv.iErrorCode);
@@ -342,7 +342,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-                case (int)PACKETID.ID_LS_TO_CL_SHARD_SELECT_SUCC:
+                case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
                     {
 						Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
 						sP_LS2CL_REP_SHARD_SELECT_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);
@@ -387,7 +387,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 
 							eventMove = new cnEvent(3, 2);
 							csSocketData send = new csSocketData();
-							send.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (uint)PACKETID.ID_CL_TO_FE_ENTER_REQUEST);
+							send.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (uint)csDefines.P_CL2FE_REQ_PC_ENTER);
 							send.SetStruct( packetResponse, 0);
 							eventMove[0] = send;
 							cnEvent.SendEvent( eventMove);
@@ -397,7 +397,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_SHARD_SELECT_FAIL:
+				case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
 					{
 						sP_LS2CL_REP_SHARD_SELECT_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
 						String sTemp = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", packetRecv.iErrorCode);
@@ -426,7 +426,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-				case (int)PACKETID.ID_FE_TO_CL_ENTER_SUCC:
+				case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
 					{
 						Logger.Log("P_FE2CL_REP_PC_ENTER_SUCC NameCreationMode");
 
@@ -491,7 +491,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 				packetResponse.szLastName = strLast;
 
 				csSocketData send = new csSocketData();
-				send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_CHECK_CHAR_NAME);
+				send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 				send.SetStruct(packetResponse, 0);
 				eventMove[0] = send;
 				cnEvent.SendEvent(eventMove);
@@ -511,7 +511,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			packetResponse.szLastName = strLast;
 
 			csSocketData send = new csSocketData();
-			send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_CHECK_CHAR_NAME);
+			send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 			send.SetStruct(packetResponse, 0);
 			eventMove[0] = send;
 			Logger.Log( "sP_CL2LS_REQ_CHECK_CHAR_NAME " + strFirst + " " + strLast + " " + packetResponse.iFNCode + " " + packetResponse.iMNCode + " " + packetResponse.iLNCode);
@@ -712,7 +712,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 	        packet2Move.iPC_UID = iPCUID;
 
 		    csSocketData send = new csSocketData();
-	        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)PACKETID.ID_CL_TO_LS_CHAR_SELECT_REQUEST);
+	        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 		    send.SetStruct(packet2Move, 0);
 		    eventMove[0] = send;
 	        cnEvent.SendEvent(eventMove);

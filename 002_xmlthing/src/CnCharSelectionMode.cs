@@ -120,7 +120,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         switch (socket.GetPacketType())
         {
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_INFO:
+            case (int)csDefines.P_LS2CL_REP_CHAR_INFO:
                 {
                     sP_LS2CL_REP_CHAR_INFO sPCInfo = socket.GetStructT<sP_LS2CL_REP_CHAR_INFO>();
                     Logger.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!! char info slot " + sPCInfo.iSlot + " level " + sPCInfo.iLevel + " x " + sPCInfo.iX + " y " + sPCInfo.iY + " z " + sPCInfo.iZ);
@@ -143,7 +143,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_SELECT_SUCC:
+            case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
                 {
                     Logger.Log("P_LS2CL_REP_CHAR_SELECT_SUCC");
 
@@ -155,14 +155,14 @@ public class CnCharSelectionMode : MonoBehaviour {
 
                     cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                     csSocketData sd = new csSocketData();
-                    sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)PACKET_ID.P_CL2LS_REQ_SHARD_SELECT);
+                    sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
                     sd.SetStruct(sP, 0);
                     cpevent.arrayParam[0] = sd;
                     cnEvent.SendEvent(cpevent);
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_SELECT_FAIL:
+            case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_FAIL:
                 {
                     sP_LS2CL_REP_CHAR_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>();
                     string str = string.Format("sP_LS2CL_REP_CHAR_SELECT_FAIL : {0}", sP.iErrorCode);
@@ -171,7 +171,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_SHARD_SELECT_SUCC:
+            case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
                 {
                     Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
                     sP_LS2CL_REP_SHARD_SELECT_SUCC sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>();
@@ -197,7 +197,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                         sPCreEnter.iEnterSerialKey = key;
                         cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                         csSocketData data = new csSocketData();
-                        data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)PACKET_ID.P_CL2FE_REQ_PC_ENTER);
+                        data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
 
                         data.SetStruct(sPCreEnter, 0);
                         cpevent.arrayParam[0] = data;
@@ -214,7 +214,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_SHARD_SELECT_FAIL:
+            case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
                 {
                     sP_LS2CL_REP_SHARD_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>();
                     string str = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", sP.iErrorCode);
@@ -239,7 +239,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     }
                     break;
                 }
-            case (int)PACKET_ID.P_FE2CL_REP_PC_ENTER_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
                 {
                     Logger.Log("P_FE2CL_REP_PC_ENTER_SUCC CharSelectionMode");
 
@@ -276,17 +276,17 @@ public class CnCharSelectionMode : MonoBehaviour {
                     guiSelection.FreeAssets();
                     break;
                 }
-            case (int)PACKET_ID.P_FE2CL_REP_PC_ENTER_FAIL:
+            case (int)csDefines.P_FE2CL_REP_PC_ENTER_FAIL:
                 {
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_DELETE_SUCC:
+            case (int)csDefines.P_LS2CL_REP_CHAR_DELETE_SUCC:
                 {
                     sP_LS2CL_REP_CHAR_DELETE_SUCC sP = socket.GetStructT<sP_LS2CL_REP_CHAR_DELETE_SUCC>();
                     UpdateOnDelete(sP.iSlotNum);
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_DELETE_FAIL:
+            case (int)csDefines.P_LS2CL_REP_CHAR_DELETE_FAIL:
                 {
                     break;
                 }
@@ -689,7 +689,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         sP.iPC_UID = info.sStyle.iPC_UID;
 
         csSocketData sd = new csSocketData();
-        sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)PACKET_ID.P_CL2LS_REQ_CHAR_SELECT);
+        sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT);
         sd.SetStruct(sP, 0);
         ev.arrayParam[0] = sd;
         cnEvent.SendEvent(ev);
@@ -709,7 +709,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 sP_CL2LS_REQ_CHAR_DELETE sP = new sP_CL2LS_REQ_CHAR_DELETE();
                 sP.iPC_UID = info.sStyle.iPC_UID;
                 csSocketData sd = new csSocketData();
-                sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_DELETE)), (int)PACKET_ID.P_CL2LS_REQ_CHAR_DELETE);
+                sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_DELETE)), (int)csDefines.P_CL2LS_REQ_CHAR_DELETE);
                 sd.SetStruct(sP, 0);
                 cpevent.arrayParam[0] = sd;
                 cnEvent.SendEvent(cpevent);

@@ -185,7 +185,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// The name is free. In the random-name flow this only confirms the pick. Otherwise the
 		// flag decides between renaming an existing character (2) and a check-only or save request
 		// (1).
-		case (int)PACKET_ID.IC_REP_CHECK_CHAR_NAME_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHECK_CHAR_NAME_SUCC");
 				sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC sData = csockData.GetStructT<sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC>(0);
@@ -226,7 +226,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 						csSocketData senddata = new csSocketData();
 						// The packet is sized from the marshalled struct layout. If fields are
 						// added to the struct, this size changes with it.
-						senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)),(int)PACKET_ID.IC_REQ_CHANGE_CHAR_NAME);
+						senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_CHANGE_CHAR_NAME);
 						senddata.SetStruct(rdata);
 						
 						newEvent[0] = senddata;
@@ -258,7 +258,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 							rdata.iSlotNum = (sbyte)iSlotNum;
 							
 							csSocketData senddata = new csSocketData();
-							senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)),(int)PACKET_ID.IC_REQ_SAVE_CHAR_NAME);
+							senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_SAVE_CHAR_NAME);
 							senddata.SetStruct(rdata);
 							
 							newEvent[0] = senddata;
@@ -271,7 +271,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHECK_CHAR_NAME_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_FAIL:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHECK_CHAR_NAME_FAIL");
 				
@@ -314,7 +314,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SAVE_CHAR_NAME_SUCC:
+		case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_SAVE_CHAR_NAME_SUCC");
 				sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC sData = csockData.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC>(0);
@@ -343,7 +343,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SAVE_CHAR_NAME_FAIL:
+		case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_FAIL:
 			{
 				sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL sData = (sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL)csockData.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL>(0);
 				
@@ -364,7 +364,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHANGE_CHAR_NAME_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC");
 				sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC sData = (sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC)csockData.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC>(0);
@@ -382,7 +382,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					sP_CL2LS_REQ_CHAR_SELECT rdata = new sP_CL2LS_REQ_CHAR_SELECT();
 					rdata.iPC_UID = iPC_UID;
 					csSocketData senddata = new csSocketData();
-					senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)PACKET_ID.IC_REQ_CHAR_SELECT);
+					senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 					senddata.SetStruct(rdata);
 					
 					newEvent[0] = senddata;
@@ -392,7 +392,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHANGE_CHAR_NAME_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL:
 			{
 				sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL rData = (sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL)csockData.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL>(0);
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL " + rData.iErrorCode);
@@ -402,7 +402,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// iSlotNum is 1-based, while GetCharInfo and cnUpsell use a 0-based slot, hence the
 		// subtraction of 1. All sounds stop before the intro scene, and DexterScene runs when it
 		// ends.
-		case (int)PACKET_ID.IC_REP_CHAR_CREATE_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHAR_CREATE_SUCC:
 			Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_CREATE_SUCC        iSlotNum: " + iSlotNum);
 			
 			AssetPreloader.instance.GetCharInfo(0, 2, iSlotNum-1);
@@ -411,14 +411,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			cnCutSceneManager.Instance.PlayScene( cnCutSceneManager.Scene.DexterShip, DexterScene);
 			
 			break;
-		case (int)PACKET_ID.IC_REP_CHAR_CREATE_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHAR_CREATE_FAIL:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_CREATE_FAIL");
 				sP_LS2CL_REP_CHAR_CREATE_FAIL rData = (sP_LS2CL_REP_CHAR_CREATE_FAIL)csockData.GetStructT<sP_LS2CL_REP_CHAR_CREATE_FAIL>(0);
 				Logger.Log(rData.iErrorCode.ToString());
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHAR_SELECT_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_SELECT_SUCC");
 				
@@ -448,7 +448,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
 				
 				csSocketData sData = new csSocketData();
-				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)),(int)PACKET_ID.IC_REQ_SHARD_SELECT);
+				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)),(int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
 				sData.SetStruct(rData);
 				
 				newEvent[0] = sData;
@@ -459,7 +459,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHAR_SELECT_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_FAIL:
 			{
 				sP_LS2CL_REP_CHAR_SELECT_FAIL sData = (sP_LS2CL_REP_CHAR_SELECT_FAIL)csockData.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>(0);
 				string message = "~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_SELECT_FAIL"+sData.iErrorCode;
@@ -467,7 +467,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				guiCreation.bGUIEnabled = true;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SHARD_SELECT_SUCC:
+		case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - sP_LS2CL_REP_SHARD_SELECT_SUCC");
 				sP_LS2CL_REP_SHARD_SELECT_SUCC sShardData = csockData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);
@@ -520,7 +520,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
 					
 					csSocketData sData = new csSocketData();
-					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)),(int)PACKET_ID.IC_REQ_PC_ENTER);
+					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)),(int)csDefines.P_CL2FE_REQ_PC_ENTER);
 					sData.SetStruct(rData);
 					
 					newEvent[0] = sData;
@@ -530,7 +530,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SHARD_SELECT_FAIL:
+		case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
 			{
 				sP_LS2CL_REP_SHARD_SELECT_FAIL sData = (sP_LS2CL_REP_SHARD_SELECT_FAIL)csockData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
 				string message = string.Format("~~~ CnCombinedCharCreationMode - sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}",sData.iErrorCode);
@@ -555,7 +555,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_PC_ENTER_SUCC:
+		case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_FE2CL_REP_PC_ENTER_SUCC NameCreationMode");
 
@@ -618,7 +618,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
 		
 		csSocketData sData = new csSocketData();
-		sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)),(int)PACKET_ID.IC_REQ_CHAR_CREATE);
+		sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)),(int)csDefines.P_CL2LS_REQ_CHAR_CREATE);
 		sData.SetStruct(reqdata);
 		
 		newEvent[0] = sData;
@@ -792,7 +792,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					rData.szFirstName = strFirst;
 					rData.szLastName = strLast;
 					csSocketData sData = new csSocketData();
-					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)PACKET_ID.IC_REQ_CHECK_CHAR_NAME);
+					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 					sData.SetStruct(rData);
 					
 					newEvent[0] = sData;
@@ -812,7 +812,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				rData.szFirstName = "";
 				rData.szLastName = strLast;
 				csSocketData sData = new csSocketData();
-				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)PACKET_ID.IC_REQ_CHECK_CHAR_NAME);
+				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 				sData.SetStruct(rData);
 					
 				newEvent[0] = sData;
@@ -907,7 +907,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			sP_CL2LS_REQ_CHAR_SELECT rdata = new sP_CL2LS_REQ_CHAR_SELECT();
 			rdata.iPC_UID = iPC_UID;
 			csSocketData senddata = new csSocketData();
-			senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)PACKET_ID.IC_REQ_CHAR_SELECT);
+			senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 			senddata.SetStruct(rdata);
 			
 			newEvent[0] = senddata;

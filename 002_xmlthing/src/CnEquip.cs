@@ -211,7 +211,7 @@ class CnEquip : MonoBehaviour
 			uint eType = sData.GetPacketType();
 			switch(eType)
 			{
-                case csDefines.P_FE2CL_REP_PC_ITEM_MOVE_SUCC:
+                case csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC:
                     {
                         sP_FE2CL_PC_ITEM_MOVE_SUCC Data = sData.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);
                         cnEvent tempEvent = new cnEvent((int)FuncType.ItemMove);

@@ -417,7 +417,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szLastName = Last;
 				
 				cnEvent.SendPacket( System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_MAKE_BUDDY))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_FIND_NAME_MAKE_BUDDY, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_MAKE_BUDDY, packet);
 				
 			}
 			else
@@ -1446,7 +1446,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		packet.iBuddySlot = (sbyte) iSendIndex ;
 		
 		cnEvent.SendPacket( System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_BUDDY_BLOCK))
-			 , (int)EClientPacketID.P_CL2FE_REQ_SET_BUDDY_BLOCK, packet);
+			 , (int)csDefines.P_CL2FE_REQ_SET_BUDDY_BLOCK, packet);
 		
 		cnEvent e = new cnEvent( (int)eMANAGER.RELATION , (int)eMANAGER_RELATION.REQ_BUDDY);
 		cnEvent.SendEvent( e );
@@ -1502,7 +1502,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		packet.iSlotNum = (sbyte) iSendIndex;
 		
 		cnEvent.SendPacket( System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BUDDY_WARP))
-			   , (int)EClientPacketID.P_CL2FE_REQ_PC_BUDDY_WARP, packet);
+			   , (int)csDefines.P_CL2FE_REQ_PC_BUDDY_WARP, packet);
 		
 		//60초 동안 버디 쿨타임
 		pBuddyMngr.m_iBuddyWarpCooltime = 60;
@@ -1648,7 +1648,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			{
 				//버디 상태 갱신 요청 패킷
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE))
-					, (int)EClientPacketID.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+					, (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
 				
 				cnFirstUseSysManager.CheckCondition(33);
 			}
@@ -2014,7 +2014,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			packet.iEmoteCode = iEmoteCode;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_MENUCHAT_MESSAGE)),
-				(int)EClientPacketID.P_CL2FE_REQ_SEND_MENUCHAT_MESSAGE, packet);
+				(int)csDefines.P_CL2FE_REQ_SEND_MENUCHAT_MESSAGE, packet);
 		}
 		else if ( SendFilter == TabName[(int)Tab.eBuddy] && m_iBuddyIndex != -1)
 		{
@@ -2025,7 +2025,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			packet.iBuddySlot = (sbyte)iSendIndex;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_BUDDY_MENUCHAT_MESSAGE))
-				, (int)EClientPacketID.P_CL2FE_REQ_SEND_BUDDY_MENUCHAT_MESSAGE, packet);
+				, (int)csDefines.P_CL2FE_REQ_SEND_BUDDY_MENUCHAT_MESSAGE, packet);
 		}
 		else if ( SendFilter == TabName[(int)Tab.eGroup] )
 		{
@@ -2035,7 +2035,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			Logger.Log("send Group chat");
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE))
-				, (int)EClientPacketID.P_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE, packet);
+				, (int)csDefines.P_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE, packet);
 		}
 		
 		//메뉴채팅을 보낸 후에는 더 이상 메뉴챗 뷰를 가리키는 대상이 없으므로
@@ -2065,7 +2065,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		cnAvatarAnimation pAnim = player.GetComponent( typeof( cnAvatarAnimation ) ) as cnAvatarAnimation;
 		if (pAnim.iVehicle == 0)
 		{
-			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT)), (int) EClientPacketID.P_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT, packet);
+			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT)), (int) csDefines.P_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT, packet);
 		}
 		else
 		{
@@ -2193,7 +2193,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		if (pAnim.iVehicle > 0)		//차에서 내리는 부분
 		{
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VEHICLE_OFF))
-				, (int)EClientPacketID.P_CL2FE_REQ_PC_VEHICLE_OFF
+				, (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF
 				, new sP_CL2FE_REQ_PC_VEHICLE_OFF());
 		}
 		else						//차에 타는 부분
@@ -2205,7 +2205,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			else
 			{
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VEHICLE_ON))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_VEHICLE_ON
+					, (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_ON
 					, new sP_CL2FE_REQ_PC_VEHICLE_ON());
 			}
 		}
@@ -2272,7 +2272,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		csSocketData data = new csSocketData();
 		data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN))
-									, (int)EClientPacketID.P_CL2FE_REQ_PC_REGEN);
+									, (int)csDefines.P_CL2FE_REQ_PC_REGEN);
 		
 		data.SetStruct( AwayWarp, 0 );
 		
@@ -2289,7 +2289,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	private void LeaveGroup_OK()
 	{
 		cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_LEAVE)),
-			(int)EClientPacketID.P_CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
+			(int)csDefines.P_CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
 		
 		for(int i = 0; i < (int)Tab.Max; ++i)
 		{
@@ -2341,7 +2341,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szFreeChat = ChatString;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_FREECHAT_MESSAGE))
-					, (int)EClientPacketID.P_CL2FE_REQ_SEND_FREECHAT_MESSAGE, packet);
+					, (int)csDefines.P_CL2FE_REQ_SEND_FREECHAT_MESSAGE, packet);
 				
 			}
 			else if(SendFilter == TabName[(int)Tab.eBuddy] && m_iBuddyIndex != -1)
@@ -2353,7 +2353,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iBuddySlot = (sbyte)iSendIndex;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE))
-					, (int)EClientPacketID.P_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE, packet);
+					, (int)csDefines.P_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE, packet);
 			}
 			else if(SendFilter == TabName[(int)Tab.eGroup])
 			{
@@ -2362,7 +2362,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szFreeChat = ChatString;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE))
-					, (int)EClientPacketID.P_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE, packet);
+					, (int)csDefines.P_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE, packet);
 			}
 			
 			Logger.Log("Send Chat : " + SendFilter + " : " + ChatString);
@@ -2754,7 +2754,7 @@ public partial class CnGuiChat : MonoBehaviour{
 						packet.ScriptName = strModuleName;
 						
 						cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_AI_SCRIPT)),
-							(int)EClientPacketID.P_CL2FE_REQ_AI_SCRIPT, packet);
+							(int)csDefines.P_CL2FE_REQ_AI_SCRIPT, packet);
 					
 					}
 				}
@@ -2769,7 +2769,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet . wszText = ChatString;
 				
 				cnEvent.SendPacket ( System.Runtime.InteropServices.Marshal.SizeOf ( typeof ( sP_CL2FE_TEXT_MESSAGE ) ),
-					(int)EClientPacketID.P_CL2FE_TEXT_MESSAGE, packet );
+					(int)csDefines.P_CL2FE_TEXT_MESSAGE, packet );
 				
 				string temp = "Sent(TEXT_MESSAGE):> " + packet . wszText;
 				int type = (int)eChatType.Receive;
@@ -2798,7 +2798,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szSystemMsg = strsplit[1];
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_MOTD_REGISTER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_MOTD_REGISTER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_MOTD_REGISTER, packet);
 				return true;
 			}
 			case("/announce"): // 공지사항
@@ -2815,7 +2815,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szAnnounceMsg = strsplit[1];
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_ANNOUNCE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_ANNOUNCE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_ANNOUNCE, packet);
 				return true;
 			}
 			case("/nano_equip"):{
@@ -2825,7 +2825,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNanoSlotNum = (short) int.Parse(splits[2]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP))
-					, (int)EClientPacketID.P_CL2FE_REQ_NANO_EQUIP, packet);
+					, (int)csDefines.P_CL2FE_REQ_NANO_EQUIP, packet);
 				return true;
 			}
 			case("/nano_unequip"):{
@@ -2834,7 +2834,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNanoSlotNum = (short) int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP))
-					,(int)EClientPacketID.P_CL2FE_REQ_NANO_UNEQUIP ,packet);
+					,(int)csDefines.P_CL2FE_REQ_NANO_UNEQUIP ,packet);
 				return true;
 			}
 			case("/nano_active"):{
@@ -2843,7 +2843,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNanoSlotNum = (short) int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE))
-					, (int)EClientPacketID.P_CL2FE_REQ_NANO_ACTIVE, packet);
+					, (int)csDefines.P_CL2FE_REQ_NANO_ACTIVE, packet);
 				return true;
 			}
 			
@@ -2856,7 +2856,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
 				return true;
 			}
 			case("/jump"):{
@@ -2867,7 +2867,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
 				return true;
 			}
 			case("/warp"):{
@@ -2883,7 +2883,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = 10000;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GOTO))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GOTO, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GOTO, packet);
 				
 				cnAvatarThirdPersonMove move	= myuser.GetComponent(typeof( cnAvatarThirdPersonMove ) ) as cnAvatarThirdPersonMove;
 				move.bEnableSendPacket = false;
@@ -2912,7 +2912,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = _z;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GOTO))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GOTO, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GOTO, packet);
 				
 				cnAvatarThirdPersonMove move	= myuser.GetComponent(typeof( cnAvatarThirdPersonMove ) ) as cnAvatarThirdPersonMove;
 				move.bEnableSendPacket = false;
@@ -2926,7 +2926,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iPC_ID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_TO_PC))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_WARP_TO_PC, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_WARP_TO_PC, packet);
 				
 				cnAvatarThirdPersonMove move	= myuser.GetComponent(typeof( cnAvatarThirdPersonMove ) ) as cnAvatarThirdPersonMove;
 				move.bEnableSendPacket = false;
@@ -2961,7 +2961,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				if ( packet.Item.iID > 0 && packet.Item.iOpt > 0 && packet.iSlotNum != -1)
 				{
 					cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_ITEM))
-						, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
+						, (int)csDefines.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
 				}
 				
 				return true;
@@ -2986,7 +2986,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				if ( packet.Item.iID > 0 && packet.Item.iOpt > 0 && packet.iSlotNum != -1)
 				{
 					cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_ITEM))
-						, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
+						, (int)csDefines.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
 				}
 				return true;
 			}
@@ -3007,7 +3007,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_NANO))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_NANO, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GIVE_NANO, packet);
 					
 				return true;
 			}
@@ -3038,7 +3038,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NPC_SUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_NPC_SUMMON, packet);
+					, (int)csDefines.P_CL2FE_REQ_NPC_SUMMON, packet);
 								
 				return true;
 			}
@@ -3048,7 +3048,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNPCGroupType = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NPC_GROUP_SUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_NPC_GROUP_SUMMON, packet);
+					, (int)csDefines.P_CL2FE_REQ_NPC_GROUP_SUMMON, packet);
 								
 				return true;
 			}
@@ -3073,7 +3073,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iY += Random.Range(200,600);
 											
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_SUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_SHINY_SUMMON, packet);
+					, (int)csDefines.P_CL2FE_REQ_SHINY_SUMMON, packet);
 								
 				return true;
 			}
@@ -3106,7 +3106,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNPC_ID = pStatus.iID;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NPC_UNSUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_NPC_UNSUMMON, packet); 
+					, (int)csDefines.P_CL2FE_REQ_NPC_UNSUMMON, packet); 
 								
 				return true;
 			}
@@ -3118,7 +3118,7 @@ public partial class CnGuiChat : MonoBehaviour{
                 packet.iNanoSkillID = (short) int.Parse(splits[2]);
                 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_NANO_SKILL))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_NANO_SKILL, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GIVE_NANO_SKILL, packet);
 				return true;
 			}
 			case("/mission"):{
@@ -3127,7 +3127,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iMissionNum = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MISSION_COMPLETE))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_MISSION_COMPLETE, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_MISSION_COMPLETE, packet);
 				return true;
 			}
 			case("/task"):{
@@ -3136,7 +3136,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTaskNum = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TASK_COMPLETE))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_TASK_COMPLETE, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_TASK_COMPLETE, packet);
 				return true;
 			}
 			case("/unstick_n"):{
@@ -3163,7 +3163,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				
 				
 				return true;
@@ -3179,7 +3179,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3194,7 +3194,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3209,7 +3209,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3221,7 +3221,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_ID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_LOCATION))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_LOCATION, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_LOCATION, packet);
 				
 				return true;
 			}
@@ -3233,7 +3233,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_UID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_LOCATION))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_LOCATION, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_LOCATION, packet);
 				
 				return true;
 			}
@@ -3254,7 +3254,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_LOCATION))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_LOCATION, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_LOCATION, packet);
 				
 				return true;
 			}
@@ -3281,7 +3281,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__MyLocation;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				return true;
 			}
 			case("/teleport2me_i"):{
@@ -3295,7 +3295,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__MyLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3310,7 +3310,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__MyLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3328,7 +3328,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[4]))*100;			// 텔레포트 될 Z 좌표값
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					,(int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					,(int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3346,7 +3346,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[4]))*100;		// 텔레포트 될 Z 좌표값
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3373,7 +3373,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				  
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				
 				return true;
 			}
@@ -3392,7 +3392,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[5]))*100;			// 텔레포트 될 Z 좌표값
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3422,7 +3422,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3441,7 +3441,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[5]))*100;			// 텔레포트 될 Z 좌표값
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					,(int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					,(int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3458,7 +3458,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__SomeoneLocation;	// 텔레포트 타입
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3475,7 +3475,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__SomeoneLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3502,7 +3502,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__SomeoneLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, ( int ) EClientPacketID . P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet );
+					, ( int ) csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet );
 								
 				return true;
 			}
@@ -3548,7 +3548,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 			
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				
 				return true;
 			}
@@ -3562,7 +3562,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_ID = int.Parse(splits[1]);
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_KICK_PLAYER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
 								
 				return true;
 			}
@@ -3576,7 +3576,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_UID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_KICK_PLAYER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
 								
 				return true;
 			}
@@ -3600,7 +3600,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				  
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_KICK_PLAYER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
 								
 				return true;
 			}
@@ -3612,7 +3612,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 2;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
 				
 				return true;
 			}
@@ -3624,7 +3624,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 4;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
 				
 				return true;
 			}
@@ -3638,7 +3638,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 				return true;
 			}
@@ -3652,7 +3652,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 				return true;
 			}
@@ -3665,7 +3665,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 				return true;
 			}
@@ -3678,7 +3678,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetValue	= int.Parse( splits[1] );
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int) EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
+					, (int) csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
 
 				return true;
 			}
@@ -3704,7 +3704,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet . iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int) EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
+					, (int) csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
 
 				return true;
 			}
@@ -3717,7 +3717,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet . iSpecialStateFlag = 1;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
 				
 				return true;
 			}
@@ -3733,7 +3733,7 @@ public partial class CnGuiChat : MonoBehaviour{
 					sP_CL2FE_REQ_ITEM_MOVE _sqMove = (sP_CL2FE_REQ_ITEM_MOVE)_sEvent[0];
 					Logger.Log("Send EquipItem");
 					cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)),
-										(int)EClientPacketID.P_CL2FE_REQ_ITEM_MOVE, _sqMove);
+										(int)csDefines.P_CL2FE_REQ_ITEM_MOVE, _sqMove);
 				}
 				
 				return true;
@@ -3755,7 +3755,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3771,7 +3771,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3788,7 +3788,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3804,7 +3804,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				return true;
 			}
 			
@@ -3829,7 +3829,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3855,7 +3855,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 					
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 
 				return true;
 			}
@@ -3914,13 +3914,13 @@ public partial class CnGuiChat : MonoBehaviour{
 			case ("/chnum"):
 			{
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_CHANNEL_NUM))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_CHANNEL_NUM, new sP_CL2FE_REQ_PC_CHANNEL_NUM());
+					, (int)csDefines.P_CL2FE_REQ_PC_CHANNEL_NUM, new sP_CL2FE_REQ_PC_CHANNEL_NUM());
 				return true;
 			}
 			case ("/chinfo"):
 			{
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_CHANNEL_INFO))
-					, (int)EClientPacketID.P_CL2FE_REQ_CHANNEL_INFO, new sP_CL2FE_REQ_CHANNEL_INFO());
+					, (int)csDefines.P_CL2FE_REQ_CHANNEL_INFO, new sP_CL2FE_REQ_CHANNEL_INFO());
 				return true;
 			}
 			case ("/chwarp"):
@@ -3931,7 +3931,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iWarpType = 0;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_CHANNEL))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_WARP_CHANNEL, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_WARP_CHANNEL, packet);
 				return true;
 			}
 			case ("/shwarp"):
@@ -4001,7 +4001,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetRateValue = iSetValue;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_REWARD_RATE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_REWARD_RATE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_REWARD_RATE, packet);
 					
 				return true;
 			}
@@ -4037,7 +4037,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetRateValue = iSetValue;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_REWARD_RATE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_REWARD_RATE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_REWARD_RATE, packet);
 					
 				return true;
 			}
@@ -4203,7 +4203,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			packet.iSetValue	= myowstatus. iMaxFusionMatter;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 			yield return new WaitForSeconds(0.5f);
 		}

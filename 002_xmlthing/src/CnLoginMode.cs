@@ -463,7 +463,7 @@ public class CnLoginMode : MonoBehaviour
 			csSocketData socketData = new csSocketData();
 			// The packet is sized from the marshalled layout of sP_CL2LS_REQ_LOGIN, so that
 			// struct's field layout must match what the login server expects.
-			socketData.InitPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)H2C.ReqLogin );
+			socketData.InitPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)csDefines.P_CL2LS_REQ_LOGIN );
 			socketData.SetStruct( (object)sendPacket, 0 );
 				
 			controlEvent[0] = socketData; 
@@ -511,7 +511,7 @@ public class CnLoginMode : MonoBehaviour
             }
 
             csSocketData socketData = new csSocketData();
-            socketData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)H2C.ReqLogin);
+            socketData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)csDefines.P_CL2LS_REQ_LOGIN);
             socketData.SetStruct((object)sendPacket, 0);
 
             controlEvent[0] = socketData;
@@ -532,7 +532,7 @@ public class CnLoginMode : MonoBehaviour
 		{
 			switch( rcvData.GetPacketType() )
 			{
-			case (int)C2H.RepLoginSucc:
+			case (int)csDefines.P_LS2CL_REP_LOGIN_SUCC:
 			{
 				sP_LS2CL_REP_LOGIN_SUCC success = rcvData.GetStructT<sP_LS2CL_REP_LOGIN_SUCC>(0);
                 CnGuiChat.bChatAllowed = (success.iChatEnabled == 1);
@@ -671,7 +671,7 @@ public class CnLoginMode : MonoBehaviour
 			}
 			break;
 			
-			case (int)C2H.RepLoginFail:
+			case (int)csDefines.P_LS2CL_REP_LOGIN_FAIL:
 			{
 				sP_LS2CL_REP_LOGIN_FAIL fail = rcvData.GetStructT<sP_LS2CL_REP_LOGIN_FAIL>(0);
 				szID = fail.szID;
@@ -763,7 +763,7 @@ public class CnLoginMode : MonoBehaviour
 	{
 		sP_CL2LS_REQ_PC_EXIT_DUPLICATE request = new sP_CL2LS_REQ_PC_EXIT_DUPLICATE ();
 		request.szID = szID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_PC_EXIT_DUPLICATE)), (int)H2C.ReqPCExitDuplicate, request);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_PC_EXIT_DUPLICATE)), (int)csDefines.P_CL2LS_REQ_PC_EXIT_DUPLICATE, request);
 		if (bWebLogin)
 		{
 			// Blocks the main thread for 1.5 s so the duplicate-exit request can take effect

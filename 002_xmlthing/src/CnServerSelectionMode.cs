@@ -61,7 +61,7 @@ public class CnServerSelectionMode : MonoBehaviour
 		// timer is then reset to 0, so the period is 60 seconds plus up to one frame.
 		if(fTimer > 60f)
 		{
-			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
+			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)csDefines.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
 			fTimer = 0;
 		}
 	}
@@ -85,7 +85,7 @@ public class CnServerSelectionMode : MonoBehaviour
 		// replaced.
 		myEvent												= new cnEvent( ( int )Scenes.Server, ( int )SceneInit.LoginProcess );
 
-		cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
+		cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)csDefines.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
 
 		Logger.Log("sP_CL2LS_REQ_SHARD_LIST_INFO");
 
@@ -102,7 +102,7 @@ public class CnServerSelectionMode : MonoBehaviour
 			
 			switch(uPacketType)
 			{
-			case (int)EP_PACKET_TYPE.P_LS2CL_REP_SHARD_LIST_INFO_SUCC:
+			case (int)csDefines.P_LS2CL_REP_SHARD_LIST_INFO_SUCC:
 				{
 					sP_LS2CL_REP_SHARD_LIST_INFO_SUCC packet = moSockData.GetStructT<sP_LS2CL_REP_SHARD_LIST_INFO_SUCC>(0);
 
@@ -147,7 +147,7 @@ public class CnServerSelectionMode : MonoBehaviour
 			// The selected server index is narrowed to sbyte, so values above 127 wrap to negative
 			// numbers.
 			ccps.ServerNum = (sbyte)guiSSelection.iServerSelected;
-			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SERVER_SELECT, ccps );
+			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)csDefines.P_CL2LS_REQ_SERVER_SELECT, ccps );
 		}
 		else
 		{
@@ -174,7 +174,7 @@ public class CnServerSelectionMode : MonoBehaviour
 
 			sP_CL2LS_REQ_SERVER_SELECT ccps = new sP_CL2LS_REQ_SERVER_SELECT();
 			ccps.ServerNum = (sbyte)guiSSelection.iServerSelected;
-			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SERVER_SELECT, ccps );
+			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)csDefines.P_CL2LS_REQ_SERVER_SELECT, ccps );
 		}
 	}
 	

@@ -1499,6 +1499,72 @@ public struct csDefines
 		+ CL2FE
 		+ 170;
 
+	// ids the callers use that had no definition, numbered on after the last one
+	public const uint P_CL2FE_REQ_PC_NEW_TICK =
+		0
+		+ CL2FE
+		+ 171;
+
+	public const uint P_CL2FE_REQ_PC_NEW_JUMP =
+		0
+		+ CL2FE
+		+ 172;
+
+	public const uint P_CL2FE_REQ_PC_NEW_RUN =
+		0
+		+ CL2FE
+		+ 173;
+
+	public const uint P_CL2FE_REQ_PC_NEW_COM_JUMP =
+		0
+		+ CL2FE
+		+ 174;
+
+	public const uint P_CL2FE_REQ_PC_NEW_COM_RUN =
+		0
+		+ CL2FE
+		+ 175;
+
+	public const uint P_CL2FE_REQ_PC_NEW_COM_ATTACK_WEAPON =
+		0
+		+ CL2FE
+		+ 176;
+
+	public const uint P_CL2FE_REQ_PC_NEW_COM_END =
+		0
+		+ CL2FE
+		+ 177;
+
+	public const uint P_CL2FE_REQ_PC_NEW_INV_END =
+		0
+		+ CL2FE
+		+ 178;
+
+	public const uint P_CL2FE_REQ_PC_NEW_X2_END =
+		0
+		+ CL2FE
+		+ 179;
+
+	public const uint P_CL2FE_REQ_PC_NEW_WORLD_MOVE_END =
+		0
+		+ CL2FE
+		+ 180;
+
+	public const uint P_CL2FE_REQ_PC_NEW_POTION_GO =
+		0
+		+ CL2FE
+		+ 181;
+
+	public const uint P_CL2FE_REQ_PC_NEW_GOOD_BAD =
+		0
+		+ CL2FE
+		+ 182;
+
+	public const uint P_CL2FE_REQ_PC_NEW_POTION_USE =
+		0
+		+ CL2FE
+		+ 183;
+
 
 	/// <summary>
 	/// FE2CL numbering starts at 0, and 0 is the error message. With its tag, this ID is
@@ -2901,6 +2967,172 @@ public struct csDefines
 		+ FE2CL
 		+ 308;
 
+	// ids the callers use that had no definition, numbered on after the last one
+	public const uint P_FE2CL_ANNOUNCE_MSG2 =
+		0
+		+ FE2CL
+		+ 309;
+
+	public const uint P_FE2CL_NANO_SKILL_USE_SUCC1 =
+		0
+		+ FE2CL
+		+ 310;
+
+	public const uint P_FE2CL_PC_GROUP_MEMBER_STATE =
+		0
+		+ FE2CL
+		+ 311;
+
+	public const uint P_FE2CL_PC_GROUP_BUFF_UPDATE =
+		0
+		+ FE2CL
+		+ 312;
+
+	public const uint P_FE2CL_REP_EP_RACE_TIMEUP =
+		0
+		+ FE2CL
+		+ 313;
+
+	public const uint P_FE2CL_REP_INVENTORY_FULL =
+		0
+		+ FE2CL
+		+ 314;
+
+	public const uint P_FE2CL_REP_NANO_UNEQUIP_FAIL =
+		0
+		+ FE2CL
+		+ 315;
+
+	public const uint P_FE2CL_REP_NANO_ACTIVE_FAIL =
+		0
+		+ FE2CL
+		+ 316;
+
+	public const uint P_FE2CL_REP_PC_BARKER_MODE_START_SUCC =
+		0
+		+ FE2CL
+		+ 317;
+
+	public const uint P_FE2CL_REP_PC_BARKER_MODE_START_FAIL =
+		0
+		+ FE2CL
+		+ 318;
+
+	public const uint P_FE2CL_REP_RECV_BUDDY_FREECHAT_MESSAGE =
+		0
+		+ FE2CL
+		+ 319;
+
+	public const uint P_FE2CL_REP_RECV_BUDDY_MENUCHAT_MESSAGE =
+		0
+		+ FE2CL
+		+ 320;
+
+	public const uint P_FE2CL_REP_PC_BUDDY_WARP_SUCC =
+		0
+		+ FE2CL
+		+ 321;
+
+	public const uint P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_SUCC =
+		0
+		+ FE2CL
+		+ 322;
+
+	public const uint P_FE2CL_REP_PC_BUDDY_EMAIL_FAIL =
+		0
+		+ FE2CL
+		+ 323;
+
+	public const uint P_FE2CL_REP_PC_BUDDY_EMAIL_SUCC =
+		0
+		+ FE2CL
+		+ 324;
+
+	public const uint P_FE2CL_REP_PC_BUDDY_BLOCK_LIST_FAIL =
+		0
+		+ FE2CL
+		+ 325;
+
+	public const uint P_FE2CL_REP_PC_BUDDY_BLOCK_LIST_SUCC =
+		0
+		+ FE2CL
+		+ 326;
+
+	public const uint P_FE2CL_REP_PC_BUDDY_CHANNEL_INFO =
+		0
+		+ FE2CL
+		+ 327;
+
+	public const uint P_FE2CL_REP_PC_BUDDY_CHANNEL_NUM =
+		0
+		+ FE2CL
+		+ 328;
+
+	public const uint P_FE2CL_REP_PC_IL_COMBINATE_SUCC =
+		0
+		+ FE2CL
+		+ 329;
+
+	public const uint P_FE2CL_REP_PC_IL_COMBINATE_FAIL =
+		0
+		+ FE2CL
+		+ 330;
+
+	public const uint P_FE2CL_REP_PC_IL_COMBINATE_FAIL_CLIENT =
+		0
+		+ FE2CL
+		+ 331;
+
+	public const uint P_FE2CL_REP_PC_RECOVERY_RETURN_CURRENT_MISSION_MAP =
+		0
+		+ FE2CL
+		+ 332;
+
+	public const uint P_FE2CL_REP_PC_SPECIAL_STATE_SWITCH_FAIL =
+		0
+		+ FE2CL
+		+ 333;
+
+	public const uint P_FE2CL_REP_PC_TRACK_TRANSPORTATION =
+		0
+		+ FE2CL
+		+ 334;
+
+	public const uint P_FE2CL_REP_PC_APPEARANCE_CHANGE_SUCC =
+		0
+		+ FE2CL
+		+ 335;
+
+	public const uint P_FE2CL_REP_PC_APPEARANCE_CHANGE_FAIL =
+		0
+		+ FE2CL
+		+ 336;
+
+	public const uint P_FE2CL_REP_PC_SHAPE_CHANGE_FAIL =
+		0
+		+ FE2CL
+		+ 337;
+
+	public const uint P_FE2CL_REP_PC_BANK_OPEN_FAIL_RUNNING_EVENT =
+		0
+		+ FE2CL
+		+ 338;
+
+	public const uint P_FE2CL_REP_PC_BANK_OPEN_FAIL_ALREADY_OPEN =
+		0
+		+ FE2CL
+		+ 339;
+
+	public const uint P_FE2CL_REP_PC_ITEM_MOVE_FAIL =
+		0
+		+ FE2CL
+		+ 340;
+
+	public const uint P_FE2CL_REP_PC_ITEM_DELETE_FAIL =
+		0
+		+ FE2CL
+		+ 341;
+
 	/// <summary>
 	/// LS2CL numbering starts at 1.
 	/// </summary>
@@ -2975,6 +3207,29 @@ public struct csDefines
 		0
 		+ LS2CL
 		+ 25;
+
+	//-------------------------------------------------------------------
+	// 워프 위치 플래그 (aWyvernLocationFlag) 관련
+	//-------------------------------------------------------------------
+	public const uint MAPNUM_BUFSIZ = 2;		// aWyvernLocationFlag 는 long 2개 (SizeConst = 2)
+
+	// 공격 결과 iHitFlag 의 옵션 비트 (낮은 비트는 eHitFlag)
+	public enum AttackResOpt : byte
+	{
+		ATTACK_RESOPT_BOMBSTYLE = 0x40,
+	}
+
+	// sP_FE2CL_REP_EP_RACE_START_FAIL.iErrorCode
+	public enum EP_RESPONES_ERROE_CODE
+	{
+		EP_RESPONSE_RUN_ALREADY_RUNNING = 1,
+	}
+
+	// sP_CL2FE_REQ_PC_WARP_CHANNEL.iWarpType (0 is a plain channel warp)
+	public enum CHANNELNUM_WARP_TYPE : byte
+	{
+		CHANNELNUM_WARP_INSTANCE_MAP = 1,
+	}
 
 	private byte reserved;
 

@@ -263,32 +263,32 @@ class EmailMode : MonoBehaviour
         Logger.Log("ReceivePacket " + packet.GetPacketType());
         switch (packet.GetPacketType())
         {
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_NEW_EMAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_NEW_EMAIL:
                 funcP_FE2CL_REP_PC_NEW_EMAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_READ_EMAIL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_READ_EMAIL_SUCC:
                 funcP_FE2CL_REP_PC_READ_EMAIL_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_READ_EMAIL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_READ_EMAIL_FAIL:
                 funcP_FE2CL_REP_PC_READ_EMAIL_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC:
                 funcP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL:
                 funcP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_MOVE_SUCC:
+            case (uint)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC:
                 // After an item move, the money display is refreshed and the open email is redrawn
                 // from the cached curEmailsucc.
                 send = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Money);
@@ -296,30 +296,30 @@ class EmailMode : MonoBehaviour
                 EmailList.UserReadEmail(curEmailsucc);
                 myEvent.iReturn = 1;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_MOVE_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_MOVE_FAIL:
                 myEvent.iReturn = 1;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_DELETE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_DELETE_SUCC:
                 myEvent.iReturn = 1;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_DELETE_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_DELETE_FAIL:
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_SUCC:
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_FAIL:
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DELETE_EMAIL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_SUCC:
                 funcP_FE2CL_REP_PC_DELETE_EMAIL_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DELETE_EMAIL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_FAIL:
                 funcP_FE2CL_REP_PC_DELETE_EMAIL_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_SEND_EMAIL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_SEND_EMAIL_SUCC:
                 funcP_FE2CL_REP_PC_SEND_EMAIL_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
@@ -330,36 +330,36 @@ class EmailMode : MonoBehaviour
                 NewEmail.bMailSend = false;
                 EmailList.ComEmail();
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_SEND_EMAIL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_SEND_EMAIL_FAIL:
                 funcP_FE2CL_REP_PC_SEND_EMAIL_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 NewEmail.bMailSend = false;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC:
                 Logger.Log("item succ");
                 funcP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL:
                 Logger.Log("item fail");
                 funcP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC:
                 Logger.Log("candy succ");
                 funcP_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL:
                 funcP_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL:
                 // Error 1 means the inventory is full and error 5 means a scroll limit was
                 // reached, as the existing comments say. Any other code is shown with its raw
                 // number.
@@ -388,7 +388,7 @@ class EmailMode : MonoBehaviour
                 }
                 break;
 
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC:
                 sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC succ = packet.GetStructT<sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC>(0);
                 // All four attachment slots are cleared in the cached email so the redrawn email
                 // shows no items left to collect.
@@ -516,7 +516,7 @@ class EmailMode : MonoBehaviour
         iCurPage = send.iPageNum;
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST)),
-                  (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
+                  (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
 
 
         Send(true);
@@ -570,7 +570,7 @@ class EmailMode : MonoBehaviour
 		send.iEmailIndex = (long)recEvent[0];
 
 		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_READ_EMAIL)),
-						  (uint)PACKET_ID.P_CL2FE_REQ_PC_READ_EMAIL, send);
+						  (uint)csDefines.P_CL2FE_REQ_PC_READ_EMAIL, send);
 
 		Send(true);
 		recEvent.iReturn = 1;	
@@ -596,7 +596,7 @@ class EmailMode : MonoBehaviour
         sendBuddy.iBuddySlot = (sbyte)send[1];
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)),
-            (uint)PACKET_ID.P_CL2FE_REQ_REMOVE_BUDDY, sendBuddy);
+            (uint)csDefines.P_CL2FE_REQ_REMOVE_BUDDY, sendBuddy);
     }
 
 
@@ -632,7 +632,7 @@ class EmailMode : MonoBehaviour
         Logger.Log("ArrangeItem " + iIndex + " " + send.iEmailItemSlot + " " + send.iSlotNum);
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM)),
-             (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM, send);
+             (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM, send);
     }
 
 
@@ -647,7 +647,7 @@ class EmailMode : MonoBehaviour
             sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL sendEmail = new sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL();
             sendEmail.iEmailIndex = curEmailsucc.iEmailIndex;
             cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL)),
-                 (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL, sendEmail);
+                 (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL, sendEmail);
             Send(true);
         }
         else
@@ -667,7 +667,7 @@ class EmailMode : MonoBehaviour
         sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY send = new sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY();
         send.iEmailIndex = curEmailsucc.iEmailIndex;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY)),
-             (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_CANDY, send);
+             (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_CANDY, send);
         Send(true);
 
         recEvent.iReturn = 1;
@@ -692,7 +692,7 @@ class EmailMode : MonoBehaviour
 
         send.iEmailIndexArray[0] = curEmailsucc.iEmailIndex;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DELETE_EMAIL)),
-           (uint)PACKET_ID.P_CL2FE_REQ_PC_DELETE_EMAIL, send);
+           (uint)csDefines.P_CL2FE_REQ_PC_DELETE_EMAIL, send);
         Send(true);
     }
 
@@ -787,7 +787,7 @@ class EmailMode : MonoBehaviour
         send.szContent = (string)recEvent[3];
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SEND_EMAIL)),
-           (uint)PACKET_ID.P_CL2FE_REQ_PC_SEND_EMAIL, send);
+           (uint)csDefines.P_CL2FE_REQ_PC_SEND_EMAIL, send);
 
         Send(true);
 
@@ -896,7 +896,7 @@ class EmailMode : MonoBehaviour
         send.iPageNum = (sbyte)iCurPage;
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST)),
-                  (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
+                  (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
     }
 
     /// <summary>
@@ -1166,7 +1166,7 @@ class EmailMode : MonoBehaviour
         popup.iSlotNum = iDeleteItem;
         popup.eIL = eItemLocation.eIL_Inven;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)),
-            (uint)PACKET_ID.P_CL2FE_REQ_PC_ITEM_DELETE, popup);
+            (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, popup);
         Send(true);
     }
     #endregion
@@ -1195,7 +1195,7 @@ class EmailMode : MonoBehaviour
         sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM send;
         send.iItemSlot = iHammerItem;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)),
-                    (uint)PACKET_ID.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, send);
+                    (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, send);
         Send(true);
     }
     #endregion

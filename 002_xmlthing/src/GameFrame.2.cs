@@ -82,7 +82,7 @@ public partial class GameFrame : MonoBehaviour
                 p.iPC_ID               = mystatus.iID;
                 p.iSpecialStateFlag   |= (int)CN_SPECIAL_STATE_FLAG__eCN_SPECIAL_STATE_FLAG.CN_SPECIAL_STATE_FLAG__INVISIBLE;
                 // send
-                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), fe.eCL2FE.REQ_PC_SPECIAL_STATE_SWITCH, p);
+                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, p);
             }
         }
 
@@ -167,7 +167,7 @@ public partial class GameFrame : MonoBehaviour
                 p.iPC_ID = mystatus.iID;
                 p.iSpecialStateFlag |= (int)CN_SPECIAL_STATE_FLAG__eCN_SPECIAL_STATE_FLAG.CN_SPECIAL_STATE_FLAG__INVISIBLE;
                 // send
-                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), fe.eCL2FE.REQ_PC_SPECIAL_STATE_SWITCH, p);
+                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, p);
             }
         }
 
@@ -232,7 +232,7 @@ public partial class GameFrame : MonoBehaviour
             // Send fe with cs mode
             sP_CL2FE_REQ_PC_COMBAT_BEGIN p = new sP_CL2FE_REQ_PC_COMBAT_BEGIN();
             p.iPC_ID = mystatus.iID;
-            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_BEGIN)), fe.eCL2FE.REQ_PC_COMBAT_BEGIN, p);
+            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_BEGIN)), csDefines.P_CL2FE_REQ_PC_COMBAT_BEGIN, p);
         }
 
         // Set End combat condition command
@@ -253,7 +253,7 @@ public partial class GameFrame : MonoBehaviour
             // Send fe
             sP_CL2FE_REQ_PC_COMBAT_END p = new sP_CL2FE_REQ_PC_COMBAT_END();
             p.iPC_ID = mystatus.iID;
-            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)), fe.eCL2FE.REQ_PC_COMBAT_END, p);
+            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)), csDefines.P_CL2FE_REQ_PC_COMBAT_END, p);
 
             return 1;
         }
@@ -298,7 +298,7 @@ public partial class GameFrame : MonoBehaviour
         {
             sP_CL2FE_REQ_PC_EXIT p = new sP_CL2FE_REQ_PC_EXIT();
             p.iID = mystatus.iID;
-            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), fe.eCL2FE.REQ_PC_EXIT, p);
+            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), csDefines.P_CL2FE_REQ_PC_EXIT, p);
             bTimeOut = true;
             // message - info
             cnSystemMessageElement.Type msgType = cnSystemMessageElement.Type.eMsg_Ok;

@@ -16,8 +16,8 @@ public partial class GameFrame : MonoBehaviour
         switch (sSocketData.GetPacketType())
         {
 			
-            case (uint)csDefines.P_FE2CL_DUPLICATE_OUT:
-            case (uint)csDefines.P_LS2CL_DUPLICATE_OUT:
+            case (uint)csDefines.P_FE2CL_REP_PC_EXIT_DUPLICATE:
+            case (uint)csDefines.P_LS2CL_REP_PC_EXIT_DUPLICATE:
 			{
 				cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok,
                                                             this.gameObject, "DuplicateOut", "", "This account has been logged in from another location. This connection has been ended.");
@@ -1523,7 +1523,7 @@ public partial class GameFrame : MonoBehaviour
 
                 break;
             }
-            case (uint)csDefines.P_FE2CL_PC_ROCKET_STYLE_FIRE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC:
             {
                 sP_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC bsc = sSocketData.GetStructT<sP_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC>(0);
 
@@ -1546,7 +1546,7 @@ public partial class GameFrame : MonoBehaviour
 
                 break;
             }
-            case (uint)csDefines.P_FE2CL_PC_GRENADE_STYLE_FIRE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC:
             {
                 sP_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC gsc = sSocketData.GetStructT<sP_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC>(0);
 
@@ -1967,7 +1967,7 @@ public partial class GameFrame : MonoBehaviour
 				break;
 			}
 
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_ON_SUCC:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_ON_SUCC:
             {
 				Transform player2 = UserContainer.GetPlayer();
                 cnOwnAvatarStatus ownAvatarStatus = player2.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
@@ -2010,13 +2010,13 @@ public partial class GameFrame : MonoBehaviour
 				SoundUtil.Playsound("Vehicle_GetOn");
                 break;
             }
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_ON_FAIL:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_ON_FAIL:
             {
 				cnSystemMessageManager.SetFocusOUt(false);
                 break;
             }
 
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_OFF_SUCC:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_OFF_SUCC:
             {
 				Transform player2 = UserContainer.GetPlayer();
                 cnAvatarAnimation anim = player2.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
@@ -2059,7 +2059,7 @@ public partial class GameFrame : MonoBehaviour
 				SoundUtil.Playsound("Vehicle_GetOff");
                 break;
             }
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_OFF_FAIL:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_OFF_FAIL:
             {
 				cnSystemMessageManager.SetFocusOUt(false);
                 break;
@@ -2259,8 +2259,8 @@ public partial class GameFrame : MonoBehaviour
 				sP_FE2CL_PC_EQUIP_CHANGE pc = sSocketData.GetStructT<sP_FE2CL_PC_EQUIP_CHANGE>(0);
 				Logger.Log("... GameFrame: Recv'd EQUIP_CHANGE");
 
-				int eventid = (int)csDefines.PLAYER_EVENT_SLOT;
-				int caseid = (int)csDefines.PLAYER_EVENT_CASE.EQUIP_ITEMS;
+				int eventid = (int)UserContainer.FuncType.SendToElement;
+				int caseid = (int)UserMoveController.FuncType.EquipChange;
 
 				Status s = UserContainer.GetPlayerStatus();
 				if ((bool)s)
@@ -2269,8 +2269,8 @@ public partial class GameFrame : MonoBehaviour
 					if (pc.iPC_ID == s.iID)
 					{
 						Logger.Log("The server has requested an EQUIP_CHANGE for the current user, altering event params.");
-						eventid = (int)csDefines.PLAYER_EVENT_SLOT_OWN;
-						caseid = (int)csDefines.PLAYER_EVENT_CASE.EQUIP_ITEMS;
+						eventid = (int)UserContainer.FuncType.SendToPlayer;
+						caseid = (int)cnOwnAvatarStatus.FuncType.EquipItem;
 					}
 				}
 
@@ -2408,7 +2408,7 @@ public partial class GameFrame : MonoBehaviour
 				break;
             }
 			
-			case (uint)csDefines.NPPACKET.FE2CL_REP_REGIST_RXCOM:
+			case (uint)csDefines.P_FE2CL_REP_REGIST_RXCOM:
 			{
 				sP_FE2CL_REP_REGIST_RXCOM pak = sSocketData.GetStructT<sP_FE2CL_REP_REGIST_RXCOM>(0);
 				int prevrx = myowstatus.iRXCom;
@@ -3229,7 +3229,7 @@ public partial class GameFrame : MonoBehaviour
 				}
                 break;
             }
-            case (uint)csDefines.P_FE2CL_PC_ITEM_USE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_USE_SUCC:
                 {
 				
 				

@@ -18,7 +18,7 @@ public partial class GameFrame : MonoBehaviour
 		// what the server expects.
 		int iSize = Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_JOIN));
 
-		cnEvent.SendPacket(iSize, (int)ePacketID.CL2FE_REQ_PC_GROUP_JOIN, structSend);
+		cnEvent.SendPacket(iSize, (int)csDefines.P_CL2FE_REQ_PC_GROUP_JOIN, structSend);
 	}
 
 	void BuddyAccept(object obj)
@@ -29,7 +29,7 @@ public partial class GameFrame : MonoBehaviour
 
 		int iSize = Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY));
 
-		cnEvent.SendPacket(iSize, (int)ePacketID.CL2FE_REQ_ACCEPT_MAKE_BUDDY, structSend);
+		cnEvent.SendPacket(iSize, (int)csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY, structSend);
 	}
 
 	// trade
@@ -62,7 +62,7 @@ public partial class GameFrame : MonoBehaviour
 			structSend.iID_To = rep.iID_To;
 			structSend.iID_Request = s.iID;
 			
-			cnEvent.SendPacket (Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT)), (int)ePacketID.CL2FE_REQ_PC_TRADE_OFFER_ABORT, structSend);
+			cnEvent.SendPacket (Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT)), (int)csDefines.P_CL2FE_REQ_PC_TRADE_OFFER_ABORT, structSend);
 		}
 		else
 		{
@@ -71,7 +71,7 @@ public partial class GameFrame : MonoBehaviour
 			structSend.iID_To = rep.iID_To;
 			structSend.iID_Request = s.iID;
 			
-			cnEvent.SendPacket (Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER_ACCEPT)), (int)ePacketID.CL2FE_REQ_PC_TRADE_OFFER_ACCEPT, structSend);
+			cnEvent.SendPacket (Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER_ACCEPT)), (int)csDefines.P_CL2FE_REQ_PC_TRADE_OFFER_ACCEPT, structSend);
 		
 
 			// Interaction mode switches to Trade only after the accept packet has gone out.
@@ -82,7 +82,7 @@ public partial class GameFrame : MonoBehaviour
 			
 			// chatting gui 를 trading gui로 바꿈			
 			cnevent = new cnEvent((int)eEvent_ID.GUI, (int)eEvent_TYPE_GUI.DRAW, (int)eEVENT_OBJECT_GUI_DRAW.CHATTING);
-			cnEvent.SendEvent(cnevent, (int)ePacketID.FE2CL_REP_PC_TRADE_OFFER_SUCC, rep);
+			cnEvent.SendEvent(cnevent, (int)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, rep);
 		}
 		
 	}
@@ -112,7 +112,7 @@ public partial class GameFrame : MonoBehaviour
 		structSend.iID_To = rep.iID_To;
 		structSend.iID_Request = s.iID;
 
-		cnEvent.SendPacket (Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER_REFUSAL)), (int)ePacketID.CL2FE_REQ_PC_TRADE_OFFER_REFUSAL, structSend);
+		cnEvent.SendPacket (Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER_REFUSAL)), (int)csDefines.P_CL2FE_REQ_PC_TRADE_OFFER_REFUSAL, structSend);
 
 		Logger.Log("TradeOffer_Refusal");
 	}
@@ -297,7 +297,7 @@ public partial class GameFrame : MonoBehaviour
 		// packet types not matched below.
 		int iStyle = 1;
 
-		if(iPacketType == (int)ePacketID.FE2CL_NANO_SKILL_USE_SUCC || iPacketType == (int)ePacketID.FE2CL_NANO_SKILL_USE) // 주로 자나노의 기본공격 스킬이 사용된 거. 
+		if(iPacketType == (int)csDefines.P_FE2CL_NANO_SKILL_USE_SUCC || iPacketType == (int)csDefines.P_FE2CL_NANO_SKILL_USE) // 주로 자나노의 기본공격 스킬이 사용된 거. 
 		{
 			sP_FE2CL_NANO_SKILL_USE_SUCC resp = data.GetStructT<sP_FE2CL_NANO_SKILL_USE_SUCC>(0);
 			offset = Marshal.SizeOf(typeof(sP_FE2CL_NANO_SKILL_USE_SUCC));
@@ -323,7 +323,7 @@ public partial class GameFrame : MonoBehaviour
 			
 
 		}
-		else if(iPacketType == (int)ePacketID.FE2CL_NPC_SKILL_HIT) // 데미지 스킬을 날리는 것. 여기서 src는 type이 NPC.
+		else if(iPacketType == (int)csDefines.P_FE2CL_NPC_SKILL_HIT) // 데미지 스킬을 날리는 것. 여기서 src는 type이 NPC.
 		{
 			// 이것은 MOB가 스킬을 사용한 경우(FE2CL_NPC_SKILL_USE) + 미사일 서버간 사용 => FE2CL_NPC_SKILL_HIT
 			sP_FE2CL_NPC_SKILL_HIT resp = data.GetStructT<sP_FE2CL_NPC_SKILL_HIT>(0);
@@ -349,7 +349,7 @@ public partial class GameFrame : MonoBehaviour
 			target = src;
 
 		}
-		else if(iPacketType == (int)ePacketID.FE2CL_NPC_BULLET_STYLE_HIT) //운맘보 파란 악취 독구름 쏘는 거...
+		else if(iPacketType == (int)csDefines.P_FE2CL_NPC_BULLET_STYLE_HIT) //운맘보 파란 악취 독구름 쏘는 거...
 		{
 			sP_FE2CL_NPC_BULLET_STYLE_HIT resp = data.GetStructT<sP_FE2CL_NPC_BULLET_STYLE_HIT>(0);
 			offset = Marshal.SizeOf(typeof(sP_FE2CL_NPC_BULLET_STYLE_HIT));
@@ -364,7 +364,7 @@ public partial class GameFrame : MonoBehaviour
 			target = src;
 
 		}
-		else if( iPacketType == (int)ePacketID.FE2CL_REP_PC_ITEM_USE_SUCC ) //자나노가 회복약 먹는 거 .
+		else if( iPacketType == (int)csDefines.P_FE2CL_REP_PC_ITEM_USE_SUCC ) //자나노가 회복약 먹는 거 .
 		{
 			sP_FE2CL_REP_PC_ITEM_USE_SUCC resp = data.GetStructT<sP_FE2CL_REP_PC_ITEM_USE_SUCC>(0);
 			offset = Marshal.SizeOf(typeof(sP_FE2CL_REP_PC_ITEM_USE_SUCC));
@@ -381,7 +381,7 @@ public partial class GameFrame : MonoBehaviour
 			src = UserContainer.SearchPlayer(iUserID);
 			target = src;
 		}
-		else if( iPacketType == (int)ePacketID.FE2CL_PC_ITEM_USE ) //아이템 사용 결과가 다른 유저에게 온 거.
+		else if( iPacketType == (int)csDefines.P_FE2CL_PC_ITEM_USE ) //아이템 사용 결과가 다른 유저에게 온 거.
 		{	
 			sP_FE2CL_PC_ITEM_USE resp = data.GetStructT<sP_FE2CL_PC_ITEM_USE>(0);
 			offset = Marshal.SizeOf(typeof(sP_FE2CL_PC_ITEM_USE));

@@ -625,7 +625,7 @@ public partial class GameFrame : MonoBehaviour
                 info = new sP_CL2FE_REQ_PC_LOADING_COMPLETE();
                 info.iPC_ID = (int)0;
 
-                cnEvent.SendPacket(Marshal.SizeOf(info),(int)FIXEDPACKET.P_CL2FE_REQ_PC_LOADING_COMPLETE,(object)info);
+                cnEvent.SendPacket(Marshal.SizeOf(info),(int)csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE,(object)info);
                 Logger.LogWarning("@@ SEND sP_CL2FE_REQ_PC_LOADING_COMPLETE  ");
 
 				if( nanoContainer ) nanoContainer.MapLoadComplet();
@@ -686,7 +686,7 @@ public partial class GameFrame : MonoBehaviour
                         sP_CL2FE_REQ_PC_EXIT packetData;
                         packetData = new sP_CL2FE_REQ_PC_EXIT();
                         packetData.iID = mystatus.iID;
-                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (int)FIXEDPACKET.P_CL2FE_REQ_PC_EXIT,
+                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (int)csDefines.P_CL2FE_REQ_PC_EXIT,
                                            (object)packetData);
                         bTimeOut = true;
                         cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)eMsgType.ERROR, "InputTimeOut","", null);

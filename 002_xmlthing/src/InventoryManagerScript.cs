@@ -703,7 +703,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 bool bEquip = false;
                 // A nano counts as equipped when its table ID appears in one of the current nano
                 // slots.
-                for (int k = 0; k < (int)csDefines.SIZEOF_CURRENT_NANO_SLOT; k++)
+                for (int k = 0; k < (int)csDefines.SIZEOF_NANO_CARRY_SLOT; k++)
                 {
                     if (ownstatus.iNanoSlot[k] == slots[i].Item.iItemTableID)
                     {

@@ -784,7 +784,7 @@ public class NanoMachineScript : MonoBehaviour
 				pkt.iNanoSlotNum = (short) curNanoInfo.iSlotNum;
 
 				csSocketData tmpPacket = new csSocketData();
-				tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP)), (int)EGU.F_CL2FE_REQ_NANO_UNEQUIP);
+				tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP)), (int)csDefines.P_CL2FE_REQ_NANO_UNEQUIP);
 				tmpPacket.SetStruct(pkt, 0);
 				
 				currentEvent[0] = tmpPacket;
@@ -802,7 +802,7 @@ public class NanoMachineScript : MonoBehaviour
 			pkt.iNanoSlotNum = (short) (iSlotNum - 1);
 			 
 			csSocketData tmpPacket = new csSocketData();
-			tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP)), (int)EGU.F_CL2FE_REQ_NANO_EQUIP);
+			tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP)), (int)csDefines.P_CL2FE_REQ_NANO_EQUIP);
 			tmpPacket.SetStruct(pkt, 0);
 			
 			currentEvent[0] = tmpPacket;
@@ -878,7 +878,7 @@ public class NanoMachineScript : MonoBehaviour
 		// Only the packet type tells them apart.
 		currentEvent = new cnEvent((int)CN_MANAGER_ID.NANO_MANAGER, (int)NanoManagerScript.FuncType.FUNC_NANO_EQUIP);
 		csSocketData tmpPacket = new csSocketData();
-		tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)), (int)EGU.F_CL2FE_REQ_NANO_TUNE);
+		tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)), (int)csDefines.P_CL2FE_REQ_NANO_TUNE);
 		tmpPacket.SetStruct(pkt, 0);
 		currentEvent[0] = tmpPacket;
 		Logger.Log("sP_CL2FE_REQ_NANO_TUNE");

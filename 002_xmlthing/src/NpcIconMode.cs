@@ -147,7 +147,7 @@ public class NpcIconMode : MonoBehaviour
                 sendevent[0] = eFadeType.WIn;
                 cnEvent.SendEvent(sendevent);
 
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_NPC)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_PC_WARP_USE_NPC, warp);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_NPC)), (int)csDefines.P_CL2FE_REQ_PC_WARP_USE_NPC, warp);
             }
         }
 
@@ -566,7 +566,7 @@ public class NpcIconMode : MonoBehaviour
             else
                 rLoc.eTT = eTransportationType.eTT_Wyvern;
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION, rLoc);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION)), (int)csDefines.P_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION, rLoc);
         }
     }
 
@@ -937,7 +937,7 @@ public class NpcIconMode : MonoBehaviour
         csSocketData evtPacket = (csSocketData)myEvent[0];
         switch(evtPacket.GetPacketType())
         {
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC:
                 {
                     sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC iTrans = evtPacket.GetStructT<sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC>(0);
                     if (iTrans.eTT == eTransportationType.eTT_Warp)
@@ -952,12 +952,12 @@ public class NpcIconMode : MonoBehaviour
                 }
                 break;
 
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_PC_TRANSPORTATION_WARP_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_SUCC:
                 EndMode();
                 myEvent.iReturn = 1;
                 break;
 
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_PC_TRANSPORTATION_WARP_FAIL:
+            case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_FAIL:
                 {
                     sP_FE2CL_REP_PC_WARP_USE_NPC_FAIL pWarp = evtPacket.GetStructT<sP_FE2CL_REP_PC_WARP_USE_NPC_FAIL>(0);
                     switch (pWarp.iErrorCode)
@@ -976,7 +976,7 @@ public class NpcIconMode : MonoBehaviour
                 }
                 break;
 
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_MISSION_ACCEPT_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_TASK_START_SUCC:
                 {
                     // Mission replies are acted on only if this menu sent the request, which sets
                     // bSendPacket. The lists are then rebuilt, so an accepted or completed mission
@@ -991,7 +991,7 @@ public class NpcIconMode : MonoBehaviour
                     }
                 }
                 break;
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_MISSION_COMPLETE_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_MISSION_COMPLETE_SUCC:
                 {
                     if (bSendPacket == true)
                     {
@@ -1441,7 +1441,7 @@ public class NpcIconMode : MonoBehaviour
 					sP_CL2FE_REQ_REGIST_RXCOM p;
 					p = new sP_CL2FE_REQ_REGIST_RXCOM();
 					p.iNPCID = iID;
-					cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_RXCOM)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REGIST_RXCOM, p);
+					cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_RXCOM)), (int)csDefines.P_CL2FE_REQ_REGIST_RXCOM, p);
                     Logger.Log("sP_CL2FE_REQ_REGIST_RXCOM" + iID);
 				}
             }
@@ -1505,7 +1505,7 @@ public class NpcIconMode : MonoBehaviour
         pOffer.iID_To = status.iID;
         pOffer.iID_Request = pOnwnStatus.iID;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_PC_TRADE_OFFER, pOffer);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER)), (int)csDefines.P_CL2FE_REQ_PC_TRADE_OFFER, pOffer);
 
         EndMode();
     }
@@ -1548,7 +1548,7 @@ public class NpcIconMode : MonoBehaviour
 
         pOffer.iID_To = status.iID;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_INVITE)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_PC_GROUP_INVITE, pOffer);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_INVITE)), (int)csDefines.P_CL2FE_REQ_PC_GROUP_INVITE, pOffer);
 
         EndMode();
     }
@@ -1600,7 +1600,7 @@ public class NpcIconMode : MonoBehaviour
         }
         else
         {
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REQUEST_MAKE_BUDDY)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REQUEST_MAKE_BUDDY, pOffer);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REQUEST_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_REQUEST_MAKE_BUDDY, pOffer);
         }
 
         EndMode();
@@ -1706,7 +1706,7 @@ public class NpcIconMode : MonoBehaviour
 			pOffer.iBuddySlot	    = (sbyte)GetBuddySlotU( status.iUniqueID );
             if (pOffer.iBuddySlot >= 0)
             {
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REMOVE_BUDDY, pOffer);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)csDefines.P_CL2FE_REQ_REMOVE_BUDDY, pOffer);
             }
 			Logger.Log("IsBlockedU");
 		} else {
@@ -1730,7 +1730,7 @@ public class NpcIconMode : MonoBehaviour
 				pOffer.iBuddyPCUID 		= status.iUniqueID;
 				pOffer.iBuddySlot	    = (sbyte)i;
 
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_BUDDY_BLOCK)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_SET_BUDDY_BLOCK, pOffer);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_BUDDY_BLOCK)), (int)csDefines.P_CL2FE_REQ_SET_BUDDY_BLOCK, pOffer);
 			}
 			else
 			{
@@ -1740,7 +1740,7 @@ public class NpcIconMode : MonoBehaviour
 				pOffer.iBlock_ID		= status.iID;
 				pOffer.iBlock_PCUID		= status.iUniqueID;
 
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_PC_BLOCK)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_SET_PC_BLOCK, pOffer);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_PC_BLOCK)), (int)csDefines.P_CL2FE_REQ_SET_PC_BLOCK, pOffer);
 			}
 		}
 

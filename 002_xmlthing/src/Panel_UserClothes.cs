@@ -1022,7 +1022,7 @@ public class Panel_UserClothes : MonoBehaviour {
 				{
 					cnEvent.SendPacket( 
 				                   	Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_VEHICLE_OFF ) ), 
-				                   	(int) packetType.CL2FE_REQ_PC_VEHICLE_OFF, 
+				                   	(int) csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, 
 				                   	new sP_CL2FE_REQ_PC_VEHICLE_OFF()
 				                   	);
 				}
@@ -1033,7 +1033,7 @@ public class Panel_UserClothes : MonoBehaviour {
 					{
 						cnEvent.SendPacket( 
 						                   	Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_VEHICLE_ON ) ), 
-						                   	(int) packetType.CL2FE_REQ_PC_VEHICLE_ON, 
+						                   	(int) csDefines.P_CL2FE_REQ_PC_VEHICLE_ON, 
 						                   	new sP_CL2FE_REQ_PC_VEHICLE_ON()
 						                   );
 					}

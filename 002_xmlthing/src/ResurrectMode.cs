@@ -76,7 +76,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		uint uiPacketType = csPacket.GetPacketType();
 		switch (uiPacketType)
 		{
-			case PACKETID.ePACKETID.UI_PC_REGEN:     // PC에게 부활하라는 명령
+			case csDefines.P_FE2CL_REP_PC_REGEN_SUCC:     // PC에게 부활하라는 명령
 				{
 					myEvent.iReturn = 1;
 
@@ -122,7 +122,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		}
 
 		csSocketData mysocket = new csSocketData();
-		mysocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN)), PACKETID.ePACKETID.UG_PC_REGEN_LAND);
+		mysocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN)), csDefines.P_CL2FE_REQ_PC_REGEN);
 		mysocket.SetStruct(myPacket);
 
 		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_Network, (int)ObserverConstants.OCEventSend);
@@ -311,7 +311,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			//강제로 비행모드 해제
 			sPacket.iPC_ID = OwnStatus.iID;
 			sPacket.iSpecialStateFlag = (int)ePC_STATE.CN_PC_STATE_INVEN;
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), PACKETID.ePACKETID.UG_PC_SPECIAL_STATE_SWITCH, sPacket);
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, sPacket);
 		}
 
 		myEvent.iReturn = 1;

@@ -258,7 +258,7 @@ public class UserContainer : MonoBehaviour
 
         csSocketData packet = new csSocketData();
         packet.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PERSIST_CHAR)),
-                    (int)EClientGameServerMessageTypes.EGAME_CL2FE_REQ_PERSIST_CHAR);
+                    (int)csDefines.P_CL2FE_REQ_PERSIST_CHAR);
         packet.SetStruct(pinfo, 0);
 
         ev[0] = packet;
@@ -276,7 +276,7 @@ public class UserContainer : MonoBehaviour
 
         csSocketData packet = new csSocketData();
         packet.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_RELOAD_CHAR)),
-                    (int)EClientGameServerMessageTypes.EGAME_CL2FE_REQ_RELOAD_CHAR);
+                    (int)csDefines.P_CL2FE_REQ_RELOAD_CHAR);
         packet.SetStruct(pinfo, 0);
 
         ev[0] = packet;

@@ -333,7 +333,7 @@ public class cnAvatarAttack : MonoBehaviour
 					pShinyContainer.ShinyEffect(397, target.position, target.rotation);
 				
 				SoundUtil.Playsound("Egg_Pickup");
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)ePACKET_ID.P_CL2FE_REQ_SHINY_PICKUP, pak);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)csDefines.P_CL2FE_REQ_SHINY_PICKUP, pak);
 				// The pickup is removed locally right after the request, so it is not requested
 				// again next frame.
 				pShinyContainer.Delete(pak.iShinyID);
@@ -876,7 +876,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 				
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -888,7 +888,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 			
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -911,7 +911,7 @@ public class cnAvatarAttack : MonoBehaviour
 				if(pmoveanim.iVehicle > 0)
 				{
 					sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 					cnFirstUseSysManager.CheckCondition(70);
 				}
@@ -925,7 +925,7 @@ public class cnAvatarAttack : MonoBehaviour
 					if(pmoveanim.iVehicle > 0)
 					{
 						sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 						cnFirstUseSysManager.CheckCondition(70);
 					}
@@ -1132,7 +1132,7 @@ public class cnAvatarAttack : MonoBehaviour
 				ItemPak.iFromSlotNum = frslot;
 				ItemPak.eTo = eItemLocation.eIL_Equip;
 				ItemPak.iToSlotNum = toslot;
-				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)ePACKET_ID.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
+				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)csDefines.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
 				
 				if(localized.WpnOverheat == eWpnOverheat.Enable)
 				{
@@ -1182,7 +1182,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(pmoveanim.iVehicle > 0)
 		{
 			sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
+			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
 		}
 		else
 		{
@@ -1190,7 +1190,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(!GameCondition.IsCoolTime(10))
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_ON Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_ON();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
 			}
 			else
 				cnSystemMessageManager.SetFocusOUt(false);
@@ -1207,7 +1207,7 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				sP_CL2FE_REQ_CHARGE_NANO_STAMINA Packetdata = new sP_CL2FE_REQ_CHARGE_NANO_STAMINA();
 				Packetdata.iPC_ID = status.iID;
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
 
 			}
 		}
@@ -1498,7 +1498,7 @@ public class cnAvatarAttack : MonoBehaviour
 				Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 				Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1532,7 +1532,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1556,7 +1556,7 @@ public class cnAvatarAttack : MonoBehaviour
 				// target ID, then its attack type. For 3 targets the size is header + 4*3*2 =
 				// header + 24 bytes. Target i's ID goes at header + 8*i and its type at header +
 				// 8*i + 4.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1590,7 +1590,7 @@ public class cnAvatarAttack : MonoBehaviour
 
 				// The NPC-only packet is the fixed header followed by one 4-byte ID per target.
 				// For 3 targets that is header + 12 bytes.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 	
 
@@ -1668,7 +1668,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1700,7 +1700,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 			
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1720,7 +1720,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				// This uses the same layout as the normal attack: header, then an ID/type pair of
 				// 8 bytes per target.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1752,7 +1752,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				Newpacket.iNPCCnt = pcnpcTargetList.iCount;
 				
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 				
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -2235,7 +2235,7 @@ public class cnAvatarAttack : MonoBehaviour
 						// The nano skill packet is the header plus one 4-byte ID per target, up to
 						// the skill's m_iTargetNumber. With 5 found and a limit of 3, only the
 						// first 3 IDs are written.
-						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)ePACKET_ID.P_CL2FE_REQ_NANO_SKILL_USE);
+						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)csDefines.P_CL2FE_REQ_NANO_SKILL_USE);
 
 						packet.SetStruct(cltpak, 0);
 						

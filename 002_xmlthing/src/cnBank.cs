@@ -62,7 +62,7 @@ class cnBank : MonoBehaviour {
 			req.ChestItem.iType = (short)entity.Item.iItemType;
 			req.ChestItem.iTimeLimit = 0;
 			req.eIL = eItemLocation.eIL_Inven;
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)PACKET_ID.C_FE_REQ_ITEM_CHEST_OPEN, req);
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)csDefines.P_CL2FE_REQ_ITEM_CHEST_OPEN, req);
 			// Locks the panels until the server replies. ReceivePacket clears the lock on the
 			// chest-open success packet or the listed numeric packet IDs.
 			Send(true);
@@ -153,7 +153,7 @@ class cnBank : MonoBehaviour {
 			return;
 		
 		switch (sockdata.GetPacketType()) {
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_SUCC: { // 보관함 오픈 성공
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_SUCC: { // 보관함 오픈 성공
 			sP_FE2CL_REP_PC_BANK_OPEN_SUCC readData = sockdata.GetStructT<sP_FE2CL_REP_PC_BANK_OPEN_SUCC>(0);			
 			cnEvent vEvent2 = new cnEvent((int)Servers.CN_INVENTORY, (int)Func_Inventory.GetSlotEntity, 4);
 			// This fills the bank slots from the server's aBank array.
@@ -175,18 +175,18 @@ class cnBank : MonoBehaviour {
 			}
 		}
 		break;
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_FAIL: // 보관함 오픈 실패
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_FAIL: // 보관함 오픈 실패
 			// Every open failure closes the screen and restores the cursor.
 			BankOut(); 
 			break;
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_FAIL_RUNNING_EVENT: // 뛰고 있는 이벤트 때문에 실패
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_FAIL_RUNNING_EVENT: // 뛰고 있는 이벤트 때문에 실패
 			BankOut(); 
 			break;			
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_FAIL_ALREADY_OPEN: // 이미 사용 중
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_FAIL_ALREADY_OPEN: // 이미 사용 중
 			BankOut(); 
 			break;
 		
-		case (uint)PACKET_ID.P_FE2CL_PC_ITEM_MOVE_SUCC: {
+		case (uint)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC: {
 			sP_FE2CL_PC_ITEM_MOVE_SUCC readData = sockdata.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);
 			cnEvent vEvent = new cnEvent(11, 1);
 			// The move is applied locally only after the server confirms it. The request itself
@@ -195,7 +195,7 @@ class cnBank : MonoBehaviour {
 			Send(false);
 		}
 		break;
-		case (uint)PACKET_ID.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC:
+		case (uint)csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC:
 			// 경고창 제거
 			Logger.Log("csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC");
 			Send(false);
@@ -234,7 +234,7 @@ class cnBank : MonoBehaviour {
 		if (entity == null)
 			return;
 
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)), (uint)PACKET_ID.C_FE_REQ_ITEM_MOVE, itemInfo);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)), (uint)csDefines.P_CL2FE_REQ_ITEM_MOVE, itemInfo);
 		myevent.iReturn = 1;
 		Send(true);
 	}
@@ -271,7 +271,7 @@ class cnBank : MonoBehaviour {
 		// Send a packet to the server requesting a bank open
 		sP_CL2FE_REQ_PC_BANK_OPEN req = new sP_CL2FE_REQ_PC_BANK_OPEN();
 		req.iPC_ID = playerStatus.iID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BANK_OPEN)), (uint)PACKET_ID.C_FE_REQ_PC_BANK_OPEN, req);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BANK_OPEN)), (uint)csDefines.P_CL2FE_REQ_PC_BANK_OPEN, req);
 		Send(true);
 		
 		recEvent.iReturn = 1;
@@ -321,7 +321,7 @@ class cnBank : MonoBehaviour {
 		sP_CL2FE_REQ_PC_ITEM_DELETE itemInfo = new sP_CL2FE_REQ_PC_ITEM_DELETE();
 		itemInfo.iSlotNum = iDeleteItem;
 		itemInfo.eIL = eItemLocation.eIL_Inven;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)PACKET_ID.C_FE_REQ_PC_ITEM_DELETE, itemInfo);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, itemInfo);
 		Send(true);
 	}
 	
@@ -337,7 +337,7 @@ class cnBank : MonoBehaviour {
 	void HammerItemOk() {
 		sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM itemInfo = new sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM();
 		itemInfo.iItemSlot = iHammerItem;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)PACKET_ID.C_FE_REQ_PC_DISASSEMBLE_ITEM, itemInfo);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, itemInfo);
 		Send(true);
 	}
 	

@@ -181,7 +181,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
                     if (m_iBuddyListNum > 0)
                     {                        
-                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
                     }
                 }
             }
@@ -235,7 +235,7 @@ public class cnBuddySystemManager : MonoBehaviour
         cnEvent newevent = new cnEvent((int)cnEvent.EventType.INTERFACE, (int)cnEvent.UserInterfaceType.WARPING_TO_FRIENDS_COORDINATE_IN_SAME_CHANNEL);
         cnEvent.SendEvent(newevent);     
                
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_LEAVE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_LEAVE)), (int)csDefines.P_CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
     }
 
     public void func_P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_SUCC(cnEvent myEvent)
@@ -273,7 +273,7 @@ public class cnBuddySystemManager : MonoBehaviour
         {
             g_SENDPKT.iAcceptFlag = 0;
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
             return;
         }
 
@@ -289,7 +289,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // caller's instance.
         g_SENDPKT.iAcceptFlag = 1;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
     }
 
     private void func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT(System.Object obj)
@@ -297,7 +297,7 @@ public class cnBuddySystemManager : MonoBehaviour
         sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY g_SENDPKT = (sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)obj;
         g_SENDPKT.iAcceptFlag = 0;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
     }
     
     public void func_P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL(cnEvent myEvent)
@@ -406,7 +406,7 @@ public class cnBuddySystemManager : MonoBehaviour
     {
         sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY g_SENDPKT = (sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)obj;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
     }
 
     private void func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT(System.Object obj)
@@ -415,7 +415,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // Rejecting reuses the prefilled packet, only clearing the accept flag.
         g_SENDPKT.iAcceptFlag = 0;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
     }
 
     public void func_FE2CL_PC_BUDDY_WARP_OTHER_SHARD_SUCC(cnEvent myEvent)
@@ -595,7 +595,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
             if (g_SENDPKT.iBuddySlot >= 0)
             {
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_REMOVE_BUDDY, g_SENDPKT);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)csDefines.P_CL2FE_REQ_REMOVE_BUDDY, g_SENDPKT);
             }
 
             bRemoveBuddy = false;
@@ -616,7 +616,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
             // A state refresh is requested so that the IDs and online states are fetched again
             // after the list has changed.
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
         }
     }
 
@@ -639,7 +639,7 @@ public class cnBuddySystemManager : MonoBehaviour
                 pGUIChat.m_sBuddyChatStrings[g_RECVPKT.iBuddyPCUID].Clear();
             }
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
         }        
     }
     
@@ -825,7 +825,7 @@ public class cnBuddySystemManager : MonoBehaviour
                 {
                     g_SENDPKT.iAcceptFlag = 0;
 
-                    cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
+                    cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
                     return;
                 }
                 

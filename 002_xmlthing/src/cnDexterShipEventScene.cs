@@ -1029,12 +1029,12 @@ public class cnDexterShipEventScene : MonoBehaviour
         sP_CL2LS_REQ_SAVE_CHAR_TUTOR packet = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
         packet.iPC_UID = iPC_UID;
         packet.iTutorialFlag = 1;
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)P_CL2LS.REQ_SAVE_CHAR_TUTOR, packet);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR, packet);
 
 
         sP_CL2LS_REQ_CHAR_SELECT packet1 = new sP_CL2LS_REQ_CHAR_SELECT();
         packet1.iPC_UID = iPC_UID;
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)P_CL2LS.REQ_CHAR_SELECT, packet1);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT, packet1);
 
 
         cnEvent myevent = new cnEvent(12, 32);
@@ -1062,12 +1062,12 @@ public class cnDexterShipEventScene : MonoBehaviour
         sP_CL2LS_REQ_SAVE_CHAR_TUTOR packet = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
         packet.iPC_UID = iPC_UID;
         packet.iTutorialFlag = 1;
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)P_CL2LS.REQ_SAVE_CHAR_TUTOR, packet);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR, packet);
 
 
         sP_CL2LS_REQ_CHAR_SELECT packet1 = new sP_CL2LS_REQ_CHAR_SELECT();
         packet1.iPC_UID = iPC_UID;
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)P_CL2LS.REQ_CHAR_SELECT, packet1);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT, packet1);
 
 		if (PlayerCamera)
             Destroy(PlayerCamera.gameObject);
@@ -1089,18 +1089,18 @@ public class cnDexterShipEventScene : MonoBehaviour
         {
             switch (socket.GetPacketType())
             {
-                case (int)P_LS2CL.REP_CHAR_CREATE_SUCC:
+                case (int)csDefines.P_LS2CL_REP_CHAR_CREATE_SUCC:
                     {
                     }
                     break;
-                case (int)P_LS2CL.REP_CHAR_CREATE_FAIL:
+                case (int)csDefines.P_LS2CL_REP_CHAR_CREATE_FAIL:
                     {
                         Logger.Log("P_LS2CL_REP_CHAR_CREATE_FAIL");
                         sP_LS2CL_REP_CHAR_CREATE_FAIL myPacket = socket.GetStructT<sP_LS2CL_REP_CHAR_CREATE_FAIL>();
                         Logger.Log(myPacket.iErrorCode.ToString());
                     }
                     break;
-                case (int)P_LS2CL.REP_CHAR_SELECT_SUCC:
+                case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
                     {
                         // The shard number comes back in slot 0 of the event after it is sent. Any
                         // other locale keeps shard 0. The sbyte cast wraps values above 127.
@@ -1131,7 +1131,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         cnEvent sendEvent = new cnEvent(3, 2);
                         csSocketData mySocket = new csSocketData();
 
-                        mySocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)P_CL2LS.REQ_SHARD_SELECT);
+                        mySocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
                         mySocket.SetStruct(packet);
 
                         sendEvent[0] = mySocket;
@@ -1139,7 +1139,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                     }
                     break;
 
-                case (int)P_LS2CL.REP_SHARD_SELECT_SUCC:
+                case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
                     {
                         Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
                         sP_LS2CL_REP_SHARD_SELECT_SUCC packet = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>();
@@ -1187,7 +1187,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                             cnEvent sendEvent = new cnEvent(3, 2);
                             csSocketData mySocket = new csSocketData();
 
-                            mySocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)P_CL2FE.REQ_PC_ENTER);
+                            mySocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
                             mySocket.SetStruct(outPacket);
                         
                             sendEvent[0] = mySocket;
@@ -1197,7 +1197,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         myEvent.iReturn = 1;
                     }
                     break;
-                case (int)P_LS2CL.REP_SHARD_SELECT_FAIL:
+                case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
                     {
 
                         sP_LS2CL_REP_SHARD_SELECT_FAIL packet = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>();
@@ -1221,7 +1221,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         }
                     }
                     break;
-                case (int)P_FE2CL.REP_PC_ENTER_SUCC:
+                case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
                     {
                         cnEvent specialselect = new cnEvent(2, 0);
                         specialselect[0] = 6;

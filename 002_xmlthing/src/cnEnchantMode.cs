@@ -121,12 +121,12 @@ public class cnEnchantMode : MonoBehaviour
 			{
 			// Appearance and shape replies only release the busy flag here. Nothing else about
 			// them is handled on this screen.
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_APPEARANCE_CHANGE_FAIL:
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_APPEARANCE_CHANGE_SUCC:
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_SHAPE_CHANGE_FAIL:
+			case (uint)csDefines.P_FE2CL_REP_PC_APPEARANCE_CHANGE_FAIL:
+			case (uint)csDefines.P_FE2CL_REP_PC_APPEARANCE_CHANGE_SUCC:
+			case (uint)csDefines.P_FE2CL_REP_PC_SHAPE_CHANGE_FAIL:
 				Send( false );
 				break;
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_ITEM_ENCHANT_SUCC:
+			case (uint)csDefines.P_FE2CL_REP_PC_ITEM_ENCHANT_SUCC:
 				{
 					sP_FE2CL_REP_PC_ITEM_ENCHANT_SUCC enchant_succ = csdata.GetStructT<sP_FE2CL_REP_PC_ITEM_ENCHANT_SUCC>( 0 );
 					{
@@ -137,7 +137,7 @@ public class cnEnchantMode : MonoBehaviour
 				break;
 			// On an enchant fail packet the only step is releasing the busy flag. The item state
 			// is updated from the SUCC packet, using its own success flag.
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_ITEM_ENCHANT_FAIL:
+			case (uint)csDefines.P_FE2CL_REP_PC_ITEM_ENCHANT_FAIL:
 				sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL enchant_fail = csdata.GetStructT<sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL>( 0 );
 				Logger.Log( "sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL" );
 				Send( false );
@@ -688,7 +688,7 @@ public class cnEnchantMode : MonoBehaviour
 		sP_CL2FE_REQ_PC_ITEM_DELETE data;
 		data.iSlotNum = iDeleteItem;
 		data.eIL = eItemLocation.eIL_Inven;
-		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_DELETE ) ), (uint)PACKETTYPE.P_CL2FE_REQ_PC_ITEM_DELETE, data );
+		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_DELETE ) ), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, data );
 
 		Send( true );
 	}
@@ -710,7 +710,7 @@ public class cnEnchantMode : MonoBehaviour
 	{
 		sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM data;
 		data.iItemSlot = iHammerItem;
-		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM ) ), (uint)PACKETTYPE.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, data );
+		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM ) ), (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, data );
 
 		Send( true );
 	}
@@ -771,7 +771,7 @@ public class cnEnchantMode : MonoBehaviour
 					EnchantReq.iCashItemSlot2 = -1;
 				}
 
-				cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_ENCHANT ) ), (uint)PACKETTYPE.P_CL2FE_REQ_PC_ITEM_ENCHANT, EnchantReq );
+				cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_ENCHANT ) ), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_ENCHANT, EnchantReq );
 				Send( true );
 			}
 		}

@@ -146,7 +146,7 @@ public class cnFirstUseSysManager : MonoBehaviour
 					sp2c p = default(sp2c);
 					p.iFlagCode = iCond;
 					csSocketData pk = new csSocketData();
-					pk.InitPacket(Marshal.SizeOf(typeof(sp2c)), (int)PACKETDEF.DF_CL2FE_REQ_PC_FIRST_USE_FLAG_SET);
+					pk.InitPacket(Marshal.SizeOf(typeof(sp2c)), (int)csDefines.P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET);
 					pk.SetStruct(p);
 
 					evtNew[0] = pk;
@@ -166,7 +166,7 @@ public class cnFirstUseSysManager : MonoBehaviour
 					sp2c p = default(sp2c);
 					p.iFlagCode = iCond;
 					csSocketData pk = new csSocketData();
-					pk.InitPacket(Marshal.SizeOf(typeof(sp2c)), (int)PACKETDEF.DF_CL2FE_REQ_PC_FIRST_USE_FLAG_SET);
+					pk.InitPacket(Marshal.SizeOf(typeof(sp2c)), (int)csDefines.P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET);
 					pk.SetStruct(p);
 					
 					evtNew[0] = pk;

@@ -204,7 +204,7 @@ public class cnGuideMode : MonoBehaviour
 		
 		switch( stPacket.GetPacketType() )
 		{
-			case (int)PACKETID.ID_FE2CL_REP_PC_CHANGE_MENTOR_SUCC:
+			case (int)csDefines.P_FE2CL_REP_PC_CHANGE_MENTOR_SUCC:
         	{
                 sP_FE2CL_REP_PC_CHANGE_MENTOR_SUCC recv = stPacket.GetStructT<sP_FE2CL_REP_PC_CHANGE_MENTOR_SUCC>(0);
 
@@ -237,7 +237,7 @@ public class cnGuideMode : MonoBehaviour
 				}
 			}
 			break;
-		case (int)PACKETID.ID_FE2CL_REP_PC_CHANGE_MENTOR_FAIL:
+		case (int)csDefines.P_FE2CL_REP_PC_CHANGE_MENTOR_FAIL:
 			{
 				// Shows message 154, then closes the mode, so the player must reopen it to try
 				// again.
@@ -319,7 +319,7 @@ public class cnGuideMode : MonoBehaviour
 		sP_CL2FE_REQ_PC_CHANGE_MENTOR packetData = new sP_CL2FE_REQ_PC_CHANGE_MENTOR();
 		packetData = new sP_CL2FE_REQ_PC_CHANGE_MENTOR();
 		packetData.iMentor = (short)i;
-		cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_CHANGE_MENTOR)),(uint)PACKETID.ID_CL2FE_REQ_PC_CHANGE_MENTOR, packetData);
+		cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_CHANGE_MENTOR)),(uint)csDefines.P_CL2FE_REQ_PC_CHANGE_MENTOR, packetData);
 	}
 
 	private void OnSelect( Rect nRect )

@@ -402,17 +402,17 @@ public class cnMainGame : MonoBehaviour {
 
 		switch (dwPacketID)
 		{
-		case (uint)_PacketID.P_FE2CL_REP_PC_CHANNEL_INFO_SUCC : // 전체 채널 정보 제공 성공
+		case (uint)csDefines.P_FE2CL_REP_CHANNEL_INFO : // 전체 채널 정보 제공 성공
 			HUD.SendMessage("ReceiveChannelInfo", getPacket);
 			break;
-		case (uint)_PacketID.P_FE2CL_REP_PC_CHANNEL_NUM : // current channel
+		case (uint)csDefines.P_FE2CL_REP_PC_CHANNEL_NUM : // current channel
 			{			
 				sP_FE2CL_REP_PC_CHANNEL_NUM sData = getPacket.GetStructT<sP_FE2CL_REP_PC_CHANNEL_NUM>(0);
 				string chnmsg = "current channel: " + sData.iChannelNum;
 				HUD.SendMessage("ReceiveSystem", chnmsg);
 			}
 			break;
-		case (uint)_PacketID.P_FE2CL_REP_PC_WARP_CHANNEL_FAIL : //current channel fail
+		case (uint)csDefines.P_FE2CL_REP_PC_WARP_CHANNEL_FAIL : //current channel fail
 			// Releases focus from the system message so the result popup can take input.
 			cnSystemMessageManager.SetFocusOUt(false);
 			sP_FE2CL_REP_PC_WARP_CHANNEL_FAIL sData1 = getPacket.GetStructT<sP_FE2CL_REP_PC_WARP_CHANNEL_FAIL>(0);
@@ -435,7 +435,7 @@ public class cnMainGame : MonoBehaviour {
 			}
 			cnGUINanocom.SendMessageBox( gameObject, 0, errmsg, 7, null, "", "", new string[0]);
 			break;
-		case (uint)_PacketID.P_FE2CL_REP_PC_WARP_CHANNEL_SUCC : // warp channel succ
+		case (uint)csDefines.P_FE2CL_REP_PC_WARP_CHANNEL_SUCC : // warp channel succ
 			cnSystemMessageManager.SetFocusOUt(false);
 			sP_FE2CL_REP_PC_WARP_CHANNEL_SUCC channel = new sP_FE2CL_REP_PC_WARP_CHANNEL_SUCC();
 			channel = getPacket.GetStructT<sP_FE2CL_REP_PC_WARP_CHANNEL_SUCC>(0);  
@@ -450,7 +450,7 @@ public class cnMainGame : MonoBehaviour {
 			evtmsg = new cnEvent( 6, 3 );
 			cnEvent.SendEvent( evtmsg );
 			break;
-		case (uint)_PacketID.P_FE2CL_TEXT_MESSAGE:
+		case (uint)csDefines.P_FE2CL_TEXT_MESSAGE:
 			sP_FE2CL_TEXT_MESSAGE sData2 = getPacket.GetStructT<sP_FE2CL_TEXT_MESSAGE>(0);
 			string str = "Text Message : ";
 			str += "[ ";
@@ -461,26 +461,26 @@ public class cnMainGame : MonoBehaviour {
 			CnGuiChat.AddEventString(index, str);
 			myEvent.iReturn = 1;
 			break;
-		case (uint)_PacketID.P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC:
+		case (uint)csDefines.P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC:
 			sP_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC FREECHAT_SUCC = getPacket.GetStructT<sP_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC>(0);
 			chat_ui.ReceiveChat(FREECHAT_SUCC);
 			myEvent.iReturn = 1;
 			break;
-		case (uint)_PacketID.P_FE2CL_REP_SEND_FREECHAT_MESSAGE_FAIL:
+		case (uint)csDefines.P_FE2CL_REP_SEND_FREECHAT_MESSAGE_FAIL:
 			sP_FE2CL_REP_SEND_FREECHAT_MESSAGE_FAIL FREECHAT_FAIL = getPacket.GetStructT<sP_FE2CL_REP_SEND_FREECHAT_MESSAGE_FAIL>(0);
 			chat_ui.ReceiveChatFail(FREECHAT_FAIL);
 			myEvent.iReturn = 1;
 			break;
-		case (uint)_PacketID.P_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC:
+		case (uint)csDefines.P_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC:
 			sP_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC MENUCHAT_SUCC = getPacket.GetStructT<sP_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC>(0);
 			HUD.SendMessage("ReceiveMenuChat", MENUCHAT_SUCC);
 			break;
-		case (uint)_PacketID.P_FE2CL_PC_MOTD_LOGIN:
+		case (uint)csDefines.P_FE2CL_PC_MOTD_LOGIN:
 			sP_FE2CL_PC_MOTD_LOGIN MOTD = getPacket.GetStructT<sP_FE2CL_PC_MOTD_LOGIN>(0);
 			HUD.SendMessage("ReceiveMOTD", MOTD);
 			myEvent.iReturn = 1;
 			break;
-		case (uint)_PacketID.P_FE2CL_REP_REWARD_RATE_SUCC:
+		case (uint)csDefines.P_FE2CL_GM_REP_REWARD_RATE_SUCC:
 			sP_FE2CL_GM_REP_REWARD_RATE_SUCC sData3 = getPacket.GetStructT<sP_FE2CL_GM_REP_REWARD_RATE_SUCC>(0);
 			string[] strOut = new string[5];
 			strOut[0] = "All"; strOut[1] = "Combat"; strOut[2] = "Quest"; strOut[3] = "Shiny"; strOut[4] = "EPRace";
@@ -497,7 +497,7 @@ public class cnMainGame : MonoBehaviour {
 			HUD.SendMessage("NewRingEvent");
 			break;
 
-		case (uint)_PacketID.P_FE2CL_ERROR :
+		case (uint)csDefines.P_FE2CL_ERROR :
 			sP_FE2CL_ERROR erpacket = getPacket.GetStructT<sP_FE2CL_ERROR>(0);
 
 			// Codes outside 2 to 17 produce no message.
@@ -779,7 +779,7 @@ public class cnMainGame : MonoBehaviour {
 
 		csSocketData SendData = new csSocketData();
 
-		SendData.InitPacket( Marshal.SizeOf(typeof(sP_CL2FE_REQ_WARP_USE_RECALL)), (uint)_PacketID.P_CL2FE_REQ_WARP_USE_RECALL);
+		SendData.InitPacket( Marshal.SizeOf(typeof(sP_CL2FE_REQ_WARP_USE_RECALL)), (uint)csDefines.P_CL2FE_REQ_WARP_USE_RECALL);
 		SendData.SetStruct( S, 0);
 
 		reqevent[0] = SendData;
@@ -808,7 +808,7 @@ public class cnMainGame : MonoBehaviour {
 		
 		csSocketData SendData = new csSocketData();
 		
-		SendData.InitPacket( Marshal.SizeOf(typeof(sP_CL2FE_REQ_WARP_USE_RECALL)), (uint)_PacketID.P_CL2FE_REQ_WARP_USE_RECALL);
+		SendData.InitPacket( Marshal.SizeOf(typeof(sP_CL2FE_REQ_WARP_USE_RECALL)), (uint)csDefines.P_CL2FE_REQ_WARP_USE_RECALL);
 		SendData.SetStruct( S, 0);
 		
 		reqevent[0] = SendData;
@@ -857,7 +857,7 @@ public class cnMainGame : MonoBehaviour {
 		// myStatus is set only after the player is created, so an exit requested before that
 		// throws here.
 		expacket.iID =  myStatus.iID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)_PacketID.P_CL2FE_REQ_PC_EXIT, expacket);		
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)csDefines.P_CL2FE_REQ_PC_EXIT, expacket);		
 		
 		chat_ui.ResetTab();
 		StartCoroutine(SendMessage("OnToQuitLogOut"));
@@ -871,7 +871,7 @@ public class cnMainGame : MonoBehaviour {
 		// P_FE2CL_REP_PC_EXIT_SUCC will out player channel.
 		sP_CL2FE_REQ_PC_EXIT expacket = new sP_CL2FE_REQ_PC_EXIT();
 		expacket.iID =  myStatus.iID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)_PacketID.P_CL2FE_REQ_PC_EXIT, expacket);		
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)csDefines.P_CL2FE_REQ_PC_EXIT, expacket);		
 		
 		chat_ui.ResetTab();
 		StartCoroutine(SendMessage("OnToCharacter"));
@@ -885,7 +885,7 @@ public class cnMainGame : MonoBehaviour {
 		// P_FE2CL_REP_PC_EXIT_SUCC will out player channel.
 		sP_CL2FE_REQ_PC_EXIT expacket = new sP_CL2FE_REQ_PC_EXIT();
 		expacket.iID =  myStatus.iID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)_PacketID.P_CL2FE_REQ_PC_EXIT, expacket);		
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)csDefines.P_CL2FE_REQ_PC_EXIT, expacket);		
 		
 		chat_ui.ResetTab();
 		StartCoroutine(SendMessage("OnToCharacter"));
@@ -899,7 +899,7 @@ public class cnMainGame : MonoBehaviour {
 		// P_FE2CL_REP_PC_EXIT_SUCC will out player channel.
 		sP_CL2FE_REQ_PC_EXIT expacket = new sP_CL2FE_REQ_PC_EXIT();
 		expacket.iID =  myStatus.iID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)_PacketID.P_CL2FE_REQ_PC_EXIT, expacket);		
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (uint)csDefines.P_CL2FE_REQ_PC_EXIT, expacket);		
 		
 		chat_ui.ResetTab();
 		StartCoroutine(SendMessage("OnToQuit"));

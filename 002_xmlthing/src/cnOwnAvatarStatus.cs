@@ -239,7 +239,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             pkt.iRingLID = trigger.serverId;
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_EP_GET_RING)), (int)P_CL2FE.REQ_EP_GET_RING, pkt);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_EP_GET_RING)), (int)csDefines.P_CL2FE_REQ_EP_GET_RING, pkt);
         }
     }
 
@@ -332,7 +332,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
                 send.bFlag = 0;//exit
                 send.iNPC_ID = tempStatus.iID;
-                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)P_CL2FE.REQ_NPC_INTERACTION, send );
+                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)csDefines.P_CL2FE_REQ_NPC_INTERACTION, send );
 
             }
             pContactNpc = null;
@@ -353,7 +353,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 send.bFlag = 1;
                 send.iNPC_ID = tempStatus.iID;
 
-                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)P_CL2FE.REQ_NPC_INTERACTION, send );
+                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)csDefines.P_CL2FE_REQ_NPC_INTERACTION, send );
                 // The vendor is told to hold at its current position while the interaction is
                 // open.
                 npcMoveController.Goto( npcMoveController.transform.position,0 );
@@ -592,7 +592,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 				GameCondition.SetGameCondition( eCondition.eC_Combat, false );
 				sP_CL2FE_REQ_PC_COMBAT_END pkt = new sP_CL2FE_REQ_PC_COMBAT_END();
 				pkt.iPC_ID = status.iID;
-				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)),(int)P_CL2FE.REQ_PC_COMBAT_END, pkt );
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)),(int)csDefines.P_CL2FE_REQ_PC_COMBAT_END, pkt );
 			}
 
 		}
@@ -867,7 +867,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS pkt = new sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS();
 		pkt.iSwitchLID = trigger.serverId;
 
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS)),(int)P_CL2FE.REQ_IM_CHANGE_SWITCH_STATUS, pkt );
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS)),(int)csDefines.P_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS, pkt );
 	}
 	
 	public void UseEp(EpTrigger trigger)
@@ -1109,7 +1109,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             if( bActive )
             {
-				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)),(int)P_CL2FE.REQ_NANO_ACTIVE, pkt );
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)),(int)csDefines.P_CL2FE_REQ_NANO_ACTIVE, pkt );
 				
 				GameCondition.SetUpdateCoolTime( (int)eGameCoolTime.ChangeNanoWeapon );
 			}
@@ -1160,7 +1160,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			else
                 pkt.iFlag = 0;
 			
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_DAMAGE_ONOFF)),(int)P_CL2FE.REQ_DOT_DAMAGE_ONOFF, pkt );
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_DAMAGE_ONOFF)),(int)csDefines.P_CL2FE_DOT_DAMAGE_ONOFF, pkt );
 		}
 	}
 	
@@ -1176,7 +1176,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			else
                 pkt.iFlag = 0;
 			
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_HEAL_ONOFF)),(int)P_CL2FE.REQ_DOT_HEAL_ONOFF, pkt );
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_HEAL_ONOFF)),(int)csDefines.P_CL2FE_DOT_HEAL_ONOFF, pkt );
 		}
 	}
 	

@@ -269,12 +269,12 @@ internal partial class cnTrans : MonoBehaviour {
         {
             switch (data.GetPacketType())
             {
-                case (int)PACKETDEF.S2C_EVENT_NEW_COME_TIME:
+                case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC:
                     Exit();
                     myEvent.iReturn = 1;
                     SoundUtil.Playsound("Action_Sucess");
                     break;
-                case (int)PACKETDEF.S2C_EVENT_NEW_COME_TIME_FAIL:
+                case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL:
                     // Server error codes are mapped to messages; 5 reuses message 161, the same
                     // one shown for an unregistered destination, and 7 reuses 116, the one shown
                     // for too few Taros.
@@ -418,7 +418,7 @@ internal partial class cnTrans : MonoBehaviour {
         pkt.iTransporationID = iTransID;// select iTransportation_ID
         pkt.iSlotNum = iSlotNum;
         pkt.eIL = (eItemLocation)eIL;
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION)), (int)PACKETDEF.CS_REQ_WARP_USE_TRANSPORTATION, pkt);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION)), (int)csDefines.P_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION, pkt);
 
 
         cnAvatarThirdPersonMove ptrOwnCtrl;

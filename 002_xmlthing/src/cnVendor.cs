@@ -107,7 +107,7 @@ class cnVendor : MonoBehaviour
             spc2cs.eIL = eItemLocation.eIL_Inven;
 
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)csDefines.PacketType.CS_REQ_ITEM_CHEST_OPEN, spc2cs);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)csDefines.P_CL2FE_REQ_ITEM_CHEST_OPEN, spc2cs);
 
             // Locks the UI until a chest-open reply or one of the bare numeric replies clears
             // bSend.
@@ -252,7 +252,7 @@ class cnVendor : MonoBehaviour
                         spc2cs.iVendorID = pRecBuf.iVendorID;
 
                         cnEvent.SendPacket(
-                            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_TABLE_UPDATE)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_TABLE_UPDATE, spc2cs);
+                            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_TABLE_UPDATE)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_TABLE_UPDATE, spc2cs);
 
                         myEvent.iReturn = 1;
                         // The start request sent from SetVendorNpc never set bSend. This only
@@ -503,7 +503,7 @@ class cnVendor : MonoBehaviour
             Logger.Log("Buy iVendor " + iVendorID + " iID " + iItemID + " iType " + iItemType + " iOpt "+ iOpt);
 
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_BUY)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_ITEM_BUY, spc2cs);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_BUY)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_BUY, spc2cs);
 
             Send(true);
         }
@@ -562,7 +562,7 @@ class cnVendor : MonoBehaviour
         if (spc2cs.Item.iOpt != -1)
         {
             cnEvent.SendPacket(
-                 Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_BATTERY_BUY)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_BATTERY_BUY, spc2cs);
+                 Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_BATTERY_BUY)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_BATTERY_BUY, spc2cs);
             Send(true);
         }
 
@@ -604,7 +604,7 @@ class cnVendor : MonoBehaviour
         if (spc2cs.iInvenSlotNum >= 0)
         {
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_ITEM_RESTORE_BUY, spc2cs);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY, spc2cs);
             Send(true);
         }
 
@@ -686,7 +686,7 @@ class cnVendor : MonoBehaviour
 
                 Logger.Log("Send Sell");
                 cnEvent.SendPacket(
-                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_SELL)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_ITEM_SELL, spc2cs);
+                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_SELL)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_SELL, spc2cs);
 
                 Send(true);
             }
@@ -733,7 +733,7 @@ class cnVendor : MonoBehaviour
         // The start request is sent without setting bSend. The START_SUCC reply continues the
         // sequence.
         cnEvent.SendPacket(
-            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_START)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_START, spc2cs);
+            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_START)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_START, spc2cs);
 
         Panel_Vendor vendorPanel = GetComponent(typeof(Panel_Vendor)) as Panel_Vendor;
 
@@ -804,7 +804,7 @@ class cnVendor : MonoBehaviour
         spc2cs.eIL = eItemLocation.eIL_Inven;
 
         cnEvent.SendPacket(
-            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)csDefines.PacketType.CS_REQ_PC_ITEM_DELETE, spc2cs);
+            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, spc2cs);
 
         Send(true);
     }
@@ -827,7 +827,7 @@ class cnVendor : MonoBehaviour
         spc2cs.iItemSlot = iHammerItem;
 
         cnEvent.SendPacket(
-            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)csDefines.PacketType.CS_REQ_PC_DISASSEMBLE_ITEM, spc2cs);
+            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, spc2cs);
 
         Send(true);
     }

@@ -85,7 +85,7 @@ public class cnVirtualServer : MonoBehaviour {
 						PcTickSucc .aNano[j].iStamina = 200;
 					}
 
-					SendPacket( Marshal.SizeOf (typeof (sP_FE2CL_REP_PC_TICK)), (int)EClientTCP.P_FE2CL_REP_PC_TICK ,PcTickSucc );
+					SendPacket( Marshal.SizeOf (typeof (sP_FE2CL_REP_PC_TICK)), (int)csDefines.P_FE2CL_REP_PC_TICK ,PcTickSucc );
 					//Send Event
 					fTimer = Time.time;
 				}
@@ -122,7 +122,7 @@ public class cnVirtualServer : MonoBehaviour {
 				// The packet carries the tick header followed directly by one dot-damage record,
 				// so the buffer is sized for both and the second struct is written at the header's
 				// size as its offset.
-				sdata.InitPacket(Marshal.SizeOf (typeof (sP_FE2CL_CHAR_TIME_BUFF_TIME_TICK)) + Marshal.SizeOf (typeof (sSkillResult_DotDamage)), (int)EClientTCP.P_FE2CL_CHAR_TIME_BUFF_TIME_TICK );
+				sdata.InitPacket(Marshal.SizeOf (typeof (sP_FE2CL_CHAR_TIME_BUFF_TIME_TICK)) + Marshal.SizeOf (typeof (sSkillResult_DotDamage)), (int)csDefines.P_FE2CL_CHAR_TIME_BUFF_TIME_TICK );
 				sdata.SetStruct(TimeBuffTick, 0);
 				sdata.SetStruct(TimeBuffDamage, Marshal.SizeOf (typeof (sP_FE2CL_CHAR_TIME_BUFF_TIME_TICK)) );
 				
@@ -222,7 +222,7 @@ public class cnVirtualServer : MonoBehaviour {
 		{
 			itemReward .iItemCnt    = 0;
 			// 보상 보냄
-			SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_REWARD_ITEM ) ), (int)EClientTCP.P_FE2CL_REP_REWARD_ITEM, itemReward );
+			SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_REWARD_ITEM ) ), (int)csDefines.P_FE2CL_REP_REWARD_ITEM, itemReward );
 		}
 		else
 		{
@@ -242,7 +242,7 @@ public class cnVirtualServer : MonoBehaviour {
             csSocketData sdata = new csSocketData();
             // With one item, the reward header is followed by one item record at the header's size
             // as its offset; the buffer must hold both.
-            sdata.InitPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_REWARD_ITEM ) ) + Marshal.SizeOf( typeof( sItemReward )), (int)EClientTCP.P_FE2CL_REP_REWARD_ITEM );
+            sdata.InitPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_REWARD_ITEM ) ) + Marshal.SizeOf( typeof( sItemReward )), (int)csDefines.P_FE2CL_REP_REWARD_ITEM );
             sdata.SetStruct( itemReward, 0 );
             sdata.SetStruct( itemTo, Marshal.SizeOf( typeof( sP_FE2CL_REP_REWARD_ITEM ) ) );
 
@@ -259,8 +259,8 @@ public class cnVirtualServer : MonoBehaviour {
 		//서버로 패킷을 보내고 에뮬레이터는 패킷을 보낸 후 패킷에 기반을 둔 결과를 서버에서 받은 것처럼 구현한다.
 		csSocketData tdata = (csSocketData)myEvent[0];
 
-		switch ((EClientTCP)tdata.GetPacketType ()) {
-		case EClientTCP.P_CL2FE_DOT_DAMAGE_ONOFF:
+		switch ((uint)tdata.GetPacketType ()) {
+		case csDefines.P_CL2FE_DOT_DAMAGE_ONOFF:
 			{
 				// Storing the flag and resetting the dot timer means the first poison tick lands 2
 				// seconds after it is switched on.
@@ -288,26 +288,26 @@ public class cnVirtualServer : MonoBehaviour {
 				PcBuffUpdateSucc .TimeBuff .iTimeLimit = 2;
 				PcBuffUpdateSucc .TimeBuff .iValue = 0;
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_PC_BUFF_UPDATE ) ), (int)EClientTCP.P_FE2CL_PC_BUFF_UPDATE ,PcBuffUpdateSucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_PC_BUFF_UPDATE ) ), (int)csDefines.P_FE2CL_PC_BUFF_UPDATE ,PcBuffUpdateSucc );
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_COMBAT_BEGIN:
+			case csDefines.P_CL2FE_REQ_PC_COMBAT_BEGIN:
 				bCombatMode = true;
 				break;
-			case EClientTCP .P_CL2FE_REQ_PC_COMBAT_END:
+			case csDefines.P_CL2FE_REQ_PC_COMBAT_END:
 				bCombatMode = false;
 				break;
 			// 튜토리얼 도우미
-			case EClientTCP .P_CL2FE_REQ_PC_NEW_COM_JUMP:
+			case csDefines.P_CL2FE_REQ_PC_NEW_COM_JUMP:
 				SendTutorialEvent( 1 );
 				break;
-			case EClientTCP .P_CL2FE_REQ_PC_NEW_COM_RUN:
+			case csDefines.P_CL2FE_REQ_PC_NEW_COM_RUN:
 				SendTutorialEvent( 1 );
 				break;
-			case EClientTCP .P_CL2FE_REQ_PC_NEW_COM_ATTACK_WEAPON:	// 이동 혹은 기본 사격
+			case csDefines.P_CL2FE_REQ_PC_NEW_COM_ATTACK_WEAPON:	// 이동 혹은 기본 사격
 				SendTutorialEvent( 3 );
 				break;
-			case EClientTCP .P_CL2FE_REQ_NANO_SKILL_USE:
+			case csDefines.P_CL2FE_REQ_NANO_SKILL_USE:
 			{
 				Transform myTrans = UserContainer .GetPlayer().transform;
 				cnOwnAvatarStatus myOwnPlayerStatus = myTrans.GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -356,7 +356,7 @@ public class cnVirtualServer : MonoBehaviour {
 					csSocketData sdata = new csSocketData();
 					// The reply buffer is sized for one result record per target, using the target
 					// count from the request.
-					sdata.InitPacket( Marshal.SizeOf( typeof( sP_FE2CL_NANO_SKILL_USE_SUCC ) ) + Marshal.SizeOf( typeof( sSkillResult_Damage_N_Debuff ) ) * NanoSkillUse.iTargetCnt, (int)EClientTCP.P_FE2CL_NANO_SKILL_USE_SUCC );
+					sdata.InitPacket( Marshal.SizeOf( typeof( sP_FE2CL_NANO_SKILL_USE_SUCC ) ) + Marshal.SizeOf( typeof( sSkillResult_Damage_N_Debuff ) ) * NanoSkillUse.iTargetCnt, (int)csDefines.P_FE2CL_NANO_SKILL_USE_SUCC );
 
 					sdata.SetStruct( NanoSkillUseSucc, 0 );
 
@@ -404,7 +404,7 @@ public class cnVirtualServer : MonoBehaviour {
 					NanoSkillUse.iTargetCnt = 1;
 
 					csSocketData sdata = new csSocketData();
-					sdata.InitPacket( Marshal.SizeOf( typeof( sP_FE2CL_NANO_SKILL_USE_SUCC ) ) + Marshal.SizeOf( typeof( sSkillResult_Heal_HP ) ) * NanoSkillUse.iTargetCnt, (int)EClientTCP.P_FE2CL_NANO_SKILL_USE_SUCC );
+					sdata.InitPacket( Marshal.SizeOf( typeof( sP_FE2CL_NANO_SKILL_USE_SUCC ) ) + Marshal.SizeOf( typeof( sSkillResult_Heal_HP ) ) * NanoSkillUse.iTargetCnt, (int)csDefines.P_FE2CL_NANO_SKILL_USE_SUCC );
 
 					sdata.SetStruct( NanoSkillUseSucc, 0 );
 
@@ -436,7 +436,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 				break;
 			}
-			case EClientTCP.P_CL2FE_REQ_PC_ATTACK_NPCs:
+			case csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs:
 			{	
 				Transform myTrans = UserContainer .GetPlayer().transform;
 				cnOwnAvatarStatus myOwnPlayerStatus = myTrans.GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -458,7 +458,7 @@ public class cnVirtualServer : MonoBehaviour {
 				csSocketData sdata2 = new csSocketData();
 				// The buffer holds the reply header plus one attack result per NPC in the request,
 				// each written at header size plus its index times the record size.
-				sdata2.InitPacket(Marshal.SizeOf( typeof( sP_FE2CL_PC_ATTACK_NPCs_SUCC ) ) + Marshal.SizeOf( typeof( sAttackResult )) * ReqAttck .iNPCCnt, (int)EClientTCP.P_FE2CL_PC_ATTACK_NPCs_SUCC );
+				sdata2.InitPacket(Marshal.SizeOf( typeof( sP_FE2CL_PC_ATTACK_NPCs_SUCC ) ) + Marshal.SizeOf( typeof( sAttackResult )) * ReqAttck .iNPCCnt, (int)csDefines.P_FE2CL_PC_ATTACK_NPCs_SUCC );
 				sdata2.SetStruct(PcAttckSucc, 0);
 
 				for ( int i=0; i<ReqAttck .iNPCCnt; i++ )
@@ -505,7 +505,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 				break;
 			}
-			case EClientTCP.P_CL2FE_REQ_SEND_FREECHAT_MESSAGE:
+			case csDefines.P_CL2FE_REQ_SEND_FREECHAT_MESSAGE:
 			{
 				Transform myTrans = UserContainer .GetPlayer().transform;
 
@@ -517,7 +517,7 @@ public class cnVirtualServer : MonoBehaviour {
 				SendFreeChatMessageSucc .iPC_ID = myStatus.iID;
 				SendFreeChatMessageSucc .szFreeChat = SendFreeChatMessage.szFreeChat;
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC ,SendFreeChatMessageSucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC ) ), (int)csDefines.P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC ,SendFreeChatMessageSucc );
 				//Send Event
 
 				// 튜토리얼 도우미
@@ -525,12 +525,12 @@ public class cnVirtualServer : MonoBehaviour {
 
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_NEW_TICK:
-			case EClientTCP .P_CL2FE_REQ_PC_NEW_JUMP:
-			case EClientTCP .P_CL2FE_REQ_PC_NEW_RUN:
-			case EClientTCP .P_CL2FE_REQ_PC_GROUND_JUMP:
+			case csDefines.P_CL2FE_REQ_PC_NEW_TICK:
+			case csDefines.P_CL2FE_REQ_PC_NEW_JUMP:
+			case csDefines.P_CL2FE_REQ_PC_NEW_RUN:
+			case csDefines.P_CL2FE_REQ_PC_JUMP:
 				break;
-			case EClientTCP .P_CL2FE_REQ_NANO_EQUIP:
+			case csDefines.P_CL2FE_REQ_NANO_EQUIP:
 				{
 				Transform myTrans = UserContainer .GetPlayer().transform;
 				cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -553,7 +553,7 @@ public class cnVirtualServer : MonoBehaviour {
 					_NanoEquipSucc.bNanoDeactive = 0;
 				}
 
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_EQUIP_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_NANO_EQUIP_SUCC ,_NanoEquipSucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_EQUIP_SUCC ) ), (int)csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC ,_NanoEquipSucc );
 				//Send Event
 
 				// 튜토리얼 도우미
@@ -561,7 +561,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_NANO_UNEQUIP:
+			case csDefines.P_CL2FE_REQ_NANO_UNEQUIP:
 				{
 					Transform myTrans = UserContainer .GetPlayer().transform;
 					cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -581,7 +581,7 @@ public class cnVirtualServer : MonoBehaviour {
 						_NanoUnEquipSucc.bNanoDeactive = 0;
 					}
 					
-					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_UNEQUIP_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_NANO_UNEQUIP_SUCC ,_NanoUnEquipSucc );
+					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_UNEQUIP_SUCC ) ), (int)csDefines.P_FE2CL_REP_NANO_UNEQUIP_SUCC ,_NanoUnEquipSucc );
 					//Send Event
 
 					// 튜토리얼 도우미
@@ -589,7 +589,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 					break;
 				}
-			case EClientTCP .P_CL2FE_REQ_NANO_ACTIVE:
+			case csDefines.P_CL2FE_REQ_NANO_ACTIVE:
 				{
 					
 					sP_CL2FE_REQ_NANO_ACTIVE _NanoActive = tdata .GetStructT<sP_CL2FE_REQ_NANO_ACTIVE>(0);
@@ -598,7 +598,7 @@ public class cnVirtualServer : MonoBehaviour {
 					_NanoActiveSucc.iActiveNanoSlotNum = _NanoActive.iNanoSlotNum;
 					_NanoActiveSucc.eCSTB___Add = eCharStatusTimeBuffID .eCSTB_None;
 
-					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_ACTIVE_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_NANO_ACTIVE_SUCC ,_NanoActiveSucc );
+					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_ACTIVE_SUCC ) ), (int)csDefines.P_FE2CL_REP_NANO_ACTIVE_SUCC ,_NanoActiveSucc );
 					//Send Event
 
 					// 튜토리얼 도우미
@@ -606,7 +606,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 					break;
 				}
-			case EClientTCP .P_CL2FE_REQ_NANO_TUNE:
+			case csDefines.P_CL2FE_REQ_NANO_TUNE:
 				{
 					Transform myTrans = UserContainer .GetPlayer().transform;
 					cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -623,11 +623,11 @@ public class cnVirtualServer : MonoBehaviour {
 						_NanoTuneSucc.aiItemSlotNum [i] = -1;
 					}
 
-					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_TUNE_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_NANO_TUNE_SUCC ,_NanoTuneSucc );
+					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_NANO_TUNE_SUCC ) ), (int)csDefines.P_FE2CL_REP_NANO_TUNE_SUCC ,_NanoTuneSucc );
 
 					break;
 				}
-			case EClientTCP .P_CL2FE_REQ_ITEM_MOVE:
+			case csDefines.P_CL2FE_REQ_ITEM_MOVE:
 			{
 					sP_CL2FE_REQ_ITEM_MOVE _REQ_ItemMove = tdata .GetStructT<sP_CL2FE_REQ_ITEM_MOVE>(0);
 				
@@ -717,12 +717,12 @@ public class cnVirtualServer : MonoBehaviour {
 						_PC_ItemMoveSucc.ToSlotItem .iType	= 0; 		// 인벤
 					}
 
-					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_PC_ITEM_MOVE_SUCC ) ), (int)EClientTCP.P_FE2CL_PC_ITEM_MOVE_SUCC ,_PC_ItemMoveSucc );
+					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_PC_ITEM_MOVE_SUCC ) ), (int)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC ,_PC_ItemMoveSucc );
 					
 					//Send Event
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_TASK_START:
+			case csDefines.P_CL2FE_REQ_PC_TASK_START:
 			{
 				// 튜토리얼 도우미
 				SendTutorialEvent( 28 );
@@ -732,25 +732,25 @@ public class cnVirtualServer : MonoBehaviour {
 						
 						_PC_TaskStartSucc.iTaskNum = _PC_TaskStart.iTaskNum;
 						
-						SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_TASK_START_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_PC_TASK_START_SUCC ,_PC_TaskStartSucc );
+						SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_TASK_START_SUCC ) ), (int)csDefines.P_FE2CL_REP_PC_TASK_START_SUCC ,_PC_TaskStartSucc );
 				
 				//Send Event
 
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_TASK_STOP:
+			case csDefines.P_CL2FE_REQ_PC_TASK_STOP:
 			{
 				sP_FE2CL_REP_PC_TASK_STOP_FAIL		_PC_TaskStopFail	= new sP_FE2CL_REP_PC_TASK_STOP_FAIL ();
 				
 				// Stopping a task always fails, with error code 1.
 				_PC_TaskStopFail.iErrorCode = 1;
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_TASK_STOP_FAIL ) ), (int)EClientTCP.P_FE2CL_REP_PC_TASK_STOP_FAIL ,_PC_TaskStopFail );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_TASK_STOP_FAIL ) ), (int)csDefines.P_FE2CL_REP_PC_TASK_STOP_FAIL ,_PC_TaskStopFail );
 				//Send Event
 
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_TASK_END:
+			case csDefines.P_CL2FE_REQ_PC_TASK_END:
 			{
 				// 튜토리얼 도우미
 				SendTutorialEvent( 23 );
@@ -760,13 +760,13 @@ public class cnVirtualServer : MonoBehaviour {
 					
 					_PC_TaskEndSucc.iTaskNum = _PC_TaskEnd.iTaskNum;
 					
-					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_TASK_END_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_PC_TASK_END_SUCC ,_PC_TaskEndSucc );
+					SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_TASK_END_SUCC ) ), (int)csDefines.P_FE2CL_REP_PC_TASK_END_SUCC ,_PC_TaskEndSucc );
 				
 				//Send Event
 
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_KILL_QUEST_NPCs:
+			case csDefines.P_CL2FE_REQ_PC_KILL_QUEST_NPCs:
 			{
 				sP_CL2FE_REQ_PC_KILL_QUEST_NPCs		_PC_KillQuest	= tdata.GetStructT<sP_CL2FE_REQ_PC_KILL_QUEST_NPCs>( 0 );
 				// Only the first NPC ID after the request struct is read.
@@ -789,46 +789,46 @@ public class cnVirtualServer : MonoBehaviour {
 				}
 
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC ,_PC_KillQuestSucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC ) ), (int)csDefines.P_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC ,_PC_KillQuestSucc );
 
 				break;
 			}
 
 
 			// 튜토리얼
-			case EClientTCP.P_CL2FE_REQ_PC_NEW_X2_END:
+			case csDefines.P_CL2FE_REQ_PC_NEW_X2_END:
 			{
 				SendTutorialEvent( 18 );
 				break;
 			}
-			case EClientTCP.P_CL2FE_REQ_PC_NEW_WORLD_MOVE_END:
+			case csDefines.P_CL2FE_REQ_PC_NEW_WORLD_MOVE_END:
 			{
 				SendTutorialEvent( 19 );
 				break;
 			}
-			case EClientTCP.P_CL2FE_REQ_PC_NEW_POTION_USE:
+			case csDefines.P_CL2FE_REQ_PC_NEW_POTION_USE:
 			{
 				SendTutorialEvent( 22 );
 				break;
 			}
-			case EClientTCP.P_CL2FE_REQ_PC_NEW_POTION_GO:
+			case csDefines.P_CL2FE_REQ_PC_NEW_POTION_GO:
 			{
 				SendTutorialEvent( 20 );
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_NEW_GOOD_BAD:
+			case csDefines.P_CL2FE_REQ_PC_NEW_GOOD_BAD:
 			{
 				SendTutorialEvent( 21 );
 				break;
 			}
 
-		case EClientTCP .P_CL2FE_REQ_PC_NEW_INV_END:
-		case EClientTCP .P_CL2FE_REQ_PC_NEW_COM_END:
-		case EClientTCP .P_CL2FE_REQ_ITEM_CHEST_OPEN:
+		case csDefines.P_CL2FE_REQ_PC_NEW_INV_END:
+		case csDefines.P_CL2FE_REQ_PC_NEW_COM_END:
+		case csDefines.P_CL2FE_REQ_ITEM_CHEST_OPEN:
 			SendProcessPacket( tdata );
 			break;
 
-			case EClientTCP .P_CL2FE_REQ_PC_VENDOR_ITEM_BUY:
+			case csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_BUY:
 			{
 			Transform myTrans = UserContainer .GetPlayer().transform;
 			cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -845,7 +845,7 @@ public class cnVirtualServer : MonoBehaviour {
 				_PC_VendorItemBuySucc.Item.iType = _PC_VendorItemBuy.Item.iType;
 				_PC_VendorItemBuySucc.Item.iOpt = _PC_VendorItemBuy.Item.iOpt;
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_VENDOR_ITEM_BUY_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_PC_VENDOR_ITEM_BUY_SUCC ,_PC_VendorItemBuySucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_VENDOR_ITEM_BUY_SUCC ) ), (int)csDefines.P_FE2CL_REP_PC_VENDOR_ITEM_BUY_SUCC ,_PC_VendorItemBuySucc );
 				
 				//Send Event
 
@@ -855,34 +855,34 @@ public class cnVirtualServer : MonoBehaviour {
 				break;
 			}
 			
-			case EClientTCP .P_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY:
+			case csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY:
 			{
 				sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL		_PC_VendorItemRestoreBuySucc	= new sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL ();
 				// Error
 				
 				_PC_VendorItemRestoreBuySucc.iErrorCode = 0;
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL ) ), (int)EClientTCP.P_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL ,_PC_VendorItemRestoreBuySucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL ) ), (int)csDefines.P_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL ,_PC_VendorItemRestoreBuySucc );
 				
 				//Send Event
 
 				break;
 			}
 			
-			case EClientTCP .P_CL2FE_REQ_PC_VENDOR_ITEM_SELL:
+			case csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_SELL:
 			{
 				sP_FE2CL_REP_PC_VENDOR_ITEM_SELL_FAIL		_PC_VendorItemSellSucc	= new sP_FE2CL_REP_PC_VENDOR_ITEM_SELL_FAIL ();
 				// Error
 
 				_PC_VendorItemSellSucc.iErrorCode = 0;
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_VENDOR_ITEM_SELL_FAIL ) ), (int)EClientTCP.P_FE2CL_REP_PC_VENDOR_ITEM_SELL_FAIL ,_PC_VendorItemSellSucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_VENDOR_ITEM_SELL_FAIL ) ), (int)csDefines.P_FE2CL_REP_PC_VENDOR_ITEM_SELL_FAIL ,_PC_VendorItemSellSucc );
 				
 				//Send Event
 
 				break;
 			}
-			case EClientTCP.P_CL2FE_REQ_CHARGE_NANO_STAMINA:
+			case csDefines.P_CL2FE_REQ_CHARGE_NANO_STAMINA:
 			{
 				Transform myTrans = UserContainer .GetPlayer().transform;
 				cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -901,7 +901,7 @@ public class cnVirtualServer : MonoBehaviour {
 					_PC_ChargeNanoStaminaSucc.iBatteryN = 0;
 				}
 
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_CHARGE_NANO_STAMINA ) ), (int)EClientTCP.P_FE2CL_REP_CHARGE_NANO_STAMINA ,_PC_ChargeNanoStaminaSucc );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_CHARGE_NANO_STAMINA ) ), (int)csDefines.P_FE2CL_REP_CHARGE_NANO_STAMINA ,_PC_ChargeNanoStaminaSucc );
 				
 				//Send Event
 
@@ -910,7 +910,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_STATE_CHANGE:
+			case csDefines.P_CL2FE_REQ_PC_STATE_CHANGE:
 			{
 				// 아이템 사용
 				SendProcessPacket( tdata );
@@ -920,7 +920,7 @@ public class cnVirtualServer : MonoBehaviour {
 				
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_WARP_USE_NPC:
+			case csDefines.P_CL2FE_REQ_PC_WARP_USE_NPC:
 			{
 				Transform myTrans = UserContainer .GetPlayer().transform;
 				cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -945,7 +945,7 @@ public class cnVirtualServer : MonoBehaviour {
 				_PC_WarpUseNPCSucc.Item = new sItemBase();
 								
 				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_WARP_USE_NPC_SUCC ) )
-							, (int)EClientTCP.P_FE2CL_REP_PC_WARP_USE_NPC_SUCC ,_PC_WarpUseNPCSucc );
+							, (int)csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_SUCC ,_PC_WarpUseNPCSucc );
 				//Send Event
 
 				// 튜토리얼 도우미
@@ -953,11 +953,11 @@ public class cnVirtualServer : MonoBehaviour {
 
 				break;
 			}
-			case EClientTCP .P_CL2FE_REQ_PC_LOADING_COMPLETE:
+			case csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE:
 			{
 				sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC		_PC_LoadingComplete	= new sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC ();
 				
-				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC ) ), (int)EClientTCP.P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC, _PC_LoadingComplete );
+				SendPacket( Marshal.SizeOf( typeof( sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC ) ), (int)csDefines.P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC, _PC_LoadingComplete );
 				//Send Event
 				break;
 			}

@@ -396,7 +396,7 @@ public class cnWarHead : MonoBehaviour {
 				info.iTargetCnt = targetlist.Count;
 				
 				csSocketData niss = new csSocketData();
-				niss.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_SKILL_USE)) + 4*targetlist.Count, (int)P_CL2FE.REQ_PC_NANO_ATTACK);
+				niss.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_SKILL_USE)) + 4*targetlist.Count, (int)csDefines.P_CL2FE_REQ_NANO_SKILL_USE);
 				niss.SetStruct(info,0);
 				
 				for(int i = 0; i < targetlist.Count; i++)
@@ -463,7 +463,7 @@ public class cnWarHead : MonoBehaviour {
 			
 			// Each target takes 8 bytes after the struct: its ID, then a type code (4 for
 			// monsters, 1 for players). With 2 monsters and 1 player there are 24 extra bytes.
-			niss.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ROCKET_STYLE_HIT)) + info.iTargetCnt*4*2, (int)P_CL2FE.REQ_PC_ROCKET_STYLE_HIT);
+			niss.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ROCKET_STYLE_HIT)) + info.iTargetCnt*4*2, (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_HIT);
 			niss.SetStruct(info,0);
 			
 			for(int i = 0; i < msp.GetCount(); i++)

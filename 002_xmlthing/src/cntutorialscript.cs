@@ -682,7 +682,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket(
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)),
-			(int)PACKETTYPE.CL2LS_REQ_SAVE_CHAR_TUTOR,
+			(int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR,
 			SendData);
 
 		sP_CL2LS_REQ_CHAR_SELECT EnterData = new sP_CL2LS_REQ_CHAR_SELECT();
@@ -690,7 +690,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket (
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),
-			(int)PACKETTYPE.CL2LS_REQ_CHAR_SELECT,
+			(int)csDefines.P_CL2LS_REQ_CHAR_SELECT,
 			EnterData);
 		
 		cnEvent myEvent = new cnEvent((int)eSubProsType.BUILD,(int)eBuildMessage.BGM_PLAY);
@@ -712,7 +712,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		switch (Packet.GetPacketType())
 		{
-			case (int) PACKETTYPE.LS2CL_REP_CHAR_SELECT_SUCC :
+			case (int) csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC :
 			{				
 				//Shard 선택
 				int iShardNum = 0;
@@ -738,13 +738,13 @@ public partial class cntutorialscript : MonoBehaviour {
 				
 				cnEvent.SendPacket (
 					Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)),
-					(int)PACKETTYPE.CL2LS_REQ_SHARD_SELECT,
+					(int)csDefines.P_CL2LS_REQ_SHARD_SELECT,
 					Shard);
 				
 				break;
 			}
 			
-			case (int)PACKETTYPE.LS2CL_REP_SHARD_SELECT_SUCC :
+			case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC :
 			{
 				Logger.Log ("sP_LS2CL_REP_SHARD_SELECT_SUCC");
 				sP_LS2CL_REP_SHARD_SELECT_SUCC Login_Succ = Packet.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);					
@@ -786,7 +786,7 @@ public partial class cntutorialscript : MonoBehaviour {
 					
 					cnEvent.SendPacket (
 					Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)),
-					(int)PACKETTYPE.CL2FE_REQ_PC_ENTER,
+					(int)csDefines.P_CL2FE_REQ_PC_ENTER,
 					EnterData);
 				
 				}
@@ -795,7 +795,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				break;
 			}
 			
-			case (int) PACKETTYPE.FE2CL_REP_PC_ENTER_SUCC :
+			case (int) csDefines.P_FE2CL_REP_PC_ENTER_SUCC :
 			{					
 				//HUD OFF
 				cnSystemMessageManager.SetFocusOUt(false);				
@@ -1709,7 +1709,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		else	
 			kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_WALK;
 		
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_MOVE);
+		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
 		tempEvent[0] = iID;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -1835,7 +1835,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		// The reported HP never drops below 100, so these scripted hits cannot kill the player.
 		kAttack.iHP = Mathf.Max(100,pSt.iCurHP-iMobAttack);
 		
-		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_ATTACK_PCs);
+		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_ATTACK_PCs);
 		tempEvent[0] = kPacket.iNPC_ID;
 		tempEvent[1] =  kPacket;	//  npc
 		tempEvent[2] = (int)eAttackType.ATTACKTYPE_SINGLEMELEE;
@@ -1923,7 +1923,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kInven.iID = (short)id;
 		kInven.iOpt = 0;
 		
-		cnEvent TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_REP_ITEM_EQUIP_SUCC);
+		cnEvent TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC);
 		TempEvent[0] = slot;
 		TempEvent[1] = kInven;
 		cnEvent.SendEvent (TempEvent);
@@ -1955,7 +1955,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.iToZ = z*100;	
 		kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_DASH;
 		
-		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_MOVE);
+		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
 		tempEvent[0] = id;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -1977,7 +1977,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.iToZ = Mathf.FloorToInt(kPos.y*100.0f);
 		kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_DASH;
 		
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_MOVE);
+		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
 		tempEvent[0] = id;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -2093,7 +2093,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.Nano.iStamina = 100;
 		kRow.iPC_Level = 1;
 		
-		cnEvent EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_REP_PC_NANO_CREATE_SUCC);
+		cnEvent EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_REP_PC_NANO_CREATE_SUCC);
 		EquipEvent1[0] = kRow;
 		cnEvent.SendEvent(EquipEvent1);
 		
@@ -2116,7 +2116,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			kRow2.bNanoDeactive = 0;
 		}
 		
-		EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_REP_NANO_EQUIP_SUCC);
+		EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC);
 		EquipEvent1[0] = kRow2;
 		cnEvent.SendEvent(EquipEvent1);
 	}
@@ -2331,7 +2331,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		SendPacket(
 			Marshal.SizeOf(typeof(sP_FE2CL_REP_PC_TASK_START_SUCC)),
-			(int)PACKETTYPE.FE2CL_REP_PC_TASK_START_SUCC,
+			(int)csDefines.P_FE2CL_REP_PC_TASK_START_SUCC,
 			Row);
 		
 		pEventFlag[(int)eCheckEvent.TaskStart] = 1;
@@ -2344,7 +2344,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		SendPacket(
 			Marshal.SizeOf(typeof(sP_FE2CL_REP_PC_TASK_END_SUCC)),
-			(int)PACKETTYPE.FE2CL_REP_PC_TASK_END_SUCC,
+			(int)csDefines.P_FE2CL_REP_PC_TASK_END_SUCC,
 			Row);
 		
 		pEventFlag[(int)eCheckEvent.QuestEnd] = 1;
@@ -3734,7 +3734,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket(
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)),
-			(int)PACKETTYPE.CL2LS_REQ_SAVE_CHAR_TUTOR,
+			(int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR,
 			SendData);
 		
 		sP_CL2LS_REQ_CHAR_SELECT EnterData = new sP_CL2LS_REQ_CHAR_SELECT();
@@ -3742,7 +3742,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket(
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),
-			(int)PACKETTYPE.CL2LS_REQ_CHAR_SELECT,
+			(int)csDefines.P_CL2LS_REQ_CHAR_SELECT,
 			EnterData);
 
 		eve = new cnEvent((int)eSubProsType.TARGET, (int)eTargetMessage.STOP);
