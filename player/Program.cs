@@ -1,13 +1,72 @@
 using System;
 using System.IO;
+using UnityEngine;
 
-// The host's part of the program: the engine would load a scene, and this does that part and no more.
+// The host's part of the program: the engine would load a scene and drive it; this makes the scene's
+// objects (Scene.cs), points the data folder at Client/Data and runs the frame loop over an input script:
+//   frames N | click X Y | type TEXT | key NAME | screen | quit   (# starts a comment)
 public static class Player
 {
     public static int Main(string[] args)
     {
-        string[] script = args.Length > 0 ? File.ReadAllLines(args[0]) : new string[0];
-        Console.WriteLine("player: " + script.Length + " script lines");
+        if (args.Length < 1)
+        {
+            Console.Error.WriteLine("usage: dotnet run --project player -- script.txt [data folder]");
+            return 2;
+        }
+        string[] script = File.ReadAllLines(args[0]);
+        EngineHost.DataPath = Path.GetFullPath(args.Length > 1 ? args[1] : FindData());
+        Scene.Build();
+        foreach (string raw in script)
+        {
+            string line = raw.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            string[] word = line.Split(new char[] { ' ' }, 2);
+            string rest = word.Length > 1 ? word[1] : "";
+            switch (word[0])
+            {
+                case "frames":
+                    for (int i = int.Parse(rest); i > 0; i--) EngineHost.Frame();
+                    break;
+                case "click":
+                    string[] xy = rest.Split(' ');
+                    EngineHost.Click(float.Parse(xy[0]), float.Parse(xy[1]));
+                    EngineHost.Frame();
+                    break;
+                case "type":
+                    EngineHost.Type(rest);
+                    EngineHost.Frame();
+                    break;
+                case "key":
+                    EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+                    EngineHost.Frame();
+                    break;
+                case "screen":
+                    Console.WriteLine("--- screen ---");
+                    Console.Write(EngineHost.Screen());
+                    Console.WriteLine("--------------");
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    Console.Error.WriteLine("player: unknown script line: " + line);
+                    return 2;
+            }
+        }
         return 0;
+    }
+
+    // Client/Data, found from the working folder or from where the player was built
+    static string FindData()
+    {
+        foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+        {
+            for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+            {
+                string p = Path.Combine(d.FullName, "Client", "Data");
+                if (Directory.Exists(p)) return p;
+            }
+        }
+        return "Client/Data";
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Data for one mail entry: mode, linked mission, name and contents.
 /// </summary>
-public class sEmailNode 
+public class sEmailNode__dup 
 {
 	public int	iMode;
 
