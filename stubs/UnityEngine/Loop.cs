@@ -179,12 +179,13 @@ namespace UnityEngine
 			obj.m_destroyed = true;
 			s_assets.Remove(obj);
 		}
-		static void RunDestroys(bool endOfFrame)
+		// at the end of the frame: what was destroyed in it, and what was to be destroyed by this time
+		static void RunDestroys()
 		{
 			for (int i = 0; i < s_destroys.Count; i++)
 			{
 				KeyValuePair<Object, float> d = s_destroys[i];
-				if (d.Value <= s_time || (endOfFrame && d.Value <= s_time + EngineHost.FrameStep * 0.5f))
+				if (d.Value <= s_time + EngineHost.FrameStep * 0.5f)
 				{
 					s_destroys.RemoveAt(i--);
 					DestroyNow(d.Key);
@@ -279,11 +280,14 @@ namespace UnityEngine
 			foreach (Transform child in st.m_children) CloneTree(child.gameObject, g, map, made);
 			return g;
 		}
+		// a script's serialized fields (the public ones), an engine component's whole state
 		static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
 		{
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					f.SetValue(dst, Remap(f.GetValue(src), map));
+					if (t.Assembly == typeof(Object).Assembly || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)))
+						f.SetValue(dst, Remap(f.GetValue(src), map));
+			if (src.GetType().Assembly == typeof(Object).Assembly) dst.Cloned();
 		}
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
@@ -433,13 +437,12 @@ namespace UnityEngine
 				scripts = Scripts();
 			}
 			foreach (MonoBehaviour mb in scripts) if (mb.m_live && mb.m_started) Call(mb, "Update");
-			RunDestroys(false);
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (MonoBehaviour mb in Scripts()) if (mb.m_live && mb.m_started) Call(mb, "LateUpdate");
 			GUIState.RunFrame(Scripts());
 			RunCoroutines(true);
-			RunDestroys(true);
+			RunDestroys();
 			s_frame++;
 			s_time += EngineHost.FrameStep;
 		}
