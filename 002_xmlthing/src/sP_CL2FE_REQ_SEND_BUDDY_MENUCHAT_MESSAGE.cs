@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Same layout as the buddy free chat request: 272.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4, Size = 272)]
+public struct sP_CL2FE_REQ_SEND_BUDDY_MENUCHAT_MESSAGE
+{
+	[MarshalAs(UnmanagedType.I8)]
+	public long iBuddyPCUID;
+	[MarshalAs(UnmanagedType.I1)]
+	public SByte iBuddySlot;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+	public string szFreeChat;
+	[MarshalAs(UnmanagedType.I4)]
+	public int iEmoteCode;
+}

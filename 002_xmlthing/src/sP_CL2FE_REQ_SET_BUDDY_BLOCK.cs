@@ -1,0 +1,11 @@
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4, Size = 12)]
+public struct sP_CL2FE_REQ_SET_BUDDY_BLOCK
+{
+	[MarshalAs(UnmanagedType.I8)]
+	public long iBuddyPCUID;
+	[MarshalAs(UnmanagedType.I1)]
+	public SByte iBuddySlot;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4, Size = 6)]
+public struct sP_FE2CL_REP_NANO_EQUIP_SUCC
+{
+	[MarshalAs(UnmanagedType.I2)]
+	public short iNanoID;
+	[MarshalAs(UnmanagedType.I2)]
+	public short iNanoSlotNum;
+	[MarshalAs(UnmanagedType.I1)]
+	public SByte bNanoDeactive;
+}
