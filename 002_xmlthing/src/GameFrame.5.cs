@@ -85,7 +85,7 @@ public partial class GameFrame : MonoBehaviour
 
 	bool IsBlocked(int iTargetID)
 	{
-		GameObject BMObj = GlobalManager.GetManager((int)eManagerID.BUDDYSYSTEM);
+		GameObject BMObj = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		cnBuddySystemManager mngScript = BMObj.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 		// Scans a fixed 50 entries, so m_sBuddyList must hold at least 50 entries; an ID of 0
 		// marks an empty slot and never matches.

@@ -265,7 +265,7 @@ public class GlobalManager : MonoBehaviour {
 		
 		// The opening frame comes from iStartGameMode, which can be set per scene in the
 		// inspector.
-		cnEvent wEvent = new cnEvent(cnEvent.ManagerType.MainFrame,cnEvent.FuncType.ChangeFrame);
+		cnEvent wEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,(int)cnGameModeEvent.CREATE_GAMEMODE);
 		wEvent[0] = iStartGameMode;
 		ReceiveEvent( wEvent );
 		GameCondition.InitCoolTime();

@@ -32,7 +32,7 @@ public class SlangChecker : MonoBehaviour
 
     public void Init()
     {
-        cnEvent reqTableEvent = new cnEvent(cnEvent.ManagerType.TableManager, cnEvent.FuncType.GetTable);
+        cnEvent reqTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(reqTableEvent, new object[]{ TableContainer.TableObject.FilterTable});
         FilterTableScript tableScript = (FilterTableScript)reqTableEvent[0];
 
@@ -313,7 +313,7 @@ public class SlangChecker : MonoBehaviour
 
     public bool NameCheck(string userName)
     {
-        cnEvent reqTableEvent = new cnEvent(cnEvent.ManagerType.TableManager, cnEvent.FuncType.GetTable);
+        cnEvent reqTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         reqTableEvent[0] = (int)TableContainer.TableObject.NanoTable;
 
         // Any space makes the name invalid; an empty name yields one part and passes this check.

@@ -12,6 +12,32 @@ public class cnEvent
 	public int iReturn;
 	private static GlobalManager pGManager = null;
 
+	/// <summary>
+	/// The manager slots of GlobalManager (its GameManagers and arrayCallFunc arrays), in the order
+	/// that the numeric ids in the callers use.
+	/// </summary>
+	public enum ManagerType
+	{
+		GlobalManager = 0,
+		TableManager,
+		MainFrame,
+		Network,
+		Npc,
+		User,
+		Shiny,
+		Bus,
+		Bullet,
+		MainWorld,
+		SysMessage,
+		Inventory,
+		Mission,
+		Group,
+		Buddy,
+		Email,
+		FontLocal,
+		Max
+	}
+
 	public cnEvent( int iM, int Func1, int Func2 )
 	{
 		iManager = iM;
@@ -91,7 +117,7 @@ public class cnEvent
 		// The packet struct is written at offset 0 after the size and ID are set.
 		ssd.InitPacket(iSize, iPackID);
 		ssd.SetStruct(Packet,0);
-		cnEvent ev = new cnEvent((int)eManagerID.NETWORK,(int)eCoreEvent.SendPacket);
+		cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Network,(int)cnNetworkManager.FuncType.SendPacket);
 
 		ev[0] = ssd;
 
