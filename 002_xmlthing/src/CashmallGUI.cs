@@ -563,7 +563,7 @@ public partial class CashmallGUI : MonoBehaviour{
 		{
 			// The wheel value is clamped to ±1 and scaled by frame time, so the speed does not
 			// depend on frame rate. At 60 fps one full step moves 4000/60, about 66.7 units.
-			float mouseScroll = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MOUSE_WHEEL_AXIS), -1f, 1f);
+			float mouseScroll = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f);
 			
 			mouseScroll *= 4000f * Time.deltaTime;
 			

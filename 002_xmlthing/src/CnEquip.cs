@@ -90,7 +90,7 @@ class CnEquip : MonoBehaviour
 		else
 			GUI.enabled = true;
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
             cnEvent Exitevent = new cnEvent((int)HUD_Manager_Script.FuncType.CheckHUDState, (int)HUD_Manager_Script.eHUDState.MenuWindow);
             cnEvent.SendEvent(Exitevent);

@@ -4253,7 +4253,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	void Scroll(){
 		if( bChatEnable == true){
 			// The wheel input is clamped to ±1 and scaled to 75 px per step.
-			float fScrollSpeed = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.ScrollWheel),-1f,1f) * 75.0f;
+			float fScrollSpeed = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel),-1f,1f) * 75.0f;
 			
 			if ( SendFilter == TabName[(int)Tab.eBuddy]
 				&& bBuddyBoxIn == true

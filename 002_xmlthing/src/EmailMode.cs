@@ -114,12 +114,12 @@ class EmailMode : MonoBehaviour
         // closed before the server answers.
         if (bSend == false)
         {
-            if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) == true) ||
-                ((NewEmail.enabled == false) && (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Email) == true)))
+            if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) == true) ||
+                ((NewEmail.enabled == false) && (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MAILBOX) == true)))
             {
                 if (cnSystemMessageManager.IsSysPopUp() == false)
                 {
-                    if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) == true)
+                    if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) == true)
                     {
                         // Escape first asks the cn element to clear its info. The screen reacts
                         // only when that returns 1.

@@ -154,10 +154,10 @@ public class NpcIconMode : MonoBehaviour
         // Closing is blocked while a warp is counting down or has been sent, and while a system
         // popup is open. A destroyed or cleared target always closes the menu, whatever the other
         // conditions are.
-        if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Backout) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
+        if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
             || pTarget == null)
         {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Backout) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
             {
                 cnEvent quickEvent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.FuncType.EscGuiClose);
                 cnEvent.SendEvent(quickEvent);

@@ -236,10 +236,10 @@ public partial class WorldMapMode : MonoBehaviour
                 FuncZoomOut(retPos);
             }
         }
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Q))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Q))
         {
             // Escape closes the map only when the queried event returns 1. Q always closes it.
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
             {
                 cnEvent MyEvent = new cnEvent(2, 24);
                 cnEvent.SendEvent(MyEvent);

@@ -868,7 +868,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		// An axis press counts only on the frame it turns on, compared with last frame's value in
 		// bOldAttack. The Action key counts on key down.
-		bool bAttackPressed = (bImsi && bImsi != bOldAttack) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Action);
+		bool bAttackPressed = (bImsi && bImsi != bOldAttack) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ATTACK);
 		
 		// While mounted, any action first sends a dismount request instead of the action itself.
 		if (bAttackPressed && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig)
@@ -901,7 +901,7 @@ public class cnAvatarAttack : MonoBehaviour
 				TalkUser(user);
 			}
 		}
-		else if ((bImsi || ConfigurableInput.GetKey(ConfigurableInput.Key.Action)) && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig == null)
+		else if ((bImsi || ConfigurableInput.GetKey(ConfigurableInput.Key.ATTACK)) && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig == null)
 		{//대상은 먼저 하나만
 
 			// Attacks are blocked once main weapon heat reaches m_iOverheatMax, unless overheat is
@@ -946,11 +946,11 @@ public class cnAvatarAttack : MonoBehaviour
 				}
 			}
 		}
-		else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WeaponChange) && !cntutorialscript.IsLock(cntutorialscript.eLock.WpnChange))
+		else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WEAPONMODE) && !cntutorialscript.IsLock(cntutorialscript.eLock.WpnChange))
 		{
 			WeaponChange();
 		}
-		else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Ride) || (ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.Switch) > 0 && !bVehicleAxisToggle))
+		else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.VEHICLE) || (ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.Switch) > 0 && !bVehicleAxisToggle))
 		{
 			// The switch axis is latched until it returns to 0 or below, so holding it toggles the
 			// vehicle only once.
@@ -960,7 +960,7 @@ public class cnAvatarAttack : MonoBehaviour
 			VehicleToggle();
 		}
 		
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Nano))	// 나노 특훈
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ABIL1))	// 나노 특훈
 		{
 			NanoCharge();
 		}

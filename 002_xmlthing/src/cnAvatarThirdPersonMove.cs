@@ -20,7 +20,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
     public float fDashCoolDown = DASH_COOLDOWN;		// 대시 쿨다운
     	
     float tLastTimePressed = Time.time;		// 키보드 입력 타이밍 체크용
-    ConfigurableInput.Key lastKeyPressed = ConfigurableInput.Key.Down;
+    ConfigurableInput.Key lastKeyPressed = ConfigurableInput.Key.BACKWARD;
 
     float FALL_PARTICLE_TRIGGER_VELOCITY;
     const float FALL_PARTICLE_TIME = 0.1f;
@@ -300,81 +300,81 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
         if (!bInputEnable || ani.bWater)
             return false;
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Down))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.BACKWARD))
         {
             float curpressTime = Time.time;
 
-            if (lastKeyPressed == ConfigurableInput.Key.Down && (curpressTime - tLastTimePressed) < fDashInputThreshold)
+            if (lastKeyPressed == ConfigurableInput.Key.BACKWARD && (curpressTime - tLastTimePressed) < fDashInputThreshold)
             {
                 iMoveDirNum = 1;
                 return true;
             }
-            lastKeyPressed = ConfigurableInput.Key.Down;
+            lastKeyPressed = ConfigurableInput.Key.BACKWARD;
             tLastTimePressed = curpressTime;
             return false;
         }
         if (ani.iVehicle == 2) return false;
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Up))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.FORWARD))
         {
             float curpressTime = Time.time;
 
-            if (lastKeyPressed == ConfigurableInput.Key.Up && (curpressTime - tLastTimePressed) < fDashInputThreshold)
+            if (lastKeyPressed == ConfigurableInput.Key.FORWARD && (curpressTime - tLastTimePressed) < fDashInputThreshold)
             {
                 iMoveDirNum = 5;
                 return true;
             }
-            lastKeyPressed = ConfigurableInput.Key.Up;
+            lastKeyPressed = ConfigurableInput.Key.FORWARD;
             tLastTimePressed = curpressTime;
             return false;
         }
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Right))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.RIGHTTURN))
         {
             float curpressTime = Time.time;
-            if (lastKeyPressed == ConfigurableInput.Key.Right && (curpressTime - tLastTimePressed) < fDashInputThreshold)
+            if (lastKeyPressed == ConfigurableInput.Key.RIGHTTURN && (curpressTime - tLastTimePressed) < fDashInputThreshold)
             {
                 iMoveDirNum = 3;
                 return true;
             }
-            lastKeyPressed = ConfigurableInput.Key.Right;
+            lastKeyPressed = ConfigurableInput.Key.RIGHTTURN;
             tLastTimePressed = curpressTime;
             return false;
         }
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AlternativeAction1))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.RIGHTSTRAFE))
         {
             float curpressTime = Time.time;
-            if (lastKeyPressed == ConfigurableInput.Key.AlternativeAction1 && (curpressTime - tLastTimePressed) < fDashInputThreshold)
+            if (lastKeyPressed == ConfigurableInput.Key.RIGHTSTRAFE && (curpressTime - tLastTimePressed) < fDashInputThreshold)
             {
                 iMoveDirNum = 3;
                 return true;
             }
-            lastKeyPressed = ConfigurableInput.Key.AlternativeAction1;
+            lastKeyPressed = ConfigurableInput.Key.RIGHTSTRAFE;
             tLastTimePressed = curpressTime;
             return false;
         }
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Left))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.LEFTTURN))
         {
             float curpressTime = Time.time;
-            if (lastKeyPressed == ConfigurableInput.Key.Left && (curpressTime - tLastTimePressed) < fDashInputThreshold)
+            if (lastKeyPressed == ConfigurableInput.Key.LEFTTURN && (curpressTime - tLastTimePressed) < fDashInputThreshold)
             {
                 iMoveDirNum = 7;
                 return true;
             }
-            lastKeyPressed = ConfigurableInput.Key.Left;
+            lastKeyPressed = ConfigurableInput.Key.LEFTTURN;
             tLastTimePressed = curpressTime;
             return false;
         }
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AlternativeAction2))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.LEFTSTRAFE))
         {
             float curpressTime = Time.time;
-            if (lastKeyPressed == ConfigurableInput.Key.AlternativeAction2 && (curpressTime - tLastTimePressed) < fDashInputThreshold)
+            if (lastKeyPressed == ConfigurableInput.Key.LEFTSTRAFE && (curpressTime - tLastTimePressed) < fDashInputThreshold)
             {
                 iMoveDirNum = 7;
                 return true;
             }
-            lastKeyPressed = ConfigurableInput.Key.AlternativeAction2;
+            lastKeyPressed = ConfigurableInput.Key.LEFTSTRAFE;
             tLastTimePressed = curpressTime;
             return false;
         }
@@ -386,38 +386,38 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 
         if (ani.iVehicle > 0) return;
 
-        if (lastKeyPressed != ConfigurableInput.Key.Down)  {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Down)) {
+        if (lastKeyPressed != ConfigurableInput.Key.BACKWARD)  {
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.BACKWARD)) {
                 fDashTime = 0.0f;
             }
         }
 
-        if (lastKeyPressed != ConfigurableInput.Key.Up)  {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Up)) {
+        if (lastKeyPressed != ConfigurableInput.Key.FORWARD)  {
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.FORWARD)) {
                 fDashTime = 0.0f;
             }
         }
-        if (lastKeyPressed != ConfigurableInput.Key.AlternativeAction1)  {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AlternativeAction1)) {
+        if (lastKeyPressed != ConfigurableInput.Key.RIGHTSTRAFE)  {
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.RIGHTSTRAFE)) {
                 fDashTime = 0.0f;
             }
         }
-        if (lastKeyPressed != ConfigurableInput.Key.Right)
+        if (lastKeyPressed != ConfigurableInput.Key.RIGHTTURN)
         {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Right))
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.RIGHTTURN))
             {
                 fDashTime = 0.0f;
             }
         }
 
-        if (lastKeyPressed != ConfigurableInput.Key.Left)  {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Left)) {
+        if (lastKeyPressed != ConfigurableInput.Key.LEFTTURN)  {
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.LEFTTURN)) {
                 fDashTime = 0.0f;
             }
         }
 
-        if (lastKeyPressed != ConfigurableInput.Key.AlternativeAction2)  {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AlternativeAction2)) {
+        if (lastKeyPressed != ConfigurableInput.Key.LEFTSTRAFE)  {
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.LEFTSTRAFE)) {
                 fDashTime = 0.0f;
             }
         }
@@ -512,7 +512,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 
             if (!bJumpFlag && !ani.bWater)
             {
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AlternativeAction3)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.JUMP)
                     && !GameCondition.IsCoolTime((int)GameCondition.CDTYPE_GLOBAL.NormalJUMP)
                     && !cntutorialscript.IsLock(cntutorialscript.eLock.Jump))
                 {
@@ -528,7 +528,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
                     Skill.ForceUpdate();
                 }
             }
-			else if(bJumpFlag && !ani.bWater && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AlternativeAction3) && !GameCondition.IsCoolTime((int)GameCondition.CDTYPE_GLOBAL.NVJUMP) && !cntutorialscript.IsLock(cntutorialscript.eLock.Jump)
+			else if(bJumpFlag && !ani.bWater && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.JUMP) && !GameCondition.IsCoolTime((int)GameCondition.CDTYPE_GLOBAL.NVJUMP) && !cntutorialscript.IsLock(cntutorialscript.eLock.Jump)
 				&& bEnableSideJump && localized.sidejump == eSideJump.On) {
 				
 				// 법선벡터의 내적 체크로 벽에 90도 수직으로 붙으면 점프가 불가능하도록.
@@ -587,7 +587,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 		// 비행 튜브 무브먼트
 		if (cnOption.displayOption.bNewControls
             && ani.iVehicle == 0 
-			&& ConfigurableInput.GetKey(ConfigurableInput.Key.AlternativeAction3)
+			&& ConfigurableInput.GetKey(ConfigurableInput.Key.JUMP)
 			&& fVelocityZ < -fGravity / 2.0f) 
 		{
 			fVelocityZ = -fGravity / 2.0f;
@@ -597,7 +597,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
         else if (cnOption.displayOption.bNewControls 
 			&& ani.iVehicle == 0 
 			&& !bGround 
-			&& ConfigurableInput.GetKeyUp(ConfigurableInput.Key.AlternativeAction3))
+			&& ConfigurableInput.GetKeyUp(ConfigurableInput.Key.JUMP))
         {
             ani.AvatarJump();
         }
@@ -749,7 +749,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 		}
 		
 		// 오토런
-		if(bInputEnable && !cntutorialscript.bTutorial && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AutoRun))
+		if(bInputEnable && !cntutorialscript.bTutorial && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AUTORUN))
 		{
 			Logger.Log("autorun ");
 			bAutoRun = !bAutoRun;

@@ -79,7 +79,7 @@ class cnBank : MonoBehaviour {
 		else
 			GUI.enabled = true;
 		
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape)) {
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL)) {
 			cnEvent Event1 = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.GetVisibleWindowCount);
 			cnEvent.SendEvent(Event1);
 			// The bank only closes on Escape when it is the only visible window, no request is
@@ -104,7 +104,7 @@ class cnBank : MonoBehaviour {
 		if (GUI.enabled && pDelScroll != null) {
 			// The wheel axis is clamped to [-1, 1] and scaled to pixels. For example, an axis of
 			// 0.3 scrolls by 22.5 and an axis of 4 scrolls by 75.
-			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollwheel), -1f, 1f) * 75f;
+			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75f;
 			pDelScroll(fAxisY);
 		}
 		

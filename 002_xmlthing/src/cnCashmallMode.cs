@@ -84,7 +84,7 @@ public class cnCashmallMode : MonoBehaviour {
 			GUI.enabled = true;
 
 		// The OpenGamble key closes the shop under the same conditions as Escape.
-		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) ||
+		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) ||
 		   ConfigurableInput.GetKeyDown(ConfigurableInput.Key.OpenGamble))
 		{
 			cnEvent Event1 = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.GetVisibleWindowCount);
@@ -106,7 +106,7 @@ public class cnCashmallMode : MonoBehaviour {
 			pDelScroll = null;
 		
 		if (GUI.enabled && pDelScroll != null) {
-			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollwheel), -1f, 1f) * 75f;
+			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75f;
 			pDelScroll(fAxisY);
 		}
 		

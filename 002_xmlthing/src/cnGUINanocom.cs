@@ -753,27 +753,27 @@ public class cnGUINanocom : MonoBehaviour
             float fJoyY = ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.XBOX_DPAD_Y);
             // A D-pad push past 0.3 counts like the key. Right opens My Stuff, left opens the
             // Journal, and up opens E-Mail.
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MY_STUFF) || fJoyX > 0.3f)
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.INVENTORY) || fJoyX > 0.3f)
             {
 				OnStatus();
 			}
-			else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NANOBOOK) || fJoyX > 0.3f)
+			else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.HELPWINDOW) || fJoyX > 0.3f)
 			{
 				OnNanoBook();
             }
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.JOURNAL) || fJoyX < -0.3f)
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.TASKLIST) || fJoyX < -0.3f)
             {
 				OnJournal();
 			}
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.EMAIL) || fJoyY > 0.3f)
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MAILBOX) || fJoyY > 0.3f)
             {
 				OnEMail();
 			}
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.OPTION))
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.INGAMEOPTION))
             {
 				OnOption();
 			}
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WORLD_MAP))
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MAPWINDOW))
             {
 				OnWorldMap();
 			}

@@ -248,7 +248,7 @@ public class cnGuiHelp: MonoBehaviour
         {
             // The close button reuses the Escape path, so it exits the same way as pressing
             // Escape.
-            helpMode.EndMode(ConfigurableInput.Key.Escape);
+            helpMode.EndMode(ConfigurableInput.Key.CANCEL);
         }
 
         Rect rectPrevButton = new Rect(192, 607, 187, 27);
@@ -270,7 +270,7 @@ public class cnGuiHelp: MonoBehaviour
     {
         // The wheel axis is clamped to [-1, 1], so one frame scrolls by at most 75px. scrollpos2.y
         // is not clamped here, but BeginScrollView limits it to the content range.
-        float zoom = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScroll), -1, 1) * 75f;
+        float zoom = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1, 1) * 75f;
         scrollpos2.y -= zoom;
 
     }

@@ -70,7 +70,7 @@ public class cnGuideMode : MonoBehaviour
 
 	void Update()
 	{
-		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
 			cnEvent escEvent = new cnEvent((uint)EventType.UIEvent, (int)UIEventType.IsHelpOn);
 			cnEvent.SendEvent(escEvent);

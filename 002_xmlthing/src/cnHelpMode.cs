@@ -37,7 +37,7 @@ public class cnHelpMode: MonoBehaviour
     // Update is called once per frame
     public void UpdateHelp()
     {
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape)
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL)
             || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Pause_Game))
         {
 
@@ -47,7 +47,7 @@ public class cnHelpMode: MonoBehaviour
             }
             else
             {
-                EndMode(ConfigurableInput.Key.Escape);
+                EndMode(ConfigurableInput.Key.CANCEL);
             }
         }
     }

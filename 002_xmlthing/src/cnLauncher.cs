@@ -78,7 +78,7 @@ class cnLauncher : MonoBehaviour {
 				
 		// Charging starts only on the press frame; the gauge then keeps swinging until release.
 		if (!bPower )
-			if ( ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Fire) ) {
+			if ( ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ATTACK) ) {
 				SoundUtil.Playsound("Launcher_StartPower");
 				SoundUtil.Playsound("Launcher_PowerPulse");
 				bPower = true;
@@ -118,7 +118,7 @@ class cnLauncher : MonoBehaviour {
 		
 		// Release fires only if a charge was started, so a release carried over from before the
 		// seat is ignored.
-		if (bPower && ConfigurableInput.GetKeyUp(ConfigurableInput.Key.Fire)) {
+		if (bPower && ConfigurableInput.GetKeyUp(ConfigurableInput.Key.ATTACK)) {
 			Component[] a = ((GameObject) trigger.gameObject).GetComponentsInChildren(typeof(Renderer));
 			
 			foreach (Renderer b in a) {
@@ -193,7 +193,7 @@ class cnLauncher : MonoBehaviour {
 			Name.enabled = true;
 			
 		} else {
-			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Cancel)) {
+			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL)) {
 				cnEvent recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CheckState);
 				cnEvent.SendEvent(recevent);
 				

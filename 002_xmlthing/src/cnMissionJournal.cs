@@ -140,7 +140,7 @@ public class cnMissionJournal : MonoBehaviour
         // system popup is open. Space closes the journal only when the state machine reports 1.
         // Escape closes it in any state. If an item popup is open, either key closes only the
         // popup.
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Space) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Space) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
             if (!bSendPacket && !bSlideFlag && !cnSystemMessageManager.IsSysPopUp())
             {
@@ -195,7 +195,7 @@ public class cnMissionJournal : MonoBehaviour
 
         // The mouse wheel scrolls the mission list 75 pixels per notch, clamped to one notch per
         // frame.
-        pointScroll.y -= Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MOUSE_Z), -1f, 1f) * 75f;
+        pointScroll.y -= Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75f;
     }
 
     public void ReceiveEvent(cnEvent myevent)

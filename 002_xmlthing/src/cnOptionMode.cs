@@ -571,11 +571,11 @@ public class cnOptionMode : MonoBehaviour
         GUI.Label(this.InputBox[1], TextManager.GetStr("CAMERA SENSITIVITY") + ":", this.pMenuSkin.GetStyle("smallfont"));
         GUI.Label(this.InputBox2[0], TextManager.GetStr("ENABLE ADVANCED MOVEMENT CONTROL") + ":", this.pMenuSkin.GetStyle("smallfont"));
         // Camera Y inversion is read from and written to the VERTICAL axis flip.
-        bool axisFlip = ConfigurableInput.GetAxisFlip(ConfigurableInput.Axis.VERTICAL);
+        bool axisFlip = ConfigurableInput.GetAxisFlip(ConfigurableInput.Axis.Vertical);
         int choice = this.RadioButton(this.InputBox[2], this.InputBox[3], axisFlip, TextManager.GetStr("Yes"), TextManager.GetStr("No"));
         if (choice != -1)
         {
-            ConfigurableInput.SetAxisFlip(ConfigurableInput.Axis.VERTICAL, choice > 0);
+            ConfigurableInput.SetAxisFlip(ConfigurableInput.Axis.Vertical, choice > 0);
         }
         // The advanced movement choice is stored with the display options.
         choice = this.RadioButton(this.InputBox2[1], this.InputBox2[2], cnOption.displayOption.bNewControls, TextManager.GetStr("Yes"), TextManager.GetStr("No"));

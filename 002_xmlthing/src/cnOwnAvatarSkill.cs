@@ -558,17 +558,17 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 	{
 		iSkillButton = 0;
 
-		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NANOQUICKSLOT1))
+		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO0))
 		{
 			iSkillButton = 1;
 		}
 
-		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NANOQUICKSLOT2))
+		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO1))
 		{
 			iSkillButton = 2;
 		}
 
-		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NANOQUICKSLOT3))
+		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO2))
 		{
 			iSkillButton = 3;
 		}

@@ -995,7 +995,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             if( bMacroChat == false )
             {
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction1) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO0) == true)
                 {
                     nanoID = 1;
                     if(ani.iVehicle > 0)
@@ -1006,7 +1006,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 }
                 
                 
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction2) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO1) == true)
                 {
                     nanoID = 2;
                     if(ani.iVehicle > 0)
@@ -1016,7 +1016,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                     }
                 }
                 
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction3) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO2) == true)
                 {
                     nanoID = 3;
                     if(ani.iVehicle > 0)

@@ -300,11 +300,11 @@ public class cnPlayerCamera : MonoBehaviour
             // Key turning is disabled on broomstick, zipline and rope.
             if (cntutorialscript.IsLock(cntutorialscript.eLock.Turn) == false && move.MoveTYPE != cnAvatarStatus.MoveType.BroomStick && move.MoveTYPE != cnAvatarStatus.MoveType.EpZipline && move.MoveTYPE != cnAvatarStatus.MoveType.EpRope)
             {
-                if (ConfigurableInput.GetKey(ConfigurableInput.Key.CameraLeft))
+                if (ConfigurableInput.GetKey(ConfigurableInput.Key.CAMERALEFT))
                 {
                     RotationY -= Time.deltaTime * 20.0f * ConfigurableInput.CameraSensitivity;
                 }
-                if (ConfigurableInput.GetKey(ConfigurableInput.Key.CameraRight))
+                if (ConfigurableInput.GetKey(ConfigurableInput.Key.CAMERARIGHT))
                 {
                     RotationY += Time.deltaTime * 20.0f * ConfigurableInput.CameraSensitivity;
                 }
@@ -317,14 +317,14 @@ public class cnPlayerCamera : MonoBehaviour
 
             // 카메라 거리조정
 
-            float weight = (ConfigurableInput.GetKey(ConfigurableInput.Key.ZoomOut) ? -1f : 0f) + (ConfigurableInput.GetKey(ConfigurableInput.Key.ZoomIn) ? 1f : 0f);
+            float weight = (ConfigurableInput.GetKey(ConfigurableInput.Key.ZOOMOUT) ? -1f : 0f) + (ConfigurableInput.GetKey(ConfigurableInput.Key.ZOOMIN) ? 1f : 0f);
 
             // Keys zoom by a fixed step per frame. With sensitivity 18, that is 0.18 per frame.
             weight *= fMouseSensivity * 0.01f;
 
             if (weight == 0)
             {
-                weight = ConfigurableInput.GetAxis(ConfigurableInput.Axis.Mouse_ScrollWheel);
+                weight = ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel);
                 weight *= -1.0f;
                 // The scroll is inverted so that wheel-up zooms in. Values outside ±0.9 get a
                 // small step (×0.18). Smaller values are scaled by the full sensitivity, so 0.1
@@ -349,10 +349,10 @@ public class cnPlayerCamera : MonoBehaviour
 
             if (move.MoveTYPE != cnAvatarStatus.MoveType.BroomStick && move.MoveTYPE != cnAvatarStatus.MoveType.EpZipline && move.MoveTYPE != cnAvatarStatus.MoveType.EpRope)
             {
-                if (ConfigurableInput.GetAltKey(ConfigurableInput.Key.CameraUp) ||
-                    ConfigurableInput.GetAltKey(ConfigurableInput.Key.CameraDown) ||
-                    ConfigurableInput.GetAltKey(ConfigurableInput.Key.CameraLeft) ||
-                    ConfigurableInput.GetAltKey(ConfigurableInput.Key.CameraRight))
+                if (ConfigurableInput.GetAltKey(ConfigurableInput.Key.CAMERAUP) ||
+                    ConfigurableInput.GetAltKey(ConfigurableInput.Key.CAMERADOWN) ||
+                    ConfigurableInput.GetAltKey(ConfigurableInput.Key.CAMERALEFT) ||
+                    ConfigurableInput.GetAltKey(ConfigurableInput.Key.CAMERARIGHT))
                 {
                     // Each frame the key is held halves the gap to the default distance and pitch.
                     // For example, 17 becomes 12, then 9.5 when the default is 7. altKey then

@@ -86,7 +86,7 @@ internal partial class cnQuit : MonoBehaviour
 
         if (bHasFocus)
         {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.TopWindow))
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
             {
                 cnEvent uiEvent;
                 uiEvent = new cnEvent((int)cnElement.FuncType.Manager, (int)cnElementManager.FuncType.HavingUIWindow);

@@ -109,7 +109,7 @@ public class cnRaceMode : MonoBehaviour
 	{
 		// Cancel is ignored while a request is pending or a system popup is open. This keeps the
 		// mode from closing before the server answers.
-		if (!ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Cancel) || bSend || cnSystemMessageManager.IsSysPopUp())
+		if (!ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) || bSend || cnSystemMessageManager.IsSysPopUp())
 		{
 			return;
 		}

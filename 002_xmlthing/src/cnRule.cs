@@ -65,7 +65,7 @@ internal class cnRule : MonoBehaviour
 		Screen.lockCursor = false;
 		// Escape only closes the screen when no system popup is showing and the event sent with
 		// (2, 24) returns 1.
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) && !cnSystemMessageManager.IsSysPopUp() && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) && !cnSystemMessageManager.IsSysPopUp() && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
 			cnEvent cnEvent = new cnEvent(2, 24);
 			cnEvent.SendEvent(cnEvent);

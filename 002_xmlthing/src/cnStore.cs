@@ -143,7 +143,7 @@ internal class cnStore : MonoBehaviour
 		{
 			GUI.enabled = true;
 		}
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
 			cnEvent cnEvent = new cnEvent(2, 24);
 			cnEvent.SendEvent(cnEvent);
@@ -179,7 +179,7 @@ internal class cnStore : MonoBehaviour
 		{
 			// The wheel delta is clamped to ±1 and scaled to at most 75 units per frame, for
 			// example 0.4 becomes 30.
-			float fScroll = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.ScrollWheel), -1f, 1f) * 75f;
+			float fScroll = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75f;
 			this.pDelScroll(fScroll);
 		}
 		if (this.inventoryTab)

@@ -92,7 +92,7 @@ class cnTrade : MonoBehaviour
         else
             GUI.enabled = true;
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Cancel))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
             cnEvent myEvent = new cnEvent(2, 24);
             cnEvent.SendEvent(myEvent);
@@ -119,7 +119,7 @@ class cnTrade : MonoBehaviour
         {
             // Wheel input is clamped to [-1, 1] and scaled, so one frame scrolls at most 75 units,
             // e.g. 0.4 gives 30.
-            float fValue = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseWheel), -1f, 1f) * 75;
+            float fValue = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75;
             pDelScroll(fValue);
         }
 

@@ -358,7 +358,7 @@ internal partial class cnTrans : MonoBehaviour {
 
         // Each wheel step is clamped to ±1 and scrolls 75 pixels, a little less than the 82-pixel
         // row height.
-        scrollPos.y -= Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.WHEELMOUSE), -1.0f, 1.0f) * 75.0f;
+        scrollPos.y -= Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1.0f, 1.0f) * 75.0f;
     }
 
     public void Trans()	// 이동 메세지를 전달한다

@@ -293,7 +293,7 @@ partial class cnUpsell : MonoBehaviour
 			GUI.enabled = true;
 		}
 		
-		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
             //player open menu
              cnEvent me = new cnEvent(2, 24);

@@ -148,7 +148,7 @@ class cnVendor : MonoBehaviour
         else
             GUI.enabled = true;
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.eq_escape))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
             cnEvent interfaceopen_ev = new cnEvent(2, (int)cInterface.InterfaceFunc.InterfaceOpend);
             cnEvent.SendEvent(interfaceopen_ev);
@@ -179,7 +179,7 @@ class cnVendor : MonoBehaviour
         if (GUI.enabled == true && pDelScroll != null)
         {
             // Clamped to plus or minus 1 and then scaled. A full notch of 1 scrolls 75 units.
-            float wheel = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.uis_scroll),
+            float wheel = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel),
                                         -1f, 1f) * 75f;
             pDelScroll(wheel);
         }
