@@ -2198,7 +2198,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		}
 		else						//차에 타는 부분
 		{
-			if ( GameCondition.IsCoolTime ( (int)eCOOLTIME.GROUNDMOVE ) == true )
+			if ( GameCondition.IsCoolTime ( (int)eCoolTime.eCoolTime_Vehicle ) == true )
 			{
 				cnSystemMessageManager.SetFocusOUt ( false );
 			}
@@ -2262,7 +2262,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		// The warp cooldown is started before the regen request is sent. Movement packets are then
 		// stopped so the client does not report a position during the warp.
-		GameCondition.SetUpdateCoolTime ( (int)eCOOLTIME.WARP );
+		GameCondition.SetUpdateCoolTime ( (int)eCoolTime.eCoolTime_WarpAway );
 		
 		sP_CL2FE_REQ_PC_REGEN AwayWarp;
 		AwayWarp = new sP_CL2FE_REQ_PC_REGEN();

@@ -118,10 +118,10 @@ public class CnGuiNano_info : MonoBehaviour {
 		
 		
 		// The cooldown slot is NANOACTIVE1 plus the active nano slot index.
-		if(bActiveSkill && GameCondition.IsCoolTime((int)cnEvent.eGAMEMODE.NANOACTIVE1+avstatus.iCurActiveNanoSlot))
+		if(bActiveSkill && GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+avstatus.iCurActiveNanoSlot))
 		{
-			float fCool		= Time.time - GameCondition.GetCoolTime((int)cnEvent.eGAMEMODE.NANOACTIVE1+avstatus.iCurActiveNanoSlot);
-			float MaxCool	= GameCondition.GetCoolTimeMax((int)cnEvent.eGAMEMODE.NANOACTIVE1+avstatus.iCurActiveNanoSlot);
+			float fCool		= Time.time - GameCondition.GetCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+avstatus.iCurActiveNanoSlot);
+			float MaxCool	= GameCondition.GetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_1+avstatus.iCurActiveNanoSlot);
 			
 			// fCool now holds the time remaining rather than the time elapsed.
 			fCool = MaxCool-fCool;

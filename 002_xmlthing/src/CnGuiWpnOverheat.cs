@@ -38,7 +38,7 @@ public class CnGuiWpnOverheat : MonoBehaviour
 			{
 				// While OVERHEAT_INC cooldown is active, heat changes at the firing rate;
 				// otherwise at the idle rate, which the clamp at 0 suggests is negative.
-				if( GameCondition.IsCoolTime((int)cnEvent.eGAMEMODE.OVERHEAT_INC) )
+				if( GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_WpnUse) )
 				{
 					avattack.fMainWpnOverheat += Time.deltaTime* avattack.pMainWpnOverheat.m_iUseCool;
 				}

@@ -225,7 +225,7 @@ public partial class GameFrame : MonoBehaviour
         if (!IsReadyForPlay())
             return;
 
-        bool bIsCombat = GameCondition.IsEventCondition(cnGameCondition.eCondition.eC_Combat);
+        bool bIsCombat = GameCondition.IsEventCondition(eCondition.eC_Combat);
         // COMBAT_BEGIN is sent only on entering combat, not while combat is already active.
         if (bIsCombat == false)
         {
@@ -236,7 +236,7 @@ public partial class GameFrame : MonoBehaviour
         }
 
         // Set End combat condition command
-        GameCondition.SetGameCondition(cnGameCondition.eCondition.eC_Combat, true, new ConditionDelegate(EndCombatMode), new System.Object[] { Time.time });
+        GameCondition.SetGameCondition(eCondition.eC_Combat, true, new ConditionDelegate(EndCombatMode), new System.Object[] { Time.time });
 
     }
 
@@ -245,10 +245,10 @@ public partial class GameFrame : MonoBehaviour
         float f = (float)pState.ValueList[0];
         // Combat ends only once fMaxCombatTime seconds have passed since the stored start time and
         // combat is still set. Returning 0 presumably has the condition call this again.
-        if ((Time.time - f) > fMaxCombatTime && GameCondition.IsEventCondition(cnGameCondition.eCondition.eC_Combat) && IsReadyForPlay())
+        if ((Time.time - f) > fMaxCombatTime && GameCondition.IsEventCondition(eCondition.eC_Combat) && IsReadyForPlay())
         {
             // Finish combat mode;
-            GameCondition.SetGameCondition(cnGameCondition.eCondition.eC_Combat, false);
+            GameCondition.SetGameCondition(eCondition.eC_Combat, false);
 
             // Send fe
             sP_CL2FE_REQ_PC_COMBAT_END p = new sP_CL2FE_REQ_PC_COMBAT_END();
@@ -312,7 +312,7 @@ public partial class GameFrame : MonoBehaviour
 
         // Elements sync only when the call cool time has passed, unless bForce is set; the stored
         // times above update either way.
-        if (GameCondition.IsCallCoolTime((int)eGameConditionType.eC_Call_Element) && bForce == false)
+        if (GameCondition.IsCallCoolTime((int)eCoolTime.eCoolTime_EpSync) && bForce == false)
             return;
 
         // Sync Elementary Particle on Server Time

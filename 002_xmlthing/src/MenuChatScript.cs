@@ -315,7 +315,7 @@ public partial class MenuChatScript : MonoBehaviour {
 				
 				// Warp is off during its cooldown, during the tutorial and while the avatar plays
 				// a special animation.
-				GUI.enabled = !GameCondition.IsCoolTime((int)eGameCondition.eGC_WARP) && bEnabled!=false && cntutorialscript.bTutorial==false;
+				GUI.enabled = !GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_WarpAway) && bEnabled!=false && cntutorialscript.bTutorial==false;
 
 					if (bHold == true)
 					{

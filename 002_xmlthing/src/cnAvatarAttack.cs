@@ -2051,7 +2051,7 @@ public class cnAvatarAttack : MonoBehaviour
 					    if (skill.m_iSkillType == (int)eNanoSkill.Jump_Performance_Improvement)   
 						{
 							cnAvatarThirdPersonMove _move = (cnAvatarThirdPersonMove)GetComponent(typeof(cnAvatarThirdPersonMove));
-							if (!GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+							if (!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 							{
 								if(_move.JumpFlag == true)
 								{
@@ -2079,7 +2079,7 @@ public class cnAvatarAttack : MonoBehaviour
 							// 검사해야 할 쿨타임은 어느 슬롯번호에 해당하는 나노가 운용중인지를 체크하여 결정
 							// 운용중이지 않지만 쿨타임 체크에 걸리는 경우가 있어서 체크해야 하는 쿨타임을 구분하려하지 않고
 							// 운용중인 나노를 기준으로 체크
-							if(ownstatus.bInsMap && ownstatus.iRXCom != (int)eRX_COMMAND_TYPE.RXCOM_NONE && !GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+							if(ownstatus.bInsMap && ownstatus.iRXCom != (int)eRX_COMMAND_TYPE.RXCOM_NONE && !GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 							{
 								cltpak.iArg1 = status.iID;
 								targetList.Add(transform); 
@@ -2088,7 +2088,7 @@ public class cnAvatarAttack : MonoBehaviour
 							}
 							else
 							{
-								if(!GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+								if(!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 								{
 									if(!ownstatus.bInsMap)
 										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_NANO_RESIST_SPIRIT_ONLY_IN_INSTANCEMAP, "", "");
@@ -2249,7 +2249,7 @@ public class cnAvatarAttack : MonoBehaviour
 						
 						// The packet is built first, but it is sent only when the active slot's
 						// skill cooldown allows the call. Otherwise the skill press does nothing.
-						if (!GameCondition.IsCallCoolTime((int)eCondition.eC_Skill0+avstatus.iCurActiveNanoSlot))
+						if (!GameCondition.IsCallCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+avstatus.iCurActiveNanoSlot))
 						{
 							//내 나노가 쿨타입이 있으면, 모든 슬롯 쿨타인 표시.
 							CoolTimeCheck(skill.m_iCoolType);
@@ -2287,7 +2287,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				if (iCoolType != 0 && skill.m_iCoolType == iCoolType)
 				{
-					GameCondition.SetUpdateCoolTime((int)eCondition.eC_Skill0+i);
+					GameCondition.SetUpdateCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+i);
 				}
 			}
 		}

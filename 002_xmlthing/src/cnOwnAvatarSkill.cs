@@ -177,7 +177,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 							cnAvatarThirdPersonMove move = GetComponent(typeof(cnAvatarThirdPersonMove))as cnAvatarThirdPersonMove;
 
 							// Jumps only while the nano slot is off cooldown and JumpFlag is set.
-							if(GameCondition.IsCoolTime((int)eCondition.eC_NanoSkillCool_1 + avstatus.iCurActiveNanoSlot) ==false && move.JumpFlag)
+							if(GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot) ==false && move.JumpFlag)
 							{
 								data.iArg1 = status.iID;
 								targetList.Add(transform);
@@ -206,7 +206,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 							// but one is missing, a message box is shown instead and no target is
 							// added.
 							if(ownstatus.bInsMap && ownstatus.iRXCom != 0 &&
-							   GameCondition.IsCoolTime((int)eCondition.eC_NanoSkillCool_1 + avstatus.iCurActiveNanoSlot) == false)
+							   GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot) == false)
 							{
 								data.iArg1 = status.iID;
 								targetList.Add(transform);
@@ -215,7 +215,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 								// Turns off the mover's own packet sending while the spring skill
 								// runs.
 								move.bEnableSendPacket = false;
-							}else if(GameCondition.IsCoolTime((int)eCondition.eC_NanoSkillCool_1 + avstatus.iCurActiveNanoSlot) == false){
+							}else if(GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot) == false){
 								if(ownstatus.bInsMap == false)
 								{
 									cnSystemMessageManager.SendSystemMessageBox(gameObject,217,"","",null);

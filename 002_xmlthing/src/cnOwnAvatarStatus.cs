@@ -624,15 +624,15 @@ public class cnOwnAvatarStatus : MonoBehaviour
                     SkillElement skilltable = (SkillElement)TableContainer.GetTableData((int)TableContainer.eTableType.SKILL, 0, aNanoBank[iNanoSlot[i]].iSkillID);
                     if (i == 0)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon1, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_1, skilltable.m_iCoolTime * 0.1f);
                     }
                     if (i == 1)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon2, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_2, skilltable.m_iCoolTime * 0.1f);
                     }
                     if (i == 2)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon3, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_3, skilltable.m_iCoolTime * 0.1f);
                     }
                 }
                 else
@@ -1058,7 +1058,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		
         // The shared ChangeNanoWeapon cooldown limits requests. It is restarted only when a packet
         // is actually sent, so a refused summon costs no cooldown.
-        if( nanoID > 0 && GameCondition.IsCoolTime( (int)eGameCoolTime.ChangeNanoWeapon ) == false )
+        if( nanoID > 0 && GameCondition.IsCoolTime( (int)eCoolTime.eCoolTime_NanoChange ) == false )
         {
         	bool bActive;
             sP_CL2FE_REQ_NANO_ACTIVE pkt = new sP_CL2FE_REQ_NANO_ACTIVE();
@@ -1111,7 +1111,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
             {
 				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)),(int)P_CL2FE.REQ_NANO_ACTIVE, pkt );
 				
-				GameCondition.SetUpdateCoolTime( (int)eGameCoolTime.ChangeNanoWeapon );
+				GameCondition.SetUpdateCoolTime( (int)eCoolTime.eCoolTime_NanoChange );
 			}
 		}
 		

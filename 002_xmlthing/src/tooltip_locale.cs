@@ -380,6 +380,8 @@ public enum eCondition
 	eC_Race,
 	eC_Trade,
 	eC_LogOut,
+	eC_TaskWarPVP,
+	eC_Teleport,
 	eC_Max
 }
 
@@ -406,7 +408,9 @@ public enum eConditionMask
 	eC_Mask_Disconnect = 16384,
 	eC_Mask_Race = 32768,
 	eC_Mask_Trade = 65536,
-	eC_Mask_LogOut = 131072
+	eC_Mask_LogOut = 131072,
+	eC_Mask_TaskWarPVP = 262144,
+	eC_Mask_Teleport = 524288
 }
 
 public enum eConst
