@@ -8,7 +8,7 @@ public partial class GameFrame : MonoBehaviour
     public void CreateGameMode(cnEvent myevent)
     {
         // deactive every mode;
-        for (int i = 0; i < (int)eGameMode.eM_MAX; ++i)
+        for (int i = 0; i < (int)eGameMode.Max; ++i)
         {
             if (GameModes[i])
             {
@@ -21,29 +21,29 @@ public partial class GameFrame : MonoBehaviour
 
         // For the quit mode, an optional second argument sets the quit screen's focus flag; it
         // must be a bool or the cast throws.
-        if (((int)myevent[0] == (int)eGameMode.eM_QUIT) &&
+        if (((int)myevent[0] == (int)eGameMode.QuitMenu) &&
             myevent[1] != null)
         {
-            cnQuit myscript = GameModes[(int)eGameMode.eM_QUIT].GetComponent(typeof(cnQuit)) as cnQuit;
+            cnQuit myscript = GameModes[(int)eGameMode.QuitMenu].GetComponent(typeof(cnQuit)) as cnQuit;
             myscript.bHasFocus = (bool)myevent[1];
         }
         // active combat mode
-        if ((int)myevent[0] == (int)eGameMode.eM_LOADING ||
-            (int)myevent[0] == (int)eGameMode.eM_TITLE ||
-            (int)myevent[0] == (int)eGameMode.eM_WORLD ||
-            (int)myevent[0] == (int)eGameMode.eM_SELECT ||
-            (int)myevent[0] == (int)eGameMode.eM_CREATE)
+        if ((int)myevent[0] == (int)eGameMode.Loading ||
+            (int)myevent[0] == (int)eGameMode.Login ||
+            (int)myevent[0] == (int)eGameMode.MainGame ||
+            (int)myevent[0] == (int)eGameMode.CharacterSelection ||
+            (int)myevent[0] == (int)eGameMode.CharacterCreation)
         {
             // Top-level modes drop any link, so ChangeGameMode will not return to a previous mode.
             LinkGameMode = null;
             iLinkMode    = -1;
         }
         else
-        if ((CurrentMode != null && (CurrentMode == GameModes[(int)eGameMode.eM_GAME])) ||
-            LinkGameMode == GameModes[(int)eGameMode.eM_GAME])
+        if ((CurrentMode != null && (CurrentMode == GameModes[(int)eGameMode.MainGame])) ||
+            LinkGameMode == GameModes[(int)eGameMode.MainGame])
         {
-            LinkGameMode = GameModes[(int)eGameMode.eM_GAME];
-            iLinkMode    = (int)eGameMode.eM_GAME;
+            LinkGameMode = GameModes[(int)eGameMode.MainGame];
+            iLinkMode    = (int)eGameMode.MainGame;
             ActiveObjects(LinkGameMode, true);
             LinkGameMode.SendMessage("HideMenu", myevent);
             // sound
@@ -59,16 +59,16 @@ public partial class GameFrame : MonoBehaviour
 
         // Opening any of these screens puts the avatar in inventory mode and sends the invisible
         // flag once. bInvenMode stops a second send, and a special animation blocks the switch.
-        if (iCurMode == (int)eGameMode.eM_INVENTORY ||
-            iCurMode == (int)eGameMode.eM_VENDOR    || 
-            iCurMode == (int)eGameMode.eM_CASHVENDOR ||
-            iCurMode == (int)eGameMode.eM_STORAGE   ||
-            iCurMode == (int)eGameMode.eM_GUIDE     ||
-            iCurMode == (int)eGameMode.eM_RECEIVER_RETURN ||
-            iCurMode == (int)eGameMode.eM_SEEKER_RETURN ||
-            iCurMode == (int)eGameMode.eM_GUIDE_RETURN ||
-            iCurMode == (int)eGameMode.eM_CHARGE ||
-            iCurMode == (int)eGameMode.eM_CHANCETIME)
+        if (iCurMode == (int)eGameMode.UserEquip ||
+            iCurMode == (int)eGameMode.Vendor    || 
+            iCurMode == (int)eGameMode.Cashmall ||
+            iCurMode == (int)eGameMode.Bank   ||
+            iCurMode == (int)eGameMode.Guide     ||
+            iCurMode == (int)eGameMode.ReceiverReturn ||
+            iCurMode == (int)eGameMode.SeekerReturn ||
+            iCurMode == (int)eGameMode.GuideReturn ||
+            iCurMode == (int)eGameMode.Charge ||
+            iCurMode == (int)eGameMode.ChanceTime)
         {
             cnAvatarAnimation myAnimation = myuser.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
 
@@ -86,7 +86,7 @@ public partial class GameFrame : MonoBehaviour
             }
         }
 
-        if (CurrentMode == GameModes[(int)eGameMode.eM_GAME])
+        if (CurrentMode == GameModes[(int)eGameMode.MainGame])
         {
             CurrentMode.SendMessage("ShowMenu", myevent);
             CurrentMode.SendMessage("ForceShowNanoMenu", false);
@@ -109,12 +109,12 @@ public partial class GameFrame : MonoBehaviour
             return;
         }
 
-        if (CurrentMode == GameModes[(int)eGameMode.eM_GAME])
+        if (CurrentMode == GameModes[(int)eGameMode.MainGame])
         {
             return;
         }
         //deactive every mode;
-        for (int i = 0; i < (int)eGameMode.eM_MAX; ++i)
+        for (int i = 0; i < (int)eGameMode.Max; ++i)
         {
             if (GameModes[i])
             {
@@ -127,13 +127,13 @@ public partial class GameFrame : MonoBehaviour
         {
             iCurMode        = iLinkMode;
             iLinkMode       = -1;
-            if (LinkGameMode == GameModes[(int)eGameMode.eM_GAME])
+            if (LinkGameMode == GameModes[(int)eGameMode.MainGame])
             {
                 SoundUtil.Playsound("Close_Screen");
             }
             CurrentMode     = LinkGameMode;
             ActiveObjects(LinkGameMode, true);
-            if (CurrentMode == GameModes[(int)eGameMode.eM_GAME])
+            if (CurrentMode == GameModes[(int)eGameMode.MainGame])
             {
                 CurrentMode.SendMessage("ShowMenu", myevent);
                 CurrentMode.SendMessage("ForceShowNanoMenu", false);
@@ -155,7 +155,7 @@ public partial class GameFrame : MonoBehaviour
         }
 
         // The world mode is skipped. Other resulting modes end inventory mode if it is active.
-        if (iCurMode != (int)eGameMode.eM_WORLD)
+        if (iCurMode != (int)eGameMode.MainGame)
         {
             cnAvatarAnimation myAnimation = myuser.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
 
@@ -326,12 +326,12 @@ public partial class GameFrame : MonoBehaviour
     /// </summary>
     void DuplicateOut()
     {
-        if (CurrentMode == GameModes[(int)eGameMode.eM_GAME] ||
-            LinkGameMode == GameModes[(int)eGameMode.eM_GAME])
+        if (CurrentMode == GameModes[(int)eGameMode.MainGame] ||
+            LinkGameMode == GameModes[(int)eGameMode.MainGame])
         {
             // Send core an event for quit to go to select mode
             cnEvent ev = new cnEvent((int)eFunctionType.eEvent_Connect, (int)eConnectMessage.eCM_RESET_CONNECT, (uint)eOption.eO_EVENT_INTERRUPT);
-            ev[0] = (int)eGameMode.eM_GAME;
+            ev[0] = (int)eGameMode.MainGame;
             cnEvent.SendEvent(ev);
         }
 

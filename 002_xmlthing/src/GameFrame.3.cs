@@ -860,7 +860,7 @@ public partial class GameFrame : MonoBehaviour
 				sP_FE2CL_REP_PC_NANO_CREATE_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_PC_NANO_CREATE_SUCC>(0);
 				
 				
-				GameObject nanomode = GameModes[(int)eGameMode.NanoFusion] as GameObject;
+				GameObject nanomode = GameModes[(int)eGameMode.NanoFreeTuning] as GameObject;
 				NanoFreeTuningMode nf = nanomode.GetComponent(typeof(NanoFreeTuningMode)) as NanoFreeTuningMode;
 				nf.bKilledFusion = true;
 				
@@ -2073,7 +2073,7 @@ public partial class GameFrame : MonoBehaviour
 
                 if (player)
                 {
-					if (CurrentMode == GameModes[(int)eGameMode.StreetStore])
+					if (CurrentMode == GameModes[(int)eGameMode.UserStore])
 					{
                         cnEvent subEvent = new cnEvent(2, 3, 7);
                         cnEvent.SendEvent(subEvent, pc.iPC_ID, (int)pc.iState);
@@ -2465,7 +2465,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				// i am normal, accept trade
 				if (getlocaltsrc[0] != null &&
-					iCurMode == (int)GAMEMODE.NORMAL)
+					iCurMode == (int)eGameMode.MainGame)
 				{
 					if (GameCondition.IsEventCondition(eCondition.eC_Combat))
 					{
@@ -2504,7 +2504,7 @@ public partial class GameFrame : MonoBehaviour
 			{
 				Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_REFUSAL: "+iCurMode);
 				
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					sP_FE2CL_REP_PC_TRADE_OFFER_REFUSAL pr = sSocketData.GetStructT<sP_FE2CL_REP_PC_TRADE_OFFER_REFUSAL>(0);
 					if (pr.iID_Request != mystatus.iID)
@@ -2529,7 +2529,7 @@ public partial class GameFrame : MonoBehaviour
 			
 			case (uint)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_CANCEL:
 			{
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					Logger.Log("P_FE2CL_REP_PC_TRADE_CONFIRM_CANCEL");
 					cnGUINanocom.SendMessageBox(this.gameObject, 0, "Trade cancelled.", 1, null,"","", null);
@@ -2542,7 +2542,7 @@ public partial class GameFrame : MonoBehaviour
 			
 			case (uint)csDefines.P_FE2CL_REP_PC_TRADE_CONFIRM_CANCEL:
 			{
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					Logger.Log("P_FE2CL_REP_PC_TRADE_CONFIRM_CANCEL");
 				}
@@ -2558,7 +2558,7 @@ public partial class GameFrame : MonoBehaviour
 				Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_ABORT: " + pr.iErrorCode);
 				cnGUINanocom.SendMessageBox(this.gameObject, 0, "Trade cancelled.", 1, null,"","", null);
 				
-				if (iCurMode != (int)GAMEMODE.NORMAL)
+				if (iCurMode != (int)eGameMode.MainGame)
 					ReceivePacketToMode(myEvent);		// first receive a packet mode;
 				
 				break;
@@ -2566,18 +2566,18 @@ public partial class GameFrame : MonoBehaviour
 			
 			case (uint)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC:
 			{
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					sP_FE2CL_REP_PC_TRADE_OFFER_SUCC tsucc = sSocketData.GetStructT<sP_FE2CL_REP_PC_TRADE_OFFER_SUCC>(0);
 					cnEvent getin = new cnEvent(2, 0);
-					getin[0] = (int)GAMEMODE.TRADE;
+					getin[0] = (int)eGameMode.Pc2pc;
 					cnEvent.SendEvent(getin);
 
 					Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_SUCC");
 					getin = new cnEvent(2, 3, 1);
 					cnEvent.SendEvent(getin, (uint)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, tsucc);
 				}
-				else if (iCurMode == (int)GAMEMODE.TRADE)
+				else if (iCurMode == (int)eGameMode.Pc2pc)
 				{
 					ReceivePacketToMode(myEvent);		// first receive a packet mode;
 				}
@@ -3262,14 +3262,14 @@ public partial class GameFrame : MonoBehaviour
                             GameCondition.IsItemCoolTime(itemEle.m_iLinkSkill);
                             if (itemEle.m_iItemType == (int)eITEMTYPE.CASH_TICKER)
                             {
-                                if(CurrentMode == GameModes[(int)eGameMode.Sniper])
+                                if(CurrentMode == GameModes[(int)eGameMode.UserStore])
                                 {
                                     Event = new cnEvent(2, 3, 4);
                                     cnEvent.SendEvent(Event);
                                 }
 
                                 Event = new cnEvent(2, 0);
-                                cnEvent.SendEvent(Event, (int)GAMEMODE.PLAYERSHOP);
+                                cnEvent.SendEvent(Event, (int)eGameMode.UserStore);
 
                                 Event = new cnEvent(2, 3, 0);
                                 cnEvent.SendEvent(Event, 0, null);

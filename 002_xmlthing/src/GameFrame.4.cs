@@ -203,7 +203,7 @@ public partial class GameFrame : MonoBehaviour
 		{
 			// ON_WO_MAPCHANGE shows the combat warning everywhere except while waiting for a map
 			// to load.
-			if(localized.alarmtype == eAlarm.ON || (localized.alarmtype == eAlarm.ON_WO_MAPCHANGE && iCurMode != (int)eGAME_MODE.WAITMAPLOAD))
+			if(localized.alarmtype == eAlarm.ON || (localized.alarmtype == eAlarm.ON_WO_MAPCHANGE && iCurMode != (int)eGameMode.Loading))
 			{
 				GUI.depth = 2;
 
@@ -255,12 +255,12 @@ public partial class GameFrame : MonoBehaviour
 		{
 			// The first-use overlay is kept off login, loading, option and free modes, before play
 			// is ready, and during the tutorial.
-			if(iCurMode != (int)eGAME_MODE.LOGIN  &&
-			   iCurMode != (int)eGAME_MODE.LOAD   &&
-			   iCurMode != (int)eGAME_MODE.OPT    &&
-			   iCurMode != (int)eGAME_MODE.LOAD_STAGE  &&
-			   iCurMode != (int)eGAME_MODE.LOAD_STAGE2 &&
-			   iCurMode != (int)eGAME_MODE.FREE   &&
+			if(iCurMode != (int)eGameMode.Login  &&
+			   iCurMode != (int)eGameMode.Loading   &&
+			   iCurMode != (int)eGameMode.Option    &&
+			   iCurMode != (int)eGameMode.Loading  &&
+			   iCurMode != (int)eGameMode.Loading &&
+			   iCurMode != (int)eGameMode.MainGame   &&
 			   IsReadyForPlay()  && cntutorialscript.bTutorial == false )
 			{
 				guiFirstUse.OnFirstUseGUI();
@@ -983,13 +983,13 @@ public partial class GameFrame : MonoBehaviour
 		
 		// Avatar input is turned off while help is open, and only when free mode is the current
 		// mode.
-		if(CurrentMode == GameModes[(int)eGAME_MODE.FREE])
+		if(CurrentMode == GameModes[(int)eGameMode.MainGame])
 			CurrentMode.SendMessage("SetAvatarInputEnable", false);
 	}
 	public void ReceiveInitHelp2(cnEvent myevent)
 	{
 		helpMode.InitMode2(myevent);
-		if(CurrentMode == GameModes[(int)eGAME_MODE.FREE])
+		if(CurrentMode == GameModes[(int)eGameMode.MainGame])
 			CurrentMode.SendMessage("SetAvatarInputEnable", false);
 		bHelp = true;
 	}
@@ -998,7 +998,7 @@ public partial class GameFrame : MonoBehaviour
 	{
 		helpMode.InitMode3(myevent);
 		bHelp = true;
-		if(CurrentMode == GameModes[(int)eGAME_MODE.FREE])
+		if(CurrentMode == GameModes[(int)eGameMode.MainGame])
 			CurrentMode.SendMessage("SetAvatarInputEnable", false);
 	}
 	// 도움말 끄기
@@ -1010,7 +1010,7 @@ public partial class GameFrame : MonoBehaviour
 
 		bHelp = false;
 
-		if(CurrentMode == GameModes[(int)eGAME_MODE.FREE])
+		if(CurrentMode == GameModes[(int)eGameMode.MainGame])
 			CurrentMode.SendMessage("SetAvatarInputEnable", true);
 	}
 

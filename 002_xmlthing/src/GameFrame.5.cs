@@ -104,7 +104,7 @@ public partial class GameFrame : MonoBehaviour
 
 	void OnGuide()
 	{
-		if(CurrentMode != GameModes[(int)eGameMode.Inventory])
+		if(CurrentMode != GameModes[(int)eGameMode.UserEquip])
 			return;
 
 		if(cntutorialscript.IsLock(cntutorialscript.eLock.Inventory))

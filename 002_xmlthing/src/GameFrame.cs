@@ -203,37 +203,37 @@ public partial class GameFrame : MonoBehaviour
         arrayCallFunc[(int)cnGameModeEvent.SET_EXIT_TYPE] = new ManagerFunc(RecieveSetExitType);
 
         // Game Mode List
-        GameModes[(int)eGAME_MODE.MAIN_MODE] = MainGame;
-        GameModes[(int)eGAME_MODE.LOGIN] = LoginMode;
-        GameModes[(int)eGAME_MODE.CHAR_SELECT] = CharacterSelection;
-        GameModes[(int)eGAME_MODE.CHAR_CREATION] = CharacterCreation;
-        GameModes[(int)eGAME_MODE.NAME_CREATION] = NameCreation;
-        GameModes[(int)eGAME_MODE.COMBINED_CHAR_CREATION] = CombinedCharacterCreation;
-        GameModes[(int)eGAME_MODE.USER_EQUIP] = UserEquip;
-        GameModes[(int)eGAME_MODE.MISSION_DETAIL] = Mission;
-        GameModes[(int)eGAME_MODE.VENDOR] = Vendor;
-        GameModes[(int)eGAME_MODE.PC2PC] = Pc2Pc;
-        GameModes[(int)eGAME_MODE.NPCICON] = NpcIcon;
-        GameModes[(int)eGAME_MODE.BANK] = Bank;
-        GameModes[(int)eGAME_MODE.OPTION] = Option;
-        GameModes[(int)eGAME_MODE.LAUNCHER] = Launcher;
-        GameModes[(int)eGAME_MODE.RESURRECT] = Resurrect;
-        GameModes[(int)eGAME_MODE.RACE] = RaceMode;
-        GameModes[(int)eGAME_MODE.RACE_RANK] = RaceRankMode;
-        GameModes[(int)eGAME_MODE.EMAIL] = Email;
-        GameModes[(int)eGAME_MODE.TRANSPORTATION] = Transportation;
-        GameModes[(int)eGAME_MODE.GUIDE] = Guide;
-        GameModes[(int)eGAME_MODE.MAPWORLD] = WorldMap;
-        GameModes[(int)eGAME_MODE.DEXTERSHOSCENE] = DexterScene;
-        GameModes[(int)eGAME_MODE.NANASONFREE] = NanoFreeTuning;
-        GameModes[(int)eGAME_MODE.QUIT] = QuitMenu;
-        GameModes[(int)eGAME_MODE.UPSELL] = Upsell;
-        GameModes[(int)eGAME_MODE.COMBI] = Combi;
-        GameModes[(int)eGAME_MODE.SERVERSELECTION] = ServerSelection;
-        GameModes[(int)eGAME_MODE.CASHMALL] = Cashmall;
-        GameModes[(int)eGAME_MODE.USERSTORE] = UserStore;
-        GameModes[(int)eGAME_MODE.ENCHANT] = Enchant;
-        GameModes[(int)eGAME_MODE.RULE] = Rule;
+        GameModes[(int)eGameMode.MainGame] = MainGame;
+        GameModes[(int)eGameMode.Login] = LoginMode;
+        GameModes[(int)eGameMode.CharacterSelection] = CharacterSelection;
+        GameModes[(int)eGameMode.CharacterCreation] = CharacterCreation;
+        GameModes[(int)eGameMode.NameCreation] = NameCreation;
+        GameModes[(int)eGameMode.CombinedCharacterCreation] = CombinedCharacterCreation;
+        GameModes[(int)eGameMode.UserEquip] = UserEquip;
+        GameModes[(int)eGameMode.MissionSystem] = Mission;
+        GameModes[(int)eGameMode.Vendor] = Vendor;
+        GameModes[(int)eGameMode.Pc2pc] = Pc2Pc;
+        GameModes[(int)eGameMode.NpcIcon] = NpcIcon;
+        GameModes[(int)eGameMode.Bank] = Bank;
+        GameModes[(int)eGameMode.Option] = Option;
+        GameModes[(int)eGameMode.Launcher] = Launcher;
+        GameModes[(int)eGameMode.Resurrect] = Resurrect;
+        GameModes[(int)eGameMode.RaceMode] = RaceMode;
+        GameModes[(int)eGameMode.RaceRankMode] = RaceRankMode;
+        GameModes[(int)eGameMode.Email] = Email;
+        GameModes[(int)eGameMode.Transpotation] = Transportation;
+        GameModes[(int)eGameMode.Guide] = Guide;
+        GameModes[(int)eGameMode.WorldMap] = WorldMap;
+        GameModes[(int)eGameMode.DexterScene] = DexterScene;
+        GameModes[(int)eGameMode.NanoFreeTuning] = NanoFreeTuning;
+        GameModes[(int)eGameMode.QuitMenu] = QuitMenu;
+        GameModes[(int)eGameMode.Upsell] = Upsell;
+        GameModes[(int)eGameMode.Combi] = Combi;
+        GameModes[(int)eGameMode.ServerSelection] = ServerSelection;
+        GameModes[(int)eGameMode.Cashmall] = Cashmall;
+        GameModes[(int)eGameMode.UserStore] = UserStore;
+        GameModes[(int)eGameMode.Enchant] = Enchant;
+        GameModes[(int)eGameMode.Rule] = Rule;
 
         // A prefab is instantiated only when no scene object already has its name. Either way,
         // every later lookup goes through the slot, so the scene instance replaces the prefab
@@ -262,198 +262,198 @@ public partial class GameFrame : MonoBehaviour
         }
         
         // Load in the modes that has a game object
-        if (GameModes[(int)eGAME_MODE.MAIN_MODE])
+        if (GameModes[(int)eGameMode.MainGame])
         {
-            cnMainGame mycomp = GameModes[(int)eGAME_MODE.MAIN_MODE].GetComponent(typeof(cnMainGame)) as cnMainGame;
-            arrayModeCallFunc[(int)eGAME_MODE.MAIN_MODE] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.MAIN_MODE] = new ManagerFunc(mycomp.ReceivePacket);       
+            cnMainGame mycomp = GameModes[(int)eGameMode.MainGame].GetComponent(typeof(cnMainGame)) as cnMainGame;
+            arrayModeCallFunc[(int)eGameMode.MainGame] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.MainGame] = new ManagerFunc(mycomp.ReceivePacket);       
         }
-        if (GameModes[(int)eGAME_MODE.LOGIN])
+        if (GameModes[(int)eGameMode.Login])
         {
-            CnLoginMode mycomp = GameModes[(int)eGAME_MODE.LOGIN].GetComponent(typeof(CnLoginMode)) as CnLoginMode;
-            arrayModeCallFunc[(int)eGAME_MODE.LOGIN] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.LOGIN] = new ManagerFunc(mycomp.ReceivePacket);
+            CnLoginMode mycomp = GameModes[(int)eGameMode.Login].GetComponent(typeof(CnLoginMode)) as CnLoginMode;
+            arrayModeCallFunc[(int)eGameMode.Login] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Login] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.CHAR_SELECT])
+        if (GameModes[(int)eGameMode.CharacterSelection])
         {
-            CnCharSelectionMode mycomp = GameModes[(int)eGAME_MODE.CHAR_SELECT].GetComponent(typeof(CnCharSelectionMode)) as CnCharSelectionMode;
-            arrayModeCallFunc[(int)eGAME_MODE.CHAR_SELECT] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.CHAR_SELECT] = new ManagerFunc(mycomp.ReceivePacket);
+            CnCharSelectionMode mycomp = GameModes[(int)eGameMode.CharacterSelection].GetComponent(typeof(CnCharSelectionMode)) as CnCharSelectionMode;
+            arrayModeCallFunc[(int)eGameMode.CharacterSelection] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.CharacterSelection] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.CHAR_CREATION])
+        if (GameModes[(int)eGameMode.CharacterCreation])
         {
-            CnCharCreationMode mycomp = GameModes[(int)eGAME_MODE.CHAR_CREATION].GetComponent(typeof(CnCharCreationMode)) as CnCharCreationMode;
-            arrayModeCallFunc[(int)eGAME_MODE.CHAR_CREATION] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.CHAR_CREATION] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-
-        if (GameModes[(int)eGAME_MODE.NAME_CREATION])
-        {
-            CnCharNameCreationMode mycomp = GameModes[(int)eGAME_MODE.NAME_CREATION].GetComponent(typeof(CnCharNameCreationMode)) as CnCharNameCreationMode;
-            arrayModeCallFunc[(int)eGAME_MODE.NAME_CREATION] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.NAME_CREATION] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.COMBINED_CHAR_CREATION])
-        {
-            CnCombinedCharCreationMode mycomp = GameModes[(int)eGAME_MODE.COMBINED_CHAR_CREATION].GetComponent(typeof(CnCombinedCharCreationMode)) as CnCombinedCharCreationMode;
-            arrayModeCallFunc[(int)eGAME_MODE.COMBINED_CHAR_CREATION] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.COMBINED_CHAR_CREATION] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.USER_EQUIP])
-        {
-            CnEquip mycomp = GameModes[(int)eGAME_MODE.USER_EQUIP].GetComponent(typeof(CnEquip)) as CnEquip;
-            arrayModeCallFunc[(int)eGAME_MODE.USER_EQUIP] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.USER_EQUIP] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.MISSION_DETAIL])
-        {
-            cnMissionJournal mycomp = GameModes[(int)eGAME_MODE.MISSION_DETAIL].GetComponent(typeof(cnMissionJournal)) as cnMissionJournal;
-            arrayModeCallFunc[(int)eGAME_MODE.MISSION_DETAIL] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.MISSION_DETAIL] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.VENDOR])
-        {
-            cnVendor mycomp = GameModes[(int)eGAME_MODE.VENDOR].GetComponent(typeof(cnVendor)) as cnVendor;
-            arrayModeCallFunc[(int)eGAME_MODE.VENDOR] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.VENDOR] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.PC2PC])
-        {
-            cnTrade mycomp = GameModes[(int)eGAME_MODE.PC2PC].GetComponent(typeof(cnTrade)) as cnTrade;
-            arrayModeCallFunc[(int)eGAME_MODE.PC2PC] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.PC2PC] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.NPCICON])
-        {
-            NpcIconMode mycomp = GameModes[(int)eGAME_MODE.NPCICON].GetComponent(typeof(NpcIconMode)) as NpcIconMode;
-            arrayModeCallFunc[(int)eGAME_MODE.NPCICON] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.NPCICON] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.BANK])
-        {
-            cnBank mycomp = GameModes[(int)eGAME_MODE.BANK].GetComponent(typeof(cnBank)) as cnBank;
-            arrayModeCallFunc[(int)eGAME_MODE.BANK] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.BANK] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.OPTION])
-        {
-            cnOptionMode mycomp = GameModes[(int)eGAME_MODE.OPTION].GetComponent(typeof(cnOptionMode)) as cnOptionMode;
-            arrayModeCallFunc[(int)eGAME_MODE.OPTION] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.OPTION] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.LAUNCHER])
-        {
-            cnLauncher mycomp = GameModes[(int)eGAME_MODE.LAUNCHER].GetComponent(typeof(cnLauncher)) as cnLauncher;
-            arrayModeCallFunc[(int)eGAME_MODE.LAUNCHER] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.LAUNCHER] = new ManagerFunc(mycomp.ReceivePacket);
-        }
-        if (GameModes[(int)eGAME_MODE.RESURRECT])
-        {
-            ResurrectMode mycomp = GameModes[(int)eGAME_MODE.RESURRECT].GetComponent(typeof(ResurrectMode)) as ResurrectMode;
-            arrayModeCallFunc[(int)eGAME_MODE.RESURRECT] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.RESURRECT] = new ManagerFunc(mycomp.ReceivePacket);
+            CnCharCreationMode mycomp = GameModes[(int)eGameMode.CharacterCreation].GetComponent(typeof(CnCharCreationMode)) as CnCharCreationMode;
+            arrayModeCallFunc[(int)eGameMode.CharacterCreation] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.CharacterCreation] = new ManagerFunc(mycomp.ReceivePacket);
         }
 
-        if (GameModes[(int)eGAME_MODE.RACE])
+        if (GameModes[(int)eGameMode.NameCreation])
         {
-            cnRaceMode mycomp = GameModes[(int)eGAME_MODE.RACE].GetComponent(typeof(cnRaceMode)) as cnRaceMode;
-            arrayModeCallFunc[(int)eGAME_MODE.RACE] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.RACE] = new ManagerFunc(mycomp.ReceivePacket);
+            CnCharNameCreationMode mycomp = GameModes[(int)eGameMode.NameCreation].GetComponent(typeof(CnCharNameCreationMode)) as CnCharNameCreationMode;
+            arrayModeCallFunc[(int)eGameMode.NameCreation] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.NameCreation] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.RACE_RANK])
+        if (GameModes[(int)eGameMode.CombinedCharacterCreation])
         {
-            cnRaceRankMode mycomp = GameModes[(int)eGAME_MODE.RACE_RANK].GetComponent(typeof(cnRaceRankMode)) as cnRaceRankMode;
-            arrayModeCallFunc[(int)eGAME_MODE.RACE_RANK] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.RACE_RANK] = new ManagerFunc(mycomp.ReceivePacket);
+            CnCombinedCharCreationMode mycomp = GameModes[(int)eGameMode.CombinedCharacterCreation].GetComponent(typeof(CnCombinedCharCreationMode)) as CnCombinedCharCreationMode;
+            arrayModeCallFunc[(int)eGameMode.CombinedCharacterCreation] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.CombinedCharacterCreation] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.EMAIL])
+        if (GameModes[(int)eGameMode.UserEquip])
         {
-            EmailMode mycomp = GameModes[(int)eGAME_MODE.EMAIL].GetComponent(typeof(EmailMode)) as EmailMode;
-            arrayModeCallFunc[(int)eGAME_MODE.EMAIL] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.EMAIL] = new ManagerFunc(mycomp.ReceivePacket);
+            CnEquip mycomp = GameModes[(int)eGameMode.UserEquip].GetComponent(typeof(CnEquip)) as CnEquip;
+            arrayModeCallFunc[(int)eGameMode.UserEquip] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.UserEquip] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.MissionSystem])
+        {
+            cnMissionJournal mycomp = GameModes[(int)eGameMode.MissionSystem].GetComponent(typeof(cnMissionJournal)) as cnMissionJournal;
+            arrayModeCallFunc[(int)eGameMode.MissionSystem] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.MissionSystem] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.Vendor])
+        {
+            cnVendor mycomp = GameModes[(int)eGameMode.Vendor].GetComponent(typeof(cnVendor)) as cnVendor;
+            arrayModeCallFunc[(int)eGameMode.Vendor] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Vendor] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.Pc2pc])
+        {
+            cnTrade mycomp = GameModes[(int)eGameMode.Pc2pc].GetComponent(typeof(cnTrade)) as cnTrade;
+            arrayModeCallFunc[(int)eGameMode.Pc2pc] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Pc2pc] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.NpcIcon])
+        {
+            NpcIconMode mycomp = GameModes[(int)eGameMode.NpcIcon].GetComponent(typeof(NpcIconMode)) as NpcIconMode;
+            arrayModeCallFunc[(int)eGameMode.NpcIcon] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.NpcIcon] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.Bank])
+        {
+            cnBank mycomp = GameModes[(int)eGameMode.Bank].GetComponent(typeof(cnBank)) as cnBank;
+            arrayModeCallFunc[(int)eGameMode.Bank] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Bank] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.Option])
+        {
+            cnOptionMode mycomp = GameModes[(int)eGameMode.Option].GetComponent(typeof(cnOptionMode)) as cnOptionMode;
+            arrayModeCallFunc[(int)eGameMode.Option] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Option] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.Launcher])
+        {
+            cnLauncher mycomp = GameModes[(int)eGameMode.Launcher].GetComponent(typeof(cnLauncher)) as cnLauncher;
+            arrayModeCallFunc[(int)eGameMode.Launcher] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Launcher] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.Resurrect])
+        {
+            ResurrectMode mycomp = GameModes[(int)eGameMode.Resurrect].GetComponent(typeof(ResurrectMode)) as ResurrectMode;
+            arrayModeCallFunc[(int)eGameMode.Resurrect] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Resurrect] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+
+        if (GameModes[(int)eGameMode.RaceMode])
+        {
+            cnRaceMode mycomp = GameModes[(int)eGameMode.RaceMode].GetComponent(typeof(cnRaceMode)) as cnRaceMode;
+            arrayModeCallFunc[(int)eGameMode.RaceMode] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.RaceMode] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.RaceRankMode])
+        {
+            cnRaceRankMode mycomp = GameModes[(int)eGameMode.RaceRankMode].GetComponent(typeof(cnRaceRankMode)) as cnRaceRankMode;
+            arrayModeCallFunc[(int)eGameMode.RaceRankMode] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.RaceRankMode] = new ManagerFunc(mycomp.ReceivePacket);
+        }
+        if (GameModes[(int)eGameMode.Email])
+        {
+            EmailMode mycomp = GameModes[(int)eGameMode.Email].GetComponent(typeof(EmailMode)) as EmailMode;
+            arrayModeCallFunc[(int)eGameMode.Email] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Email] = new ManagerFunc(mycomp.ReceivePacket);
         }      
-        if (GameModes[(int)eGAME_MODE.TRANSPORTATION])
+        if (GameModes[(int)eGameMode.Transpotation])
         {
-            cnTrans mycomp = GameModes[(int)eGAME_MODE.TRANSPORTATION].GetComponent(typeof(cnTrans)) as cnTrans;
-            arrayModeCallFunc[(int)eGAME_MODE.TRANSPORTATION] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.TRANSPORTATION] = new ManagerFunc(mycomp.ReceivePacket);
+            cnTrans mycomp = GameModes[(int)eGameMode.Transpotation].GetComponent(typeof(cnTrans)) as cnTrans;
+            arrayModeCallFunc[(int)eGameMode.Transpotation] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Transpotation] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.GUIDE])
+        if (GameModes[(int)eGameMode.Guide])
         {
-            cnGuideMode mycomp = GameModes[(int)eGAME_MODE.GUIDE].GetComponent(typeof(cnGuideMode)) as cnGuideMode;
-            arrayModeCallFunc[(int)eGAME_MODE.GUIDE] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.GUIDE] = new ManagerFunc(mycomp.ReceivePacket);
+            cnGuideMode mycomp = GameModes[(int)eGameMode.Guide].GetComponent(typeof(cnGuideMode)) as cnGuideMode;
+            arrayModeCallFunc[(int)eGameMode.Guide] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Guide] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.MAPWORLD])
+        if (GameModes[(int)eGameMode.WorldMap])
         {
-            WorldMapMode mycomp = GameModes[(int)eGAME_MODE.MAPWORLD].GetComponent(typeof(WorldMapMode)) as WorldMapMode;
-            arrayModeCallFunc[(int)eGAME_MODE.MAPWORLD] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.MAPWORLD] = new ManagerFunc(mycomp.ReceivePacket);
+            WorldMapMode mycomp = GameModes[(int)eGameMode.WorldMap].GetComponent(typeof(WorldMapMode)) as WorldMapMode;
+            arrayModeCallFunc[(int)eGameMode.WorldMap] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.WorldMap] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.DEXTERSHOSCENE])
+        if (GameModes[(int)eGameMode.DexterScene])
         {
-            cnDexterShipEventScene mycomp = GameModes[(int)eGAME_MODE.DEXTERSHOSCENE].GetComponent(typeof(cnDexterShipEventScene)) as cnDexterShipEventScene;
-            arrayModeCallFunc[(int)eGAME_MODE.DEXTERSHOSCENE] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.DEXTERSHOSCENE] = new ManagerFunc(mycomp.ReceivePacket);
+            cnDexterShipEventScene mycomp = GameModes[(int)eGameMode.DexterScene].GetComponent(typeof(cnDexterShipEventScene)) as cnDexterShipEventScene;
+            arrayModeCallFunc[(int)eGameMode.DexterScene] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.DexterScene] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.NANASONFREE])
+        if (GameModes[(int)eGameMode.NanoFreeTuning])
         {
-            NanoFreeTuningMode mycomp = GameModes[(int)eGAME_MODE.NANASONFREE].GetComponent(typeof(NanoFreeTuningMode)) as NanoFreeTuningMode;
-            arrayModeCallFunc[(int)eGAME_MODE.NANASONFREE] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.NANASONFREE] = new ManagerFunc(mycomp.ReceivePacket);
+            NanoFreeTuningMode mycomp = GameModes[(int)eGameMode.NanoFreeTuning].GetComponent(typeof(NanoFreeTuningMode)) as NanoFreeTuningMode;
+            arrayModeCallFunc[(int)eGameMode.NanoFreeTuning] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.NanoFreeTuning] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.QUIT])
+        if (GameModes[(int)eGameMode.QuitMenu])
         {
-            cnQuit mycomp = GameModes[(int)eGAME_MODE.QUIT].GetComponent(typeof(cnQuit)) as cnQuit;
-            arrayModeCallFunc[(int)eGAME_MODE.QUIT] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.QUIT] = new ManagerFunc(mycomp.ReceivePacket);
+            cnQuit mycomp = GameModes[(int)eGameMode.QuitMenu].GetComponent(typeof(cnQuit)) as cnQuit;
+            arrayModeCallFunc[(int)eGameMode.QuitMenu] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.QuitMenu] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.UPSELL])
+        if (GameModes[(int)eGameMode.Upsell])
         {
-            cnUpsell mycomp = GameModes[(int)eGAME_MODE.UPSELL].GetComponent(typeof(cnUpsell)) as cnUpsell;
-            arrayModeCallFunc[(int)eGAME_MODE.UPSELL] = new ManagerFunc(mycomp.ReceiveEvent);
-			arrayReceiveCallFunc[(int)eGAME_MODE.UPSELL] = new ManagerFunc(mycomp.ReceivePacket);
+            cnUpsell mycomp = GameModes[(int)eGameMode.Upsell].GetComponent(typeof(cnUpsell)) as cnUpsell;
+            arrayModeCallFunc[(int)eGameMode.Upsell] = new ManagerFunc(mycomp.ReceiveEvent);
+			arrayReceiveCallFunc[(int)eGameMode.Upsell] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.COMBI])
+        if (GameModes[(int)eGameMode.Combi])
         {
-            cnCombiMode mycomp = GameModes[(int)eGAME_MODE.COMBI].GetComponent(typeof(cnCombiMode)) as cnCombiMode;
-            arrayModeCallFunc[(int)eGAME_MODE.COMBI] = new ManagerFunc(mycomp.ReceiveEvent);
-			arrayReceiveCallFunc[(int)eGAME_MODE.COMBI] = new ManagerFunc(mycomp.ReceivePacket);
+            cnCombiMode mycomp = GameModes[(int)eGameMode.Combi].GetComponent(typeof(cnCombiMode)) as cnCombiMode;
+            arrayModeCallFunc[(int)eGameMode.Combi] = new ManagerFunc(mycomp.ReceiveEvent);
+			arrayReceiveCallFunc[(int)eGameMode.Combi] = new ManagerFunc(mycomp.ReceivePacket);
         }
-        if (GameModes[(int)eGAME_MODE.SERVERSELECTION])
+        if (GameModes[(int)eGameMode.ServerSelection])
         {
-            CnServerSelectionMode mycomp = GameModes[(int)eGAME_MODE.SERVERSELECTION].GetComponent(typeof(CnServerSelectionMode)) as CnServerSelectionMode;
-            arrayModeCallFunc[(int)eGAME_MODE.SERVERSELECTION] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.SERVERSELECTION] = new ManagerFunc(mycomp.ReceivePacket);
+            CnServerSelectionMode mycomp = GameModes[(int)eGameMode.ServerSelection].GetComponent(typeof(CnServerSelectionMode)) as CnServerSelectionMode;
+            arrayModeCallFunc[(int)eGameMode.ServerSelection] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.ServerSelection] = new ManagerFunc(mycomp.ReceivePacket);
         }
 
-        if (GameModes[(int)eGAME_MODE.CASHMALL])
+        if (GameModes[(int)eGameMode.Cashmall])
         {
             Logger.Log("CashMallEvent in GameFrame");
-            cnCashmallMode mycomp = GameModes[(int)eGAME_MODE.CASHMALL].GetComponent(typeof(cnCashmallMode)) as cnCashmallMode;
-            arrayModeCallFunc[(int)eGAME_MODE.CASHMALL] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.CASHMALL] = new ManagerFunc(mycomp.ReceivePacket);
+            cnCashmallMode mycomp = GameModes[(int)eGameMode.Cashmall].GetComponent(typeof(cnCashmallMode)) as cnCashmallMode;
+            arrayModeCallFunc[(int)eGameMode.Cashmall] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.Cashmall] = new ManagerFunc(mycomp.ReceivePacket);
         }
 
-	    if (GameModes[(int)eGAME_MODE.USERSTORE])
+	    if (GameModes[(int)eGameMode.UserStore])
 	    {			
-		    cnStore mycomp = GameModes[(int)eGAME_MODE.USERSTORE].GetComponent(typeof(cnStore)) as cnStore;
-		    arrayModeCallFunc[(int)eGAME_MODE.USERSTORE] = new ManagerFunc(mycomp.ReceiveEvent);
-            arrayReceiveCallFunc[(int)eGAME_MODE.USERSTORE] = new ManagerFunc(mycomp.ReceivePacket);
+		    cnStore mycomp = GameModes[(int)eGameMode.UserStore].GetComponent(typeof(cnStore)) as cnStore;
+		    arrayModeCallFunc[(int)eGameMode.UserStore] = new ManagerFunc(mycomp.ReceiveEvent);
+            arrayReceiveCallFunc[(int)eGameMode.UserStore] = new ManagerFunc(mycomp.ReceivePacket);
 	    }
 
-		if( GameModes[(int)eGAME_MODE.ENCHANT] )
+		if( GameModes[(int)eGameMode.Enchant] )
 		{
-			cnEnchantMode mycomp = GameModes[(int)eGAME_MODE.ENCHANT].GetComponent(typeof(cnEnchantMode)) as cnEnchantMode;
-			arrayModeCallFunc[(int)eGAME_MODE.ENCHANT] = new ManagerFunc(mycomp.ReceiveEvent);
-			arrayReceiveCallFunc[(int)eGAME_MODE.ENCHANT] = new ManagerFunc(mycomp.ReceivePacket);
+			cnEnchantMode mycomp = GameModes[(int)eGameMode.Enchant].GetComponent(typeof(cnEnchantMode)) as cnEnchantMode;
+			arrayModeCallFunc[(int)eGameMode.Enchant] = new ManagerFunc(mycomp.ReceiveEvent);
+			arrayReceiveCallFunc[(int)eGameMode.Enchant] = new ManagerFunc(mycomp.ReceivePacket);
 		}
 
-		if (GameModes[(int)eGAME_MODE.RULE])
+		if (GameModes[(int)eGameMode.Rule])
 		{
-			cnRule mycomp = GameModes[(int)eGAME_MODE.RULE].GetComponent(typeof(cnRule)) as cnRule;
-			arrayModeCallFunc[(int)eGAME_MODE.RULE] = new ManagerFunc(mycomp.ReceiveEvent);
-			arrayReceiveCallFunc[(int)eGAME_MODE.RULE] = new ManagerFunc(mycomp.ReceivePacket);
+			cnRule mycomp = GameModes[(int)eGameMode.Rule].GetComponent(typeof(cnRule)) as cnRule;
+			arrayModeCallFunc[(int)eGameMode.Rule] = new ManagerFunc(mycomp.ReceiveEvent);
+			arrayReceiveCallFunc[(int)eGameMode.Rule] = new ManagerFunc(mycomp.ReceivePacket);
 		}
 
         if( FirstUse != null )
@@ -573,7 +573,7 @@ public partial class GameFrame : MonoBehaviour
         // The saved windowed flag matching Screen.fullScreen means the live window mode differs
         // from the saved one. The code then stores the current size and mode. While the option
         // screen is open this is skipped, and it only happens when bSaveResolution is set.
-        if ( (cnOption.graphicOption.bWindow == Screen.fullScreen) && (iCurMode != (int)eGAME_MODE.OPTION) && bSaveResolution)
+        if ( (cnOption.graphicOption.bWindow == Screen.fullScreen) && (iCurMode != (int)eGameMode.Option) && bSaveResolution)
         {
             cnOption.graphicOption.SetResolution(Screen.width, Screen.height, !Screen.fullScreen);
             cnOption.graphicOption.Save();
@@ -595,10 +595,10 @@ public partial class GameFrame : MonoBehaviour
         {
             Destroy(myavstatus.VehicleObj);
         }
-        if (guiFirstUse != null && iCurMode != (int)eGAME_MODE.LOGIN && 
-            iCurMode != (int)eGAME_MODE.CHAR_SELECT && iCurMode != (int)eGAME_MODE.CHAR_CREATION &&
-            iCurMode != (int)eGAME_MODE.NAME_CREATION && iCurMode != (int)eGAME_MODE.COMBINED_CHAR_CREATION &&
-            iCurMode != (int)eGAME_MODE.DEXTERSHOSCENE &&
+        if (guiFirstUse != null && iCurMode != (int)eGameMode.Login && 
+            iCurMode != (int)eGameMode.CharacterSelection && iCurMode != (int)eGameMode.CharacterCreation &&
+            iCurMode != (int)eGameMode.NameCreation && iCurMode != (int)eGameMode.CombinedCharacterCreation &&
+            iCurMode != (int)eGameMode.DexterScene &&
             JalvelorLoader.IsReadyForPlay() )
         {
             guiFirstUse.UpdateFirstUse();
@@ -650,12 +650,12 @@ public partial class GameFrame : MonoBehaviour
         
 
         // Timeout
-        if (GameModes[(int)eGAME_MODE.MAIN_MODE] != null)
+        if (GameModes[(int)eGameMode.MainGame] != null)
         {
             // The idle timer runs only while the main game is the current or linked mode, and not
             // while the user store is current.
-            if ( ( CurrentMode == GameModes[(int)eGAME_MODE.MAIN_MODE] ||  LinkGameMode == GameModes[(int)eGAME_MODE.MAIN_MODE] )
-				&& CurrentMode != GameModes[(int)eGAME_MODE.USERSTORE] )
+            if ( ( CurrentMode == GameModes[(int)eGameMode.MainGame] ||  LinkGameMode == GameModes[(int)eGameMode.MainGame] )
+				&& CurrentMode != GameModes[(int)eGameMode.UserStore] )
             {                   
                 if (IsReadyForPlay() == true )
                 {

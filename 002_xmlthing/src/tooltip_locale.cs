@@ -571,7 +571,15 @@ public enum eGameMode
 	UserStore,
 	Enchant,
 	Rule,
-	Max
+	Max,
+	// Screens that have no mode object of their own: GameFrame compares the current mode with
+	// them, and they lie past Max so that they index no mode slot.
+	Loading,
+	ReceiverReturn,
+	SeekerReturn,
+	GuideReturn,
+	Charge,
+	ChanceTime
 }
 
 enum eGuideType
