@@ -153,7 +153,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     // iServerSelected must fit in -128..127.
                     sP.ShardNum = (sbyte)iServerSelected;
 
-                    cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+                    cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                     csSocketData sd = new csSocketData();
                     sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)PACKET_ID.P_CL2LS_REQ_SHARD_SELECT);
                     sd.SetStruct(sP, 0);
@@ -177,7 +177,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     sP_LS2CL_REP_SHARD_SELECT_SUCC sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>();
 
                     long key = sP.iEnterSerialKey;
-                    cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.ChangeAddress);
+                    cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.ChangeAddress);
                     // The front-end IP arrives as a byte array and is decoded with the platform
                     // default encoding.
                     Encoding enc = Encoding.Default;
@@ -195,7 +195,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                         sPCreEnter.szID = strID;
                         Logger.Log(sPCreEnter.szID);
                         sPCreEnter.iEnterSerialKey = key;
-                        cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+                        cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                         csSocketData data = new csSocketData();
                         data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)PACKET_ID.P_CL2FE_REQ_PC_ENTER);
 
@@ -684,7 +684,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             yield return 0;
         }
 
-        cnEvent ev = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
         sP_CL2LS_REQ_CHAR_SELECT sP = new sP_CL2LS_REQ_CHAR_SELECT();
         sP.iPC_UID = info.sStyle.iPC_UID;
 
@@ -705,7 +705,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             // typed exactly, or if a character without an approved name gets the text "Player".
             if (info.sStyle.iNameCheck == 1 && info.sStyle.szFirstName == strFirstName || info.sStyle.iNameCheck != 1 && strFirstName == "Player")
             {
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                 sP_CL2LS_REQ_CHAR_DELETE sP = new sP_CL2LS_REQ_CHAR_DELETE();
                 sP.iPC_UID = info.sStyle.iPC_UID;
                 csSocketData sd = new csSocketData();
@@ -827,7 +827,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
     public void Logout()
     {
-        cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.Disconnect_TCP);
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect_TCP);
         cnEvent.SendEvent(cpevent);
 
         // The screen and mode change only after the disconnect reports success.

@@ -53,7 +53,7 @@ public class CnGuiCharacter_info : MonoBehaviour
 
         myOwnStatus = myuser.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
        
-        mInventoryManager = GlobalManager.GetManager((int)cnGlobalManagerOrder.INVENTORY_MANAGER);
+        mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
         mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
         if (mInventoryManagerScript.OwnAvatar != null)
         {

@@ -284,10 +284,10 @@ public partial class CnGuiChat : MonoBehaviour{
 		//
 		// 각종 매니져의 핸들러
 		//
-		GameObject obj = GlobalManager.GetManager((int)eMANAGER.RELATION);
+		GameObject obj = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		pBuddyMngr = obj.GetComponent( typeof(cnBuddySystemManager) ) as cnBuddySystemManager;
 		
-		obj = GlobalManager.GetManager((int)eMANAGER.GROUP);
+		obj = GlobalManager.GetManager((int)cnEvent.ManagerType.Group);
 		pGroupMngr = obj.GetComponent( typeof(cnGroupManager) ) as cnGroupManager;
 		
 		
@@ -860,7 +860,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	//====================================
 	private int GetBuddySlotU(long iTargetUID)
 	{
-		GameObject obj = GlobalManager.GetManager((int)eMANAGER.RELATION);
+		GameObject obj = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		cnBuddySystemManager buddyMan = obj.GetComponent( typeof(cnBuddySystemManager) ) as cnBuddySystemManager;
 		
 		for ( int i = 0 ; i < 50 ; i++ )
@@ -1448,7 +1448,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		cnEvent.SendPacket( System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_BUDDY_BLOCK))
 			 , (int)EClientPacketID.P_CL2FE_REQ_SET_BUDDY_BLOCK, packet);
 		
-		cnEvent e = new cnEvent( (int)eMANAGER.RELATION , (int)eMANAGER_RELATION.REQ_BUDDY);
+		cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Buddy , (int)cnBuddySystemManager.FuncType.SetRemoveBuddy);
 		cnEvent.SendEvent( e );
 		
 		m_iBuddyIndex = -1;
@@ -1466,7 +1466,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			if(iTarPCUID == pGroupMngr.m_sGroupInfo[i].iPCUID)
 			{
 				// 메시지 박스 처리
-				cnEvent e = new cnEvent( (int)eMANAGER.RELATION , (int)eMANAGER_RELATION.ON_BUDDY_WARP_TO_GROUP);
+				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Buddy , (int)cnBuddySystemManager.FuncType.OnBuddyWarpToGroup);
 				cnEvent.SendEvent( e );
 				Logger.Log("Flag OnBuddyWarpToGroup !");
 				return true;
@@ -2085,7 +2085,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	private void LeaveGroup()
 	{
-		cnEvent e = new cnEvent((int)eMANAGER.GROUP, (int)eMANAGER_GROUP.CHK_LEAVE_GROUP);
+		cnEvent e = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.CheckLeaveGroup);
 		cnEvent.SendEvent(e);
 		
 		int isleader = (int) e[0];
@@ -2111,7 +2111,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		float minDist = 0;
 		int iNearestXCom = 0;
 		
-		cnEvent ct = new cnEvent((int)eMANAGER.XCOM, (int)eMANAGER_XCOM.REQ_DB_TABLE);
+		cnEvent ct = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		
 		//XCom 테이블 받기
 		ct[0] = TableContainer.TableObject.XComTable;
@@ -2221,11 +2221,11 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			if(myowstatus.bRingRace)
 			{
-				cnEvent e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
-				e[0] = ((int)eUI_BASE.EPILOGUE_UI);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+				e[0] = ((int)eGameMode.RaceMode);
 				cnEvent.SendEvent(e);
 				
-				e = new cnEvent((int)eMANAGER.UI, 4, 0);
+				e = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 0);
 				e[0] = 17;
 				e[1] = cnRaceMode.Type.FailEcom;
 				e[2] = null;
@@ -2276,7 +2276,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		data.SetStruct( AwayWarp, 0 );
 		
-		cnEvent e = new cnEvent( (int)eMANAGER.SOCKET , (int)eMANAGER_SOCKET.REQ_SEND );
+		cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Network , (int)cnNetworkManager.FuncType.SendPacket );
 		e[0] = data;
 		cnEvent.SendEvent(e);
 		
@@ -2778,11 +2778,11 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			case("/rule"):{
 			
-				cnEvent e = new cnEvent( (int)eMANAGER.UI , (int)eMANAGER_UI.UI_BASE);
-				e[0] = (int)eUI_BASE.DEVELOPMENT_UI;
+				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.MainFrame , (int)cnGameModeEvent.CREATE_GAMEMODE);
+				e[0] = (int)eGameMode.Rule;
 				cnEvent.SendEvent(e);
 			
-				e = new cnEvent( (int)eMANAGER.UI , (int)eMANAGER_UI.UI_UTIL , 0);
+				e = new cnEvent( (int)cnEvent.ManagerType.MainFrame , (int)cnGameModeEvent.SEND_TO_ELEMENT , 0);
 				e[0] = int.Parse(splits[1]);
 				cnEvent.SendEvent(e);
 				
@@ -3724,7 +3724,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			// 해당 인벤토리 슬롯에 장착
 			case("/equipitem"):{
-				cnEvent _sEvent = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 16, 11);
+				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 11);
 				_sEvent[0] = int.Parse(splits[1]);	// 장착할 몸통 부위
 				cnEvent.SendEvent(_sEvent);
 				
@@ -3863,7 +3863,7 @@ public partial class CnGuiChat : MonoBehaviour{
          	//테스트용 UI감추기
 			case ("/hideui"):{
 			
-				cnEvent e = new cnEvent( (int)eMANAGER.UI , (int)eMANAGER_UI.UI_UTIL, 20);
+				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.MainFrame , (int)cnGameModeEvent.SEND_TO_ELEMENT, 20);
 				cnEvent.SendEvent(e);
 				return true;
 			}
@@ -3893,7 +3893,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 				OCSlotEntity[] itemSlot = null;
 				
-				cnEvent e = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 16, 1);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
 				
 				cnEvent.SendEvent(e, new object[]{2, 0});
 				itemSlot = (OCSlotEntity[])e[0];
@@ -3950,20 +3950,20 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 			case ("/cashmall"):
 			{
-				cnEvent e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
-				cnEvent.SendEvent(e, new object[]{(int)eUI_BASE.MAP_CASH_MALL_UI});
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+				cnEvent.SendEvent(e, new object[]{(int)eGameMode.Cashmall});
 				
-				e = new cnEvent( (int)eMANAGER.UI ,(int)eMANAGER_UI.UI_UTIL, 0);
+				e = new cnEvent( (int)cnEvent.ManagerType.MainFrame ,(int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 				cnEvent.SendEvent(e);
 				return true;
 			}
 			
 			case ("/Store"):
 			{
-				cnEvent e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 				cnEvent.SendEvent(e, new object[]{29});
 				
-				e = new cnEvent( (int)eMANAGER.UI ,(int)eMANAGER_UI.UI_UTIL, 0);
+				e = new cnEvent( (int)cnEvent.ManagerType.MainFrame ,(int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 				cnEvent.SendEvent(e, new object[]{0});
 				return true;
 			}
@@ -4045,7 +4045,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			case ("/tasklog"):{
 				Logger.Log ( "/tasklog_begin" );
 				
-				cnEvent e = new cnEvent((int)eMANAGER.MISSION, (int)eMANAGER_MISSION.REQ_TASK_ALL);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetTaskAll);
 				cnEvent.SendEvent(e);
 				
 				ArrayList tasks = (ArrayList)e[0];			//수락한 미션의 테스크 데이터들
@@ -4064,18 +4064,18 @@ public partial class CnGuiChat : MonoBehaviour{
 			{
 				int _iTargetShard = int.Parse( splits[1] );
 				
-				cnEvent _sEvent = new cnEvent((int)eMANAGER.UI, 4, 11);
+				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 11);
 				_sEvent[0] = 1;
 				_sEvent[1] = ((sbyte)_iTargetShard);
 				
 				cnEvent.SendEvent(_sEvent);
 				
-				_sEvent = new cnEvent((int)eMANAGER.UI, 4, 3);
+				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 3);
 				_sEvent[0] = 27;							// 샤드워프하고
 				_sEvent[1] = (int)_iTargetShard;				// 어떤 샤드로
 				cnEvent.SendEvent(_sEvent);
 				
-				_sEvent = new cnEvent((int)eMANAGER.UI, 4, 25);
+				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 25);
 				_sEvent[0] = (int)UVAL.VALUE6;
 				cnEvent.SendEvent(_sEvent);
 				
@@ -4285,7 +4285,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		if ( mode != null )
 		{
 			//각 매니져 상태 정리
-			cnEvent e = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 7);
+			cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, 7);
 			cnEvent.SendEvent(e);
 			
 			e = new cnEvent(4, 9);
@@ -4297,33 +4297,33 @@ public partial class CnGuiChat : MonoBehaviour{
 			e = new cnEvent(6, 3);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 20);
+			e = new cnEvent((int)cnEvent.ManagerType.User, 20);
 			cnEvent.SendEvent(e);
 			
 			e = new cnEvent(9, 6);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.GROUP, 19);
+			e = new cnEvent((int)cnEvent.ManagerType.Group, 19);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.SOCKET, 1);
+			e = new cnEvent((int)cnEvent.ManagerType.Network, 1);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 			e[0] = 1;
 			cnEvent.SendEvent(e);
 			
 			JalvelorLoader.GabageCollect();				//현재 맵을 없앰
 			Logger.Log("ShardWarp Gabage Collect");
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_UTIL, 8);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_UTIL, 11);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 11);
 			e[0] = ((sbyte)iShardNum);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_UTIL, 13);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 13);
 			cnEvent.SendEvent(e);
 			
 			mode.Play();	//새 씬 불러오기

@@ -37,7 +37,7 @@ void Awake()
 
     void Start()
     {
-        GameObject GroupManagerObject = GlobalManager.GetManager((int)cnGlobalManagerOrder.GROUP_MANAGER);
+        GameObject GroupManagerObject = GlobalManager.GetManager((int)cnEvent.ManagerType.Group);
         GroupManager = GroupManagerObject.GetComponent(typeof(cnGroupManager)) as cnGroupManager;
     }
 

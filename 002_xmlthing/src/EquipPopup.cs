@@ -483,7 +483,7 @@ public partial class EquipPopup : BagicPopup
                     if (GUI.Button(rectEquipBut, TextManager.GetStr("ATTACH")))
                     {
 
-                        GameObject invenMgr = GlobalManager.GetManager(GlobalManager.eMgrType._INVENTORY);
+                        GameObject invenMgr = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
                         InventoryManagerScript iMgr = (InventoryManagerScript)invenMgr.GetComponent(typeof(InventoryManagerScript));
 
                         int tradeValue = 0;
@@ -699,7 +699,7 @@ public partial class EquipPopup : BagicPopup
                     cnEvent slotInfo;
 
                     InventoryManagerScript.PlayerInventoryItem found = null;
-                    GameObject invenMgr = GlobalManager.GetManager(GlobalManager.eMgrType._INVENTORY);
+                    GameObject invenMgr = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
                     InventoryManagerScript iMgr = (InventoryManagerScript)invenMgr.GetComponent(typeof(InventoryManagerScript));
                     int nowCnt = 0;
 
@@ -824,7 +824,7 @@ public partial class EquipPopup : BagicPopup
                 if (GUI.Button(rectBuyBut, TextManager.GetStr("ADD")))
                 {
                     InventoryManagerScript.PlayerInventoryItem found = null;
-                    GameObject invenMgr = GlobalManager.GetManager(GlobalManager.eMgrType._INVENTORY);
+                    GameObject invenMgr = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
                     InventoryManagerScript iMgr = (InventoryManagerScript)invenMgr.GetComponent(typeof(InventoryManagerScript));
                     int nowCnt = 0;
 
@@ -856,7 +856,7 @@ public partial class EquipPopup : BagicPopup
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_LowerBody ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Foot)
             {
-                GameObject invenMgr = GlobalManager.GetManager(GlobalManager.eMgrType._INVENTORY);
+                GameObject invenMgr = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
                 InventoryManagerScript iMgr = (InventoryManagerScript)invenMgr.GetComponent(typeof(InventoryManagerScript));
 
                 if (mClickItem.iSlotType == (int)eInvenType.Inventory &&
@@ -938,7 +938,7 @@ public partial class EquipPopup : BagicPopup
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_LowerBody ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Foot)
             {
-                GameObject invenMgr = GlobalManager.GetManager(GlobalManager.eMgrType._INVENTORY);
+                GameObject invenMgr = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
                 InventoryManagerScript iMgr = (InventoryManagerScript)invenMgr.GetComponent(typeof(InventoryManagerScript));
 
                 if (mClickItem.iSlotType == (int)eInvenType.Inventory)

@@ -440,7 +440,7 @@ public class GumPopup : BagicPopup
 			{
 				if(iMailType == 0 && GUI.Button(rectCacuEnter, TextManager.GetStr("ATTACH")))
 				{
-					GameObject script = GlobalManager.GetManager((int)cnObjRegion.GameManager.eInventoryManagerScript);
+					GameObject script = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 					InventoryManagerScript invenScript = script.GetComponent<InventoryManagerScript>();
 					int iTradeAble = 0;
 					cnEvent tableEvent = new cnEvent((int) cnEvent.eMessageType.Manager_Script,
@@ -503,7 +503,7 @@ public class GumPopup : BagicPopup
 			{
 				if(GUI.Button(rectCacuEnter, TextManager.GetStr("UNATTACH")))
 				{
-					GameObject script = GlobalManager.GetManager((int)cnObjRegion.GameManager.eInventoryManagerScript);
+					GameObject script = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 					InventoryManagerScript invenScript = script.GetComponent<InventoryManagerScript>();
 					invenScript.AttachMailItem(mClickItem, (int)iCacuNums, 0, false);
 					PopupControll.HidePopup(this);
@@ -564,7 +564,7 @@ public class GumPopup : BagicPopup
 				{
 					if(GUI.Button(rectCacuEnter, TextManager.GetStr("ADD")))
 					{
-						GameObject script = GlobalManager.GetManager((int)cnObjRegion.GameManager.eInventoryManagerScript);
+						GameObject script = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 						InventoryManagerScript invenScript = script.GetComponent<InventoryManagerScript>();
 						SoundUtil.ButtonSound();
 						int iEmpty;
@@ -684,7 +684,7 @@ public class GumPopup : BagicPopup
 						
 						if(GUI.Button(rectCacuEnter, TextManager.GetStr("ADD")))
 						{
-							GameObject script = GlobalManager.GetManager((int)cnObjRegion.GameManager.eInventoryManagerScript);
+							GameObject script = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 							InventoryManagerScript invenScript = script.GetComponent<InventoryManagerScript>();	
 
 							SoundUtil.ButtonSound();
@@ -725,7 +725,7 @@ public class GumPopup : BagicPopup
 												
 						if(GUI.Button(rectCacuEnter, TextManager.GetStr("Taros")))
 						{					
-							GameObject script = GlobalManager.GetManager((int)cnObjRegion.GameManager.eInventoryManagerScript);
+							GameObject script = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 							InventoryManagerScript invenScript = script.GetComponent<InventoryManagerScript>();	
 
 							SoundUtil.ButtonSound();

@@ -60,7 +60,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		emote_String = TextManager.GetStr("EMOTE");
 		menu_chat_butString = TextManager.GetStr("MENU CHAT");
 		lvgroup_String = TextManager.GetStr("LEAVE GROUP");
-		GameObject manager = GlobalManager.GetManager((int)eMANAGER_TYPE.MT_MISSION);
+		GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission);
 		missionManager = manager.GetComponent(typeof(cnMissionManager)) as cnMissionManager;
 
 		buddyManager = manager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;

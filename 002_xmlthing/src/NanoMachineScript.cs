@@ -200,7 +200,7 @@ public class NanoMachineScript : MonoBehaviour
 			// fully met, whatever fusion matter the player holds.
 			if (localized.LevelExpansion == eLevelExpansion.OLD_LEVEL) 
 			{
-				GameObject manager = GlobalManager.GetManager((int)CN_MANAGER_ID.MISSION_MANAGER);
+				GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission);
 				cnMissionManager missionmanager = manager.GetComponent(typeof(cnMissionManager)) as cnMissionManager;
 				
 				for(int n =0; n < missionmanager.m_ActivateMissionList.Count; n++)
@@ -231,7 +231,7 @@ public class NanoMachineScript : MonoBehaviour
 			int itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
 			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
@@ -245,7 +245,7 @@ public class NanoMachineScript : MonoBehaviour
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
 				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 				currentEvent[2] = (object)itemSlotNumber;
@@ -256,7 +256,7 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					Logger.Log("item number :" + itemnum);
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
 					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
@@ -275,7 +275,7 @@ public class NanoMachineScript : MonoBehaviour
 			itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
 			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
@@ -286,7 +286,7 @@ public class NanoMachineScript : MonoBehaviour
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
 				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 				currentEvent[2] = (object)itemSlotNumber;
@@ -297,7 +297,7 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
 					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
@@ -349,7 +349,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(327,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupWindowOff);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -629,7 +629,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(323,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupWindowOff);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -833,7 +833,7 @@ public class NanoMachineScript : MonoBehaviour
 		int needitems = 0;
 		int currentitem = 0;
 		
-		cnEvent currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
+		cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
 		currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 		currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 		currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;
@@ -847,7 +847,7 @@ public class NanoMachineScript : MonoBehaviour
 		while (itemSlotNumber > -1)
 		{
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
 			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 			currentEvent[2] = (object)itemSlotNumber;
@@ -862,7 +862,7 @@ public class NanoMachineScript : MonoBehaviour
 					break;
 				
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
 				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
 				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
 				currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;

@@ -226,7 +226,7 @@ public class NpcIconMode : MonoBehaviour
         if (iMissionType < (int)cnMissionManager.TabType.EP || iMissionType > (int)cnMissionManager.TabType.FM)
             return false;
 
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetList);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetList);
         cnEvent.SendEvent(getevent);
 
         ArrayList alist = (ArrayList)getevent[0];
@@ -289,7 +289,7 @@ public class NpcIconMode : MonoBehaviour
     /// </summary>
     bool AddStartMissionString(int iTaskID)
     {
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
         getevent[0] = iTaskID;
         cnEvent.SendEvent(getevent);
 
@@ -344,7 +344,7 @@ public class NpcIconMode : MonoBehaviour
     /// </summary>
     bool AddCompleteMissionString(int iTaskID)
     {
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
         getevent[0] = iTaskID;
         cnEvent.SendEvent(getevent);
 
@@ -399,7 +399,7 @@ public class NpcIconMode : MonoBehaviour
         StartTaskList.Clear();
         CompleteTaskList.Clear();
 
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.NPCAndMission);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.NPCAndMission);
         getevent[0] = npc.pTable.m_iNpcNumber;
         cnEvent.SendEvent(getevent);
 
@@ -408,7 +408,7 @@ public class NpcIconMode : MonoBehaviour
         bool bCheckMissionType = false;
         foreach (MissionElement grabber in relationnode.m_GrantTaskList)
         {
-            getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GrantCondition);
+            getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GrantCondition);
             getevent[0] = grabber.m_iHTaskID;
             cnEvent.SendEvent(getevent);
 
@@ -425,7 +425,7 @@ public class NpcIconMode : MonoBehaviour
 
         foreach (MissionElement terminator in relationnode.m_TerminateTaskList)
         {
-            getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteStatus);
+            getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteStatus);
             getevent[0] = terminator.m_iHTaskID;
             cnEvent.SendEvent(getevent);
 
@@ -854,7 +854,7 @@ public class NpcIconMode : MonoBehaviour
 
             // The target's id is stored both on the buddy system manager and on this menu for
             // later ignore handling.
-            GameObject nStatusManager = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+            GameObject nStatusManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
             cnBuddySystemManager SysManager = nStatusManager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
             SysManager.saveIDforIgnoreNew = status.iID;
 
@@ -1084,7 +1084,7 @@ public class NpcIconMode : MonoBehaviour
         ButtonArray.Clear();
 
         int warpnumber = (int)myevent[0];
-        cnEvent getevent = new cnEvent((int)ManagerType.Npc, (int)cnNpcManager.FuncType.Instantiate);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)cnNpcManager.FuncType.Instantiate);
         getevent[0] = warpnumber;
         cnEvent.SendEvent(getevent);
 
@@ -1196,7 +1196,7 @@ public class NpcIconMode : MonoBehaviour
 
                 if (iWarpCode == 0 && instance.m_iLimit_TaskID != 0)
                 {
-                    getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.CheckMission);
+                    getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.CheckMission);
                     getevent[0] = instance.m_iLimit_TaskID;
                     cnEvent.SendEvent(getevent);
 
@@ -1209,7 +1209,7 @@ public class NpcIconMode : MonoBehaviour
                         // 나는 미션은 없지만
                         iWarpCode = 114;
 
-                        getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.MissionNodeList);
+                        getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.MissionNodeList);
                         cnEvent.SendEvent(getevent);
 
                         ArrayList listTaskElement = (ArrayList)getevent[0];
@@ -1226,7 +1226,7 @@ public class NpcIconMode : MonoBehaviour
 
                 if (iWarpCode == 0 && instance.m_iWarpGroupType == 1)
                 {
-                    GameObject pManager = GlobalManager.GetManager((int)ManagerType.Group);
+                    GameObject pManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Group);
                     cnGroupManager group = pManager.GetComponent(typeof(cnGroupManager)) as cnGroupManager;
 
                     // Only applies to group warps (m_iWarpGroupType 1). Every other member must be
@@ -1579,7 +1579,7 @@ public class NpcIconMode : MonoBehaviour
         int iSlot = GetBuddySlotU(status.iUniqueID);
         if (iSlot != -1)
         {
-            GameObject WindowManager = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+            GameObject WindowManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
             cnBuddySystemManager bManager = WindowManager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
             string strNames = Astatus.szFirstName + " " + Astatus.szLastName;
             if (bManager.m_sBuddyList[iSlot].iNameCheckFlag != 1)
@@ -1617,7 +1617,7 @@ public class NpcIconMode : MonoBehaviour
 	/// </summary>
 	bool IsBlockedU(long iTargetUID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1632,7 +1632,7 @@ public class NpcIconMode : MonoBehaviour
 
 	bool IsBlocked(int iTargetID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1647,7 +1647,7 @@ public class NpcIconMode : MonoBehaviour
 
 	int GetBuddySlot(int iTargetID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1665,7 +1665,7 @@ public class NpcIconMode : MonoBehaviour
 	/// </summary>
 	int GetBuddySlotU(long iTargetUID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1710,7 +1710,7 @@ public class NpcIconMode : MonoBehaviour
             }
 			Logger.Log("IsBlockedU");
 		} else {
-			GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+			GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         	cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 		
 	        int i = 0;
@@ -1994,7 +1994,7 @@ public class NpcIconMode : MonoBehaviour
 						{
 							bSendPacket = true;
 							
-							cnEvent sendevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.SendComplete);
+							cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.SendComplete);
 							sendevent[0] = textMission.Mission.m_iHTaskID;
 							sendevent[1] = textMission.Mission.m_iHTerminatorNPCID;
 							cnEvent.SendEvent(sendevent);

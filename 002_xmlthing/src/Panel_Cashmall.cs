@@ -429,7 +429,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 	public void ShowWindow()
 	{
 		this.fWindowScroll = 0f;
-		this.mInventoryManager = GlobalManager.GetManager(GlobalObjectEnum.InventoryManager);
+		this.mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 		this.mInventoryManagerScript = (InventoryManagerScript)this.mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 		if (this.backFillImage == null)
 		{

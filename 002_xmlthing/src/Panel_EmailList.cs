@@ -204,10 +204,10 @@ public class Panel_EmailList : MonoBehaviour
         // through UserReadEmail.
         emailsucc.iEmailIndex = 0;
 
-        mInventoryManager = GlobalManager.GetManager(GAMEMANAGER.eGAMEMANAGER_Inventory);
+        mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
         mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 
-        GameObject emailManagerGO = GlobalManager.GetManager(GAMEMANAGER.eGAMEMANAGER_EmailSystem);
+        GameObject emailManagerGO = GlobalManager.GetManager((int)cnEvent.ManagerType.Email);
         emailManager = (cnEmailSystemManager)emailManagerGO.GetComponent(typeof(cnEmailSystemManager));
 
         OnClick(0);
@@ -1252,7 +1252,7 @@ public class Panel_EmailList : MonoBehaviour
 
                 // The buddy snapshot is taken once per tab switch and used to mask sender names.
                 buddyList.Clear();
-                GameObject buddyGo = GlobalManager.GetManager(GAMEMANAGER.eGAMEMANAGER_Buddy);
+                GameObject buddyGo = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
                 cnBuddySystemManager buddyManager = buddyGo.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
                 foreach( sBuddyBaseInfo info in buddyManager.m_sBuddyList )
                 {

@@ -396,7 +396,7 @@ public class Panel_NewEmail : MonoBehaviour {
 	{	
         buddyList.Clear();
         
-        GameObject manager = GlobalManager.GetManager((int)Global.eManager.BUDDYSYSTEM_MGR);
+        GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager BuddySystemManager = manager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 		
 		foreach( sBuddyBaseInfo sTemp in BuddySystemManager.m_sBuddyList  )
@@ -423,7 +423,7 @@ public class Panel_NewEmail : MonoBehaviour {
      	myevent[1] = (sbyte)0;
      	int i =0;
      	
-		GameObject manager = GlobalManager.GetManager((int) Global.eManager.BUDDYSYSTEM_MGR);
+		GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager BuddySystemManager = manager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
                  
         foreach( sBuddyBaseInfo sTemp in BuddySystemManager.m_sBuddyList  )
@@ -831,7 +831,7 @@ public class Panel_NewEmail : MonoBehaviour {
                }
             }
 
-            cnEvent tempevent = new cnEvent((Int32)Global.eManager.INVENTORY_MGR, (Int32)Define.SCE_INVENTORY.GET_ACTIVE_PASSIVE, (Int32)Define.MANAGER.INVENTORY_MGR);
+            cnEvent tempevent = new cnEvent((Int32)cnEvent.ManagerType.Inventory, (Int32)Define.SCE_INVENTORY.GET_ACTIVE_PASSIVE, (Int32)Define.MANAGER.INVENTORY_MGR);
             cnEvent.SendEvent(tempevent);
             SoundUtil.ButtonSound();
 		}
@@ -897,7 +897,7 @@ public class Panel_NewEmail : MonoBehaviour {
 
                 // The mail is sent to SelectUser with every Email-slot item, the subject, the body
                 // and the taros.
-                cnEvent tempevent = new cnEvent((Int32)Global.eManager.INVENTORY_MGR, (Int32)Define.SCE_INVENTORY.GET_ACTIVE_PASSIVE, (Int32)Define.MANAGER.EMAIL_MGR);
+                cnEvent tempevent = new cnEvent((Int32)cnEvent.ManagerType.Inventory, (Int32)Define.SCE_INVENTORY.GET_ACTIVE_PASSIVE, (Int32)Define.MANAGER.EMAIL_MGR);
                 cnEvent.SendEvent(tempevent, SelectUser, arrayList, subject, subdata, taros);
             }    
             SoundUtil.ButtonSound();

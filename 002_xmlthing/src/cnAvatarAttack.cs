@@ -87,13 +87,13 @@ public class cnAvatarAttack : MonoBehaviour
 		myname = GetComponent(typeof(PrintName)) as PrintName;
 		mobinfo = FindObjectOfType(typeof(CnGuiMonster_info)) as CnGuiMonster_info;
 		
-		GameObject uc = GlobalManager.GetManager(GM.UserContainer);
+		GameObject uc = GlobalManager.GetManager((int)cnEvent.ManagerType.User);
 		pUserContainer = uc.GetComponent(typeof(UserContainer)) as UserContainer;
 		
-		GameObject pc = GlobalManager.GetManager(GM.NpcContainer);
+		GameObject pc = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc);
 		pNpcContainer = pc.GetComponent(typeof(NpcContainer)) as NpcContainer;
 		
-		GameObject Sc = GlobalManager.GetManager(GM.ShinyGroup);
+		GameObject Sc = GlobalManager.GetManager((int)cnEvent.ManagerType.Shiny);
 		pShinyContainer = Sc.GetComponent(typeof(cnShinyContainer)) as cnShinyContainer;
 	}
 	

@@ -770,7 +770,7 @@ public class cnBuddySystemManager : MonoBehaviour
     {
         // The list is read through the registered global buddy manager instance, not through this
         // instance.
-        GameObject managerBuddy = GlobalManager.GetManager((int)GlobalManager.AddManager.BUDDYMANAGER) as GameObject;
+        GameObject managerBuddy = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy) as GameObject;
         cnBuddySystemManager BuddyMgr = managerBuddy.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
         for (int i = 0; i < (int)NumDef.Buddy_Number_Max; ++i)
         {

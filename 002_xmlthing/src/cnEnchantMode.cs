@@ -41,7 +41,7 @@ public class cnEnchantMode : MonoBehaviour
 		panelEnchant = GetComponent( typeof( cnGuiEnchant ) ) as cnGuiEnchant;
 		inventoryTab = GUIManager.AssignGUIComponent<Panel_PCStuffScript>();
 		equipmentTab = GUIManager.AssignGUIComponent<Panel_Equip>();
-		mInventoryManager = GlobalManager.GetManager( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT );
+		mInventoryManager = GlobalManager.GetManager( (int)cnEvent.ManagerType.Inventory );
 		mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent( typeof( InventoryManagerScript ) );
 	}
 
@@ -52,7 +52,7 @@ public class cnEnchantMode : MonoBehaviour
 		inventoryTab.closeDialog += CloseDlg;
 		inventoryTab.ShowWindow();
 		equipmentTab.ShowWindow();
-		myevent = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.SelectTab );
+		myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.SelectTab );
 		cnEvent.SendEvent( myevent, (int)Panel_Inventory.InventoryTab.Tab_CandyCash );
 		bOldLockCursor = Screen.lockCursor;
 		Screen.lockCursor = false;
@@ -170,7 +170,7 @@ public class cnEnchantMode : MonoBehaviour
 		// before the reply arrives.
 		if ( !bSend )
 		{
-			cnEvent closemsg = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.IsDlgMode );
+			cnEvent closemsg = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.IsDlgMode );
 			cnEvent.SendEvent( closemsg );
 			inventoryTab.closeDialog -= CloseDlg;
 			// The inventory handler writes its dialog-mode state into closemsg[0]. The screen
@@ -184,7 +184,7 @@ public class cnEnchantMode : MonoBehaviour
 
 	private void Exit()
 	{
-		cnEvent myevent = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.Show );
+		cnEvent myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.Show );
 		cnEvent.SendEvent( myevent, (int)Panel_Inventory.ShowPanel.ShowPanel_UseMode );
 		// This restores the cursor lock saved in InitEnchantMode, so the order matters:
 		// InitEnchantMode must run before Exit.
@@ -878,7 +878,7 @@ public class cnEnchantMode : MonoBehaviour
 				cnEvent.SendEvent( AddItemSlot );
 			}
 
-			cnEvent UpdateInven = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
+			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
 			cnEvent.SendEvent( UpdateInven );
 
 			EnchantItemInfo.SetData( succ.sEnchantItem.iType, succ.sEnchantItem.iID, succ.sEnchantItem.iOpt );
@@ -944,7 +944,7 @@ public class cnEnchantMode : MonoBehaviour
 			AddItemSlot[3] = succ.sDefenceMaterialItem;
 			cnEvent.SendEvent( AddItemSlot );
 
-			cnEvent UpdateInven = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
+			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
 			cnEvent.SendEvent( UpdateInven );
 
 			// Levels lost = old level - new level. For example, going from 7 to 5 shows 2, and a
@@ -986,7 +986,7 @@ public class cnEnchantMode : MonoBehaviour
 		cnEvent.SendEvent( evt, (int)cnAvatarMode.MODEFUNCTYPE.AVATARMODE_CHANGE_DRESSINGROOM_DRESSED );
 		cnFirstUseSysManager.CheckCondition( 3 );
 
-		evt = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.GiveFocus );
+		evt = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.GiveFocus );
 		cnEvent.SendEvent( evt );
 	}
 

@@ -63,7 +63,7 @@ public class cnGuiCombi : MonoBehaviour {
     {
         combimode = (cnCombiMode)GetComponent(typeof(cnCombiMode));
 
-        mInventoryManager = GlobalManager.GetManager((int)GlobalManager.eManagerList.eManagerList_Inventory);
+        mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 		mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
     }
 

@@ -66,7 +66,7 @@ public class cnGuiEnchant : MonoBehaviour {
 		// these references without null checks.
 		enchantmode = (cnEnchantMode) GetComponent (typeof(cnEnchantMode));
 
-		mInventoryManager = GlobalManager.GetManager(GlobalManager.eManagerList.eML_INVENTORYMANAGER);
+		mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
         mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 	}
 	

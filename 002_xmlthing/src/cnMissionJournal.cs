@@ -1559,7 +1559,7 @@ public class cnMissionJournal : MonoBehaviour
 
             int iY = 0;
 
-            GameObject manager = GlobalManager.GetManager((int)(NetDefine.eManager.eMANAGER_GUI));
+            GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
             InventoryManagerScript invenMan = (InventoryManagerScript)manager.GetComponent(typeof(InventoryManagerScript));
 
             if (pRewardIcon[0] != null)
@@ -2736,7 +2736,7 @@ public class cnMissionJournal : MonoBehaviour
             bPopMenu = false;
         }
 
-        GameObject manager = GlobalManager.GetManager((int)(NetDefine.eManager.eMANAGER_GUI));
+        GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
         InventoryManagerScript invenMan = (InventoryManagerScript)manager.GetComponent(typeof(InventoryManagerScript));
 
         GUI.color = Color.black;

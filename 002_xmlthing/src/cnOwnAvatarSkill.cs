@@ -66,10 +66,10 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 		status = GetComponent(typeof(Status))as Status;
 		ownstatus = GetComponent(typeof(cnOwnAvatarStatus))as cnOwnAvatarStatus;
 
-		GameObject go = GlobalManager.GetManager((int)ManagerCode.SInfo_User);
+		GameObject go = GlobalManager.GetManager((int)cnEvent.ManagerType.User);
 		pUserContainer = go.GetComponent(typeof(UserContainer))as UserContainer;
 
-		go = GlobalManager.GetManager((int)ManagerCode.SInfo_Mob);
+		go = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc);
 		pNpcContainer = go.GetComponent(typeof(NpcContainer))as NpcContainer;
 
 		mobinfo = FindObjectOfType(typeof(CnGuiMonster_info))as CnGuiMonster_info;
