@@ -146,7 +146,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iResult = 0;
 
-		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_DB, (int)NovaEventTypeForDB.eDB_GetXCom);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		myevent[0] = TableContainer.TableObject.XComTable;
 		cnEvent.SendEvent(myevent);
 		XComTableScript XComTable = (XComTableScript)myevent[0];
@@ -161,7 +161,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		if (localized.xcomPos == eXcomPos.eXcomPos_KOREA)
 		{
 			Logger.Log("localized.local == eLocal.KOREA");
-			myevent = new cnEvent((int)NovaEventType.eEvent_Island, (int)NovaEventTypeForIsland.eIsland_GetJalvelorName);
+			myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetJalvelorName);
 			v2dPos.x = myuser.position.x;
 			v2dPos.y = myuser.position.z;
 			myevent[0] = v2dPos;
@@ -322,10 +322,10 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		IconElement Icontable;
 
-		Icontable = (IconElement)TableContainer.GetTableData((int)NovaDataTableType.TB_SKILL, 2, iPheonixSelfIconNum);
+		Icontable = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, iPheonixSelfIconNum);
 		PhoenixSelfIcon = AvatarUtil.GetIconTexture(Icontable);
 
-		Icontable = (IconElement)TableContainer.GetTableData((int)NovaDataTableType.TB_SKILL, 2, iPheonixGroupIconNum);
+		Icontable = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, iPheonixGroupIconNum);
 		PhoenixGroupIcon = AvatarUtil.GetIconTexture(Icontable);
 	}
 
@@ -372,8 +372,8 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			if (Slot.Item.iItemType != (int)eITEM_TYPE.GENERAL_ITEM)
 				continue;
 
-			myevent = new cnEvent((int)NovaEventType.eEvent_DB, (int)NovaEventTypeForDB.eDB_GetItem);
-			cnEvent.SendEvent(myevent, (int)NovaDataTableType.TB_GENERAL_ITEM, 0, Slot.Item.iItemTableID);
+			myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			cnEvent.SendEvent(myevent, (int)TableContainer.TableObject.GeneralItemTable, 0, Slot.Item.iItemTableID);
 			GeneralItemElement GeneralItem = (GeneralItemElement)myevent[0];
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ResourceInfo;
 
 public class TextManager
 {
@@ -7,7 +6,7 @@ public class TextManager
 		/// One shared event is reused for every lookup. The text is written into slot 0 and the
 		/// result read back from it, so calls must not overlap.
 		/// </summary>
-		private static cnEvent myevent = new cnEvent (1, (int)NovaDataTableType.TB_TEXT);
+		private static cnEvent myevent = new cnEvent (1, (int)TableContainer.FuncType.GetText);
 		
 		public static string GetStr (string str)
 		{
@@ -25,13 +24,13 @@ public class TextManager
 				return (string)myevent [0];
 		}
 
-		private static cnEvent cutSceneEvent = new cnEvent (1, (int)NovaEventTypeForDB.eDB_GetXCom);
+		private static cnEvent cutSceneEvent = new cnEvent (1, (int)TableContainer.FuncType.GetTable);
 
 		/// <summary>
 		/// The table is refetched on every call.
 		/// </summary>
 		public static string GetSceneText(int eventCode, int lineNum){
-				cnEvent.SendEvent (cutSceneEvent, (int)NovaDataTableType.TB_CUTSCENE);
+				cnEvent.SendEvent (cutSceneEvent, (int)TableContainer.TableObject.CutSceneTable);
 				CutSceneTableScript cutSceneTable = (CutSceneTableScript)cutSceneEvent [0];
 
 				return cutSceneTable.GetText(eventCode, lineNum);
