@@ -52,6 +52,11 @@ public struct sP_CL2FE_REQ_PC_WARP_USE_NPC
 	[MarshalAs(UnmanagedType.I4)] public int iNPC_ID;			//  iFromNPCID - 1
 	[MarshalAs(UnmanagedType.I4)] public int iWarpID;			//  iTo
 	[MarshalAs(UnmanagedType.I4)] public int iSSP;//Server-Side Prediction, used to corroborate global object tables.
+	// the two items the warp may take (ticket, pass), eIL__End when none
+	[MarshalAs(UnmanagedType.I4)] public eItemLocation eIL1;
+	[MarshalAs(UnmanagedType.I4)] public int iItemSlot1;
+	[MarshalAs(UnmanagedType.I4)] public eItemLocation eIL2;
+	[MarshalAs(UnmanagedType.I4)] public int iItemSlot2;
 }
 
 #if false // the fuller copy of sP_CL2FE_REQ_PC_GOTO is in sP_CL2FE_REQ_PC_GOTO.cs

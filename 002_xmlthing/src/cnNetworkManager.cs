@@ -11,6 +11,8 @@ public class cnNetworkManager : MonoBehaviour
         SendPacket,
         VServerFlag,
         SetPlayer,
+        ChangeAddress,
+        Disconnect_TCP,
 
         Max
     }
@@ -22,7 +24,7 @@ public class cnNetworkManager : MonoBehaviour
     /// assigned in Awake.
     /// </summary>
     ManagerFunc[]    arrayCallFunc = new ManagerFunc[(int)FuncType.Max];
-    cnEvent          Event         = new cnEvent(2, (int)FuncType.Max);
+    cnEvent          Event         = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET);
 
     cnVirtualServer pVServer;
 
@@ -56,6 +58,8 @@ public class cnNetworkManager : MonoBehaviour
         arrayCallFunc[(int)FuncType.SendPacket]  = new ManagerFunc(ReceiveSendPacket);
         arrayCallFunc[(int)FuncType.VServerFlag] = new ManagerFunc(ReceiveVServer);
         arrayCallFunc[(int)FuncType.SetPlayer] = new ManagerFunc(ReceiveSetPlayer);
+        arrayCallFunc[(int)FuncType.ChangeAddress] = new ManagerFunc(ReceiveChangeAddress);
+        arrayCallFunc[(int)FuncType.Disconnect_TCP] = new ManagerFunc(ReceiveDisconnect);
 
     }
 
@@ -77,7 +81,7 @@ public class cnNetworkManager : MonoBehaviour
         {
             Event[0] = ReceivePacketHeader;
             // Data is decrypted in place before dispatch, so handlers see plain bytes.
-            csSocketManager.Decrypt_Data(ReceivePacketHeader.m_PacketData, ReceivePacketHeader.m_iPacketSize);
+            csSocketManager.Decrypt_Data(ReceivePacketHeader.m_PacketData, (int)ReceivePacketHeader.m_iPacketSize);
             cnEvent.SendEvent(Event);
 
             ReceivePacketHeader = csSocketManager.GetPacket();
@@ -107,6 +111,14 @@ public class cnNetworkManager : MonoBehaviour
         }
 
         else myevent.iReturn = 1;
+    }
+
+    // Moves the connection to the shard server the login server named: the address comes as the
+    // text of a fixed C buffer, so the padding after it is cut off.
+    public void ReceiveChangeAddress(cnEvent myevent)
+    {
+        myevent[0] = ((string)myevent[0]).TrimEnd('\0');
+        ReceiveConnect(myevent);
     }
 
     public void ReceiveDisconnect(cnEvent myevent)

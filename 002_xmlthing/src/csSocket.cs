@@ -32,7 +32,7 @@ public class csSocketData
 	public static uint packSize = 0;
 
 	//데이터를 구조체로 변환
-	public T GetStructT<T>( int offset ) where T : struct
+	public T GetStructT<T>( int offset = 0 ) where T : struct
 	{
 		int dataSize = Marshal.SizeOf( typeof( T ) );
 
@@ -75,8 +75,14 @@ public class csSocketData
 			Logger.Log( "packet size err : " );
 	}
 
+	// 패킷 아이디(csDefines.P_*)는 uint 이다.
+	public void InitPacket( int packetSize, uint packetType )
+	{
+		InitPacket( packetSize, ( int )packetType );
+	}
+
 	//패킷 데이터 세팅
-	public void SetStruct( object o, int offset )
+	public void SetStruct( object o, int offset = 0 )
 	{
 		if ( m_PacketData != null )
 		{
@@ -203,7 +209,7 @@ public class csSocket : TcpClient
 		}
 		catch ( Exception )
 		{
-			cnEvent	secondEvent2 = new cnEvent( (int)cnEvent.FUNC_TYPE.REQ_UI,	(int)eUI_MANAGER_FUNC.SEARCH_COMPONENT );
+			cnEvent	secondEvent2 = new cnEvent( (int)cnEvent.ManagerType.GlobalManager,	(int)GlobalManager.FuncType.GetManager );
 			cnEvent.SendEvent( secondEvent2, new object[] { eManager.Frame });
 			GameObject	myCommonLayer = (GameObject)secondEvent2[0];
 			
@@ -322,7 +328,7 @@ public class csSocket : TcpClient
 		}
 		catch ( Exception )
 		{
-			cnEvent	secondEvent = new cnEvent( (int)cnEvent.FUNC_TYPE.REQ_UI,	(int)eUI_MANAGER_FUNC.SEARCH_COMPONENT );
+			cnEvent	secondEvent = new cnEvent( (int)cnEvent.ManagerType.GlobalManager,	(int)GlobalManager.FuncType.GetManager );
 			cnEvent.SendEvent( secondEvent, new object[] { eManager.Frame });
 			GameObject	myCommonLayer = (GameObject)secondEvent[0];			
 			
