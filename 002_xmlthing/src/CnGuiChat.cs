@@ -2852,7 +2852,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int) DEBUG_SET_VALUE_TYPE.RUNSPEED;
+				packet.iSetValueType = (int) csDefines.CN_GM_SET_VALUE_TYPE__SPEED;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -2863,7 +2863,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int) DEBUG_SET_VALUE_TYPE.JUMPING;
+				packet.iSetValueType = (int) csDefines.CN_GM_SET_VALUE_TYPE__JUMP;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3634,7 +3634,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.HEALTH;					// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__HP;					// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3648,7 +3648,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.STAMINA;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__WEAPON_BATTERY;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3661,7 +3661,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.NANO_STAMINA;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__NANO_BATTERY;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3674,7 +3674,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.FUSIONPOWER;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__FUSION_MATTER;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse( splits[1] );
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3700,7 +3700,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet . iPC_ID 		= status.iID;
-				packet . iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.TAROS;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet . iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__CANDY;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet . iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -4199,7 +4199,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 			packet.iPC_ID 		= status.iID;
-			packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.FUSIONPOWER;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+			packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__FUSION_MATTER;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 			packet.iSetValue	= myowstatus. iMaxFusionMatter;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))

@@ -450,7 +450,7 @@ public class CnLoginMode : MonoBehaviour
 			{
 				sendPacket.szID = strName;
 				sendPacket.szPassword = strPassword;
-				sendPacket.iLoginType = (int)CN_USER_BASIC_INFO_LOGINTYPE.CN_BASIC_LOGINTYPE_GAME;
+				sendPacket.iLoginType = (int)csDefines.CN_BASIC_LOGINTYPE_GAME;
                 
                 if (Application.isEditor)
                 {

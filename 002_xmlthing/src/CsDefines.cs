@@ -37,6 +37,9 @@ public struct csDefines
 	public const uint SIZEOF_PASSWORD_STRING		= 33;		// PASSWORD
 	public const uint SIZEOF_AUTH_ID_STRING        = 255;  // 이전 Web Account
 
+	// sP_CL2LS_REQ_LOGIN.iLoginType: an account and password (a web login sends 2 with its cookies)
+	public const uint CN_BASIC_LOGINTYPE_GAME		= 1;
+
 
 	/// <summary>
 	/// The overall group cap is 5 members. Players are held to 4 and NPCs to 5.

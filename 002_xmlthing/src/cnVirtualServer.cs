@@ -115,7 +115,7 @@ public class cnVirtualServer : MonoBehaviour {
 				TimeBuffDamage.iHP = iCalDamageHp;
 				TimeBuffDamage.iID = myPlayerStatus.iID;
 				TimeBuffDamage.iStamina = (short)myNano .m_iStamina;
-				TimeBuffDamage.iConditionBitFlag |= (int)CSB_BIT.CSB_BIT_UP_DOT_DAMAGE;
+				TimeBuffDamage.iConditionBitFlag |= (int)csDefines.CSB_BIT_INFECTION;
 				fDotTimer = Time.time;
 				
 				csSocketData sdata = new csSocketData();
@@ -274,7 +274,7 @@ public class cnVirtualServer : MonoBehaviour {
 				sP_FE2CL_PC_BUFF_UPDATE PcBuffUpdateSucc = new sP_FE2CL_PC_BUFF_UPDATE ();
 				if ( iDotFlag == 1 ) {
 					PcBuffUpdateSucc .eTBU = eTimeBuffUpdate .eTBU_Add;
-					PcBuffUpdateSucc .iConditionBitFlag = (int)CSB_BIT.CSB_BIT_UP_DOT_DAMAGE;
+					PcBuffUpdateSucc .iConditionBitFlag = (int)csDefines.CSB_BIT_INFECTION;
 				}
 				else {
 					PcBuffUpdateSucc .eTBU = eTimeBuffUpdate .eTBU_Del;
@@ -372,7 +372,7 @@ public class cnVirtualServer : MonoBehaviour {
 						Target .iID = iTargetID;
 						Target .iDamage = 0;
 						Target .bProtected = 0;
-						Target .iConditionBitFlag = (int)CSB_BIT.CSB_BIT_STUN;
+						Target .iConditionBitFlag = (int)csDefines.CSB_BIT_STUN;
 
 						Status targetStatus = (Status)thisTarget.GetComponent( typeof( Status ) ) as Status;
 
