@@ -278,7 +278,7 @@ public class cnVirtualServer : MonoBehaviour {
 				}
 				else {
 					PcBuffUpdateSucc .eTBU = eTimeBuffUpdate .eTBU_Del;
-					PcBuffUpdateSucc .iConditionBitFlag = (int)(CSB_BIT) 0;
+					PcBuffUpdateSucc .iConditionBitFlag = (int)csDefines.CSB_BIT_NONE;
 				}
 				PcBuffUpdateSucc .eTBT = eTimeBuffType .eTBT_None;
 				PcBuffUpdateSucc .eCSTB = eCharStatusTimeBuffID .eCSTB_Infection;
