@@ -11,8 +11,6 @@ public class cnNetworkManager : MonoBehaviour
         SendPacket,
         VServerFlag,
         SetPlayer,
-        ChangeAddress,
-        Disconnect_TCP,
 
         Max
     }
@@ -58,8 +56,6 @@ public class cnNetworkManager : MonoBehaviour
         arrayCallFunc[(int)FuncType.SendPacket]  = new ManagerFunc(ReceiveSendPacket);
         arrayCallFunc[(int)FuncType.VServerFlag] = new ManagerFunc(ReceiveVServer);
         arrayCallFunc[(int)FuncType.SetPlayer] = new ManagerFunc(ReceiveSetPlayer);
-        arrayCallFunc[(int)FuncType.ChangeAddress] = new ManagerFunc(ReceiveChangeAddress);
-        arrayCallFunc[(int)FuncType.Disconnect_TCP] = new ManagerFunc(ReceiveDisconnect);
 
     }
 
@@ -111,14 +107,6 @@ public class cnNetworkManager : MonoBehaviour
         }
 
         else myevent.iReturn = 1;
-    }
-
-    // Moves the connection to the shard server the login server named: the address comes as the
-    // text of a fixed C buffer, so the padding after it is cut off.
-    public void ReceiveChangeAddress(cnEvent myevent)
-    {
-        myevent[0] = ((string)myevent[0]).TrimEnd('\0');
-        ReceiveConnect(myevent);
     }
 
     public void ReceiveDisconnect(cnEvent myevent)

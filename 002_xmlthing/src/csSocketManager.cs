@@ -76,7 +76,8 @@ public class csSocketManager
 
         bConnetOut = false;
         Logger.Log("Connecting to Login Server @: " + szIPAddress + ":" + port);
-        IPEndPoint chanInfo = new IPEndPoint(IPAddress.Parse(szIPAddress), port);
+        // an address that came in a packet's fixed buffer (the shard address) ends at its first NUL
+        IPEndPoint chanInfo = new IPEndPoint(IPAddress.Parse(szIPAddress.Split('\0')[0]), port);
         m_Socket.Connect(chanInfo);
 
         EKey = DefaultKey;
