@@ -1,0 +1,105 @@
+// Stands in for the game's login and shard servers, which are not part of this project. It listens on
+// 127.0.0.1 only, speaks the client's protocol through the client's own code (csSocket framing,
+// csSocketManager encryption, the sP_* packet structs, the csDefines packet ids) and keeps accounts
+// and characters in memory for as long as it runs. One port serves both roles: a connection whose
+// requests are CL2LS is a login-server session, one whose requests are CL2FE a shard session (the
+// shard address it hands out is this same 127.0.0.1 and port).
+//
+//   dotnet run --project stubs/Server -- [port]      (default 23000)
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+public static class Program
+{
+	public const int DefaultPort = 23000;
+
+	public static int Main(string[] args)
+	{
+		int port = DefaultPort;
+		if (args.Length > 0 && !int.TryParse(args[0], out port))
+		{
+			Console.Error.WriteLine("usage: Server [port]");
+			return 2;
+		}
+		new Server(port).Run();
+		return 0;
+	}
+}
+
+// the listener and the loop: every connection's bytes are cut into packets by csSocket, decrypted
+// with the key its session is at, and handed to the login or the shard handlers
+public class Server
+{
+	public readonly int Port;
+	public readonly World World = new World();
+	readonly List<Connection> connections = new List<Connection>();
+	readonly LoginServer login;
+	readonly ShardServer shard;
+
+	public Server(int port)
+	{
+		Port = port;
+		login = new LoginServer(this);
+		shard = new ShardServer(this);
+	}
+
+	public void Run()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, Port);
+		listener.Start();
+		Console.WriteLine("server: listening on 127.0.0.1:" + Port);
+		while (true)
+		{
+			while (listener.Pending())
+				connections.Add(new Connection(listener.AcceptSocket()));
+			foreach (Connection c in connections.ToArray())
+				Serve(c);
+			Thread.Sleep(2);
+		}
+	}
+
+	void Serve(Connection c)
+	{
+		if (c.IsClosed)
+		{
+			Drop(c);
+			return;
+		}
+		c.Update();
+		csSocketData p;
+		while ((p = csSocketManager.GetPacket()) != null)
+		{
+			// the session's key decrypts whichever way csSocketManager picks
+			csSocketManager.EKey = c.RecvKey;
+			csSocketManager.FEKey = c.RecvKey;
+			csSocketManager.Decrypt_Data(p.m_PacketData, (int)p.m_iPacketSize);
+			uint type = p.GetPacketType();
+			Console.WriteLine("server: <- " + PacketNames.Of(type) + (c.Account != null ? " (" + c.Account.Id + ")" : ""));
+			try
+			{
+				if ((type & csDefines.BITMASK_FROM2TO) == csDefines.CL2LS)
+					login.Handle(c, type, p);
+				else if ((type & csDefines.BITMASK_FROM2TO) == csDefines.CL2FE)
+					shard.Handle(c, type, p);
+			}
+			catch (Exception e)
+			{
+				// a request too short for its struct, or from a session in the wrong state
+				Console.WriteLine("server: " + PacketNames.Of(type) + " not served: " + e.Message);
+			}
+		}
+	}
+
+	public void Drop(Connection c)
+	{
+		connections.Remove(c);
+		if (c.Account != null && c.Account.Session == c)
+			c.Account.Session = null;
+		if (c.InWorld)
+			World.Leave(c.Character);
+		c.CloseSocket();
+	}
+}
