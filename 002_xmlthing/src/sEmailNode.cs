@@ -1,5 +1,7 @@
 using UnityEngine;
 
+// The built copy of sEmailNode is the one in cnEmailSystemManager.cs; this one stays out of the build.
+#if false
 /// <summary>
 /// Data for one mail entry: mode, linked mission, name and contents.
 /// </summary>
@@ -12,3 +14,4 @@ public class sEmailNode
 	public string strName;
 	public string strContents;
 }
+#endif
