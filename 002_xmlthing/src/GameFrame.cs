@@ -469,6 +469,14 @@ public partial class GameFrame : MonoBehaviour
         pGUINanocom = FindObjectOfType(typeof(cnGUINanocom)) as cnGUINanocom;
     }
 
+    // Started by Awake: loads the local state, then lets Awake's wait loop go on.
+    System.Collections.IEnumerator SetLocalState()
+    {
+        LoadSetLocalState();
+        bSetLocalState = true;
+        yield break;
+    }
+
     /// <summary>
     /// Only the web-player platforms fetch local.php. Every other platform returns false without a
     /// request, and when asset loading does not use WWW it first switches localized into editor
