@@ -93,6 +93,23 @@ public class CnGuiLogin : MonoBehaviour
 	}
 
 
+	// Draws the login screen: the name and password window, and the account links beside it.
+	void OnGUI()
+	{
+		GUI.depth = 10;
+		GUI.skin = thisGUISkin;
+		fullWindowPos = new Rect(0, 0, Screen.width, Screen.height);
+		GUI.DrawTexture(fullWindowPos, bgTexture);
+
+		// Input stays off until CnLoginMode allows it, and while a login is on its way.
+		GUI.enabled = bLogInput && !bButtonLogin;
+		mainWindowPos = new Rect(Screen.width / 2 - 200, Screen.height / 2 - 100, 400, 200);
+		subWindowPos = new Rect(Screen.width / 2 + 200, Screen.height / 2 - 100, 200, 200);
+		DoLoginWindow(mainWindowPos);
+		DoLoginWindow2(subWindowPos);
+		GUI.enabled = true;
+	}
+
 	void DoLoginWindow(Rect rectPos)
 	{
 		GUIStyle tempStyle = new GUIStyle("Window");
