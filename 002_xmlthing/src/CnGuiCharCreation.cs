@@ -103,7 +103,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		// Requests creation row 1. Its counts become the per-gender maxima used by every Change*
 		// and UpdateIcons call.
 		cnEvent evt = new cnEvent((int)cnEvent.MAIN_SCENE, (int)cnEvent.SYSTEM_DATAREQUEST);
-        evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+        evt[0] = (int)TableContainer.TableObject.CreationItemTable;
         evt[1] = 0;
         evt[2] = 1;
 
@@ -1378,14 +1378,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			// 7,2,3,4,5.
 			if(iShirtSelected == 3)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1399,7 +1399,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1414,14 +1414,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1435,7 +1435,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1448,14 +1448,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1469,7 +1469,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1482,14 +1482,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1503,7 +1503,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1516,14 +1516,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 5;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1537,7 +1537,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1552,14 +1552,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShirtSelected == 2)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1573,7 +1573,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1586,14 +1586,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1607,7 +1607,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1620,14 +1620,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1641,7 +1641,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1654,14 +1654,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1675,7 +1675,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1688,14 +1688,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1709,7 +1709,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1724,14 +1724,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShirtSelected == iMaxCount + 1)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1745,7 +1745,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1758,14 +1758,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1779,7 +1779,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1792,14 +1792,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1813,7 +1813,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1826,14 +1826,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1847,7 +1847,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1860,14 +1860,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1881,7 +1881,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1896,14 +1896,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShirtSelected == iMaxCount)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 2;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1917,7 +1917,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1930,14 +1930,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1951,7 +1951,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1964,14 +1964,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -1985,7 +1985,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1998,14 +1998,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2019,7 +2019,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2032,14 +2032,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2053,7 +2053,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2070,14 +2070,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			{
 				for(int i = 0 ; i < 5 ; i++)
 				{
-					evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+					evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 					evt[1] = 0;
 					evt[2] = iShirtSelected - 2 + i;
 			
 					cnEvent.SendEvent(evt);
 					CreationItemElement itemElem = (CreationItemElement)evt[0];
 					
-					evt[0] = (int)SwitchTable.EITEM_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 					evt[1] = 0;
 					if(iGender == (int)eCharGender.BOY)
 					{
@@ -2091,7 +2091,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					cnEvent.SendEvent(evt);
 					ItemElement itemElem1 = (ItemElement)evt[0];
 		
-					evt[0] = (int)SwitchTable.EITEM_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 					evt[1] = 2;
 					evt[2] = itemElem1.m_iIcon;
 				
@@ -2119,14 +2119,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iPantsSelected == 3)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2140,7 +2140,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2153,14 +2153,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2174,7 +2174,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2187,14 +2187,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2208,7 +2208,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2221,14 +2221,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 4;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2242,7 +2242,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2255,14 +2255,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 5;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2276,7 +2276,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2291,14 +2291,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iPantsSelected == 2)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2312,7 +2312,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2325,14 +2325,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2346,7 +2346,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2359,14 +2359,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2380,7 +2380,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2393,14 +2393,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2414,7 +2414,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2427,14 +2427,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2448,7 +2448,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2463,14 +2463,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iPantsSelected == iMaxCount + 1)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2484,7 +2484,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2497,14 +2497,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2518,7 +2518,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2531,14 +2531,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2552,7 +2552,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2565,14 +2565,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2586,7 +2586,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2599,14 +2599,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2620,7 +2620,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2635,14 +2635,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iPantsSelected == iMaxCount)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 2;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2656,7 +2656,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2669,14 +2669,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2690,7 +2690,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2703,14 +2703,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2724,7 +2724,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2737,14 +2737,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2758,7 +2758,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2771,14 +2771,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2792,7 +2792,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2809,14 +2809,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			{
 				for(int i = 0 ; i < 5 ; i++)
 				{
-					evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+					evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 					evt[1] = 0;
 					evt[2] = iPantsSelected - 2 + i;
 			
 					cnEvent.SendEvent(evt);
 					CreationItemElement itemElem = (CreationItemElement)evt[0];
 					
-					evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+					evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 					evt[1] = 0;
 					if(iGender == (int)eCharGender.BOY)
 					{
@@ -2830,7 +2830,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					cnEvent.SendEvent(evt);
 					ItemElement itemElem1 = (ItemElement)evt[0];
 		
-					evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+					evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 					evt[1] = 2;
 					evt[2] = itemElem1.m_iIcon;
 				
@@ -2858,14 +2858,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 
 			if(iShoesSelected == 3)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2879,7 +2879,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2892,14 +2892,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2913,7 +2913,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2926,14 +2926,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2947,7 +2947,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2960,14 +2960,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 4;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -2981,7 +2981,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2994,14 +2994,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 5;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3015,7 +3015,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3030,14 +3030,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShoesSelected == 2)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3051,7 +3051,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3064,14 +3064,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3085,7 +3085,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3098,14 +3098,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3119,7 +3119,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3132,14 +3132,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3153,7 +3153,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3166,14 +3166,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3187,7 +3187,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3202,14 +3202,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShoesSelected == iMaxCount + 1)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3223,7 +3223,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3236,14 +3236,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3257,7 +3257,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3270,14 +3270,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3291,7 +3291,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3304,14 +3304,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3325,7 +3325,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3338,14 +3338,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3359,7 +3359,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3374,14 +3374,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShoesSelected == iMaxCount)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 2;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3395,7 +3395,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3408,14 +3408,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3429,7 +3429,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3442,14 +3442,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3463,7 +3463,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3476,14 +3476,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3497,7 +3497,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3510,14 +3510,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
 				if(iGender == (int)eCharGender.BOY)
 				{
@@ -3531,7 +3531,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3548,14 +3548,14 @@ public class CnGuiCharCreation : MonoBehaviour {
 			{
 				for(int i = 0 ; i < 5 ; i++)
 				{
-					evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+					evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 					evt[1] = 0;
 					evt[2] = iShoesSelected - 2 + i;
 			
 					cnEvent.SendEvent(evt);
 					CreationItemElement itemElem = (CreationItemElement)evt[0];
 					
-					evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 					evt[1] = 0;
 					if(iGender == (int)eCharGender.BOY)
 					{
@@ -3569,7 +3569,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					cnEvent.SendEvent(evt);
 					ItemElement itemElem1 = (ItemElement)evt[0];
 		
-					evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 					evt[1] = 2;
 					evt[2] = itemElem1.m_iIcon;
 					
