@@ -1,0 +1,7 @@
+// The row of clothes icons that CnGuiCharCreation.UpdateIcons redraws.
+public enum eCreationItemIconType
+{
+	SHIRT,
+	PANTS,
+	SHOES
+}
