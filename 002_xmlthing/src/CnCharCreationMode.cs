@@ -1198,9 +1198,9 @@ public class CnCharCreationMode : MonoBehaviour
 			iShirtStyle = (int)CreationItem.m_iShirtF;
 		
 		// The slot is compared with the looked-up item id, not the GUI offset.
-		if(iShirtStyle != (int)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER])
+		if(iShirtStyle != (int)iEquipSlot[(int)Player.UPPER_BODY])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER] = (sbyte)iShirtStyle;
+			iEquipSlot[(int)Player.UPPER_BODY] = (sbyte)iShirtStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
@@ -1244,9 +1244,9 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iPantsStyle = (int)CreationItem.m_iPantsF;
 
-		if(iPantsStyle != (int)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER])
+		if(iPantsStyle != (int)iEquipSlot[(int)Player.LOWER_BODY])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER] = (sbyte)iPantsStyle;
+			iEquipSlot[(int)Player.LOWER_BODY] = (sbyte)iPantsStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
@@ -1290,9 +1290,9 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iShoesStyle = CreationItem.m_iShoesF;
 
-		if(iShoesStyle != iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT])
+		if(iShoesStyle != iEquipSlot[(int)Player.FOOT])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT] = iShoesStyle;
+			iEquipSlot[(int)Player.FOOT] = iShoesStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
@@ -1408,9 +1408,9 @@ public class CnCharCreationMode : MonoBehaviour
         CreatePacket.PCStyle									= sStyle;
         // Hand, head, face and back start empty. Only upper, lower and foot come from this screen.
         CreatePacket.sOn_Item.iEquipHandID                      = 0;
-        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER];
-        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER];
-        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT];
+        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)Player.UPPER_BODY];
+        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)Player.LOWER_BODY];
+        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)Player.FOOT];
         CreatePacket.sOn_Item.iEquipHeadID                      = 0;
         CreatePacket.sOn_Item.iEquipFaceID                      = 0;
         CreatePacket.sOn_Item.iEquipBackID                      = 0;
