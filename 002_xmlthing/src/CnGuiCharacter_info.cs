@@ -53,7 +53,7 @@ public class CnGuiCharacter_info : MonoBehaviour
 
         myOwnStatus = myuser.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
        
-        mInventoryManager = GlobalManager.GetManager((int)cnGlobalManagerOrder.INVENTORY_MANAGER);
+        mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
         mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
         if (mInventoryManagerScript.OwnAvatar != null)
         {
@@ -64,7 +64,7 @@ public class CnGuiCharacter_info : MonoBehaviour
         // the next line reads it back without a null check.
         mInventoryManagerScript.OwnAvatar = null;
 
-        cnEvent e = new cnEvent((int)eEVENT.ON_CHARACTER_CREATION,(int)eCHARACTER_CREATION_EVENT.GET_CHAR_PARTS);
+        cnEvent e = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetAvatarClothes);
         cnEvent.SendEvent(e);
 
         // myuser first holds tr so its components can be read, then is switched to the rebuilt
@@ -90,13 +90,13 @@ public class CnGuiCharacter_info : MonoBehaviour
             // 120/100 gives 1.0. iMaxHP of zero makes this infinity or NaN before the clamp.
             character_hpValue = Mathf.Min (1.0f,(float)mystatus.iCurHP / (float)mystatus.iMaxHP );
             character_level_textString = mystatus.iLevel.ToString("00");
-            bFreeChat = !mystatus.CheckSpecialState(Engine.RenderEnum.STATE_SAY_BUBBLE_DISABLE_MASK);
+            bFreeChat = !mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT);
         }
         // Rebuilds the avatar whenever OwnAvatar has been cleared elsewhere, using the same event
         // sequence as SetAvatar.
         if (mInventoryManagerScript && mInventoryManagerScript.OwnAvatar == null)
         {
-            cnEvent e = new cnEvent((int)eEVENT.ON_CHARACTER_CREATION, (int)eCHARACTER_CREATION_EVENT.GET_CHAR_PARTS);
+            cnEvent e = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetAvatarClothes);
             cnEvent.SendEvent(e);
             myuser = mInventoryManagerScript.OwnAvatar.transform;
 

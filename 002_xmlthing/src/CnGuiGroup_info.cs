@@ -37,7 +37,7 @@ void Awake()
 
     void Start()
     {
-        GameObject GroupManagerObject = GlobalManager.GetManager((int)cnGlobalManagerOrder.GROUP_MANAGER);
+        GameObject GroupManagerObject = GlobalManager.GetManager((int)cnEvent.ManagerType.Group);
         GroupManager = GroupManagerObject.GetComponent(typeof(cnGroupManager)) as cnGroupManager;
     }
 
@@ -49,8 +49,8 @@ void Awake()
     {
         if (nanoscript == null)
         {
-            cnEvent e = new cnEvent((int)eEVENT.ON_TOGGLE_PAGE_TABLEDATA, 0);
-            e[0] = (int)eZONE_TABLE.NANO;
+            cnEvent e = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+            e[0] = (int)TableContainer.TableObject.NanoTable;
             cnEvent.SendEvent(e);
             nanoscript = (NanoTableScript)e[0];
         }
@@ -67,8 +67,8 @@ void Awake()
                npcTable = null;
                npcStringTable = null;
                iGroupNpcType = GroupManager.m_NpcGroupInfo.iNPC_Type;
-               cnEvent e = new cnEvent((int)eEVENT.ON_TOGGLE_PAGE_TABLEDATA, 0);
-               e[0] = (int)eZONE_TABLE.NPC;
+               cnEvent e = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+               e[0] = (int)TableContainer.TableObject.NpcTable;
                cnEvent.SendEvent(e);
                NpcTableScript script = (NpcTableScript)e[0];
                // If the lookup fails both tables stay null and DoNpcWindow draws nothing.
@@ -159,8 +159,8 @@ void DoWindow(int iwindowID,Rect wRect)
 
     if (GroupManager.m_sGroupInfo[i].bNano == 1 && GroupManager.m_sGroupInfo[i].Nano.iID > 0)
     {
-        cnEvent e = new cnEvent((int)eEVENT.ON_TOGGLE_PAGE_TABLEDATA, 0);
-        e[0] = (int)eZONE_TABLE.NANO;
+        cnEvent e = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        e[0] = (int)TableContainer.TableObject.NanoTable;
         cnEvent.SendEvent(e);
         NanoTableScript nanoTableScript = (NanoTableScript)e[0];
         NanoElement pNano = (NanoElement)nanoTableScript.GetAt(0, (int)GroupManager.m_sGroupInfo[i].Nano.iID);

@@ -338,8 +338,8 @@ public class CnGuiMonster_info : MonoBehaviour {
 
                 if (pViewNpc.pTable.m_iActiveSkill1 > 0)
                 {
-                    SkillElement pSkill = (SkillElement)TableContainer.GetTableData((int)eZONE_TABLE.SKILL, 0, (int)pViewNpc.pTable.m_iActiveSkill1);
-                    IconElement icon = (IconElement)TableContainer.GetTableData((int)eZONE_TABLE.SKILL, 2, (int)pSkill.m_iIcon);
+                    SkillElement pSkill = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, (int)pViewNpc.pTable.m_iActiveSkill1);
+                    IconElement icon = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, (int)pSkill.m_iIcon);
                     Skill_icon = AvatarUtil.GetIconTexture(icon);
                 }
                 else
@@ -361,7 +361,7 @@ public class CnGuiMonster_info : MonoBehaviour {
             cnAvatarStatus name_string = (cnAvatarStatus)obj.GetComponent(typeof(cnAvatarStatus));
             name_String = name_string.szFirstName +" "+ name_string.szLastName;
             displaytype = AvatarType.eOTHERUSER;
-            bFreeChat = !status_component.CheckSpecialState(RenderEnum.STATE_SAY_BUBBLE_DISABLE_MASK);
+            bFreeChat = !status_component.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT);
 
             NanoContainer container = (NanoContainer)obj.GetComponent(typeof(NanoContainer));
             if (container.m_pCurNano)
@@ -372,8 +372,8 @@ public class CnGuiMonster_info : MonoBehaviour {
                 Status nanostatus = (Status)container.m_pCurNano.GetComponent(typeof(Status));
                 nano_hpValue = Mathf.Min(1.0f, nanostatus.iCurHP / (float)nanostatus.iMaxHP);
 
-                SkillElement pSkill = (SkillElement)TableContainer.GetTableData((int)eZONE_TABLE.SKILL, 0, (int)container.m_iNanoSkill);
-                IconElement icon = (IconElement)TableContainer.GetTableData((int)eZONE_TABLE.SKILL, 2, (int)pSkill.m_iIcon);
+                SkillElement pSkill = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, (int)container.m_iNanoSkill);
+                IconElement icon = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, (int)pSkill.m_iIcon);
                 Skill_icon = AvatarUtil.GetIconTexture(icon);
              }
             else

@@ -45,29 +45,29 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_UpMoveSpeed);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_UpJumpHeight);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_UpStealth);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_Phoenix);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_ProtectBattery);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_ProtectInfection);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_MiniMapEnemy);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_MiniMapTresure);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_RewardBlob);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_RewardCash);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_Freedom);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_Invulnerable);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_Heal);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_StimPakSlot1);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_StimPakSlot2);
-		arrBuffFlag.Add((uint)E_CSBC.E_CSBC_StimPakSlot3);
+		arrBuffFlag.Add(csDefines.CSB_BIT_UP_MOVE_SPEED);
+		arrBuffFlag.Add(csDefines.CSB_BIT_UP_JUMP_HEIGHT);
+		arrBuffFlag.Add(csDefines.CSB_BIT_UP_STEALTH);
+		arrBuffFlag.Add(csDefines.CSB_BIT_PHOENIX);
+		arrBuffFlag.Add(csDefines.CSB_BIT_PROTECT_BATTERY);
+		arrBuffFlag.Add(csDefines.CSB_BIT_PROTECT_INFECTION);
+		arrBuffFlag.Add(csDefines.CSB_BIT_MINIMAP_ENEMY);
+		arrBuffFlag.Add(csDefines.CSB_BIT_MINIMAP_TRESURE);
+		arrBuffFlag.Add(csDefines.CSB_BIT_REWARD_BLOB);
+		arrBuffFlag.Add(csDefines.CSB_BIT_REWARD_CASH);
+		arrBuffFlag.Add(csDefines.CSB_BIT_FREEDOM);
+		arrBuffFlag.Add(csDefines.CSB_BIT_INVULNERABLE);
+		arrBuffFlag.Add(csDefines.CSB_BIT_HEAL);
+		arrBuffFlag.Add(csDefines.CSB_BIT_STIMPAKSLOT1);
+		arrBuffFlag.Add(csDefines.CSB_BIT_STIMPAKSLOT2);
+		arrBuffFlag.Add(csDefines.CSB_BIT_STIMPAKSLOT3);
 
-		arrDebuffFlag.Add((uint)E_CSBC.E_CSBC_DnMoveSpeed);
-		arrDebuffFlag.Add((uint)E_CSBC.E_CSBC_DnAttackSpeed);
-		arrDebuffFlag.Add((uint)E_CSBC.E_CSBC_Stun);
-		arrDebuffFlag.Add((uint)E_CSBC.E_CSBC_Sleep);
-		arrDebuffFlag.Add((uint)E_CSBC.E_CSBC_Infection);
-		arrDebuffFlag.Add((uint)E_CSBC.E_CSBC_BoundingBall);
+		arrDebuffFlag.Add(csDefines.CSB_BIT_DN_MOVE_SPEED);
+		arrDebuffFlag.Add(csDefines.CSB_BIT_DN_ATTACK_SPEED);
+		arrDebuffFlag.Add(csDefines.CSB_BIT_STUN);
+		arrDebuffFlag.Add(csDefines.CSB_BIT_MEZ);
+		arrDebuffFlag.Add(csDefines.CSB_BIT_INFECTION);
+		arrDebuffFlag.Add(csDefines.CSB_BIT_BOUNDINGBALL);
 		
 		arrBuffID.Add(eCharStatusTimeBuffID.eCSTB_UpMoveSpeed);
 		arrBuffID.Add(eCharStatusTimeBuffID.eCSTB_UpJumpHeight);
@@ -111,7 +111,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				if(iBuffID != 0)
 				{
 					SkillBuffElement buffSkillInfo = (SkillBuffElement)TableContainer.GetTableData(12, 1, iBuffID);
-					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, buffSkillInfo.m_iBuffCashIcon);
+					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, buffSkillInfo.m_iBuffCashIcon);
 					Texture		pTexIconTable	= AvatarUtil.GetIconTexture(tableIconInfo);
 					arrCashIconTexture.Add(pTexIconTable);
 					
@@ -141,7 +141,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 			if((resultFlag & (int)arrDebuffFlag[i]) !=0)
 			{
 				SkillBuffElement skillInfo= (SkillBuffElement)TableContainer.GetTableData(12, 1, (int)arrDebuffID[i]);
-				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, skillInfo.m_iBuffIcon);
+				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, skillInfo.m_iBuffIcon);
 				Texture pTexIconTable = AvatarUtil.GetIconTexture(tableIconInfo);
 				arrIconTexture.Add(pTexIconTable);
 			}		
@@ -155,21 +155,21 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 
 				// Nano-slot flags only send a shortcut highlight event for slot 0, 1 or 2; iBuffID
 				// stays 0, so no icon is added for them.
-				if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot1)//아치
+				if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT1)//아치
 				{
 					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ID.GUI,(int)cnEvent.GUIType.SHORTCUT, (int)cnEvent.eGAMEMODE.BUFFICON_UPDATE);
 					SetBuffIconEvent2[0] = (int)6;
 					SetBuffIconEvent2[1] = (int)0;
 					cnEvent.SendEvent(SetBuffIconEvent2);
 				}
-				else if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot2)//퍼즈		
+				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT2)//퍼즈		
 				{
 					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ID.GUI,(int)cnEvent.GUIType.SHORTCUT, (int)cnEvent.eGAMEMODE.BUFFICON_UPDATE);
 					SetBuffIconEvent2[0] = (int)6;
 					SetBuffIconEvent2[1] = (int)1;
 					cnEvent.SendEvent(SetBuffIconEvent2);
 				}
-				else if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot3)//힙
+				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT3)//힙
 				{
 					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ID.GUI,(int)cnEvent.GUIType.SHORTCUT, (int)cnEvent.eGAMEMODE.BUFFICON_UPDATE);
 					SetBuffIconEvent2[0] = (int)6;
@@ -185,7 +185,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				if(iBuffID != 0)
 				{
 					SkillBuffElement buffSkillInfo = (SkillBuffElement)TableContainer.GetTableData(12, 1, iBuffID);
-					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, buffSkillInfo.m_iBuffIcon);
+					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, buffSkillInfo.m_iBuffIcon);
 					Texture		pTexIconTable	= AvatarUtil.GetIconTexture(tableIconInfo);
 					arrIconTexture.Add(pTexIconTable);
 				}
@@ -220,7 +220,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 			{
 				SkillBuffElement skillInfo= (SkillBuffElement)TableContainer.GetTableData(12, 1, (int)arrDebuffID[i]);
 				
-				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, skillInfo.m_iBuffIcon);
+				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, skillInfo.m_iBuffIcon);
 
 				Texture pTexIconTable = AvatarUtil.GetIconTexture(tableIconInfo);
 
@@ -234,24 +234,24 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 			{
 				int		 iBuffID = 0;
 					
-				if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot1)//아치
+				if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT1)//아치
 				{
 					// For an NPC, a nano-slot buff's icon comes from StimPakSlot1 plus the style
 					// of the companion in the player's own slot.
 					int NanoID1 = myuserownstatus.iNanoSlot[0];
-					NanoElement NanoInfo1 = (NanoElement)TableContainer.GetTableData((int)eTDT.eTDT_NANO, (int)NanoInfo.FIELD_ID, NanoID1);
+					NanoElement NanoInfo1 = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.Data, NanoID1);
 					iBuffID=(int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1+NanoInfo1.m_iStyle;
 				}
-				else if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot2)//퍼즈
+				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT2)//퍼즈
 				{
 					int NanoID2 = myuserownstatus.iNanoSlot[1];
-					NanoElement NanoInfo2 = (NanoElement)TableContainer.GetTableData((int)eTDT.eTDT_NANO, (int)NanoInfo.FIELD_ID, NanoID2);
+					NanoElement NanoInfo2 = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.Data, NanoID2);
 					iBuffID=(int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1+NanoInfo2.m_iStyle;
 				}
-				else if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot3)//힙
+				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT3)//힙
 				{
 					int NanoID3 = myuserownstatus.iNanoSlot[2];
-					NanoElement NanoInfo3 = (NanoElement)TableContainer.GetTableData((int)eTDT.eTDT_NANO, (int)NanoInfo.FIELD_ID, NanoID3);
+					NanoElement NanoInfo3 = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.Data, NanoID3);
 					iBuffID=(int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1+NanoInfo3.m_iStyle;
 				}
 				else//나머지 아무거나 (buff일때)
@@ -260,7 +260,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				}
 				
 				SkillBuffElement buffSkillInfo = (SkillBuffElement)TableContainer.GetTableData(12, 1, iBuffID);
-				IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, buffSkillInfo.m_iBuffIcon);
+				IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, buffSkillInfo.m_iBuffIcon);
 				Texture		pTexIconTable	= AvatarUtil.GetIconTexture(tableIconInfo);
 
 				arrIconTextureForNPC.Add(pTexIconTable);

@@ -271,7 +271,7 @@ public class NanoFreeTuningMode : MonoBehaviour
 		csSocketData pakPacket = (csSocketData)(myevent[0]);
 		if( null != pakPacket )
 		{
-			int iPacketType = pakPacket.GetPacketType();
+			int iPacketType = (int)pakPacket.GetPacketType();
 			switch(iPacketType)
 			{
 			// Tune reply: plays the skill animation matching the slot the panel sent, then hands

@@ -218,7 +218,7 @@ public class cnMissionJournal : MonoBehaviour
     public void ReceivePacket(cnEvent myEvent)
     {
         csSocketData csPacket = (csSocketData)myEvent[0];
-        int iPacketId = csPacket.GetPacketType();
+        int iPacketId = (int)csPacket.GetPacketType();
 
         switch (iPacketId)
         {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using cnCommon;
-using clientResourceMapping;
 
 public class cnNanoDisplayInfo
 {

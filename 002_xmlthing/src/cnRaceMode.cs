@@ -136,7 +136,7 @@ public class cnRaceMode : MonoBehaviour
 		{
 			return;
 		}
-		int packetType = csSocketData.GetPacketType();
+		int packetType = (int)csSocketData.GetPacketType();
 		// Each handled reply clears bSend and sets iReturn to 1 so the sender knows the packet was
 		// consumed.
 		if (packetType != 822083748 && packetType != 822083749)

@@ -527,7 +527,7 @@ partial class cnRaceRankMode : MonoBehaviour
     #endregion
     public class OrderInst : IComparer   //비교자-EP_ID는 순서가 있으면 비교자 만듦
     {
-        int IComparer.Compare(Object item1, Object item2)
+        int IComparer.Compare(System.Object item1, System.Object item2)
         {
             // (1 보다 크면, 0 같으면,-1 이하면)
             if (((InstanceElement)item1).m_iIsEP > ((InstanceElement)item2).m_iIsEP)
@@ -540,7 +540,7 @@ partial class cnRaceRankMode : MonoBehaviour
     }
     public class OrderInst2 : IComparer   //비교자-Sort index는 순서가 있으면 비교자 만듦
     {
-        int IComparer.Compare(Object item1, Object item2)
+        int IComparer.Compare(System.Object item1, System.Object item2)
         {
             // (1 보다 크면, 0 같으면,-1 이하면)
             if (((InstanceElement)item1).m_SortIndex > ((InstanceElement)item2).m_SortIndex)
