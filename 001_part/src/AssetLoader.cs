@@ -27,6 +27,13 @@ public class AssetLoader : MonoBehaviour
         NumberOfModes
     }
 
+    // The asset manager events that the modes send (Manager.Asset).
+    public enum FuncType
+    {
+        UnLoadAllOutCombatAsset,
+        LoadCharSelectScreenNoChars
+    }
+
     public enum eStep
     {
         Preload,
@@ -513,6 +520,11 @@ public class AssetLoader : MonoBehaviour
             Logger.LogError("Failed to load " + path);
         }
         return null;
+    }
+
+    public static AudioClip LoadAudioClip(string path)
+    {
+        return Load(path, typeof(AudioClip)) as AudioClip;
     }
 
     /// <summary>
@@ -1243,7 +1255,7 @@ public class AssetLoader : MonoBehaviour
         // empty.
         if (bSetLocalState == true && strGameTips.Equals(""))
         {
-            if ((localized.bIsFontLoad && localized.local != SupportLanguage.kor) || localized.local == SupportLanguage.kor)
+            if ((localized.bIsFontLoad && localized.local != eLocal.KOREA) || localized.local == eLocal.KOREA)
             {
                 CnGuiLoadingScreenTips tl = this.GetComponent(typeof(CnGuiLoadingScreenTips)) as CnGuiLoadingScreenTips;
                 if (tl)

@@ -39,6 +39,20 @@ public class EffectController : MonoBehaviour
 	{
 		return AssetLoader.RequestPreload(baseEffectScriptPath+"ES["+index+"].prefab", typeof (GameObject)); 
 	}
+
+	// Preloads kept by effect index, so a caller can wait for its own.
+	private static System.Collections.Hashtable ms_Preloads = new System.Collections.Hashtable();
+
+	public static void PreloadEffectById(int index)
+	{
+		ms_Preloads[index] = PreloadEffect(index);
+	}
+
+	public static bool IsPreloadFinishedById(int index)
+	{
+		AssetBundleRequest request = ms_Preloads[index] as AssetBundleRequest;
+		return request == null || request.isDone;
+	}
 	
 	/// <summary>
 	/// The priority is written onto the source prefab before cloning, so the clone carries it and

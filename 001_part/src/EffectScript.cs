@@ -51,6 +51,26 @@ public partial class EffectScript
 		public string m_strParticleName;
 		public int scriptKeyCount;
 		public sScriptKey[] scriptKeys;
+
+		/// <summary>
+		/// Reads one key in the layout of ReadEffect: the 128-byte particle name, the key count,
+		/// then per key its time, translate (three floats) and generator type.
+		/// </summary>
+		public void ReadParticleKey(BinaryReader binReader)
+		{
+			byte[] byteArray = new byte[128];
+			binReader.Read(byteArray, 0, 128);
+			ImportUtilities.ConvertToString(byteArray, ref this.m_strParticleName, 128);
+
+			this.scriptKeyCount = binReader.ReadInt32();
+			this.scriptKeys = new sScriptKey[this.scriptKeyCount];
+			for (int i = 0; i < this.scriptKeyCount; i++)
+			{
+				this.scriptKeys[i].time = binReader.ReadSingle();
+				this.scriptKeys[i].translate = new Vector3(binReader.ReadSingle(), binReader.ReadSingle(), binReader.ReadSingle());
+				this.scriptKeys[i].genType = binReader.ReadInt32();
+			}
+		}
 		
 		public struct sScriptKey
 		{

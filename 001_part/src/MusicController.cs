@@ -8,6 +8,13 @@ using System.Collections;
 public class MusicController : MonoBehaviour
 {
 	public static MusicController mc;
+
+	// The music events that the modes send (cnEvent.FuncType.MusicControl).
+	public enum FuncType
+	{
+		FadeInMusic,
+		FadeOutMusic
+	}
 	
 	static bool debugMode = true;
 	static void PrintDebugMessage(string message)

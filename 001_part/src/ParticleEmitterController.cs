@@ -213,6 +213,53 @@ public partial class ParticleEmitterController : MonoBehaviour
 	}
 	
 	/// <summary>
+	/// Sets the next particle's start position and velocity from the emitter type: a point, a
+	/// plane of size plane, or a ring of radius plane.x around the named axis; the INV types fly
+	/// toward the centre instead of away from it. The random* fields spread both.
+	/// </summary>
+	void ConfigureParticleSettings()
+	{
+		Vector3 offset = new Vector3(Random.Range(-randomPosition, randomPosition), Random.Range(-randomPosition, randomPosition), Random.Range(-randomPosition, randomPosition));
+		Vector3 direction = initVelocity;
+		switch (m_iGenType)
+		{
+		case EmitterType.GEN_PLANE:
+			offset += new Vector3(Random.Range(-0.5f, 0.5f) * plane.x, Random.Range(-0.5f, 0.5f) * plane.y, Random.Range(-0.5f, 0.5f) * plane.z);
+			break;
+		case EmitterType.GEN_XPLANEDONUT:
+		case EmitterType.GEN_INV_XPLANEDONUT:
+		case EmitterType.GEN_INV_XPLANEDONUT2:
+			offset += Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.right) * Vector3.up * plane.x;
+			break;
+		case EmitterType.GEN_YPLANEDONUT:
+		case EmitterType.GEN_INV_YPLANEDONUT:
+		case EmitterType.GEN_INV_YPLANEDONUT2:
+			offset += Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.up) * Vector3.forward * plane.x;
+			break;
+		case EmitterType.GEN_ZPLANEDONUT:
+		case EmitterType.GEN_INV_ZPLANEDONUT:
+		case EmitterType.GEN_INV_ZPLANEDONUT2:
+			offset += Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.forward) * Vector3.right * plane.x;
+			break;
+		}
+		switch (m_iGenType)
+		{
+		case EmitterType.GEN_INVPOINT:
+		case EmitterType.GEN_INV_XPLANEDONUT:
+		case EmitterType.GEN_INV_YPLANEDONUT:
+		case EmitterType.GEN_INV_ZPLANEDONUT:
+		case EmitterType.GEN_INV_XPLANEDONUT2:
+		case EmitterType.GEN_INV_YPLANEDONUT2:
+		case EmitterType.GEN_INV_ZPLANEDONUT2:
+			direction -= offset;
+			break;
+		}
+		direction = Quaternion.Euler(Random.Range(-randomAngle, randomAngle), Random.Range(-randomAngle, randomAngle), Random.Range(-randomAngle, randomAngle)) * direction;
+		position = offset;
+		velocity = direction * (1.0f + Random.Range(-randomVelocity, randomVelocity));
+	}
+
+	/// <summary>
 	/// With a non-empty width curve, both width and height curves are scaled and initialSize is
 	/// left alone; otherwise only initialSize is scaled. Calling it twice scales twice.
 	/// </summary>

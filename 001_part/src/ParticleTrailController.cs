@@ -55,6 +55,42 @@ public partial class ParticleTrailController : MonoBehaviour {
 	{
 
 	}
+
+	/// <summary>
+	/// Builds the trail's strip of trailLength point pairs at the current position, with its
+	/// triangles, white vertex colours and UVs running along the trail.
+	/// </summary>
+	public void Init()
+	{
+		MeshData = new Vector3[trailLength];
+		vertices = new Vector3[trailLength*2];
+		uvs = new Vector2[trailLength*2];
+		colors = new Color[trailLength*2];
+		triangles = new int[(trailLength-1)*6];
+		for (int i = 0; i < trailLength; i++)
+		{
+			MeshData[i] = transform.position;
+			float u = i/(trailLength-1.0f);
+			uvs[i*2+0] = new Vector2(u, 1.0f);
+			uvs[i*2+1] = new Vector2(u, 0.0f);
+			colors[i*2+0] = Color.white;
+			colors[i*2+1] = Color.white;
+		}
+		for (int i = 0; i < (trailLength-1); i++)
+		{
+			triangles[i*6+0] = i*2+0;
+			triangles[i*6+1] = i*2+1;
+			triangles[i*6+2] = i*2+2;
+			triangles[i*6+3] = i*2+1;
+			triangles[i*6+4] = i*2+3;
+			triangles[i*6+5] = i*2+2;
+		}
+		MeshFilter filter = GetComponent(typeof(MeshFilter)) as MeshFilter;
+		if (filter == null)
+			filter = gameObject.AddComponent(typeof(MeshFilter)) as MeshFilter;
+		mesh = new Mesh();
+		filter.sharedMesh = mesh;
+	}
 	void LateUpdate ()
 	{
 		transform.rotation = Quaternion.identity;

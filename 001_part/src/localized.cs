@@ -35,6 +35,18 @@ public	class localized
 	public static int DefaultSpeed = 600;
 	public static ePVP pvp = ePVP.eNone;
 	public static bool bIsFontLoad = false;
+	public static int BankCount = (int)csDefines.SIZEOF_BANK_SLOT;
+
+	// Texts of the store (bazaar) refusals that CnEquip shows.
+	public static class TalkBox
+	{
+		public static class Message
+		{
+			public const string MSG_FAILURE_NOT_ENOUGH_SPACE_DISPLAY = "There is not enough space here to open a store.";
+			public const string MSG_FAILURE_BAZAAR_COOLTIME_ERROR = "You cannot open a store again yet.";
+			public const string MSG_FAILURE_OTHER_BAZAAR = "Another store is open here.";
+		}
+	}
 	
 	public static string[] attachStr = new string[]{""};
 	public static string[] attachFolderNameStr = new string[]{"1us_"};

@@ -339,7 +339,7 @@ public class AvatarUtil
             // gives 5. It is used only when combining is available and the ID is nonzero;
             // otherwise iID is used.
             int partsID = (iOpt >> 16) & 0xFFFF;
-            if ((localized.combine == eCombine.bAvailable) && (partsID > 0))
+            if ((localized.combine == eCombine.eUse) && (partsID > 0))
             {
             }
             else
@@ -778,7 +778,7 @@ public class AvatarUtil
         EquipmentItemTableScript partsTable = (EquipmentItemTableScript)pEvent[0];
 
         int partsID = (iOpt >> 16) & 0xFFFF;
-        if ((localized.combine == eCombine.bAvailable) && (partsID > 0))
+        if ((localized.combine == eCombine.eUse) && (partsID > 0))
         {
             ItemElement combine_item = (ItemElement)partsTable.GetAt((int)eTableIndex.INDEX, partsID);
             ItemElement item = (ItemElement)partsTable.GetAt((int)eTableIndex.INDEX, iID);

@@ -304,7 +304,7 @@ public class CashmallPopup : BagicPopup
 				// The high 16 bits of iOpt hold an alternate item id; when combining is on and
 				// that field is nonzero it replaces iID. The test reads the bundle's iOpt while
 				// the value written comes from each bundled item.
-				if (localized.combine == eCombine.YES && ((item.iOpt >> 16) & 0xffff) > 0)
+				if (localized.combine == eCombine.eUse && ((item.iOpt >> 16) & 0xffff) > 0)
 				{
 					cnAvatarTry.iEquipSlot[(int) AvatarUtil.GetItemTypeToSlotNumber(di.iType)] = di.iOpt >> 16;
 				}
@@ -316,7 +316,7 @@ public class CashmallPopup : BagicPopup
 		}
 		else
 		{
-			if (localized.combine == eCombine.YES && ((item.iOpt >> 16) & 0xffff) > 0)
+			if (localized.combine == eCombine.eUse && ((item.iOpt >> 16) & 0xffff) > 0)
 			{
 				cnAvatarTry.iEquipSlot[(int) AvatarUtil.GetItemTypeToSlotNumber(item.iType)] = item.iOpt >> 16;
 			}

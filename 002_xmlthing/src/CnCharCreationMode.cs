@@ -440,7 +440,7 @@ public class CnCharCreationMode : MonoBehaviour
 					int iShardNum = 0;
 	                switch(localized.local)
 					{
-						case eLocal.english:
+						case eLocal.US:
 							cnEvent Event1 = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetForeignWorldEnter);
 							Event1[0] = (int)cnGameSimulatorModelDBManager.ForeignWorld.USA;
 							cnEvent.SendEvent(Event1);

@@ -296,7 +296,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						int ShardNumber = 0;
 						cnEvent eventget_shard;
 					    
-						if(localized.local == eLocal.CN)
+						if(localized.local == eLocal.chinese)
 						{
 						    eventget_shard = new cnEvent(2, 4, 10);
 						    eventget_shard[0] = 1;
@@ -474,7 +474,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			strFinalLastName = strLast;
 			guiNameCreation.RandomNameSucc();
 		}
-		else if(localized.local == eLocal.CN)
+		else if(localized.local == eLocal.chinese)
 		{
 			// CN sends the check only when both parts are non-empty; otherwise nothing happens and
 			// the GUI stays enabled.

@@ -428,7 +428,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         if (sCharInfo.sPC_Style2.iPayzoneFlag != 0)
         {
             Logger.LogError(sCharInfo.sPC_Style.szFirstName);
-            while (!AssetLoader.IsReadyFor(AssetLoader.Mode.CharSelection))
+            while (!AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection))
             {
             yield return new WaitForSeconds(1f);
             }
@@ -679,7 +679,7 @@ public class CnCharSelectionMode : MonoBehaviour {
     {
         isTutorial = true;
         // Returning 0 waits exactly one frame between checks.
-        while (!AssetLoader.IsReadyFor(AssetLoader.Mode.World))
+        while (!AssetLoader.IsReadyFor(AssetLoader.Mode.FreeZone))
         {
             yield return 0;
         }
@@ -938,43 +938,43 @@ public class CnCharSelectionMode : MonoBehaviour {
                 // foot, 4 head, 5 face, 6 back. For the WOA build, a nonzero high 16 bits of iOpt
                 // replaces the item ID as the shown model. For example, iOpt 0x00050003 gives 5.
                 int tempEquipSlot = (charInfo.arrItems[2].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
                     avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = tempEquipSlot;
                 else
                     avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = charInfo.arrItems[2].iID;
                 Logger.Log("EQUIP_SLOT_LOWERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY]);
                 tempEquipSlot = (charInfo.arrItems[1].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
                     avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = tempEquipSlot;
                 else
                     avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = charInfo.arrItems[1].iID;
                 Logger.Log("EQUIP_SLOT_UPPERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY]);
                 tempEquipSlot = (charInfo.arrItems[3].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
                     avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = tempEquipSlot;
                 else
                     avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = charInfo.arrItems[3].iID;
                 Logger.Log("EQUIP_SLOT_FOOT " + avatarStatus.iEquipSlot[(int)EquipSlot.FOOT]);
                 tempEquipSlot = (charInfo.arrItems[0].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
                     avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = tempEquipSlot;
                 else
                     avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = charInfo.arrItems[0].iID;
                 Logger.Log("EQUIP_SLOT_HAND " + avatarStatus.iEquipSlot[(int)EquipSlot.HAND]);
                 tempEquipSlot = (charInfo.arrItems[6].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
                     avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = tempEquipSlot;
                 else
                     avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = charInfo.arrItems[6].iID;
                 Logger.Log("EQUIP_SLOT_BACK " + avatarStatus.iEquipSlot[(int)EquipSlot.BACK]);
                 tempEquipSlot = (charInfo.arrItems[5].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
                     avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = tempEquipSlot;
                 else
                     avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = charInfo.arrItems[5].iID;
                 Logger.Log("EQUIP_SLOT_FACE " + avatarStatus.iEquipSlot[(int)EquipSlot.FACE]);
                 tempEquipSlot = (charInfo.arrItems[4].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
                     avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = tempEquipSlot;
                 else
                     avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = charInfo.arrItems[4].iID;

@@ -426,7 +426,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				// default shard (1 or 27) in a UI event, which may rewrite slot [0] with the shard
 				// actually chosen.
 				int currentShardNum = 0;
-				if(localized.local == eLocal.ENGLISH)
+				if(localized.local == eLocal.US)
 				{
 					cnEvent newEventTShardNum = new cnEvent((int)cnConstant.TYPE_UI, 4, 10);
 					newEventTShardNum[0] = 1;
@@ -777,7 +777,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			// English needs both names to be non-empty, or nothing is sent and the GUI stays
 			// enabled. German sends only the surname, with zeroed indices, whatever was passed in.
-			if(localized.local == eLocal.ENGLISH)
+			if(localized.local == eLocal.US)
 			{
 				if(strFirst.Length>0&&strLast.Length>0)
 				{

@@ -532,7 +532,7 @@ class CnEquip : MonoBehaviour
         // iItemOpt 0x00050003 gives mix ID 5. With combining on, the level check uses the base
         // item, while the sex and mentor checks use the combined item.
         int iMixid = ((iitem.iItemOpt >> 16) & 0x0000ffff);
-        if (localized.combine == eCombine.eCombine_On && iMixid > 0)
+        if (localized.combine == eCombine.eUse && iMixid > 0)
         {
             callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
             cnEvent.SendEvent(callEvent, iTableID, 0, entity.Item.iItemTableID);
@@ -907,7 +907,7 @@ class CnEquip : MonoBehaviour
 						Data.iNanoSlot = (short)slotnum;
 					}
 					else {
-						if (localized.cashitem == eUseCashItem.eUseCashItem_On)
+						if (localized.cashitem == eUseCashItem.eUse)
 						{
 							if(element.m_iItemType == (int)eGeneralItem.STIM_PACK)
 							{

@@ -221,7 +221,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 			if(GUI.Button(rectButton6, TextManager.GetStr("CONTINUE")))
 			{
 				SoundUtil.Playsound("Continue_01");
-				if(localized.weapon == eJobMatchedWeapon.DAGGER)
+				if(localized.weapon == eJobMatchedWeapon.eUseJob)
 				{
 					bClassSelection = true;
 				}

@@ -73,7 +73,7 @@ public class CnGuiCharacter_info : MonoBehaviour
 
         PlayerCamera.SendMessage("SetAvatar", mInventoryManagerScript.OwnAvatar.transform);
 
-        if (localized.WpnOverheat == eWpnOverheat.USE)
+        if (localized.WpnOverheat == eWpnOverheat.eUse)
         {
             overheat = GetComponent(typeof(CnGuiWpnOverheat)) as CnGuiWpnOverheat;
             if (overheat)
@@ -158,7 +158,7 @@ public class CnGuiCharacter_info : MonoBehaviour
             return;
         }
         // expbar
-        if (localized.expBartype == eExpBar.USE)
+        if (localized.expBartype == eExpBar.eBarType)
         {
             Rect expRect = new Rect(0, 0, Screen.width, 7);
             GUI.Label(expRect, "", pMenuSkin.GetStyle("expbar"));
@@ -244,7 +244,7 @@ public class CnGuiCharacter_info : MonoBehaviour
         GUI.color = Color.white;
 		groupInfo.OnOwnGUI();
 
-        if (localized.WpnOverheat == eWpnOverheat.USE)
+        if (localized.WpnOverheat == eWpnOverheat.eUse)
         {
             GUI.enabled = true;
             GUI.color = Color.white;

@@ -272,7 +272,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		MenuBuddySelect = pMenuSkin.GetStyle("BuddySelect");
 		MenuBuddyItem = pMenuSkin.GetStyle("BuddyItem");
 		
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			initLargeChatStyle();
 		}
@@ -480,7 +480,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			GUI.BringWindowToFront(WindowID);
 		}
 		
-		if (localized.chatWindowStyle == eChatWindowStyle.SMALL)
+		if (localized.chatWindowStyle == eChatWindowStyle.eSmall)
 		{
 			//메시지 박스가 켜져있거나 채팅창이 열려있으면 채팅을 그리지 않아요
 			if(cnSystemMessageManager.IsSysPopUp() || fSlideMenu > 0 || nanoCom.bNanoComMsg || bAddPressed)
@@ -502,12 +502,12 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		drawRect = new Rect(400,Screen.height - WindowRect.height,350,200);
 			
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			drawRect = new Rect(450,Screen.height - WindowRect.height,350,200);
 		}
 			
-		if(localized.quickSlot == eQuickSlot.On)
+		if(localized.quickSlot == eQuickSlot.eQuick)
 		{
 			GUI.BeginGroup(drawRect);
 			QSlot.OnOwnGUI(SendFilter != TabName[(int)Tab.eBuddy]);
@@ -532,7 +532,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			//window의 아래쪽 면을 화면 가장 아래쪽으로 붙임
 			WindowRect.y = Screen.height - WindowRect.height;
 			
-			if(localized.chatWindowStyle == eChatWindowStyle.SMALL)
+			if(localized.chatWindowStyle == eChatWindowStyle.eSmall)
 			{
 				DoSmallWindowChat(WindowRect);
 			}
@@ -590,7 +590,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			//몇개 채팅 텍스트가 있으면 마지막 줄만 보임
 			if ( CurChatStrings != null )
 			{
-				if(localized.chatWindowStyle == eChatWindowStyle.SMALL)
+				if(localized.chatWindowStyle == eChatWindowStyle.eSmall)
 				{
 					DoWindowMessage(MessageRect);
 				}
@@ -609,7 +609,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		//
 		//가끔씩 팝업되는 메시지
 		//
-		if ( localized.MacroChat == eMacroChat.On)
+		if ( localized.MacroChat == eMacroChat.eUse)
 		{
 			if ( bChatEnable == false && Input.GetKey(localized.MacroChatKey))
 			{
@@ -1172,7 +1172,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		// so the slide lasts about half a second.
 		fSlideMenu = 1.0f;
 		
-		if(bChatEnable || localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(bChatEnable || localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			if ( CurChatStrings != null && CurChatStrings.Count > 0 )
 			{					
@@ -1183,7 +1183,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				// 18, list height 120 gives 198 - 100 = 98.
 				scrollpos.y = ck.Offset + ck.Height - (chat_listRect.height - 20);
 				
-				if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+				if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 				{
 					//large chat modification
 					scrollpos.y += 22;
@@ -1305,7 +1305,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		// height.
 		int iChatOffset = 26;
 		
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			iChatOffset = 44;
 		}
@@ -1337,7 +1337,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			v.Offset = iLocalOffset;
 			iLocalOffset += v.Height;
 			
-			if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+			if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 			{
 				//large chat modification
 				iLocalOffset += 4;//vertical padding
@@ -1796,7 +1796,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			bWindowRect.y = wRect.y;
 			
 			//메뉴바 때문에 40px 만큼 뺌
-			if(localized.quickSlot == eQuickSlot.On)
+			if(localized.quickSlot == eQuickSlot.eQuick)
 			{
 				// Leaves 40 px for the quick slot bar when it is shown.
 				bWindowRect.height -= 40;
@@ -2040,7 +2040,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		//메뉴채팅을 보낸 후에는 더 이상 메뉴챗 뷰를 가리키는 대상이 없으므로
 		//메뉴챗 화면을 강제로 닫음
-		if(localized.ChatModify == eChatModify.On)
+		if(localized.ChatModify == eChatModify.eModifyType1)
 		{
 		}
 		else if(transform.parent)
@@ -2074,7 +2074,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		//이모티콘을 보낸 후에는 더 이상 메뉴챗 뷰를 가리키는 대상이 없으므로
 		//메뉴챗 화면을 강제로 닫음
-		if(localized.ChatModify == eChatModify.On)
+		if(localized.ChatModify == eChatModify.eModifyType1)
 		{
 		}
 		else if(transform.parent)
@@ -2215,7 +2215,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	void WarpAway ()
 	{
-		if(localized.WarpAwayEp == eWarpAwayEp.Is)
+		if(localized.WarpAwayEp == eWarpAwayEp.eCancel)
 		{
 			//EP1일 경우 링레이스 중에는 실패 처리
 			
@@ -2329,7 +2329,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			
 			// 한국말 일때만 슬랭 체크
-			if(localized.local == eLocal.KOREAN)
+			if(localized.local == eLocal.KOREA)
 			{
 				schecker.CheckStringIgnoreBlank(ref ChatString);
 			}
@@ -2367,7 +2367,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			Logger.Log("Send Chat : " + SendFilter + " : " + ChatString);
 		}
-		else if(localized.ChatModify == eChatModify.On ) 
+		else if(localized.ChatModify == eChatModify.eModifyType1 ) 
 		{
 			if(transform.parent)
 			{
@@ -2451,7 +2451,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		}
 		else if(SendFilter == TabName[(int)Tab.eBuddy])
 		{
-			if(localized.ChatModify == eChatModify.On)
+			if(localized.ChatModify == eChatModify.eModifyType1)
 			{
 				CurChatStrings = AllBuudyChatStrings;
 			}
@@ -2478,7 +2478,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		if(bChatEnable == true)
 		{
-			if(localized.ChatModify == eChatModify.On)
+			if(localized.ChatModify == eChatModify.eModifyType1)
 			{	
 				// With the chat-modify option on, four repeated movement letters at the start
 				// close the box. This stops held movement keys from ending up in the chat field.
@@ -2513,7 +2513,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Enter_Chat) )
 			{
-				if(localized.ChatModify == eChatModify.On)
+				if(localized.ChatModify == eChatModify.eModifyType1)
 				{
 					//채팅을 치면 송신
 					//채팅창에 아무것도 안치면 채팅창 종료

@@ -151,7 +151,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 
 		DoCharCreationWindow(rectMainCharWindow);
 
-		if (localized.local == eLocal.eENG)
+		if (localized.local == eLocal.US)
 		{
 			// Only the wheel naming path is used for this locale, so the check-only mode is turned
 			// off every frame.
@@ -177,7 +177,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 				GUI.Label(rectNameNotice, TextManager.GetStr("Names must have at least two parts. Single-word names will not be accepted."), "Transparent4");
 			}
 		}
-		else if (localized.local == eLocal.eKOR)
+		else if (localized.local == eLocal.KOREA)
 		{}
 
 		GUI.EndGroup();
@@ -217,7 +217,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
     {
         SoundUtil.Playsound("Continue_01");
 
-		if (localized.local == eLocal.eENG)
+		if (localized.local == eLocal.US)
 		{
 			// With wheel naming, the index of each part goes along with the first and last names.
 			if(bGenerate) //일반 네임 입력
@@ -288,7 +288,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 				creationMode.SubmitName(evt);
 			}
 		}
-		else if (localized.local == eLocal.eKOR)
+		else if (localized.local == eLocal.KOREA)
 		{
 			// For this locale, the typed name must first pass a separate check, and it must still
 			// equal the name that passed, before the final check is sent.

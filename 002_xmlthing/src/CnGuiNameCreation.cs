@@ -136,7 +136,7 @@ public class CnGuiNameCreation : MonoBehaviour
 
         GUI.Label(rectLabel, TextManager.GetStr("CHARACTER CREATION"));
 
-        if (localized.local == eLocal.zh_TW)//中文版
+        if (localized.local == eLocal.chinese)//中文版
         {
             // The zh_TW layout only uses the generator tab, so the separate check-only flow is
             // turned off here.
@@ -161,7 +161,7 @@ public class CnGuiNameCreation : MonoBehaviour
                 GUI.Label(rectCaption2, TextManager.GetStr("Names must have at least two parts.") + "\n" + TextManager.GetStr("Single-word names will not be accepted."), "Transparent4");
             }
         }
-        else if (localized.local == eLocal.international)
+        else if (localized.local == eLocal.US)
         {
 
         }
@@ -175,7 +175,7 @@ public class CnGuiNameCreation : MonoBehaviour
         if (GUI.Button(rectButtonSave, TextManager.GetStr("CONTINUE")))
         {
             SoundUtil.Playsound("Continue_01");
-            if (localized.local == eLocal.zh_TW)//中文版
+            if (localized.local == eLocal.chinese)//中文版
             {
                 if (bGenerate)
                 {
@@ -251,7 +251,7 @@ public class CnGuiNameCreation : MonoBehaviour
                     nameCreationMode.SubmitName(nameEvent);
                 }
             }
-            else if (localized.local == eLocal.international)
+            else if (localized.local == eLocal.US)
             {
                 // International names must pass a prior check, and the checked name must still
                 // equal the text being submitted. Editing after the check clears bCheckSucc and

@@ -74,7 +74,7 @@ public class CnGuiNano_info : MonoBehaviour {
 				// Only skills that drain battery get the cooldown overlay.
 				bActiveSkill = skill.m_iBatteryDrainType == (int)eSkill_Paycondition.eSP_BatteryDrain;
 				
-				IconElement 	icon = (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, skill.m_iIcon);
+				IconElement 	icon = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, skill.m_iIcon);
 				
 				pImage = AvatarUtil.GetIconTexture(icon);
 			}

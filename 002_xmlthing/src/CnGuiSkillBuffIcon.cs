@@ -111,7 +111,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				if(iBuffID != 0)
 				{
 					SkillBuffElement buffSkillInfo = (SkillBuffElement)TableContainer.GetTableData(12, 1, iBuffID);
-					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, buffSkillInfo.m_iBuffCashIcon);
+					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, buffSkillInfo.m_iBuffCashIcon);
 					Texture		pTexIconTable	= AvatarUtil.GetIconTexture(tableIconInfo);
 					arrCashIconTexture.Add(pTexIconTable);
 					
@@ -141,7 +141,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 			if((resultFlag & (int)arrDebuffFlag[i]) !=0)
 			{
 				SkillBuffElement skillInfo= (SkillBuffElement)TableContainer.GetTableData(12, 1, (int)arrDebuffID[i]);
-				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, skillInfo.m_iBuffIcon);
+				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, skillInfo.m_iBuffIcon);
 				Texture pTexIconTable = AvatarUtil.GetIconTexture(tableIconInfo);
 				arrIconTexture.Add(pTexIconTable);
 			}		
@@ -185,7 +185,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				if(iBuffID != 0)
 				{
 					SkillBuffElement buffSkillInfo = (SkillBuffElement)TableContainer.GetTableData(12, 1, iBuffID);
-					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, buffSkillInfo.m_iBuffIcon);
+					IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, buffSkillInfo.m_iBuffIcon);
 					Texture		pTexIconTable	= AvatarUtil.GetIconTexture(tableIconInfo);
 					arrIconTexture.Add(pTexIconTable);
 				}
@@ -220,7 +220,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 			{
 				SkillBuffElement skillInfo= (SkillBuffElement)TableContainer.GetTableData(12, 1, (int)arrDebuffID[i]);
 				
-				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, skillInfo.m_iBuffIcon);
+				IconElement tableIconInfo = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, skillInfo.m_iBuffIcon);
 
 				Texture pTexIconTable = AvatarUtil.GetIconTexture(tableIconInfo);
 
@@ -239,19 +239,19 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 					// For an NPC, a nano-slot buff's icon comes from StimPakSlot1 plus the style
 					// of the companion in the player's own slot.
 					int NanoID1 = myuserownstatus.iNanoSlot[0];
-					NanoElement NanoInfo1 = (NanoElement)TableContainer.GetTableData((int)eTDT.eTDT_NANO, (int)NanoInfo.FIELD_ID, NanoID1);
+					NanoElement NanoInfo1 = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.Data, NanoID1);
 					iBuffID=(int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1+NanoInfo1.m_iStyle;
 				}
 				else if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot2)//퍼즈
 				{
 					int NanoID2 = myuserownstatus.iNanoSlot[1];
-					NanoElement NanoInfo2 = (NanoElement)TableContainer.GetTableData((int)eTDT.eTDT_NANO, (int)NanoInfo.FIELD_ID, NanoID2);
+					NanoElement NanoInfo2 = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.Data, NanoID2);
 					iBuffID=(int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1+NanoInfo2.m_iStyle;
 				}
 				else if(arrBuffFlag[i] == (uint)eCharStatusBuffCondition.eCSBC_UseNanoSlot3)//힙
 				{
 					int NanoID3 = myuserownstatus.iNanoSlot[2];
-					NanoElement NanoInfo3 = (NanoElement)TableContainer.GetTableData((int)eTDT.eTDT_NANO, (int)NanoInfo.FIELD_ID, NanoID3);
+					NanoElement NanoInfo3 = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.Data, NanoID3);
 					iBuffID=(int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1+NanoInfo3.m_iStyle;
 				}
 				else//나머지 아무거나 (buff일때)
@@ -260,7 +260,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				}
 				
 				SkillBuffElement buffSkillInfo = (SkillBuffElement)TableContainer.GetTableData(12, 1, iBuffID);
-				IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)eTDT.eTDT_ICON, (int)IconElement.ICON_FIELD.FIELD_ID, buffSkillInfo.m_iBuffIcon);
+				IconElement		 tableIconInfo	= (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, buffSkillInfo.m_iBuffIcon);
 				Texture		pTexIconTable	= AvatarUtil.GetIconTexture(tableIconInfo);
 
 				arrIconTextureForNPC.Add(pTexIconTable);

@@ -30,7 +30,7 @@ public class CnGuiWpnOverheat : MonoBehaviour
 	{
 		// The heat simulation runs only for the Korean locale; elsewhere fOverheatRatio keeps its
 		// last value.
-		if(localized.local==eLocal.LOCAL_KOR && avattack && avstatus)
+		if(localized.local==eLocal.KOREA && avattack && avstatus)
 		{
 			// Equip slot 0 is the main weapon and slot 7 the sub weapon; an ID of 0 or below means
 			// the slot is empty.

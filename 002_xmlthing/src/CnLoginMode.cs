@@ -52,7 +52,7 @@ public class CnLoginMode : MonoBehaviour
 		// do mall api 
 		yield return StartCoroutine( AssetLoader.DoBaseUrlLookup() );
 
-		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)CnAssetLoader.FuncType.UnLoadAllOutCombatAsset);
+		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset);
 		cnEvent.SendEvent(unLoadCombatManagerEvent);
 
 		CnGuiLogin cnGuiLogin = (CnGuiLogin)GetComponent( typeof( CnGuiLogin ) );
@@ -622,12 +622,12 @@ public class CnLoginMode : MonoBehaviour
 						myEvent01[3] = 0L;
 						cnEvent.SendEvent(myEvent01);
 						
-				        cnEvent elementEvent = new cnEvent( (int)Manager.Asset, (int)CnAssetLoader.FuncType.LoadCharSelectScreenNoChars); 
+				        cnEvent elementEvent = new cnEvent( (int)Manager.Asset, (int)AssetLoader.FuncType.LoadCharSelectScreenNoChars); 
 		 				cnEvent.SendEvent( elementEvent );
 						
 					}
 				}
-				else if( localized.local == eLocal.JP )
+				else if( localized.local == eLocal.JPN )
 				{
                     // The ID is remembered only when the save toggle is on. ResetIDPW later reads
                     // back these same two PlayerPrefs keys.
@@ -810,7 +810,7 @@ public class CnLoginMode : MonoBehaviour
 		loginUI.enabled = true;
 		loginUI.bButtonLogin = false;
 
-		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)CnAssetLoader.FuncType.UnLoadAllOutCombatAsset );
+		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset );
 		cnEvent.SendEvent( unLoadCombatManagerEvent );
 		
 	}
@@ -883,7 +883,7 @@ public class CnLoginMode : MonoBehaviour
             fDelayTime = 65000.0f;
             // If assets are not ready yet, DelayWebLogin sends the login later, because
             // bWebLoginSend was reset above.
-            if (AssetLoader.IsReadyFor(AssetLoader.Mode.Login))
+            if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad))
             {
                 SendLogin(TEGid, authid);
             }
@@ -917,14 +917,14 @@ public class CnLoginMode : MonoBehaviour
 		{
 			// This sends the pending web login once, as soon as login assets are ready. SendLogin
 			// sets bWebLoginSend to stop repeats.
-			if (AssetLoader.IsReadyFor(AssetLoader.Mode.Login) && !bWebLoginSend)
+			if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && !bWebLoginSend)
 			{
 				cnEvent loginScreenEvent = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.LoadLoginScreenGUI);
 				cnEvent.SendEvent(loginScreenEvent);
 				SendLogin(TEGid, authid);
 			}
 		}
-		else if (AssetLoader.IsReadyFor(AssetLoader.Mode.Login) && !localized.bIsFontLoad)
+		else if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && !localized.bIsFontLoad)
 		{
 			cnEvent loginScreenEvent = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.LoadLoginScreenGUI);
 			cnEvent.SendEvent(loginScreenEvent);

@@ -492,14 +492,14 @@ public partial class EquipPopup : BagicPopup
 
                         if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
                         {
-                            cnEvent.SendEvent(charInfo, new object[] { AvatarUtil.ItemTypeToTableType((int)mClickItem.ItemType), GeneralItemTableScript.Type.GENERAL, mClickItem.iID });
+                            cnEvent.SendEvent(charInfo, new object[] { AvatarUtil.ItemTypeToTableType((int)mClickItem.ItemType), GeneralItemTableScript.Type.Data, mClickItem.iID });
                             GeneralItemElement item = (GeneralItemElement)charInfo[0];
 
                             tradeValue = TradeManager.IsPossibleMail(false, item.m_iTradeAble, mClickItem.iOpt);
                         }
                         else
                         {
-                            cnEvent.SendEvent(charInfo, new object[] { AvatarUtil.ItemTypeToTableType((int)mClickItem.ItemType), EquipmentItemTableScript.Type.EQUIPMENT, mClickItem.iID });
+                            cnEvent.SendEvent(charInfo, new object[] { AvatarUtil.ItemTypeToTableType((int)mClickItem.ItemType), EquipmentItemTableScript.Type.Data, mClickItem.iID });
                             ItemElement item = (ItemElement)charInfo[0];
 
                             tradeValue = TradeManager.IsPossibleMail(false, item.m_iTradeAble, mClickItem.iOpt);
@@ -1135,7 +1135,7 @@ public partial class EquipPopup : BagicPopup
             // iOpt packs two counts. The high 16 bits hold the combine count and the low 16 bits
             // the enchant count. For example, 0x00020004 gives combine 2 and enchant 4.
             short itemCombineCnt = (short)((mClickItem.iOpt >> 16) & 0xFFFF);
-            if (localized.combine == eCombine.On && itemCombineCnt > 0)
+            if (localized.combine == eCombine.eUse && itemCombineCnt > 0)
             {
                 Rect combiRect = new Rect(rectIcon.x + 36, rectIcon.y + 36, 26, 26);
                 GUI.Label(combiRect, "", "combi");
@@ -1143,7 +1143,7 @@ public partial class EquipPopup : BagicPopup
                 Logger.Log("Combined item 1 CreateType is " + mClickItem.serialNumber.CreateType);
             }
 
-            if (localized.korEnchant == eKorEnchant.On)
+            if (localized.korEnchant == eKorEnchant.eUse)
             {
                 int itemEnchantCnt = (mClickItem.iOpt & 0xFFFF);
                 // The stored enchant count is one higher than the level shown, so 1 shows nothing

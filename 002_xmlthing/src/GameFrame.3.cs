@@ -2206,7 +2206,7 @@ public partial class GameFrame : MonoBehaviour
                     sP_FE2CL_PC_EVENT pkt = new sP_FE2CL_PC_EVENT();
                     pkt.iPC_ID = pc.iPC_ID;
 
-                    if (localized.local == eLocal.ENG)
+                    if (localized.local == eLocal.US)
                         pkt.iEventID = 2;
                     else
                         pkt.iEventID = 1;
@@ -3238,7 +3238,7 @@ public partial class GameFrame : MonoBehaviour
 						cnEvent.SendEvent(Event,1,0,lpPacketShopBuyItemSucc.iSlotNum);
 						OCSlotEntity css = (OCSlotEntity)Event[0];
 						int lidexx = css.Item.iItemTableID;
-						if(localized.cashitem == eUseCashItem.CASHITEM_MSG)
+						if(localized.cashitem == eUseCashItem.eUse)
 						{
                             Event = new cnEvent(5, 16, 0);
                             cnEvent.SendEvent(Event, 1, 0, lpPacketShopBuyItemSucc.iSlotNum);
@@ -3673,7 +3673,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				cnEvent avgene = new cnEvent(1, 1);
 				avgene[0] = TableContainer.TableObject.AvatarTable;
-				avgene[1] = AvatarTableScript.Type.GROW_TABLE;
+				avgene[1] = AvatarTableScript.Type.Grow;
 				if (mystatus.iLevel == 0)
 				{
 					avgene[2] = Mathf.Min(MAX_LEVEL, mystatus.iLevel + 1);

@@ -203,7 +203,7 @@ public partial class GameFrame : MonoBehaviour
 		{
 			// ON_WO_MAPCHANGE shows the combat warning everywhere except while waiting for a map
 			// to load.
-			if(localized.alarmtype == eAlarm.ON || (localized.alarmtype == eAlarm.ON_WO_MAPCHANGE && iCurMode != (int)eGAME_MODE.WAITMAPLOAD))
+			if(localized.alarmtype == eAlarm.eFullScreen || (localized.alarmtype == eAlarm.eFullScreen && iCurMode != (int)eGAME_MODE.WAITMAPLOAD))
 			{
 				GUI.depth = 2;
 
@@ -418,7 +418,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					// iStyle is not reset per target, so once one target is the local player every
 					// later bullet in this packet uses style 0.
@@ -432,7 +432,7 @@ public partial class GameFrame : MonoBehaviour
 						t.ProcessSkillResult(evt);
 					}
 				}
-				else if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_MOB || structSSR.eCT == (int)eSkillTarget.EST_TARGET_NPC)
+				else if(structSSR.eCT == (int)eCharType.eCT_MOB || structSSR.eCT == (int)eCharType.eCT_NPC)
 				{
 					tTarget = NpcContainer.SearchNpc(structSSR.iID);
 					if(tTarget)
@@ -458,7 +458,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{	
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -470,7 +470,7 @@ public partial class GameFrame : MonoBehaviour
 					if(mystatus.iID == structSSR.iID)
 						iStyle = 0;
 				}
-				else if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_MOB || structSSR.eCT == (int)eSkillTarget.EST_TARGET_NPC)
+				else if(structSSR.eCT == (int)eCharType.eCT_MOB || structSSR.eCT == (int)eCharType.eCT_NPC)
 				{
 					tTarget = NpcContainer.SearchNpc(structSSR.iID);
 					if(tTarget)
@@ -495,7 +495,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -525,7 +525,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -537,7 +537,7 @@ public partial class GameFrame : MonoBehaviour
 					if(mystatus.iID == structSSR.iID)
 						iStyle = 0;
 				}
-				else if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_MOB || structSSR.eCT == (int)eSkillTarget.EST_TARGET_NPC)
+				else if(structSSR.eCT == (int)eCharType.eCT_MOB || structSSR.eCT == (int)eCharType.eCT_NPC)
 				{
 					tTarget = NpcContainer.SearchNpc(structSSR.iID);
 					if(tTarget)
@@ -566,7 +566,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -578,7 +578,7 @@ public partial class GameFrame : MonoBehaviour
 					if(mystatus.iID == structSSR.iID)
 						iStyle = 0;
 				}
-				else if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_MOB || structSSR.eCT == (int)eSkillTarget.EST_TARGET_NPC)
+				else if(structSSR.eCT == (int)eCharType.eCT_MOB || structSSR.eCT == (int)eCharType.eCT_NPC)
 				{
 					tTarget = NpcContainer.SearchNpc(structSSR.iID);
 					if(tTarget)
@@ -619,7 +619,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -631,7 +631,7 @@ public partial class GameFrame : MonoBehaviour
 					if(mystatus.iID == structSSR.iID)
 						iStyle = 0;
 				}
-				else if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_MOB || structSSR.eCT == (int)eSkillTarget.EST_TARGET_NPC)
+				else if(structSSR.eCT == (int)eCharType.eCT_MOB || structSSR.eCT == (int)eCharType.eCT_NPC)
 				{
 					tTarget = NpcContainer.SearchNpc(structSSR.iID);
 					if(tTarget)
@@ -670,7 +670,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -705,7 +705,7 @@ public partial class GameFrame : MonoBehaviour
 				// Awake results also pass the caster ID in slot 3.
 				evt[3] = iUserID;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -737,7 +737,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 				
-				if(structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if(structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if(tTarget)
@@ -767,7 +767,7 @@ public partial class GameFrame : MonoBehaviour
 				evt[1] = src;
 				evt[2] = iFormula;
 
-				if (structSSR.eCT == (int)eSkillTarget.EST_TARGET_PC)
+				if (structSSR.eCT == (int)eCharType.eCT_PC)
 				{
 					tTarget = UserContainer.SearchPlayer(structSSR.iID);
 					if (tTarget)

@@ -104,12 +104,12 @@ public class GumPopup : BagicPopup
 		
 		cnEvent ei = new cnEvent((int) cnEvent.eMessageType.Manager_Script,
 		                         (int) cnEvent.manager_script.GetGeneralItemTable);
-		cnEvent.SendEvent(ei, (int)GeneralItemTableScript.Type.General, 0, mClickItem.iID);  
+		cnEvent.SendEvent(ei, (int)TableContainer.TableObject.GeneralItemTable, 0, mClickItem.iID);  
 		GeneralItemElement geitem = (GeneralItemElement)( ei[0] );
 		
 		ei = new cnEvent((int)cnEvent.eMessageType.Manager_Script,
 		                 (int)cnEvent.manager_script.GetNanoTable);
-		cnEvent.SendEvent(ei, (int)NanoScript.Type.NanoLive, 0, ownStatus.iNanoSlot[i]); 
+		cnEvent.SendEvent(ei, (int)TableContainer.TableObject.NanoTable, 0, ownStatus.iNanoSlot[i]); 
 		NanoElement nanoele = (NanoElement)( ei[0] );
 
 		// Both table lookups are cast without a null check. The item table entry and the companion
@@ -168,7 +168,7 @@ public class GumPopup : BagicPopup
 						
 						ev = new cnEvent( (int)cnEvent.eMessageType.Manager_Script,
 						                  (int)cnEvent.manager_script.GetGeneralItemTable  );
-						cnEvent.SendEvent(ev, (int)GeneralItemTableScript.Type.General , 0 , entity.Item.iItemTableID );      
+						cnEvent.SendEvent(ev, (int)TableContainer.TableObject.GeneralItemTable , 0 , entity.Item.iItemTableID );      
 						GeneralItemElement geitem = (GeneralItemElement)( ev[0] );
 
 						SendUse(geitem.m_iStimPackAttri, ibut);

@@ -347,7 +347,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
 		// With combining on and a combined ID present, the level and starter-zone rules come from
 		// the base item, but sex and mentor rules come from the combined item.
-		if (localized.combine == eCombine.USE_COMBINE && iComp >0 )
+		if (localized.combine == eCombine.eUse && iComp >0 )
         {		
 
             // The table event returns the equipment table for the chosen slot type in myevent[0].
@@ -513,7 +513,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         // so a player can preview gear above their level.
         int iComp = iOpt >> 16 & 0xffff;
 
-        if (localized.combine == eCombine.USE_COMBINE && iComp > 0)
+        if (localized.combine == eCombine.eUse && iComp > 0)
         {
 
             cnEvent myevent = new cnEvent(1, 0);
@@ -642,7 +642,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
         // There are eight quick slots. The quick-slot ID is set on the new entry because the
         // constructor does not set it.
-        if (localized.quickSlot==eQuickSlot.USE_QUICK_SLOT)
+        if (localized.quickSlot==eQuickSlot.eQuick)
         {
             for (int i = 0; i < 8; i++)
             {
@@ -3211,26 +3211,26 @@ public partial class InventoryManagerScript : MonoBehaviour
 				if (item_element.m_iItemType == 3)
 					return;
 
-				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), GeneralItemTableScript.Type.Index, mPlayerInvItem.iID);
+				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), GeneralItemTableScript.Type.Data, mPlayerInvItem.iID);
                 GeneralItemElement general_element = (GeneralItemElement)ev[0];
 				iAvail = general_element.m_iTradeAble;
 			}
 			
 			else if ((int)mPlayerInvItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
 			{
-				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), EquipmentItemTableScript.Type.Index, mPlayerInvItem.iID);
+				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), EquipmentItemTableScript.Type.Data, mPlayerInvItem.iID);
                 element = (ItemElement)ev[0];
                 iAvail = element.m_iTradeAble;
 
                 // A combined equipment item, with nonzero high 16 bits, can never be mailed when
                 // combining is enabled.
-                if (localized.combine == eCombine.USE_COMBINE)
+                if (localized.combine == eCombine.eUse)
                     if ((mPlayerInvItem.iOpt >> 16 & 0xffff) > 0)
                         iAvail = 0;
 
                 // Checked after the combine rule, so an item with any low 16 bits set is made
                 // mailable again even if it was combined.
-                if (localized.korEnchant == eKorEnchant.USE_KOR_ENCHANT)
+                if (localized.korEnchant == eKorEnchant.eUse)
                     if ((mPlayerInvItem.iOpt & 0xffff) > 0)
                         iAvail = 1;
 			}
@@ -4068,7 +4068,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         // but never the sex rule.
         int iComp = iOpt >> 16 & 0xffff;
 
-        if (localized.combine == eCombine.USE_COMBINE && iComp > 0)
+        if (localized.combine == eCombine.eUse && iComp > 0)
         {
 
             cnEvent myevent = new cnEvent(1, 0);

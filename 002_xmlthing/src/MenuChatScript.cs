@@ -71,7 +71,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		
 		bShow = false;
 
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			InitLargeChatEmoteList();
 		}
 		else{
@@ -80,7 +80,7 @@ public partial class MenuChatScript : MonoBehaviour {
 
 		StartCoroutine(AnimateEmoteMenu(0.4f,true));
 
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			InitLargeChatStyle();
 		}
 	}
@@ -247,7 +247,7 @@ public partial class MenuChatScript : MonoBehaviour {
 			}
 
 			EmoteMenuRect.width = 155;
-			if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+			if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 				EmoteMenuRect.width += 19;
 			}
 
@@ -288,7 +288,7 @@ public partial class MenuChatScript : MonoBehaviour {
 
 			Rect EmoteMenuRect = EmoteMenuPos;
 			GUI.depth = 9;
-			if( localized.chatWindowStyle==eChatWindowStyle.EWS_Medium ){
+			if( localized.chatWindowStyle==eChatWindowStyle.eSmall ){
 				if (ShowMenuChat)
 				{
 					DoMenuChat();
@@ -372,7 +372,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					if (anim.iVehicle > 0)
 						vehicleButtonString = "HOP OFF VEHICLE";
 					
-					if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+					if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 						if( ShowMenuChat || ShowEmotes ){
 							// In the large style, while a menu is open and idle, the vehicle
 							// control is drawn as a plain label. This keeps clicks on an
@@ -403,7 +403,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					}
 					
 					
-					if( localized.chatWindowStyle==eChatWindowStyle.EWS_Medium ){
+					if( localized.chatWindowStyle==eChatWindowStyle.eSmall ){
 						GUI.enabled = bEnabled;
 						if (bHold == true)
 						{
@@ -438,7 +438,7 @@ public partial class MenuChatScript : MonoBehaviour {
 				
 				// In the large style the menus are drawn after EndGroup, in screen space, so they
 				// are not clipped by the emote group rect.
-				if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+				if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 					if (ShowMenuChat)
 					{
 						DoMenuChat();
@@ -547,7 +547,7 @@ public partial class MenuChatScript : MonoBehaviour {
 			int menuNum = 1;
 			float chatWidth = 0;
 		
-			if( localized.chatWindowStyle==eChatWindowStyle.EWS_Medium ){
+			if( localized.chatWindowStyle==eChatWindowStyle.eSmall ){
 				// In the medium style, level is the depth of the parent, so level 1 draws the
 				// third column and takes Level2ListSize. Level 0 takes Level1ListSize and the root
 				// takes Level0ListSize.
@@ -600,7 +600,7 @@ public partial class MenuChatScript : MonoBehaviour {
 
 						if (isChild == true)
 						{
-							if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+							if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 								if( level < 1 ){
 									buttonStyle = GUI.skin.GetStyle("ChatButton");
 									buttonStyle = item.Opened ? GUI.skin.GetStyle("ChatLock2") : buttonStyle;
@@ -644,7 +644,7 @@ public partial class MenuChatScript : MonoBehaviour {
 							if( level < 0 ){
 								menuItemOpened = item.Opened;
 
-								if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+								if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 									if( ShowEmotes && mciIndex < emoteIcon.Length+1 ){
 										chatStr = "    "+chatStr;
 									}
@@ -714,7 +714,7 @@ public partial class MenuChatScript : MonoBehaviour {
 							menuNum++; //to keep track of the current menu number
 							
 
-							if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+							if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 
 								if( level<0 && ShowEmotes && mciIndex < emoteIcon.Length && null!=emoteIcon[mciIndex] ){
 									// Icons sit in the first 26 px of the row and are centred in
@@ -748,7 +748,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		int rightOffset = 0;
 		int bottomOffset = 0;
 
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			toppos = 164;
 			rightOffset = 28;
 			bottomOffset = 6;
@@ -840,7 +840,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		float MChatGUIPosStart;
 		float MChatGUIPosEnd;
 		
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			if (ShowMenuChat)
 			{
 				MChatGUIPosStart = mVisible ? 0 : 40;
@@ -949,7 +949,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		float MChatGUIPosStart;
 		float MChatGUIPosEnd;
 		
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			if (ShowMenuChat)
 			{
 				// Level 1 slides in from behind the root column. In the large style it ends 60 px
@@ -1021,7 +1021,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		float MChatGUIPosStart;
 		float MChatGUIPosEnd;
 		
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			if (ShowMenuChat)
 			{
 				MChatGUIPosStart = mVisible ? 60 : 60+Level0ListSize.x+Level1ListSize.x;

@@ -198,7 +198,7 @@ public class NanoMachineScript : MonoBehaviour
 			strFMRatio[0] = string.Format("{0} / {1}", ownstatus.iFusionMatter, create_element.m_iReqBlob_NanoCreate);
 			// Under the old level setting, any active mission of type 2 shows the creation cost as
 			// fully met, whatever fusion matter the player holds.
-			if (localized.LevelExpansion == eLevelExpansion.OLD_LEVEL) 
+			if (localized.LevelExpansion == eLevelExpansion.eNone) 
 			{
 				GameObject manager = GlobalManager.GetManager((int)CN_MANAGER_ID.MISSION_MANAGER);
 				cnMissionManager missionmanager = manager.GetComponent(typeof(cnMissionManager)) as cnMissionManager;

@@ -1776,7 +1776,7 @@ public class NpcIconMode : MonoBehaviour
     void DoPcWindow()
     {
         Rect WinRect;
-        if( localized.local == eLocal.KOR )
+        if( localized.local == eLocal.KOREA )
         {
             WinRect = new Rect(0, 0, 242, 339);
         }

@@ -113,7 +113,7 @@ public class OCSlotEntity
             // Example: opt 0x00050000 gives ID 5, used only when combine is on; otherwise the
             // table ID is used.
             int ID = (itemHead.iItemOpt >> 16) & 0xffff;
-            if ((localized.combine == eCombine.on) && ID > 0)
+            if ((localized.combine == eCombine.eUse) && ID > 0)
             {
             }
             else

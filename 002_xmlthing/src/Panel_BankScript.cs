@@ -130,7 +130,7 @@ public partial class Panel_BankScript : MonoBehaviour {
 
 						bool useremain = true;
 						//은행반반
-						if (localized.bankhalf == eBankHalf.Use && bHalf && ctr > 100)
+						if (localized.bankhalf == eBankHalf.eBankHalfOn && bHalf && ctr > 100)
 						{
 							useremain = false;
 							g = mInventoryManagerScript.redItemBox;
@@ -166,13 +166,13 @@ public partial class Panel_BankScript : MonoBehaviour {
 								// The upper 16 bits of iOpt hold the combine key, and a nonzero
 								// key shows the combine badge.
 								nkey = (short)(bankItem.iOpt >> 16 & 0xFFFF);
-								if (localized.combine == eCombine.Use
+								if (localized.combine == eCombine.eUse
 									&& nkey > 0)
 								{
 									Rect rectcombi = new Rect(X * 67 + 36, Y * 67 + 36, 26, 26);
 									GUI.Label(rectcombi, "", "combi");
 								}
-								if (localized.korEnchant == eKorEnchant.Use
+								if (localized.korEnchant == eKorEnchant.eUse
 									&& (bankItem.iOpt & 0xFFFF) > 1)
 								{
 									// The lower 16 bits hold the enhancement level plus one. For
@@ -205,13 +205,13 @@ public partial class Panel_BankScript : MonoBehaviour {
 							{
 								short nkey = 0;
 								nkey = (short)(bankItem.iOpt >> 16 & 0xFFFF);
-								if (localized.combine == eCombine.Use
+								if (localized.combine == eCombine.eUse
 									&& nkey > 0)
 								{
 									Rect rectcombi = new Rect(X * 67 + 36, Y * 67 + 36, 26, 26);
 									GUI.Label(rectcombi, "", "combi");
 								}
-								if (localized.korEnchant == eKorEnchant.Use
+								if (localized.korEnchant == eKorEnchant.eUse
 									&& (bankItem.iOpt & 0xFFFF) > 1)
 								{
 									int nCuenchLevle = 0;
@@ -242,7 +242,7 @@ public partial class Panel_BankScript : MonoBehaviour {
 						GUIStyle g = mInventoryManagerScript.FFGuiSkin.button;
 						bool useremain = true;
 						//은행반반
-						if (localized.bankhalf == eBankHalf.Use && bHalf && ctr > 100)
+						if (localized.bankhalf == eBankHalf.eBankHalfOn && bHalf && ctr > 100)
 						{
 							useremain = false;
 							g = mInventoryManagerScript.redItemBox;

@@ -1072,12 +1072,12 @@ public class Panel_EmailList : MonoBehaviour
                                     // low 16 bits hold the enchant level plus one, so a value of 3
                                     // displays as "+2".
                                     short iSlot = (short)((ii.iOpt >> 16) & 0xffff);
-                                    if (localized.combine == eCombine.ENABLED && iSlot > 0)
+                                    if (localized.combine == eCombine.eUse && iSlot > 0)
                                     {
                                         GUI.Label(new Rect(rectItemBox.x + (rectItemBox.width * i) + 36, rectItemBox.y + 36, 26, 26), "", "combi");
                                     }
 								
-									if(localized.korEnchant == eKorEnchant.ENABLED && (ii.iOpt & 0xffff) > 1 )
+									if(localized.korEnchant == eKorEnchant.eUse && (ii.iOpt & 0xffff) > 1 )
 									{
 										int intbuf = ii.iOpt & 0xffff;
 										intbuf--;
@@ -1097,12 +1097,12 @@ public class Panel_EmailList : MonoBehaviour
                                 if ((int)ii.ItemType < (int)InventoryManagerScript.sItemType.eItemType_Equipment)
                                 {
                                     short iSlot = (short)((ii.iOpt >> 16) & 0xffff);
-                                    if (localized.combine == eCombine.ENABLED && iSlot > 0)
+                                    if (localized.combine == eCombine.eUse && iSlot > 0)
                                     {
                                         GUI.Label(new Rect(rectItemBox.x + (rectItemBox.width * i) + 36, rectItemBox.y + 36, 26, 26), "", "combi");
                                     }
 								
-									if(localized.korEnchant == eKorEnchant.ENABLED && (ii.iOpt & 0xffff) > 1 )
+									if(localized.korEnchant == eKorEnchant.eUse && (ii.iOpt & 0xffff) > 1 )
 									{
 										int intbuf = ii.iOpt & 0xffff;
 										intbuf--;

@@ -113,14 +113,14 @@ public partial class Panel_Equip : MonoBehaviour
 			// level. For example, iOpt = 0x00020004 gives a combine count of 2 and a low half of
 			// 4.
 			short _combNum1 = (short)((PII.iOpt >>16) & 0xFFFF);
-			if (localized.combine == eCombine.use && _combNum1 > 0)
+			if (localized.combine == eCombine.eUse && _combNum1 > 0)
 			{
 				Rect rectCi = new Rect(rect.x + 36, rect.y + 36, 26, 26);
 				GUI.Label(rectCi, "", Combi);
 			}
 			// The low half counts from 1 for an unenchanted item, so only values above 1 are
 			// drawn, as the value minus one. A low half of 4 shows "+3".
-			if (localized.korEnchant == eKorEnchant.use && (PII.iOpt & 0xFFFF) > 1)
+			if (localized.korEnchant == eKorEnchant.eUse && (PII.iOpt & 0xFFFF) > 1)
 			{
 				int iCount = (PII.iOpt & 0xFFFF);
 				iCount--;
@@ -282,13 +282,13 @@ public partial class Panel_Equip : MonoBehaviour
                     if ((int)PII.ItemType < 4)
                     {
                         short _combNum1 = (short)((PII.iOpt >> 16) & 0xFFFF);
-                        if (localized.combine == eCombine.use && _combNum1 > 0)
+                        if (localized.combine == eCombine.eUse && _combNum1 > 0)
                         {
                             Rect rectCi = new Rect(36, i * 62 + 36, 26, 26);
                             GUI.Label(rectCi, "", Combi);
 
                         }
-                        if (localized.korEnchant == eKorEnchant.use && (PII.iOpt & 0xFFFF) > 1)
+                        if (localized.korEnchant == eKorEnchant.eUse && (PII.iOpt & 0xFFFF) > 1)
                         {
                             int iCount = (PII.iOpt & 0xFFFF);
                             iCount--;
@@ -310,12 +310,12 @@ public partial class Panel_Equip : MonoBehaviour
                     if ((int)PII.ItemType < 4)
                     {
                         short _combNum1 = (short)((PII.iOpt >> 16) & 0xFFFF);
-                        if (localized.combine == eCombine.use && _combNum1 > 0)
+                        if (localized.combine == eCombine.eUse && _combNum1 > 0)
                         {
                             Rect rectCi = new Rect(36, i * 62 + 36, 26, 26);
                             GUI.Label(rectCi, "", Combi);
                         }
-                        if (localized.korEnchant == eKorEnchant.use && (PII.iOpt & 0xFFFF) > 1)
+                        if (localized.korEnchant == eKorEnchant.eUse && (PII.iOpt & 0xFFFF) > 1)
                         {
                             int iCount = (PII.iOpt & 0xFFFF);
                             iCount--;
@@ -476,7 +476,7 @@ public partial class Panel_Equip : MonoBehaviour
 		}
 		Color c2 = new Color(1, 1, 1);
 		GUI.backgroundColor = c2;
-		if(localized.quickSlot == eQuickSlot.use ) {
+		if(localized.quickSlot == eQuickSlot.eQuick ) {
 			// The inactive panel is drawn first and disabled, then the active one is drawn
 			// enabled. Setting GUI.enabled to true here overrides any earlier disables from
 			// popups, help or animation for the active panel.

@@ -232,7 +232,7 @@ public class Panel_NewEmail : MonoBehaviour {
                         // shown only when it is positive and the locale uses bulk purchase.
                         if ((iOptCMB = (short)(PII.iOpt >> 16 & 0xFFFF)) > 0)
                         {
-                            if (localized.combine == eCombine.eBulkPurchase)
+                            if (localized.combine == eCombine.eUse)
                             {
                                 Rect combi = new Rect(
                                 rectItemBoxNew.x + rectItemBoxNew.width * index + 36,
@@ -244,7 +244,7 @@ public class Panel_NewEmail : MonoBehaviour {
                             }
                         }
 
-                        if (localized.korEnchant == eKorEnchant.YES)
+                        if (localized.korEnchant == eKorEnchant.eUse)
                         {
                             // The lower 16 bits of iOpt hold the enchant value, displayed one
                             // lower. Example: low bits 3 shows "+2"; a value of 1 or less shows
@@ -295,7 +295,7 @@ public class Panel_NewEmail : MonoBehaviour {
                         short iOptCMB;
                         if ((iOptCMB = (short)(PII.iOpt >> 16 & 0xFFFF)) > 0)
                         {
-                            if (localized.combine == eCombine.eBulkPurchase)
+                            if (localized.combine == eCombine.eUse)
                             {
                                 Rect combi = new Rect(
                                 rectItemBoxNew.x + rectItemBoxNew.width * index + 36,
@@ -307,7 +307,7 @@ public class Panel_NewEmail : MonoBehaviour {
                             }
                         }
 
-                        if (localized.korEnchant == eKorEnchant.YES)
+                        if (localized.korEnchant == eKorEnchant.eUse)
                         {
                             if ((PII.iOpt & 0xFFFF) > 1)
                             {

@@ -169,7 +169,7 @@ public partial class Panel_PCStuffScript : MonoBehaviour
         // 0x5f5e100 is 100,000,000, the place value of the leftmost of nine digits, so each
         // counter shows a fixed width with leading zeros. Example: 1234 shows as 000001234.
         int divisor = 0x5f5e100;
-        if(localized.newInv == eNewInv.Old)
+        if(localized.newInv == eNewInv.eNone)
         {
             GUI.DrawTexture(rectTaros, mInventoryManagerScript.TarosBack);
             remaining = mInventoryManagerScript.ownstatus.iTaros;
@@ -224,7 +224,7 @@ public partial class Panel_PCStuffScript : MonoBehaviour
             // The close callback is not called here. DoUpdate runs it later, outside the GUI pass.
             bClose = true;
         }
-        if(localized.korEnchant == eKorEnchant.Old)
+        if(localized.korEnchant == eKorEnchant.eUse)
         {
             mInventoryManagerScript.DragButton(hammerBut.pos, new GUIContent(""), hammerBut.style, null, false, true, InventoryManagerScript.sItemType.eItemType_Hammer);
         }
@@ -373,7 +373,7 @@ public partial class Panel_PCStuffScript : MonoBehaviour
                         // The high 16 bits of iOpt hold the combination bonus. As a signed short,
                         // values of 0x8000 and above are negative and show no badge.
                         short iBonus = (short)((I.iOpt >> 16) & 0xffff);
-                        if (localized.combine == eCombine.Old && iBonus > 0)
+                        if (localized.combine == eCombine.eUse && iBonus > 0)
                         {
                             Rect combiLabelRect = new Rect((x * (SlotBoxSize + 2)) + 36, (y * (SlotBoxSize + 2)) + 36, 26, 26);
                             GUI.Label(combiLabelRect, "", "combi");
@@ -381,7 +381,7 @@ public partial class Panel_PCStuffScript : MonoBehaviour
 
                         // The low 16 bits of iOpt are the enchant level plus one, so a stored 1
                         // means no enchant and 3 shows "+2".
-                        if (localized.korEnchant == eKorEnchant.Old && (I.iOpt & 0xffff) > 1)
+                        if (localized.korEnchant == eKorEnchant.eUse && (I.iOpt & 0xffff) > 1)
                         {
                             int iEnchantLevel = I.iOpt & 0xffff;
                             iEnchantLevel--;
@@ -407,13 +407,13 @@ public partial class Panel_PCStuffScript : MonoBehaviour
                     if (I.ItemType < InventoryManagerScript.sItemType.eItemType_Hammer)
                     {
                         short iBonus = (short)((I.iOpt >> 16) & 0xffff);
-                        if (localized.combine == eCombine.Old && iBonus > 0)
+                        if (localized.combine == eCombine.eUse && iBonus > 0)
                         {
                             Rect combiLabelRect = new Rect((x * (SlotBoxSize + 2)) + 36, (y * (SlotBoxSize + 2)) + 36, 26, 26);
                             GUI.Label(combiLabelRect, "", "combi");
                         }
 
-                        if (localized.korEnchant == eKorEnchant.Old && (I.iOpt & 0xffff) > 1)
+                        if (localized.korEnchant == eKorEnchant.eUse && (I.iOpt & 0xffff) > 1)
                         {
                             int iEnchantLevel = I.iOpt & 0xffff;
                             iEnchantLevel--;

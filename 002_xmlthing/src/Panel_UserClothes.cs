@@ -756,7 +756,7 @@ public class Panel_UserClothes : MonoBehaviour {
 	{
         Color oldColor = GUI.color;
 
-		if(localized.newInv == eNewInv.On)
+		if(localized.newInv == eNewInv.eUse)
 		{
 			GUI.BeginGroup( rectUserInfo, infoStyle );
 			
@@ -829,7 +829,7 @@ public class Panel_UserClothes : MonoBehaviour {
 
 			GUI.EndGroup();
 		}
-		else if(localized.newInv == eNewInv.Off)
+		else if(localized.newInv == eNewInv.eNone)
 		{
 			GUI.BeginGroup( rectUserInfo2, infoStyle );
 

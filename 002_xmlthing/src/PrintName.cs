@@ -207,7 +207,7 @@ public partial class PrintName : MonoBehaviour{
 
         // HP is recorded and the bar switched on only when the experience bar type is set to HP;
         // otherwise the call is ignored.
-        if(localized.expBartype==eExpBar.HP_BAR){
+        if(localized.expBartype==eExpBar.eBarType){
             iHP = hp;
             bDrawHP = true;
         }

@@ -158,7 +158,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iJalvelorName = 0;
 
-		if (localized.xcomPos == eXcomPos.eXcomPos_KOREA)
+		if (localized.xcomPos == eXcomPos.eInJalvelor)
 		{
 			Logger.Log("localized.local == eLocal.KOREA");
 			myevent = new cnEvent((int)NovaEventType.eEvent_Island, (int)NovaEventTypeForIsland.eIsland_GetJalvelorName);

@@ -16,21 +16,21 @@ public class SkinFont : MonoBehaviour
     private void SetSkinFont()
     {
         // English keeps the base fonts, so only other languages load replacements.
-        if (localized.local != eLocal.ENG)
+        if (localized.local != eLocal.US)
            LoadFont();
 
         localized.bIsFontLoad = true;
 
         switch (localized.local)
         {
-            case eLocal.ENG:
+            case eLocal.US:
                 Logger.Log("English Skin");
                 // For English the selection is the base font array itself, not a copy.
                 m_pSelFont = m_pFont;
                 break;
             case eLocal.JPN:
                 break;
-            case eLocal.GER:
+            case eLocal.GERMAN:
                 break;
             case eLocal.FRS:
                 break;
@@ -38,7 +38,7 @@ public class SkinFont : MonoBehaviour
                 break;
             case eLocal.SPN:
                 break;
-			case eLocal.KOR:
+			case eLocal.KOREA:
 				Logger.Log("Korean Skin");
 				break;
         }

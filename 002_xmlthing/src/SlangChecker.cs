@@ -74,7 +74,7 @@ public class SlangChecker : MonoBehaviour
     public void InitLanguage()
     {
         // Korean ignores both '.' and space inside words; other locales ignore only '.'.
-        if (localized.local == eLocal.kr)
+        if (localized.local == eLocal.KOREA)
         {
             iSkipCharacter = 2;
             pSkipCharacters = new ushort[2];
@@ -486,7 +486,7 @@ public class SlangChecker : MonoBehaviour
         if ('0' <= ch && '9' >= ch)
             return true;
 
-        if (localized.local == eLocal.kr && '가' <= ch && '힣' >= ch)
+        if (localized.local == eLocal.KOREA && '가' <= ch && '힣' >= ch)
             return true;
 
         return false;

@@ -27,7 +27,7 @@ public class TableContainer : MonoBehaviour
 		Logger.Log("Load xdt files....");
 		// Outside Loc_ko, the US table set is also loaded (suffix attachStr[0]) so nano names can
 		// come from it.
-		if( localized.local != eLocal.Loc_ko)
+		if( localized.local != eLocal.KOREA)
 		{
 			if(m_pUsTabless == null )
 			{
@@ -122,7 +122,7 @@ public class TableContainer : MonoBehaviour
 	
 		// Loc_ko reads names from its own default set; other locales read the US set, which
 		// LoadAssets loads only for them.
-		if( localized.local == eLocal.Loc_ko )
+		if( localized.local == eLocal.KOREA )
 		{
 			myevent[0] = m_pDefaultTables.m_pNanoTable.m_pNanoStringData[nIndex].m_strName;
 		}
@@ -143,7 +143,7 @@ public class TableContainer : MonoBehaviour
 	/// </summary>
 	public void ReceiveText(cnEvent myevent)
 	{
-		if(localized.local != eLocal.Loc_ko)
+		if(localized.local != eLocal.KOREA)
 		{
 			myevent[0] = m_pGUITable.m_pGUILanguageTable.GetStr((string)myevent[0]);			
 		}

@@ -237,7 +237,7 @@ public partial class UnequipPopup : BagicPopup
 				// values of 0x8000 and above negative, so they fail the > 0 test. For example,
 				// iOpt 0x00030002 gives a count of 3.
 				int combiniteItemsCount = (short)((mClickItem.iOpt >> 16) & 0xFFFF);
-				if (localized.combine == eCombine.exist)
+				if (localized.combine == eCombine.eUse)
 				{
 					if (combiniteItemsCount > 0)
 					{
@@ -248,7 +248,7 @@ public partial class UnequipPopup : BagicPopup
 						Logger.Log("Combined item 2 CreateType is " + mClickItem.serialNumber.CreateType.ToString());
 					}
 				}
-				if (localized.korEnchant == eKorEnchant.exist)
+				if (localized.korEnchant == eKorEnchant.eUse)
 				{
 					// The lower 16 bits hold the enchant value, and the label shows it minus one.
 					// For example, 0x00030002 gives 2 and draws "+1". A value of 0 or 1 draws no

@@ -93,14 +93,14 @@ public class UserContainer : MonoBehaviour
 
     public static Texture GetMainSpec()
     {
-        if (localized.specRamp == eSpecRamp.UK_US)
+        if (localized.specRamp == eSpecRamp.eNone)
             return ms_userContainer.m_pMainSpec;
         return ms_userContainer.m_pNotMainSpec;
     }
 
     public static Texture GetSubSpec()
     {
-        if (localized.specRamp == eSpecRamp.UK_US)
+        if (localized.specRamp == eSpecRamp.eNone)
             return ms_userContainer.m_pSubSpec;
         return ms_userContainer.m_pNotSubSpec;
     }

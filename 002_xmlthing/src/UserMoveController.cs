@@ -826,7 +826,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 		
 		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
 		CoordUtil.ServerToClient(ref move.iVX, ref move.iVY, ref move.iVZ, out zipvectorTo);
-        if (localized.local == eLocal.JP && move.iCliTime % 1000 == 1)
+        if (localized.local == eLocal.JPN && move.iCliTime % 1000 == 1)
         {
             fVelocityZ = CoordUtil.Distance_SToC(move.iSpeed);
             transform.position = pos;

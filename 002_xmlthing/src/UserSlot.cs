@@ -458,7 +458,7 @@ public class UserSlot : MonoBehaviour
             {
                 // Equipping into slot 0 resets main-weapon overheat and slot 7 resets sub-weapon
                 // overheat, so a newly held weapon starts cool.
-                if (localized.WpnOverheat == eWpnOverheat.Enable)
+                if (localized.WpnOverheat == eWpnOverheat.eUse)
                 {
                     if (item.iToSlotNum == 0)
                     {
@@ -583,7 +583,7 @@ public class UserSlot : MonoBehaviour
                     // With combine enabled and a second ID present, gender and mentor come from
                     // that item's table entry, while level and starter-zone rules come from the
                     // slot item itself. The mentor check here accepts only MENTOR_NONE.
-                    if(localized.combine == eCombine.Enable && tempitemcode>0)
+                    if(localized.combine == eCombine.eUse && tempitemcode>0)
                     {
                         recEvent = new cnEvent(1, 1);
                         recEvent[0] = type;

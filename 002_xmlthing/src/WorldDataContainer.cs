@@ -57,7 +57,7 @@ public class WorldDataContainer : MonoBehaviour {
 			WorldNameData = (WorldNameScript)AssetLoader.Load("worldname" + localized.attachStr[(int)localized.local]  + ".asset", typeof(WorldNameScript));
 			// For other locales, a map from base zone names to localized ones is built too, and it
 			// is built only when WorldNameData is first loaded.
-			if( localized.local != eLocal.Loc_ko )
+			if( localized.local != eLocal.KOREA )
 			{
 				MakeLocalZoneName();
 			}
@@ -300,7 +300,7 @@ public class WorldDataContainer : MonoBehaviour {
 	//-----------------------------------------------------------------
 	public static string GetLocalZoneName(string zoneName)
 	{
-		if ( localized.local == eLocal.Loc_ko )
+		if ( localized.local == eLocal.KOREA )
 		{
 			return zoneName;
 		}

@@ -149,7 +149,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(avstatus.iEquipAttri[0] > 0)
 		{
 			pMainWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[0]);
-			if(localized.weapon == eJobMatchedWeapon.Enable)
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
 	            // 공격속도 개선 전직무기 
 	            if (IsMatchJob(pMainWpnItem))
@@ -172,7 +172,7 @@ public class cnAvatarAttack : MonoBehaviour
 			
 			Logger.Log("Main Weapon Delay time : " + GameCondition.GetCoolTimeMax(0) + "  SubWeapon Delay time :" + handmaindelay);
 			
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
 				pMainWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pMainWpnItem.m_iTargetMode);
 				
@@ -187,7 +187,7 @@ public class cnAvatarAttack : MonoBehaviour
 		{
 			pSubWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[7]);
 			
-			if(localized.weapon == eJobMatchedWeapon.Enable)
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
 	            // 공격속도 개선 전직무기 
 	            if (IsMatchJob(pSubWpnItem))
@@ -205,7 +205,7 @@ public class cnAvatarAttack : MonoBehaviour
 	        }
 			
 			GameCondition.SetCoolTimeMax(1, handsubdelay);
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
 				pSubWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pSubWpnItem.m_iTargetMode);
 				GameCondition.SetCoolTimeMax(18, pSubWpnOveheatTemp.m_iCoolTime*0.1f);
@@ -230,7 +230,7 @@ public class cnAvatarAttack : MonoBehaviour
 			// attack is not held back.
 			GameCondition.SetCoolTime(0, Time.time-handmaindelay);
 			GameCondition.SetCoolTime(1, Time.time-handsubdelay);
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
 				// The overheat rows are replaced only in this branch. A pure swap keeps the old
 				// ones.
@@ -254,7 +254,7 @@ public class cnAvatarAttack : MonoBehaviour
 		// This clears the lock set by WeaponChange. Until EquipItems runs again, AttackTarget and
 		// AttackTargetUserSkill refuse to fire.
 		bChangeWpn = false;
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			// iWeaponSwitched is set in WeaponChange. 1 means both slots were full, so the heat
 			// values swap. 2 means only slot 0 held a weapon, so its heat moves to the sub. 3
@@ -472,7 +472,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		if(!GameFrame.IsReadyForPlay()) return;
 		
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			if(pMainWpnOverheat != null)
 			{
@@ -830,7 +830,7 @@ public class cnAvatarAttack : MonoBehaviour
 		}
 
 		//▶유저스킬 타켓 찾기
-		if(localized.skilltarget == eSkillTarget.Enable)
+		if(localized.skilltarget == eSkillTarget.eView)
 			SearchNanoSkillTarget();
 
 		UpdateTargetUI(user,npc, bCheckAttackTarget);
@@ -906,7 +906,7 @@ public class cnAvatarAttack : MonoBehaviour
 
 			// Attacks are blocked once main weapon heat reaches m_iOverheatMax, unless overheat is
 			// disabled or there is no overheat row.
-			if(localized.WpnOverheat == eWpnOverheat.Disable || pMainWpnOverheat == null || fMainWpnOverheat < pMainWpnOverheat.m_iOverheatMax)
+			if(localized.WpnOverheat == eWpnOverheat.eNone || pMainWpnOverheat == null || fMainWpnOverheat < pMainWpnOverheat.m_iOverheatMax)
 			{
 				if(pmoveanim.iVehicle > 0)
 				{
@@ -1134,7 +1134,7 @@ public class cnAvatarAttack : MonoBehaviour
 				ItemPak.iToSlotNum = toslot;
 				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)ePACKET_ID.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
 				
-				if(localized.WpnOverheat == eWpnOverheat.Enable)
+				if(localized.WpnOverheat == eWpnOverheat.eUse)
 				{
 					// The slot contents are read right after sending the move request, so they
 					// describe the slots before the server applies it.
@@ -1442,7 +1442,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if (GameCondition.IsCallCoolTime(0))
 			return;
 		
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			// Each shot restarts overheat cooldown 17 and adds m_iOverheatUse heat, reduced to 75%
 			// for a class-matched weapon: 10 becomes 7.5.
@@ -2359,7 +2359,7 @@ public class cnAvatarAttack : MonoBehaviour
 	/// </summary>
 	public void CheckHit(Color scol)
 	{
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			if(pMainWpnOverheat != null)
 			{

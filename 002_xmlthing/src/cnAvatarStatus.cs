@@ -287,7 +287,7 @@ public class cnAvatarStatus : MonoBehaviour
         for (int i = 0; i < 12; i++)
         {
             // 신규 의상일 때는 OPT값을 해당 부위의 MESH값으로 이용한다
-            if (localized.combine == eCombine.LIFE33 && ((data.ItemEquip[i].iOpt >> 16) & 0xFFFF) > 0)
+            if (localized.combine == eCombine.eUse && ((data.ItemEquip[i].iOpt >> 16) & 0xFFFF) > 0)
             {
                 // Under LIFE33, a non-zero upper 16 bits of iOpt replaces the item id as the
                 // visible mesh id. For example, iOpt 0x00050003 gives (0x00050003 >> 16) & 0xFFFF
@@ -335,7 +335,7 @@ public class cnAvatarStatus : MonoBehaviour
         for (int i = 0; i < 12; i++)
         {
             // 장착한 아이템 정보
-            if (localized.combine == eCombine.LIFE33 && ((data.aEquip[i].iOpt >> 16) & 0xFFFF) > 0)
+            if (localized.combine == eCombine.eUse && ((data.aEquip[i].iOpt >> 16) & 0xFFFF) > 0)
             {
                 // Same mesh override rule as in SetAppearanceData. Both arrays must be filled the
                 // same way, or the look and stats drift apart.
@@ -534,7 +534,7 @@ public class cnAvatarStatus : MonoBehaviour
     public IEnumerator SetLook()
     {
         cnAvatarAttack attack = GetComponent(typeof(cnAvatarAttack)) as cnAvatarAttack;
-        if (localized.WpnOverheat == eWpnOverheat.OVERHEAT && attack != null)
+        if (localized.WpnOverheat == eWpnOverheat.eUse && attack != null)
         {
             attack.ClearColor();
         }
@@ -1755,7 +1755,7 @@ public class cnAvatarStatus : MonoBehaviour
     {
         // Same LIFE33 override: iEquipSlot takes the mesh id from the upper 16 bits of iOpt when
         // non-zero, and iEquipAttri keeps iID.
-        if (localized.combine == eCombine.LIFE33 && ((itemBase.iOpt >> 16) & 0xFFFF) > 0)
+        if (localized.combine == eCombine.eUse && ((itemBase.iOpt >> 16) & 0xFFFF) > 0)
         {
             iEquipSlot[iEquipSlotNum] = (int)((itemBase.iOpt >> 16) & 0xFFFF);
         }
@@ -1811,7 +1811,7 @@ public class cnAvatarStatus : MonoBehaviour
         {
             // The override is computed again here, so the coroutine gets the same id that was just
             // stored in iEquipSlot.
-            if (localized.combine == eCombine.LIFE33 && ((itemBase.iOpt >> 16) & 0xFFFF) > 0)
+            if (localized.combine == eCombine.eUse && ((itemBase.iOpt >> 16) & 0xFFFF) > 0)
             {
                 StartCoroutine(EquipItem(iModelPart, (int)((itemBase.iOpt >> 16) & 0xFFFF)));
             }
@@ -1825,7 +1825,7 @@ public class cnAvatarStatus : MonoBehaviour
     private IEnumerator EquipItem(int iPart, int iItemID)
     {
         cnAvatarAttack attack = GetComponent(typeof(cnAvatarAttack)) as cnAvatarAttack;
-        if (localized.WpnOverheat == eWpnOverheat.OVERHEAT)
+        if (localized.WpnOverheat == eWpnOverheat.eUse)
         {
             if (attack != null)
             {

@@ -277,7 +277,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
         if(Skill == null) 
             Skill = this.GetComponent(typeof(cnOwnAvatarSkill)) as cnOwnAvatarSkill;
 		if(MoveTYPE == cnAvatarStatus.MoveType.Skill) {
-			if(localized.UserSkill==eUserSkill.HealthPack) {
+			if(localized.UserSkill==eUserSkill.eUse) {
 				Logger.Log("Skill.ForceUpdate");
 				Skill.ForceUpdate();
 			}
@@ -523,13 +523,13 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
                     bDJumpFlag = false;
                     Jump(j);
                 }
-                else if(localized.UserSkill == eUserSkill.HealthPack)
+                else if(localized.UserSkill == eUserSkill.eUse)
                 {
                     Skill.ForceUpdate();
                 }
             }
 			else if(bJumpFlag && !ani.bWater && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.AlternativeAction3) && !GameCondition.IsCoolTime((int)GameCondition.CDTYPE_GLOBAL.NVJUMP) && !cntutorialscript.IsLock(cntutorialscript.eLock.Jump)
-				&& bEnableSideJump && localized.sidejump == eSideJump.On) {
+				&& bEnableSideJump && localized.sidejump == eSideJump.eUse) {
 				
 				// 법선벡터의 내적 체크로 벽에 90도 수직으로 붙으면 점프가 불가능하도록.
 				float fDot = Vector3.Dot(transform.forward, enCol.contactPointNormal);

@@ -1105,7 +1105,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         // The shard number comes back in slot 0 of the event after it is sent. Any
                         // other locale keeps shard 0. The sbyte cast wraps values above 127.
                         int iShardNum = 0;
-                        if (localized.local == eLocal.english)
+                        if (localized.local == eLocal.US)
                         {
                             cnEvent myEvent1 = new cnEvent(2, 4, 10);
                             myEvent1[0] = 1;
@@ -1113,7 +1113,7 @@ public class cnDexterShipEventScene : MonoBehaviour
 
                             iShardNum = (int)myEvent1[0];
                         }
-                        else if (localized.local == eLocal.korean)
+                        else if (localized.local == eLocal.KOREA)
                         {
                             cnEvent myEvent1 = new cnEvent(2, 4, 2);
                             myEvent1[0] = 27;

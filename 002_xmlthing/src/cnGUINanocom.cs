@@ -478,7 +478,7 @@ public class cnGUINanocom : MonoBehaviour
 		if( FMBar == null )
 		{
 			// Normal Bar.
-			if( localized.expBartype == eExpBar.NormalExpBar )
+			if( localized.expBartype == eExpBar.eCircleType )
 			{
 				// Texture2Ds.
 				FMBar                = AssetLoader.Load("UIAssets/UI_fusionMeter/fusionmeter_regular.png", typeof(Texture)) as Texture;
@@ -645,7 +645,7 @@ public class cnGUINanocom : MonoBehaviour
 			}
 		}
 
-		if( localized.expBartype == eExpBar.NormalExpBar )
+		if( localized.expBartype == eExpBar.eCircleType )
 		{
 			FMFatigueColor = Color.white;
 			if( UserContainer.GetPlayerContainer().AreAllBoostsActive() )
@@ -1851,7 +1851,7 @@ public class cnGUINanocom : MonoBehaviour
 
 		bkRect = WindowRect;
 		
-		if( localized.expBartype == eExpBar.NormalExpBar )
+		if( localized.expBartype == eExpBar.eCircleType )
 		{
 			if(Event.current.type == UnityEngine.EventType.Repaint)
 			{
@@ -1942,7 +1942,7 @@ public class cnGUINanocom : MonoBehaviour
 			GUI.DrawTexture(WindowRect, rtNewBackImage);
 		}
 
-		if(localized.alarmtype == eAlarm.AlarmOn
+		if(localized.alarmtype == eAlarm.eMinimap
 		   && GameCondition.IsEventCondition(eCondition.eC_Combat)
 		   && cntutorialscript.IsEvent() == false)
 		{

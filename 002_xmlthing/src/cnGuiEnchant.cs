@@ -190,7 +190,7 @@ public class cnGuiEnchant : MonoBehaviour {
 					InventoryManagerScript.sItemType.eItemType_General
 				);
 
-				if (localized.combine == eCombine.POST_DECORATION) {
+				if (localized.combine == eCombine.eUse) {
 					// The high 16 bits of iOpt are cast to short, so only values from 1 to 32767
 					// show the extra icon.
 					short iMinor = (short)(PII.iOpt >> 16);
@@ -224,7 +224,7 @@ public class cnGuiEnchant : MonoBehaviour {
 					InventoryManagerScript.sItemType.eItemType_General
 				);
 
-				if (localized.combine == eCombine.POST_DECORATION) {
+				if (localized.combine == eCombine.eUse) {
 					short iMinor = (short)(PII.iOpt >> 16);
 					if (iMinor > 0) {
 						RcLabel = new Rect(64, 225, 26, 26);

@@ -342,7 +342,7 @@ public class cnGuiFirstUse : MonoBehaviour
 	private IEnumerator FirstUseSoundLoad(string name)
 	{
 		// Polls once per frame until the loader accepts first-use assets.
-		for( ; !AssetLoader.IsReadyFor( AssetLoader.Mode.FirstUseComponent ) ; ) {
+		for( ; !AssetLoader.IsReadyFor( AssetLoader.Mode.UILoad ) ; ) {
 			yield return 0;
 		}
 		AssetLoader.ResultHolder resultHolder = new AssetLoader.ResultHolder();

@@ -369,7 +369,7 @@ public class cnMainGame : MonoBehaviour {
     {
         // Polls once per frame until the music assets are ready; the HUD only receives LoadAssets
         // and the avatar after that.
-        while( !AssetLoader.IsReadyFor( AssetLoader.Mode.Music2))
+        while( !AssetLoader.IsReadyFor( AssetLoader.Mode.FreeZone))
             yield return 0; /// 게임 모드 변경과 관련 없는 이벤트이므로 yield랑 0시키기.
 
         HUD.SendMessage( "LoadAssets");
@@ -930,7 +930,7 @@ public class cnMainGame : MonoBehaviour {
 	public void CheckUpsell(cnEvent mevent)
 	{
 		// Upsell is turned off entirely for localizations that opt out.
-		if (localized.Upsell == eLocalSysInOut.Out) {
+		if (localized.Upsell == eLocalSysInOut.eLocalSysOut) {
 						return;
 				}
 

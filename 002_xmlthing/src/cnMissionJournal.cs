@@ -425,7 +425,7 @@ public class cnMissionJournal : MonoBehaviour
                 finalMission = mn.GetFinalTask().GetMe();
                 // The reward id comes from a different column depending on the level expansion
                 // setting. Keep this in step with the other two reward lookups.
-                if (localized.LevelExpansion == eLevelExpansion.PlantOf_Glow)
+                if (localized.LevelExpansion == eLevelExpansion.eUse)
                 {
                     currentReward = missionTableScript.m_pRewardData[finalMission.m_iKorSuccRewardID];
                 }
@@ -461,7 +461,7 @@ public class cnMissionJournal : MonoBehaviour
                 if (mn != null)
                 {
                     finalMission = mn.GetFinalTask().GetMe();
-                    if (localized.LevelExpansion == eLevelExpansion.PlantOf_Glow)
+                    if (localized.LevelExpansion == eLevelExpansion.eUse)
                     {
                         currentReward = missionTableScript.m_pRewardData[finalMission.m_iKorSuccRewardID];
                     }
@@ -526,7 +526,7 @@ public class cnMissionJournal : MonoBehaviour
             if (mn != null)
             {
                 finalMission = mn.GetFinalTask().GetMe();
-                if (localized.LevelExpansion == eLevelExpansion.PlantOf_Glow)
+                if (localized.LevelExpansion == eLevelExpansion.eUse)
                 {
                     currentReward = missionTableScript.m_pRewardData[finalMission.m_iKorSuccRewardID];
                 }
@@ -560,7 +560,7 @@ public class cnMissionJournal : MonoBehaviour
                 case 2: MissionName = sysMessage.m_pMessageData[7].m_szString; break;
                 case 3: MissionName = sysMessage.m_pMessageData[8].m_szString; break;
             }
-            if (localized.LevelExpansion == eLevelExpansion.PlantOf_Glow)
+            if (localized.LevelExpansion == eLevelExpansion.eUse)
             {
                 MissionDifficulty = TextManager.GetStr("Level") + " " + currentMission.m_iKorStReqLvlMin;
             }
@@ -2750,13 +2750,13 @@ public class cnMissionJournal : MonoBehaviour
             // The high 16 bits of iOpt hold the combine type. The low 16 bits hold the enchant
             // value, and the level shown is that value minus 1, so 3 shows "+2".
             short gumType = (short)((item.iOpt & 0xffff0000) >> 16);
-            if (localized.combine == eCombine.ON && gumType > 0)
+            if (localized.combine == eCombine.eUse && gumType > 0)
             {
                 Rect Rect5 = new Rect(IconRect.x + 36, IconRect.y + 36, 26, 26);
                 GUI.Label(Rect5, "", (GUIStyle)"combi");
             }
 
-            if (localized.korEnchant == eKorEnchant.ON && (item.iOpt & 0x0000ffff) > 1)
+            if (localized.korEnchant == eKorEnchant.eUse && (item.iOpt & 0x0000ffff) > 1)
             {
                 int enchantLevel = (item.iOpt & 0x0000ffff);
                 enchantLevel -= 1;

@@ -1235,31 +1235,31 @@ public class cnOptionMode : MonoBehaviour
             Rect bestQualityRect = new Rect(this.LPDownBox[1].x, this.LPDownBox[1].y + 30f, 200f, 20f);
             if (GUI.Button(bestQualityRect, TextManager.GetStr("BEST QUALITY"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.BEST);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.BestQuality);
                 this.LPDownFlag[1] = false;
             }
             Rect goodQualityRect = new Rect(this.LPDownBox[1].x, this.LPDownBox[1].y + 50f, 200f, 20f);
             if (GUI.Button(goodQualityRect, TextManager.GetStr("GOOD QUALITY"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.GOOD);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.GoodQuality);
                 this.LPDownFlag[1] = false;
             }
             Rect balancedRect = new Rect(this.LPDownBox[1].x, this.LPDownBox[1].y + 70f, 200f, 20f);
             if (GUI.Button(balancedRect, TextManager.GetStr("BALANCED"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.MEDIUM);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.Balanced);
                 this.LPDownFlag[1] = false;
             }
             Rect goodPerformanceRect = new Rect(this.LPDownBox[1].x, this.LPDownBox[1].y + 90f, 200f, 20f);
             if (GUI.Button(goodPerformanceRect, TextManager.GetStr("GOOD PERFORMANCE"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.LOW);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.GoodPerformance);
                 this.LPDownFlag[1] = false;
             }
             Rect bestPerformanceRect = new Rect(this.LPDownBox[1].x, this.LPDownBox[1].y + 110f, 200f, 20f);
             if (GUI.Button(bestPerformanceRect, TextManager.GetStr("BEST PERFORMANCE"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.LOWEST);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.BestPerformance);
                 this.LPDownFlag[1] = false;
             }
             GUI.Box(this.LPDownBox[1], cnOption.graphicOption.eDetailLevel.ToString(), this.pMenuSkin.GetStyle("pulldown"));
@@ -1277,13 +1277,13 @@ public class cnOptionMode : MonoBehaviour
             Rect allRect = new Rect(this.LPDownBox[2].x, this.LPDownBox[2].y + 30f, 200f, 20f);
             if (GUI.Button(allRect, TextManager.GetStr("All Characters"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.HIGH);
+                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.AllCharacters);
                 this.LPDownFlag[2] = false;
             }
             Rect ownRect = new Rect(this.LPDownBox[2].x, this.LPDownBox[2].y + 50f, 200f, 20f);
             if (GUI.Button(ownRect, TextManager.GetStr("Own Player Only"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.LOW);
+                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.PlayerOnly);
                 this.LPDownFlag[2] = false;
             }
             GUI.Box(this.LPDownBox[2], cnOption.graphicOption.eShadowDetail.ToString(), this.pMenuSkin.GetStyle("pulldown"));
@@ -1302,19 +1302,19 @@ public class cnOptionMode : MonoBehaviour
             Rect highRect = new Rect(this.LPDownBox[3].x, this.LPDownBox[3].y - 70f, 200f, 20f);
             if (GUI.Button(highRect, TextManager.GetStr("High"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.HIGH);
+                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.High);
                 this.LPDownFlag[3] = false;
             }
             Rect mediumRect = new Rect(this.LPDownBox[3].x, this.LPDownBox[3].y - 50f, 200f, 20f);
             if (GUI.Button(mediumRect, TextManager.GetStr("Medium"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.MEDIUM);
+                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.Medium);
                 this.LPDownFlag[3] = false;
             }
             Rect lowRect = new Rect(this.LPDownBox[3].x, this.LPDownBox[3].y - 30f, 200f, 20f);
             if (GUI.Button(lowRect, TextManager.GetStr("Low"), this.pMenuSkin.GetStyle("itemsel")))
             {
-                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.LOW);
+                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.Low);
                 this.LPDownFlag[3] = false;
             }
             GUI.Box(this.LPDownBox[3], cnOption.graphicOption.eTextureQuality.ToString(), this.pMenuSkin.GetStyle("pulldown"));
@@ -1626,31 +1626,31 @@ public class cnOptionMode : MonoBehaviour
             Rect bestQualityRect = new Rect(200f, 100f, 200f, 20f);
             if (GUI.Button(bestQualityRect, TextManager.GetStr("BEST QUALITY")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.BEST);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.BestQuality);
                 this.bSelectDetailSetting = false;
             }
             Rect goodQualityRect = new Rect(200f, 120f, 200f, 20f);
             if (GUI.Button(goodQualityRect, TextManager.GetStr("GOOD QUALITY")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.GOOD);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.GoodQuality);
                 this.bSelectDetailSetting = false;
             }
             Rect balancedRect = new Rect(200f, 140f, 200f, 20f);
             if (GUI.Button(balancedRect, TextManager.GetStr("BALANCED")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.MEDIUM);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.Balanced);
                 this.bSelectDetailSetting = false;
             }
             Rect goodPerformanceRect = new Rect(200f, 160f, 200f, 20f);
             if (GUI.Button(goodPerformanceRect, TextManager.GetStr("GOOD Performance")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.LOW);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.GoodPerformance);
                 this.bSelectDetailSetting = false;
             }
             Rect bestPerformanceRect = new Rect(200f, 180f, 200f, 20f);
             if (GUI.Button(bestPerformanceRect, TextManager.GetStr("BEST Performance")))
             {
-                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.LOWEST);
+                cnOption.graphicOption.SetDetailLevel(cnOption.DetailLevel.BestPerformance);
                 this.bSelectDetailSetting = false;
             }
             if (!this.bSelectDetailSetting)
@@ -1666,13 +1666,13 @@ public class cnOptionMode : MonoBehaviour
             Rect allRect = new Rect(240f, 375f, 200f, 20f);
             if (GUI.Button(allRect, TextManager.GetStr("All Characters")))
             {
-                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.HIGH);
+                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.AllCharacters);
                 this.bSelectShadowLevel = false;
             }
             Rect ownRect = new Rect(240f, 395f, 200f, 20f);
             if (GUI.Button(ownRect, TextManager.GetStr("Own Player Only")))
             {
-                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.LOW);
+                cnOption.graphicOption.SetShadowLevel(cnOption.ShadowDetail.PlayerOnly);
                 this.bSelectShadowLevel = false;
             }
             if (!this.bSelectShadowLevel)
@@ -1688,19 +1688,19 @@ public class cnOptionMode : MonoBehaviour
             Rect highRect = new Rect(240f, 400f, 200f, 20f);
             if (GUI.Button(highRect, TextManager.GetStr("High")))
             {
-                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.HIGH);
+                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.High);
                 this.bSelectTextureQuality = false;
             }
             Rect mediumRect = new Rect(240f, 420f, 200f, 20f);
             if (GUI.Button(mediumRect, TextManager.GetStr("Medium")))
             {
-                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.MEDIUM);
+                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.Medium);
                 this.bSelectTextureQuality = false;
             }
             Rect lowRect = new Rect(240f, 440f, 200f, 20f);
             if (GUI.Button(lowRect, TextManager.GetStr("Low")))
             {
-                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.LOW);
+                cnOption.graphicOption.SetTextureQuality(cnOption.TextureQuality.Low);
                 this.bSelectTextureQuality = false;
             }
             if (!this.bSelectTextureQuality)

@@ -297,7 +297,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         }
         else if (healthRemaining == 3 && npcMoveController.iUseSkill > 0)//npc skill-based attack
         {
-            StringTableElement skill = (StringTableElement)TableContainer.GetTableData( (int)TableContainer.eTableType.SKILL, eSTRING.NPC_SKILL, npcMoveController.iUseSkill );
+            StringTableElement skill = (StringTableElement)TableContainer.GetTableData( (int)TableContainer.TableObject.SkillTable, eSTRING.NPC_SKILL, npcMoveController.iUseSkill );
             CnGuiChat.AddEventString(6, string.Format("The {0} attack you with {1}.", npcMoveController.pStringTable.m_strName, skill.m_strName));
         }
 
@@ -609,7 +609,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
             NanoElement nanoElement;
             if (iNanoSlot[i] > 0)
             {
-                nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.eTableType.NANO, 0, iNanoSlot[i]);//skip nanoid 0
+                nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, 0, iNanoSlot[i]);//skip nanoid 0
                 avatarstatus.CurAttrib.iPower += nanoElement.m_iPower;
                 avatarstatus.CurAttrib.iAccuracy += nanoElement.m_iAccuracy;
                 avatarstatus.CurAttrib.iProtection += nanoElement.m_iProtection;
@@ -621,7 +621,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 // 2.5.
                 if (iNanoSlot[i] < csDefines.SIZEOF_NANO_BANK_SLOT && iNanoSlot[i] >= 0)
                 {
-                    SkillElement skilltable = (SkillElement)TableContainer.GetTableData((int)TableContainer.eTableType.SKILL, 0, aNanoBank[iNanoSlot[i]].iSkillID);
+                    SkillElement skilltable = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, aNanoBank[iNanoSlot[i]].iSkillID);
                     if (i == 0)
                     {
                         GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon1, skilltable.m_iCoolTime * 0.1f);
@@ -643,7 +643,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		}
 
         // The fusion matter cap follows the current level from the GROW table.
-        AvatarGrowElement ate = (AvatarGrowElement)TableContainer.GetTableData((int)TableContainer.eTableType.GROW, 1, status.iLevel);
+        AvatarGrowElement ate = (AvatarGrowElement)TableContainer.GetTableData((int)TableContainer.TableObject.AvatarTable, 1, status.iLevel);
         iMaxFusionMatter = ate.m_iReqBlob_NanoCreate;
 
 		cnAvatarAttack aa = (cnAvatarAttack)GetComponent( typeof( cnAvatarAttack ) );
@@ -819,7 +819,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         movecontroller.Jump(0);
 
         // The death fusion matter loss is applied only when the fmdrop penalty rule is active.
-        if (localized.deadPenalty == eDeathPenalty.FmDrop)
+        if (localized.deadPenalty == eDeathPenalty.eUse)
         {
             iFusionMatter = pkt.iFusionMatter;
         }
@@ -991,7 +991,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         {	
         	// While the macro-chat key is held, the number keys belong to chat and are not read as
         	// nano hotkeys.
-        	bool bMacroChat = localized.MacroChat == eMacroChat.MacroYes && Input.GetKey( localized.MacroChatKey ) == true;
+        	bool bMacroChat = localized.MacroChat == eMacroChat.eUse && Input.GetKey( localized.MacroChatKey ) == true;
 
             if( bMacroChat == false )
             {
@@ -1079,7 +1079,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 					int iStamina = aNanoBank[iNanoID].iStamina;
 					
 					NanoElement nanoElement;
-		            nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.eTableType.NANO, 0, iNanoID);
+		            nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, 0, iNanoID);
 		            iBattery = nanoElement.m_iNanoBattery1;
 					
 					
@@ -1211,7 +1211,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		if( tr == null )
 			return;
 		
-		TransportationTableScript tts = (TransportationTableScript)TableContainer.GetTable( (int)TableContainer.eTableType.TRANSPORTATION );
+		TransportationTableScript tts = (TransportationTableScript)TableContainer.GetTable( (int)TableContainer.TableObject.TransportationTable );
 
 		// The event doubles as the return channel. Slot 0 is overwritten with an int result, and
 		// -1 stays when no table row matches this NPC.
@@ -1303,11 +1303,11 @@ public class cnOwnAvatarStatus : MonoBehaviour
         Status tempStatus = GetComponent(typeof(Status)) as Status;
         tempStatus.iLevel = pkt.iPC_Level;
 
-        if (localized.LevelExpansion == eLevelExpansion.Disable)
+        if (localized.LevelExpansion == eLevelExpansion.eNone)
         {
             cnEvent e = new cnEvent((int)cnEventHost.TYPE.HOST_LOADTABLE, (int)cnEventLoadTables.TYPE.GET_DETAIL_TABLE);
             e[0] = TableContainer.TableObject.AvatarTable;
-            e[1] = AvatarTableScript.Type.INFATUATION;
+            e[1] = AvatarTableScript.Type.Grow;
             // The level is clamped to 1 to 36, and the tutorial always uses level 1. The result
             // comes back through e[0] once SendEvent returns.
             e[2] = Mathf.Min(36, (tempStatus.iLevel == 0) ? tempStatus.iLevel + 1 : tempStatus.iLevel);
@@ -1334,7 +1334,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			return;
 		}
 		aNanoBank[pkt.iNanoID].iSkillID = pkt.iSkillID;
-        SkillElement skillTable = (SkillElement)TableContainer.GetTableData((int)TableContainer.eTableType.SKILL, 0, pkt.iSkillID);
+        SkillElement skillTable = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, pkt.iSkillID);
 
         if (skillTable.m_iBatteryDrainType == (int)skillTypeOfNano.eST_W_ATTACK)
         {

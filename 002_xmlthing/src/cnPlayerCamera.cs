@@ -462,7 +462,7 @@ public class cnPlayerCamera : MonoBehaviour
                 return;
             }
 
-            if (AssetLoader.IsReadyFor(AssetLoader.Mode.World))
+            if (AssetLoader.IsReadyFor(AssetLoader.Mode.FreeZone))
             {
                 // Loads the skyboxes once, the first time the world is ready and no material is
                 // set. If either load fails, this frame's fog and tint update is skipped.

@@ -26,7 +26,7 @@ public int bsize;
 /// </summary>
 void Update()
 {
-	if(localized.MacroChat == eMacroChat.On && Input.GetKey(localized.MacroChatKey))
+	if(localized.MacroChat == eMacroChat.eUse && Input.GetKey(localized.MacroChatKey))
 		return;
 
 	// Keys 5 to 0, then keypad minus and equals, map to slots 0 to 7, and a slot with no item

@@ -435,7 +435,7 @@ internal partial class cnTrans : MonoBehaviour {
         if (!isItemUse)
         {
             cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetTableData, (int)TableData.FuncType.GetNpcTableElement);
-            cnEvent.SendEvent(tempEvent, TableContainer.TableObject.NpcTable, NpcTableScript.Type.Init, Npcstatus.iTableID);
+            cnEvent.SendEvent(tempEvent, TableContainer.TableObject.NpcTable, NpcTableScript.Type.Data, Npcstatus.iTableID);
 
             tNpc = (NpcTableElement)tempEvent[0];
 

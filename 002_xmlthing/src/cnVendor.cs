@@ -452,7 +452,7 @@ class cnVendor : MonoBehaviour
         {
             invenSlotEv = new cnEvent(1, 1);
             cnEvent.SendEvent(invenSlotEv, (int)TableData.eTableAssets.GENERAL_TABLE,
-                                (int)GeneralItemTableScript.Type.ITEM_GENERAL, iItemID);
+                                (int)GeneralItemTableScript.Type.Data, iItemID);
             GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
 
             // General-table type 2 goes through the battery/general request instead of the
@@ -536,7 +536,7 @@ class cnVendor : MonoBehaviour
 
         invenSlotEv = new cnEvent(1, 1);
         cnEvent.SendEvent(invenSlotEv, TableContainer.TableObject.GeneralItemTable,
-                            GeneralItemTableScript.Type.ITEM_GENERAL, iItemID);
+                            GeneralItemTableScript.Type.Data, iItemID);
         GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
         if (item != null)
         {
@@ -660,7 +660,7 @@ class cnVendor : MonoBehaviour
             {
                 cnEvent tableInvenEv = new cnEvent(1, 1);
                 cnEvent.SendEvent(tableInvenEv, AvatarUtil.ItemTypeToTableType(iItemType),
-                                GeneralItemTableScript.Type.ITEM_GENERAL, iItemID);
+                                GeneralItemTableScript.Type.Data, iItemID);
                 GeneralItemElement item = (GeneralItemElement)tableInvenEv[0];
                 iSell = item.m_iSellAble;
             }
@@ -668,7 +668,7 @@ class cnVendor : MonoBehaviour
             {
                 cnEvent tableInvenEv = new cnEvent(1, 1);
                 cnEvent.SendEvent(tableInvenEv, AvatarUtil.ItemTypeToTableType(iItemType),
-                                EquipmentItemTableScript.Type.ITEM_EQUIP, iItemID);
+                                EquipmentItemTableScript.Type.Data, iItemID);
                 ItemElement item = (ItemElement)tableInvenEv[0];
                 iSell = item.m_iSellAble;
 

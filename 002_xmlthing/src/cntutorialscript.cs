@@ -717,14 +717,14 @@ public partial class cntutorialscript : MonoBehaviour {
 				//Shard 선택
 				int iShardNum = 0;
 				// Shard choice depends on the client's locale; any other locale sends shard 0.
-				if(localized.local == eLocal.english)
+				if(localized.local == eLocal.US)
 				{
 					cnEvent myevent = new cnEvent((int)eSubProsType.CNLOCALIZED,(int)eLocalizeMessage.SET_SHARD_NUMBER, 10);
 					myevent[0] = 1;
 					cnEvent.SendEvent(myevent);
 					iShardNum = (int) myevent[0];
 				}
-				else if(localized.local == eLocal.kor)
+				else if(localized.local == eLocal.KOREA)
 				{
 					cnEvent myevent = new cnEvent((int)eSubProsType.CNLOCALIZED,(int)eLocalizeMessage.SET_SHARD_NUMBER, 2);
 					myevent[0] = (int)eShardIndex.SHARD11;
@@ -918,7 +918,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			Row.PCLoadData2CL.iFatigue_Level = 1;
 			Row.PCLoadData2CL.iMentor = 5;
 
-			if(localized.weapon == eJobMatchedWeapon.use)
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 			{
 				Row.PCLoadData2CL.PCStyle.iClass = status.iClass;
 			}
@@ -1036,7 +1036,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			scriptmain = new ScriptFunc(Chapter_02);		
 		} else {
 			// 장비 아이템 넣어줌
-			if (localized.local == eLocal.english) {
+			if (localized.local == eLocal.US) {
 				EquipItem(0, 328, 0);	// +버튼1 기본무기
 			} else {
 				cnAvatarStatus status = (cnAvatarStatus)myuser.GetComponent(typeof(cnAvatarStatus));		
@@ -1313,7 +1313,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			GUILayout.Label(VODialog, GUI.skin.GetStyle("smallfont2"));
 			GUILayout.EndArea();
 		}
-		else if (VOSubTitle != null && VOSubTitle.Length > 0 && true != bEventScene && localized.local != eLocal.english)
+		else if (VOSubTitle != null && VOSubTitle.Length > 0 && true != bEventScene && localized.local != eLocal.US)
 		{
 			GUI.color = Color.white;
 			float maxH = Screen.height*0.15673982f;
@@ -2544,13 +2544,13 @@ public partial class cntutorialscript : MonoBehaviour {
 		{
 			PanTexture[i] = null;
 			
-			if(localized.local == eLocal.english)
+			if(localized.local == eLocal.US)
 			{
 				PanTexture[i] = (Texture)AssetLoader.Load("Tutorial/Eng/Scan_0"+(int)(i+1)+".jpg",typeof(Texture));
 				if(!PanTexture[i])
 					PanTexture[i] = AssetLoader.Load("Tutorial/Eng/Scan_0"+(int)(i+1)+".png",typeof(Texture)) as Texture;
 			}
-			else if(localized.local == eLocal.kor)
+			else if(localized.local == eLocal.KOREA)
 			{
 				PanTexture[i] = (Texture)AssetLoader.Load("Tutorial/Kor/Scan_0"+(int)(i+1)+".jpg",typeof(Texture));
 				if(!PanTexture[i])
@@ -2627,7 +2627,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		ava.iEp_ID = (int) eMapLoad.TUTO_HYPERLAIR;
 		
 		// 장비 아이템 넣어줌
-		if (localized.local == eLocal.english) {
+		if (localized.local == eLocal.US) {
 			EquipItem(0, 328, 0);	// +버튼1 기본무기
 		} else {
 			cnAvatarStatus status = (cnAvatarStatus)myuser.GetComponent(typeof(cnAvatarStatus));		
@@ -3783,7 +3783,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			AnimationNpc("open", 5101);			
 			AngleNpc(104, 5101);
 			
-			if (localized.local == eLocal.english) {
+			if (localized.local == eLocal.US) {
 				bDontKill = true;
 			} else {
 				bDontKill = false;
@@ -3842,7 +3842,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			
 			LockInput(18, false);
 			
-			if (localized.local == eLocal.english) {
+			if (localized.local == eLocal.US) {
 				LockInput(5, false);
 			}
 			
@@ -3854,7 +3854,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			
 			StartCoroutine("NanoPowerTalk_1");
         }
-		else if (localized.local != eLocal.english && pFlag[(int)eFlagType.StepNum] == 4 && CheckEvent((int)eCheckEvent.DeadNpc, 1))
+		else if (localized.local != eLocal.US && pFlag[(int)eFlagType.StepNum] == 4 && CheckEvent((int)eCheckEvent.DeadNpc, 1))
 		{
 			VoiceOut("Computress_Tut62", TextManager.GetSceneText((int)eTutoScenario.TUT, 91), 3f);
 			
@@ -3968,7 +3968,7 @@ public partial class cntutorialscript : MonoBehaviour {
                     {
                         StopCoroutine("BasicCombatEvent_A");
                         // 장비 아이템 넣어줌
-                        if (localized.local == eLocal.english)
+                        if (localized.local == eLocal.US)
                         {
                             EquipItem(0, 328, 0);	// +버튼1 기본무기
                         }
