@@ -305,6 +305,26 @@ public partial class ActorShadowCaster : MonoBehaviour
 	}
 
 	private bool bRefesh;
+
+	/// <summary>
+	/// Called once the actor's model is in place: keeps the materials of the actor's renderers
+	/// (all but the shadow's own) and their base colours, which the updates tint by the ground light.
+	/// </summary>
+	public void RegisterModelReady()
+	{
+		System.Collections.Generic.List<Material> materials = new System.Collections.Generic.List<Material>();
+		foreach (Renderer r in transform.parent.GetComponentsInChildren(typeof(Renderer)))
+		{
+			if (r != renderer)
+				materials.AddRange(r.materials);
+		}
+		actorMaterials = materials.ToArray();
+		actorMaterialColors = new Color[actorMaterials.Length];
+		for (int i = 0; i < actorMaterials.Length; i++)
+			actorMaterialColors[i] = actorMaterials[i].color;
+		bRefesh = true;
+	}
+
 	/// <summary>
 	/// This is a lighter variant with a fixed 15-unit ray and no terrain submesh rebuild. A mesh
 	/// hit only clears the mesh on water and otherwise leaves the previous mesh and transform.

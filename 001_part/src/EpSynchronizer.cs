@@ -75,7 +75,7 @@ public class EpSynchronizer : MonoBehaviour{
 		GameObject babo = null;
 		// The area centre divided by 1024 gives the same cell index as a position divided by 512,
 		// e.g. xMin 512 and xMax 1024 give 1.
-		if( localized.local == SOCIETY_LOCAL.ENGLISH )
+		if( localized.local == eLocal.US )
 			babo =GameObject.Find( JalvelorLoader.GetPrefix((int)((area.xMin+area.xMax)/1024f), (int)((area.yMin+area.yMax)/1024f)) );
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)((area.xMin+area.xMax)/1024f), (int)((area.yMin+area.yMax)/1024f)) );
@@ -84,7 +84,7 @@ public class EpSynchronizer : MonoBehaviour{
 		// missing.
 		if(babo == null){
 			yield return new WaitForSeconds(0.1f);
-			if( localized.local == SOCIETY_LOCAL.ENGLISH )
+			if( localized.local == eLocal.US )
 				babo =GameObject.Find( JalvelorLoader.GetPrefix((int)((area.xMin+area.xMax)/1024f), (int)((area.yMin+area.yMax)/1024f)) );
 			else
 				babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)((area.xMin+area.xMax)/1024f), (int)((area.yMin+area.yMax)/1024f)) );
@@ -133,7 +133,7 @@ public class EpSynchronizer : MonoBehaviour{
 	/// </summary>
 	public static void ResetRings(Vector3 vPos){
 		GameObject babo = null;
-		if( localized.local == SOCIETY_LOCAL.ENGLISH )
+		if( localized.local == eLocal.US )
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( (int)vPos.x/512, (int)vPos.z/512) );
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)vPos.x/512, (int)vPos.z/512) );
@@ -158,7 +158,7 @@ public class EpSynchronizer : MonoBehaviour{
 	
 	public static void ActivateRings(Vector3 vPos){
 		GameObject babo = null;
-		if( localized.local == SOCIETY_LOCAL.ENGLISH )
+		if( localized.local == eLocal.US )
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( (int)vPos.x/512, (int)vPos.z/512) );
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)vPos.x/512, (int)vPos.z/512) );
@@ -175,7 +175,7 @@ public class EpSynchronizer : MonoBehaviour{
 	
 	public static void DeactivateRings(Vector3 vPos){
 		GameObject babo = null;
-		if( localized.local == SOCIETY_LOCAL.ENGLISH )
+		if( localized.local == eLocal.US )
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( (int)vPos.x/512, (int)vPos.z/512) );
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)vPos.x/512, (int)vPos.z/512) );
@@ -191,7 +191,7 @@ public class EpSynchronizer : MonoBehaviour{
 	
 	public static EpTrigger SearchEpElement(Vector3 vPos, EpTrigger.TriggerType type, int iObjID){
 		GameObject babo = null;
-		if( localized.local == SOCIETY_LOCAL.ENGLISH )
+		if( localized.local == eLocal.US )
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( (int)vPos.x/512, (int)vPos.z/512) );
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)vPos.x/512, (int)vPos.z/512) );

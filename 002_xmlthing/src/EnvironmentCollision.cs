@@ -60,9 +60,9 @@ public class EnvironmentCollision
 		// if currentplatform exists
 		if(currentPlatform != null)
 		{
-			// Bounce and rotate platforms skip position tracking, so platformPosition goes stale
+			// Tilting (x and z rotate) platforms skip position tracking, so platformPosition goes stale
 			// while one is held.
-			if(platformMoveType == EpPlatformTrigger.MoveType.Bounce || platformMoveType == EpPlatformTrigger.MoveType.Rotate)
+			if(platformMoveType == EpPlatformTrigger.MoveType.xRotate || platformMoveType == EpPlatformTrigger.MoveType.zRotate)
 			{
 				// flatten normal and offset rotation platform normal towards up a bit to create a meize
 				contactPointNormal.y = 0;

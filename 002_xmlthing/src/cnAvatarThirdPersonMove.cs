@@ -1173,6 +1173,18 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 			fMoveLength = fDistance;
         }
     }
+    void StartZipline(EpZiplineTrigger zipline)
+    {
+        if (zipline != null && moveType != cnAvatarStatus.MoveType.EpZipline) {
+            cnZipline ride = GetComponent(typeof(cnZipline)) as cnZipline;
+            if (ride == null)
+                ride = gameObject.AddComponent(typeof(cnZipline)) as cnZipline;
+            cnEvent ev = new cnEvent(0, 0, (int)cnZipline.FuncType.Init);
+            ev[0] = zipline;
+            ride.ReceiveEvent(ev);
+            SetMoveType(cnAvatarStatus.MoveType.EpZipline);
+        }
+    }
     public void StartEP(EpTrigger trigger)
     {
         switch ((EpTrigger.TriggerType)trigger.triggerType)

@@ -45,6 +45,28 @@ partial class cnZipline : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// Starts the ride on the zipline in slot 0 of the event: from its start to its end at its
+    /// velocity, measured from now.
+    /// </summary>
+    private void ReceiveZiplineInit(cnEvent myevent)
+    {
+        trigger = (EpZiplineTrigger)myevent[0];
+        tOwn = transform;
+        status = GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
+        ownstatus = GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
+        ani = GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
+        thirdmove = GetComponent(typeof(cnAvatarThirdPersonMove)) as cnAvatarThirdPersonMove;
+        From = trigger.from;
+        To = trigger.to;
+        Velocity = (To - From).normalized;
+        fMaxDistance = Vector3.Distance(From, To);
+        fSpeed = trigger.velocity;
+        fMoveDistance = 0.0f;
+        fOldTime = Time.time;
+        enabled = true;
+    }
+
     private void Update()
     {
         sP_CL2FE_REQ_PC_ZIPLINE spp;
@@ -93,6 +115,7 @@ partial class cnZipline : MonoBehaviour
 
             cnEvent ev = new cnEvent(2, 1);
             cnEvent.SendEvent(ev);
+            enabled = false;
         }
         else
         {
