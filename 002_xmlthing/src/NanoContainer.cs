@@ -176,8 +176,8 @@ public class NanoContainer : MonoBehaviour
 			
 			if(m_pCurNano != null)
 			{
-				cnOwnAvatarStatus ownAvatarStatus = this.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
-				if (ownAvatarStatus != null)
+				cnOwnAvatarStatus ownStatus = this.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
+				if (ownStatus != null)
 				{
 	                // The local avatar's own companion uses the default effect call; others pass
 	                // priority 2.

@@ -21,6 +21,14 @@ public partial class PrintName : MonoBehaviour{
     /// below the array length; -1 hides the icon.
     /// </summary>
     public Texture[] CombatIcon = new Texture[5];
+    /// <summary>
+    /// The indexes into CombatIcon that SetCombatIcon takes; clear hides the icon.
+    /// </summary>
+    public enum CombatIconType { clear = -1, attack = 0, attack_other, talk, npc_talk, target_execpt }
+    /// <summary>
+    /// The state past the icons that SetCombatIcon checks for the first-use tip.
+    /// </summary>
+    public enum eAttackState { AS_DEAD = 5 }
     public int iRenderCombatIcon = -1;
     
     public Texture SkillIcon;
@@ -119,7 +127,7 @@ public partial class PrintName : MonoBehaviour{
         // NPC lines are echoed to the chat log even when balloon chat is switched off, so this
         // must stay ahead of the option check.
         if(move!=null){
-            CnGuiChat.AddEventString(eChatType.CHAT_TYPE_NONE,move.pStringTable.m_strName+": "+chat);
+            CnGuiChat.AddEventString((int)CnGuiChat.eChatType.NPC,move.pStringTable.m_strName+": "+chat);
         }
         
         if(!cnOption.displayOption.bBaloonChat)
@@ -241,6 +249,37 @@ public partial class PrintName : MonoBehaviour{
         // Only non-avatar characters update positions here.
         if(!bUser)
             PositionUpdate();
+    }
+
+    /// <summary>
+    /// Places the bubble, name, icon, skill icon, shop sign and HP bar above the character's head
+    /// on the screen (GUI y runs downwards). The name shows only when bDrawName is set and nothing
+    /// but characters stands between the camera and the head.
+    /// </summary>
+    public void PositionUpdate(){
+        Camera cam = Camera.main;
+        if(cam == null)
+            return;
+        if(controller != null)
+            fHeight = controller.height;
+        Vector3 kHead = transform.position + Vector3.up * fHeight;
+        kNamePos = cam.WorldToScreenPoint(kHead + Vector3.up * 0.3f);
+        kIconPos = cam.WorldToScreenPoint(kHead + Vector3.up * 0.9f);
+        kChatPos = kIconPos;
+        kSkillPos = kIconPos;
+        float fNameWidth = _name != null ? 8f * _name.Length + 16f : 0f;
+        NameRect = new Rect(kNamePos.x - fNameWidth * 0.5f + dx, Screen.height - kNamePos.y - 20f, fNameWidth, 20f);
+        IconRect = new Rect(kIconPos.x - 16f, Screen.height - kIconPos.y - 32f, 32f, 32f);
+        kSkillRect = IconRect;
+        ChatRect = new Rect(kChatPos.x - 80f, Screen.height - kChatPos.y - 60f, 160f, 40f);
+        storeSize = new Vector2(storeName != null ? 8f * storeName.Length + 16f : 0f, 24f);
+        StoreBox = new Rect(kIconPos.x - storeSize.x * 0.5f, Screen.height - kIconPos.y - 44f, storeSize.x, storeSize.y);
+        rectHpBack = new Rect(kNamePos.x - 30f, Screen.height - kNamePos.y, 60f, 6f);
+        rectHpBar = rectHpBack;
+        RenderIconColor = Color.white;
+        RenderIconColor2 = Color.white;
+        bRDrawName = bDrawName && kNamePos.z > 0f
+            && !Physics.Linecast(cam.transform.position, kHead, hitMask);
     }
 
     public void DrawAll(){

@@ -45,6 +45,42 @@ public class SwordTrailController : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// Builds the ribbon: trailLength edges on a mesh object from SwordTrailManager under this
+	/// transform, fading from the oldest edge to the newest. The trail runs at once when
+	/// emitFromStart is set and waits for StartAnimating otherwise.
+	/// </summary>
+	public void Init(bool emitFromStart)
+	{
+		MeshData = new MeshInfo[trailLength];
+		for (int i = 0; i < trailLength; i++)
+			MeshData[i] = new MeshInfo();
+		vertices = new Vector3[trailLength * 2];
+		colors = new Color[trailLength * 2];
+		uvs = new Vector2[trailLength * 2];
+		triangles = new int[(trailLength - 1) * 6];
+		for (int i = 0; i < trailLength; i++)
+		{
+			float t = (float)i / (trailLength - 1);
+			colors[i*2] = colors[i*2+1] = new Color(1f, 1f, 1f, t);
+			uvs[i*2] = new Vector2(t, 0f);
+			uvs[i*2+1] = new Vector2(t, 1f);
+			if (i < trailLength - 1)
+			{
+				triangles[i*6+0] = i*2;   triangles[i*6+1] = i*2+1; triangles[i*6+2] = i*2+2;
+				triangles[i*6+3] = i*2+2; triangles[i*6+4] = i*2+1; triangles[i*6+5] = i*2+3;
+			}
+		}
+		GameObject meshObject = SwordTrailManager.CreateSwordTrailObject();
+		meshObject.transform.parent = transform;
+		meshObject.transform.localPosition = Vector3.zero;
+		meshObject.transform.localRotation = Quaternion.identity;
+		mesh = ((MeshFilter)meshObject.GetComponent(typeof(MeshFilter))).mesh;
+		enabled = false;
+		if (emitFromStart)
+			StartAnimating();
+	}
+
 	public void StartAnimating() 
 	{
 		if(topPoint == null || bottomPoint == null) {

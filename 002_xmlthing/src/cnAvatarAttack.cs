@@ -393,12 +393,12 @@ public class cnAvatarAttack : MonoBehaviour
 								// a target, so no target icon is shown.
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							
 						}
 						else
@@ -407,13 +407,13 @@ public class cnAvatarAttack : MonoBehaviour
 							{
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 								
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 						}
 						cnt++;
 					}
@@ -431,12 +431,12 @@ public class cnAvatarAttack : MonoBehaviour
 						{
 							if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 								pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-								pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 						}
 						else
-							pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+							pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 						
 					}
 					else
@@ -445,13 +445,13 @@ public class cnAvatarAttack : MonoBehaviour
 						{
 							if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 								pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-								pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 							
 						}
 						else
-							pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+							pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 					}
 					cnt++;
 				}
@@ -561,7 +561,7 @@ public class cnAvatarAttack : MonoBehaviour
 								
 		if(movecontroller.MoveTYPE != cnAvatarStatus.MoveType.Normal)
 		{
-			myname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+			myname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 			mobinfo.MobInfo(null);
 			return;
 		}
@@ -581,7 +581,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(movecontroller.triggers.Count > 0)
 			trig= (EpTrigger)movecontroller.triggers[0];
 		
-		myname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+		myname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 		
 		if(SearchViewNpcList.iCount > 0)
 			npc = SearchViewNpcList.SearchedList[0];
@@ -656,25 +656,25 @@ public class cnAvatarAttack : MonoBehaviour
 								if(pMainWpn != null) {
 									if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 										pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-										pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 									else
-										pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 								}
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 								
 							}
 							else {
 								if(pMainWpn != null) {
 									if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 										pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-										pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 									else
-										pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 									
 								}
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 							}
 							cnt++;
 						}
@@ -691,25 +691,25 @@ public class cnAvatarAttack : MonoBehaviour
 							if(pMainWpn != null) {
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							
 						}
 						else {
 							if(pMainWpn != null) {
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 								
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 						}
 						cnt++;
 					}
@@ -757,12 +757,12 @@ public class cnAvatarAttack : MonoBehaviour
 							{
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							
 						}
 						else
@@ -771,13 +771,13 @@ public class cnAvatarAttack : MonoBehaviour
 							{
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 								
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 						}
 						cnt++;
 						if (cnt >= avstatus.CurAttrib.iTargetNumber)
@@ -825,7 +825,7 @@ public class cnAvatarAttack : MonoBehaviour
 			else
 			{
 				// No target near the trigger, so the avatar's own icon shows the trigger prompt.
-				myname.SetCombatIcon((int)PrintName.CombatIcon.target_execpt);
+				myname.SetCombatIcon((int)PrintName.CombatIconType.target_execpt);
 			}
 		}
 
@@ -1012,7 +1012,7 @@ public class cnAvatarAttack : MonoBehaviour
 				{
 					mobinfo.MobInfo(user);
 					PrintName pname = (PrintName)user.GetComponent(typeof(PrintName));
-					pname.SetCombatIcon((int)PrintName.CombatIcon.talk);
+					pname.SetCombatIcon((int)PrintName.CombatIconType.talk);
 					bUserTalkEnable = true;
 				}
 			}
@@ -1032,7 +1032,7 @@ public class cnAvatarAttack : MonoBehaviour
 						mobinfo.MobInfo(npc);
 					
 						PrintName pname = (PrintName)npc.GetComponent(typeof(PrintName));
-						pname.SetCombatIcon((int)PrintName.CombatIcon.npc_talk);
+						pname.SetCombatIcon((int)PrintName.CombatIconType.npc_talk);
 						bNpcTalkEnable = true;
 					}
 					else
@@ -1063,7 +1063,7 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				mobinfo.MobInfo(user);
 				PrintName pname = (PrintName)user.GetComponent(typeof(PrintName));
-				pname.SetCombatIcon((int)PrintName.CombatIcon.talk);
+				pname.SetCombatIcon((int)PrintName.CombatIconType.talk);
 				bUserTalkEnable = true;
 			}
 		}
@@ -1084,7 +1084,7 @@ public class cnAvatarAttack : MonoBehaviour
 					
 					if(_stat.iTeam == (int)eRelationType.Friend && _stat.fDistance < _distance && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack)){
 						PrintName pname = (PrintName)npc.GetComponent(typeof(PrintName));
-						pname.SetCombatIcon((int)PrintName.CombatIcon.npc_talk);
+						pname.SetCombatIcon((int)PrintName.CombatIconType.npc_talk);
 						bNpcTalkEnable = true;
 					}
 				}

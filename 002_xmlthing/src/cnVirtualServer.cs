@@ -115,7 +115,7 @@ public class cnVirtualServer : MonoBehaviour {
 				TimeBuffDamage.iHP = iCalDamageHp;
 				TimeBuffDamage.iID = myPlayerStatus.iID;
 				TimeBuffDamage.iStamina = (short)myNano .m_iStamina;
-				TimeBuffDamage.iConditionBitFlag |= (int)CSB_BIT.CSB_BIT_UP_DOT_DAMAGE;
+				TimeBuffDamage.iConditionBitFlag |= (int)csDefines.CSB_BIT_INFECTION;
 				fDotTimer = Time.time;
 				
 				csSocketData sdata = new csSocketData();
@@ -126,7 +126,7 @@ public class cnVirtualServer : MonoBehaviour {
 				sdata.SetStruct(TimeBuffTick, 0);
 				sdata.SetStruct(TimeBuffDamage, Marshal.SizeOf (typeof (sP_FE2CL_CHAR_TIME_BUFF_TIME_TICK)) );
 				
-				cnEvent myEvent = new cnEvent( EventServerConst.S2O_CLIENT, DispatchTo.DispatchID );
+				cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
 				myEvent[0] = sdata;
 				cnEvent.SendEvent( myEvent );
 			}
@@ -138,7 +138,7 @@ public class cnVirtualServer : MonoBehaviour {
 		sdata.InitPacket(iSize, iPackID);
 		sdata.SetStruct(Packet, 0);		
 
-		cnEvent myEvent = new cnEvent( EventServerConst.S2O_CLIENT, DispatchTo.DispatchID );
+		cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
 		myEvent[0] = sdata;
 		cnEvent.SendEvent( myEvent );
 	}
@@ -179,7 +179,7 @@ public class cnVirtualServer : MonoBehaviour {
 		cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
 
 		// 서버에 완료된 미션 정보를 받아옴
-		cnEvent eventReply = new cnEvent( (int)DispatchTableID.TABLE_MISSION, 0 );		// offset필요없음.
+		cnEvent eventReply = new cnEvent( (int)cnEvent.ManagerType.Mission, 0 );		// offset필요없음.
 		// The mission list is read from the event after SendEvent returns, so the handler must
 		// fill slot 0 synchronously before this line reads it.
 		cnEvent.SendEvent( eventReply );
@@ -234,7 +234,7 @@ public class cnVirtualServer : MonoBehaviour {
 			itemTo .iSlotNum  = 1;
 
 			itemTo .sItem = new sItemBase ();
-			itemTo .sItem .iType = (short)eItemType .eIT_CHEST;		// 보상 상자
+			itemTo .sItem .iType = (short)eItemType .eItemType_Chest;		// 보상 상자
 			itemTo .sItem .iID   = 537;								// 보상 상자 ID
 			itemTo .sItem .iOpt  = 1;								// 보상 상자 개수
 
@@ -247,7 +247,7 @@ public class cnVirtualServer : MonoBehaviour {
             sdata.SetStruct( itemTo, Marshal.SizeOf( typeof( sP_FE2CL_REP_REWARD_ITEM ) ) );
 
 
-            cnEvent myEvent = new cnEvent( EventServerConst.S2O_CLIENT, DispatchTo.DispatchID );
+            cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
             myEvent[0] = sdata;
             cnEvent.SendEvent( myEvent );
 		}
@@ -274,11 +274,11 @@ public class cnVirtualServer : MonoBehaviour {
 				sP_FE2CL_PC_BUFF_UPDATE PcBuffUpdateSucc = new sP_FE2CL_PC_BUFF_UPDATE ();
 				if ( iDotFlag == 1 ) {
 					PcBuffUpdateSucc .eTBU = eTimeBuffUpdate .eTBU_Add;
-					PcBuffUpdateSucc .iConditionBitFlag = (int)CSB_BIT.CSB_BIT_UP_DOT_DAMAGE;
+					PcBuffUpdateSucc .iConditionBitFlag = (int)csDefines.CSB_BIT_INFECTION;
 				}
 				else {
 					PcBuffUpdateSucc .eTBU = eTimeBuffUpdate .eTBU_Del;
-					PcBuffUpdateSucc .iConditionBitFlag = (int)(CSB_BIT) 0;
+					PcBuffUpdateSucc .iConditionBitFlag = 0;
 				}
 				PcBuffUpdateSucc .eTBT = eTimeBuffType .eTBT_None;
 				PcBuffUpdateSucc .eCSTB = eCharStatusTimeBuffID .eCSTB_Infection;
@@ -368,11 +368,11 @@ public class cnVirtualServer : MonoBehaviour {
 						int iTargetID = tdata .GetStructT<int>(Marshal.SizeOf( typeof( sP_CL2FE_REQ_NANO_SKILL_USE ) ) + Marshal.SizeOf( typeof( UInt32 ) ) * i);
 						Transform thisTarget = NpcContainer .SearchNpc( iTargetID );
 
-						Target .eCT = (int)eCharType .eCT_Mob;
+						Target .eCT = (int)eCharType .eCT_MOB;
 						Target .iID = iTargetID;
 						Target .iDamage = 0;
 						Target .bProtected = 0;
-						Target .iConditionBitFlag = (int)CSB_BIT.CSB_BIT_STUN;
+						Target .iConditionBitFlag = (int)csDefines.CSB_BIT_STUN;
 
 						Status targetStatus = (Status)thisTarget.GetComponent( typeof( Status ) ) as Status;
 
@@ -393,7 +393,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 					}
 
-					cnEvent myEvent2 = new cnEvent( EventServerConst.S2O_CLIENT, DispatchTo.DispatchID );
+					cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
 					myEvent2[0] = sdata;
 					cnEvent.SendEvent( myEvent2 );
 				}
@@ -426,7 +426,7 @@ public class cnVirtualServer : MonoBehaviour {
 						sdata.SetStruct( Target, Marshal.SizeOf( typeof( sP_FE2CL_NANO_SKILL_USE_SUCC ) ) );
 					}
 					
-					cnEvent myEvent2 = new cnEvent( EventServerConst.S2O_CLIENT, DispatchTo.DispatchID );
+					cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
 					myEvent2[0] = sdata;
 					cnEvent.SendEvent( myEvent2 );
 				}
@@ -499,7 +499,7 @@ public class cnVirtualServer : MonoBehaviour {
 					sdata2.SetStruct( AttackResult, Marshal.SizeOf( typeof( sP_FE2CL_PC_ATTACK_NPCs_SUCC ) ) + Marshal.SizeOf( typeof( sAttackResult ) ) * i );
 				}
 
-				cnEvent myEvent2 = new cnEvent( EventServerConst.S2O_CLIENT, DispatchTo.DispatchID );
+				cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
 				myEvent2[0] = sdata2;
 				cnEvent.SendEvent( myEvent2 );
 
