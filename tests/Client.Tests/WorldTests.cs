@@ -1,0 +1,77 @@
+using System.Reflection;
+using System.Runtime.InteropServices;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests
+{
+	// The local server's attack damage is a flat 200 scaled by the style table: attacker 0 against
+	// defender 2 wins (300), the reverse loses (100), equal styles tie (200), and a player with no
+	// nano out (-1) loses to any styled NPC (100).
+	[Theory]
+	[InlineData(0, 2, 300)]
+	[InlineData(2, 0, 100)]
+	[InlineData(1, 1, 200)]
+	[InlineData(-1, 0, 100)]
+	public void VirtualServerAttackDamageFollowsTheStyleTable(int attacker, int defender, int damage)
+	{
+		EngineHost.Reset();
+		cnVirtualServer server = new GameObject("cnNetworkManager").AddComponent(typeof(cnVirtualServer)) as cnVirtualServer;
+		MethodInfo styleEffect = typeof(cnVirtualServer).GetMethod("GetStyleEffect", BindingFlags.NonPublic | BindingFlags.Instance);
+
+		float effect = (float)styleEffect.Invoke(server, new object[] { attacker, defender });
+
+		Assert.Equal(damage, (int)(200 * effect));
+	}
+
+	// A buff update read from the server's packet bytes sets the character's condition bits.
+	[Fact]
+	public void BuffUpdatePacketLandsInStatus()
+	{
+		EngineHost.Reset();
+		Status status = new GameObject("pc").AddComponent(typeof(Status)) as Status;
+		sP_FE2CL_PC_BUFF_UPDATE sent = new sP_FE2CL_PC_BUFF_UPDATE();
+		sent.eCSTB = eCharStatusTimeBuffID.eCSTB_Infection;
+		sent.eTBU = eTimeBuffUpdate.eTBU_Add;
+		sent.iConditionBitFlag = (int)csDefines.CSB_BIT_INFECTION;
+		csSocketData packet = new csSocketData();
+		packet.InitPacket(Marshal.SizeOf(typeof(sP_FE2CL_PC_BUFF_UPDATE)), (int)csDefines.P_FE2CL_PC_BUFF_UPDATE);
+		packet.SetStruct(sent, 0);
+
+		status.UpdateSkillBuff(packet.GetStructT<sP_FE2CL_PC_BUFF_UPDATE>(0));
+
+		Assert.True(status.CheckSkillBitFlag((int)csDefines.CSB_BIT_INFECTION));
+		Assert.False(status.CheckSkillBitFlag((int)csDefines.CSB_BIT_STUN));
+	}
+
+	class RingCatcher : MonoBehaviour
+	{
+		public EpTrigger used;
+		void UseRing(EpTrigger trigger) { used = trigger; }
+	}
+
+	// A ring that the player runs into tells the player it was used and then hides itself;
+	// anything else passes through it.
+	[Fact]
+	public void RingTriggerFiresWhenThePlayerEntersIt()
+	{
+		EngineHost.Reset();
+		GameObject ringObject = new GameObject("ring");
+		EpRingTrigger ring = ringObject.AddComponent(typeof(EpRingTrigger)) as EpRingTrigger;
+		ring.triggerType = EpTrigger.TriggerType.Ring;
+		GameObject player = new GameObject("player");
+		player.tag = "Player";
+		RingCatcher catcher = player.AddComponent(typeof(RingCatcher)) as RingCatcher;
+		Collider body = player.AddComponent(typeof(Collider)) as Collider;
+		GameObject other = new GameObject("npc");
+		RingCatcher npc = other.AddComponent(typeof(RingCatcher)) as RingCatcher;
+
+		ringObject.SendMessage("OnTriggerEnter", other.AddComponent(typeof(Collider)));
+		Assert.Null(npc.used);
+		Assert.True(ringObject.active);
+
+		ringObject.SendMessage("OnTriggerEnter", body);
+		Assert.Same(ring, catcher.used);
+		Assert.False(ringObject.active);
+	}
+}
