@@ -29,7 +29,8 @@ public class BaseOptions : MonoBehaviour
 	public static string AssetsDir
 	{
 		// Every path below ends with the platform separator, so names can be appended directly.
-		get { return "Assets" + Path.DirectorySeparatorChar; }
+		// The Assets folder is the data folder (Application.dataPath).
+		get { return Application.dataPath + Path.DirectorySeparatorChar; }
 	}
 
 	public static string ExternalAssetsDirectory
