@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// The design tables: AssetData builds the typed tables from the table files in Client/Data.
+public class DataTests
+{
+	static void UseClientData()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
+			dir = Path.GetDirectoryName(dir);
+		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
+	}
+
+	// one table: the fixed header with the given header size, then the fields and rows
+	static AssetData.Reader Read(int headerSize, byte[] types, params object[] row)
+	{
+		MemoryStream ms = new MemoryStream();
+		BinaryWriter w = new BinaryWriter(ms);
+		w.Write(new byte[32]);
+		w.Write(headerSize);
+		w.Write(1);
+		for (int i = 0; i < 6; i++) w.Write(0);
+		w.Write(types.Length);
+		w.Write(types);
+		w.Write(1);
+		foreach (object v in row)
+		{
+			if (v is int) w.Write((int)v);
+			else { byte[] b = Encoding.UTF8.GetBytes((string)v); w.Write(b.Length); w.Write(b); }
+		}
+		ms.Position = 0;
+		BinaryReader br = new BinaryReader(ms);
+		AssetData.Reader reader = new AssetData.Reader();
+		Assert.Equal(headerSize > 2, reader.LoadFromReader(ref br));
+		return reader;
+	}
+
+	[Fact]
+	public void XdtBuildsTheTablesFromTheTableFiles()
+	{
+		UseClientData();
+		XdtTableScript ts = XDT.LoadData();
+
+		NpcTableElement npc = (NpcTableElement)ts.m_pNpcTable.GetAt((int)NpcTableScript.Type.Data, 1);
+		Assert.Equal("Vendor Vicky", ((StringTableElement)ts.m_pNpcTable.GetAt((int)NpcTableScript.Type.String, npc.m_iNpcName)).m_strName);
+		Assert.Equal(300, ts.m_pWeaponItemTable.m_pItemData[2].m_iItemPrice);
+		Assert.Equal(5, ts.m_pMissionTable.m_pMissionData[2].m_iCSUEnemyID[0]);
+		Assert.Equal(1.0f, ts.m_pNpcTable.m_pNpcData[5].m_fScale);
+	}
+
+	[Fact]
+	public void XdbBuildsTheTablesFromTheDatabaseFile()
+	{
+		UseClientData();
+		XdtTableScript ts = XDB.LoadData();
+
+		Assert.Equal("Bubbles", ts.m_pNanoTable.m_pNanoStringData[ts.m_pNanoTable.m_pNanoData[3].m_iNanoName].m_strName);
+		Assert.Equal(36, ts.m_pAvatarTable.m_pAvatarGrowData.Length - 1);
+		Assert.Equal(1, ts.m_pVendorTable.m_pItemData[1].m_iNpcNumber);
+		Assert.Equal(3000, ts.m_pInstanceTable.m_pWarpData[2].m_iToX);
+	}
+
+	[Fact]
+	public void AHeaderSizeOfTwoOrLessIsRefused()
+	{
+		Read(2, new byte[] { AssetData.FieldType.INT }, 7);
+		Assert.Equal(7, (int)Read(3, new byte[] { AssetData.FieldType.INT }, 7)[0][0]);
+	}
+
+	[Fact]
+	public void AStringOfLengthZeroReadsAsNull()
+	{
+		AssetData.Reader reader = Read(8, new byte[] { AssetData.FieldType.STRING, AssetData.FieldType.STRING }, "", "Sunny");
+		Assert.Equal("null", reader[0][0]);
+		Assert.Equal("Sunny", reader[0][1]);
+	}
+}
