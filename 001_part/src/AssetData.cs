@@ -43,6 +43,16 @@ public class AssetData {
 	}
 
 	/// <summary>
+	/// The build step: the table script asset that the game loads as "xdtdatas.asset" from the
+	/// TableData bundle is made from the table files when the asset file is missing.
+	/// </summary>
+	static public void BuildTableAsset() {
+		string path = Path.Combine(Path.Combine(UnityEngine.Application.dataPath, "TableData.resourceFile"), "xdtdatas.asset");
+		if (!File.Exists(path))
+			UnityEngine.ScriptableObject.SaveAsset(GetTableScript(), path);
+	}
+
+	/// <summary>
 	/// Fills each typed table from the named raw tables. A missing key throws KeyNotFoundException,
 	/// so every name used here must be present in the dictionary.
 	/// </summary>

@@ -1368,6 +1368,7 @@ public class AssetLoader : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        AssetData.BuildTableAsset();
         //Initializing Reporter tool
         Reporter.Init(gameObject.AddComponent(typeof(Reporter)) as Reporter);
         // Reports a startup mark to the hosting page.
