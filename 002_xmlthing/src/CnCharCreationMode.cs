@@ -932,7 +932,7 @@ public class CnCharCreationMode : MonoBehaviour
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				// After changing a look part, the skin is regenerated and the cached shape is
 				// reset, so the body shape is applied to the new mesh.
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_SkinColor, (int)sStyle.iSkinColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinColor, (int)sStyle.iSkinColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -945,7 +945,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_SkinColor, (int)sStyle.iSkinColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinColor, (int)sStyle.iSkinColor, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -964,7 +964,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairColor, (int)sStyle.iHairColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairColor, (int)sStyle.iHairColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -975,7 +975,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairColor, (int)sStyle.iHairColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairColor, (int)sStyle.iHairColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -994,7 +994,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_EyeColor, (int)sStyle.iEyeColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_EyeColor, (int)sStyle.iEyeColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1005,7 +1005,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_EyeColor, (int)sStyle.iEyeColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_EyeColor, (int)sStyle.iEyeColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1100,7 +1100,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairStyle, (int)sStyle.iHairStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairStyle, (int)sStyle.iHairStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1111,7 +1111,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairStyle, (int)sStyle.iHairStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairStyle, (int)sStyle.iHairStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1156,7 +1156,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_FaceStyle, (int)sStyle.iFaceStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, (int)sStyle.iFaceStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1167,7 +1167,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_FaceStyle, (int)sStyle.iFaceStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, (int)sStyle.iFaceStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1204,7 +1204,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Shirt, iShirtStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_UpperBody, iShirtStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1215,7 +1215,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Shirt, iShirtStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_UpperBody, iShirtStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1250,7 +1250,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Pants, iPantsStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_LowerBody, iPantsStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1261,7 +1261,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Pants, iPantsStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_LowerBody, iPantsStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1296,7 +1296,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Foot, iShoesStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Foot, iShoesStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1307,7 +1307,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Foot, iShoesStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Foot, iShoesStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
