@@ -2198,7 +2198,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		}
 		else						//차에 타는 부분
 		{
-			if ( GameCondition.IsCoolTime ( (int)eCOOLTIME.GROUNDMOVE ) == true )
+			if ( GameCondition.IsCoolTime ( (int)eCoolTime.eCoolTime_Vehicle ) == true )
 			{
 				cnSystemMessageManager.SetFocusOUt ( false );
 			}
@@ -2262,7 +2262,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		// The warp cooldown is started before the regen request is sent. Movement packets are then
 		// stopped so the client does not report a position during the warp.
-		GameCondition.SetUpdateCoolTime ( (int)eCOOLTIME.WARP );
+		GameCondition.SetUpdateCoolTime ( (int)eCoolTime.eCoolTime_WarpAway );
 		
 		sP_CL2FE_REQ_PC_REGEN AwayWarp;
 		AwayWarp = new sP_CL2FE_REQ_PC_REGEN();
@@ -4253,7 +4253,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	void Scroll(){
 		if( bChatEnable == true){
 			// The wheel input is clamped to ±1 and scaled to 75 px per step.
-			float fScrollSpeed = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.ScrollWheel),-1f,1f) * 75.0f;
+			float fScrollSpeed = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel),-1f,1f) * 75.0f;
 			
 			if ( SendFilter == TabName[(int)Tab.eBuddy]
 				&& bBuddyBoxIn == true
