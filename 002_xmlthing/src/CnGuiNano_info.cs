@@ -72,7 +72,7 @@ public class CnGuiNano_info : MonoBehaviour {
 				SkillElement	skill = (SkillElement)TableContainer.GetTableData(12, 0, ownstatus.aNanoBank[iNanoID].iSkillID );
 				
 				// Only skills that drain battery get the cooldown overlay.
-				bActiveSkill = skill.m_iBatteryDrainType == (int)eSkill_Paycondition.eSP_BatteryDrain;
+				bActiveSkill = skill.m_iBatteryDrainType == (int)eBATTERY_DRAIN_TYPE.ACTIVE;
 				
 				IconElement 	icon = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, skill.m_iIcon);
 				
