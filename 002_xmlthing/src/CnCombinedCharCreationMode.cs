@@ -980,7 +980,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		guiCreation.SetHairColor(sStyle.iHairColor);
 
 		int sFaceStyle = 0;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			// The face index is drawn from 2 to Max+1, which is the same range that GenderSelected
 			// clamps to with Max+1.
@@ -1029,7 +1029,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		
 		int sHairStyle = 0;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairMMax+2);
 			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
@@ -1083,7 +1083,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// Shirt, pants and shoes always start at GUI index 3. Only the item ID stored for that
 		// index differs by gender.
 		int shirt1 = 3;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
 			newEvent[0] = (int)30;	
@@ -1112,7 +1112,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		guiCreation.SetShirt(shirt1);
 		
 		int pant1 = 3;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
 			newEvent[0] = (int)30;	
@@ -1141,7 +1141,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		guiCreation.SetPants(pant1);
 		
 		int shoes1 = 3;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
 			newEvent[0] = (int)30;	
@@ -1172,14 +1172,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// playerInfo stays null when the gender is neither MALE nor FEMALE. SetLook below would
 		// then throw.
 		cnAvatarStatus playerInfo = default(cnAvatarStatus);
-		if(sStyle.iGender == (byte)eSG.MALE)
+		if(sStyle.iGender == (byte)eGender.MALE)
 		{
 			avatarFemale.SetActiveRecursively(false);
 			avatarMale.SetActiveRecursively(true);
 			playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 			camera.SetAvatar(avatarMale.transform);
 		}
-		else if(sStyle.iGender == (byte)eSG.FEMALE)
+		else if(sStyle.iGender == (byte)eGender.FEMALE)
 		{
 			avatarFemale.SetActiveRecursively(true);
 			avatarMale.SetActiveRecursively(false);
@@ -1198,7 +1198,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		fCamDistance = camera.Distance;
 		
 		
-		if( sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if( sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			// The bone name must match the rig. FindObjectByName returning null would throw here.
 			Transform headBone = AvatarUtil.FindObjectByName(avatarMale.transform, "Bip01 Head");
@@ -1230,7 +1230,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		cnAvatarStatus playerInfo = new cnAvatarStatus();
 		cnEvent newEvent;
 		
-		if(iGender == (int)eSG.MALE)
+		if(iGender == (int)eGender.MALE)
 		{
 			avatarFemale.SetActiveRecursively(false);
 			avatarMale.SetActiveRecursively(true);
@@ -1430,7 +1430,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			
 		}
-		else if(iGender == (int)eSG.FEMALE)
+		else if(iGender == (int)eGender.FEMALE)
 		{
 			avatarFemale.SetActiveRecursively(true);
 			avatarMale.SetActiveRecursively(false);
@@ -1631,7 +1631,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		playerInfo.iEquipSlot = iEquipSlot;
 		playerInfo.SetLook(sStyle);
 		
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
 			Transform headBone = AvatarUtil.FindObjectByName(avatarMale.transform, "Bip01 Head");
 			Vector3 pos = headBone.position;
@@ -1664,11 +1664,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 		CreationItemElement create = (CreationItemElement)newEvent[0];
 		
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
 			iStyle = (int)create.m_iHairM;
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
 			iStyle = (int)create.m_iHairF;
 		}
@@ -1688,7 +1688,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iHairStyle = (sbyte)iStyle;
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1703,7 +1703,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				
 
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1733,11 +1733,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 		CreationItemElement create = (CreationItemElement)newEvent[0];
 		
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
 			iStyle = (int)create.m_iFaceM;
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
 			iStyle = (int)create.m_iFaceF;
 		}
@@ -1757,7 +1757,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iFaceStyle = (sbyte)iStyle;
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1768,7 +1768,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.oldShape = -1f;
 				playerInfo.actorSkin.SetNewShape();
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1792,7 +1792,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iSkinColor = (sbyte)(iSkinColor+1);
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1803,7 +1803,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.oldShape = -1f;
 				playerInfo.actorSkin.SetNewShape();
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1823,7 +1823,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iHairColor = (sbyte)(iHairColor+1);
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1835,7 +1835,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.SetNewShape();
 				
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1855,7 +1855,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iEyeColor = (sbyte)(iEyeColor+1);
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1866,7 +1866,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.oldShape = -1f;
 				playerInfo.actorSkin.SetNewShape();
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1882,13 +1882,13 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	
 	public void RotateRight()
 	{
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
             // The turn scales with the smoothed frame time, about 100 degrees per second. Negative
             // values turn right. Only the active gender's avatar is rotated.
             avatarMale.transform.Rotate(0, -(Time.smoothDeltaTime * 100), 0);
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
             avatarFemale.transform.Rotate(0, -(Time.smoothDeltaTime * 100), 0);
 		}
@@ -1896,11 +1896,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	
 	public void RotateLeft()
 	{
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
             avatarMale.transform.Rotate(0, (Time.smoothDeltaTime * 100), 0);
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
             avatarFemale.transform.Rotate(0, (Time.smoothDeltaTime * 100), 0);
 		}

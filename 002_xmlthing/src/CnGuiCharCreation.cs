@@ -354,9 +354,9 @@ public class CnGuiCharCreation : MonoBehaviour {
         if(GUI.Toggle(rectBoyToggle, bBoy, TextManager.GetStr("BOY")))
 		{
 			bGirl = false;
-			if(iGender == (int)eCharGender.GIRL)
+			if(iGender == (int)eGender.FEMALE)
 			{
-				iGender = (int)eCharGender.BOY;
+				iGender = (int)eGender.MALE;
 				SoundUtil.ButtonSound();
 				creationMode.GenderSelected(iGender);
 			}
@@ -371,9 +371,9 @@ public class CnGuiCharCreation : MonoBehaviour {
         if(GUI.Toggle(rectGirlToggle, bGirl, TextManager.GetStr("GIRL")))
 		{
 			bBoy = false;
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
-				iGender = (int)eCharGender.GIRL;
+				iGender = (int)eGender.FEMALE;
 				SoundUtil.ButtonSound();
 				creationMode.GenderSelected(iGender);
 			}
@@ -1191,8 +1191,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 			// Valid style indices run from 2 to the per-gender maximum plus 1, so stepping past
 			// the top wraps to 2. For example, with iHairMMax = 6 a boy cycles 2,3,4,5,6,7 and
 			// then back to 2.
-			if((iGender == (int)eCharGender.BOY && iHairStyleSelected > iHairMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iHairStyleSelected > iHairFMax + 1))
+			if((iGender == (int)eGender.MALE && iHairStyleSelected > iHairMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iHairStyleSelected > iHairFMax + 1))
 				iHairStyleSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1203,11 +1203,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			// value the index is left at 1 or below and passed on as it is.
 			if(iHairStyleSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iHairStyleSelected = iHairMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iHairStyleSelected = iHairFMax + 1;
 				}
@@ -1223,8 +1223,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iFaceStyleSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iFaceStyleSelected > iFaceMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iFaceStyleSelected > iFaceFMax + 1))
+			if((iGender == (int)eGender.MALE && iFaceStyleSelected > iFaceMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iFaceStyleSelected > iFaceFMax + 1))
 				iFaceStyleSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1233,11 +1233,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iFaceStyleSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iFaceStyleSelected = iFaceMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iFaceStyleSelected = iFaceFMax + 1;
 				}
@@ -1253,8 +1253,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iShirtSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iShirtSelected > iShirtMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iShirtSelected > iShirtFMax + 1))
+			if((iGender == (int)eGender.MALE && iShirtSelected > iShirtMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iShirtSelected > iShirtFMax + 1))
 				iShirtSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1263,11 +1263,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iShirtSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iShirtSelected = iShirtMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iShirtSelected = iShirtFMax + 1;
 				}
@@ -1288,8 +1288,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iPantsSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iPantsSelected > iPantsMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iPantsSelected > iPantsFMax + 1))
+			if((iGender == (int)eGender.MALE && iPantsSelected > iPantsMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iPantsSelected > iPantsFMax + 1))
 				iPantsSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1298,11 +1298,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iPantsSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iPantsSelected = iPantsMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iPantsSelected = iPantsFMax + 1;
 				}
@@ -1321,8 +1321,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iShoesSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iShoesSelected > iShoesMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iShoesSelected > iShoesFMax + 1))
+			if((iGender == (int)eGender.MALE && iShoesSelected > iShoesMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iShoesSelected > iShoesFMax + 1))
 				iShoesSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1331,11 +1331,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iShoesSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iShoesSelected = iShoesMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iShoesSelected = iShoesFMax + 1;
 				}
@@ -1364,7 +1364,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		
 		if(iType == (int)eCreationItemIconType.SHIRT)
 		{
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
 				iMaxCount = iShirtMMax;
 			}
@@ -1387,7 +1387,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1423,7 +1423,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1457,7 +1457,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1491,7 +1491,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1525,7 +1525,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1561,7 +1561,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1595,7 +1595,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1629,7 +1629,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1663,7 +1663,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1697,7 +1697,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1733,7 +1733,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1767,7 +1767,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1801,7 +1801,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1835,7 +1835,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1869,7 +1869,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1905,7 +1905,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1939,7 +1939,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1973,7 +1973,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -2007,7 +2007,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -2041,7 +2041,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -2079,7 +2079,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					
 					evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 					evt[1] = 0;
-					if(iGender == (int)eCharGender.BOY)
+					if(iGender == (int)eGender.MALE)
 					{
 						evt[2] = itemElem.m_iShirtM;
 					}
@@ -2108,7 +2108,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		}
 		else if(iType == (int)eCreationItemIconType.PANTS)
 		{
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
 				iMaxCount = iPantsMMax;
 			}
@@ -2128,7 +2128,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2162,7 +2162,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2196,7 +2196,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2230,7 +2230,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2264,7 +2264,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2300,7 +2300,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2334,7 +2334,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2368,7 +2368,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2402,7 +2402,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2436,7 +2436,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2472,7 +2472,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2506,7 +2506,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2540,7 +2540,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2574,7 +2574,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2608,7 +2608,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2644,7 +2644,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2678,7 +2678,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2712,7 +2712,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2746,7 +2746,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2780,7 +2780,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2818,7 +2818,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					
 					evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 					evt[1] = 0;
-					if(iGender == (int)eCharGender.BOY)
+					if(iGender == (int)eGender.MALE)
 					{
 						evt[2] = itemElem.m_iPantsM;
 					}
@@ -2847,7 +2847,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		}
 		else if(iType == (int)eCreationItemIconType.SHOES)
 		{
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
 				iMaxCount = iShoesMMax;
 			}
@@ -2867,7 +2867,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -2901,7 +2901,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -2935,7 +2935,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -2969,7 +2969,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3003,7 +3003,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3039,7 +3039,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3073,7 +3073,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3107,7 +3107,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3141,7 +3141,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3175,7 +3175,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3211,7 +3211,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3245,7 +3245,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3279,7 +3279,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3313,7 +3313,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3347,7 +3347,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3383,7 +3383,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3417,7 +3417,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3451,7 +3451,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3485,7 +3485,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3519,7 +3519,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				
 				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3557,7 +3557,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					
 					evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 					evt[1] = 0;
-					if(iGender == (int)eCharGender.BOY)
+					if(iGender == (int)eGender.MALE)
 					{
 						evt[2] = itemElem.m_iShoesM;
 					}
