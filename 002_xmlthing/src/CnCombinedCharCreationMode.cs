@@ -206,7 +206,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 				else
 				{
-					cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 					// In rename mode the change request carries the UID and slot of the character
 					// passed to InitMode.
@@ -377,7 +377,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 				else
 				{
-					cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 					sP_CL2LS_REQ_CHAR_SELECT rdata = new sP_CL2LS_REQ_CHAR_SELECT();
 					rdata.iPC_UID = iPC_UID;
@@ -428,14 +428,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				int currentShardNum = 0;
 				if(localized.local == eLocal.US)
 				{
-					cnEvent newEventTShardNum = new cnEvent((int)cnConstant.TYPE_UI, 4, 10);
+					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 10);
 					newEventTShardNum[0] = 1;
 					cnEvent.SendEvent(newEventTShardNum);
 					currentShardNum = (int)newEventTShardNum[0];
 				}
 				else if(localized.local == eLocal.GERMAN )
 				{
-					cnEvent newEventTShardNum = new cnEvent((int)cnConstant.TYPE_UI, 4, 2);
+					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 2);
 					newEventTShardNum[0] = 27;
 					cnEvent.SendEvent(newEventTShardNum);
 					currentShardNum = (int)newEventTShardNum[0];
@@ -445,7 +445,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				// ShardNum is a sbyte, so a shard number above 127 would wrap.
 				rData.ShardNum = (sbyte)currentShardNum;
 				
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				
 				csSocketData sData = new csSocketData();
 				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)),(int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
@@ -477,12 +477,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				long enterKey = sShardData.iEnterSerialKey;
 
 				// send iEnterSerialKey
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 7);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 7);
 				newEvent[0] = enterKey;
 				cnEvent.SendEvent(newEvent);
 
 				// req ip,port
-				newEvent = new cnEvent((int)cnConstant.TYPE_UI, 11);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 11);
 				cnEvent.SendEvent(newEvent);
 				// The UI event fills slot [0] with a port offset, which is added to the port the
 				// server sends. For example, 23000 from the server plus an offset of 1 connects to
@@ -490,7 +490,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				int basePort = (int)newEvent[0];
 				
 				// join to FE
-				newEvent = new cnEvent((int)cnConstant.TYPE_NET, 0);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.Network, 0);
 				
 				// The IP arrives as a raw byte array and is decoded with the platform default
 				// encoding. Any padding bytes in the array stay in the string.
@@ -507,7 +507,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				if(newEvent.iReturn == 0)
 				{
 					// req take enter packet
-					newEvent = new cnEvent((int)cnConstant.TYPE_UI, 9);
+					newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 9);
 					
 					cnEvent.SendEvent(newEvent);
 					string strPassword = (string)newEvent[0];
@@ -517,7 +517,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					
 					rData.iEnterSerialKey = enterKey;
 					
-					newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 					csSocketData sData = new csSocketData();
 					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)),(int)csDefines.P_CL2FE_REQ_PC_ENTER);
@@ -560,14 +560,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_FE2CL_REP_PC_ENTER_SUCC NameCreationMode");
 
 				// set WorldID
-				cnEvent newEvent0 = new cnEvent((int)cnConstant.TYPE_UI, 0);
+				cnEvent newEvent0 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 				newEvent0[0] = (int)6;
 				cnEvent.SendEvent(newEvent0);
 				
 				sP_FE2CL_REP_PC_ENTER_SUCC sData = (sP_FE2CL_REP_PC_ENTER_SUCC)csockData.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 				
 				// setting for loading
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 3, 4);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
 				newEvent[0] = sData;
 
 				// The slot is set again before the loading event goes out, because this path can
@@ -615,7 +615,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		reqdata.sOn_Item_Index.iFaceStyle=(short)guiCreation.iFaceStyleSelected;
 		reqdata.sOn_Item_Index.iHairStyle=(short)guiCreation.iHairStyleSelected;
 		
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		
 		csSocketData sData = new csSocketData();
 		sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)),(int)csDefines.P_CL2LS_REQ_CHAR_CREATE);
@@ -634,12 +634,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	void DexterScene()
 	{
 		// Reset Focus
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 		newEvent[0] = (int)22;
 		cnEvent.SendEvent(newEvent);
 		
 		// Play Dexter Scene CutScene
-		newEvent = new cnEvent( (int)cnConstant.TYPE_UI, 3, 1);
+		newEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 3, 1);
 		newEvent[0] = sStyle.iPC_UID;
 		newEvent[1] = cnDexterShipEventScene.eEventScene.SkipToTutorial;
 		newEvent[2] = 0;		// Message
@@ -654,11 +654,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		newEvent.Clear();
 		
 		// Release Awake Mode
-		newEvent = new cnEvent((int)cnConstant.TYPE_UI, 4, 4);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 4);
 		newEvent[0] = (int)2;
 		cnEvent.SendEvent(newEvent);
 		
-		newEvent = new cnEvent((int)cnConstant.TYPE_UI, 17);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 17);
 		cnEvent.SendEvent(newEvent);
 		
 		SoundUtil.StopUIModeSound();
@@ -784,7 +784,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					// The GUI is locked until a check reply unlocks it.
 					guiCreation.bGUIEnabled = false;
 					
-					cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					sP_CL2LS_REQ_CHECK_CHAR_NAME rData = new sP_CL2LS_REQ_CHECK_CHAR_NAME();
 					rData.iFNCode = iFinalFirstNameIndex;
 					rData.iLNCode = iFinalLastNameIndex;
@@ -803,7 +803,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				guiCreation.bGUIEnabled = false;
 					
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				sP_CL2LS_REQ_CHECK_CHAR_NAME rData = new sP_CL2LS_REQ_CHECK_CHAR_NAME();
 
 				rData.iFNCode = 0;
@@ -882,11 +882,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	/// </summary>
 	public void ExitNameCreation()
 	{
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 		newEvent[0] = (int)2;
 		cnEvent.SendEvent(newEvent);
 		
-		cnEvent newEvent2 = new cnEvent((int)cnConstant.TYPE_UI, 3, 2);
+		cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
 		cnEvent.SendEvent(newEvent2);
 		SoundUtil.StopUIModeSound();
 		
@@ -902,7 +902,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		if(iNameCheckFlag == 2)
 		{
-			cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+			cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 			sP_CL2LS_REQ_CHAR_SELECT rdata = new sP_CL2LS_REQ_CHAR_SELECT();
 			rdata.iPC_UID = iPC_UID;
@@ -916,11 +916,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+			cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 			newEvent[0] = (int)3;
 			cnEvent.SendEvent(newEvent);
 			
-			cnEvent newEvent2 = new cnEvent((int)cnConstant.TYPE_UI, 3, 1);
+			cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
 			newEvent2[0] = temp;		// sData
 			newEvent2[1] = guiCreation.bGenerate;
 			newEvent2[2] = true;
@@ -936,16 +936,16 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	private void ShardSelectFail()
 	{
 		
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, 1);
 		
 		cnEvent.SendEvent(newEvent);
 		if(newEvent.iReturn == 0)
 		{
 			// MODE CHANGE
-			newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 			newEvent[0] = (int)1;
 			cnEvent.SendEvent(newEvent);
-			newEvent = new cnEvent((int)cnConstant.TYPE_UI, 3, 8);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 8);
 			cnEvent.SendEvent(newEvent);
 			if(Application.isEditor == false)
 			{
@@ -985,7 +985,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// The face index is drawn from 2 to Max+1, which is the same range that GenderSelected
 			// clamps to with Max+1.
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceMMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sFaceStyle;	
@@ -999,7 +999,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceFMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;
 			newEvent[2] = sFaceStyle;
@@ -1016,7 +1016,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		// Table 18 gives the face name string, and table 21 later gives the hair name. Both are
 		// keyed by style ID, not by GUI index.
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)18;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1032,7 +1032,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairMMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sHairStyle;	
@@ -1047,7 +1047,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairFMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sHairStyle;	
@@ -1060,7 +1060,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		guiCreation.SetHairStyle(sHairStyle);
 
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)21;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)sStyle.iHairStyle;
@@ -1085,7 +1085,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		int shirt1 = 3;
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shirt1;	
@@ -1098,7 +1098,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shirt1;	
@@ -1114,7 +1114,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		int pant1 = 3;
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = pant1;	
@@ -1127,7 +1127,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = pant1;	
@@ -1143,7 +1143,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		int shoes1 = 3;
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shoes1;	
@@ -1156,7 +1156,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shoes1;	
@@ -1244,7 +1244,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// Face
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceMMax)
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceMMax+1;	
@@ -1260,7 +1260,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			else
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
@@ -1272,7 +1272,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iFaceStyle = (sbyte)create.m_iFaceM;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)18;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1287,7 +1287,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iHairStyleSelected > guiCreation.iHairMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairMMax+1;	
@@ -1303,7 +1303,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
@@ -1315,7 +1315,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iHairStyle = (sbyte)create.m_iHairM;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)21;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iHairStyle;
@@ -1330,7 +1330,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShirtSelected > guiCreation.iShirtMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtMMax+1;	
@@ -1347,7 +1347,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
@@ -1365,7 +1365,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iPantsSelected > guiCreation.iPantsMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsMMax+1;	
@@ -1381,7 +1381,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
@@ -1399,7 +1399,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShoesSelected > guiCreation.iShoesMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesMMax+1;	
@@ -1415,7 +1415,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
@@ -1440,7 +1440,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// Face
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceFMax)
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceFMax+1;	
@@ -1456,7 +1456,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			else
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
@@ -1468,7 +1468,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iFaceStyle = (sbyte)create.m_iFaceF;
 			}
 			
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)18;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1483,7 +1483,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iHairStyleSelected > guiCreation.iHairFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairFMax+1;	
@@ -1499,7 +1499,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
@@ -1511,7 +1511,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iHairStyle = (sbyte)create.m_iHairF;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)21;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iHairStyle;
@@ -1526,7 +1526,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShirtSelected > guiCreation.iShirtFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtFMax+1;	
@@ -1543,7 +1543,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
@@ -1561,7 +1561,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iPantsSelected > guiCreation.iPantsFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsFMax+1;	
@@ -1577,7 +1577,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
@@ -1595,7 +1595,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShoesSelected > guiCreation.iShoesFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesFMax+1;	
@@ -1611,7 +1611,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
@@ -1655,7 +1655,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	public void HairStyleSelected(int iHair)
 	{
 		int iStyle = 0;
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)30;	
 		newEvent[1] = (int)0;	
 		newEvent[2] = iHair;	
@@ -1673,7 +1673,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			iStyle = (int)create.m_iHairF;
 		}
 		
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)21;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)iStyle;
@@ -1724,7 +1724,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	public void FaceStyleSelected(int iFace)
 	{
 		int iStyle = 0;
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)30;	
 		newEvent[1] = (int)0;	
 		newEvent[2] = iFace;	
@@ -1742,7 +1742,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			iStyle = (int)create.m_iFaceF;
 		}
 
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)18;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)iStyle;
