@@ -412,7 +412,7 @@ public class CnLoginMode : MonoBehaviour
 		if( (strName.Length > 0 && strPassword.Length > 0) || bWebLogin )
 		{
 			// evt/pkt
-			cnEvent controlEvent = new cnEvent(3, (int)H2E.Control); 
+			cnEvent controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect); 
 
 			// initialize
 			controlEvent[0] = strLoginServerAddress; 
@@ -421,7 +421,7 @@ public class CnLoginMode : MonoBehaviour
 			// "hello server, we're openning up a connection" (auth server)
             cnEvent.SendEvent(controlEvent); 
 
-	        controlEvent = new cnEvent(3, (int)H2E.NetThreadSend);
+	        controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 			// crappy duplication of login
 			sP_CL2LS_REQ_LOGIN sendPacket = new sP_CL2LS_REQ_LOGIN();
 			Logger.Log("loginid : " + strName);
@@ -480,14 +480,14 @@ public class CnLoginMode : MonoBehaviour
         if (bWebLogin)
         {
             // evt/pkt
-            cnEvent controlEvent = new cnEvent(3, (int)H2E.Control);
+            cnEvent controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
 
             // initialize
             controlEvent[0] = strLoginServerAddress;
             controlEvent[1] = nLoginServerPort;
             cnEvent.SendEvent(controlEvent);
 
-            controlEvent = new cnEvent(3, (int)H2E.NetThreadSend);
+            controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
             // crappy duplication of login
             sP_CL2LS_REQ_LOGIN sendPacket = new sP_CL2LS_REQ_LOGIN();
             Logger.Log("loginid : " + strName);
@@ -553,7 +553,7 @@ public class CnLoginMode : MonoBehaviour
 					if( success.iCharCount > 0 )
 					{
 						// load game here..
-						cnEvent assetLoadingScreenEvent = new cnEvent( (int)Manager.Game, (int)CnGame.FuncType.LoadingAssetScreen);
+						cnEvent assetLoadingScreenEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
 						cnEvent.SendEvent(assetLoadingScreenEvent);
 						
 						AssetLoader.bFullScreen = true;
@@ -563,13 +563,13 @@ public class CnLoginMode : MonoBehaviour
 						cnEvent.SendEvent(myEvent01);
 						
 						// set game state to chosing the right character...  loads up in selected character...
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.GetGameState);
-						myEvent01[0] = (int)CnGameMode.GameState.ReadyToSelectPacketLoading;
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+						myEvent01[0] = (int)eGameMode.CharacterSelection;
 						cnEvent.SendEvent(myEvent01);
 						Logger.Log("szID: " + success.szID);
                         szID = success.szID;
 						// select that character
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.SelectControlledPlayer, 1);
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 						myEvent01[0] = success;
 						myEvent01[1] = success.szID;
 						myEvent01[2] = iServerSelected;
@@ -588,15 +588,15 @@ public class CnLoginMode : MonoBehaviour
 					}
 					else
 					{
-						int		iMode = (int)loginMode.eLoginMode.CharacterSelectMode;
+						int		iMode = (int)eGameMode.CharacterSelection;
 						// no GUI if game not loaded found chars
 						cnEvent myEvent01 = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.IsRenderGUI);
 						cnEvent.SendEvent(myEvent01);
 						
 						// select server EvMngr
 						szID = success.szID;
-				        cnEvent elementSelectControlledPlayerEvent = new cnEvent((int)Manager.Game, (int)CnGameMode.FuncType.SelectServer, 1);
-				        elementSelectControlledPlayerEvent[0] = (int)CnCharLoader.Mode.NoControlledCharSelection;
+				        cnEvent elementSelectControlledPlayerEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 1);
+				        elementSelectControlledPlayerEvent[0] = (int)eGameMode.CharacterSelection;
 						elementSelectControlledPlayerEvent[1] = success;
 						elementSelectControlledPlayerEvent[2] = success.szID;
 						elementSelectControlledPlayerEvent[3] = iServerSelected;
@@ -609,11 +609,11 @@ public class CnLoginMode : MonoBehaviour
 						// gets the CnOption.buys
 						cnOption.soundOption.Apply();
 						
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.GetGameState);
-						myEvent01[0] = (int)CnGameMode.GameState.CharacterSelection;
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+						myEvent01[0] = (int)eGameMode.CharacterSelection;
 						cnEvent.SendEvent(myEvent01);
 						
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.SelectControlledPlayer, 0);
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 						myEvent01[0] = iMode;
 						myEvent01[1] = 0;
 						// These are long literals, not int, so the receiver must unbox them as
@@ -645,13 +645,13 @@ public class CnLoginMode : MonoBehaviour
 					cnEvent.SendEvent(myEvent01);
 					
 					// go to jp character load screen
-					myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.GetGameState);
-					myEvent01[0] = (int)CnGameMode.GameState.JpCharacterSelection;
+					myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+					myEvent01[0] = (int)eGameMode.CharacterSelection;
 					cnEvent.SendEvent(myEvent01);
 					
 					szID = success.szID;
 					// select that character
-					myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.SelectControlledPlayer, 1);
+					myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 					myEvent01[0] = success;
 					myEvent01[1] = success.szID;
 					myEvent01[2] = iServerSelected;
@@ -919,14 +919,14 @@ public class CnLoginMode : MonoBehaviour
 			// sets bWebLoginSend to stop repeats.
 			if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && !bWebLoginSend)
 			{
-				cnEvent loginScreenEvent = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.LoadLoginScreenGUI);
+				cnEvent loginScreenEvent = new cnEvent( (int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.SetSkinFont);
 				cnEvent.SendEvent(loginScreenEvent);
 				SendLogin(TEGid, authid);
 			}
 		}
 		else if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && !localized.bIsFontLoad)
 		{
-			cnEvent loginScreenEvent = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.LoadLoginScreenGUI);
+			cnEvent loginScreenEvent = new cnEvent( (int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.SetSkinFont);
 			cnEvent.SendEvent(loginScreenEvent);
 		}
 	}
