@@ -547,9 +547,8 @@ public class CnLoginMode : MonoBehaviour
                     Logger.Log("Us_sP_LS2CL_REP_LOGIN_SUCC: " + success.szID);
                     
 					AssetLoader.iNumLoadingChars = success.iCharCount;
-					// With at least one character, the code goes straight to loading the game with
-					// a selected character. With none, it opens character selection with an empty
-					// list.
+					// Either way the server selection opens with the login reply; the characters
+					// are listed once a server is chosen (CnServerSelectionMode.Login).
 					if( success.iCharCount > 0 )
 					{
 						// load game here..
@@ -564,7 +563,7 @@ public class CnLoginMode : MonoBehaviour
 						
 						// set game state to chosing the right character...  loads up in selected character...
 						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-						myEvent01[0] = (int)eGameMode.CharacterSelection;
+						myEvent01[0] = (int)eGameMode.ServerSelection;
 						cnEvent.SendEvent(myEvent01);
 						Logger.Log("szID: " + success.szID);
                         szID = success.szID;
@@ -588,7 +587,7 @@ public class CnLoginMode : MonoBehaviour
 					}
 					else
 					{
-						int		iMode = (int)eGameMode.CharacterSelection;
+						int		iMode = (int)eGameMode.ServerSelection;
 						// no GUI if game not loaded found chars
 						cnEvent myEvent01 = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.IsRenderGUI);
 						cnEvent.SendEvent(myEvent01);
@@ -596,7 +595,7 @@ public class CnLoginMode : MonoBehaviour
 						// select server EvMngr
 						szID = success.szID;
 				        cnEvent elementSelectControlledPlayerEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 1);
-				        elementSelectControlledPlayerEvent[0] = (int)eGameMode.CharacterSelection;
+				        elementSelectControlledPlayerEvent[0] = (int)eGameMode.ServerSelection;
 						elementSelectControlledPlayerEvent[1] = success;
 						elementSelectControlledPlayerEvent[2] = success.szID;
 						elementSelectControlledPlayerEvent[3] = iServerSelected;
@@ -610,7 +609,7 @@ public class CnLoginMode : MonoBehaviour
 						cnOption.soundOption.Apply();
 						
 						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-						myEvent01[0] = (int)eGameMode.CharacterSelection;
+						myEvent01[0] = (int)eGameMode.ServerSelection;
 						cnEvent.SendEvent(myEvent01);
 						
 						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);

@@ -83,7 +83,7 @@ public class CnServerSelectionMode : MonoBehaviour
 		myEvent.Clear();
 		// This only rebinds the local parameter. The caller's event is already cleared and is not
 		// replaced.
-		myEvent												= new cnEvent( ( int )Scenes.Server, ( int )SceneInit.LoginProcess );
+		myEvent												= new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE );
 
 		cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)csDefines.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
 
@@ -95,7 +95,7 @@ public class CnServerSelectionMode : MonoBehaviour
 
 	public void ReceivePacket(cnEvent myEvent)
 	{ 
-		csSocketData moSockData	= (csSocketData)myEvent[0];
+		csSocketData moSockData	= myEvent[0] as csSocketData;
 		if(moSockData != null)
 		{
 			uint uPacketType	= moSockData.GetPacketType();
@@ -130,11 +130,11 @@ public class CnServerSelectionMode : MonoBehaviour
 	{
 		if(login.iCharCount > 0)
 		{
-			cnEvent cManagerEvent	= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.GotoNextScene);
-			cManagerEvent[0]		= (int) NetworkManager.SceneLogin.LoginMode;
+			cnEvent cManagerEvent	= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cManagerEvent[0]		= (int) eGameMode.CharacterSelection;
 			cnEvent.SendEvent		(cManagerEvent);
 
-			cManagerEvent			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.InitAssetLoading, 1);
+			cManagerEvent			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharSelectionMode.FuncType.InitMode);
 			cManagerEvent[0]		= login;
 			cManagerEvent[1]		= login.szID;
 			cManagerEvent[2]		= guiSSelection.iShardSelected;
@@ -153,8 +153,8 @@ public class CnServerSelectionMode : MonoBehaviour
 		{
 			// Here the login data rides in the GotoNextScene event itself, one slot later than in
 			// the branch above. The flag in slot 5 is inverted.
-			cnEvent cManagerEvent	= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.GotoNextScene, 1);
-			cManagerEvent[0]		= (int) NetworkManager.SceneLogin.LoginMode;
+			cnEvent cManagerEvent	= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnCharSelectionMode.FuncType.InitMode);
+			cManagerEvent[0]		= (int) eGameMode.CharacterSelection;
 			cManagerEvent[1]		= login;
 			cManagerEvent[2]		= login.szID;
 			cManagerEvent[3]		= guiSSelection.iShardSelected;
@@ -165,11 +165,11 @@ public class CnServerSelectionMode : MonoBehaviour
 			
 			cnOption.soundOption.Apply();
 			
-			cManagerEvent			= new cnEvent(NetworkManager.Scenes.Login, ProgressScene.Load);
-			cManagerEvent[0]		= (int)CnLoadingLogoIndex.nLOADING_NEW_CHARACTER;
+			cManagerEvent			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cManagerEvent[0]		= (int)eGameMode.CharacterSelection;
 			cnEvent.SendEvent		(cManagerEvent);
 			
-			cManagerEvent			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.InitNewCharacter);
+			cManagerEvent			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharSelectionMode.FuncType.InitMode2);
 			cnEvent.SendEvent		( cManagerEvent );
 
 			sP_CL2LS_REQ_SERVER_SELECT ccps = new sP_CL2LS_REQ_SERVER_SELECT();
@@ -190,17 +190,17 @@ public class CnServerSelectionMode : MonoBehaviour
 	
 	public void Quit()
 	{
-		cnEvent ecm		= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.ExitProcessRequestOfDisconnectAuthServerTicket);
+		cnEvent ecm		= new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		cnEvent.SendEvent(ecm);
 		
 		// The rest of the quit sequence runs only when the disconnect handler leaves iReturn at 0.
 		if(ecm.iReturn == 0)
 		{
-			ecm			= new cnEvent(NetworkManager.Scenes.Login, ProgressScene.Load);
-			ecm[0]		= ( int )CnLoadingLogoIndex.nLOADING_LOGO_AIKA_DALMETRO;
+			ecm			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			ecm[0]		= (int)eGameMode.Login;
 			cnEvent.SendEvent(ecm);
 			
-			ecm			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.InitAssetLoading, 8);
+			ecm			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnLoginMode.FuncType.InitLoginMode);
 			cnEvent.SendEvent(ecm);
 			
 			// 웹플레이어는 어차피 닫을수 없으니 게임도 종료시키지 않는다
@@ -209,7 +209,7 @@ public class CnServerSelectionMode : MonoBehaviour
 			{
 				cnSystemMessageManager.SetFocusOUt(true);
 
-				ecm			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.QuitProcess);
+				ecm			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnLoginMode.FuncType.Quit);
 				cnEvent.SendEvent(ecm);
 				
 				WorldDataContainer.SkipUpdate (true);
