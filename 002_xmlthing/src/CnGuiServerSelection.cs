@@ -31,6 +31,23 @@ public class CnGuiServerSelection : MonoBehaviour
 	}
 
 	
+	// The screen's state that OnGUI reads: its mode, the full-screen rect, the first row's rect and
+	// one entry per server (1-based) with 25 channels, all closed until the shard list arrives.
+	void Awake()
+	{
+		serverSelectionMode = GetComponent(typeof(CnServerSelectionMode)) as CnServerSelectionMode;
+		fullWindowPos = new Rect(0, 0, Screen.width, Screen.height);
+		rectButtonPos = new Rect(45, 55, 240, 18);
+		arrServerList = new System.Collections.ArrayList();
+		for (int i = 0; i < iSERVER_NUM + 1; ++i)
+		{
+			stServerInfo info = new stServerInfo();
+			info.iShardStatus = new int[26];
+			arrServerList.Add(info);
+		}
+		bButtonPressed = new bool[iSERVER_NUM + 1];
+	}
+
 	void Update()
 	{
 	}
