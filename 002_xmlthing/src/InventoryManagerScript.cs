@@ -76,6 +76,9 @@ public partial class InventoryManagerScript : MonoBehaviour
     private float ZoomMultiplier = 1f;
     private float AlphaValue = 1f;
     private Vector2 DragScalePivot;
+    private bool bDragPressed = false;
+    private bool bDragMovable = false;
+    private bool bMouseHeld = false;
     private Vector2 DropTargetPositon;
     private sItemBase[] mailArr;
     public bool ShowPopupWindow = false;
@@ -174,6 +177,31 @@ public partial class InventoryManagerScript : MonoBehaviour
 
     public NanoMachineScript nanoMachine;
     private GameObject VehicleObj;
+
+    void Awake()
+    {
+        arrayCallFunc = new ManagerFunc[(int)FuncType.Max];
+        arrayCallFunc[(int)FuncType.StartGUIMode] = ReceiveStartGUIMode;
+        arrayCallFunc[(int)FuncType.ReceiveItemMove] = ReceiveItemMove;
+        arrayCallFunc[(int)FuncType.DeleteItem] = ReceiveDeleteItem;
+        arrayCallFunc[(int)FuncType.SellItem] = ReceiveSellItem;
+        arrayCallFunc[(int)FuncType.ResBuyItem] = ReceiveRecentItem;
+        arrayCallFunc[(int)FuncType.DelRecent] = ReceiveDelRecent;
+        arrayCallFunc[(int)FuncType.InitSlot] = ReceiveInitSlot;
+        arrayCallFunc[(int)FuncType.RegisterItem] = ReceiveRegisterItem;
+        arrayCallFunc[(int)FuncType.UnRegisterItem] = ReceiveUnRegisterItem;
+        arrayCallFunc[(int)FuncType.DelTrade] = ReceiveDelTrade;
+        arrayCallFunc[(int)FuncType.DoCalculator] = ReceiveDoCalculator;
+        arrayCallFunc[(int)FuncType.SetNpc] = SetNpc;
+        arrayCallFunc[(int)FuncType.SetEmailItem] = SetEmailItem;
+        arrayCallFunc[(int)FuncType.PopupExit] = ReceivePopupExit;
+        arrayCallFunc[(int)FuncType.NanoPacket] = ReceiveNanoPacket;
+        arrayCallFunc[(int)FuncType.SetAvatarClothes] = ReceiveSetAvatarClothes;
+        arrayCallFunc[(int)FuncType.SetNanoClothes] = ReceiveSetNanoClothes;
+        arrayCallFunc[(int)FuncType.UseQuick] = ReceiveUseQuick;
+        arrayCallFunc[(int)FuncType.SlotClear] = RecevieSlotClear;
+        arrayCallFunc[(int)FuncType.CheckVehicleFirstuse] = ReceiveCheckVehicleFirstuse;
+    }
 
 	/// <summary>
 	/// Dispatches by FuncNumber into arrayCallFunc. The index must match a FuncType value and a
@@ -720,7 +748,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 NanoElement nano = (NanoElement)myevent[0];
                 Panel_PCStuffScript.LastNanoSlot = Mathf.Max(Panel_PCStuffScript.LastNanoSlot, nano.m_iNanoNumber);
 
-                PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_NanoBank, nano.m_iNanoNumber-1, "", slots[i].Item.iItemTimeLimit, slots[i].Item.iSerial, (Texture2D)(object)slots[i].pIconImage, type, slots[i].Item.iItemTableID, slots[i].Item.iItemOpt, bEquip));
+                PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_NanoInven, nano.m_iNanoNumber-1, "", slots[i].Item.iItemTimeLimit, slots[i].Item.iSerial, (Texture2D)(object)slots[i].pIconImage, type, slots[i].Item.iItemTableID, slots[i].Item.iItemOpt, bEquip));
             }
             else
             {
@@ -745,7 +773,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 _element.m_iIconNumber = ((IconElement)myevent[0]).m_iIconNumber;
 
                 // The icon type is overridden so the nano bank icon set is used.
-                _element.m_iIconType = (int)eSlotType.eSlotType_NanoBank;
+                _element.m_iIconType = (int)eSlotType.eSlotType_NanoInven;
 
                 Texture icon =AvatarUtil.GetIconTexture(_element);
                 Panel_PCStuffScript.LastNanoSlot = Mathf.Max(Panel_PCStuffScript.LastNanoSlot, nano.m_iNanoNumber);
@@ -755,7 +783,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     // serial.
                     if (icon)
                     {
-                        PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_NanoBank, nano.m_iNanoNumber-1, "", 0, 0, (Texture2D)(object)icon, sItemType.eItemType_Nano, i + 1, -1, false));
+                        PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_NanoInven, nano.m_iNanoNumber-1, "", 0, 0, (Texture2D)(object)icon, sItemType.eItemType_Nano, i + 1, -1, false));
                     }
                 }
             }
@@ -1161,7 +1189,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         int iCount=0;
         foreach (PlayerInventoryItem PII in PlayerInventoryList)
         {
-            if (PII.iSlotType == (int)eSlotType.eSlotType_Recent)
+            if (PII.iSlotType == (int)eSlotType.eSlotType_RecVendor)
                 iCount++;
         }
         return iCount;
@@ -1353,23 +1381,23 @@ public partial class InventoryManagerScript : MonoBehaviour
 
         if (iRecentNums < RECENT_MAX)
         {
-            PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_Recent, iRecentNums, "", item.iTimeLimit, item.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(itemcon), (sItemType)(int)item.iType, (int)item.iID, item.iOpt, false));
+            PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_RecVendor, iRecentNums, "", item.iTimeLimit, item.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(itemcon), (sItemType)(int)item.iType, (int)item.iID, item.iOpt, false));
         }
         else
         {
             // The recent-sold list holds RECENT_MAX entries. When it is full, the oldest (slot 0)
             // is dropped, the rest shift down one slot, and the new item goes in the last slot.
-            PlayerInventoryItem cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Recent && PII.SlotID == 0));
+            PlayerInventoryItem cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_RecVendor && PII.SlotID == 0));
             PlayerInventoryList.Remove(cP);
             // This assumes recent slots 1..iRecentNums-1 all exist, meaning the list is contiguous
             // from 0. Find returning null here would throw.
             for (int j = 1; j < iRecentNums; j++)
             {
-                cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Recent && PII.SlotID == j));
+                cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_RecVendor && PII.SlotID == j));
                 cP.SlotID = j - 1;
             }
             // iRecentNums equals RECENT_MAX here, so the new item takes slot RECENT_MAX - 1.
-            PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_Recent, iRecentNums - 1, "", item.iTimeLimit, item.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(itemcon), (sItemType)(int)item.iType, (int)item.iID, item.iOpt, false));
+            PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_RecVendor, iRecentNums - 1, "", item.iTimeLimit, item.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(itemcon), (sItemType)(int)item.iType, (int)item.iID, item.iOpt, false));
         }
 
         // Reloads the inventory after adding to the recent list. SlotInit keeps the recent entries
@@ -1387,7 +1415,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
         // An item bought back is matched on ID, type and option together. Only the first match is
         // removed.
-        PlayerInventoryItem cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Recent && PII.iID == item.iID && item.iType==(int)PII.ItemType && item.iOpt == PII.iOpt));
+        PlayerInventoryItem cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_RecVendor && PII.iID == item.iID && item.iType==(int)PII.ItemType && item.iOpt == PII.iOpt));
 
         if (cP != null)
         {
@@ -1396,7 +1424,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             // by one. Slots with no entry are skipped.
             for (int j = cP.SlotID; j < RECENT_MAX; j++)
             {
-                cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Recent && PII.SlotID == j));
+                cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_RecVendor && PII.SlotID == j));
                 if (cP != null)
                     cP.SlotID = j - 1;
             }
@@ -1408,7 +1436,7 @@ public partial class InventoryManagerScript : MonoBehaviour
     }
     private void ReceiveDelRecent(cnEvent recEvent)
     {
-        PlayerInventoryList.RemoveAll(PII => PII.iSlotType == (int)eSlotType.eSlotType_Recent);
+        PlayerInventoryList.RemoveAll(PII => PII.iSlotType == (int)eSlotType.eSlotType_RecVendor);
     }
 
     private void DelRecent()
@@ -1416,7 +1444,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         System.Collections.ArrayList removelist = new System.Collections.ArrayList();
         foreach (PlayerInventoryItem PII in PlayerInventoryList)
         {
-            if (PII.iSlotType == (int)eSlotType.eSlotType_Recent)
+            if (PII.iSlotType == (int)eSlotType.eSlotType_RecVendor)
             {
                 removelist.Add(PII);
             }
@@ -1435,7 +1463,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         
         foreach (PlayerInventoryItem PII in PlayerInventoryList)
         {
-            if (PII.iSlotType == (int)eSlotType.eSlotType_Trade || PII.iSlotType == (int)eSlotType.eSlotType_TradeTarget || PII.iSlotType == (int)eSlotType.eSlotType_Recent
+            if (PII.iSlotType == (int)eSlotType.eSlotType_Pc2pc || PII.iSlotType == (int)eSlotType.eSlotType_Pc2pcOther || PII.iSlotType == (int)eSlotType.eSlotType_RecVendor
                 || PII.iSlotType == (int)eSlotType.eSlotType_Vendor
                 )
             {
@@ -1462,14 +1490,14 @@ public partial class InventoryManagerScript : MonoBehaviour
         int iSlotType = 0;
         if (iRegist == 0) 
         {
-            iSlotType = (int)eSlotType.eSlotType_Trade;
+            iSlotType = (int)eSlotType.eSlotType_Pc2pc;
             PlayerInventoryItem mClear = null;
             mActiveDragItem = mClear;
             mClickItem = mClear;
         }
         else
         {
-            iSlotType = (int)eSlotType.eSlotType_TradeTarget;
+            iSlotType = (int)eSlotType.eSlotType_Pc2pcOther;
         }
 
         //add to list
@@ -1490,11 +1518,11 @@ public partial class InventoryManagerScript : MonoBehaviour
 
         if (iRegist == 0) 
         {
-            iSlotType = (int)eSlotType.eSlotType_Trade;
+            iSlotType = (int)eSlotType.eSlotType_Pc2pc;
         }
         else
         {
-            iSlotType = (int)eSlotType.eSlotType_TradeTarget;
+            iSlotType = (int)eSlotType.eSlotType_Pc2pcOther;
         }
 
         //remove from list
@@ -1512,7 +1540,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         
         foreach (PlayerInventoryItem PII in PlayerInventoryList)
         {
-            if(PII.iSlotType == (int)eSlotType.eSlotType_Trade || PII.iSlotType == (int)eSlotType.eSlotType_TradeTarget)
+            if(PII.iSlotType == (int)eSlotType.eSlotType_Pc2pc || PII.iSlotType == (int)eSlotType.eSlotType_Pc2pcOther)
             {
                 removelist.Add(PII);
             }
@@ -2027,7 +2055,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     // one is free.
                     for (iSlot = 0; iSlot < 12; iSlot++)
                     {
-                        cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Trade && PII.SlotID == iSlot));
+                        cP = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Pc2pc && PII.SlotID == iSlot));
                         if (cP == null)
                             break;
                     }
@@ -2524,6 +2552,185 @@ public partial class InventoryManagerScript : MonoBehaviour
         DragZoomAnimating = false;
     }
     /// <summary>
+    /// Draws one slot and handles the mouse on it. Pressing an item of the list picks it up;
+    /// letting go on the same slot is a click (OneClickItem), letting go on another slot that takes
+    /// drops (bDrop) puts a draggable (bDrag) item there. eDropType names what the slot is when the
+    /// item does not say it: trash, hammer and combine areas, quick and bank slots, and the part of
+    /// an equip slot.
+    /// </summary>
+    public void DragButton(Rect position, GUIContent content, GUIStyle style, PlayerInventoryItem item, bool bDrag)
+    {
+        DragButton(position, content, style, item, bDrag, true, sItemType.eItemType_General);
+    }
+
+    public void DragButton(Rect position, GUIContent content, GUIStyle style, PlayerInventoryItem item, bool bDrag, bool bDrop)
+    {
+        DragButton(position, content, style, item, bDrag, bDrop, sItemType.eItemType_General);
+    }
+
+    public void DragButton(Rect position, GUIContent content, GUIStyle style, PlayerInventoryItem item, bool bDrag, bool bDrop, sItemType eDropType)
+    {
+        if (style != null)
+            GUI.Box(position, content, style);
+        else
+            GUI.Box(position, content);
+
+        Event e = Event.current;
+        if (e == null || e.button != 0 || !position.Contains(e.mousePosition))
+            return;
+
+        if (e.type == EventType.MouseDown)
+        {
+            bMouseHeld = true;
+            if (item != null && PlayerInventoryList.Contains(item) && !DropZoomAnimating)
+            {
+                mActiveDragItem = item;
+                mDraggedControlID = 0;
+                bDragPressed = true;
+                bDragMovable = bDrag;
+                DragScalePivot = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+                e.Use();
+            }
+        }
+        else if (e.type == EventType.MouseUp)
+        {
+            bMouseHeld = false;
+            if (!bDragPressed)
+                return;
+
+            PlayerInventoryItem dragged = mActiveDragItem;
+            bDragPressed = false;
+            mDraggedControlID = -1;
+            DoDragZoom = false;
+            e.Use();
+            if (dragged == item)
+            {
+                mActiveDragItem = null;
+                mClickItem = item;
+                OneClickItem();
+            }
+            else if (bDrop && bDragMovable)
+            {
+                // The slot's rect on the screen, for the drop animation.
+                Vector2 vShift = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) - e.mousePosition;
+                DropItem(dragged, item, eDropType, new Rect(position.x + vShift.x, position.y + vShift.y, position.width, position.height));
+            }
+            else
+                mActiveDragItem = null;
+        }
+    }
+
+    /// <summary>
+    /// Hands a dropped item to the PutItemIn function of the slot it was dropped on.
+    /// </summary>
+    private void DropItem(PlayerInventoryItem dragged, PlayerInventoryItem target, sItemType eDropType, Rect rect)
+    {
+        switch (eDropType)
+        {
+            case sItemType.eItemType_Trash:
+                mClickItem = dragged;
+                mActiveDragItem = null;
+                SendDel();
+                return;
+            case sItemType.eItemType_Hammer:
+                mClickItem = dragged;
+                mActiveDragItem = null;
+                SendHammer();
+                return;
+            case sItemType.eItemType_CombiLookArea:
+                PutItemInCombiSlot(dragged, 0, rect, (int)eSlotType.eSlotType_CombiLook);
+                return;
+            case sItemType.eItemType_CombiStatArea:
+                PutItemInCombiSlot(dragged, 0, rect, (int)eSlotType.eSlotType_CombiStat);
+                return;
+        }
+        if (target == null)
+            return;
+
+        switch ((eSlotType)target.iSlotType)
+        {
+            case eSlotType.eSlotType_Equip:
+                PutItemInEquipSlot(dragged, eDropType, rect);
+                break;
+            case eSlotType.eSlotType_Inventory:
+                PutItemInEquipmentSlot(dragged, target.SlotID, rect);
+                break;
+            case eSlotType.eSlotType_Bank:
+                PutItemInBankSlot(dragged, target.SlotID, rect);
+                break;
+            case eSlotType.eSlotType_Pc2pc:
+                PutItemInPc2pcSlot(dragged, target.SlotID, rect);
+                break;
+            case eSlotType.eSlotType_SendEmail:
+                PutItemInEmailSlot(dragged, target.SlotID, rect);
+                break;
+            case eSlotType.eSlotType_Quick:
+                PutItemInQuickSlot(dragged, target.SlotID, rect);
+                break;
+            case eSlotType.eSlotType_CombiLook:
+            case eSlotType.eSlotType_CombiStat:
+                PutItemInCombiSlot(dragged, target.SlotID, rect, target.iSlotType);
+                break;
+            case eSlotType.eSlotType_Enchant:
+            case eSlotType.eSlotType_WpnRaw:
+            case eSlotType.eSlotType_ArmorRaw:
+            case eSlotType.eSlotType_EnchantHelp1:
+            case eSlotType.eSlotType_EnchantHelp2:
+                PutItemInEnchantSlot(dragged, target.SlotID, rect, target.iSlotType);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Runs at the end of OnGUI: a held item becomes a drag once the mouse leaves the point where it
+    /// was pressed, a press let go outside every slot is dropped, and the dragged or dropping icon is
+    /// drawn over the panels.
+    /// </summary>
+    private void DoDragControls()
+    {
+        Event e = Event.current;
+        if (e == null)
+            return;
+
+        if (e.type == EventType.MouseUp)
+            bMouseHeld = false;
+
+        if (bDragPressed && bDragMovable && mDraggedControlID == 0 && (e.mousePosition - DragScalePivot).magnitude > 4f)
+        {
+            mDraggedControlID = 1;
+            DoDragZoom = true;
+            DragZoomAnimating = true;
+            StartCoroutine(DragZoom(0.2f, 1f, 1.25f, 1f, 0.4f));
+        }
+
+        if (e.type != EventType.Repaint)
+            return;
+
+        if (bDragPressed && !bMouseHeld)
+        {
+            bDragPressed = false;
+            mDraggedControlID = -1;
+            DoDragZoom = false;
+            mActiveDragItem = null;
+        }
+
+        if (mActiveDragItem != null && mActiveDragItem.icon != null && (mDraggedControlID > 0 || DropZoomAnimating))
+        {
+            float fSize = 64f * ZoomMultiplier;
+            Rect rectIcon;
+            if (mDraggedControlID > 0)
+                rectIcon = new Rect(e.mousePosition.x - fSize / 2, e.mousePosition.y - fSize / 2, fSize, fSize);
+            else
+                rectIcon = new Rect(DropTargetPositon.x, DropTargetPositon.y, fSize, fSize);
+
+            Color oldColor = GUI.color;
+            GUI.color = new Color(oldColor.r, oldColor.g, oldColor.b, AlphaValue);
+            GUI.DrawTexture(rectIcon, mActiveDragItem.icon);
+            GUI.color = oldColor;
+        }
+    }
+
+    /// <summary>
     /// Clears mActiveDragItem only when the animation ends, so the dragged icon keeps drawing
     /// through the fade.
     /// </summary>
@@ -2814,19 +3021,19 @@ public partial class InventoryManagerScript : MonoBehaviour
                         PopupControll.Popup((int)InvenMode, mClickItem.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[] { mClickItem, ownstatus, this });
                     }
                 }
-                else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_MissionRewardSelect)
+                else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Store)
                 {
                     PopupControll.Popup((int)InvenMode, mClickItem.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[] { mClickItem, ownstatus, this });
                 }
-                else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_MissionRewardGive)
+                else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_UserStore)
                 {
                     PopupControll.Popup((int)InvenMode, mClickItem.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[] { mClickItem, ownstatus, this });
                 }
             }
             else if (InvenMode == GUIMode.eGui_Combi)
             {
-                if (mClickItem.iSlotType == (int)eSlotType.eSlotType_EquipCombiStat ||
-                    mClickItem.iSlotType == (int)eSlotType.eSlotType_EquipCombiLook)
+                if (mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiStat ||
+                    mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiLook)
                 {
                     DetachCombiItem(mClickItem, mClickItem.iSlotType);
                 }
@@ -2844,11 +3051,11 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
             else if (InvenMode == GUIMode.eGui_Enchant)
             {
-                if (mClickItem.iSlotType == (int)eSlotType.eSlotType_KorEnchant ||
-                    mClickItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantStat ||
-                    mClickItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantStatLevel ||
-                    mClickItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantLook ||
-                    mClickItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantLookLevel)
+                if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Enchant ||
+                    mClickItem.iSlotType == (int)eSlotType.eSlotType_EnchantHelp1 ||
+                    mClickItem.iSlotType == (int)eSlotType.eSlotType_WpnRaw ||
+                    mClickItem.iSlotType == (int)eSlotType.eSlotType_EnchantHelp2 ||
+                    mClickItem.iSlotType == (int)eSlotType.eSlotType_ArmorRaw)
                 {
                     DetachEnchantItem(mClickItem, mClickItem.iSlotType);
                 }
@@ -2856,7 +3063,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 {
                     if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
                     {
-                        AttachEnchantItem(mClickItem, (int)eSlotType.eSlotType_KorEnchant);
+                        AttachEnchantItem(mClickItem, (int)eSlotType.eSlotType_Enchant);
                         
                     }
                 }
@@ -2937,11 +3144,11 @@ public partial class InventoryManagerScript : MonoBehaviour
                     }
                 }
             }
-            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Email)
+            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_SendEmail)
             {
                 AttachMailItem(mPlayerInvItem, mPlayerInvItem.iOpt, 0,false);
             }
-            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EmailReceive)
+            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_RecEmail)
             {
                 ToSlotItem = null;
 
@@ -2954,7 +3161,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     cnEvent.SendEvent(myEvent, (int)mPlayerInvItem.SlotID, iSlot);
                 }
             }
-            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Trade)
+            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Pc2pc)
             {
                 cnEvent myevent1 = new cnEvent(5, 16, 6);
                 cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
@@ -2973,8 +3180,8 @@ public partial class InventoryManagerScript : MonoBehaviour
                     cnSystemMessageManager.SendSystemMessageBox(null, 175);
                 }
             }
-            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EquipCombiStat ||
-                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EquipCombiLook)
+            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_CombiStat ||
+                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_CombiLook)
             {
                 DetachCombiItem(mPlayerInvItem, mPlayerInvItem.iSlotType);
             }
@@ -2984,11 +3191,11 @@ public partial class InventoryManagerScript : MonoBehaviour
                 // A zero type and zero ID clear the quick slot that was dragged out.
                 cnEvent.SendEvent(myEvent,mPlayerInvItem.SlotID, (short)0, (short)0);
             }
-            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchant ||
-                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantStat ||
-                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantStatLevel ||
-                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantLook ||
-                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantLookLevel)
+            else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Enchant ||
+                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EnchantHelp1 ||
+                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_WpnRaw ||
+                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EnchantHelp2 ||
+                mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_ArmorRaw)
             {
                 DetachEnchantItem(mPlayerInvItem, mPlayerInvItem.iSlotType);
             }
@@ -3179,7 +3386,7 @@ public partial class InventoryManagerScript : MonoBehaviour
     {
         int iNewSlotID = mNewSlotID;
 
-        PlayerInventoryItem pNew = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Email && PII.SlotID == iNewSlotID));
+        PlayerInventoryItem pNew = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_SendEmail && PII.SlotID == iNewSlotID));
         DropTargetPositon.x = mDropSlotRect.xMin;
         DropTargetPositon.y = mDropSlotRect.yMin;
 
@@ -3249,7 +3456,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
             foreach (PlayerInventoryItem PII in PlayerInventoryList)
             {
-                if (PII.iSlotType == (int)eSlotType.eSlotType_Email)
+                if (PII.iSlotType == (int)eSlotType.eSlotType_SendEmail)
                 {
                     iSlotNum++;
                     // Builds a bitmask of occupied mail attachment slots: slot index n sets bit
@@ -3313,7 +3520,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             if (mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
             {
-                PlayerInventoryItem cP = new PlayerInventoryItem((int)eSlotType.eSlotType_Email, mPlayerInvItem.SlotID, "", mPlayerInvItem.iTimeLimit, mPlayerInvItem.serialNumber.Bits, mPlayerInvItem.icon, mPlayerInvItem.ItemType, mPlayerInvItem.iID, iOpt, false);
+                PlayerInventoryItem cP = new PlayerInventoryItem((int)eSlotType.eSlotType_SendEmail, mPlayerInvItem.SlotID, "", mPlayerInvItem.iTimeLimit, mPlayerInvItem.serialNumber.Bits, mPlayerInvItem.icon, mPlayerInvItem.ItemType, mPlayerInvItem.iID, iOpt, false);
                 cP.BankSlotID = iSlot;
                 PlayerInventoryList.Add(cP);
                 // iOpt is the stack count for general items. Sending 3 of 5 leaves 2 in the
@@ -3329,7 +3536,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
             else
             {
-                PlayerInventoryItem cP = new PlayerInventoryItem((int)eSlotType.eSlotType_Email, mPlayerInvItem.SlotID, "", mPlayerInvItem.iTimeLimit, mPlayerInvItem.serialNumber.Bits, mPlayerInvItem.icon, mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt, false);
+                PlayerInventoryItem cP = new PlayerInventoryItem((int)eSlotType.eSlotType_SendEmail, mPlayerInvItem.SlotID, "", mPlayerInvItem.iTimeLimit, mPlayerInvItem.serialNumber.Bits, mPlayerInvItem.icon, mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt, false);
                 cP.BankSlotID = iSlot;
                 PlayerInventoryList.Add(cP);
                 PlayerInventoryList.Remove(mPlayerInvItem);
@@ -3532,7 +3739,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         System.Collections.ArrayList removelist = new System.Collections.ArrayList();
         foreach (PlayerInventoryItem PII in PlayerInventoryList)
         {
-            if (PII.iSlotType == (int)eSlotType.eSlotType_EmailReceive || PII.iSlotType == (int)eSlotType.eSlotType_Email)
+            if (PII.iSlotType == (int)eSlotType.eSlotType_RecEmail || PII.iSlotType == (int)eSlotType.eSlotType_SendEmail)
             {
                 removelist.Add(PII);
             }
@@ -3559,7 +3766,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             iSlot++;
             if (mItem.iID > 0)
             {
-                PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_EmailReceive, iSlot, "", mItem.iTimeLimit, mItem.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(AvatarUtil.GetEquipIconElement(mItem.iType, mItem.iID, mItem.iOpt)), (sItemType)(int)mItem.iType, (int)mItem.iID, mItem.iOpt, false));
+                PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_RecEmail, iSlot, "", mItem.iTimeLimit, mItem.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(AvatarUtil.GetEquipIconElement(mItem.iType, mItem.iID, mItem.iOpt)), (sItemType)(int)mItem.iType, (int)mItem.iID, mItem.iOpt, false));
             }            
         }
         recEvent.iReturn = 1;
@@ -3578,7 +3785,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             iSlot++;
             if (mItem.iID > 0)
             {
-                PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_EmailReceive, iSlot, "", mItem.iTimeLimit, mItem.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(AvatarUtil.GetEquipIconElement(mItem.iType, mItem.iID, mItem.iOpt)), (sItemType)(int)mItem.iType, (int)mItem.iID, mItem.iOpt, false));
+                PlayerInventoryList.Add(new PlayerInventoryItem((int)eSlotType.eSlotType_RecEmail, iSlot, "", mItem.iTimeLimit, mItem.iSerial, (Texture2D)(object)AvatarUtil.GetIconTexture(AvatarUtil.GetEquipIconElement(mItem.iType, mItem.iID, mItem.iOpt)), (sItemType)(int)mItem.iType, (int)mItem.iID, mItem.iOpt, false));
             }
         }
     }
@@ -3656,10 +3863,10 @@ public partial class InventoryManagerScript : MonoBehaviour
 
         // Moving from the stat slot to the look slot, or the other way, first detaches to the
         // inventory and then attaches the returned copy.
-        if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EquipCombiStat &&
-            iSlotType == (int)eSlotType.eSlotType_EquipCombiLook)
+        if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_CombiStat &&
+            iSlotType == (int)eSlotType.eSlotType_CombiLook)
         {
-            PlayerInventoryItem cP = DetachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_EquipCombiStat);
+            PlayerInventoryItem cP = DetachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_CombiStat);
 
             PlayerInventoryItem pNew = PlayerInventoryList.Find(PII => (PII.iSlotType == iSlotType && PII.SlotID == iNewSlotID));
             DropTargetPositon.x = mDropSlotRect.xMin;
@@ -3673,14 +3880,14 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
             else
             {
-                AttachCombiItem(cP, (int)eSlotType.eSlotType_EquipCombiLook);
+                AttachCombiItem(cP, (int)eSlotType.eSlotType_CombiLook);
             }
             return;
         }
-        else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EquipCombiLook &&
-            iSlotType == (int)eSlotType.eSlotType_EquipCombiStat)
+        else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_CombiLook &&
+            iSlotType == (int)eSlotType.eSlotType_CombiStat)
         {
-            PlayerInventoryItem cP = DetachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_EquipCombiLook);
+            PlayerInventoryItem cP = DetachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_CombiLook);
 
             PlayerInventoryItem pNew = PlayerInventoryList.Find(PII => (PII.iSlotType == iSlotType && PII.SlotID == iNewSlotID));
             DropTargetPositon.x = mDropSlotRect.xMin;
@@ -3694,7 +3901,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
             else
             {
-                AttachCombiItem(cP, (int)eSlotType.eSlotType_EquipCombiStat);
+                AttachCombiItem(cP, (int)eSlotType.eSlotType_CombiStat);
             }
             return;
         }
@@ -3711,13 +3918,13 @@ public partial class InventoryManagerScript : MonoBehaviour
         }
         else
         {
-            if (iSlotType == (int)eSlotType.eSlotType_EquipCombiStat)
+            if (iSlotType == (int)eSlotType.eSlotType_CombiStat)
             {
-                AttachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_EquipCombiStat);
+                AttachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_CombiStat);
             }
-            else if (iSlotType == (int)eSlotType.eSlotType_EquipCombiLook)
+            else if (iSlotType == (int)eSlotType.eSlotType_CombiLook)
             {
-                AttachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_EquipCombiLook);
+                AttachCombiItem(mPlayerInvItem, (int)eSlotType.eSlotType_CombiLook);
             }
         }
     }
@@ -3821,11 +4028,11 @@ public partial class InventoryManagerScript : MonoBehaviour
         int iNewSlotID = mNewSlotID;
 
         // An item already in an enchant slot cannot be dropped onto another enchant slot.
-        if ((mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchant) ||
-            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantStat) ||
-            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantStatLevel) ||
-            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantLook) ||
-            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_KorEnchantLookLevel))
+        if ((mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Enchant) ||
+            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EnchantHelp1) ||
+            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_WpnRaw) ||
+            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_EnchantHelp2) ||
+            (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_ArmorRaw))
             return;
 
         PlayerInventoryItem pNew = PlayerInventoryList.Find(PII => (PII.iSlotType == iSlotType && PII.SlotID == iNewSlotID));
@@ -3848,7 +4055,7 @@ public partial class InventoryManagerScript : MonoBehaviour
     {
         // The main enchant slot accepts only weapons and armor: hand, upper body, lower body and
         // foot.
-        if (iSlotType == (int)eSlotType.eSlotType_KorEnchant)
+        if (iSlotType == (int)eSlotType.eSlotType_Enchant)
         {
             // armor and weapon
             if ((int)mPlayerInvItem.ItemType == (int)sItemType.eItemType_Hand ||
@@ -3869,8 +4076,8 @@ public partial class InventoryManagerScript : MonoBehaviour
             else // cannot use item on other
                 return;
         }
-        else if (iSlotType == (int)eSlotType.eSlotType_KorEnchantStatLevel ||
-                iSlotType == (int)eSlotType.eSlotType_KorEnchantLookLevel) // level slot
+        else if (iSlotType == (int)eSlotType.eSlotType_WpnRaw ||
+                iSlotType == (int)eSlotType.eSlotType_ArmorRaw) // level slot
         {
             // The level and stat/look slots need a main enchant item first. This event reports
             // whether one is set.
@@ -3888,7 +4095,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 int iCount = 0;
                 int iStone = 0;
 
-                if (iSlotType == (int)eSlotType.eSlotType_KorEnchantStatLevel)
+                if (iSlotType == (int)eSlotType.eSlotType_WpnRaw)
                 {
                     cnEvent event1 = new cnEvent(2, 3, 4);
                     cnEvent.SendEvent(event1);
@@ -3956,14 +4163,14 @@ public partial class InventoryManagerScript : MonoBehaviour
                 iLook = (int)event1[1];
 
 
-                if (iSlotType == (int)eSlotType.eSlotType_KorEnchantStat)
+                if (iSlotType == (int)eSlotType.eSlotType_EnchantHelp1)
                 {
 
                     // A stat or look stone matching the current ID is rejected.
                     if (mPlayerInvItem.iID == iStat)
                         return;
                 }
-                else if (iSlotType == (int)eSlotType.eSlotType_KorEnchantLook)
+                else if (iSlotType == (int)eSlotType.eSlotType_EnchantHelp2)
                 {
                     if (mPlayerInvItem.iID == iLook)
                         return;
@@ -3992,14 +4199,14 @@ public partial class InventoryManagerScript : MonoBehaviour
 
     public void DetachEnchantItem(PlayerInventoryItem mPlayerInvItem, int iSlotType)
     {
-        if (iSlotType == (int)eSlotType.eSlotType_KorEnchant)
+        if (iSlotType == (int)eSlotType.eSlotType_Enchant)
         {
             PlayerInventoryItem newitem = new PlayerInventoryItem((int)eSlotType.eSlotType_Inventory, mPlayerInvItem.SlotID, "", mPlayerInvItem.iTimeLimit, mPlayerInvItem.serialNumber.Bits, mPlayerInvItem.icon, mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt, false);
             PlayerInventoryList.Add(newitem);
             PlayerInventoryList.Remove(mPlayerInvItem);
         }
-        else if (iSlotType == (int)eSlotType.eSlotType_KorEnchantStatLevel ||
-                iSlotType == (int)eSlotType.eSlotType_KorEnchantLookLevel) // level slot
+        else if (iSlotType == (int)eSlotType.eSlotType_WpnRaw ||
+                iSlotType == (int)eSlotType.eSlotType_ArmorRaw) // level slot
         {
             // Stones from a level slot merge back into the inventory stack at their source slot if
             // one exists.
