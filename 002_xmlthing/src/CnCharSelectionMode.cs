@@ -112,7 +112,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
     public void ReceivePacket(cnEvent myEvent)
     {
-        csSocketData socket = (csSocketData)myEvent.arrayParam[0];
+        csSocketData socket = (csSocketData)myEvent[0];
         if (socket == null)
         {
             return;
@@ -157,7 +157,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     csSocketData sd = new csSocketData();
                     sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
                     sd.SetStruct(sP, 0);
-                    cpevent.arrayParam[0] = sd;
+                    cpevent[0] = sd;
                     cnEvent.SendEvent(cpevent);
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
@@ -177,15 +177,15 @@ public class CnCharSelectionMode : MonoBehaviour {
                     sP_LS2CL_REP_SHARD_SELECT_SUCC sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>();
 
                     long key = sP.iEnterSerialKey;
-                    cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.ChangeAddress);
+                    cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
                     // The front-end IP arrives as a byte array and is decoded with the platform
                     // default encoding.
                     Encoding enc = Encoding.Default;
                     string szIP = enc.GetString(sP.g_FE_ServerIP);
-                    cpevent.arrayParam[0] = szIP;
+                    cpevent[0] = szIP;
                     // The port the server sends is offset by the port choice passed in at
                     // InitMode.
-                    cpevent.arrayParam[1] = sP.g_FE_ServerPort + iServerPortSelected;
+                    cpevent[1] = sP.g_FE_ServerPort + iServerPortSelected;
                     cnEvent.SendEvent(cpevent);
                     // The enter request goes out only if the network manager reports the address
                     // change worked.
@@ -200,15 +200,15 @@ public class CnCharSelectionMode : MonoBehaviour {
                         data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
 
                         data.SetStruct(sPCreEnter, 0);
-                        cpevent.arrayParam[0] = data;
+                        cpevent[0] = data;
 
                         cnEvent.SendEvent(cpevent);
                     }
 
                     // The serial key is handed to the login manager even when the address change
                     // failed.
-                    cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)cnDataTransferBase.FuncType.SetTransfer);
-                    cpevent.arrayParam[0] = key;
+                    cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERIALKEY);
+                    cpevent[0] = key;
                     cnEvent.SendEvent(cpevent);
 
                     myEvent.iReturn = (int)eReturnValue.A_OK;
@@ -246,14 +246,14 @@ public class CnCharSelectionMode : MonoBehaviour {
 
 
                     // The loading screen is shown before the mode change to MapLoading is sent.
-                    cnEvent cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-                    cpevent3.arrayParam[0] = (int)UIManager.Screen.LoadingScreen;
+                    cnEvent cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                    cpevent3[0] = (int)eGameMode.MainGame;
                     cnEvent.SendEvent(cpevent3);
 
                     sP_FE2CL_REP_PC_ENTER_SUCC sP = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>();
 
-                    cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.MapLoading);
-                    cpevent3.arrayParam[0] = sP;
+                    cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.CreatePlayer);
+                    cpevent3[0] = sP;
 
                     //최근 로그인한 슬롯 기억
                     cnUpsell.iCurrentSlot = iCurCharacterIndex;
@@ -321,15 +321,15 @@ public class CnCharSelectionMode : MonoBehaviour {
         // arrayParam layout from the login manager: 0 is the login reply, 1 the account ID, 2 the
         // shard number, 3 the port choice, 4 whether we came from the login screen, and 5 the
         // warp-shard flag.
-        sP = (sP_LS2CL_REP_LOGIN_SUCC)myEvent.arrayParam[0];
+        sP = (sP_LS2CL_REP_LOGIN_SUCC)myEvent[0];
         iLastPlayedSlotNum = sP.iSlotNum;
         iMaxCharacter = sP.iCharCount;
 
         CnGuiChat.bChatAllowed = (sP.iChatEnabled == 1) ? true : false;
 
-        strID = (string)myEvent.arrayParam[1];
-        iServerSelected = (int)myEvent.arrayParam[2];
-        iServerPortSelected = (int)myEvent.arrayParam[3];
+        strID = (string)myEvent[1];
+        iServerSelected = (int)myEvent[2];
+        iServerPortSelected = (int)myEvent[3];
 
         iPaymentFlag = sP.iPaymentFlag;
         iOpenBeta = sP.iOpenBetaFlag;
@@ -345,19 +345,19 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         myEvent.iReturn = (int)eReturnValue.A_OK;
 
-        cnEvent cpEvent = new cnEvent(cnEvent.FuncType.LoginManager, (int)cnDataTransferBase.FuncType.Preprocessing);
-        cpEvent.arrayParam[0] = strID;
+        cnEvent cpEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_ID);
+        cpEvent[0] = strID;
         cnEvent.SendEvent(cpEvent);
 
-        cpEvent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetPortType);
+        cpEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERVERPORTNUM);
 
         //tcp port 받기
-        cpEvent.arrayParam[0] = iServerPortSelected;
+        cpEvent[0] = iServerPortSelected;
         cnEvent.SendEvent(cpEvent);
 
-        bool bStartFromLogin = (bool)myEvent.arrayParam[4];
+        bool bStartFromLogin = (bool)myEvent[4];
 
-        bWarpShard = (bool)myEvent.arrayParam[5];
+        bWarpShard = (bool)myEvent[5];
         guiSelection.bWarpShard = bWarpShard;
 
         // The intro movie plays only when entering from the login screen. If the player returns
@@ -397,7 +397,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         guiSelection.bGUIEnabled = true;
 
-        sP_LS2CL_REP_CHAR_INFO sChar = (sP_LS2CL_REP_CHAR_INFO)myevent.arrayParam[0];
+        sP_LS2CL_REP_CHAR_INFO sChar = (sP_LS2CL_REP_CHAR_INFO)myevent[0];
 
         // A newly created character raises the expected count first. That way, when its info
         // arrives, the count check in SetCharacterInfo can reach iMaxCharacter.
@@ -595,21 +595,21 @@ public class CnCharSelectionMode : MonoBehaviour {
             sP.szFirstName = charInfo.sStyle.szFirstName;
             sP.szLastName = charInfo.sStyle.szLastName;
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-            cpevent.arrayParam[0] = (int)UIManager.Screen.CreationScreen;
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cpevent[0] = (int)eGameMode.CharacterCreation;
 
             cnEvent.SendEvent(cpevent);
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.Creation);
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharCreationMode.FuncType.InitCreationMode);
 
             // 슬롯
-            cpevent.arrayParam[0] = sP;
+            cpevent[0] = sP;
             //이름 적용 여부
-            if (charInfo.sStyle.iNameCheck == 1) cpevent.arrayParam[1] = true;
-            else cpevent.arrayParam[1] = false;
+            if (charInfo.sStyle.iNameCheck == 1) cpevent[1] = true;
+            else cpevent[1] = false;
 
             // 찾기 가능 여부
-            cpevent.arrayParam[2] = false;
+            cpevent[2] = false;
 
             cnEvent.SendEvent(cpevent);
 
@@ -642,7 +642,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 guiSelection.bGUIEnabled = true;
                 return;
             }
-            cnEvent cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.ShowSplash);
+            cnEvent cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
             cnEvent.SendEvent(cpevent3);
 
             GameFrame.JalvelorReady();
@@ -655,16 +655,16 @@ public class CnCharSelectionMode : MonoBehaviour {
 
     void StartTutorial()
     {
-        cnEvent cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-        cpevent3.arrayParam[0] = (int)UIManager.Screen.LoadingScreen;
+        cnEvent cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cpevent3[0] = (int)eGameMode.MainGame;
         cnEvent.SendEvent(cpevent3);
 
-        cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeModeWithScreen, (int)LoginManager.GameMode.Tutorial);
-        cpevent3.arrayParam[0] = (int)UIManager.Screen.LoadingScreen;
+        cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InitTutorial);
+        cpevent3[0] = (int)eGameMode.MainGame;
         // The tutorial mode receives the preview avatar object itself along with the character
         // UID.
-        cpevent3.arrayParam[1] = arrMyAvatars[iCurCharacterIndex];
-        cpevent3.arrayParam[2] = arrCharacterInfo[iCurCharacterIndex].sStyle.iPC_UID;
+        cpevent3[1] = arrMyAvatars[iCurCharacterIndex];
+        cpevent3[2] = arrCharacterInfo[iCurCharacterIndex].sStyle.iPC_UID;
 
         cnEvent.SendEvent(cpevent3);
 
@@ -691,7 +691,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         csSocketData sd = new csSocketData();
         sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT);
         sd.SetStruct(sP, 0);
-        ev.arrayParam[0] = sd;
+        ev[0] = sd;
         cnEvent.SendEvent(ev);
         Logger.Log("sP_CL2LS_REQ_CHAR_SELECT");
     }
@@ -711,7 +711,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 csSocketData sd = new csSocketData();
                 sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_DELETE)), (int)csDefines.P_CL2LS_REQ_CHAR_DELETE);
                 sd.SetStruct(sP, 0);
-                cpevent.arrayParam[0] = sd;
+                cpevent[0] = sd;
                 cnEvent.SendEvent(cpevent);
 
                 guiSelection.bDeleteUIEnabled = false;
@@ -795,23 +795,23 @@ public class CnCharSelectionMode : MonoBehaviour {
         if (slot != 0)
         {
             cnOption.soundOption.Apply();
-            cnEvent cpFadeVent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetFade);
+            cnEvent cpFadeVent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
 
-            cpFadeVent.arrayParam[0] = eFadeType.In;
+            cpFadeVent[0] = eFadeType.In;
             cnEvent.SendEvent(cpFadeVent);
 
-            cnEvent cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-            cpevent.arrayParam[0] = (int)UIManager.Screen.CombinedCreationScreen;
+            cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cpevent[0] = (int)eGameMode.CombinedCharacterCreation;
 
             cnEvent.SendEvent(cpevent);
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.CombinedCreation);
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCombinedCharCreationMode.FuncType.InitMode);
 
             // Parameters for creation mode: the 1-based slot, a name check of 0, and a UID of 0
             // because the character does not exist yet.
-            cpevent.arrayParam[0] = slot;
-            cpevent.arrayParam[1] = 0;
-            cpevent.arrayParam[2] = (long)0;
+            cpevent[0] = slot;
+            cpevent[1] = 0;
+            cpevent[2] = (long)0;
             cnEvent.SendEvent(cpevent);
 
             cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
@@ -827,18 +827,18 @@ public class CnCharSelectionMode : MonoBehaviour {
 
     public void Logout()
     {
-        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect_TCP);
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
         cnEvent.SendEvent(cpevent);
 
         // The screen and mode change only after the disconnect reports success.
         if (cpevent.iReturn == (int)eReturnValue.S_OK)
         {
             // back to login screen
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-            cpevent.arrayParam[0] = (int)UIManager.Screen.LoginScreen;
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cpevent[0] = (int)eGameMode.Login;
             cnEvent.SendEvent(cpevent);
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.Login);
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnLoginMode.FuncType.InitLoginMode);
             cnEvent.SendEvent(cpevent);
 
             // Outside the editor, logging out also calls the hosting page's "HomePage" function.
@@ -1072,17 +1072,17 @@ public class CnCharSelectionMode : MonoBehaviour {
     {
         cnOption.soundOption.Apply();
         //must open creation screen because rejected name
-        cnEvent cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-        cpevent.arrayParam[0] = (int)UIManager.Screen.NameScreen;
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cpevent[0] = (int)eGameMode.CombinedCharacterCreation;
         cnEvent.SendEvent(cpevent);
 
-        cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.CombinedCreation);
+        cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCombinedCharCreationMode.FuncType.InitMode);
 
         // The rename flow gets the stored slot, the name check state and the UID of the rejected
         // character.
-        cpevent.arrayParam[0] = tempInfo.iSlotNumber;
-        cpevent.arrayParam[1] = (int)tempInfo.sStyle.iNameCheck;
-        cpevent.arrayParam[2] = tempInfo.sStyle.iPC_UID;
+        cpevent[0] = tempInfo.iSlotNumber;
+        cpevent[1] = (int)tempInfo.sStyle.iNameCheck;
+        cpevent[2] = tempInfo.sStyle.iPC_UID;
 
         cnEvent.SendEvent(cpevent);
         guiSelection = GetComponent(typeof(CnGuiCharSelection)) as CnGuiCharSelection;
