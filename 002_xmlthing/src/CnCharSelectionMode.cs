@@ -122,7 +122,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         {
             case (int)csDefines.P_LS2CL_REP_CHAR_INFO:
                 {
-                    sP_LS2CL_REP_CHAR_INFO sPCInfo = socket.GetStructT<sP_LS2CL_REP_CHAR_INFO>();
+                    sP_LS2CL_REP_CHAR_INFO sPCInfo = socket.GetStructT<sP_LS2CL_REP_CHAR_INFO>(0);
                     Logger.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!! char info slot " + sPCInfo.iSlot + " level " + sPCInfo.iLevel + " x " + sPCInfo.iX + " y " + sPCInfo.iY + " z " + sPCInfo.iZ);
 
                     // Runs as a coroutine because SetCharacterInfo may wait for assets. Replies
@@ -164,7 +164,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 }
             case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_FAIL:
                 {
-                    sP_LS2CL_REP_CHAR_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>();
+                    sP_LS2CL_REP_CHAR_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>(0);
                     string str = string.Format("sP_LS2CL_REP_CHAR_SELECT_FAIL : {0}", sP.iErrorCode);
                     Logger.Log(str);
                     guiSelection.bGUIEnabled = true;
@@ -174,7 +174,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
                 {
                     Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
-                    sP_LS2CL_REP_SHARD_SELECT_SUCC sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>();
+                    sP_LS2CL_REP_SHARD_SELECT_SUCC sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);
 
                     long key = sP.iEnterSerialKey;
                     cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
@@ -216,7 +216,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 }
             case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
                 {
-                    sP_LS2CL_REP_SHARD_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>();
+                    sP_LS2CL_REP_SHARD_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
                     string str = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", sP.iErrorCode);
                     Logger.Log(str);
                     // Each known error code shows its own message. The "ShardSelectFail" callback
@@ -250,7 +250,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     cpevent3[0] = (int)eGameMode.MainGame;
                     cnEvent.SendEvent(cpevent3);
 
-                    sP_FE2CL_REP_PC_ENTER_SUCC sP = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>();
+                    sP_FE2CL_REP_PC_ENTER_SUCC sP = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 
                     cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.CreatePlayer);
                     cpevent3[0] = sP;
@@ -282,7 +282,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 }
             case (int)csDefines.P_LS2CL_REP_CHAR_DELETE_SUCC:
                 {
-                    sP_LS2CL_REP_CHAR_DELETE_SUCC sP = socket.GetStructT<sP_LS2CL_REP_CHAR_DELETE_SUCC>();
+                    sP_LS2CL_REP_CHAR_DELETE_SUCC sP = socket.GetStructT<sP_LS2CL_REP_CHAR_DELETE_SUCC>(0);
                     UpdateOnDelete(sP.iSlotNum);
                     break;
                 }

@@ -1096,7 +1096,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                 case (int)csDefines.P_LS2CL_REP_CHAR_CREATE_FAIL:
                     {
                         Logger.Log("P_LS2CL_REP_CHAR_CREATE_FAIL");
-                        sP_LS2CL_REP_CHAR_CREATE_FAIL myPacket = socket.GetStructT<sP_LS2CL_REP_CHAR_CREATE_FAIL>();
+                        sP_LS2CL_REP_CHAR_CREATE_FAIL myPacket = socket.GetStructT<sP_LS2CL_REP_CHAR_CREATE_FAIL>(0);
                         Logger.Log(myPacket.iErrorCode.ToString());
                     }
                     break;
@@ -1142,7 +1142,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                 case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
                     {
                         Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
-                        sP_LS2CL_REP_SHARD_SELECT_SUCC packet = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>();
+                        sP_LS2CL_REP_SHARD_SELECT_SUCC packet = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);
                         
 
                         // The enter key is stored before the server switch, and the same key is
@@ -1200,7 +1200,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                 case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
                     {
 
-                        sP_LS2CL_REP_SHARD_SELECT_FAIL packet = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>();
+                        sP_LS2CL_REP_SHARD_SELECT_FAIL packet = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
                         string strLog = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", packet.iErrorCode);
                         Logger.Log(strLog);
                         // Error codes other than 0, 1 and 2 are logged but show no message box.
@@ -1227,7 +1227,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         specialselect[0] = 6;
                         cnEvent.SendEvent(specialselect);
 
-                        sP_FE2CL_REP_PC_ENTER_SUCC packet = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>();
+                        sP_FE2CL_REP_PC_ENTER_SUCC packet = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 
                         cnEvent myEvent2 = new cnEvent(2, 3, 4);
                         myEvent2[0] = packet;
