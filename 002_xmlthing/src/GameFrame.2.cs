@@ -147,7 +147,7 @@ public partial class GameFrame : MonoBehaviour
                 cnPlayerCamera mycamera = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
                 mycamera.EndSubTarget();
 
-                cnEvent ev = new cnEvent((int)eFunctionType.eEvent_UI, (int)(eUIMessage.eUIM_SHOW_MOUSE), (uint)eOption.eO_EVENT_IRREG);
+                cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.ForceShowNanoMenu);
                 ev[0] = false;
                 cnEvent.SendEvent(ev);
             }
@@ -270,7 +270,7 @@ public partial class GameFrame : MonoBehaviour
     {
         if (Application.isEditor == false)
         {
-            cnEvent myevent = new cnEvent((int)eFunctionType.eEvent_World, (int)eWorldMessage.eWM_EXIT);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
             cnEvent.SendEvent(myevent);
 
             WorldDataContainer.SkipUpdate(true);
@@ -330,7 +330,7 @@ public partial class GameFrame : MonoBehaviour
             LinkGameMode == GameModes[(int)eGameMode.MainGame])
         {
             // Send core an event for quit to go to select mode
-            cnEvent ev = new cnEvent((int)eFunctionType.eEvent_Connect, (int)eConnectMessage.eCM_RESET_CONNECT, (uint)eOption.eO_EVENT_INTERRUPT);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.ToDuplicateOut);
             ev[0] = (int)eGameMode.MainGame;
             cnEvent.SendEvent(ev);
         }
