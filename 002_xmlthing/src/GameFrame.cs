@@ -748,12 +748,12 @@ public partial class GameFrame : MonoBehaviour
         if (hasFocus == true)
         {
             Screen.lockCursor = true;
-            cnEvent myevent = new cnEvent((int)cnEventMessage.MOUSE_EVENT, 1);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
             cnEvent.SendEvent(myevent);
         }
         else
         {
-            cnEvent myevent = new cnEvent((int)cnEventMessage.MOUSE_EVENT, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
             // The release event overwrites its arguments with 24 and false before sending. The
             // lock path, by contrast, sends only the constructor value.
             myevent[0] = 24;
