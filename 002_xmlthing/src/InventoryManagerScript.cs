@@ -142,7 +142,7 @@ public partial class InventoryManagerScript : MonoBehaviour
     public Rect rectCacu = new Rect((Screen.width / 2) - 125f, (Screen.height / 2) - 50f, 350f, 200f);
     public Rect rectDoUse = new Rect((Screen.width / 2) - 220f, (Screen.height / 2) - 220f, 230f, 300f);
 
-    public GUIMode InvenMode = GUIMode.eGui_Max;
+    public GUIMode InvenMode = GUIMode.eGui_Exit;
     public int InvenSecondeMode = 0;
 
     public Rect PopupSize = new Rect((Screen.width / 2) - 220f, (Screen.height / 2) - 220f, 435f, 205f);
@@ -731,7 +731,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 bool bEquip = false;
                 // A nano counts as equipped when its table ID appears in one of the current nano
                 // slots.
-                for (int k = 0; k < (int)csDefines.SIZEOF_CURRENT_NANO_SLOT; k++)
+                for (int k = 0; k < (int)csDefines.SIZEOF_NANO_CARRY_SLOT; k++)
                 {
                     if (ownstatus.iNanoSlot[k] == slots[i].Item.iItemTableID)
                     {
@@ -1031,23 +1031,23 @@ public partial class InventoryManagerScript : MonoBehaviour
             m_AvatarStatus.Model.animation.Play("scooter_stand1");
             StartCoroutine(LoadVehicle(m_AvatarStatus.Model));
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_NONE)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_hand)
         {
             m_AvatarStatus.Model.animation.Play("stand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_NORMAL)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_Stick)
         {
             m_AvatarStatus.Model.animation.Play("stand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_PISTOL)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_pistol)
         {
             m_AvatarStatus.Model.animation.Play("pistolstand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_RIFLE)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_rifle)
         {
             m_AvatarStatus.Model.animation.Play("riflestand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_ROCKET)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_rocket)
         {
             m_AvatarStatus.Model.animation.Play("rocketstand1");
         }
@@ -1645,7 +1645,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             int iSlot = (int)mClickItem.ItemType;
             if (mClickItem.ItemType == sItemType.eItemType_Vehicle)
-                iSlot = (int)eItemSlot.Vehicle;
+                iSlot = (int)csDefines.EQUIP_SLOT_VEHICLE;
 
             // Any nonzero option sends the item to equip slot 7, which the "Equip 2" button uses.
             if (iEquipOpt > 0)
@@ -2979,7 +2979,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                         {
 
                             if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
-                                iType = (int)eItemSlot.Vehicle;
+                                iType = (int)csDefines.EQUIP_SLOT_VEHICLE;
 
                             if (EnableEquip((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt, mClickItem.serialNumber))
                             {
@@ -3000,7 +3000,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 info.SetData((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt);
 
                 // Items that cannot be traded show message 176 with their icon.
-                if (info.Trade == "Not tradable")
+                if (info.Trade == TextManager.GetStr("Not tradable"))
                 {
                     cnSystemMessageElement iCount = cnSystemMessageManager.SendSystemMessageBox(null, 176);
                     iCount.IconTexture = info.Icon;
@@ -3269,7 +3269,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     cnEvent Itemevent = new cnEvent(2, 3, 1);
 
                     if (mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
-                        iSlot = (int)eItemSlot.Vehicle;
+                        iSlot = (int)csDefines.EQUIP_SLOT_VEHICLE;
 
                     ToSlotItem = pNew;
                     if (EnableEquip((int)mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt, mPlayerInvItem.serialNumber))
@@ -3348,7 +3348,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 // count.
                 info.SetData((int)mPlayerInvItem.ItemType, mPlayerInvItem.iID, 1);
 
-                if (info.Trade == "Not tradable")
+                if (info.Trade == TextManager.GetStr("Not tradable"))
                 {
                     cnSystemMessageElement iCount = cnSystemMessageManager.SendSystemMessageBox(null, 176);
                     iCount.IconTexture = info.Icon;
@@ -3356,7 +3356,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 }
                 Logger.Log("PutItemInPc2pcSlot general");
                 //item slot empty or duplicate
-                PopupControll.Popup((int)InvenMode, mPlayerInvItem.iSlotType, new Rect(-1, -1, 0, 0), (int)InventoryMgrAddOn.State.NORMAL, new System.Object[] { mPlayerInvItem, ownstatus, this });
+                PopupControll.Popup((int)InvenMode, mPlayerInvItem.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[] { mPlayerInvItem, ownstatus, this });
             }
             else if ((int)mPlayerInvItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General || 
                 mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
@@ -3365,7 +3365,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                 info.SetData((int)mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt);
 
-                if (info.Trade == "Not tradable")
+                if (info.Trade == TextManager.GetStr("Not tradable"))
                 {
                     cnSystemMessageElement iCount = cnSystemMessageManager.SendSystemMessageBox(null, 176);
                     iCount.IconTexture = info.Icon;
@@ -3418,14 +3418,14 @@ public partial class InventoryManagerScript : MonoBehaviour
 				if (item_element.m_iItemType == 3)
 					return;
 
-				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), GeneralItemTableScript.Type.Index, mPlayerInvItem.iID);
+				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), GeneralItemTableScript.Type.Data, mPlayerInvItem.iID);
                 GeneralItemElement general_element = (GeneralItemElement)ev[0];
 				iAvail = general_element.m_iTradeAble;
 			}
 			
 			else if ((int)mPlayerInvItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
 			{
-				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), EquipmentItemTableScript.Type.Index, mPlayerInvItem.iID);
+				cnEvent.SendEvent(ev, AvatarUtil.ItemTypeToTableType((int)mPlayerInvItem.ItemType), EquipmentItemTableScript.Type.Data, mPlayerInvItem.iID);
                 element = (ItemElement)ev[0];
                 iAvail = element.m_iTradeAble;
 
@@ -3651,12 +3651,12 @@ public partial class InventoryManagerScript : MonoBehaviour
     public void VendorClickItem(PlayerInventoryItem item)
     {
         mClickItem= item;
-        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), (int)InventoryMgrAddOn.State.NORMAL, new System.Object[]{item,ownstatus,this});
+        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[]{item,ownstatus,this});
     }
 	public void StoreClickItem(PlayerInventoryItem item)
 	{
         mClickItem = item;
-        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), (int)InventoryMgrAddOn.State.NORMAL, new System.Object[] { item, ownstatus, this,1 });
+        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[] { item, ownstatus, this,1 });
 	}
 
     public void RenderTryOn(Rect ownposition)
