@@ -190,6 +190,24 @@ public partial class WorldMapMode : MonoBehaviour
 
         return retPos;
     }
+    /// <summary>
+    /// Centres the target view on pos (map-normalized, 0..1) with the current step's range, kept
+    /// inside the map and, for Future and DarkLand, inside that zone, as the pan buttons keep it.
+    /// </summary>
+    void SetZoomRect(Vector3 pos)
+    {
+        float w = fZoomRangeX[(int)ZoomStep];
+        float h = fZoomRangeY[(int)ZoomStep];
+        Rect zone = new Rect(0, 0, 8192, 8192);
+        if (iZoneIndex == (int)eZoneIndex.Future)
+            zone = FutureZoneRect;
+        else if (iZoneIndex == (int)eZoneIndex.DarkLand)
+            zone = DarkZoneRect;
+
+        float x = Mathf.Max(Mathf.Min(pos.x - w / 2, zone.xMax / 8192 - w, 1 - w), zone.x / 8192, 0);
+        float y = Mathf.Max(Mathf.Min(pos.y - h / 2, zone.yMax / 8192 - h, 1 - h), zone.y / 8192, 0);
+        TargetWorldMapRect = new Rect(x, y, w, h);
+    }
     // Update is called once per frame
     void Update()
     {

@@ -301,7 +301,7 @@ partial class cnRaceRankMode : MonoBehaviour
         vecPos.x = x;
         vecPos.y = y;
         // FieldMap 가져오기.
-        cnEvent fieldMapEvent = new cnEvent((int)Manager.FuncIndex.SceneManager, (int)SceneManager.FuncType.GetAreaName);
+        cnEvent fieldMapEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetWarpJalvelorName);
         fieldMapEvent[0] = vecPos;
         cnEvent.SendEvent(fieldMapEvent);
 
@@ -319,11 +319,18 @@ partial class cnRaceRankMode : MonoBehaviour
     {
 
         // 매니저에 창이닫혔음을 알림
-        cnEvent myevent = new cnEvent((int)Manager.FuncIndex.GUIManager, (int)SceneManager.FuncType.RequestCloseUI);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 
         cnEvent.SendEvent(myevent);
 
         FreeAssets();
+    }
+
+    // Centres the rank window on the screen, as the panels' ScrollWindow places theirs.
+    void ScrollWindow()
+    {
+        rectRankMode.x = Mathf.Max(0, (Screen.width - rectRankMode.width) / 2);
+        rectRankMode.y = Mathf.Max(0, (Screen.height - rectRankMode.height) / 2);
     }
 
     ////////////////////////////////
@@ -382,8 +389,8 @@ partial class cnRaceRankMode : MonoBehaviour
             BackPannel = AssetLoader.Load("UIAssets/UI_backgrounds/panelback.png", typeof(Texture)) as Texture;
         }
         {   // 실행중인 지역들의 바이너리 정보 구하기
-            cnEvent myevent1 = new cnEvent((int)Manager.FuncIndex.MwManager, (int)cnMWManager.FuncType.GetMwBinData);
-            myevent1[0] = (int)MW_BIN.Instance;
+            cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+            myevent1[0] = (int)TableContainer.TableObject.InstanceTable;
             cnEvent.SendEvent(myevent1);
             InstanceTableScript instance_table = (InstanceTableScript)myevent1[0];
             iEpSize = 0;
@@ -430,7 +437,7 @@ partial class cnRaceRankMode : MonoBehaviour
         { // OwnAvatar를 받아온뒤 현재 위치한 EP sorting
 
             // 지역 구해옴
-            cnEvent myevent2 = new cnEvent((int)Manager.FuncIndex.CreatureManager, (int)cnCreatureManager.FuncType.SearchOwnAvatarData);
+            cnEvent myevent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
             cnEvent.SendEvent(myevent2);
             // Be의 status 구해옴 
             ms = (Status)((Transform)myevent2[0]).GetComponent(typeof(Status));
