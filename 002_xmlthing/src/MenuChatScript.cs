@@ -60,7 +60,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		emote_String = TextManager.GetStr("EMOTE");
 		menu_chat_butString = TextManager.GetStr("MENU CHAT");
 		lvgroup_String = TextManager.GetStr("LEAVE GROUP");
-		GameObject manager = GlobalManager.GetManager((int)eMANAGER_TYPE.MT_MISSION);
+		GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission);
 		missionManager = manager.GetComponent(typeof(cnMissionManager)) as cnMissionManager;
 
 		buddyManager = manager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
@@ -315,7 +315,7 @@ public partial class MenuChatScript : MonoBehaviour {
 				
 				// Warp is off during its cooldown, during the tutorial and while the avatar plays
 				// a special animation.
-				GUI.enabled = !GameCondition.IsCoolTime((int)eGameCondition.eGC_WARP) && bEnabled!=false && cntutorialscript.bTutorial==false;
+				GUI.enabled = !GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_WarpAway) && bEnabled!=false && cntutorialscript.bTutorial==false;
 
 					if (bHold == true)
 					{
