@@ -324,7 +324,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					// The target transform is requested through an event each GUI pass. It is cast
 					// without a check, so index 0 of the reply must hold a Transform with a
 					// cnAvatarAnimation.
-					cnEvent vGetData = new cnEvent((int)CNE_CONSTANTS.CNE_REQUEST_DATA, (int)eREQ_DATA_TYPE.DATA_TARGET);
+					cnEvent vGetData = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 					cnEvent.SendEvent(vGetData);
 					Transform t = (Transform)vGetData[0];
 					cnAvatarAnimation aniCon = t.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
@@ -360,7 +360,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					// The vehicle button only works when the vehicle equip slot holds an item
 					// (value > 0). iVehicle > 0 on the animation switches the label from hop on to
 					// hop off.
-					GUI.enabled = status.iEquipSlot[(int)eITEM_EQUIPTYPE.ET_VEHICLE] > 0;
+					GUI.enabled = status.iEquipSlot[(int)csDefines.EQUIP_SLOT_VEHICLE] > 0;
 
 					if (bHold == true)
 					{
@@ -1421,7 +1421,7 @@ public partial class MenuChatScript : MonoBehaviour {
 	{
 		MenuChatList.Clear();
 
-		ChatTableScript pTable = (ChatTableScript)TableContainer.GetTable((int)eTABLE.TABLE_CHAT);
+		ChatTableScript pTable = (ChatTableScript)TableContainer.GetTable((int)TableContainer.TableObject.ChatTable);
 		
 		int Index = 0;
 		
@@ -1437,8 +1437,8 @@ public partial class MenuChatScript : MonoBehaviour {
 			if (chat.m_iItemConditionNum > 0)
 			{
 				
-				MeshNameElement pMesh = (MeshNameElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT, chat.m_iItemStringIndex);
-				MenuChatEmoteElement	pEmote =	(MenuChatEmoteElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT_EMOTE, chat.m_iItemStringIndex);
+				MeshNameElement pMesh = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.String, chat.m_iItemStringIndex);
+				MenuChatEmoteElement	pEmote =	(MenuChatEmoteElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.MenuChatEmote, chat.m_iItemStringIndex);
 				bool hasChildren = false;
 				if (chat.m_iNextItem[0] != 0)
 					hasChildren = true;
@@ -1452,12 +1452,12 @@ public partial class MenuChatScript : MonoBehaviour {
 					for (int i = 0; chat.m_iNextItem[i] > 0 && i < 30; i++)
 					{
 						
-						ChatTableElement	pChat = (ChatTableElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eTABLE_KIND.TABLE_CHAT_NEXT, chat.m_iNextItem[i]);
+						ChatTableElement	pChat = (ChatTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.Second, chat.m_iNextItem[i]);
 						hasChildren = false;
 						if (pChat.m_iNextItem[0] != 0)
 							hasChildren = true;
-						MenuChatEmoteElement	pEmote2 = (MenuChatEmoteElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT_EMOTE, pChat.m_iItemStringIndex);
-						MeshNameElement pMesh2 = (MeshNameElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT, pChat.m_iItemStringIndex);
+						MenuChatEmoteElement	pEmote2 = (MenuChatEmoteElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.MenuChatEmote, pChat.m_iItemStringIndex);
+						MeshNameElement pMesh2 = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.String, pChat.m_iItemStringIndex);
 						string addString = pMesh2.m_pstrMMeshModelString;
 
 						MenuChatItem nextChat = new MenuChatItem(((Index * 100) + i), Index, addString, (int)pEmote2.m_iLinkEmoteNum, false, 1);
@@ -1488,9 +1488,9 @@ public partial class MenuChatScript : MonoBehaviour {
 							
 							if (hasChildren)
 							{
-								ChatTableElement pChat2 = (ChatTableElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eTABLE_KIND.TABLE_CHAT_NEXT2, pChat.m_iNextItem[0]);
-								MenuChatEmoteElement	pEmote3 = (MenuChatEmoteElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT_EMOTE, pChat2.m_iItemStringIndex);
-								MeshNameElement pMesh3 = (MeshNameElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT, pChat2.m_iItemStringIndex);
+								ChatTableElement pChat2 = (ChatTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.Third, pChat.m_iNextItem[0]);
+								MenuChatEmoteElement	pEmote3 = (MenuChatEmoteElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.MenuChatEmote, pChat2.m_iItemStringIndex);
+								MeshNameElement pMesh3 = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.String, pChat2.m_iItemStringIndex);
 								addString += pMesh3.m_pstrMMeshModelString;
 							}
 						}
