@@ -1,6 +1,4 @@
 using UnityEngine;
-using NETWORK;
-using CustomLitJson;
 
 public partial class GameFrame : MonoBehaviour
 {

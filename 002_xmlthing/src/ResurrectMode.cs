@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using ResourceInfo;
 
 /// <summary>
 /// Defeat screen. InitMode opens it, Update auto-sends a warp revival once fResurrectTime has

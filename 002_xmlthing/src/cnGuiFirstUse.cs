@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using SERVER_GUIDELINE;
-using CN_PACKETDEF_CHAT;
 
 public class cnGuiFirstUse : MonoBehaviour
 {
