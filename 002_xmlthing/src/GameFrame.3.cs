@@ -3326,7 +3326,7 @@ public partial class GameFrame : MonoBehaviour
 							if (pak.iNPC_TypeID > 0)
 							{
 								subEvent = new cnEvent(2, 4, 22);
-		                        subEvent[0] = (int)MENU_TYPE.BOX;
+		                        subEvent[0] = (int)eGameMode.MainGame;
 		                        subEvent[1] = pak.iNPC_TypeID; 
 		                        subEvent[2] = (int)pc.sItem.iID; 
 									subEvent[3] = pak.iTaskID; 
@@ -3337,7 +3337,7 @@ public partial class GameFrame : MonoBehaviour
 						else
 						{
 							subEvent = new cnEvent(2, 4, 14);
-							subEvent[0] = (int)MENU_TYPE.BOX;
+							subEvent[0] = (int)eGameMode.MainGame;
 							subEvent[1] = pc; 
 							cnEvent.SendEvent(subEvent);
 							cnFirstUseSysManager.CheckCondition(2);
@@ -3355,7 +3355,7 @@ public partial class GameFrame : MonoBehaviour
                     if (!bailmission && pak.iNPC_TypeID > 0)
                     {
 						subEvent = new cnEvent(2, 4, 22);
-                        subEvent[0] = (int)MENU_TYPE.BOX;
+                        subEvent[0] = (int)eGameMode.MainGame;
                         subEvent[1] = pak.iNPC_TypeID; 
                         subEvent[2] = -1; 
 							subEvent[3] = pak.iTaskID; 
@@ -3392,7 +3392,7 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.iFatigureValue = pak.iFatigue; // int iFatigue; - how many minutes you've played, must be sent back every minute or bar turns to 0.
 					
 					subEvent = new cnEvent(2, 4, 15);
-					subEvent[0] = (int)MENU_TYPE.BOX;
+					subEvent[0] = (int)eGameMode.MainGame;
 					subEvent[1] = pak;
 					cnEvent.SendEvent(subEvent);
 
@@ -3419,7 +3419,7 @@ public partial class GameFrame : MonoBehaviour
                 // show inven full msg
 			
 				cnEvent msg = new cnEvent(2, 4, 14);
-				msg[0] = (int)MENU_TYPE.BOX;
+				msg[0] = (int)eGameMode.MainGame;
 				cnEvent.SendEvent(msg);
 
                 break;
@@ -3634,7 +3634,7 @@ public partial class GameFrame : MonoBehaviour
                 {
 					Logger.Log("csDefines.P_FE2CL_REP_PC_NEW_EMAIL:");
                     cnEvent cnevtOnPCEvent = new cnEvent(2, 4, 19); 
-					cnevtOnPCEvent[0] = (int)MENU_TYPE.BOX;
+					cnevtOnPCEvent[0] = (int)eGameMode.MainGame;
 					cnevtOnPCEvent[1] = pc.iNewEmailCnt;
                     cnEvent.SendEvent(cnevtOnPCEvent);
                 }

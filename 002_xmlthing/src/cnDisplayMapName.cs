@@ -39,9 +39,11 @@ public class cnDisplayMapName : MonoBehaviour
 		AddNotice("FM +" + reward.m_iFusionMatter + "  Taros +" + reward.m_iCandy);
 	}
 
-	public void QuestItem(int iItemID, int iCount, int iMax)
+	// from a task's reward: the NPC, the quest item (-1: none) and the task
+	public void QuestItem(int iNpcTypeID, int iItemID, int iTaskID)
 	{
-		AddNotice("Quest item " + iItemID + ": " + iCount + "/" + iMax);
+		if (iItemID >= 0)
+			AddNotice("Quest item received: " + iItemID);
 	}
 
 	public void ShinyIcon(sP_FE2CL_REP_SHINY_PICKUP_SUCC shiny)
