@@ -386,11 +386,11 @@ public class CnCharCreationMode : MonoBehaviour
 		sP_CL2LS_REQ_SAVE_CHAR_TUTOR	tutorPacket = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
 		tutorPacket.iPC_UID				= iPC_UID;
 		tutorPacket.iTutorialFlag		= 1;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)EPacketType.PAKTYPE_CL2LS_REQ_SAVE_CHAR_TUTOR, tutorPacket);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR, tutorPacket);
 
 		sP_CL2LS_REQ_CHAR_SELECT	tutorialOut		= new sP_CL2LS_REQ_CHAR_SELECT();
 		tutorialOut.iPC_UID							= iPC_UID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)EPacketType.PAKTYPE_CL2LS_REQ_CHAR_SELECT, tutorialOut);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT, tutorialOut);
 
 		cnEvent LoginEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager);
 		cnEvent.SendEvent(LoginEvent);
@@ -406,10 +406,10 @@ public class CnCharCreationMode : MonoBehaviour
 		csSocketData SocketData = (csSocketData)myEvent[0];
 		if (SocketData != null)
 		{
-			EPacketType	protocol = SocketData.GetPacketType();
+			uint	protocol = SocketData.GetPacketType();
 		    switch (protocol)
             {
-              	case EPacketType.PAKTYPE_LS2CL_REP_CHAR_CREATE_SUCC:
+              	case csDefines.P_LS2CL_REP_CHAR_CREATE_SUCC:
 					// The character now exists on the server. Select it, go back to the
 					// select-character menu mode, and have the DB manager set up its first-run
 					// data.
@@ -425,7 +425,7 @@ public class CnCharCreationMode : MonoBehaviour
 					Logger.Log("P_LS2CL_REP_CHAR_CREATE_SUCC");
 	                break;
 	                
-	            case EPacketType.PAKTYPE_LS2CL_REP_CHAR_CREATE_FAIL:
+	            case csDefines.P_LS2CL_REP_CHAR_CREATE_FAIL:
 					Logger.Log("P_LS2CL_REP_CHAR_CREATE_FAIL");
 					// Creation failure is only logged. The screen stays as it is, so the player
 					// can try again.
@@ -433,14 +433,14 @@ public class CnCharCreationMode : MonoBehaviour
 					Logger.Log(outpacket.iErrorCode.ToString());
 	                break;
 
-	            case EPacketType.PAKTYPE_LS2CL_REP_CHAR_SELECT_SUCC:
+	            case csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
 					Logger.Log("P_LS2CL_REP_CHAR_SELECT_SUCC");
 					// Stays 0 for any locale other than English or Chinese. The shard request then
 					// goes out with shard 0.
 					int iShardNum = 0;
 	                switch(localized.local)
 					{
-						case eLocal.english:
+						case eLocal.US:
 							cnEvent Event1 = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetForeignWorldEnter);
 							Event1[0] = (int)cnGameSimulatorModelDBManager.ForeignWorld.USA;
 							cnEvent.SendEvent(Event1);
@@ -461,13 +461,13 @@ public class CnCharCreationMode : MonoBehaviour
 				    ShardData.ShardNum    = (sbyte)iShardNum;			
 				    cnEvent ShardPacket = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);	
                     csSocketData SocketPacket = new csSocketData();
-				    SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)EPacketType.PAKTYPE_CL2LS_REQ_SHARD_SELECT);
+				    SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
                     SocketPacket.SetStruct(ShardData, 0);
 				    ShardPacket[0] = SocketPacket;
 				    cnEvent.SendEvent(ShardPacket);
 					break;
 
-	            case EPacketType.PAKTYPE_LS2CL_REP_SHARD_SELECT_SUCC:
+	            case csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
 	                Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
 				    sP_LS2CL_REP_SHARD_SELECT_SUCC ShardSelectPacket = SocketData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);	
 				    
@@ -503,7 +503,7 @@ public class CnCharCreationMode : MonoBehaviour
 					    EnterData.iEnterSerialKey = c;
 					    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);
                         csSocketData EnterPacket = new csSocketData();
-						EnterPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)EPacketType.PAKTYPE_CL2FE_REQ_PC_ENTER);
+						EnterPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
 				        EnterPacket.SetStruct(EnterData, 0);
 				        SetCmd[0] = EnterPacket;
 					    cnEvent.SendEvent(SetCmd);
@@ -513,7 +513,7 @@ public class CnCharCreationMode : MonoBehaviour
                     myEvent.iReturn = 1;
 					break;
 
-	            case EPacketType.PAKTYPE_LS2CL_REP_SHARD_SELECT_FAIL:
+	            case csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
 	                sP_LS2CL_REP_SHARD_SELECT_FAIL ShardFailPacket = SocketData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
 					string strShardSelect = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", ShardFailPacket.iErrorCode);
 	                Logger.Log(strShardSelect);
@@ -541,14 +541,14 @@ public class CnCharCreationMode : MonoBehaviour
 					}
 	                break;
 	                
-				case EPacketType.PAKTYPE_FE2CL_REP_PC_ENTER_FAIL:
+				case csDefines.P_FE2CL_REP_PC_ENTER_FAIL:
 				    sP_FE2CL_REP_PC_ENTER_FAIL      m_FEReceivePacket_FAIL = SocketData.GetStructT<sP_FE2CL_REP_PC_ENTER_FAIL>(0);
 					Logger.Log("PC Enter fail (error code : " + m_FEReceivePacket_FAIL.iErrorCode + ")");
 				    // After a world-entry failure the player is only offered the end-game box.
 				    cnSystemMessageManager.SendSystemMessageBox(gameObject, text.SYS_GAME_END, "EndGame");
 				    break;
 
-				case EPacketType.PAKTYPE_FE2CL_REP_PC_ENTER_SUCC:
+				case csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
 				    // Trigger effects are loaded before switching to the intro mode, which
 				    // receives the enter packet.
 				    cnEvent m_SimulatorFSMEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.LoadData);
@@ -932,7 +932,7 @@ public class CnCharCreationMode : MonoBehaviour
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				// After changing a look part, the skin is regenerated and the cached shape is
 				// reset, so the body shape is applied to the new mesh.
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_SkinColor, (int)sStyle.iSkinColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinColor, (int)sStyle.iSkinColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -945,7 +945,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_SkinColor, (int)sStyle.iSkinColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinColor, (int)sStyle.iSkinColor, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -964,7 +964,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairColor, (int)sStyle.iHairColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairColor, (int)sStyle.iHairColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -975,7 +975,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairColor, (int)sStyle.iHairColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairColor, (int)sStyle.iHairColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -994,7 +994,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_EyeColor, (int)sStyle.iEyeColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_EyeColor, (int)sStyle.iEyeColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1005,7 +1005,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_EyeColor, (int)sStyle.iEyeColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_EyeColor, (int)sStyle.iEyeColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1100,7 +1100,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairStyle, (int)sStyle.iHairStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairStyle, (int)sStyle.iHairStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1111,7 +1111,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairStyle, (int)sStyle.iHairStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairStyle, (int)sStyle.iHairStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1156,7 +1156,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_FaceStyle, (int)sStyle.iFaceStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, (int)sStyle.iFaceStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1167,7 +1167,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_FaceStyle, (int)sStyle.iFaceStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, (int)sStyle.iFaceStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1198,13 +1198,13 @@ public class CnCharCreationMode : MonoBehaviour
 			iShirtStyle = (int)CreationItem.m_iShirtF;
 		
 		// The slot is compared with the looked-up item id, not the GUI offset.
-		if(iShirtStyle != (int)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER])
+		if(iShirtStyle != (int)iEquipSlot[(int)Player.UPPER_BODY])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER] = (sbyte)iShirtStyle;
+			iEquipSlot[(int)Player.UPPER_BODY] = (sbyte)iShirtStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Shirt, iShirtStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_UpperBody, iShirtStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1215,7 +1215,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Shirt, iShirtStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_UpperBody, iShirtStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1244,13 +1244,13 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iPantsStyle = (int)CreationItem.m_iPantsF;
 
-		if(iPantsStyle != (int)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER])
+		if(iPantsStyle != (int)iEquipSlot[(int)Player.LOWER_BODY])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER] = (sbyte)iPantsStyle;
+			iEquipSlot[(int)Player.LOWER_BODY] = (sbyte)iPantsStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Pants, iPantsStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_LowerBody, iPantsStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1261,7 +1261,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Pants, iPantsStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_LowerBody, iPantsStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1290,13 +1290,13 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iShoesStyle = CreationItem.m_iShoesF;
 
-		if(iShoesStyle != iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT])
+		if(iShoesStyle != iEquipSlot[(int)Player.FOOT])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT] = iShoesStyle;
+			iEquipSlot[(int)Player.FOOT] = iShoesStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Foot, iShoesStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Foot, iShoesStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1307,7 +1307,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Foot, iShoesStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Foot, iShoesStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1408,9 +1408,9 @@ public class CnCharCreationMode : MonoBehaviour
         CreatePacket.PCStyle									= sStyle;
         // Hand, head, face and back start empty. Only upper, lower and foot come from this screen.
         CreatePacket.sOn_Item.iEquipHandID                      = 0;
-        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER];
-        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER];
-        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT];
+        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)Player.UPPER_BODY];
+        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)Player.LOWER_BODY];
+        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)Player.FOOT];
         CreatePacket.sOn_Item.iEquipHeadID                      = 0;
         CreatePacket.sOn_Item.iEquipFaceID                      = 0;
         CreatePacket.sOn_Item.iEquipBackID                      = 0;
@@ -1424,7 +1424,7 @@ public class CnCharCreationMode : MonoBehaviour
 
         cnEvent OutPacketEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);	
         csSocketData SocketPacket = new csSocketData();
-		SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)EPacketType.PAKTYPE_CL2LS_REQ_CHAR_CREATE );
+		SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE );
         SocketPacket.SetStruct(CreatePacket, 0);
 		OutPacketEvent[0] = SocketPacket;
         cnEvent.SendEvent(OutPacketEvent);

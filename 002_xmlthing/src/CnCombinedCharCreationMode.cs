@@ -185,7 +185,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// The name is free. In the random-name flow this only confirms the pick. Otherwise the
 		// flag decides between renaming an existing character (2) and a check-only or save request
 		// (1).
-		case (int)PACKET_ID.IC_REP_CHECK_CHAR_NAME_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHECK_CHAR_NAME_SUCC");
 				sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC sData = csockData.GetStructT<sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC>(0);
@@ -206,7 +206,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 				else
 				{
-					cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 					// In rename mode the change request carries the UID and slot of the character
 					// passed to InitMode.
@@ -226,7 +226,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 						csSocketData senddata = new csSocketData();
 						// The packet is sized from the marshalled struct layout. If fields are
 						// added to the struct, this size changes with it.
-						senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)),(int)PACKET_ID.IC_REQ_CHANGE_CHAR_NAME);
+						senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_CHANGE_CHAR_NAME);
 						senddata.SetStruct(rdata);
 						
 						newEvent[0] = senddata;
@@ -258,7 +258,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 							rdata.iSlotNum = (sbyte)iSlotNum;
 							
 							csSocketData senddata = new csSocketData();
-							senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)),(int)PACKET_ID.IC_REQ_SAVE_CHAR_NAME);
+							senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_SAVE_CHAR_NAME);
 							senddata.SetStruct(rdata);
 							
 							newEvent[0] = senddata;
@@ -271,7 +271,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHECK_CHAR_NAME_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_FAIL:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHECK_CHAR_NAME_FAIL");
 				
@@ -314,7 +314,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SAVE_CHAR_NAME_SUCC:
+		case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_SAVE_CHAR_NAME_SUCC");
 				sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC sData = csockData.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC>(0);
@@ -343,7 +343,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SAVE_CHAR_NAME_FAIL:
+		case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_FAIL:
 			{
 				sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL sData = (sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL)csockData.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL>(0);
 				
@@ -364,7 +364,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHANGE_CHAR_NAME_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC");
 				sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC sData = (sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC)csockData.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC>(0);
@@ -377,12 +377,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 				else
 				{
-					cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 					sP_CL2LS_REQ_CHAR_SELECT rdata = new sP_CL2LS_REQ_CHAR_SELECT();
 					rdata.iPC_UID = iPC_UID;
 					csSocketData senddata = new csSocketData();
-					senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)PACKET_ID.IC_REQ_CHAR_SELECT);
+					senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 					senddata.SetStruct(rdata);
 					
 					newEvent[0] = senddata;
@@ -392,7 +392,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHANGE_CHAR_NAME_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL:
 			{
 				sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL rData = (sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL)csockData.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL>(0);
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL " + rData.iErrorCode);
@@ -402,7 +402,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// iSlotNum is 1-based, while GetCharInfo and cnUpsell use a 0-based slot, hence the
 		// subtraction of 1. All sounds stop before the intro scene, and DexterScene runs when it
 		// ends.
-		case (int)PACKET_ID.IC_REP_CHAR_CREATE_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHAR_CREATE_SUCC:
 			Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_CREATE_SUCC        iSlotNum: " + iSlotNum);
 			
 			AssetPreloader.instance.GetCharInfo(0, 2, iSlotNum-1);
@@ -411,14 +411,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			cnCutSceneManager.Instance.PlayScene( cnCutSceneManager.Scene.DexterShip, DexterScene);
 			
 			break;
-		case (int)PACKET_ID.IC_REP_CHAR_CREATE_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHAR_CREATE_FAIL:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_CREATE_FAIL");
 				sP_LS2CL_REP_CHAR_CREATE_FAIL rData = (sP_LS2CL_REP_CHAR_CREATE_FAIL)csockData.GetStructT<sP_LS2CL_REP_CHAR_CREATE_FAIL>(0);
 				Logger.Log(rData.iErrorCode.ToString());
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHAR_SELECT_SUCC:
+		case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_SELECT_SUCC");
 				
@@ -426,16 +426,16 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				// default shard (1 or 27) in a UI event, which may rewrite slot [0] with the shard
 				// actually chosen.
 				int currentShardNum = 0;
-				if(localized.local == eLocal.ENGLISH)
+				if(localized.local == eLocal.US)
 				{
-					cnEvent newEventTShardNum = new cnEvent((int)cnConstant.TYPE_UI, 4, 10);
+					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 10);
 					newEventTShardNum[0] = 1;
 					cnEvent.SendEvent(newEventTShardNum);
 					currentShardNum = (int)newEventTShardNum[0];
 				}
 				else if(localized.local == eLocal.GERMAN )
 				{
-					cnEvent newEventTShardNum = new cnEvent((int)cnConstant.TYPE_UI, 4, 2);
+					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 2);
 					newEventTShardNum[0] = 27;
 					cnEvent.SendEvent(newEventTShardNum);
 					currentShardNum = (int)newEventTShardNum[0];
@@ -445,10 +445,10 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				// ShardNum is a sbyte, so a shard number above 127 would wrap.
 				rData.ShardNum = (sbyte)currentShardNum;
 				
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				
 				csSocketData sData = new csSocketData();
-				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)),(int)PACKET_ID.IC_REQ_SHARD_SELECT);
+				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)),(int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
 				sData.SetStruct(rData);
 				
 				newEvent[0] = sData;
@@ -459,7 +459,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_CHAR_SELECT_FAIL:
+		case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_FAIL:
 			{
 				sP_LS2CL_REP_CHAR_SELECT_FAIL sData = (sP_LS2CL_REP_CHAR_SELECT_FAIL)csockData.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>(0);
 				string message = "~~~ CnCombinedCharCreationMode - P_LS2CL_REP_CHAR_SELECT_FAIL"+sData.iErrorCode;
@@ -467,7 +467,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				guiCreation.bGUIEnabled = true;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SHARD_SELECT_SUCC:
+		case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - sP_LS2CL_REP_SHARD_SELECT_SUCC");
 				sP_LS2CL_REP_SHARD_SELECT_SUCC sShardData = csockData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);
@@ -477,12 +477,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				long enterKey = sShardData.iEnterSerialKey;
 
 				// send iEnterSerialKey
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 7);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 7);
 				newEvent[0] = enterKey;
 				cnEvent.SendEvent(newEvent);
 
 				// req ip,port
-				newEvent = new cnEvent((int)cnConstant.TYPE_UI, 11);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 11);
 				cnEvent.SendEvent(newEvent);
 				// The UI event fills slot [0] with a port offset, which is added to the port the
 				// server sends. For example, 23000 from the server plus an offset of 1 connects to
@@ -490,7 +490,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				int basePort = (int)newEvent[0];
 				
 				// join to FE
-				newEvent = new cnEvent((int)cnConstant.TYPE_NET, 0);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.Network, 0);
 				
 				// The IP arrives as a raw byte array and is decoded with the platform default
 				// encoding. Any padding bytes in the array stay in the string.
@@ -507,7 +507,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				if(newEvent.iReturn == 0)
 				{
 					// req take enter packet
-					newEvent = new cnEvent((int)cnConstant.TYPE_UI, 9);
+					newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 9);
 					
 					cnEvent.SendEvent(newEvent);
 					string strPassword = (string)newEvent[0];
@@ -517,10 +517,10 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					
 					rData.iEnterSerialKey = enterKey;
 					
-					newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 					csSocketData sData = new csSocketData();
-					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)),(int)PACKET_ID.IC_REQ_PC_ENTER);
+					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)),(int)csDefines.P_CL2FE_REQ_PC_ENTER);
 					sData.SetStruct(rData);
 					
 					newEvent[0] = sData;
@@ -530,7 +530,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				myEvent.iReturn = (int)1;
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_SHARD_SELECT_FAIL:
+		case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
 			{
 				sP_LS2CL_REP_SHARD_SELECT_FAIL sData = (sP_LS2CL_REP_SHARD_SELECT_FAIL)csockData.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
 				string message = string.Format("~~~ CnCombinedCharCreationMode - sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}",sData.iErrorCode);
@@ -555,19 +555,19 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				}
 			}
 			break;
-		case (int)PACKET_ID.IC_REP_PC_ENTER_SUCC:
+		case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
 			{
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_FE2CL_REP_PC_ENTER_SUCC NameCreationMode");
 
 				// set WorldID
-				cnEvent newEvent0 = new cnEvent((int)cnConstant.TYPE_UI, 0);
+				cnEvent newEvent0 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 				newEvent0[0] = (int)6;
 				cnEvent.SendEvent(newEvent0);
 				
 				sP_FE2CL_REP_PC_ENTER_SUCC sData = (sP_FE2CL_REP_PC_ENTER_SUCC)csockData.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 				
 				// setting for loading
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 3, 4);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
 				newEvent[0] = sData;
 
 				// The slot is set again before the loading event goes out, because this path can
@@ -602,9 +602,9 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		reqdata.sOn_Item.iEquipHandID=0;
 		// iEquipSlot is filled by RandomCharacter and GenderSelected. It holds item IDs for the
 		// current gender, not GUI indices.
-		reqdata.sOn_Item.iEquipUBID=(short)iEquipSlot[(int)cnConstant.EQUIP_SHIRT];
-		reqdata.sOn_Item.iEquipLBID=(short)iEquipSlot[(int)cnConstant.EQUIP_PANT];
-		reqdata.sOn_Item.iEquipFootID=(short)iEquipSlot[(int)cnConstant.EQUIP_SHOES];
+		reqdata.sOn_Item.iEquipUBID=(short)iEquipSlot[(int)Player.UPPER_BODY];
+		reqdata.sOn_Item.iEquipLBID=(short)iEquipSlot[(int)Player.LOWER_BODY];
+		reqdata.sOn_Item.iEquipFootID=(short)iEquipSlot[(int)Player.FOOT];
 		reqdata.sOn_Item.iEquipHeadID=0;
 		reqdata.sOn_Item.iEquipFaceID=0;
 		reqdata.sOn_Item.iEquipBackID=0;
@@ -615,10 +615,10 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		reqdata.sOn_Item_Index.iFaceStyle=(short)guiCreation.iFaceStyleSelected;
 		reqdata.sOn_Item_Index.iHairStyle=(short)guiCreation.iHairStyleSelected;
 		
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		
 		csSocketData sData = new csSocketData();
-		sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)),(int)PACKET_ID.IC_REQ_CHAR_CREATE);
+		sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)),(int)csDefines.P_CL2LS_REQ_CHAR_CREATE);
 		sData.SetStruct(reqdata);
 		
 		newEvent[0] = sData;
@@ -634,12 +634,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	void DexterScene()
 	{
 		// Reset Focus
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 		newEvent[0] = (int)22;
 		cnEvent.SendEvent(newEvent);
 		
 		// Play Dexter Scene CutScene
-		newEvent = new cnEvent( (int)cnConstant.TYPE_UI, 3, 1);
+		newEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 3, 1);
 		newEvent[0] = sStyle.iPC_UID;
 		newEvent[1] = cnDexterShipEventScene.eEventScene.SkipToTutorial;
 		newEvent[2] = 0;		// Message
@@ -654,11 +654,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		newEvent.Clear();
 		
 		// Release Awake Mode
-		newEvent = new cnEvent((int)cnConstant.TYPE_UI, 4, 4);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 4);
 		newEvent[0] = (int)2;
 		cnEvent.SendEvent(newEvent);
 		
-		newEvent = new cnEvent((int)cnConstant.TYPE_UI, 17);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 17);
 		cnEvent.SendEvent(newEvent);
 		
 		SoundUtil.StopUIModeSound();
@@ -777,14 +777,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			// English needs both names to be non-empty, or nothing is sent and the GUI stays
 			// enabled. German sends only the surname, with zeroed indices, whatever was passed in.
-			if(localized.local == eLocal.ENGLISH)
+			if(localized.local == eLocal.US)
 			{
 				if(strFirst.Length>0&&strLast.Length>0)
 				{
 					// The GUI is locked until a check reply unlocks it.
 					guiCreation.bGUIEnabled = false;
 					
-					cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+					cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					sP_CL2LS_REQ_CHECK_CHAR_NAME rData = new sP_CL2LS_REQ_CHECK_CHAR_NAME();
 					rData.iFNCode = iFinalFirstNameIndex;
 					rData.iLNCode = iFinalLastNameIndex;
@@ -792,7 +792,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					rData.szFirstName = strFirst;
 					rData.szLastName = strLast;
 					csSocketData sData = new csSocketData();
-					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)PACKET_ID.IC_REQ_CHECK_CHAR_NAME);
+					sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 					sData.SetStruct(rData);
 					
 					newEvent[0] = sData;
@@ -803,7 +803,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				guiCreation.bGUIEnabled = false;
 					
-				cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				sP_CL2LS_REQ_CHECK_CHAR_NAME rData = new sP_CL2LS_REQ_CHECK_CHAR_NAME();
 
 				rData.iFNCode = 0;
@@ -812,7 +812,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				rData.szFirstName = "";
 				rData.szLastName = strLast;
 				csSocketData sData = new csSocketData();
-				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)PACKET_ID.IC_REQ_CHECK_CHAR_NAME);
+				sData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)),(int)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 				sData.SetStruct(rData);
 					
 				newEvent[0] = sData;
@@ -882,11 +882,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	/// </summary>
 	public void ExitNameCreation()
 	{
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 		newEvent[0] = (int)2;
 		cnEvent.SendEvent(newEvent);
 		
-		cnEvent newEvent2 = new cnEvent((int)cnConstant.TYPE_UI, 3, 2);
+		cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
 		cnEvent.SendEvent(newEvent2);
 		SoundUtil.StopUIModeSound();
 		
@@ -902,12 +902,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		if(iNameCheckFlag == 2)
 		{
-			cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, (int)cnConstant.NET_TO_SERVER);
+			cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 			sP_CL2LS_REQ_CHAR_SELECT rdata = new sP_CL2LS_REQ_CHAR_SELECT();
 			rdata.iPC_UID = iPC_UID;
 			csSocketData senddata = new csSocketData();
-			senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)PACKET_ID.IC_REQ_CHAR_SELECT);
+			senddata.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),(int)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 			senddata.SetStruct(rdata);
 			
 			newEvent[0] = senddata;
@@ -916,11 +916,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+			cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 			newEvent[0] = (int)3;
 			cnEvent.SendEvent(newEvent);
 			
-			cnEvent newEvent2 = new cnEvent((int)cnConstant.TYPE_UI, 3, 1);
+			cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
 			newEvent2[0] = temp;		// sData
 			newEvent2[1] = guiCreation.bGenerate;
 			newEvent2[2] = true;
@@ -936,16 +936,16 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	private void ShardSelectFail()
 	{
 		
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_NET, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, 1);
 		
 		cnEvent.SendEvent(newEvent);
 		if(newEvent.iReturn == 0)
 		{
 			// MODE CHANGE
-			newEvent = new cnEvent((int)cnConstant.TYPE_UI, 0);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 			newEvent[0] = (int)1;
 			cnEvent.SendEvent(newEvent);
-			newEvent = new cnEvent((int)cnConstant.TYPE_UI, 3, 8);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 8);
 			cnEvent.SendEvent(newEvent);
 			if(Application.isEditor == false)
 			{
@@ -980,12 +980,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		guiCreation.SetHairColor(sStyle.iHairColor);
 
 		int sFaceStyle = 0;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			// The face index is drawn from 2 to Max+1, which is the same range that GenderSelected
 			// clamps to with Max+1.
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceMMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sFaceStyle;	
@@ -999,7 +999,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceFMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;
 			newEvent[2] = sFaceStyle;
@@ -1016,7 +1016,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		// Table 18 gives the face name string, and table 21 later gives the hair name. Both are
 		// keyed by style ID, not by GUI index.
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)18;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1029,10 +1029,10 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		
 		int sHairStyle = 0;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairMMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sHairStyle;	
@@ -1047,7 +1047,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairFMax+2);
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sHairStyle;	
@@ -1060,7 +1060,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		guiCreation.SetHairStyle(sHairStyle);
 
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)21;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)sStyle.iHairStyle;
@@ -1083,9 +1083,9 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// Shirt, pants and shoes always start at GUI index 3. Only the item ID stored for that
 		// index differs by gender.
 		int shirt1 = 3;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shirt1;	
@@ -1094,11 +1094,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)cnConstant.EQUIP_SHIRT] = create.m_iShirtM;
+			iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtM;
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shirt1;	
@@ -1107,14 +1107,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)cnConstant.EQUIP_SHIRT] = create.m_iShirtF;
+			iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtF;
 		}
 		guiCreation.SetShirt(shirt1);
 		
 		int pant1 = 3;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = pant1;	
@@ -1123,11 +1123,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)cnConstant.EQUIP_PANT] = create.m_iPantsM;
+			iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsM;
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = pant1;	
@@ -1136,14 +1136,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)cnConstant.EQUIP_PANT] = create.m_iPantsF;
+			iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsF;
 		}
 		guiCreation.SetPants(pant1);
 		
 		int shoes1 = 3;
-		if(sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shoes1;	
@@ -1152,11 +1152,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)cnConstant.EQUIP_SHOES] = create.m_iShoesM;
+			iEquipSlot[(int)Player.FOOT] = create.m_iShoesM;
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shoes1;	
@@ -1165,21 +1165,21 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)cnConstant.EQUIP_SHOES] = create.m_iShoesF;
+			iEquipSlot[(int)Player.FOOT] = create.m_iShoesF;
 		}
 		guiCreation.SetShoes(shoes1);
 
 		// playerInfo stays null when the gender is neither MALE nor FEMALE. SetLook below would
 		// then throw.
 		cnAvatarStatus playerInfo = default(cnAvatarStatus);
-		if(sStyle.iGender == (byte)eSG.MALE)
+		if(sStyle.iGender == (byte)eGender.MALE)
 		{
 			avatarFemale.SetActiveRecursively(false);
 			avatarMale.SetActiveRecursively(true);
 			playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 			camera.SetAvatar(avatarMale.transform);
 		}
-		else if(sStyle.iGender == (byte)eSG.FEMALE)
+		else if(sStyle.iGender == (byte)eGender.FEMALE)
 		{
 			avatarFemale.SetActiveRecursively(true);
 			avatarMale.SetActiveRecursively(false);
@@ -1198,7 +1198,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		fCamDistance = camera.Distance;
 		
 		
-		if( sStyle.iGender == (sbyte)SERVER_GENDER.SG_MALE)
+		if( sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			// The bone name must match the rig. FindObjectByName returning null would throw here.
 			Transform headBone = AvatarUtil.FindObjectByName(avatarMale.transform, "Bip01 Head");
@@ -1230,7 +1230,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		cnAvatarStatus playerInfo = new cnAvatarStatus();
 		cnEvent newEvent;
 		
-		if(iGender == (int)eSG.MALE)
+		if(iGender == (int)eGender.MALE)
 		{
 			avatarFemale.SetActiveRecursively(false);
 			avatarMale.SetActiveRecursively(true);
@@ -1244,7 +1244,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// Face
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceMMax)
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceMMax+1;	
@@ -1260,7 +1260,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			else
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
@@ -1272,7 +1272,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iFaceStyle = (sbyte)create.m_iFaceM;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)18;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1287,7 +1287,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iHairStyleSelected > guiCreation.iHairMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairMMax+1;	
@@ -1303,7 +1303,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
@@ -1315,7 +1315,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iHairStyle = (sbyte)create.m_iHairM;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)21;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iHairStyle;
@@ -1330,7 +1330,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShirtSelected > guiCreation.iShirtMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtMMax+1;	
@@ -1339,7 +1339,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHIRT] = create.m_iShirtM;
+				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtM;
 			
 				guiCreation.SetShirt(guiCreation.iShirtMMax+1);
 				
@@ -1347,7 +1347,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
@@ -1356,7 +1356,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHIRT] = create.m_iShirtM;
+				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtM;
 				
 				guiCreation.SetShirt(guiCreation.iShirtSelected);
 			}
@@ -1365,7 +1365,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iPantsSelected > guiCreation.iPantsMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsMMax+1;	
@@ -1374,14 +1374,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_PANT] = create.m_iPantsM;
+				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsM;
 				
 				guiCreation.SetPants(guiCreation.iPantsMMax+1);
 			}
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
@@ -1390,7 +1390,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_PANT] = create.m_iPantsM;	
+				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsM;	
 				
 				guiCreation.SetPants(guiCreation.iPantsSelected);
 			}
@@ -1399,7 +1399,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShoesSelected > guiCreation.iShoesMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesMMax+1;	
@@ -1408,14 +1408,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHOES] = create.m_iShoesM;
+				iEquipSlot[(int)Player.FOOT] = create.m_iShoesM;
 				
 				guiCreation.SetShoes(guiCreation.iShoesMMax+1);
 			}
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
@@ -1424,13 +1424,13 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHOES] = create.m_iShoesM;	
+				iEquipSlot[(int)Player.FOOT] = create.m_iShoesM;	
 				
 				guiCreation.SetShoes(guiCreation.iShoesSelected);
 			}
 			
 		}
-		else if(iGender == (int)eSG.FEMALE)
+		else if(iGender == (int)eGender.FEMALE)
 		{
 			avatarFemale.SetActiveRecursively(true);
 			avatarMale.SetActiveRecursively(false);
@@ -1440,7 +1440,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// Face
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceFMax)
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceFMax+1;	
@@ -1456,7 +1456,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			else
 			{
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
@@ -1468,7 +1468,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iFaceStyle = (sbyte)create.m_iFaceF;
 			}
 			
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)18;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1483,7 +1483,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iHairStyleSelected > guiCreation.iHairFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairFMax+1;	
@@ -1499,7 +1499,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
@@ -1511,7 +1511,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iHairStyle = (sbyte)create.m_iHairF;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 			newEvent[0] = (int)21;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iHairStyle;
@@ -1526,7 +1526,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShirtSelected > guiCreation.iShirtFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtFMax+1;	
@@ -1535,7 +1535,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHIRT] = create.m_iShirtF;
+				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtF;
 			
 				guiCreation.SetShirt(guiCreation.iShirtFMax+1);
 				
@@ -1543,7 +1543,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
@@ -1552,7 +1552,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHIRT] = create.m_iShirtF;
+				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtF;
 				
 				guiCreation.SetShirt(guiCreation.iShirtSelected);
 			}
@@ -1561,7 +1561,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iPantsSelected > guiCreation.iPantsFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsFMax+1;	
@@ -1570,14 +1570,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_PANT] = create.m_iPantsF;
+				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsF;
 				
 				guiCreation.SetPants(guiCreation.iPantsFMax+1);
 			}
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
@@ -1586,7 +1586,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_PANT] = create.m_iPantsF;	
+				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsF;	
 				
 				guiCreation.SetPants(guiCreation.iPantsSelected);
 			}
@@ -1595,7 +1595,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShoesSelected > guiCreation.iShoesFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesFMax+1;	
@@ -1604,14 +1604,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHOES] = create.m_iShoesF;
+				iEquipSlot[(int)Player.FOOT] = create.m_iShoesF;
 				
 				guiCreation.SetShoes(guiCreation.iShoesFMax+1);
 			}
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
@@ -1620,7 +1620,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)cnConstant.EQUIP_SHOES] = create.m_iShoesF;	
+				iEquipSlot[(int)Player.FOOT] = create.m_iShoesF;	
 				
 				guiCreation.SetShoes(guiCreation.iShoesSelected);
 			}
@@ -1631,7 +1631,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		playerInfo.iEquipSlot = iEquipSlot;
 		playerInfo.SetLook(sStyle);
 		
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
 			Transform headBone = AvatarUtil.FindObjectByName(avatarMale.transform, "Bip01 Head");
 			Vector3 pos = headBone.position;
@@ -1655,7 +1655,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	public void HairStyleSelected(int iHair)
 	{
 		int iStyle = 0;
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)30;	
 		newEvent[1] = (int)0;	
 		newEvent[2] = iHair;	
@@ -1664,16 +1664,16 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 		CreationItemElement create = (CreationItemElement)newEvent[0];
 		
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
 			iStyle = (int)create.m_iHairM;
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
 			iStyle = (int)create.m_iHairF;
 		}
 		
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)21;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)iStyle;
@@ -1688,7 +1688,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iHairStyle = (sbyte)iStyle;
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1703,7 +1703,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				
 
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1724,7 +1724,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	public void FaceStyleSelected(int iFace)
 	{
 		int iStyle = 0;
-		cnEvent newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)30;	
 		newEvent[1] = (int)0;	
 		newEvent[2] = iFace;	
@@ -1733,16 +1733,16 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 		CreationItemElement create = (CreationItemElement)newEvent[0];
 		
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
 			iStyle = (int)create.m_iFaceM;
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
 			iStyle = (int)create.m_iFaceF;
 		}
 
-		newEvent = new cnEvent((int)cnConstant.TYPE_DATA, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
 		newEvent[0] = (int)18;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)iStyle;
@@ -1757,7 +1757,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iFaceStyle = (sbyte)iStyle;
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1768,7 +1768,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.oldShape = -1f;
 				playerInfo.actorSkin.SetNewShape();
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1792,7 +1792,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iSkinColor = (sbyte)(iSkinColor+1);
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1803,7 +1803,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.oldShape = -1f;
 				playerInfo.actorSkin.SetNewShape();
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1823,7 +1823,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iHairColor = (sbyte)(iHairColor+1);
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1835,7 +1835,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.SetNewShape();
 				
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1855,7 +1855,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sStyle.iEyeColor = (sbyte)(iEyeColor+1);
 			
-			if(sStyle.iGender == (int)eSG.MALE)
+			if(sStyle.iGender == (int)eGender.MALE)
 			{
 				cnAvatarStatus playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1866,7 +1866,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				playerInfo.actorSkin.oldShape = -1f;
 				playerInfo.actorSkin.SetNewShape();
 			}
-			else if(sStyle.iGender == (int)eSG.FEMALE)
+			else if(sStyle.iGender == (int)eGender.FEMALE)
 			{
 				cnAvatarStatus playerInfo = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				
@@ -1882,13 +1882,13 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	
 	public void RotateRight()
 	{
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
             // The turn scales with the smoothed frame time, about 100 degrees per second. Negative
             // values turn right. Only the active gender's avatar is rotated.
             avatarMale.transform.Rotate(0, -(Time.smoothDeltaTime * 100), 0);
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
             avatarFemale.transform.Rotate(0, -(Time.smoothDeltaTime * 100), 0);
 		}
@@ -1896,11 +1896,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	
 	public void RotateLeft()
 	{
-		if(sStyle.iGender == (int)eSG.MALE)
+		if(sStyle.iGender == (int)eGender.MALE)
 		{
             avatarMale.transform.Rotate(0, (Time.smoothDeltaTime * 100), 0);
 		}
-		else if(sStyle.iGender == (int)eSG.FEMALE)
+		else if(sStyle.iGender == (int)eGender.FEMALE)
 		{
             avatarFemale.transform.Rotate(0, (Time.smoothDeltaTime * 100), 0);
 		}

@@ -52,7 +52,7 @@ public class CnLoginMode : MonoBehaviour
 		// do mall api 
 		yield return StartCoroutine( AssetLoader.DoBaseUrlLookup() );
 
-		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)CnAssetLoader.FuncType.UnLoadAllOutCombatAsset);
+		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset);
 		cnEvent.SendEvent(unLoadCombatManagerEvent);
 
 		CnGuiLogin cnGuiLogin = (CnGuiLogin)GetComponent( typeof( CnGuiLogin ) );
@@ -412,7 +412,7 @@ public class CnLoginMode : MonoBehaviour
 		if( (strName.Length > 0 && strPassword.Length > 0) || bWebLogin )
 		{
 			// evt/pkt
-			cnEvent controlEvent = new cnEvent(3, (int)H2E.Control); 
+			cnEvent controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect); 
 
 			// initialize
 			controlEvent[0] = strLoginServerAddress; 
@@ -421,7 +421,7 @@ public class CnLoginMode : MonoBehaviour
 			// "hello server, we're openning up a connection" (auth server)
             cnEvent.SendEvent(controlEvent); 
 
-	        controlEvent = new cnEvent(3, (int)H2E.NetThreadSend);
+	        controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 			// crappy duplication of login
 			sP_CL2LS_REQ_LOGIN sendPacket = new sP_CL2LS_REQ_LOGIN();
 			Logger.Log("loginid : " + strName);
@@ -463,7 +463,7 @@ public class CnLoginMode : MonoBehaviour
 			csSocketData socketData = new csSocketData();
 			// The packet is sized from the marshalled layout of sP_CL2LS_REQ_LOGIN, so that
 			// struct's field layout must match what the login server expects.
-			socketData.InitPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)H2C.ReqLogin );
+			socketData.InitPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)csDefines.P_CL2LS_REQ_LOGIN );
 			socketData.SetStruct( (object)sendPacket, 0 );
 				
 			controlEvent[0] = socketData; 
@@ -480,14 +480,14 @@ public class CnLoginMode : MonoBehaviour
         if (bWebLogin)
         {
             // evt/pkt
-            cnEvent controlEvent = new cnEvent(3, (int)H2E.Control);
+            cnEvent controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
 
             // initialize
             controlEvent[0] = strLoginServerAddress;
             controlEvent[1] = nLoginServerPort;
             cnEvent.SendEvent(controlEvent);
 
-            controlEvent = new cnEvent(3, (int)H2E.NetThreadSend);
+            controlEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
             // crappy duplication of login
             sP_CL2LS_REQ_LOGIN sendPacket = new sP_CL2LS_REQ_LOGIN();
             Logger.Log("loginid : " + strName);
@@ -511,7 +511,7 @@ public class CnLoginMode : MonoBehaviour
             }
 
             csSocketData socketData = new csSocketData();
-            socketData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)H2C.ReqLogin);
+            socketData.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_LOGIN)), (int)csDefines.P_CL2LS_REQ_LOGIN);
             socketData.SetStruct((object)sendPacket, 0);
 
             controlEvent[0] = socketData;
@@ -532,7 +532,7 @@ public class CnLoginMode : MonoBehaviour
 		{
 			switch( rcvData.GetPacketType() )
 			{
-			case (int)C2H.RepLoginSucc:
+			case (int)csDefines.P_LS2CL_REP_LOGIN_SUCC:
 			{
 				sP_LS2CL_REP_LOGIN_SUCC success = rcvData.GetStructT<sP_LS2CL_REP_LOGIN_SUCC>(0);
                 CnGuiChat.bChatAllowed = (success.iChatEnabled == 1);
@@ -547,13 +547,12 @@ public class CnLoginMode : MonoBehaviour
                     Logger.Log("Us_sP_LS2CL_REP_LOGIN_SUCC: " + success.szID);
                     
 					AssetLoader.iNumLoadingChars = success.iCharCount;
-					// With at least one character, the code goes straight to loading the game with
-					// a selected character. With none, it opens character selection with an empty
-					// list.
+					// Either way the server selection opens with the login reply; the characters
+					// are listed once a server is chosen (CnServerSelectionMode.Login).
 					if( success.iCharCount > 0 )
 					{
 						// load game here..
-						cnEvent assetLoadingScreenEvent = new cnEvent( (int)Manager.Game, (int)CnGame.FuncType.LoadingAssetScreen);
+						cnEvent assetLoadingScreenEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
 						cnEvent.SendEvent(assetLoadingScreenEvent);
 						
 						AssetLoader.bFullScreen = true;
@@ -563,13 +562,13 @@ public class CnLoginMode : MonoBehaviour
 						cnEvent.SendEvent(myEvent01);
 						
 						// set game state to chosing the right character...  loads up in selected character...
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.GetGameState);
-						myEvent01[0] = (int)CnGameMode.GameState.ReadyToSelectPacketLoading;
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+						myEvent01[0] = (int)eGameMode.ServerSelection;
 						cnEvent.SendEvent(myEvent01);
 						Logger.Log("szID: " + success.szID);
                         szID = success.szID;
 						// select that character
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.SelectControlledPlayer, 1);
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 						myEvent01[0] = success;
 						myEvent01[1] = success.szID;
 						myEvent01[2] = iServerSelected;
@@ -588,15 +587,15 @@ public class CnLoginMode : MonoBehaviour
 					}
 					else
 					{
-						int		iMode = (int)loginMode.eLoginMode.CharacterSelectMode;
+						int		iMode = (int)eGameMode.ServerSelection;
 						// no GUI if game not loaded found chars
 						cnEvent myEvent01 = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.IsRenderGUI);
 						cnEvent.SendEvent(myEvent01);
 						
 						// select server EvMngr
 						szID = success.szID;
-				        cnEvent elementSelectControlledPlayerEvent = new cnEvent((int)Manager.Game, (int)CnGameMode.FuncType.SelectServer, 1);
-				        elementSelectControlledPlayerEvent[0] = (int)CnCharLoader.Mode.NoControlledCharSelection;
+				        cnEvent elementSelectControlledPlayerEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 1);
+				        elementSelectControlledPlayerEvent[0] = (int)eGameMode.ServerSelection;
 						elementSelectControlledPlayerEvent[1] = success;
 						elementSelectControlledPlayerEvent[2] = success.szID;
 						elementSelectControlledPlayerEvent[3] = iServerSelected;
@@ -609,11 +608,11 @@ public class CnLoginMode : MonoBehaviour
 						// gets the CnOption.buys
 						cnOption.soundOption.Apply();
 						
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.GetGameState);
-						myEvent01[0] = (int)CnGameMode.GameState.CharacterSelection;
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+						myEvent01[0] = (int)eGameMode.ServerSelection;
 						cnEvent.SendEvent(myEvent01);
 						
-						myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.SelectControlledPlayer, 0);
+						myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 						myEvent01[0] = iMode;
 						myEvent01[1] = 0;
 						// These are long literals, not int, so the receiver must unbox them as
@@ -622,12 +621,12 @@ public class CnLoginMode : MonoBehaviour
 						myEvent01[3] = 0L;
 						cnEvent.SendEvent(myEvent01);
 						
-				        cnEvent elementEvent = new cnEvent( (int)Manager.Asset, (int)CnAssetLoader.FuncType.LoadCharSelectScreenNoChars); 
+				        cnEvent elementEvent = new cnEvent( (int)Manager.Asset, (int)AssetLoader.FuncType.LoadCharSelectScreenNoChars); 
 		 				cnEvent.SendEvent( elementEvent );
 						
 					}
 				}
-				else if( localized.local == eLocal.JP )
+				else if( localized.local == eLocal.JPN )
 				{
                     // The ID is remembered only when the save toggle is on. ResetIDPW later reads
                     // back these same two PlayerPrefs keys.
@@ -645,13 +644,13 @@ public class CnLoginMode : MonoBehaviour
 					cnEvent.SendEvent(myEvent01);
 					
 					// go to jp character load screen
-					myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.GetGameState);
-					myEvent01[0] = (int)CnGameMode.GameState.JpCharacterSelection;
+					myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+					myEvent01[0] = (int)eGameMode.CharacterSelection;
 					cnEvent.SendEvent(myEvent01);
 					
 					szID = success.szID;
 					// select that character
-					myEvent01 = new cnEvent( (int)Manager.Game, (int)CnGameMode.FuncType.SelectControlledPlayer, 1);
+					myEvent01 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 					myEvent01[0] = success;
 					myEvent01[1] = success.szID;
 					myEvent01[2] = iServerSelected;
@@ -671,7 +670,7 @@ public class CnLoginMode : MonoBehaviour
 			}
 			break;
 			
-			case (int)C2H.RepLoginFail:
+			case (int)csDefines.P_LS2CL_REP_LOGIN_FAIL:
 			{
 				sP_LS2CL_REP_LOGIN_FAIL fail = rcvData.GetStructT<sP_LS2CL_REP_LOGIN_FAIL>(0);
 				szID = fail.szID;
@@ -763,7 +762,7 @@ public class CnLoginMode : MonoBehaviour
 	{
 		sP_CL2LS_REQ_PC_EXIT_DUPLICATE request = new sP_CL2LS_REQ_PC_EXIT_DUPLICATE ();
 		request.szID = szID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_PC_EXIT_DUPLICATE)), (int)H2C.ReqPCExitDuplicate, request);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_PC_EXIT_DUPLICATE)), (int)csDefines.P_CL2LS_REQ_PC_EXIT_DUPLICATE, request);
 		if (bWebLogin)
 		{
 			// Blocks the main thread for 1.5 s so the duplicate-exit request can take effect
@@ -810,7 +809,7 @@ public class CnLoginMode : MonoBehaviour
 		loginUI.enabled = true;
 		loginUI.bButtonLogin = false;
 
-		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)CnAssetLoader.FuncType.UnLoadAllOutCombatAsset );
+		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset );
 		cnEvent.SendEvent( unLoadCombatManagerEvent );
 		
 	}
@@ -883,7 +882,7 @@ public class CnLoginMode : MonoBehaviour
             fDelayTime = 65000.0f;
             // If assets are not ready yet, DelayWebLogin sends the login later, because
             // bWebLoginSend was reset above.
-            if (AssetLoader.IsReadyFor(AssetLoader.Mode.Login))
+            if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad))
             {
                 SendLogin(TEGid, authid);
             }
@@ -917,16 +916,16 @@ public class CnLoginMode : MonoBehaviour
 		{
 			// This sends the pending web login once, as soon as login assets are ready. SendLogin
 			// sets bWebLoginSend to stop repeats.
-			if (AssetLoader.IsReadyFor(AssetLoader.Mode.Login) && !bWebLoginSend)
+			if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && !bWebLoginSend)
 			{
-				cnEvent loginScreenEvent = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.LoadLoginScreenGUI);
+				cnEvent loginScreenEvent = new cnEvent( (int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.SetSkinFont);
 				cnEvent.SendEvent(loginScreenEvent);
 				SendLogin(TEGid, authid);
 			}
 		}
-		else if (AssetLoader.IsReadyFor(AssetLoader.Mode.Login) && !localized.bIsFontLoad)
+		else if (AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && !localized.bIsFontLoad)
 		{
-			cnEvent loginScreenEvent = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.LoadLoginScreenGUI);
+			cnEvent loginScreenEvent = new cnEvent( (int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.SetSkinFont);
 			cnEvent.SendEvent(loginScreenEvent);
 		}
 	}

@@ -375,7 +375,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
 		// With combining on and a combined ID present, the level and starter-zone rules come from
 		// the base item, but sex and mentor rules come from the combined item.
-		if (localized.combine == eCombine.USE_COMBINE && iComp >0 )
+		if (localized.combine == eCombine.eUse && iComp >0 )
         {		
 
             // The table event returns the equipment table for the chosen slot type in myevent[0].
@@ -541,7 +541,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         // so a player can preview gear above their level.
         int iComp = iOpt >> 16 & 0xffff;
 
-        if (localized.combine == eCombine.USE_COMBINE && iComp > 0)
+        if (localized.combine == eCombine.eUse && iComp > 0)
         {
 
             cnEvent myevent = new cnEvent(1, 0);
@@ -670,7 +670,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
         // There are eight quick slots. The quick-slot ID is set on the new entry because the
         // constructor does not set it.
-        if (localized.quickSlot==eQuickSlot.USE_QUICK_SLOT)
+        if (localized.quickSlot==eQuickSlot.eQuick)
         {
             for (int i = 0; i < 8; i++)
             {
@@ -3431,13 +3431,13 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                 // A combined equipment item, with nonzero high 16 bits, can never be mailed when
                 // combining is enabled.
-                if (localized.combine == eCombine.USE_COMBINE)
+                if (localized.combine == eCombine.eUse)
                     if ((mPlayerInvItem.iOpt >> 16 & 0xffff) > 0)
                         iAvail = 0;
 
                 // Checked after the combine rule, so an item with any low 16 bits set is made
                 // mailable again even if it was combined.
-                if (localized.korEnchant == eKorEnchant.USE_KOR_ENCHANT)
+                if (localized.korEnchant == eKorEnchant.eUse)
                     if ((mPlayerInvItem.iOpt & 0xffff) > 0)
                         iAvail = 1;
 			}
@@ -4275,7 +4275,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         // but never the sex rule.
         int iComp = iOpt >> 16 & 0xffff;
 
-        if (localized.combine == eCombine.USE_COMBINE && iComp > 0)
+        if (localized.combine == eCombine.eUse && iComp > 0)
         {
 
             cnEvent myevent = new cnEvent(1, 0);

@@ -198,7 +198,7 @@ public class NanoMachineScript : MonoBehaviour
 			strFMRatio[0] = string.Format("{0} / {1}", ownstatus.iFusionMatter, create_element.m_iReqBlob_NanoCreate);
 			// Under the old level setting, any active mission of type 2 shows the creation cost as
 			// fully met, whatever fusion matter the player holds.
-			if (localized.LevelExpansion == eLevelExpansion.OLD_LEVEL) 
+			if (localized.LevelExpansion == eLevelExpansion.eNone) 
 			{
 				GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission);
 				cnMissionManager missionmanager = manager.GetComponent(typeof(cnMissionManager)) as cnMissionManager;
@@ -784,7 +784,7 @@ public class NanoMachineScript : MonoBehaviour
 				pkt.iNanoSlotNum = (short) curNanoInfo.iSlotNum;
 
 				csSocketData tmpPacket = new csSocketData();
-				tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP)), (int)EGU.F_CL2FE_REQ_NANO_UNEQUIP);
+				tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP)), (int)csDefines.P_CL2FE_REQ_NANO_UNEQUIP);
 				tmpPacket.SetStruct(pkt, 0);
 				
 				currentEvent[0] = tmpPacket;
@@ -802,7 +802,7 @@ public class NanoMachineScript : MonoBehaviour
 			pkt.iNanoSlotNum = (short) (iSlotNum - 1);
 			 
 			csSocketData tmpPacket = new csSocketData();
-			tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP)), (int)EGU.F_CL2FE_REQ_NANO_EQUIP);
+			tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP)), (int)csDefines.P_CL2FE_REQ_NANO_EQUIP);
 			tmpPacket.SetStruct(pkt, 0);
 			
 			currentEvent[0] = tmpPacket;
@@ -878,7 +878,7 @@ public class NanoMachineScript : MonoBehaviour
 		// Only the packet type tells them apart.
 		currentEvent = new cnEvent((int)CN_MANAGER_ID.NANO_MANAGER, (int)NanoManagerScript.FuncType.FUNC_NANO_EQUIP);
 		csSocketData tmpPacket = new csSocketData();
-		tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)), (int)EGU.F_CL2FE_REQ_NANO_TUNE);
+		tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)), (int)csDefines.P_CL2FE_REQ_NANO_TUNE);
 		tmpPacket.SetStruct(pkt, 0);
 		currentEvent[0] = tmpPacket;
 		Logger.Log("sP_CL2FE_REQ_NANO_TUNE");

@@ -93,14 +93,14 @@ public class UserContainer : MonoBehaviour
 
     public static Texture GetMainSpec()
     {
-        if (localized.specRamp == eSpecRamp.UK_US)
+        if (localized.specRamp == eSpecRamp.eNone)
             return ms_userContainer.m_pMainSpec;
         return ms_userContainer.m_pNotMainSpec;
     }
 
     public static Texture GetSubSpec()
     {
-        if (localized.specRamp == eSpecRamp.UK_US)
+        if (localized.specRamp == eSpecRamp.eNone)
             return ms_userContainer.m_pSubSpec;
         return ms_userContainer.m_pNotSubSpec;
     }
@@ -258,7 +258,7 @@ public class UserContainer : MonoBehaviour
 
         csSocketData packet = new csSocketData();
         packet.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PERSIST_CHAR)),
-                    (int)EClientGameServerMessageTypes.EGAME_CL2FE_REQ_PERSIST_CHAR);
+                    (int)csDefines.P_CL2FE_REQ_PERSIST_CHAR);
         packet.SetStruct(pinfo, 0);
 
         ev[0] = packet;
@@ -276,7 +276,7 @@ public class UserContainer : MonoBehaviour
 
         csSocketData packet = new csSocketData();
         packet.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_RELOAD_CHAR)),
-                    (int)EClientGameServerMessageTypes.EGAME_CL2FE_REQ_RELOAD_CHAR);
+                    (int)csDefines.P_CL2FE_REQ_RELOAD_CHAR);
         packet.SetStruct(pinfo, 0);
 
         ev[0] = packet;

@@ -149,7 +149,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(avstatus.iEquipAttri[0] > 0)
 		{
 			pMainWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[0]);
-			if(localized.weapon == eJobMatchedWeapon.Enable)
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
 	            // 공격속도 개선 전직무기 
 	            if (IsMatchJob(pMainWpnItem))
@@ -172,7 +172,7 @@ public class cnAvatarAttack : MonoBehaviour
 			
 			Logger.Log("Main Weapon Delay time : " + GameCondition.GetCoolTimeMax(0) + "  SubWeapon Delay time :" + handmaindelay);
 			
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
 				pMainWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pMainWpnItem.m_iTargetMode);
 				
@@ -187,7 +187,7 @@ public class cnAvatarAttack : MonoBehaviour
 		{
 			pSubWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[7]);
 			
-			if(localized.weapon == eJobMatchedWeapon.Enable)
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
 	            // 공격속도 개선 전직무기 
 	            if (IsMatchJob(pSubWpnItem))
@@ -205,7 +205,7 @@ public class cnAvatarAttack : MonoBehaviour
 	        }
 			
 			GameCondition.SetCoolTimeMax(1, handsubdelay);
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
 				pSubWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pSubWpnItem.m_iTargetMode);
 				GameCondition.SetCoolTimeMax(18, pSubWpnOveheatTemp.m_iCoolTime*0.1f);
@@ -230,7 +230,7 @@ public class cnAvatarAttack : MonoBehaviour
 			// attack is not held back.
 			GameCondition.SetCoolTime(0, Time.time-handmaindelay);
 			GameCondition.SetCoolTime(1, Time.time-handsubdelay);
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
 				// The overheat rows are replaced only in this branch. A pure swap keeps the old
 				// ones.
@@ -254,7 +254,7 @@ public class cnAvatarAttack : MonoBehaviour
 		// This clears the lock set by WeaponChange. Until EquipItems runs again, AttackTarget and
 		// AttackTargetUserSkill refuse to fire.
 		bChangeWpn = false;
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			// iWeaponSwitched is set in WeaponChange. 1 means both slots were full, so the heat
 			// values swap. 2 means only slot 0 held a weapon, so its heat moves to the sub. 3
@@ -333,7 +333,7 @@ public class cnAvatarAttack : MonoBehaviour
 					pShinyContainer.ShinyEffect(397, target.position, target.rotation);
 				
 				SoundUtil.Playsound("Egg_Pickup");
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)ePACKET_ID.P_CL2FE_REQ_SHINY_PICKUP, pak);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)csDefines.P_CL2FE_REQ_SHINY_PICKUP, pak);
 				// The pickup is removed locally right after the request, so it is not requested
 				// again next frame.
 				pShinyContainer.Delete(pak.iShinyID);
@@ -472,7 +472,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		if(!GameFrame.IsReadyForPlay()) return;
 		
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			if(pMainWpnOverheat != null)
 			{
@@ -830,7 +830,7 @@ public class cnAvatarAttack : MonoBehaviour
 		}
 
 		//▶유저스킬 타켓 찾기
-		if(localized.skilltarget == eSkillTarget.Enable)
+		if(localized.skilltarget == eSkillTarget.eView)
 			SearchNanoSkillTarget();
 
 		UpdateTargetUI(user,npc, bCheckAttackTarget);
@@ -876,7 +876,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 				
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -888,7 +888,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 			
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -906,12 +906,12 @@ public class cnAvatarAttack : MonoBehaviour
 
 			// Attacks are blocked once main weapon heat reaches m_iOverheatMax, unless overheat is
 			// disabled or there is no overheat row.
-			if(localized.WpnOverheat == eWpnOverheat.Disable || pMainWpnOverheat == null || fMainWpnOverheat < pMainWpnOverheat.m_iOverheatMax)
+			if(localized.WpnOverheat == eWpnOverheat.eNone || pMainWpnOverheat == null || fMainWpnOverheat < pMainWpnOverheat.m_iOverheatMax)
 			{
 				if(pmoveanim.iVehicle > 0)
 				{
 					sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 					cnFirstUseSysManager.CheckCondition(70);
 				}
@@ -925,7 +925,7 @@ public class cnAvatarAttack : MonoBehaviour
 					if(pmoveanim.iVehicle > 0)
 					{
 						sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 						cnFirstUseSysManager.CheckCondition(70);
 					}
@@ -1132,9 +1132,9 @@ public class cnAvatarAttack : MonoBehaviour
 				ItemPak.iFromSlotNum = frslot;
 				ItemPak.eTo = eItemLocation.eIL_Equip;
 				ItemPak.iToSlotNum = toslot;
-				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)ePACKET_ID.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
+				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)csDefines.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
 				
-				if(localized.WpnOverheat == eWpnOverheat.Enable)
+				if(localized.WpnOverheat == eWpnOverheat.eUse)
 				{
 					// The slot contents are read right after sending the move request, so they
 					// describe the slots before the server applies it.
@@ -1182,7 +1182,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(pmoveanim.iVehicle > 0)
 		{
 			sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
+			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
 		}
 		else
 		{
@@ -1190,7 +1190,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(!GameCondition.IsCoolTime(10))
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_ON Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_ON();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
 			}
 			else
 				cnSystemMessageManager.SetFocusOUt(false);
@@ -1207,7 +1207,7 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				sP_CL2FE_REQ_CHARGE_NANO_STAMINA Packetdata = new sP_CL2FE_REQ_CHARGE_NANO_STAMINA();
 				Packetdata.iPC_ID = status.iID;
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
 
 			}
 		}
@@ -1442,7 +1442,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if (GameCondition.IsCallCoolTime(0))
 			return;
 		
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			// Each shot restarts overheat cooldown 17 and adds m_iOverheatUse heat, reduced to 75%
 			// for a class-matched weapon: 10 becomes 7.5.
@@ -1498,7 +1498,7 @@ public class cnAvatarAttack : MonoBehaviour
 				Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 				Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1532,7 +1532,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1556,7 +1556,7 @@ public class cnAvatarAttack : MonoBehaviour
 				// target ID, then its attack type. For 3 targets the size is header + 4*3*2 =
 				// header + 24 bytes. Target i's ID goes at header + 8*i and its type at header +
 				// 8*i + 4.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1590,7 +1590,7 @@ public class cnAvatarAttack : MonoBehaviour
 
 				// The NPC-only packet is the fixed header followed by one 4-byte ID per target.
 				// For 3 targets that is header + 12 bytes.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 	
 
@@ -1668,7 +1668,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1700,7 +1700,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 			
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1720,7 +1720,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				// This uses the same layout as the normal attack: header, then an ID/type pair of
 				// 8 bytes per target.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1752,7 +1752,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				Newpacket.iNPCCnt = pcnpcTargetList.iCount;
 				
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 				
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -2235,7 +2235,7 @@ public class cnAvatarAttack : MonoBehaviour
 						// The nano skill packet is the header plus one 4-byte ID per target, up to
 						// the skill's m_iTargetNumber. With 5 found and a limit of 3, only the
 						// first 3 IDs are written.
-						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)ePACKET_ID.P_CL2FE_REQ_NANO_SKILL_USE);
+						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)csDefines.P_CL2FE_REQ_NANO_SKILL_USE);
 
 						packet.SetStruct(cltpak, 0);
 						
@@ -2359,7 +2359,7 @@ public class cnAvatarAttack : MonoBehaviour
 	/// </summary>
 	public void CheckHit(Color scol)
 	{
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			if(pMainWpnOverheat != null)
 			{

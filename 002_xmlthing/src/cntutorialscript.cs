@@ -682,7 +682,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket(
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)),
-			(int)PACKETTYPE.CL2LS_REQ_SAVE_CHAR_TUTOR,
+			(int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR,
 			SendData);
 
 		sP_CL2LS_REQ_CHAR_SELECT EnterData = new sP_CL2LS_REQ_CHAR_SELECT();
@@ -690,7 +690,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket (
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),
-			(int)PACKETTYPE.CL2LS_REQ_CHAR_SELECT,
+			(int)csDefines.P_CL2LS_REQ_CHAR_SELECT,
 			EnterData);
 		
 		cnEvent myEvent = new cnEvent((int)eSubProsType.BUILD,(int)eBuildMessage.BGM_PLAY);
@@ -712,19 +712,19 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		switch (Packet.GetPacketType())
 		{
-			case (int) PACKETTYPE.LS2CL_REP_CHAR_SELECT_SUCC :
+			case (int) csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC :
 			{				
 				//Shard 선택
 				int iShardNum = 0;
 				// Shard choice depends on the client's locale; any other locale sends shard 0.
-				if(localized.local == eLocal.english)
+				if(localized.local == eLocal.US)
 				{
 					cnEvent myevent = new cnEvent((int)eSubProsType.CNLOCALIZED,(int)eLocalizeMessage.SET_SHARD_NUMBER, 10);
 					myevent[0] = 1;
 					cnEvent.SendEvent(myevent);
 					iShardNum = (int) myevent[0];
 				}
-				else if(localized.local == eLocal.kor)
+				else if(localized.local == eLocal.KOREA)
 				{
 					cnEvent myevent = new cnEvent((int)eSubProsType.CNLOCALIZED,(int)eLocalizeMessage.SET_SHARD_NUMBER, 2);
 					myevent[0] = (int)eShardIndex.SHARD11;
@@ -738,13 +738,13 @@ public partial class cntutorialscript : MonoBehaviour {
 				
 				cnEvent.SendPacket (
 					Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)),
-					(int)PACKETTYPE.CL2LS_REQ_SHARD_SELECT,
+					(int)csDefines.P_CL2LS_REQ_SHARD_SELECT,
 					Shard);
 				
 				break;
 			}
 			
-			case (int)PACKETTYPE.LS2CL_REP_SHARD_SELECT_SUCC :
+			case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC :
 			{
 				Logger.Log ("sP_LS2CL_REP_SHARD_SELECT_SUCC");
 				sP_LS2CL_REP_SHARD_SELECT_SUCC Login_Succ = Packet.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);					
@@ -786,7 +786,7 @@ public partial class cntutorialscript : MonoBehaviour {
 					
 					cnEvent.SendPacket (
 					Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)),
-					(int)PACKETTYPE.CL2FE_REQ_PC_ENTER,
+					(int)csDefines.P_CL2FE_REQ_PC_ENTER,
 					EnterData);
 				
 				}
@@ -795,7 +795,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				break;
 			}
 			
-			case (int) PACKETTYPE.FE2CL_REP_PC_ENTER_SUCC :
+			case (int) csDefines.P_FE2CL_REP_PC_ENTER_SUCC :
 			{					
 				//HUD OFF
 				cnSystemMessageManager.SetFocusOUt(false);				
@@ -918,7 +918,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			Row.PCLoadData2CL.iFatigue_Level = 1;
 			Row.PCLoadData2CL.iMentor = 5;
 
-			if(localized.weapon == eJobMatchedWeapon.use)
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 			{
 				Row.PCLoadData2CL.PCStyle.iClass = status.iClass;
 			}
@@ -1036,7 +1036,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			scriptmain = new ScriptFunc(Chapter_02);		
 		} else {
 			// 장비 아이템 넣어줌
-			if (localized.local == eLocal.english) {
+			if (localized.local == eLocal.US) {
 				EquipItem(0, 328, 0);	// +버튼1 기본무기
 			} else {
 				cnAvatarStatus status = (cnAvatarStatus)myuser.GetComponent(typeof(cnAvatarStatus));		
@@ -1313,7 +1313,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			GUILayout.Label(VODialog, GUI.skin.GetStyle("smallfont2"));
 			GUILayout.EndArea();
 		}
-		else if (VOSubTitle != null && VOSubTitle.Length > 0 && true != bEventScene && localized.local != eLocal.english)
+		else if (VOSubTitle != null && VOSubTitle.Length > 0 && true != bEventScene && localized.local != eLocal.US)
 		{
 			GUI.color = Color.white;
 			float maxH = Screen.height*0.15673982f;
@@ -1709,7 +1709,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		else	
 			kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_WALK;
 		
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_MOVE);
+		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
 		tempEvent[0] = iID;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -1835,7 +1835,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		// The reported HP never drops below 100, so these scripted hits cannot kill the player.
 		kAttack.iHP = Mathf.Max(100,pSt.iCurHP-iMobAttack);
 		
-		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_ATTACK_PCs);
+		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_ATTACK_PCs);
 		tempEvent[0] = kPacket.iNPC_ID;
 		tempEvent[1] =  kPacket;	//  npc
 		tempEvent[2] = (int)eAttackType.ATTACKTYPE_SINGLEMELEE;
@@ -1923,7 +1923,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kInven.iID = (short)id;
 		kInven.iOpt = 0;
 		
-		cnEvent TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_REP_ITEM_EQUIP_SUCC);
+		cnEvent TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC);
 		TempEvent[0] = slot;
 		TempEvent[1] = kInven;
 		cnEvent.SendEvent (TempEvent);
@@ -1955,7 +1955,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.iToZ = z*100;	
 		kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_DASH;
 		
-		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_MOVE);
+		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
 		tempEvent[0] = id;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -1977,7 +1977,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.iToZ = Mathf.FloorToInt(kPos.y*100.0f);
 		kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_DASH;
 		
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_NPC_MOVE);
+		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
 		tempEvent[0] = id;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -2093,7 +2093,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.Nano.iStamina = 100;
 		kRow.iPC_Level = 1;
 		
-		cnEvent EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_REP_PC_NANO_CREATE_SUCC);
+		cnEvent EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_REP_PC_NANO_CREATE_SUCC);
 		EquipEvent1[0] = kRow;
 		cnEvent.SendEvent(EquipEvent1);
 		
@@ -2116,7 +2116,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			kRow2.bNanoDeactive = 0;
 		}
 		
-		EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)PACKETTYPE.FE2CL_REP_NANO_EQUIP_SUCC);
+		EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC);
 		EquipEvent1[0] = kRow2;
 		cnEvent.SendEvent(EquipEvent1);
 	}
@@ -2331,7 +2331,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		SendPacket(
 			Marshal.SizeOf(typeof(sP_FE2CL_REP_PC_TASK_START_SUCC)),
-			(int)PACKETTYPE.FE2CL_REP_PC_TASK_START_SUCC,
+			(int)csDefines.P_FE2CL_REP_PC_TASK_START_SUCC,
 			Row);
 		
 		pEventFlag[(int)eCheckEvent.TaskStart] = 1;
@@ -2344,7 +2344,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		SendPacket(
 			Marshal.SizeOf(typeof(sP_FE2CL_REP_PC_TASK_END_SUCC)),
-			(int)PACKETTYPE.FE2CL_REP_PC_TASK_END_SUCC,
+			(int)csDefines.P_FE2CL_REP_PC_TASK_END_SUCC,
 			Row);
 		
 		pEventFlag[(int)eCheckEvent.QuestEnd] = 1;
@@ -2544,13 +2544,13 @@ public partial class cntutorialscript : MonoBehaviour {
 		{
 			PanTexture[i] = null;
 			
-			if(localized.local == eLocal.english)
+			if(localized.local == eLocal.US)
 			{
 				PanTexture[i] = (Texture)AssetLoader.Load("Tutorial/Eng/Scan_0"+(int)(i+1)+".jpg",typeof(Texture));
 				if(!PanTexture[i])
 					PanTexture[i] = AssetLoader.Load("Tutorial/Eng/Scan_0"+(int)(i+1)+".png",typeof(Texture)) as Texture;
 			}
-			else if(localized.local == eLocal.kor)
+			else if(localized.local == eLocal.KOREA)
 			{
 				PanTexture[i] = (Texture)AssetLoader.Load("Tutorial/Kor/Scan_0"+(int)(i+1)+".jpg",typeof(Texture));
 				if(!PanTexture[i])
@@ -2627,7 +2627,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		ava.iEp_ID = (int) eMapLoad.TUTO_HYPERLAIR;
 		
 		// 장비 아이템 넣어줌
-		if (localized.local == eLocal.english) {
+		if (localized.local == eLocal.US) {
 			EquipItem(0, 328, 0);	// +버튼1 기본무기
 		} else {
 			cnAvatarStatus status = (cnAvatarStatus)myuser.GetComponent(typeof(cnAvatarStatus));		
@@ -3734,7 +3734,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket(
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)),
-			(int)PACKETTYPE.CL2LS_REQ_SAVE_CHAR_TUTOR,
+			(int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR,
 			SendData);
 		
 		sP_CL2LS_REQ_CHAR_SELECT EnterData = new sP_CL2LS_REQ_CHAR_SELECT();
@@ -3742,7 +3742,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		cnEvent.SendPacket(
 			Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)),
-			(int)PACKETTYPE.CL2LS_REQ_CHAR_SELECT,
+			(int)csDefines.P_CL2LS_REQ_CHAR_SELECT,
 			EnterData);
 
 		eve = new cnEvent((int)eSubProsType.TARGET, (int)eTargetMessage.STOP);
@@ -3783,7 +3783,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			AnimationNpc("open", 5101);			
 			AngleNpc(104, 5101);
 			
-			if (localized.local == eLocal.english) {
+			if (localized.local == eLocal.US) {
 				bDontKill = true;
 			} else {
 				bDontKill = false;
@@ -3842,7 +3842,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			
 			LockInput(18, false);
 			
-			if (localized.local == eLocal.english) {
+			if (localized.local == eLocal.US) {
 				LockInput(5, false);
 			}
 			
@@ -3854,7 +3854,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			
 			StartCoroutine("NanoPowerTalk_1");
         }
-		else if (localized.local != eLocal.english && pFlag[(int)eFlagType.StepNum] == 4 && CheckEvent((int)eCheckEvent.DeadNpc, 1))
+		else if (localized.local != eLocal.US && pFlag[(int)eFlagType.StepNum] == 4 && CheckEvent((int)eCheckEvent.DeadNpc, 1))
 		{
 			VoiceOut("Computress_Tut62", TextManager.GetSceneText((int)eTutoScenario.TUT, 91), 3f);
 			
@@ -3968,7 +3968,7 @@ public partial class cntutorialscript : MonoBehaviour {
                     {
                         StopCoroutine("BasicCombatEvent_A");
                         // 장비 아이템 넣어줌
-                        if (localized.local == eLocal.english)
+                        if (localized.local == eLocal.US)
                         {
                             EquipItem(0, 328, 0);	// +버튼1 기본무기
                         }
