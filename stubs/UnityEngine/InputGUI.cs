@@ -24,7 +24,7 @@ namespace UnityEngine
 		internal static List<Event> s_events = new List<Event>();
 		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
 		static bool s_clicked;
-		static Vector2 s_mouse;
+		internal static Vector2 s_mouse;
 
 		internal static void Queue(Event e) { s_pending.Add(e); }
 		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_clicked = false; s_mouse = Vector2.zero; }
@@ -37,7 +37,8 @@ namespace UnityEngine
 			s_clicked = false;
 			foreach (Event e in s_events)
 			{
-				if (e.type == EventType.MouseDown) { s_clicked = true; s_mouse = e.m_mouse; }
+				if (e.type == EventType.MouseDown) { s_clicked = true; s_mouse = e.m_mouse; s_keys.Add(KeyCode.Mouse0); }
+				if (e.type == EventType.MouseUp) s_keysUp.Add(KeyCode.Mouse0);
 				if (e.type == EventType.KeyDown && e.keyCode != KeyCode.None) s_keys.Add(e.keyCode);
 				if (e.type == EventType.KeyUp && e.keyCode != KeyCode.None) s_keysUp.Add(e.keyCode);
 			}
@@ -274,9 +275,9 @@ namespace UnityEngine
 				RunPass(scripts, new Event { type = EventType.Layout, m_mouse = e.m_mouse });
 				RunPass(scripts, e);
 			}
-			RunPass(scripts, new Event { type = EventType.Layout });
+			RunPass(scripts, new Event { type = EventType.Layout, m_mouse = Input.s_mouse });
 			s_controls = new List<Control>();
-			RunPass(scripts, new Event { type = EventType.Repaint });
+			RunPass(scripts, new Event { type = EventType.Repaint, m_mouse = Input.s_mouse });
 			s_lastScreen = s_controls;
 			s_controls = new List<Control>();
 		}
@@ -545,14 +546,14 @@ namespace UnityEngine
 		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, C(text), style); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, C(image), style); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Rect s = GUIState.ToScreen(position); GUIState.TakeName(s); GUIState.Record("Label", content.Shown, s, true); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { GUIState.Record("Label", content.Shown, position, false); }
 
 		public static void Box(Rect position, string text) { Box(position, C(text), skin.box); }
 		public static void Box(Rect position, Texture image) { Box(position, C(image), skin.box); }
 		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, C(text), style); }
 		public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, C(image), style); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { Rect s = GUIState.ToScreen(position); GUIState.TakeName(s); GUIState.Record("Box", content.Shown, s, true); }
+		public static void Box(Rect position, GUIContent content, GUIStyle style) { GUIState.Record("Box", content.Shown, position, false); }
 
 		public static bool Button(Rect position, string text) { return Button(position, C(text), skin.button); }
 		public static bool Button(Rect position, Texture image) { return Button(position, C(image), skin.button); }

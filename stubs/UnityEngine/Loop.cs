@@ -179,12 +179,13 @@ namespace UnityEngine
 			obj.m_destroyed = true;
 			s_assets.Remove(obj);
 		}
-		static void RunDestroys(bool endOfFrame)
+		// at the end of the frame: what was destroyed in it, and what was to be destroyed by this time
+		static void RunDestroys()
 		{
 			for (int i = 0; i < s_destroys.Count; i++)
 			{
 				KeyValuePair<Object, float> d = s_destroys[i];
-				if (d.Value <= s_time || (endOfFrame && d.Value <= s_time + EngineHost.FrameStep * 0.5f))
+				if (d.Value <= s_time + EngineHost.FrameStep * 0.5f)
 				{
 					s_destroys.RemoveAt(i--);
 					DestroyNow(d.Key);
@@ -279,11 +280,14 @@ namespace UnityEngine
 			foreach (Transform child in st.m_children) CloneTree(child.gameObject, g, map, made);
 			return g;
 		}
+		// a script's serialized fields (the public ones), an engine component's whole state
 		static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
 		{
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					f.SetValue(dst, Remap(f.GetValue(src), map));
+					if (t.Assembly == typeof(Object).Assembly || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)))
+						f.SetValue(dst, Remap(f.GetValue(src), map));
+			if (src.GetType().Assembly == typeof(Object).Assembly) dst.Cloned();
 		}
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
@@ -389,12 +393,15 @@ namespace UnityEngine
 			object w = c.wait;
 			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
-			if (w is WaitForSeconds) return s_time >= c.resumeAt - 1e-4f;
 			if (w is Coroutine) return ((Coroutine)w).done;
-			if (w is WWW) return ((WWW)w).isDone && c.lastFrame < s_frame;
-			if (w is AsynchronousOperation) return ((AsynchronousOperation)w).isDone && c.lastFrame < s_frame;
-			return c.lastFrame < s_frame;
+			// the rest resume in a later frame at the soonest
+			if (c.lastFrame >= s_frame) return false;
+			if (w is WaitForSeconds) return s_time >= c.resumeAt - 1e-4f;
+			if (w is WWW) return ((WWW)w).isDone;
+			if (w is AsynchronousOperation) return ((AsynchronousOperation)w).isDone;
+			return true;
 		}
+		// until none is ready (a coroutine waiting on one that just ended goes on in the same frame); at the end of the frame, once each
 		static void RunCoroutines(bool endOfFrame)
 		{
 			bool progress = true;
@@ -408,7 +415,7 @@ namespace UnityEngine
 					if (mb.m_destroyed || mb.m_gameObject == null || !mb.m_gameObject.m_active) continue;
 					if (!Ready(c, endOfFrame)) continue;
 					Step(c);
-					progress = true;
+					progress = !endOfFrame;
 				}
 			}
 		}
@@ -433,13 +440,12 @@ namespace UnityEngine
 				scripts = Scripts();
 			}
 			foreach (MonoBehaviour mb in scripts) if (mb.m_live && mb.m_started) Call(mb, "Update");
-			RunDestroys(false);
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (MonoBehaviour mb in Scripts()) if (mb.m_live && mb.m_started) Call(mb, "LateUpdate");
 			GUIState.RunFrame(Scripts());
 			RunCoroutines(true);
-			RunDestroys(true);
+			RunDestroys();
 			s_frame++;
 			s_time += EngineHost.FrameStep;
 		}
@@ -505,12 +511,9 @@ namespace UnityEngine
 		public static void Quit() { Debug.Log("Application.Quit"); EngineCore.ApplicationQuit(); }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 		public static void ExternalCall(string functionName, params object[] args) { Debug.Log("Application.ExternalCall " + functionName); }
-		public static void LoadLevel(string name) { }
-		public static void LoadLevel(int index) { }
+		// engine scenes are not here: loading one adds nothing
 		public static void LoadLevelAdditive(string name) { }
-		public static void LoadLevelAdditive(int index) { }
-		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name) { return new AsynchronousOperation(); }
-		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(int index) { return new AsynchronousOperation(); }
+		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { return new AsynchronousOperation(); }
 		public static void PreloadAndGarbageCollect() { }
 	}
 
