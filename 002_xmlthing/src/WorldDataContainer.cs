@@ -399,10 +399,10 @@ public class WorldDataContainer : MonoBehaviour {
 							{
 								pCurJalvelor = WorldNameData.m_pWorldNameData[idx];
 								
-								cnEvent newevent = new cnEvent((int)cnGuiControlHandler.ENUM_CONTROL_TYPE.STATICTEXT,
-									(int)cnGuiControlHandler.ENUM_DIALOG_TYPE.RADIOMINIMAP,
-									(int)cnGuiControlHandler.ENUM_EVENT_TYPE.STATICTEXT_SETTEXT);
-								// Slot 0 carries 6 to the minimap static text handler, with
+								cnEvent newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+									(int)cnGameModeEvent.SEND_TO_MODE,
+									(int)cnMainGame.FuncType.NewMapName);
+								// Slot 0 carries the main game's mode (6) for its map-name handler, with
 								// district and zone names in slots 1 and 2.
 								newevent[0] = 6;
 								newevent[1] = pCurJalvelor.JalvelorName;
@@ -423,9 +423,9 @@ public class WorldDataContainer : MonoBehaviour {
 						{
 							pCurJalvelor = WorldNameData.m_pWorldNameData[idx];
 							
-							cnEvent newevent = new cnEvent((int)cnGuiControlHandler.ENUM_CONTROL_TYPE.STATICTEXT,
-								(int)cnGuiControlHandler.ENUM_DIALOG_TYPE.RADIOMINIMAP,
-								(int)cnGuiControlHandler.ENUM_EVENT_TYPE.STATICTEXT_SETTEXT);
+							cnEvent newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+								(int)cnGameModeEvent.SEND_TO_MODE,
+								(int)cnMainGame.FuncType.NewMapName);
 							newevent[0] = 6;
 							newevent[1] = pCurJalvelor.JalvelorName;
 							newevent[2] = pCurJalvelor.ZoneName;

@@ -111,7 +111,7 @@ partial class cnZipline : MonoBehaviour
             spp.iSpeed = (int)(fSpeed * 100);
 
             cnEvent.SendPacket(
-               Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (uint)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
+               Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (int)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
 
             cnEvent ev = new cnEvent(2, 1);
             cnEvent.SendEvent(ev);
@@ -143,7 +143,7 @@ partial class cnZipline : MonoBehaviour
             // have passed since the start.
             if(Time.fixedTime - fOldTime > 0.3f)
                 cnEvent.SendPacket(
-                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (uint)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
+                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (int)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
         }
 
         // Space drops off the line at the current position. bDown = 1 tells the server this is a
@@ -167,7 +167,7 @@ partial class cnZipline : MonoBehaviour
             spp.iSpeed = (int)(fSpeed * 100);
 
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (uint)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (int)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
         }
 
     }
