@@ -533,7 +533,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 if (avatarStatus != null && avatarStatus.actorSkin != null)
                 {
                     // Backpacks are hidden on the selection previews.
-                    avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.BACKPACK, false);
+                    avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Back, false);
                 }
 
             }

@@ -282,7 +282,7 @@ public partial class GameFrame : MonoBehaviour
 
                     if (pcAppearanceData.iPCState == (int)ePCState.eAVATAR_RIDING)
                     {
-                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, false);
+                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, false);
                         ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
 
                         anim.iVehicle = te.m_iEquipType;
@@ -292,7 +292,7 @@ public partial class GameFrame : MonoBehaviour
                     }
                     else if (pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS_MOVE || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_TRANSPORTATION || pcAppearanceData.iPCState == (int)ePCState.ePC_NORMAL)
                     {
-                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);
+                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);
                         anim.iVehicle = 0;
                         anim.AvatarMoveForce(0);
 						
@@ -345,7 +345,7 @@ public partial class GameFrame : MonoBehaviour
 						
 						if (pcAppearanceData.iPCState == (int)ePCState.eAVATAR_RIDING)
 						{
-							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
+							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol,false);
 							ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
 							
 							anim.iVehicle = te.m_iEquipType;
@@ -355,7 +355,7 @@ public partial class GameFrame : MonoBehaviour
 						}
 						else if (pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS_MOVE || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_TRANSPORTATION || pcAppearanceData.iPCState == (int)ePCState.ePC_NORMAL)
 						{
-							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);	
+							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);	
 							anim.iVehicle = 0;
 							anim.AvatarMoveForce(0);
 							if (avatarStatus.VehicleObj)
@@ -1180,7 +1180,7 @@ public partial class GameFrame : MonoBehaviour
                      + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
 					Transform target = null;
-					if (attack_result.eCT == ACTORTYPE.NPC)
+					if (attack_result.eCT == eCharType.eCT_NPC)
 					{
 						target = NpcContainer.SearchNpc(attack_result.iID);
 						if (target)
@@ -1245,7 +1245,7 @@ public partial class GameFrame : MonoBehaviour
                     }
 					
 					
-					if (ar.eCT == ACTORTYPE.NPC)
+					if (ar.eCT == eCharType.eCT_NPC)
 					{
 						Transform enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy)
@@ -1456,14 +1456,14 @@ public partial class GameFrame : MonoBehaviour
                         if (owner)
                         {
 							NpcMoveController NPCMove = owner.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
-							if(sar.eCT == ACTORTYPE.PC)
+							if(sar.eCT == eCharType.eCT_PC)
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_SUCC);
 							else
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_HITMELEE);
                         }
                     }
 					
-					if (sar.eCT == ACTORTYPE.PC)
+					if (sar.eCT == eCharType.eCT_PC)
 					{
 						if (sar.iID == myID)
 						{
@@ -1586,7 +1586,7 @@ public partial class GameFrame : MonoBehaviour
                     {
 						Transform target = null;
 						
-                		if (sourcedamage.eCT == ACTORTYPE.NPC)
+                		if (sourcedamage.eCT == eCharType.eCT_NPC)
 						{
 							target = NpcContainer.SearchNpc(sourcedamage.iID);
 							if (target)
@@ -1595,7 +1595,7 @@ public partial class GameFrame : MonoBehaviour
 								NPCMove.AttackResult(sourcedamage); 
 							}
 						}
-                		else if (sourcedamage.eCT == ACTORTYPE.PC)
+                		else if (sourcedamage.eCT == eCharType.eCT_PC)
 						{
 							target = UserContainer.SearchPlayer(sourcedamage.iID);
 							if (target)
@@ -1640,7 +1640,7 @@ public partial class GameFrame : MonoBehaviour
 							
 							if (target)
 							{
-								if (sourcedamage.eCT == ACTORTYPE.NPC)
+								if (sourcedamage.eCT == eCharType.eCT_NPC)
 								{
 		                            NpcMoveController nm = target.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 		                            if (nm)
@@ -1653,7 +1653,7 @@ public partial class GameFrame : MonoBehaviour
 		                                dm.Damage(damage);
 		                            }
 								}
-								else if (sourcedamage.eCT == ACTORTYPE.PC)
+								else if (sourcedamage.eCT == eCharType.eCT_PC)
 								{
 									cnAvatarStatus av = target.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 									if (av)
@@ -1892,7 +1892,7 @@ public partial class GameFrame : MonoBehaviour
 				if (anim.iVehicle > 0)
 				{
 					Logger.Log("jfkshfkjewjflewjfirwjflejfiweljfiewljfil1!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!D");
-					avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
+					avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol,false);
 				}
 
                 ReceivePacketToMode(myEvent);		// first receive a packet mode;
@@ -1973,7 +1973,7 @@ public partial class GameFrame : MonoBehaviour
                 cnOwnAvatarStatus ownAvatarStatus = player2.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
 				cnAvatarAnimation anim = player2.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
 				cnAvatarStatus avatarStatus = player2.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
+				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol,false);
 				ItemElement te = ( (ItemElement) TableContainer.GetTableData (TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]) );
 				
 				anim.iVehicle = te.m_iEquipType;
@@ -2027,7 +2027,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				GameObject effect = EffectController.InstantiateEffect(832,player2.position,player2.rotation);
 				
-				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);
+				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);
 				if (avatarStatus.VehicleObj)
 				{
 				    Logger.Log("Vehicle Destroy");
@@ -2082,7 +2082,7 @@ public partial class GameFrame : MonoBehaviour
                     Status playerStatus = player.GetComponent(typeof(Status)) as Status;
                     cnAvatarAnimation anim = player.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
                     cnAvatarStatus avatarStatus = player.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-					if (pc.iState == (int)ePCBodyCondition.ePC_BODYCONDITION_PLAYERSHOP)
+					if (pc.iState == (int)ePCState.ePC_STORE_READY)
 					{
 						anim.SetInvenMode(true);
 					}
@@ -2093,14 +2093,14 @@ public partial class GameFrame : MonoBehaviour
 					
 					playerStatus.SetStreetStore(pc.iState);
 
-                    if (pc.iState == (int)ePCBodyCondition.ePC_BODYCONDITION_TAXI)
+                    if (pc.iState == (int)ePCState.eAVATAR_RIDING)
                     {
                         Transform avatar = UserContainer.GetPlayer();
                         Status avatarRealStatus = avatar.GetComponent(typeof(Status)) as Status;
 
                         if (avatarRealStatus.iID != pc.iPC_ID)
                         {
-                            avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, false);
+                            avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, false);
                             ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
 
                             anim.iVehicle = te.m_iEquipType;
@@ -2110,9 +2110,9 @@ public partial class GameFrame : MonoBehaviour
                             playerStatus.UpdateVehicleSpd();
                         }
                     }
-                    else if (pc.iState == (int)ePCBodyCondition.eBODY_NORMAL || pc.iState == (int)ePCBodyCondition.eBODY_CONDITION_SITTING || pc.iState == (int)ePCBodyCondition.eBODY_CONDITION_SITTING_CHAIR || pc.iState == (int)ePCBodyCondition.eBODY_HIT)
+                    else if (pc.iState == (int)ePCState.ePC_NORMAL || pc.iState == (int)ePCState.eBODY_CONDITION_SITTING || pc.iState == (int)ePCState.eBODY_CONDITION_SITTING_CHAIR || pc.iState == (int)ePCState.eBODY_HIT)
                     {
-                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);
+                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);
                         anim.iVehicle = 0;
                         anim.AvatarMoveForce(0);
 						
@@ -3070,7 +3070,7 @@ public partial class GameFrame : MonoBehaviour
 					cnEvent SkillEvent = new cnEvent();
                 	SkillEvent[0] = ar;
 					
-					if (ar.eCT == ACTORTYPE.PC)
+					if (ar.eCT == eCharType.eCT_PC)
 					{
 						enemy = UserContainer.SearchPlayer(ar.iID);
 						if (enemy != null)
@@ -3114,7 +3114,7 @@ public partial class GameFrame : MonoBehaviour
 							}
 						}
 					}
-					else if (ar.eCT == ACTORTYPE.MOB || ar.eCT == ACTORTYPE.NPC)
+					else if (ar.eCT == eCharType.eCT_MOB || ar.eCT == eCharType.eCT_NPC)
 					{
 						enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy != null)
@@ -3161,7 +3161,7 @@ public partial class GameFrame : MonoBehaviour
 							sSocketData.GetStructT<sAttackResult>(Marshal.SizeOf(typeof(sP_FE2CL_NPC_BULLET_STYLE_HIT))
 	                        + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
-						if (sourcedamage.eCT == ACTORTYPE.PC)
+						if (sourcedamage.eCT == eCharType.eCT_PC)
 						{
 							if (ownerid == sourcedamage.iID)
 							{
@@ -3205,7 +3205,7 @@ public partial class GameFrame : MonoBehaviour
 								}
 		                    }
 						}
-	                    else if (sourcedamage.eCT == ACTORTYPE.NPC || sourcedamage.eCT == ACTORTYPE.MOB)
+	                    else if (sourcedamage.eCT == eCharType.eCT_NPC || sourcedamage.eCT == eCharType.eCT_MOB)
 	                    {
 	                        cnEvent getrealrhs = new cnEvent(4, 10, 3);
 	                        getrealrhs[0] = sourcedamage.iID;

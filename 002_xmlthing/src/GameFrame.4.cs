@@ -309,7 +309,7 @@ public partial class GameFrame : MonoBehaviour
 				iStyle = 0; //동쪽(나에게) 발사
 			else
 				iStyle = 2; //서쪽(남에게) 발사
-			iUserCharType = (int)eCHARTYPE.PC;
+			iUserCharType = (int)eCharType.eCT_PC;
 
 			src = UserContainer.SearchPlayer(iUserID);
 			// For a player caster the bullet starts from the active nano when one exists,
@@ -333,7 +333,7 @@ public partial class GameFrame : MonoBehaviour
 			iFormula = (int)resp.eST;
 			iUserID = resp.iNPC_ID;
 			iStyle = 2; //남에게 발사
-			iUserCharType = (int)eCHARTYPE.MOB;
+			iUserCharType = (int)eCharType.eCT_MOB;
 
 			src = NpcContainer.SearchNpc(iUserID);			
 			// When the NPC is not loaded client-side, this frame's own transform is moved to the
@@ -358,7 +358,7 @@ public partial class GameFrame : MonoBehaviour
 			iFormula = (int)resp.Bullet.eST;
 			iUserID = resp.iNPC_ID;
 			iStyle = 2; //남에게 발사
-			iUserCharType = (int)eCHARTYPE.MOB;
+			iUserCharType = (int)eCharType.eCT_MOB;
 			
 			src = NpcContainer.SearchNpc(iUserID);
 			target = src;
@@ -376,7 +376,7 @@ public partial class GameFrame : MonoBehaviour
 				iStyle = 0; //동쪽(나에게) 발사
 			else
 				iStyle = 2; //서쪽(남에게) 발사
-			iUserCharType = (int)eCHARTYPE.PC;
+			iUserCharType = (int)eCharType.eCT_PC;
 
 			src = UserContainer.SearchPlayer(iUserID);
 			target = src;
@@ -393,7 +393,7 @@ public partial class GameFrame : MonoBehaviour
 				iStyle = 0; //동쪽(나에게) 발사
 			else
 				iStyle = 2; //서쪽(남에게) 발사
-			iUserCharType = (int)eCHARTYPE.PC;
+			iUserCharType = (int)eCharType.eCT_PC;
 			
 			evt = new cnEvent((int)eEvent_ID.ELEMENT, (int)eEVENT_ELEMENT.USER_ID);
 			evt[0] = iUserID;
@@ -838,7 +838,7 @@ public partial class GameFrame : MonoBehaviour
 
 		// The nano variant is used only when the local player cast the skill or is a PC target of
 		// it; bullets between other characters always use the plain form.
-		if ( (iCharType == (int)eCHARTYPE.PC && iTargetID == iUserSelfID) || iUserSelfID == iUserID) //사용자 자신이다... 스킬을 사용한 유저는 iUserID이고, 스킬당하는 유저가 iTargetID. 
+		if ( (iCharType == (int)eCharType.eCT_PC && iTargetID == iUserSelfID) || iUserSelfID == iUserID) //사용자 자신이다... 스킬을 사용한 유저는 iUserID이고, 스킬당하는 유저가 iTargetID. 
 		{
 			if(iNanoID != -1)
 			{
@@ -868,7 +868,7 @@ public partial class GameFrame : MonoBehaviour
 
 		// The chat line is added only for the local player's own casts on non-PC targets and not
 		// for type-2 support skills.
-		if(iUserSelfID == iUserID && iCharType != (int)eCHARTYPE.PC && iNanoID != 2)
+		if(iUserSelfID == iUserID && iCharType != (int)eCharType.eCT_PC && iNanoID != 2)
 		{
 			NanoContainer t = player.GetComponent(typeof(NanoContainer)) as NanoContainer;
 			CnGuiChat.AddEventString((int)eHowUseTarget.Supplication, "You have attacked MOB with <" + t.SkillName + ">.");
@@ -908,7 +908,7 @@ public partial class GameFrame : MonoBehaviour
 				src = nc.m_pCurNano.transform;
 		}
 
-		if ( (iCharType == (int)eCHARTYPE.PC && iTargetID == iUserSelfID) || iUserSelfID == iUserID)
+		if ( (iCharType == (int)eCharType.eCT_PC && iTargetID == iUserSelfID) || iUserSelfID == iUserID)
 		{
 	
 			if(iNanoID != -1)
