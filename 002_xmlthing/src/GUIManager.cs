@@ -19,4 +19,21 @@ public class GUIManager : MonoBehaviour {
 			GUIComponents[iLoop].transform.parent = transform;
 		}
 	}
+
+	/// <summary>
+	/// The component T on one of the interface instances that Init made, or null before Init has
+	/// run or when none carries it.
+	/// </summary>
+	public static T AssignGUIComponent<T>() where T : Component
+	{
+		if (gm == null)
+			return null;
+		foreach (GameObject ob in gm.GUIComponents)
+		{
+			T comp = ob.GetComponent(typeof(T)) as T;
+			if (comp != null)
+				return comp;
+		}
+		return null;
+	}
 }

@@ -47,13 +47,13 @@ class cnBank : MonoBehaviour {
 	/// even when no packet goes out.
 	/// </summary>
 	public void UseItem(cnEvent recEvent) {
-		cnEvent result = new cnEvent((int)Servers.CN_INVENTORY, (int)Func_Inventory.GetSlotEntity, 0);
+		cnEvent result = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		cnEvent.SendEvent(result, new object[] { (int)eItemLocation.eIL_Inven, 0, (int)recEvent[0] });
 		
 		OCSlotEntity entity = (OCSlotEntity)result[0];
 		// 우선 체스트$$ 여는것만 처리한다..
 		sItemHead itemHead = entity.Item;
-		if (itemHead.iItemType == (int)sItemType.eItemType_Chest) {
+		if (itemHead.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Chest) {
 			Logger.Log("if(entity.Item.iItemType == (int)eItemType.eItemType_Chest)");
 			sP_CL2FE_REQ_ITEM_CHEST_OPEN req = new sP_CL2FE_REQ_ITEM_CHEST_OPEN();
 			req.iSlotNum = (int)recEvent[0];
@@ -80,13 +80,13 @@ class cnBank : MonoBehaviour {
 			GUI.enabled = true;
 		
 		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL)) {
-			cnEvent Event1 = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.GetVisibleWindowCount);
+			cnEvent Event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 			cnEvent.SendEvent(Event1);
 			// The bank only closes on Escape when it is the only visible window, no request is
 			// pending, no popup is open, and the shop mode flag is 0.
 			if (bSend == false && Event1.iReturn == 1 && cnSystemMessageManager.IsSysPopUp() == false) {
 				Event1.Clear();
-				Event1 = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+				Event1 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 				cnEvent.SendEvent(Event1);
 				if ((int)Event1[0] == 0) {
 					BankOut();
@@ -131,7 +131,7 @@ class cnBank : MonoBehaviour {
 	/// </summary>
 	public void CloseDlg() {
 		if (bSend == false) {
-			cnEvent Event1 = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+			cnEvent Event1 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(Event1);
 			inventoryTab.closeDialog -= CloseDlg;
 			
@@ -155,7 +155,7 @@ class cnBank : MonoBehaviour {
 		switch (sockdata.GetPacketType()) {
 		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_SUCC: { // 보관함 오픈 성공
 			sP_FE2CL_REP_PC_BANK_OPEN_SUCC readData = sockdata.GetStructT<sP_FE2CL_REP_PC_BANK_OPEN_SUCC>(0);			
-			cnEvent vEvent2 = new cnEvent((int)Servers.CN_INVENTORY, (int)Func_Inventory.GetSlotEntity, 4);
+			cnEvent vEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SetArray);
 			// This fills the bank slots from the server's aBank array.
 			cnEvent.SendEvent(vEvent2, new object[]{(int)eItemLocation.eIL_Bank, 0, readData.aBank});
 			
@@ -221,7 +221,7 @@ class cnBank : MonoBehaviour {
 		if (itemInfo.eFrom == itemInfo.eTo && itemInfo.iFromSlotNum == itemInfo.iToSlotNum)
 			return;
 		
-		cnEvent Event = new cnEvent((int)Servers.CN_INVENTORY, (int)Func_Inventory.GetSlotEntity, 0);
+		cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		if (itemInfo.eFrom == eItemLocation.eIL_Inven) {
 			// Location codes 1 and 3 are sent raw here, not as the eItemLocation names.
 			cnEvent.SendEvent(Event, new object[]{1, 0, itemInfo.iFromSlotNum});
@@ -299,8 +299,9 @@ class cnBank : MonoBehaviour {
 	}
 	
 	void ClickHelp() {
-		cnEvent vEvent = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.SetFlag);
-		cnEvent.SendEvent(vEvent, new object[]{(int)eUI_Flags.eUIFG_HELP_TEACH});
+		// The help opens at its first page: the bank has no page of its own.
+		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
+		cnEvent.SendEvent(vEvent, new object[]{0});
 	}
 	
 	int iDeleteItem = 0;
@@ -309,7 +310,7 @@ class cnBank : MonoBehaviour {
 		// The slot is stored so that DeleteItemOk, which is invoked by name from the confirmation
 		// box, knows which item to delete.
 		iDeleteItem = item.SlotID;
-		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)eFLAG_MSG.eMSG_NOTICE_ITEM_DELETE, "DeleteItemOk", "", null);
+		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 153, "DeleteItemOk", "", null);
 		element.IconTexture = item.icon;
 		if (item.ItemType == InventoryManagerScript.sItemType.eItemType_General) {
 			// For general items, iOpt is shown as the count to be deleted.
@@ -330,7 +331,7 @@ class cnBank : MonoBehaviour {
 		InventoryManagerScript.PlayerInventoryItem item = (InventoryManagerScript.PlayerInventoryItem)myevent[1];
 		// The slot is stored for HammerItemOk, which the confirmation box invokes by name.
 		iHammerItem = item.SlotID;
-		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)eFLAG_MSG.eMSG_NOTICE_ITEM_HAMMER, "HammerItemOk", "", null);
+		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 257, "HammerItemOk", "", null);
 		element.IconTexture = item.icon;
 	}
 	
