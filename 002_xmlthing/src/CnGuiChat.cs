@@ -429,9 +429,9 @@ public partial class CnGuiChat : MonoBehaviour{
 				//
 				string strMessage = TextManager.GetStr("You must enter a first name and a last name.");
 				cnGUINanocom.SendMessageBox(
-					this.gameObject, (int)cnGUINanocom.eRetType.None,
+					this.gameObject, 0,
 					strMessage,
-					(int)cnGUINanocom.eMsgType.Type7);
+					(int)cnNanoMessage.NanoComType.eBtn_OK);
 			}
 			
 			// The field is cleared and the dialog closed after either branch, so a name that fails
@@ -798,7 +798,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		
@@ -850,7 +850,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 	
@@ -885,7 +885,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		//
@@ -951,7 +951,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 
@@ -1030,7 +1030,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 		
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		//해당하는 아바타를 찾아서 유닛 이름을 가져오고 화면 상단에 말풍선도 출력 함
@@ -1079,7 +1079,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 		
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 	
@@ -1463,7 +1463,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	{
 		for(int i = 0 ; i < pGroupMngr.m_iGroupSize ; ++i)
 		{
-			if(iTarPCUID == pGroupMngr.m_sGroupInfo[i].iPCUID)
+			if(iTarPCUID == (long)pGroupMngr.m_sGroupInfo[i].iPCUID)
 			{
 				// 메시지 박스 처리
 				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Buddy , (int)cnBuddySystemManager.FuncType.OnBuddyWarpToGroup);
@@ -1484,7 +1484,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			if ( !IsGroupMember ( pBuddyMngr.m_sBuddyList[iSendIndex].iPCUID ) )
 			{
 				cnSystemMessageManager.SendSystemMessageBox(this.gameObject
-					, (int)cnSystemMessageManager.eSysMsgType.Type220
+					, 220
 					, "BuddyWarp"
 					, ""
 					, new string[]{ pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName});
@@ -1825,14 +1825,14 @@ public partial class CnGuiChat : MonoBehaviour{
 				if(m_iBuddyIndex != -1)
 					if(pBuddyMngr.m_sBuddyList[iSendIndex].iNameCheckFlag == (int)FilterNameCheck.Off)
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type212
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 212
 							, "RemoveBuddy"
 							, ""
 							, new string[]{ TextManager.GetStr("Player") + " " + pBuddyMngr.m_sBuddyList[iSendIndex].iPCUID.ToString()} );
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type212
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 212
 							, "RemoveBuddy"
 							, ""
 							, new string[]{pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName} );
@@ -1873,7 +1873,7 @@ public partial class CnGuiChat : MonoBehaviour{
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type213
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 213
 							, "PreBuddyWarpFunc"
 							, ""
 							, new string[]{szBuddyName} );
@@ -2092,7 +2092,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		if(isleader > 0)
 		{
-			cnSystemMessageManager.SendSystemMessageBox( this.gameObject,  (int)cnSystemMessageManager.eSysMsgType.Type214
+			cnSystemMessageManager.SendSystemMessageBox( this.gameObject,  214
 				, "LeaveGroup_OK"
 				, ""
 				, null);
@@ -2316,13 +2316,13 @@ public partial class CnGuiChat : MonoBehaviour{
 		if(!CheckCheatKey())
 		{
 			//침묵 상태면 
-			if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			{
 				cnGUINanocom.SendMessageBox(
 					this.gameObject,
-					(int)cnGUINanocom.eRetType.None,
+					0,
 					136,
-					(int)cnGUINanocom.eMsgType.Type7);
+					(int)cnNanoMessage.NanoComType.eBtn_OK);
 				
 				ChatString = "";
 				return;
@@ -4085,7 +4085,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 					
 			//나머지 처리를 위해 ChatServer에게 사용하지 않고 전달하여 처리합니다.
-			if( status.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if( status.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 				return true;
 			
 			return false;
@@ -4176,7 +4176,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			
 			//나머지 처리를 위해 ChatServer에게 사용하지 않고 전달하여 처리합니다.
-			if ( status.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if ( status.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 				return true;
 		}
 		
@@ -4232,12 +4232,12 @@ public partial class CnGuiChat : MonoBehaviour{
 				szArg = pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName + " " + pBuddyMngr.m_sBuddyList[iSendIndex].szLastName;
 			}
 			
-			iMsgIndex = (int)cnSystemMessageManager.eSysMsgType.Type215;
+			iMsgIndex = 215;
 		}
 		else if (iErrCode == 6)
 		{
 			szArg = m_iBuddyWarpCoolTime.ToString() + "s";
-			iMsgIndex = (int)cnSystemMessageManager.eSysMsgType.Type219;
+			iMsgIndex = 219;
 		}
 		
 		if(iMsgIndex > 0)

@@ -111,7 +111,7 @@ void Awake()
         {
             // The local player is skipped but nUserCount is not advanced, so the remaining members
             // close the gap.
-            if (GroupManager.mystatus.iUniqueID == GroupManager.m_sGroupInfo[i].iPCUID)
+            if (GroupManager.mystatus.iUniqueID == (long)GroupManager.m_sGroupInfo[i].iPCUID)
             {
                 continue;
             }

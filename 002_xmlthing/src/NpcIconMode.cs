@@ -1236,7 +1236,7 @@ public class NpcIconMode : MonoBehaviour
                     // 115.
                     for (int i = 0; i < group.m_iGroupSize; ++i)
                     {
-                        if (group.m_sGroupInfo[i].iPCUID == pOwnStatus.iUniqueID)
+                        if ((long)group.m_sGroupInfo[i].iPCUID == pOwnStatus.iUniqueID)
                             continue;
 
                         Vector3 friendposition = new Vector3();
@@ -1428,7 +1428,7 @@ public class NpcIconMode : MonoBehaviour
                 // In either case the menu closes at the end.
                 if(pStatus != null && pStatus.iRXCom != iID)
                 {
-                    cnGUINanocom.SendMessageBox(gameObject, 0, "Recall Point registered! Use your Recall Nano to return to this point.", (int)cnGUINanocom.SmType.NRXCom, OnwnAvatar, "", "");
+                    cnGUINanocom.SendMessageBox(gameObject, 0, "Recall Point registered! Use your Recall Nano to return to this point.", (int)cnNanoMessage.NanoComType.eBtn_RecallPoint, OnwnAvatar, "", "");
 					NpcMoveController npc = pTarget.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
                     // effect 지우기
 					if(npc.pEffectGameIcon != null)
@@ -1447,7 +1447,7 @@ public class NpcIconMode : MonoBehaviour
             }
             else
             {
-                cnGUINanocom.SendMessageBox(gameObject, 0, "Unable to register. No Recall Nano Equipped.", (int)cnGUINanocom.SmType.NRXCom, OnwnAvatar, "", "");
+                cnGUINanocom.SendMessageBox(gameObject, 0, "Unable to register. No Recall Nano Equipped.", (int)cnNanoMessage.NanoComType.eBtn_RecallPoint, OnwnAvatar, "", "");
             }
 		}
         EndMode();
@@ -1594,7 +1594,7 @@ public class NpcIconMode : MonoBehaviour
             }
 
             cnGUINanocom.SendMessageBox(gameObject, 0,
-                icheck, (int)cnGUINanocom.SmType.NBuddy,
+                icheck, (int)cnNanoMessage.NanoComType.eBtn_BuddyDecline,
                 null, "", "", new string[] { strNames });
             SoundUtil.Playsound("Action_Failure01");
         }

@@ -279,7 +279,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
         // The button callbacks are found by name string, so the two methods below must keep these
         // exact names.
-        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_ONECANCELBTN, g_SENDPKT, "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY", "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
+        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY", "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
     }
     
     private void func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY(System.Object obj)
@@ -351,7 +351,7 @@ public class cnBuddySystemManager : MonoBehaviour
                 g_RECVPKT.szLastName = g_RECVPKT.iPCUID.ToString();
             }
 
-            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
+            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
         }
     }
 
@@ -387,7 +387,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // Only codes 1 to 5 produce a box. Other codes are logged only.
         if (StrID > 0)
         {
-            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
+            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
         }
         
     }
@@ -556,11 +556,11 @@ public class cnBuddySystemManager : MonoBehaviour
             // packet. The failure is assumed to belong to the most recent send.
             if (m_sBuddyList[pGUIChat.iSendIndex].iNameCheckFlag != 1)
             {
-                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", TextManager.GetStr("Player") + " " + m_sBuddyList[pGUIChat.iSendIndex].iPCUID);
+                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", TextManager.GetStr("Player") + " " + m_sBuddyList[pGUIChat.iSendIndex].iPCUID);
             }
             else
             {
-                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", m_sBuddyList[pGUIChat.iSendIndex].szFirstName + " " + m_sBuddyList[pGUIChat.iSendIndex].szLastName);
+                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", m_sBuddyList[pGUIChat.iSendIndex].szFirstName + " " + m_sBuddyList[pGUIChat.iSendIndex].szLastName);
             }
         }
 
@@ -712,7 +712,7 @@ public class cnBuddySystemManager : MonoBehaviour
             pGUIChat.m_sBuddyChatStrings[g_RECVPKT.BuddyInfo.iPCUID].Clear();
         }
 
-        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_BUDDY_SUCCESS, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OKSOUND, null, "", "", Tmp);
+        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_BUDDY_SUCCESS, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", Tmp);
 
         SoundUtil.Playsound("Action_Sucess");
     }
@@ -759,7 +759,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
                 Logger.Log("eBtn_BuddyDecline : " + g_RECVPKT.iBuddyID + " " + g_RECVPKT.iBuddyPCUID + " " + playername + "  , " + tmpStatus.iUniqueID);
 
-                cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", playername);
+                cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", playername);
 
                 SoundUtil.Playsound("Action_Failure01");
             }
@@ -832,7 +832,7 @@ public class cnBuddySystemManager : MonoBehaviour
                 // The message box carries the prefilled packet. Its two button callbacks are found
                 // by method name, so renaming the accept or reject methods breaks this box without
                 // any compile error.
-                cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_ONECANCELBTN, g_SENDPKT, "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY", "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT", avatarstat.szFirstName + " " + avatarstat.szLastName);
+                cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY", "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT", avatarstat.szFirstName + " " + avatarstat.szLastName);
             }
         }
     }
@@ -868,7 +868,7 @@ public class cnBuddySystemManager : MonoBehaviour
             }
 
             Logger.Log("func_FE2CL_REQUEST_MAKE_BUDDY_FAIL ---- iErrorCode : " + g_RECVPKT.iErrorCode );
-            cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", avatarstat.szFirstName);
+            cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", avatarstat.szFirstName);
 
             SoundUtil.Playsound("Action_Failure01");
         }

@@ -213,14 +213,14 @@ public class cnGUINanocom : MonoBehaviour
 	}
 
     public static cnNanoMessage SendMessageBox(GameObject pMode, int iNpc, int iStrNum, int iButtonType,
-                                        object obj, string funcName1, string funcName2, params string[] strlist)
+                                        object obj = null, string funcName1 = "", string funcName2 = "", params string[] strlist)
     {
         MessageElement StringTableInfo = TableContainer.GetTableData(6, 0, iStrNum) as MessageElement;
         string OutString = StringTableInfo.m_szString;
         return pNanocom.SetMessageBox(pMode, iNpc, 0, AvatarUtil.PrintF( OutString, strlist ), iButtonType, obj, funcName1, funcName2, null, null);
     }
     public static cnNanoMessage SendMessageBox(GameObject pMode, int iNpc, string outstring, int iButtonType,
-                                      object obj, string funcName1, string funcName2, params string[] strlist)
+                                      object obj = null, string funcName1 = "", string funcName2 = "", params string[] strlist)
 	{
 		return pNanocom.SetMessageBox(pMode, iNpc, 0, AvatarUtil.PrintF(outstring, strlist), iButtonType, obj, funcName1, funcName2, null, null);
 	}
@@ -242,7 +242,7 @@ public class cnGUINanocom : MonoBehaviour
 		pNanoMessage.ButtonType = iButtonType;
 		// System messages and higher button types stay on screen for the full fNanoMessageTime.
 		// Lower types get half of it. When the timer runs out, Update calls the decline callback.
-		if(iButtonType >= UIButtonType.Systemmessage)
+		if(iButtonType >= (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 		{
 			pNanoMessage.fMaxTimer = fNanoMessageTime;
 		}
@@ -256,11 +256,11 @@ public class cnGUINanocom : MonoBehaviour
 		pNanoMessage.IconIndex = 0;
 		pNanoMessage.IconTexture = tex;
 		pNanoMessage.TitleString = Gtitle;
-		if(iButtonType < UIButtonType.Systemmessage)
+		if(iButtonType < (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 		{
 			// For NPC and nano notices, the title, icon and voice line come from the tables and
 			// replace the Gtitle and tex that were passed in.
-			if( iNpc > 0 && iButtonType == UIButtonType.Npc_Global )
+			if( iNpc > 0 && iButtonType == (int)cnNanoMessage.NanoComType.eBtn_Npc )
 			{
 				NpcTableElement pNpcInfo = TableContainer.GetTableData(10, 0, iNpc) as NpcTableElement;
 				IconElement pIcon = TableContainer.GetTableData(10, 3, pNpcInfo.m_iIcon1) as IconElement;
@@ -269,7 +269,7 @@ public class cnGUINanocom : MonoBehaviour
 				pNanoMessage.TitleString = StringTable.m_strName;
 				pNanoMessage.soundName = StringTable.m_strComment2;
 			}
-			else if( iNpc > 0 && iButtonType == UIButtonType.Nano_Global )
+			else if( iNpc > 0 && iButtonType == (int)cnNanoMessage.NanoComType.eBtn_Nano )
 			{
 				int iNano2 = iNano;
 				if(cntutorialscript.bTutorial)
@@ -287,30 +287,30 @@ public class cnGUINanocom : MonoBehaviour
 
 			switch(iButtonType)
 			{
-				case UIButtonType.Trade:
-				case UIButtonType.ClientMsgBox12:
+				case (int)cnNanoMessage.NanoComType.eBtn_TradeDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Trade:
 					pNanoMessage.TitleString = TextManager.GetStr("Trade Invitation");
 					pNanoMessage.IconIndex = 1;
 					break;
-				case UIButtonType.Buddy:
-				case UIButtonType.Buddy2Way:
-				case UIButtonType.ClientMsgBox13:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyAccept:
+				case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
 					pNanoMessage.TitleString = TextManager.GetStr("Buddy request");
 					pNanoMessage.IconIndex = 2;
 					break;
-				case UIButtonType.Group:
-				case UIButtonType.ClientMsgBox14:
+				case (int)cnNanoMessage.NanoComType.eBtn_GroupDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Group:
 					pNanoMessage.TitleString = TextManager.GetStr("Group Invitation");
 					pNanoMessage.IconIndex = 3;
 					break;
-				case UIButtonType.Guild:
-				case UIButtonType.ClientMsgBox15:
+				case (int)cnNanoMessage.NanoComType.eBtn_ClubDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Club:
 					pNanoMessage.TitleString = TextManager.GetStr("Club request");
 					break;
-				case UIButtonType.ClientMsgBox16:
+				case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 					pNanoMessage.TitleString = TextManager.GetStr("Skill Message");
 					break;
-				case UIButtonType.RecallPoint:
+				case (int)cnNanoMessage.NanoComType.eBtn_RecallPoint:
 					pNanoMessage.TitleString = TextManager.GetStr("Recall Point");
 					break;
 			}
@@ -324,36 +324,36 @@ public class cnGUINanocom : MonoBehaviour
 			
 			MsgboxList.Add(pNanoMessage);
 			
-			CnGuiChat.AddEventString((int)ChatState.ChatType_NanoComMessage, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
+			CnGuiChat.AddEventString((int)CnGuiChat.eChatType.NPC, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
 		}
 		else
 		{
 			switch(iButtonType)
 			{
-				case UIButtonType.Trade:
-				case UIButtonType.ClientMsgBox12:
+				case (int)cnNanoMessage.NanoComType.eBtn_TradeDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Trade:
 					pNanoMessage.TitleString = TextManager.GetStr("Trade Invitation");
 					pNanoMessage.IconIndex = 1;
 					break;
-				case UIButtonType.Buddy:
-				case UIButtonType.Buddy2Way:
-				case UIButtonType.ClientMsgBox13:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyAccept:
+				case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
 					pNanoMessage.TitleString = TextManager.GetStr("Buddy request");
 					pNanoMessage.IconIndex = 2;
 					break;
-				case UIButtonType.Group:
-				case UIButtonType.ClientMsgBox14:
+				case (int)cnNanoMessage.NanoComType.eBtn_GroupDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Group:
 					pNanoMessage.TitleString = TextManager.GetStr("Group Invitation");
 					pNanoMessage.IconIndex = 3;
 					break;
-				case UIButtonType.Guild:
-				case UIButtonType.ClientMsgBox15:
+				case (int)cnNanoMessage.NanoComType.eBtn_ClubDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Club:
 					pNanoMessage.TitleString = TextManager.GetStr("Club request");
 					break;
-				case UIButtonType.ClientMsgBox16:
+				case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 					pNanoMessage.TitleString = TextManager.GetStr("Skill Message");
 					break;
-				case UIButtonType.RecallPoint:
+				case (int)cnNanoMessage.NanoComType.eBtn_RecallPoint:
 					pNanoMessage.TitleString = TextManager.GetStr("Recall Point");
 					break;
 			}
@@ -375,7 +375,7 @@ public class cnGUINanocom : MonoBehaviour
 				for(int i=0; i < MsgboxList.Count; i++)
 				{
 					cnNanoMessage pMessageElement = (cnNanoMessage)MsgboxList[i];
-					if(pMessageElement.ButtonType < UIButtonType.Systemmessage)
+					if(pMessageElement.ButtonType < (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 					{
 						MsgboxList.Insert(i, pNanoMessage);
 						if(i == 0)
@@ -388,7 +388,7 @@ public class cnGUINanocom : MonoBehaviour
 					MsgboxList.Add(pNanoMessage);
 			}
 			
-			CnGuiChat.AddEventString((int)ChatState.ChatType_Warning, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
+			CnGuiChat.AddEventString((int)CnGuiChat.eChatType.SystemMessage, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
 		}
 
 		// The slide-in sound is requested only when this message is the only one queued. Update
@@ -950,7 +950,7 @@ public class cnGUINanocom : MonoBehaviour
 			cnNanoMessage aNanoMsg = (cnNanoMessage)MsgboxList[0];
 			// A NanoCom message with a button type above Systemmessage is modal. While it is at
 			// the head, the menu and ring are disabled so that only its dialog takes input.
-			if(aNanoMsg.ButtonType > UIButtonType.Systemmessage)
+			if(aNanoMsg.ButtonType > (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 			{
 				bNanoComMsg = true;
 			}
@@ -1069,25 +1069,25 @@ public class cnGUINanocom : MonoBehaviour
 			
 			switch( aNanoMsgInfo.ButtonType )
 			{
-				case UIButtonType.Npc_Global:
+				case (int)cnNanoMessage.NanoComType.eBtn_Npc:
 					GUI.Label(NanoComNpcBox, NanoComNPCBg);
 					GUI.Label(NanoTitleRect, aNanoMsgInfo.TitleString, MenuBigFont14);
 					GUI.Label(NanoTextRect, aNanoMsgInfo.OutString, MenuMessageText);
 					if(aNanoMsgInfo.IconTexture != null)
 						GUI.DrawTexture(NpcIconRect, (Texture)aNanoMsgInfo.IconTexture);
 					break;
-				case UIButtonType.Nano_Global:
+				case (int)cnNanoMessage.NanoComType.eBtn_Nano:
 					GUI.Label(NanoComNanoBox, NanoComNanoBg);
 					GUI.Label(NanoTitleRect, aNanoMsgInfo.TitleString, MenuBigFont14);
 					GUI.Label(NanoTextRect, aNanoMsgInfo.OutString, MenuMessageText);
 					if(aNanoMsgInfo.IconTexture != null)
 						GUI.DrawTexture(NanoIconRect, (Texture)aNanoMsgInfo.IconTexture);
 					break;
-				case UIButtonType.ClientMsgBox12:
-				case UIButtonType.ClientMsgBox13:
-				case UIButtonType.ClientMsgBox14:
-				case UIButtonType.ClientMsgBox15:
-				case UIButtonType.ClientMsgBox16:
+				case (int)cnNanoMessage.NanoComType.eBtn_Trade:
+				case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
+				case (int)cnNanoMessage.NanoComType.eBtn_Group:
+				case (int)cnNanoMessage.NanoComType.eBtn_Club:
+				case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 					Rect rtTitle = NanoTitleRect;
 				
 					GUI.Label(NanoComNpcBox, NanoComEtcBg);
@@ -1102,7 +1102,7 @@ public class cnGUINanocom : MonoBehaviour
 					rtTitle = NanoTextRect;
 					GUI.Label(rtTitle, strText, MenuMessageText);
 					break;
-				case UIButtonType.System_Close:
+				case (int)cnNanoMessage.NanoComType.eBtn_Etc:
 					GUI.Label(NanoComNpcBox, NanoComEtcBg);
 					GUI.Label(NanoTitleRect, aNanoMsgInfo.TitleString, MenuBigFont14);
 					GUI.Label(NanoTextRect, aNanoMsgInfo.OutString, MenuMessageText);
@@ -1132,7 +1132,7 @@ public class cnGUINanocom : MonoBehaviour
 			
 			
 			// The modal dialog stops auto-run and dims the whole screen behind it.
-			if(bViewMenu && aNanoMsgInfo.ButtonType > UIButtonType.Systemmessage)
+			if(bViewMenu && aNanoMsgInfo.ButtonType > (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 			{
 				myATP.SetAutoRun(false);
 				Color color = Color.white;
@@ -1156,26 +1156,26 @@ public class cnGUINanocom : MonoBehaviour
 				}
 
 				string sztmp = aNanoMsgInfo.OutString;
-				if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox12)
+				if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Trade)
 				{
 					Rect rttmp=new Rect(100,-5,500,50);
 					GUI.Label(rttmp,TextManager.GetStr("TRADE INVITE RECEIVED"),"MessageTitle");	
 					sztmp+="\n"+TextManager.GetStr("Trade will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
-					else if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox13)
+					else if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Buddy)
 				{
 					Rect rttmp=new Rect(100,-5,500,50);
 					GUI.Label(rttmp,TextManager.GetStr("BUDDY INVITE RECEIVED"),"MessageTitle");	
 					sztmp+="\n"+TextManager.GetStr("Buddy will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
 
-				else if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox14)
+				else if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Group)
 				{
 					Rect rttmp=new Rect(100,-5,500,50);
 					GUI.Label(rttmp,TextManager.GetStr("GROUP INVITE RECEIVED"),"MessageTitle");	
 					sztmp+="\n"+TextManager.GetStr("Group will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
-				else if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox16)
+				else if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Skill)
 				{
 					sztmp+="\n"+TextManager.GetStr("Skill will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
@@ -1201,19 +1201,19 @@ public class cnGUINanocom : MonoBehaviour
 				
 				switch( aNanoMsgInfo.ButtonType )
 				{
-					case UIButtonType.Buddy:
-					case UIButtonType.Buddy2Way:
-					case UIButtonType.Group:
-					case UIButtonType.Guild:
-					case UIButtonType.Trade:
-					case UIButtonType.RecallPoint:
+					case (int)cnNanoMessage.NanoComType.eBtn_BuddyDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_BuddyAccept:
+					case (int)cnNanoMessage.NanoComType.eBtn_GroupDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_ClubDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_TradeDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_RecallPoint:
 					break;
 
-					case UIButtonType.ClientMsgBox12:
-					case UIButtonType.ClientMsgBox13:
-					case UIButtonType.ClientMsgBox14:
-					case UIButtonType.ClientMsgBox15:
-					case UIButtonType.ClientMsgBox16:
+					case (int)cnNanoMessage.NanoComType.eBtn_Trade:
+					case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
+					case (int)cnNanoMessage.NanoComType.eBtn_Group:
+					case (int)cnNanoMessage.NanoComType.eBtn_Club:
+					case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 						SelectButton(TextManager.GetStr("Accept"), GUI.skin.button,
 						             TextManager.GetStr("Decline"),
 						             MenuRedButton, aNanoMsgInfo);
@@ -1673,7 +1673,7 @@ public class cnGUINanocom : MonoBehaviour
 				{
 					for(int i = 0 ; i < GroupManager.m_iGroupSize ; i++)
 					{
-						if(myStatus.iUniqueID == GroupManager.m_sGroupInfo[i].iPCUID )
+						if(myStatus.iUniqueID == (long)GroupManager.m_sGroupInfo[i].iPCUID )
 							continue;
 						float fComX = CoordUtil.Distance_SToC(GroupManager.m_sGroupInfo[i].iX);
 						float fComY = CoordUtil.Distance_SToC(GroupManager.m_sGroupInfo[i].iY);
