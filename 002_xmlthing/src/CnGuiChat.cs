@@ -1513,6 +1513,29 @@ public partial class CnGuiChat : MonoBehaviour{
 	#endregion
 	
 	#region "채팅메뉴창"
+	/// <summary>
+	/// The large chat style (eChatWindowStyle.eLarge) wraps its lines to the list width that AddList
+	/// measures them with.
+	/// </summary>
+	private void initLargeChatStyle()
+	{
+		MenuChatTexts = new GUIStyle(pMenuSkin.GetStyle("chatTexts"));
+		MenuChatTexts.wordWrap = true;
+	}
+
+	/// <summary>
+	/// Draws the large chat window: the whole window with its input line while chat is on, and only
+	/// the message lines while it is off, as the small style does with DoSmallWindowChat and
+	/// DoWindowMessage.
+	/// </summary>
+	private void DoLargeWindowChat(Rect wRect, bool bInput)
+	{
+		if (bInput)
+			DoSmallWindowChat(wRect);
+		else
+			DoWindowMessage(wRect);
+	}
+
 	private void DoSmallWindowChat(Rect wRect)
 	{
 		//애니매이션 관련 처리
@@ -2852,7 +2875,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int) DEBUG_SET_VALUE_TYPE.RUNSPEED;
+				packet.iSetValueType = (int)csDefines.CN_GM_SET_VALUE_TYPE__SPEED;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -2863,7 +2886,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int) DEBUG_SET_VALUE_TYPE.JUMPING;
+				packet.iSetValueType = (int)csDefines.CN_GM_SET_VALUE_TYPE__JUMP;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3634,7 +3657,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.HEALTH;					// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__HP;					// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3648,7 +3671,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.STAMINA;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__WEAPON_BATTERY;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3661,7 +3684,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.NANO_STAMINA;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__NANO_BATTERY;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3674,7 +3697,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.FUSIONPOWER;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__FUSION_MATTER;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse( splits[1] );
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -3700,7 +3723,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet . iPC_ID 		= status.iID;
-				packet . iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.TAROS;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet . iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__CANDY;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet . iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -4199,7 +4222,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 			packet.iPC_ID 		= status.iID;
-			packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.FUSIONPOWER;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+			packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__FUSION_MATTER;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 			packet.iSetValue	= myowstatus. iMaxFusionMatter;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))

@@ -257,7 +257,7 @@ public partial class MenuChatScript : MonoBehaviour {
 			{
 				if( !ShowMenuChat ){
 
-					cnFirstUseSysManager.CheckCondition((int)eFIRST_TUTORIAL_TYPE.ETT_MENU_CHAT);
+					cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.MenuChat);
 					SwapMenuChatEmotes(1);
 				}
 			}
@@ -412,7 +412,7 @@ public partial class MenuChatScript : MonoBehaviour {
 						if (GUI.Button(MChatButtonRect, menu_chat_butString, ShowMenuChat ? "ButtonLock" : "Button"))
 						{
 							if( !ShowMenuChat ){
-								cnFirstUseSysManager.CheckCondition((int)eFIRST_TUTORIAL_TYPE.ETT_MENU_CHAT);
+								cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.MenuChat);
 								SwapMenuChatEmotes(1);
 								SoundUtil.ButtonSound();
 								SoundUtil.Playsound("Click_WindowSlideOut");
@@ -425,7 +425,7 @@ public partial class MenuChatScript : MonoBehaviour {
 						if (GUI.Button(EmoteButtonRect, emote_String, ShowEmotes ? "ButtonLock" : "Button"))
 						{	
 							if( !ShowEmotes ){
-								cnFirstUseSysManager.CheckCondition((int)eFIRST_TUTORIAL_TYPE.ETT_EMOTE);
+								cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Emote);
 								SwapMenuChatEmotes(0);
 								SoundUtil.ButtonSound();
 								SoundUtil.Playsound("Click_WindowSlideOut");
@@ -820,6 +820,78 @@ public partial class MenuChatScript : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// Draws the phrase menu's three columns the way DoEmote draws the emote columns. A click
+	/// outside the panel and the open columns closes it, except in macro chat, which keeps it open.
+	/// </summary>
+	public void DoMenuChat()
+	{
+		if( GameFrame.myGameFrame.guiFirstUse.bDrawHint==true )
+			return;
+
+		int toppos = 0;
+		int rightOffset = 8;
+		int bottomOffset = 0;
+
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
+			toppos = 164;
+			rightOffset = 28;
+			bottomOffset = 6;
+			tempChatBoxStyle = GUI.skin.GetStyle("newEmoteMenuBox");
+		}
+		else{
+			tempChatBoxStyle = GUI.skin.GetStyle("chatBox");
+		}
+		tempChatBoxStyle.overflow.right = -overFlowModify;
+
+		GUI.color = new Color(1,1,1,MenuChatLevel2Alpha);
+		DoCommonChat(new Rect(Level2ListPos.x, Level2ListPos.y+toppos-bottomOffset, Level2ListSize.x+rightOffset+overFlowModify, Level2ListSize.y+bottomOffset),1);
+		GUI.color = new Color(1,1,1,MenuChatLevel1Alpha);
+		DoCommonChat(new Rect(Level1ListPos.x, Level1ListPos.y+toppos-bottomOffset, Level1ListSize.x+rightOffset+overFlowModify, Level1ListSize.y+bottomOffset),0);
+		GUI.color = new Color(1,1,1,MenuChatLevel0Alpha);
+		DoCommonChat(new Rect(Level0ListPos.x, Level0ListPos.y+toppos-bottomOffset, Level0ListSize.x+rightOffset+overFlowModify, Level0ListSize.y+bottomOffset),-1);
+		GUI.color = Color.white;
+
+		if (Level0ListSize.x == 0)
+			RefreshListSize();
+
+		if (Event.current.type == EventType.MouseDown && !bMacroChat)
+		{
+			Vector2 pos = Event.current.mousePosition;
+			bool CloseMenu = !EmoteMenuPos.Contains(pos)
+				&& !new Rect(Level0ListPos.x, Level0ListPos.y, Level0ListSize.x, Level0ListSize.y).Contains(pos)
+				&& !(new Rect(Level1ListPos.x, Level1ListPos.y, Level1ListSize.x, Level1ListSize.y).Contains(pos) && MenuChatList.Exists( delegate( MenuChatItem mMCI ) { return (mMCI.Opened && mMCI.Level == 0); } ))
+				&& !(new Rect(Level2ListPos.x, Level2ListPos.y, Level2ListSize.x, Level2ListSize.y).Contains(pos) && MenuChatList.Exists( delegate( MenuChatItem mMCI ) { return (mMCI.Opened && mMCI.Level == 1); } ));
+			if( CloseMenu && false==AnimatingGUI ){
+				ClearMenuChat();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Fades the emote panel in (or out) over mTime seconds, as the column slides fade theirs.
+	/// </summary>
+	IEnumerator AnimateEmoteMenu(float mTime, bool mVisible)
+	{
+		float t = 0.0f;
+		while (t < mTime)
+		{
+			EmoteMenuAlpha = Mathf.Lerp(mVisible ? 0f : 1f, mVisible ? 1f : 0f, t/mTime);
+			t += Time.deltaTime;
+			yield return new WaitForEndOfFrame();
+		}
+		EmoteMenuAlpha = mVisible ? 1f : 0f;
+	}
+
+	/// <summary>
+	/// The large chat style lays its menu rows 18 px apart (DoCommonChat puts the emote icons and
+	/// the arrows on that pitch), so the columns are measured with that row height.
+	/// </summary>
+	void InitLargeChatStyle()
+	{
+		MenuChatButtonHeight = 18;
+	}
+
 	/// <summary>
 	/// Slides the root column in (Berp) or out (Lerp) over mTime seconds, using wall-clock frame
 	/// time. It also widens the chosen tab button by 10 px and narrows the other one. Closing also
