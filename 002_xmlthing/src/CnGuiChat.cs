@@ -2875,7 +2875,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int)csDefines.CN_GM_SET_VALUE_TYPE__SPEED;
+				packet.iSetValueType = (int) csDefines.CN_GM_SET_VALUE_TYPE__SPEED;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
@@ -2886,7 +2886,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int)csDefines.CN_GM_SET_VALUE_TYPE__JUMP;
+				packet.iSetValueType = (int) csDefines.CN_GM_SET_VALUE_TYPE__JUMP;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
