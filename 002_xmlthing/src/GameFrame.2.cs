@@ -8,7 +8,7 @@ public partial class GameFrame : MonoBehaviour
     public void CreateGameMode(cnEvent myevent)
     {
         // deactive every mode;
-        for (int i = 0; i < (int)eGameMode.eM_MAX; ++i)
+        for (int i = 0; i < (int)eGameMode.Max; ++i)
         {
             if (GameModes[i])
             {
@@ -21,29 +21,29 @@ public partial class GameFrame : MonoBehaviour
 
         // For the quit mode, an optional second argument sets the quit screen's focus flag; it
         // must be a bool or the cast throws.
-        if (((int)myevent[0] == (int)eGameMode.eM_QUIT) &&
+        if (((int)myevent[0] == (int)eGameMode.QuitMenu) &&
             myevent[1] != null)
         {
-            cnQuit myscript = GameModes[(int)eGameMode.eM_QUIT].GetComponent(typeof(cnQuit)) as cnQuit;
+            cnQuit myscript = GameModes[(int)eGameMode.QuitMenu].GetComponent(typeof(cnQuit)) as cnQuit;
             myscript.bHasFocus = (bool)myevent[1];
         }
         // active combat mode
-        if ((int)myevent[0] == (int)eGameMode.eM_LOADING ||
-            (int)myevent[0] == (int)eGameMode.eM_TITLE ||
-            (int)myevent[0] == (int)eGameMode.eM_WORLD ||
-            (int)myevent[0] == (int)eGameMode.eM_SELECT ||
-            (int)myevent[0] == (int)eGameMode.eM_CREATE)
+        if ((int)myevent[0] == (int)eGameMode.Loading ||
+            (int)myevent[0] == (int)eGameMode.Login ||
+            (int)myevent[0] == (int)eGameMode.MainGame ||
+            (int)myevent[0] == (int)eGameMode.CharacterSelection ||
+            (int)myevent[0] == (int)eGameMode.CharacterCreation)
         {
             // Top-level modes drop any link, so ChangeGameMode will not return to a previous mode.
             LinkGameMode = null;
             iLinkMode    = -1;
         }
         else
-        if ((CurrentMode != null && (CurrentMode == GameModes[(int)eGameMode.eM_GAME])) ||
-            LinkGameMode == GameModes[(int)eGameMode.eM_GAME])
+        if ((CurrentMode != null && (CurrentMode == GameModes[(int)eGameMode.MainGame])) ||
+            LinkGameMode == GameModes[(int)eGameMode.MainGame])
         {
-            LinkGameMode = GameModes[(int)eGameMode.eM_GAME];
-            iLinkMode    = (int)eGameMode.eM_GAME;
+            LinkGameMode = GameModes[(int)eGameMode.MainGame];
+            iLinkMode    = (int)eGameMode.MainGame;
             ActiveObjects(LinkGameMode, true);
             LinkGameMode.SendMessage("HideMenu", myevent);
             // sound
@@ -59,16 +59,16 @@ public partial class GameFrame : MonoBehaviour
 
         // Opening any of these screens puts the avatar in inventory mode and sends the invisible
         // flag once. bInvenMode stops a second send, and a special animation blocks the switch.
-        if (iCurMode == (int)eGameMode.eM_INVENTORY ||
-            iCurMode == (int)eGameMode.eM_VENDOR    || 
-            iCurMode == (int)eGameMode.eM_CASHVENDOR ||
-            iCurMode == (int)eGameMode.eM_STORAGE   ||
-            iCurMode == (int)eGameMode.eM_GUIDE     ||
-            iCurMode == (int)eGameMode.eM_RECEIVER_RETURN ||
-            iCurMode == (int)eGameMode.eM_SEEKER_RETURN ||
-            iCurMode == (int)eGameMode.eM_GUIDE_RETURN ||
-            iCurMode == (int)eGameMode.eM_CHARGE ||
-            iCurMode == (int)eGameMode.eM_CHANCETIME)
+        if (iCurMode == (int)eGameMode.UserEquip ||
+            iCurMode == (int)eGameMode.Vendor    || 
+            iCurMode == (int)eGameMode.Cashmall ||
+            iCurMode == (int)eGameMode.Bank   ||
+            iCurMode == (int)eGameMode.Guide     ||
+            iCurMode == (int)eGameMode.ReceiverReturn ||
+            iCurMode == (int)eGameMode.SeekerReturn ||
+            iCurMode == (int)eGameMode.GuideReturn ||
+            iCurMode == (int)eGameMode.Charge ||
+            iCurMode == (int)eGameMode.ChanceTime)
         {
             cnAvatarAnimation myAnimation = myuser.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
 
@@ -82,11 +82,11 @@ public partial class GameFrame : MonoBehaviour
                 p.iPC_ID               = mystatus.iID;
                 p.iSpecialStateFlag   |= (int)CN_SPECIAL_STATE_FLAG__eCN_SPECIAL_STATE_FLAG.CN_SPECIAL_STATE_FLAG__INVISIBLE;
                 // send
-                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), fe.eCL2FE.REQ_PC_SPECIAL_STATE_SWITCH, p);
+                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, p);
             }
         }
 
-        if (CurrentMode == GameModes[(int)eGameMode.eM_GAME])
+        if (CurrentMode == GameModes[(int)eGameMode.MainGame])
         {
             CurrentMode.SendMessage("ShowMenu", myevent);
             CurrentMode.SendMessage("ForceShowNanoMenu", false);
@@ -109,12 +109,12 @@ public partial class GameFrame : MonoBehaviour
             return;
         }
 
-        if (CurrentMode == GameModes[(int)eGameMode.eM_GAME])
+        if (CurrentMode == GameModes[(int)eGameMode.MainGame])
         {
             return;
         }
         //deactive every mode;
-        for (int i = 0; i < (int)eGameMode.eM_MAX; ++i)
+        for (int i = 0; i < (int)eGameMode.Max; ++i)
         {
             if (GameModes[i])
             {
@@ -127,13 +127,13 @@ public partial class GameFrame : MonoBehaviour
         {
             iCurMode        = iLinkMode;
             iLinkMode       = -1;
-            if (LinkGameMode == GameModes[(int)eGameMode.eM_GAME])
+            if (LinkGameMode == GameModes[(int)eGameMode.MainGame])
             {
                 SoundUtil.Playsound("Close_Screen");
             }
             CurrentMode     = LinkGameMode;
             ActiveObjects(LinkGameMode, true);
-            if (CurrentMode == GameModes[(int)eGameMode.eM_GAME])
+            if (CurrentMode == GameModes[(int)eGameMode.MainGame])
             {
                 CurrentMode.SendMessage("ShowMenu", myevent);
                 CurrentMode.SendMessage("ForceShowNanoMenu", false);
@@ -155,7 +155,7 @@ public partial class GameFrame : MonoBehaviour
         }
 
         // The world mode is skipped. Other resulting modes end inventory mode if it is active.
-        if (iCurMode != (int)eGameMode.eM_WORLD)
+        if (iCurMode != (int)eGameMode.MainGame)
         {
             cnAvatarAnimation myAnimation = myuser.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
 
@@ -167,7 +167,7 @@ public partial class GameFrame : MonoBehaviour
                 p.iPC_ID = mystatus.iID;
                 p.iSpecialStateFlag |= (int)CN_SPECIAL_STATE_FLAG__eCN_SPECIAL_STATE_FLAG.CN_SPECIAL_STATE_FLAG__INVISIBLE;
                 // send
-                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), fe.eCL2FE.REQ_PC_SPECIAL_STATE_SWITCH, p);
+                cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, p);
             }
         }
 
@@ -225,18 +225,18 @@ public partial class GameFrame : MonoBehaviour
         if (!IsReadyForPlay())
             return;
 
-        bool bIsCombat = GameCondition.IsEventCondition(cnGameCondition.eCondition.eC_Combat);
+        bool bIsCombat = GameCondition.IsEventCondition(eCondition.eC_Combat);
         // COMBAT_BEGIN is sent only on entering combat, not while combat is already active.
         if (bIsCombat == false)
         {
             // Send fe with cs mode
             sP_CL2FE_REQ_PC_COMBAT_BEGIN p = new sP_CL2FE_REQ_PC_COMBAT_BEGIN();
             p.iPC_ID = mystatus.iID;
-            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_BEGIN)), fe.eCL2FE.REQ_PC_COMBAT_BEGIN, p);
+            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_BEGIN)), csDefines.P_CL2FE_REQ_PC_COMBAT_BEGIN, p);
         }
 
         // Set End combat condition command
-        GameCondition.SetGameCondition(cnGameCondition.eCondition.eC_Combat, true, new ConditionDelegate(EndCombatMode), new System.Object[] { Time.time });
+        GameCondition.SetGameCondition(eCondition.eC_Combat, true, new ConditionDelegate(EndCombatMode), new System.Object[] { Time.time });
 
     }
 
@@ -245,15 +245,15 @@ public partial class GameFrame : MonoBehaviour
         float f = (float)pState.ValueList[0];
         // Combat ends only once fMaxCombatTime seconds have passed since the stored start time and
         // combat is still set. Returning 0 presumably has the condition call this again.
-        if ((Time.time - f) > fMaxCombatTime && GameCondition.IsEventCondition(cnGameCondition.eCondition.eC_Combat) && IsReadyForPlay())
+        if ((Time.time - f) > fMaxCombatTime && GameCondition.IsEventCondition(eCondition.eC_Combat) && IsReadyForPlay())
         {
             // Finish combat mode;
-            GameCondition.SetGameCondition(cnGameCondition.eCondition.eC_Combat, false);
+            GameCondition.SetGameCondition(eCondition.eC_Combat, false);
 
             // Send fe
             sP_CL2FE_REQ_PC_COMBAT_END p = new sP_CL2FE_REQ_PC_COMBAT_END();
             p.iPC_ID = mystatus.iID;
-            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)), fe.eCL2FE.REQ_PC_COMBAT_END, p);
+            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)), csDefines.P_CL2FE_REQ_PC_COMBAT_END, p);
 
             return 1;
         }
@@ -298,7 +298,7 @@ public partial class GameFrame : MonoBehaviour
         {
             sP_CL2FE_REQ_PC_EXIT p = new sP_CL2FE_REQ_PC_EXIT();
             p.iID = mystatus.iID;
-            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), fe.eCL2FE.REQ_PC_EXIT, p);
+            cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), csDefines.P_CL2FE_REQ_PC_EXIT, p);
             bTimeOut = true;
             // message - info
             cnSystemMessageElement.Type msgType = cnSystemMessageElement.Type.eMsg_Ok;
@@ -312,7 +312,7 @@ public partial class GameFrame : MonoBehaviour
 
         // Elements sync only when the call cool time has passed, unless bForce is set; the stored
         // times above update either way.
-        if (GameCondition.IsCallCoolTime((int)eGameConditionType.eC_Call_Element) && bForce == false)
+        if (GameCondition.IsCallCoolTime((int)eCoolTime.eCoolTime_EpSync) && bForce == false)
             return;
 
         // Sync Elementary Particle on Server Time
@@ -326,12 +326,12 @@ public partial class GameFrame : MonoBehaviour
     /// </summary>
     void DuplicateOut()
     {
-        if (CurrentMode == GameModes[(int)eGameMode.eM_GAME] ||
-            LinkGameMode == GameModes[(int)eGameMode.eM_GAME])
+        if (CurrentMode == GameModes[(int)eGameMode.MainGame] ||
+            LinkGameMode == GameModes[(int)eGameMode.MainGame])
         {
             // Send core an event for quit to go to select mode
             cnEvent ev = new cnEvent((int)eFunctionType.eEvent_Connect, (int)eConnectMessage.eCM_RESET_CONNECT, (uint)eOption.eO_EVENT_INTERRUPT);
-            ev[0] = (int)eGameMode.eM_GAME;
+            ev[0] = (int)eGameMode.MainGame;
             cnEvent.SendEvent(ev);
         }
 

@@ -147,17 +147,17 @@ public class NpcIconMode : MonoBehaviour
                 sendevent[0] = eFadeType.WIn;
                 cnEvent.SendEvent(sendevent);
 
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_NPC)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_PC_WARP_USE_NPC, warp);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_NPC)), (int)csDefines.P_CL2FE_REQ_PC_WARP_USE_NPC, warp);
             }
         }
 
         // Closing is blocked while a warp is counting down or has been sent, and while a system
         // popup is open. A destroyed or cleared target always closes the menu, whatever the other
         // conditions are.
-        if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Backout) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
+        if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
             || pTarget == null)
         {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Backout) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
             {
                 cnEvent quickEvent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.FuncType.EscGuiClose);
                 cnEvent.SendEvent(quickEvent);
@@ -226,7 +226,7 @@ public class NpcIconMode : MonoBehaviour
         if (iMissionType < (int)cnMissionManager.TabType.EP || iMissionType > (int)cnMissionManager.TabType.FM)
             return false;
 
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetList);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetList);
         cnEvent.SendEvent(getevent);
 
         ArrayList alist = (ArrayList)getevent[0];
@@ -289,7 +289,7 @@ public class NpcIconMode : MonoBehaviour
     /// </summary>
     bool AddStartMissionString(int iTaskID)
     {
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
         getevent[0] = iTaskID;
         cnEvent.SendEvent(getevent);
 
@@ -344,7 +344,7 @@ public class NpcIconMode : MonoBehaviour
     /// </summary>
     bool AddCompleteMissionString(int iTaskID)
     {
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetNode);
         getevent[0] = iTaskID;
         cnEvent.SendEvent(getevent);
 
@@ -399,7 +399,7 @@ public class NpcIconMode : MonoBehaviour
         StartTaskList.Clear();
         CompleteTaskList.Clear();
 
-        cnEvent getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.NPCAndMission);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.NPCAndMission);
         getevent[0] = npc.pTable.m_iNpcNumber;
         cnEvent.SendEvent(getevent);
 
@@ -408,7 +408,7 @@ public class NpcIconMode : MonoBehaviour
         bool bCheckMissionType = false;
         foreach (MissionElement grabber in relationnode.m_GrantTaskList)
         {
-            getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GrantCondition);
+            getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GrantCondition);
             getevent[0] = grabber.m_iHTaskID;
             cnEvent.SendEvent(getevent);
 
@@ -425,7 +425,7 @@ public class NpcIconMode : MonoBehaviour
 
         foreach (MissionElement terminator in relationnode.m_TerminateTaskList)
         {
-            getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteStatus);
+            getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteStatus);
             getevent[0] = terminator.m_iHTaskID;
             cnEvent.SendEvent(getevent);
 
@@ -566,7 +566,7 @@ public class NpcIconMode : MonoBehaviour
             else
                 rLoc.eTT = eTransportationType.eTT_Wyvern;
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION, rLoc);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION)), (int)csDefines.P_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION, rLoc);
         }
     }
 
@@ -854,7 +854,7 @@ public class NpcIconMode : MonoBehaviour
 
             // The target's id is stored both on the buddy system manager and on this menu for
             // later ignore handling.
-            GameObject nStatusManager = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+            GameObject nStatusManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
             cnBuddySystemManager SysManager = nStatusManager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
             SysManager.saveIDforIgnoreNew = status.iID;
 
@@ -937,7 +937,7 @@ public class NpcIconMode : MonoBehaviour
         csSocketData evtPacket = (csSocketData)myEvent[0];
         switch(evtPacket.GetPacketType())
         {
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC:
                 {
                     sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC iTrans = evtPacket.GetStructT<sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC>(0);
                     if (iTrans.eTT == eTransportationType.eTT_Warp)
@@ -952,12 +952,12 @@ public class NpcIconMode : MonoBehaviour
                 }
                 break;
 
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_PC_TRANSPORTATION_WARP_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_SUCC:
                 EndMode();
                 myEvent.iReturn = 1;
                 break;
 
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_PC_TRANSPORTATION_WARP_FAIL:
+            case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_FAIL:
                 {
                     sP_FE2CL_REP_PC_WARP_USE_NPC_FAIL pWarp = evtPacket.GetStructT<sP_FE2CL_REP_PC_WARP_USE_NPC_FAIL>(0);
                     switch (pWarp.iErrorCode)
@@ -976,7 +976,7 @@ public class NpcIconMode : MonoBehaviour
                 }
                 break;
 
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_MISSION_ACCEPT_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_TASK_START_SUCC:
                 {
                     // Mission replies are acted on only if this menu sent the request, which sets
                     // bSendPacket. The lists are then rebuilt, so an accepted or completed mission
@@ -991,7 +991,7 @@ public class NpcIconMode : MonoBehaviour
                     }
                 }
                 break;
-            case (int)EG_PACKET_LIST.EG_FE2CL_REP_MISSION_COMPLETE_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_MISSION_COMPLETE_SUCC:
                 {
                     if (bSendPacket == true)
                     {
@@ -1084,7 +1084,7 @@ public class NpcIconMode : MonoBehaviour
         ButtonArray.Clear();
 
         int warpnumber = (int)myevent[0];
-        cnEvent getevent = new cnEvent((int)ManagerType.Npc, (int)cnNpcManager.FuncType.Instantiate);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)cnNpcManager.FuncType.Instantiate);
         getevent[0] = warpnumber;
         cnEvent.SendEvent(getevent);
 
@@ -1196,7 +1196,7 @@ public class NpcIconMode : MonoBehaviour
 
                 if (iWarpCode == 0 && instance.m_iLimit_TaskID != 0)
                 {
-                    getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.CheckMission);
+                    getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.CheckMission);
                     getevent[0] = instance.m_iLimit_TaskID;
                     cnEvent.SendEvent(getevent);
 
@@ -1209,7 +1209,7 @@ public class NpcIconMode : MonoBehaviour
                         // 나는 미션은 없지만
                         iWarpCode = 114;
 
-                        getevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.MissionNodeList);
+                        getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.MissionNodeList);
                         cnEvent.SendEvent(getevent);
 
                         ArrayList listTaskElement = (ArrayList)getevent[0];
@@ -1226,7 +1226,7 @@ public class NpcIconMode : MonoBehaviour
 
                 if (iWarpCode == 0 && instance.m_iWarpGroupType == 1)
                 {
-                    GameObject pManager = GlobalManager.GetManager((int)ManagerType.Group);
+                    GameObject pManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Group);
                     cnGroupManager group = pManager.GetComponent(typeof(cnGroupManager)) as cnGroupManager;
 
                     // Only applies to group warps (m_iWarpGroupType 1). Every other member must be
@@ -1441,7 +1441,7 @@ public class NpcIconMode : MonoBehaviour
 					sP_CL2FE_REQ_REGIST_RXCOM p;
 					p = new sP_CL2FE_REQ_REGIST_RXCOM();
 					p.iNPCID = iID;
-					cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_RXCOM)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REGIST_RXCOM, p);
+					cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REGIST_RXCOM)), (int)csDefines.P_CL2FE_REQ_REGIST_RXCOM, p);
                     Logger.Log("sP_CL2FE_REQ_REGIST_RXCOM" + iID);
 				}
             }
@@ -1505,7 +1505,7 @@ public class NpcIconMode : MonoBehaviour
         pOffer.iID_To = status.iID;
         pOffer.iID_Request = pOnwnStatus.iID;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_PC_TRADE_OFFER, pOffer);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TRADE_OFFER)), (int)csDefines.P_CL2FE_REQ_PC_TRADE_OFFER, pOffer);
 
         EndMode();
     }
@@ -1548,7 +1548,7 @@ public class NpcIconMode : MonoBehaviour
 
         pOffer.iID_To = status.iID;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_INVITE)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_PC_GROUP_INVITE, pOffer);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_INVITE)), (int)csDefines.P_CL2FE_REQ_PC_GROUP_INVITE, pOffer);
 
         EndMode();
     }
@@ -1579,7 +1579,7 @@ public class NpcIconMode : MonoBehaviour
         int iSlot = GetBuddySlotU(status.iUniqueID);
         if (iSlot != -1)
         {
-            GameObject WindowManager = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+            GameObject WindowManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
             cnBuddySystemManager bManager = WindowManager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
             string strNames = Astatus.szFirstName + " " + Astatus.szLastName;
             if (bManager.m_sBuddyList[iSlot].iNameCheckFlag != 1)
@@ -1600,7 +1600,7 @@ public class NpcIconMode : MonoBehaviour
         }
         else
         {
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REQUEST_MAKE_BUDDY)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REQUEST_MAKE_BUDDY, pOffer);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REQUEST_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_REQUEST_MAKE_BUDDY, pOffer);
         }
 
         EndMode();
@@ -1617,7 +1617,7 @@ public class NpcIconMode : MonoBehaviour
 	/// </summary>
 	bool IsBlockedU(long iTargetUID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1632,7 +1632,7 @@ public class NpcIconMode : MonoBehaviour
 
 	bool IsBlocked(int iTargetID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1647,7 +1647,7 @@ public class NpcIconMode : MonoBehaviour
 
 	int GetBuddySlot(int iTargetID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1665,7 +1665,7 @@ public class NpcIconMode : MonoBehaviour
 	/// </summary>
 	int GetBuddySlotU(long iTargetUID)
     {
-		GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
         for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
@@ -1706,11 +1706,11 @@ public class NpcIconMode : MonoBehaviour
 			pOffer.iBuddySlot	    = (sbyte)GetBuddySlotU( status.iUniqueID );
             if (pOffer.iBuddySlot >= 0)
             {
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_REMOVE_BUDDY, pOffer);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)csDefines.P_CL2FE_REQ_REMOVE_BUDDY, pOffer);
             }
 			Logger.Log("IsBlockedU");
 		} else {
-			GameObject kBuddyWin = GlobalManager.GetManager((int)ManagerType.WindowStatus);
+			GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         	cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 		
 	        int i = 0;
@@ -1730,7 +1730,7 @@ public class NpcIconMode : MonoBehaviour
 				pOffer.iBuddyPCUID 		= status.iUniqueID;
 				pOffer.iBuddySlot	    = (sbyte)i;
 
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_BUDDY_BLOCK)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_SET_BUDDY_BLOCK, pOffer);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_BUDDY_BLOCK)), (int)csDefines.P_CL2FE_REQ_SET_BUDDY_BLOCK, pOffer);
 			}
 			else
 			{
@@ -1740,7 +1740,7 @@ public class NpcIconMode : MonoBehaviour
 				pOffer.iBlock_ID		= status.iID;
 				pOffer.iBlock_PCUID		= status.iUniqueID;
 
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_PC_BLOCK)), (int)EJ_PACKET_LIST.EJ_CL2FE_REQ_SET_PC_BLOCK, pOffer);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_PC_BLOCK)), (int)csDefines.P_CL2FE_REQ_SET_PC_BLOCK, pOffer);
 			}
 		}
 
@@ -1994,7 +1994,7 @@ public class NpcIconMode : MonoBehaviour
 						{
 							bSendPacket = true;
 							
-							cnEvent sendevent = new cnEvent((int)ManagerType.Mission, (int)cnMissionManager.FuncType.SendComplete);
+							cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.SendComplete);
 							sendevent[0] = textMission.Mission.m_iHTaskID;
 							sendevent[1] = textMission.Mission.m_iHTerminatorNPCID;
 							cnEvent.SendEvent(sendevent);

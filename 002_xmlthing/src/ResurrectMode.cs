@@ -76,7 +76,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		uint uiPacketType = csPacket.GetPacketType();
 		switch (uiPacketType)
 		{
-			case PACKETID.ePACKETID.UI_PC_REGEN:     // PC에게 부활하라는 명령
+			case csDefines.P_FE2CL_REP_PC_REGEN_SUCC:     // PC에게 부활하라는 명령
 				{
 					myEvent.iReturn = 1;
 
@@ -122,7 +122,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		}
 
 		csSocketData mysocket = new csSocketData();
-		mysocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN)), PACKETID.ePACKETID.UG_PC_REGEN_LAND);
+		mysocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN)), csDefines.P_CL2FE_REQ_PC_REGEN);
 		mysocket.SetStruct(myPacket);
 
 		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_Network, (int)ObserverConstants.OCEventSend);
@@ -146,7 +146,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iResult = 0;
 
-		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_DB, (int)NovaEventTypeForDB.eDB_GetXCom);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		myevent[0] = TableContainer.TableObject.XComTable;
 		cnEvent.SendEvent(myevent);
 		XComTableScript XComTable = (XComTableScript)myevent[0];
@@ -161,7 +161,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		if (localized.xcomPos == eXcomPos.eInJalvelor)
 		{
 			Logger.Log("localized.local == eLocal.KOREA");
-			myevent = new cnEvent((int)NovaEventType.eEvent_Island, (int)NovaEventTypeForIsland.eIsland_GetJalvelorName);
+			myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetJalvelorName);
 			v2dPos.x = myuser.position.x;
 			v2dPos.y = myuser.position.z;
 			myevent[0] = v2dPos;
@@ -311,7 +311,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			//강제로 비행모드 해제
 			sPacket.iPC_ID = OwnStatus.iID;
 			sPacket.iSpecialStateFlag = (int)ePC_STATE.CN_PC_STATE_INVEN;
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), PACKETID.ePACKETID.UG_PC_SPECIAL_STATE_SWITCH, sPacket);
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, sPacket);
 		}
 
 		myEvent.iReturn = 1;
@@ -322,10 +322,10 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		IconElement Icontable;
 
-		Icontable = (IconElement)TableContainer.GetTableData((int)NovaDataTableType.TB_SKILL, 2, iPheonixSelfIconNum);
+		Icontable = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, iPheonixSelfIconNum);
 		PhoenixSelfIcon = AvatarUtil.GetIconTexture(Icontable);
 
-		Icontable = (IconElement)TableContainer.GetTableData((int)NovaDataTableType.TB_SKILL, 2, iPheonixGroupIconNum);
+		Icontable = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, iPheonixGroupIconNum);
 		PhoenixGroupIcon = AvatarUtil.GetIconTexture(Icontable);
 	}
 
@@ -372,8 +372,8 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			if (Slot.Item.iItemType != (int)eITEM_TYPE.GENERAL_ITEM)
 				continue;
 
-			myevent = new cnEvent((int)NovaEventType.eEvent_DB, (int)NovaEventTypeForDB.eDB_GetItem);
-			cnEvent.SendEvent(myevent, (int)NovaDataTableType.TB_GENERAL_ITEM, 0, Slot.Item.iItemTableID);
+			myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			cnEvent.SendEvent(myevent, (int)TableContainer.TableObject.GeneralItemTable, 0, Slot.Item.iItemTableID);
 			GeneralItemElement GeneralItem = (GeneralItemElement)myevent[0];
 
 

@@ -87,13 +87,13 @@ public class cnAvatarAttack : MonoBehaviour
 		myname = GetComponent(typeof(PrintName)) as PrintName;
 		mobinfo = FindObjectOfType(typeof(CnGuiMonster_info)) as CnGuiMonster_info;
 		
-		GameObject uc = GlobalManager.GetManager(GM.UserContainer);
+		GameObject uc = GlobalManager.GetManager((int)cnEvent.ManagerType.User);
 		pUserContainer = uc.GetComponent(typeof(UserContainer)) as UserContainer;
 		
-		GameObject pc = GlobalManager.GetManager(GM.NpcContainer);
+		GameObject pc = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc);
 		pNpcContainer = pc.GetComponent(typeof(NpcContainer)) as NpcContainer;
 		
-		GameObject Sc = GlobalManager.GetManager(GM.ShinyGroup);
+		GameObject Sc = GlobalManager.GetManager((int)cnEvent.ManagerType.Shiny);
 		pShinyContainer = Sc.GetComponent(typeof(cnShinyContainer)) as cnShinyContainer;
 	}
 	
@@ -333,7 +333,7 @@ public class cnAvatarAttack : MonoBehaviour
 					pShinyContainer.ShinyEffect(397, target.position, target.rotation);
 				
 				SoundUtil.Playsound("Egg_Pickup");
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)ePACKET_ID.P_CL2FE_REQ_SHINY_PICKUP, pak);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)csDefines.P_CL2FE_REQ_SHINY_PICKUP, pak);
 				// The pickup is removed locally right after the request, so it is not requested
 				// again next frame.
 				pShinyContainer.Delete(pak.iShinyID);
@@ -868,7 +868,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		// An axis press counts only on the frame it turns on, compared with last frame's value in
 		// bOldAttack. The Action key counts on key down.
-		bool bAttackPressed = (bImsi && bImsi != bOldAttack) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Action);
+		bool bAttackPressed = (bImsi && bImsi != bOldAttack) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ATTACK);
 		
 		// While mounted, any action first sends a dismount request instead of the action itself.
 		if (bAttackPressed && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig)
@@ -876,7 +876,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 				
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -888,7 +888,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 			
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -901,7 +901,7 @@ public class cnAvatarAttack : MonoBehaviour
 				TalkUser(user);
 			}
 		}
-		else if ((bImsi || ConfigurableInput.GetKey(ConfigurableInput.Key.Action)) && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig == null)
+		else if ((bImsi || ConfigurableInput.GetKey(ConfigurableInput.Key.ATTACK)) && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig == null)
 		{//대상은 먼저 하나만
 
 			// Attacks are blocked once main weapon heat reaches m_iOverheatMax, unless overheat is
@@ -911,7 +911,7 @@ public class cnAvatarAttack : MonoBehaviour
 				if(pmoveanim.iVehicle > 0)
 				{
 					sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 					cnFirstUseSysManager.CheckCondition(70);
 				}
@@ -925,7 +925,7 @@ public class cnAvatarAttack : MonoBehaviour
 					if(pmoveanim.iVehicle > 0)
 					{
 						sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 						cnFirstUseSysManager.CheckCondition(70);
 					}
@@ -946,11 +946,11 @@ public class cnAvatarAttack : MonoBehaviour
 				}
 			}
 		}
-		else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WeaponChange) && !cntutorialscript.IsLock(cntutorialscript.eLock.WpnChange))
+		else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WEAPONMODE) && !cntutorialscript.IsLock(cntutorialscript.eLock.WpnChange))
 		{
 			WeaponChange();
 		}
-		else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Ride) || (ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.Switch) > 0 && !bVehicleAxisToggle))
+		else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.VEHICLE) || (ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.Switch) > 0 && !bVehicleAxisToggle))
 		{
 			// The switch axis is latched until it returns to 0 or below, so holding it toggles the
 			// vehicle only once.
@@ -960,7 +960,7 @@ public class cnAvatarAttack : MonoBehaviour
 			VehicleToggle();
 		}
 		
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Nano))	// 나노 특훈
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ABIL1))	// 나노 특훈
 		{
 			NanoCharge();
 		}
@@ -1132,7 +1132,7 @@ public class cnAvatarAttack : MonoBehaviour
 				ItemPak.iFromSlotNum = frslot;
 				ItemPak.eTo = eItemLocation.eIL_Equip;
 				ItemPak.iToSlotNum = toslot;
-				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)ePACKET_ID.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
+				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)csDefines.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
 				
 				if(localized.WpnOverheat == eWpnOverheat.eUse)
 				{
@@ -1182,7 +1182,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(pmoveanim.iVehicle > 0)
 		{
 			sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
+			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
 		}
 		else
 		{
@@ -1190,7 +1190,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(!GameCondition.IsCoolTime(10))
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_ON Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_ON();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
 			}
 			else
 				cnSystemMessageManager.SetFocusOUt(false);
@@ -1207,7 +1207,7 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				sP_CL2FE_REQ_CHARGE_NANO_STAMINA Packetdata = new sP_CL2FE_REQ_CHARGE_NANO_STAMINA();
 				Packetdata.iPC_ID = status.iID;
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
 
 			}
 		}
@@ -1498,7 +1498,7 @@ public class cnAvatarAttack : MonoBehaviour
 				Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 				Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1532,7 +1532,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1556,7 +1556,7 @@ public class cnAvatarAttack : MonoBehaviour
 				// target ID, then its attack type. For 3 targets the size is header + 4*3*2 =
 				// header + 24 bytes. Target i's ID goes at header + 8*i and its type at header +
 				// 8*i + 4.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1590,7 +1590,7 @@ public class cnAvatarAttack : MonoBehaviour
 
 				// The NPC-only packet is the fixed header followed by one 4-byte ID per target.
 				// For 3 targets that is header + 12 bytes.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 	
 
@@ -1668,7 +1668,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1700,7 +1700,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 			
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1720,7 +1720,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				// This uses the same layout as the normal attack: header, then an ID/type pair of
 				// 8 bytes per target.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1752,7 +1752,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				Newpacket.iNPCCnt = pcnpcTargetList.iCount;
 				
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 				
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -2051,7 +2051,7 @@ public class cnAvatarAttack : MonoBehaviour
 					    if (skill.m_iSkillType == (int)eNanoSkill.Jump_Performance_Improvement)   
 						{
 							cnAvatarThirdPersonMove _move = (cnAvatarThirdPersonMove)GetComponent(typeof(cnAvatarThirdPersonMove));
-							if (!GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+							if (!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 							{
 								if(_move.JumpFlag == true)
 								{
@@ -2079,7 +2079,7 @@ public class cnAvatarAttack : MonoBehaviour
 							// 검사해야 할 쿨타임은 어느 슬롯번호에 해당하는 나노가 운용중인지를 체크하여 결정
 							// 운용중이지 않지만 쿨타임 체크에 걸리는 경우가 있어서 체크해야 하는 쿨타임을 구분하려하지 않고
 							// 운용중인 나노를 기준으로 체크
-							if(ownstatus.bInsMap && ownstatus.iRXCom != (int)eRX_COMMAND_TYPE.RXCOM_NONE && !GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+							if(ownstatus.bInsMap && ownstatus.iRXCom != (int)eRX_COMMAND_TYPE.RXCOM_NONE && !GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 							{
 								cltpak.iArg1 = status.iID;
 								targetList.Add(transform); 
@@ -2088,7 +2088,7 @@ public class cnAvatarAttack : MonoBehaviour
 							}
 							else
 							{
-								if(!GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+								if(!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 								{
 									if(!ownstatus.bInsMap)
 										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_NANO_RESIST_SPIRIT_ONLY_IN_INSTANCEMAP, "", "");
@@ -2235,7 +2235,7 @@ public class cnAvatarAttack : MonoBehaviour
 						// The nano skill packet is the header plus one 4-byte ID per target, up to
 						// the skill's m_iTargetNumber. With 5 found and a limit of 3, only the
 						// first 3 IDs are written.
-						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)ePACKET_ID.P_CL2FE_REQ_NANO_SKILL_USE);
+						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)csDefines.P_CL2FE_REQ_NANO_SKILL_USE);
 
 						packet.SetStruct(cltpak, 0);
 						
@@ -2249,7 +2249,7 @@ public class cnAvatarAttack : MonoBehaviour
 						
 						// The packet is built first, but it is sent only when the active slot's
 						// skill cooldown allows the call. Otherwise the skill press does nothing.
-						if (!GameCondition.IsCallCoolTime((int)eCondition.eC_Skill0+avstatus.iCurActiveNanoSlot))
+						if (!GameCondition.IsCallCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+avstatus.iCurActiveNanoSlot))
 						{
 							//내 나노가 쿨타입이 있으면, 모든 슬롯 쿨타인 표시.
 							CoolTimeCheck(skill.m_iCoolType);
@@ -2287,7 +2287,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				if (iCoolType != 0 && skill.m_iCoolType == iCoolType)
 				{
-					GameCondition.SetUpdateCoolTime((int)eCondition.eC_Skill0+i);
+					GameCondition.SetUpdateCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+i);
 				}
 			}
 		}

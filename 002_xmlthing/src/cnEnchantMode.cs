@@ -41,7 +41,7 @@ public class cnEnchantMode : MonoBehaviour
 		panelEnchant = GetComponent( typeof( cnGuiEnchant ) ) as cnGuiEnchant;
 		inventoryTab = GUIManager.AssignGUIComponent<Panel_PCStuffScript>();
 		equipmentTab = GUIManager.AssignGUIComponent<Panel_Equip>();
-		mInventoryManager = GlobalManager.GetManager( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT );
+		mInventoryManager = GlobalManager.GetManager( (int)cnEvent.ManagerType.Inventory );
 		mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent( typeof( InventoryManagerScript ) );
 	}
 
@@ -52,7 +52,7 @@ public class cnEnchantMode : MonoBehaviour
 		inventoryTab.closeDialog += CloseDlg;
 		inventoryTab.ShowWindow();
 		equipmentTab.ShowWindow();
-		myevent = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.SelectTab );
+		myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.SelectTab );
 		cnEvent.SendEvent( myevent, (int)Panel_Inventory.InventoryTab.Tab_CandyCash );
 		bOldLockCursor = Screen.lockCursor;
 		Screen.lockCursor = false;
@@ -121,12 +121,12 @@ public class cnEnchantMode : MonoBehaviour
 			{
 			// Appearance and shape replies only release the busy flag here. Nothing else about
 			// them is handled on this screen.
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_APPEARANCE_CHANGE_FAIL:
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_APPEARANCE_CHANGE_SUCC:
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_SHAPE_CHANGE_FAIL:
+			case (uint)csDefines.P_FE2CL_REP_PC_APPEARANCE_CHANGE_FAIL:
+			case (uint)csDefines.P_FE2CL_REP_PC_APPEARANCE_CHANGE_SUCC:
+			case (uint)csDefines.P_FE2CL_REP_PC_SHAPE_CHANGE_FAIL:
 				Send( false );
 				break;
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_ITEM_ENCHANT_SUCC:
+			case (uint)csDefines.P_FE2CL_REP_PC_ITEM_ENCHANT_SUCC:
 				{
 					sP_FE2CL_REP_PC_ITEM_ENCHANT_SUCC enchant_succ = csdata.GetStructT<sP_FE2CL_REP_PC_ITEM_ENCHANT_SUCC>( 0 );
 					{
@@ -137,7 +137,7 @@ public class cnEnchantMode : MonoBehaviour
 				break;
 			// On an enchant fail packet the only step is releasing the busy flag. The item state
 			// is updated from the SUCC packet, using its own success flag.
-			case (uint)PACKETTYPE.P_FE2CL_REP_PC_ITEM_ENCHANT_FAIL:
+			case (uint)csDefines.P_FE2CL_REP_PC_ITEM_ENCHANT_FAIL:
 				sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL enchant_fail = csdata.GetStructT<sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL>( 0 );
 				Logger.Log( "sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL" );
 				Send( false );
@@ -170,7 +170,7 @@ public class cnEnchantMode : MonoBehaviour
 		// before the reply arrives.
 		if ( !bSend )
 		{
-			cnEvent closemsg = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.IsDlgMode );
+			cnEvent closemsg = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.IsDlgMode );
 			cnEvent.SendEvent( closemsg );
 			inventoryTab.closeDialog -= CloseDlg;
 			// The inventory handler writes its dialog-mode state into closemsg[0]. The screen
@@ -184,7 +184,7 @@ public class cnEnchantMode : MonoBehaviour
 
 	private void Exit()
 	{
-		cnEvent myevent = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.Show );
+		cnEvent myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.Show );
 		cnEvent.SendEvent( myevent, (int)Panel_Inventory.ShowPanel.ShowPanel_UseMode );
 		// This restores the cursor lock saved in InitEnchantMode, so the order matters:
 		// InitEnchantMode must run before Exit.
@@ -688,7 +688,7 @@ public class cnEnchantMode : MonoBehaviour
 		sP_CL2FE_REQ_PC_ITEM_DELETE data;
 		data.iSlotNum = iDeleteItem;
 		data.eIL = eItemLocation.eIL_Inven;
-		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_DELETE ) ), (uint)PACKETTYPE.P_CL2FE_REQ_PC_ITEM_DELETE, data );
+		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_DELETE ) ), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, data );
 
 		Send( true );
 	}
@@ -710,7 +710,7 @@ public class cnEnchantMode : MonoBehaviour
 	{
 		sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM data;
 		data.iItemSlot = iHammerItem;
-		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM ) ), (uint)PACKETTYPE.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, data );
+		cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM ) ), (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, data );
 
 		Send( true );
 	}
@@ -771,7 +771,7 @@ public class cnEnchantMode : MonoBehaviour
 					EnchantReq.iCashItemSlot2 = -1;
 				}
 
-				cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_ENCHANT ) ), (uint)PACKETTYPE.P_CL2FE_REQ_PC_ITEM_ENCHANT, EnchantReq );
+				cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_PC_ITEM_ENCHANT ) ), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_ENCHANT, EnchantReq );
 				Send( true );
 			}
 		}
@@ -878,7 +878,7 @@ public class cnEnchantMode : MonoBehaviour
 				cnEvent.SendEvent( AddItemSlot );
 			}
 
-			cnEvent UpdateInven = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
+			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
 			cnEvent.SendEvent( UpdateInven );
 
 			EnchantItemInfo.SetData( succ.sEnchantItem.iType, succ.sEnchantItem.iID, succ.sEnchantItem.iOpt );
@@ -944,7 +944,7 @@ public class cnEnchantMode : MonoBehaviour
 			AddItemSlot[3] = succ.sDefenceMaterialItem;
 			cnEvent.SendEvent( AddItemSlot );
 
-			cnEvent UpdateInven = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
+			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
 			cnEvent.SendEvent( UpdateInven );
 
 			// Levels lost = old level - new level. For example, going from 7 to 5 shows 2, and a
@@ -986,7 +986,7 @@ public class cnEnchantMode : MonoBehaviour
 		cnEvent.SendEvent( evt, (int)cnAvatarMode.MODEFUNCTYPE.AVATARMODE_CHANGE_DRESSINGROOM_DRESSED );
 		cnFirstUseSysManager.CheckCondition( 3 );
 
-		evt = new cnEvent( (int)GlobalManager.ManagerLifeEvent.MANAGER_GARMENT, (int)Panel_Inventory.InventoryFunc.GiveFocus );
+		evt = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.GiveFocus );
 		cnEvent.SendEvent( evt );
 	}
 

@@ -239,7 +239,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             pkt.iRingLID = trigger.serverId;
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_EP_GET_RING)), (int)P_CL2FE.REQ_EP_GET_RING, pkt);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_EP_GET_RING)), (int)csDefines.P_CL2FE_REQ_EP_GET_RING, pkt);
         }
     }
 
@@ -332,7 +332,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
                 send.bFlag = 0;//exit
                 send.iNPC_ID = tempStatus.iID;
-                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)P_CL2FE.REQ_NPC_INTERACTION, send );
+                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)csDefines.P_CL2FE_REQ_NPC_INTERACTION, send );
 
             }
             pContactNpc = null;
@@ -353,7 +353,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 send.bFlag = 1;
                 send.iNPC_ID = tempStatus.iID;
 
-                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)P_CL2FE.REQ_NPC_INTERACTION, send );
+                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)csDefines.P_CL2FE_REQ_NPC_INTERACTION, send );
                 // The vendor is told to hold at its current position while the interaction is
                 // open.
                 npcMoveController.Goto( npcMoveController.transform.position,0 );
@@ -592,7 +592,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 				GameCondition.SetGameCondition( eCondition.eC_Combat, false );
 				sP_CL2FE_REQ_PC_COMBAT_END pkt = new sP_CL2FE_REQ_PC_COMBAT_END();
 				pkt.iPC_ID = status.iID;
-				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)),(int)P_CL2FE.REQ_PC_COMBAT_END, pkt );
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)),(int)csDefines.P_CL2FE_REQ_PC_COMBAT_END, pkt );
 			}
 
 		}
@@ -624,15 +624,15 @@ public class cnOwnAvatarStatus : MonoBehaviour
                     SkillElement skilltable = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, aNanoBank[iNanoSlot[i]].iSkillID);
                     if (i == 0)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon1, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_1, skilltable.m_iCoolTime * 0.1f);
                     }
                     if (i == 1)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon2, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_2, skilltable.m_iCoolTime * 0.1f);
                     }
                     if (i == 2)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon3, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_3, skilltable.m_iCoolTime * 0.1f);
                     }
                 }
                 else
@@ -867,7 +867,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS pkt = new sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS();
 		pkt.iSwitchLID = trigger.serverId;
 
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS)),(int)P_CL2FE.REQ_IM_CHANGE_SWITCH_STATUS, pkt );
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS)),(int)csDefines.P_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS, pkt );
 	}
 	
 	public void UseEp(EpTrigger trigger)
@@ -995,7 +995,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             if( bMacroChat == false )
             {
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction1) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO0) == true)
                 {
                     nanoID = 1;
                     if(ani.iVehicle > 0)
@@ -1006,7 +1006,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 }
                 
                 
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction2) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO1) == true)
                 {
                     nanoID = 2;
                     if(ani.iVehicle > 0)
@@ -1016,7 +1016,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                     }
                 }
                 
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction3) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO2) == true)
                 {
                     nanoID = 3;
                     if(ani.iVehicle > 0)
@@ -1058,7 +1058,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		
         // The shared ChangeNanoWeapon cooldown limits requests. It is restarted only when a packet
         // is actually sent, so a refused summon costs no cooldown.
-        if( nanoID > 0 && GameCondition.IsCoolTime( (int)eGameCoolTime.ChangeNanoWeapon ) == false )
+        if( nanoID > 0 && GameCondition.IsCoolTime( (int)eCoolTime.eCoolTime_NanoChange ) == false )
         {
         	bool bActive;
             sP_CL2FE_REQ_NANO_ACTIVE pkt = new sP_CL2FE_REQ_NANO_ACTIVE();
@@ -1109,9 +1109,9 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             if( bActive )
             {
-				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)),(int)P_CL2FE.REQ_NANO_ACTIVE, pkt );
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)),(int)csDefines.P_CL2FE_REQ_NANO_ACTIVE, pkt );
 				
-				GameCondition.SetUpdateCoolTime( (int)eGameCoolTime.ChangeNanoWeapon );
+				GameCondition.SetUpdateCoolTime( (int)eCoolTime.eCoolTime_NanoChange );
 			}
 		}
 		
@@ -1160,7 +1160,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			else
                 pkt.iFlag = 0;
 			
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_DAMAGE_ONOFF)),(int)P_CL2FE.REQ_DOT_DAMAGE_ONOFF, pkt );
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_DAMAGE_ONOFF)),(int)csDefines.P_CL2FE_DOT_DAMAGE_ONOFF, pkt );
 		}
 	}
 	
@@ -1176,7 +1176,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			else
                 pkt.iFlag = 0;
 			
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_HEAL_ONOFF)),(int)P_CL2FE.REQ_DOT_HEAL_ONOFF, pkt );
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_HEAL_ONOFF)),(int)csDefines.P_CL2FE_DOT_HEAL_ONOFF, pkt );
 		}
 	}
 	
