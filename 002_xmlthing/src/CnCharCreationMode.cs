@@ -932,7 +932,7 @@ public class CnCharCreationMode : MonoBehaviour
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				// After changing a look part, the skin is regenerated and the cached shape is
 				// reset, so the body shape is applied to the new mesh.
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_SkinColor, (int)sStyle.iSkinColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinColor, (int)sStyle.iSkinColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -945,7 +945,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_SkinColor, (int)sStyle.iSkinColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinColor, (int)sStyle.iSkinColor, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -964,7 +964,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairColor, (int)sStyle.iHairColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairColor, (int)sStyle.iHairColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -975,7 +975,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairColor, (int)sStyle.iHairColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairColor, (int)sStyle.iHairColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -994,7 +994,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_EyeColor, (int)sStyle.iEyeColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_EyeColor, (int)sStyle.iEyeColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1005,7 +1005,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_EyeColor, (int)sStyle.iEyeColor, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_EyeColor, (int)sStyle.iEyeColor, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1100,7 +1100,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairStyle, (int)sStyle.iHairStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairStyle, (int)sStyle.iHairStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1111,7 +1111,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_HairStyle, (int)sStyle.iHairStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairStyle, (int)sStyle.iHairStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1156,7 +1156,7 @@ public class CnCharCreationMode : MonoBehaviour
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_FaceStyle, (int)sStyle.iFaceStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, (int)sStyle.iFaceStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1167,7 +1167,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_FaceStyle, (int)sStyle.iFaceStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, (int)sStyle.iFaceStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1198,13 +1198,13 @@ public class CnCharCreationMode : MonoBehaviour
 			iShirtStyle = (int)CreationItem.m_iShirtF;
 		
 		// The slot is compared with the looked-up item id, not the GUI offset.
-		if(iShirtStyle != (int)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER])
+		if(iShirtStyle != (int)iEquipSlot[(int)Player.UPPER_BODY])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER] = (sbyte)iShirtStyle;
+			iEquipSlot[(int)Player.UPPER_BODY] = (sbyte)iShirtStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Shirt, iShirtStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_UpperBody, iShirtStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1215,7 +1215,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Shirt, iShirtStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_UpperBody, iShirtStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 	
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1244,13 +1244,13 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iPantsStyle = (int)CreationItem.m_iPantsF;
 
-		if(iPantsStyle != (int)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER])
+		if(iPantsStyle != (int)iEquipSlot[(int)Player.LOWER_BODY])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER] = (sbyte)iPantsStyle;
+			iEquipSlot[(int)Player.LOWER_BODY] = (sbyte)iPantsStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Pants, iPantsStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_LowerBody, iPantsStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1261,7 +1261,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Pants, iPantsStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_LowerBody, iPantsStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1290,13 +1290,13 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iShoesStyle = CreationItem.m_iShoesF;
 
-		if(iShoesStyle != iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT])
+		if(iShoesStyle != iEquipSlot[(int)Player.FOOT])
 		{
-			iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT] = iShoesStyle;
+			iEquipSlot[(int)Player.FOOT] = iShoesStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Foot, iShoesStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Foot, iShoesStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1307,7 +1307,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else if(sStyle.iGender == 2)
 			{
 				cnAvatarStatus AvatarStatus = avatarFemale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				AvatarStatus.SetAvatarLookType((int)cnActorSkin.LookType.eLT_Foot, iShoesStyle, 1);
+				AvatarStatus.SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Foot, iShoesStyle, 1);
 				AvatarStatus.actorSkin.Generate();
 
 				// 체형이 바뀌는 가는 모양을 보정하기 위함.
@@ -1408,9 +1408,9 @@ public class CnCharCreationMode : MonoBehaviour
         CreatePacket.PCStyle									= sStyle;
         // Hand, head, face and back start empty. Only upper, lower and foot come from this screen.
         CreatePacket.sOn_Item.iEquipHandID                      = 0;
-        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_UPPER];
-        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_LOWER];
-        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)cnItemDB.EquipItemSlot.S_FOOT];
+        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)Player.UPPER_BODY];
+        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)Player.LOWER_BODY];
+        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)Player.FOOT];
         CreatePacket.sOn_Item.iEquipHeadID                      = 0;
         CreatePacket.sOn_Item.iEquipFaceID                      = 0;
         CreatePacket.sOn_Item.iEquipBackID                      = 0;
