@@ -272,7 +272,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		MenuBuddySelect = pMenuSkin.GetStyle("BuddySelect");
 		MenuBuddyItem = pMenuSkin.GetStyle("BuddyItem");
 		
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			initLargeChatStyle();
 		}
@@ -429,9 +429,9 @@ public partial class CnGuiChat : MonoBehaviour{
 				//
 				string strMessage = TextManager.GetStr("You must enter a first name and a last name.");
 				cnGUINanocom.SendMessageBox(
-					this.gameObject, (int)cnGUINanocom.eRetType.None,
+					this.gameObject, 0,
 					strMessage,
-					(int)cnGUINanocom.eMsgType.Type7);
+					(int)cnNanoMessage.NanoComType.eBtn_OK);
 			}
 			
 			// The field is cleared and the dialog closed after either branch, so a name that fails
@@ -480,7 +480,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			GUI.BringWindowToFront(WindowID);
 		}
 		
-		if (localized.chatWindowStyle == eChatWindowStyle.SMALL)
+		if (localized.chatWindowStyle == eChatWindowStyle.eSmall)
 		{
 			//메시지 박스가 켜져있거나 채팅창이 열려있으면 채팅을 그리지 않아요
 			if(cnSystemMessageManager.IsSysPopUp() || fSlideMenu > 0 || nanoCom.bNanoComMsg || bAddPressed)
@@ -502,12 +502,12 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		drawRect = new Rect(400,Screen.height - WindowRect.height,350,200);
 			
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			drawRect = new Rect(450,Screen.height - WindowRect.height,350,200);
 		}
 			
-		if(localized.quickSlot == eQuickSlot.On)
+		if(localized.quickSlot == eQuickSlot.eQuick)
 		{
 			GUI.BeginGroup(drawRect);
 			QSlot.OnOwnGUI(SendFilter != TabName[(int)Tab.eBuddy]);
@@ -532,7 +532,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			//window의 아래쪽 면을 화면 가장 아래쪽으로 붙임
 			WindowRect.y = Screen.height - WindowRect.height;
 			
-			if(localized.chatWindowStyle == eChatWindowStyle.SMALL)
+			if(localized.chatWindowStyle == eChatWindowStyle.eSmall)
 			{
 				DoSmallWindowChat(WindowRect);
 			}
@@ -590,7 +590,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			//몇개 채팅 텍스트가 있으면 마지막 줄만 보임
 			if ( CurChatStrings != null )
 			{
-				if(localized.chatWindowStyle == eChatWindowStyle.SMALL)
+				if(localized.chatWindowStyle == eChatWindowStyle.eSmall)
 				{
 					DoWindowMessage(MessageRect);
 				}
@@ -609,7 +609,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		//
 		//가끔씩 팝업되는 메시지
 		//
-		if ( localized.MacroChat == eMacroChat.On)
+		if ( localized.MacroChat == eMacroChat.eUse)
 		{
 			if ( bChatEnable == false && Input.GetKey(localized.MacroChatKey))
 			{
@@ -798,7 +798,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		
@@ -850,7 +850,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 	
@@ -885,7 +885,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		//
@@ -951,7 +951,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 
@@ -1030,7 +1030,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 		
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		//해당하는 아바타를 찾아서 유닛 이름을 가져오고 화면 상단에 말풍선도 출력 함
@@ -1079,7 +1079,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 		
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 	
@@ -1172,7 +1172,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		// so the slide lasts about half a second.
 		fSlideMenu = 1.0f;
 		
-		if(bChatEnable || localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(bChatEnable || localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			if ( CurChatStrings != null && CurChatStrings.Count > 0 )
 			{					
@@ -1183,7 +1183,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				// 18, list height 120 gives 198 - 100 = 98.
 				scrollpos.y = ck.Offset + ck.Height - (chat_listRect.height - 20);
 				
-				if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+				if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 				{
 					//large chat modification
 					scrollpos.y += 22;
@@ -1305,7 +1305,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		// height.
 		int iChatOffset = 26;
 		
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			iChatOffset = 44;
 		}
@@ -1337,7 +1337,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			v.Offset = iLocalOffset;
 			iLocalOffset += v.Height;
 			
-			if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+			if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 			{
 				//large chat modification
 				iLocalOffset += 4;//vertical padding
@@ -1463,7 +1463,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	{
 		for(int i = 0 ; i < pGroupMngr.m_iGroupSize ; ++i)
 		{
-			if(iTarPCUID == pGroupMngr.m_sGroupInfo[i].iPCUID)
+			if(iTarPCUID == (long)pGroupMngr.m_sGroupInfo[i].iPCUID)
 			{
 				// 메시지 박스 처리
 				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Buddy , (int)cnBuddySystemManager.FuncType.OnBuddyWarpToGroup);
@@ -1484,7 +1484,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			if ( !IsGroupMember ( pBuddyMngr.m_sBuddyList[iSendIndex].iPCUID ) )
 			{
 				cnSystemMessageManager.SendSystemMessageBox(this.gameObject
-					, (int)cnSystemMessageManager.eSysMsgType.Type220
+					, 220
 					, "BuddyWarp"
 					, ""
 					, new string[]{ pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName});
@@ -1513,6 +1513,29 @@ public partial class CnGuiChat : MonoBehaviour{
 	#endregion
 	
 	#region "채팅메뉴창"
+	/// <summary>
+	/// The large chat style (eChatWindowStyle.eLarge) wraps its lines to the list width that AddList
+	/// measures them with.
+	/// </summary>
+	private void initLargeChatStyle()
+	{
+		MenuChatTexts = new GUIStyle(pMenuSkin.GetStyle("chatTexts"));
+		MenuChatTexts.wordWrap = true;
+	}
+
+	/// <summary>
+	/// Draws the large chat window: the whole window with its input line while chat is on, and only
+	/// the message lines while it is off, as the small style does with DoSmallWindowChat and
+	/// DoWindowMessage.
+	/// </summary>
+	private void DoLargeWindowChat(Rect wRect, bool bInput)
+	{
+		if (bInput)
+			DoSmallWindowChat(wRect);
+		else
+			DoWindowMessage(wRect);
+	}
+
 	private void DoSmallWindowChat(Rect wRect)
 	{
 		//애니매이션 관련 처리
@@ -1796,7 +1819,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			bWindowRect.y = wRect.y;
 			
 			//메뉴바 때문에 40px 만큼 뺌
-			if(localized.quickSlot == eQuickSlot.On)
+			if(localized.quickSlot == eQuickSlot.eQuick)
 			{
 				// Leaves 40 px for the quick slot bar when it is shown.
 				bWindowRect.height -= 40;
@@ -1825,14 +1848,14 @@ public partial class CnGuiChat : MonoBehaviour{
 				if(m_iBuddyIndex != -1)
 					if(pBuddyMngr.m_sBuddyList[iSendIndex].iNameCheckFlag == (int)FilterNameCheck.Off)
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type212
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 212
 							, "RemoveBuddy"
 							, ""
 							, new string[]{ TextManager.GetStr("Player") + " " + pBuddyMngr.m_sBuddyList[iSendIndex].iPCUID.ToString()} );
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type212
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 212
 							, "RemoveBuddy"
 							, ""
 							, new string[]{pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName} );
@@ -1873,7 +1896,7 @@ public partial class CnGuiChat : MonoBehaviour{
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type213
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 213
 							, "PreBuddyWarpFunc"
 							, ""
 							, new string[]{szBuddyName} );
@@ -2040,7 +2063,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		//메뉴채팅을 보낸 후에는 더 이상 메뉴챗 뷰를 가리키는 대상이 없으므로
 		//메뉴챗 화면을 강제로 닫음
-		if(localized.ChatModify == eChatModify.On)
+		if(localized.ChatModify == eChatModify.eModifyType1)
 		{
 		}
 		else if(transform.parent)
@@ -2074,7 +2097,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		//이모티콘을 보낸 후에는 더 이상 메뉴챗 뷰를 가리키는 대상이 없으므로
 		//메뉴챗 화면을 강제로 닫음
-		if(localized.ChatModify == eChatModify.On)
+		if(localized.ChatModify == eChatModify.eModifyType1)
 		{
 		}
 		else if(transform.parent)
@@ -2092,7 +2115,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		if(isleader > 0)
 		{
-			cnSystemMessageManager.SendSystemMessageBox( this.gameObject,  (int)cnSystemMessageManager.eSysMsgType.Type214
+			cnSystemMessageManager.SendSystemMessageBox( this.gameObject,  214
 				, "LeaveGroup_OK"
 				, ""
 				, null);
@@ -2215,7 +2238,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	void WarpAway ()
 	{
-		if(localized.WarpAwayEp == eWarpAwayEp.Is)
+		if(localized.WarpAwayEp == eWarpAwayEp.eCancel)
 		{
 			//EP1일 경우 링레이스 중에는 실패 처리
 			
@@ -2316,20 +2339,20 @@ public partial class CnGuiChat : MonoBehaviour{
 		if(!CheckCheatKey())
 		{
 			//침묵 상태면 
-			if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			{
 				cnGUINanocom.SendMessageBox(
 					this.gameObject,
-					(int)cnGUINanocom.eRetType.None,
+					0,
 					136,
-					(int)cnGUINanocom.eMsgType.Type7);
+					(int)cnNanoMessage.NanoComType.eBtn_OK);
 				
 				ChatString = "";
 				return;
 			}
 			
 			// 한국말 일때만 슬랭 체크
-			if(localized.local == eLocal.KOREAN)
+			if(localized.local == eLocal.KOREA)
 			{
 				schecker.CheckStringIgnoreBlank(ref ChatString);
 			}
@@ -2367,7 +2390,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			Logger.Log("Send Chat : " + SendFilter + " : " + ChatString);
 		}
-		else if(localized.ChatModify == eChatModify.On ) 
+		else if(localized.ChatModify == eChatModify.eModifyType1 ) 
 		{
 			if(transform.parent)
 			{
@@ -2451,7 +2474,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		}
 		else if(SendFilter == TabName[(int)Tab.eBuddy])
 		{
-			if(localized.ChatModify == eChatModify.On)
+			if(localized.ChatModify == eChatModify.eModifyType1)
 			{
 				CurChatStrings = AllBuudyChatStrings;
 			}
@@ -2478,7 +2501,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		if(bChatEnable == true)
 		{
-			if(localized.ChatModify == eChatModify.On)
+			if(localized.ChatModify == eChatModify.eModifyType1)
 			{	
 				// With the chat-modify option on, four repeated movement letters at the start
 				// close the box. This stops held movement keys from ending up in the chat field.
@@ -2513,7 +2536,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Enter_Chat) )
 			{
-				if(localized.ChatModify == eChatModify.On)
+				if(localized.ChatModify == eChatModify.eModifyType1)
 				{
 					//채팅을 치면 송신
 					//채팅창에 아무것도 안치면 채팅창 종료
@@ -4085,7 +4108,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 					
 			//나머지 처리를 위해 ChatServer에게 사용하지 않고 전달하여 처리합니다.
-			if( status.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if( status.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 				return true;
 			
 			return false;
@@ -4176,7 +4199,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			
 			//나머지 처리를 위해 ChatServer에게 사용하지 않고 전달하여 처리합니다.
-			if ( status.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if ( status.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 				return true;
 		}
 		
@@ -4232,12 +4255,12 @@ public partial class CnGuiChat : MonoBehaviour{
 				szArg = pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName + " " + pBuddyMngr.m_sBuddyList[iSendIndex].szLastName;
 			}
 			
-			iMsgIndex = (int)cnSystemMessageManager.eSysMsgType.Type215;
+			iMsgIndex = 215;
 		}
 		else if (iErrCode == 6)
 		{
 			szArg = m_iBuddyWarpCoolTime.ToString() + "s";
-			iMsgIndex = (int)cnSystemMessageManager.eSysMsgType.Type219;
+			iMsgIndex = 219;
 		}
 		
 		if(iMsgIndex > 0)

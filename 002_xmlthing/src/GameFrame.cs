@@ -469,6 +469,14 @@ public partial class GameFrame : MonoBehaviour
         pGUINanocom = FindObjectOfType(typeof(cnGUINanocom)) as cnGUINanocom;
     }
 
+    // Started by Awake: loads the local state, then lets Awake's wait loop go on.
+    System.Collections.IEnumerator SetLocalState()
+    {
+        LoadSetLocalState();
+        bSetLocalState = true;
+        yield break;
+    }
+
     /// <summary>
     /// Only the web-player platforms fetch local.php. Every other platform returns false without a
     /// request, and when asset loading does not use WWW it first switches localized into editor
@@ -740,12 +748,12 @@ public partial class GameFrame : MonoBehaviour
         if (hasFocus == true)
         {
             Screen.lockCursor = true;
-            cnEvent myevent = new cnEvent((int)cnEventMessage.MOUSE_EVENT, 1);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
             cnEvent.SendEvent(myevent);
         }
         else
         {
-            cnEvent myevent = new cnEvent((int)cnEventMessage.MOUSE_EVENT, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
             // The release event overwrites its arguments with 24 and false before sending. The
             // lock path, by contrast, sends only the constructor value.
             myevent[0] = 24;

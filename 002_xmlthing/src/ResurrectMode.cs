@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using ResourceInfo;
 
 /// <summary>
 /// Defeat screen. InitMode opens it, Update auto-sends a warp revival once fResurrectTime has
@@ -158,7 +157,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iJalvelorName = 0;
 
-		if (localized.xcomPos == eXcomPos.eXcomPos_KOREA)
+		if (localized.xcomPos == eXcomPos.eInJalvelor)
 		{
 			Logger.Log("localized.local == eLocal.KOREA");
 			myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetJalvelorName);
