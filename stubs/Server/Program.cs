@@ -68,7 +68,18 @@ public class Server
 			Drop(c);
 			return;
 		}
-		c.Update();
+		try
+		{
+			c.Update();
+		}
+		catch (Exception e)
+		{
+			// a broken stream: csSocket reports it to the game's message box, which is not here
+			Console.WriteLine("server: connection lost: " + e.Message);
+			csSocketManager.bConnetOut = false;
+			Drop(c);
+			return;
+		}
 		csSocketData p;
 		while ((p = csSocketManager.GetPacket()) != null)
 		{
@@ -87,8 +98,9 @@ public class Server
 			}
 			catch (Exception e)
 			{
-				// a request too short for its struct, or from a session in the wrong state
+				// a request too short for its struct, or a reply to a connection that is gone
 				Console.WriteLine("server: " + PacketNames.Of(type) + " not served: " + e.Message);
+				csSocketManager.bConnetOut = false;
 			}
 		}
 	}
