@@ -1,11 +1,9 @@
 using UnityEngine;
 
-// The built copy of sEmailNode is the one in cnEmailSystemManager.cs; this one stays out of the build.
-#if false
 /// <summary>
 /// Data for one mail entry: mode, linked mission, name and contents.
 /// </summary>
-public class sEmailNode__dup 
+public class sEmailNode 
 {
 	public int	iMode;
 
@@ -14,4 +12,3 @@ public class sEmailNode__dup
 	public string strName;
 	public string strContents;
 }
-#endif
