@@ -147,8 +147,8 @@ public class CacuPopup : BagicPopup
 			// which may be 0, and then closes.
 			if(GUI.Button(rectCacuEnter, TextManager.GetStr("ADD TO TRADE")))
 			{
-				cnEvent NormalEvent = new cnEvent(2, (int)cnEvent.eMessageType.CG_Characher_InfoStatus,
-				                                  (int)cnEvent.cg_cha_act.CG_Char_Act_AddTaros);
+				cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT,
+				                                  (int)cnTrade.FuncType.SetTaros);
 				Logger.Log("iCacuNums " + iCacuNums );
 				cnEvent.SendEvent(NormalEvent, iCacuNums);
 				PopupControll.HidePopup(this);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using LevelCompleteLib;
 
 public partial class EquipPopup : BagicPopup
 {

@@ -329,7 +329,7 @@ public class GlobalManager : MonoBehaviour {
 		GameFrame gameFrame = (GameFrame)GameManagers[(int)cnEvent.ManagerType.MainFrame].GetComponent(typeof(GameFrame));
 		if(gameFrame)
 		{
-			GameObject ob = gameFrame.GetGameObject( GameFrame.LOGIN );
+			GameObject ob = gameFrame.GetGameObject( (int)eGameMode.Login );
 			if(ob)
 			{
 				CnLoginMode cnLogin = (CnLoginMode)ob.GetComponent(typeof(CnLoginMode));
@@ -349,7 +349,7 @@ public class GlobalManager : MonoBehaviour {
 		GameFrame gameFrame = (GameFrame)GameManagers[ (int)cnEvent.ManagerType.MainFrame].GetComponent(typeof(GameFrame));
 		if(gameFrame)
 		{
-			GameObject ob = gameFrame.GetGameObject( GameFrame.LOGIN );
+			GameObject ob = gameFrame.GetGameObject( (int)eGameMode.Login );
 			if(ob)
 			{
 				CnLoginMode cnLogin = (CnLoginMode)ob.GetComponent(typeof(CnLoginMode));
@@ -369,7 +369,7 @@ public class GlobalManager : MonoBehaviour {
 		GameFrame gameFrame = (GameFrame)GameManagers[(int)cnEvent.ManagerType.MainFrame].GetComponent(typeof(GameFrame));
 		if(gameFrame)
 		{
-			GameObject ob = gameFrame.GetGameObject( GameFrame.LOGIN );
+			GameObject ob = gameFrame.GetGameObject( (int)eGameMode.Login );
 			if(ob)
 			{
 				CnLoginMode cnLogin = (CnLoginMode)ob.GetComponent(typeof(CnLoginMode));
@@ -388,7 +388,7 @@ public class GlobalManager : MonoBehaviour {
 		GameFrame gameFrame = (GameFrame)GameManagers[ (int)cnEvent.ManagerType.MainFrame ].GetComponent(typeof(GameFrame));
 		if(gameFrame)
 		{
-			GameObject ob = gameFrame.GetGameObject( GameFrame.LOGIN );
+			GameObject ob = gameFrame.GetGameObject( (int)eGameMode.Login );
 			if(ob)
 			{
 				CnLoginMode cnLogin = (CnLoginMode)ob.GetComponent(typeof(CnLoginMode));

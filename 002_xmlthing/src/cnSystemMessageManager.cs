@@ -47,7 +47,7 @@ public class cnSystemMessageManager : MonoBehaviour
 		cnEvent cnEvent = new cnEvent( 10, 0 );
 		// Failure types are folded into plain Ok or OkCancel before queueing; the range check
 		// relies on the failure members being consecutive in the enum.
-		if ( iButtontype >= cnSystemMessageElement.Type.eMsg_Fail_0 && iButtontype <= cnSystemMessageElement.Type.eMsg_Fail_OkCancel )
+		if ( iButtontype >= cnSystemMessageElement.Type.eMsg_FaileOk && iButtontype <= cnSystemMessageElement.Type.eMsg_FaileOkCancel )
 		{
 			if ( iButtontype == cnSystemMessageElement.Type.eMsg_FaileOk )
 			{
@@ -80,7 +80,7 @@ public class cnSystemMessageManager : MonoBehaviour
 		cnEvent[1] = outstring;
 		cnEvent[2] = funcName1;
 		cnEvent[3] = funcName2;
-		cnEvent[4] = (int)cnSystemMessageElement.Type.eMsg_CombineOkCancel;
+		cnEvent[4] = (int)cnSystemMessageElement.Type.eMsg_Custom;
 		cnEvent[5] = pMode;
 		cnEvent[6] = 0;
 		cnEvent[7] = button1String;
@@ -95,7 +95,7 @@ public class cnSystemMessageManager : MonoBehaviour
 	{
 		Logger.Log( "SendSystemMessageBox " );
 		cnEvent cnEvent = new cnEvent( 10, 0 );
-		if ( iButtontype >= cnSystemMessageElement.Type.eMsg_Fail_0 && iButtontype <= cnSystemMessageElement.Type.eMsg_Fail_OkCancel )
+		if ( iButtontype >= cnSystemMessageElement.Type.eMsg_FaileOk && iButtontype <= cnSystemMessageElement.Type.eMsg_FaileOkCancel )
 		{
 			if ( iButtontype == cnSystemMessageElement.Type.eMsg_FaileOk )
 			{
@@ -674,7 +674,7 @@ public class cnSystemMessageManager : MonoBehaviour
 
 	private static cnSystemMessageManager ms_SystemMessageManager;
 
-	public static string OwnName;
+	public static string OwnName = "SystemMessageManager";
 
 	private string strAdminMessage;
 
