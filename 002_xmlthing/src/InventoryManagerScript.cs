@@ -2646,6 +2646,12 @@ public partial class InventoryManagerScript : MonoBehaviour
         }
         if (target == null)
             return;
+        // Bank slots say so by their drop type; their empty places carry no slot type.
+        if (eDropType == sItemType.eItemType_Bank)
+        {
+            PutItemInBankSlot(dragged, target.SlotID, rect);
+            return;
+        }
 
         switch ((eSlotType)target.iSlotType)
         {

@@ -98,15 +98,13 @@ public partial class Panel_BankScript : MonoBehaviour {
 				{
 					// Each slot is looked up by a linear search for a bank-type entry with SlotID
 					// equal to ctr. A null result means the slot is drawn as empty.
-					InventoryManagerScript.PlayerInventoryItem bankItem = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem PII) { return PII.iSlotType == (int)InventoryManagerScript.sItemType.eItemType_Bank && PII.SlotID == ctr; });
+					InventoryManagerScript.PlayerInventoryItem bankItem = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem PII) { return PII.iSlotType == (int)eSlotType.eSlotType_Bank && PII.SlotID == ctr; });
 
 					if (bankItem != null)
 					{
 						GUIStyle g = mInventoryManagerScript.FFGuiSkin.button;
 
-						if (bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Usable ||
-							bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Equipment ||
-							bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Wing ||
+						if (bankItem.ItemType < InventoryManagerScript.sItemType.eItemType_General ||
 							bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 						{
 							if (mInventoryManagerScript.EnableEquip((int)bankItem.ItemType, bankItem.iID, bankItem.iOpt, bankItem.serialNumber) == false)
@@ -160,7 +158,7 @@ public partial class Panel_BankScript : MonoBehaviour {
 							GUI.color = prev;
 
 							mInventoryManagerScript.DragButton(new Rect(X * 67, Y * 67, 66, 66), new GUIContent(bankItem.icon), g, bankItem, true, useremain, InventoryManagerScript.sItemType.eItemType_Bank);
-							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_Earring)
+							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
 							{
 								short nkey = 0;
 								// The upper 16 bits of iOpt hold the combine key, and a nonzero
@@ -201,7 +199,7 @@ public partial class Panel_BankScript : MonoBehaviour {
 						{
 							mInventoryManagerScript.DragButton(new Rect(X * 67, Y * 67, 66, 66), new GUIContent(bankItem.icon), g, bankItem, true, useremain, InventoryManagerScript.sItemType.eItemType_Bank);
 
-							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_Earring)
+							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
 							{
 								short nkey = 0;
 								nkey = (short)(bankItem.iOpt >> 16 & 0xFFFF);

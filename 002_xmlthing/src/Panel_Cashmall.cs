@@ -229,7 +229,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 			// Only item types up to eItemType_Boardgame, and vehicles, are checked with
 			// EnableEquip. A failed check gets the red frame. Otherwise the frame is gold for
 			// premium-member items, silver for cash items, and FFSlot by default.
-			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Boardgame || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
+			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 				&& !this.mInventoryManagerScript.EnableEquip((int)pItem.ItemType, pItem.iID, pItem.iOpt, pItem.serialNumber))
 			{
 				GUI.Button(this.rectItemBox, cnItemDisplayInfo.Icon, style);
@@ -256,7 +256,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 		}
 		else
 		{
-			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Boardgame || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
+			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 				&& !this.mInventoryManagerScript.EnableEquip((int)pItem.ItemType, pItem.iID, pItem.iOpt, pItem.serialNumber))
 			{
 				GUI.Label(this.rectItemBox, string.Empty, this.redItemBox);

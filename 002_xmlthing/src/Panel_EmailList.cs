@@ -1041,7 +1041,7 @@ public class Panel_EmailList : MonoBehaviour
 
                             bool IsItemDisabled = false;
 
-							if( (int)ii.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Unknown || ii.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle )
+							if( (int)ii.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Back || ii.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle )
 							{
 								if( mInventoryManagerScript.EnableEquip((int)ii.ItemType,ii.iID,ii.iOpt,ii.serialNumber) == false )
 								{
@@ -1066,7 +1066,7 @@ public class Panel_EmailList : MonoBehaviour
                                 GUI.color = colorInBuf;//set the transparency
                                 mInventoryManagerScript.DragButton(new Rect(rectItemBox.x + (rectItemBox.width * i), rectItemBox.y, rectItemBox.width, rectItemBox.height), new GUIContent(ii.icon), slotstyle, ii,true,false,InventoryManagerScript.sItemType.eItemType_General );
                                  
-                                if ((int)ii.ItemType < (int)InventoryManagerScript.sItemType.eItemType_Equipment)
+                                if ((int)ii.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
                                 {
                                     // The high 16 bits of iOpt hold the combine slot value. The
                                     // low 16 bits hold the enchant level plus one, so a value of 3
@@ -1094,7 +1094,7 @@ public class Panel_EmailList : MonoBehaviour
                             else
                             {
                                 mInventoryManagerScript.DragButton(new Rect(rectItemBox.x + (rectItemBox.width * i), rectItemBox.y, rectItemBox.width, rectItemBox.height), new GUIContent(ii.icon), slotstyle, ii,true,true, InventoryManagerScript.sItemType.eItemType_General );
-                                if ((int)ii.ItemType < (int)InventoryManagerScript.sItemType.eItemType_Equipment)
+                                if ((int)ii.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
                                 {
                                     short iSlot = (short)((ii.iOpt >> 16) & 0xffff);
                                     if (localized.combine == eCombine.eUse && iSlot > 0)

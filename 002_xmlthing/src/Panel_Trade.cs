@@ -237,7 +237,7 @@ public partial class Panel_Trade : MonoBehaviour
 				// Equipment types up to Helmet and vehicles get the red box when the local player
 				// cannot equip them. Otherwise a premium item takes gold over a cash item's
 				// silver.
-				if ((((int)inventoryItem.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Helmet) ||
+				if ((((int)inventoryItem.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Back) ||
 					(inventoryItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)) &&
 					!mInventoryManagerScript.EnableEquip((int)inventoryItem.ItemType, inventoryItem.iID, inventoryItem.iOpt,inventoryItem.serialNumber))
 				{
@@ -362,7 +362,7 @@ public partial class Panel_Trade : MonoBehaviour
 			if (inventoryItem != null)
 			{
 				style = mInventoryManagerScript.FFSlot;
-				if ((((int)inventoryItem.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Helmet) ||
+				if ((((int)inventoryItem.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Back) ||
 						(inventoryItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)) &&
 						!mInventoryManagerScript.EnableEquip((int)inventoryItem.ItemType, inventoryItem.iID, inventoryItem.iOpt, inventoryItem.serialNumber))
 				{

@@ -61,7 +61,7 @@ public class cnCashmallMode : MonoBehaviour {
 	public void CloseDlg() {
 		if (bSend == false) {
 			
-			cnEvent Event = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+			cnEvent Event = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(Event);
 			inventoryTab.closeDialog -= CloseDlg;
 			
@@ -87,11 +87,11 @@ public class cnCashmallMode : MonoBehaviour {
 		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) ||
 		   ConfigurableInput.GetKeyDown(ConfigurableInput.Key.OpenGamble))
 		{
-			cnEvent Event1 = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.GetVisibleWindowCount);
+			cnEvent Event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 			cnEvent.SendEvent(Event1);
 			if (bSend == false && Event1.iReturn == 1 && cnSystemMessageManager.IsSysPopUp() == false) {
 				Event1.Clear();
-				Event1 = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+				Event1 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 				cnEvent.SendEvent(Event1);
 				if ((int)Event1[0] == 0) {
 					Exit();

@@ -453,7 +453,7 @@ public class cnGuiCombi : MonoBehaviour {
         InventoryManagerScript.PlayerInventoryItem item;
         // The look slot item is found by its slot type in the inventory list. Only the first match
         // is drawn, and null means the slot is empty.
-        item = mInventoryManagerScript.PlayerInventoryList.Find(( InventoryManagerScript.PlayerInventoryItem PII ) => { return PII.iSlotType == (int)InventoryManagerScript.sItemType.eItemType_CombiLook; } );
+        item = mInventoryManagerScript.PlayerInventoryList.Find(( InventoryManagerScript.PlayerInventoryItem PII ) => { return PII.iSlotType == (int)eSlotType.eSlotType_CombiLook; } );
         if (item != null)
         {
             GUIStyle f_SlotImage = mInventoryManagerScript.FFSlot;
@@ -463,7 +463,7 @@ public class cnGuiCombi : MonoBehaviour {
                 // below OneHandSword or is Vehicle; an unequippable weapon or armor keeps the
                 // plain frame here, because the style panel shows its own red box through
                 // bCombiItemCannotEquip.
-                if( ( item.ItemType >= InventoryManagerScript.sItemType.eItemType_WeaponType_OneHandSword && item.ItemType != InventoryManagerScript.sItemType.eItemType_Vehicle ) == false )
+                if( ( item.ItemType < InventoryManagerScript.sItemType.eItemType_General && item.ItemType != InventoryManagerScript.sItemType.eItemType_Vehicle ) == false )
                     f_SlotImage = mInventoryManagerScript.redItemBox;
             }
             else
@@ -531,26 +531,26 @@ public class cnGuiCombi : MonoBehaviour {
 
             // A placeholder item carrying the CombiLook slot type is passed so that a drop on the
             // empty slot can be routed to the look slot.
-            mInventoryManagerScript.DragButton(new Rect(45, 176, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)InventoryManagerScript.sItemType.eItemType_CombiLook, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General );
+            mInventoryManagerScript.DragButton(new Rect(45, 176, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)eSlotType.eSlotType_CombiLook, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General );
 
             Color GN = new Color(1.0f, 1.0f, 1.0f);
             GUI.backgroundColor = GN;
         }
         else
         {
-            mInventoryManagerScript.DragButton(new Rect(45, 176, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)InventoryManagerScript.sItemType.eItemType_CombiLook, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General);
+            mInventoryManagerScript.DragButton(new Rect(45, 176, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)eSlotType.eSlotType_CombiLook, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General);
         }
 
 
         // This does the same lookup for the stat slot, using the CombiStat slot type and the lower
         // slot position.
-        item = mInventoryManagerScript.PlayerInventoryList.Find((InventoryManagerScript.PlayerInventoryItem PII) => { return PII.iSlotType == (int)InventoryManagerScript.sItemType.eItemType_CombiStat; });
+        item = mInventoryManagerScript.PlayerInventoryList.Find((InventoryManagerScript.PlayerInventoryItem PII) => { return PII.iSlotType == (int)eSlotType.eSlotType_CombiStat; });
         if (item != null)
         {
             GUIStyle f_SlotImage = mInventoryManagerScript.FFSlot;
             if (!mInventoryManagerScript.EnableEquip((int)item.ItemType, item.iID, item.iOpt, item.serialNumber))
             {
-                if ((item.ItemType >= InventoryManagerScript.sItemType.eItemType_WeaponType_OneHandSword && item.ItemType != InventoryManagerScript.sItemType.eItemType_Vehicle) == false)
+                if ((item.ItemType < InventoryManagerScript.sItemType.eItemType_General && item.ItemType != InventoryManagerScript.sItemType.eItemType_Vehicle) == false)
                     f_SlotImage = mInventoryManagerScript.redItemBox;
             }
             else
@@ -609,14 +609,14 @@ public class cnGuiCombi : MonoBehaviour {
 
             // This placeholder carries the CombiStat slot type so that a drop lands in the stat
             // slot.
-            mInventoryManagerScript.DragButton(new Rect(44, 363, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)InventoryManagerScript.sItemType.eItemType_CombiStat, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General);
+            mInventoryManagerScript.DragButton(new Rect(44, 363, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)eSlotType.eSlotType_CombiStat, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General);
 
             Color GN = new Color(1.0f, 1.0f, 1.0f);
             GUI.backgroundColor = GN;
         }
         else
         {
-            mInventoryManagerScript.DragButton(new Rect(44, 363, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)InventoryManagerScript.sItemType.eItemType_CombiStat, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General);
+            mInventoryManagerScript.DragButton(new Rect(44, 363, 64, 64), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem((int)eSlotType.eSlotType_CombiStat, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand, false), false, true, InventoryManagerScript.sItemType.eItemType_General);
         }
 
         GUI.EndGroup();

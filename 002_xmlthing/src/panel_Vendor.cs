@@ -243,13 +243,13 @@ public partial class Panel_Vendor : MonoBehaviour {
 	{
 		if(iTabMode == (int)eVendorTab.eWepTab)
 		{
-			if(iItemType == (int)InventoryManagerScript.sItemType.eItemType_Weapon)
+			if(iItemType == (int)InventoryManagerScript.sItemType.eItemType_Hand)
 				return true;
 		}else if(iTabMode == (int)eVendorTab.eCloTab)
 		{
 			// Every type strictly between weapon and general counts for this tab; any tab other
 			// than weapon or clothing accepts every type.
-			if(iItemType > (int)InventoryManagerScript.sItemType.eItemType_Weapon &&
+			if(iItemType > (int)InventoryManagerScript.sItemType.eItemType_Hand &&
 				iItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
 				return true;
 		}
@@ -288,7 +288,7 @@ public partial class Panel_Vendor : MonoBehaviour {
 			bool bEquipable = true;
 			// Only types up to accessory, and vehicles, are checked for equipability; all other
 			// types count as equipable.
-			if(pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Accessory ||
+			if(pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back ||
 				pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 			{
 				bEquipable = mInventoryManagerScript.EnableEquip((int)(pItem.ItemType),pItem.iID,pItem.iOpt,pItem.serialNumber);
@@ -324,7 +324,7 @@ public partial class Panel_Vendor : MonoBehaviour {
 		}else
 		{
 			bool bEquipable = true;
-			if(pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Accessory ||
+			if(pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back ||
 				pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 			{
 				bEquipable = mInventoryManagerScript.EnableEquip((int)(pItem.ItemType),pItem.iID,pItem.iOpt,pItem.serialNumber);
