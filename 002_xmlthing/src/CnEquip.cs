@@ -62,14 +62,14 @@ class CnEquip : MonoBehaviour
 
     void Exit()
     {
-        cnEvent myevent = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.OpenInven);
-        cnEvent.SendEvent(myevent, (int)TutorialManager.eTutorialSequence.OpenInven);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(myevent, (int)GUIMode.eGui_Exit);
 
         Send(false);
         Screen.lockCursor = bOldLockCursor;
 
         //플레이어의 조작을 풂.
-        myevent = new cnEvent((int)MainProcess.FuncType.ControlEnable, (int)MainProcess.eCtrl.Move);
+        myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(myevent);
 
 
@@ -92,11 +92,11 @@ class CnEquip : MonoBehaviour
 
         if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
-            cnEvent Exitevent = new cnEvent((int)HUD_Manager_Script.FuncType.CheckHUDState, (int)HUD_Manager_Script.eHUDState.MenuWindow);
+            cnEvent Exitevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(Exitevent);
             if (!bSend && Exitevent.iReturn == 1 && !cnSystemMessageManager.IsSysPopUp())
             {
-                Exitevent = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+                Exitevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
                 cnEvent.SendEvent(Exitevent);
 
                 int bDead = (int)Exitevent[0];
@@ -112,7 +112,7 @@ class CnEquip : MonoBehaviour
             if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowItemInven) && inventoryTab.ActiveInventoryTab == 0)
                || (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowNanoInven) && inventoryTab.ActiveInventoryTab == 1))
                 {
-                    cnEvent evtCheckDead = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+                    cnEvent evtCheckDead = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 
                     cnEvent.SendEvent(evtCheckDead);
 
@@ -178,7 +178,7 @@ class CnEquip : MonoBehaviour
 		// unhooked before the death check, so a dead player cannot close the screen a second time.
 		if( !bSend )
 		{
-			cnEvent Exitevent = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+			cnEvent Exitevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(Exitevent);
 
             inventoryTab.closeDialog -= CloseDlg;
@@ -214,7 +214,7 @@ class CnEquip : MonoBehaviour
                 case csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC:
                     {
                         sP_FE2CL_PC_ITEM_MOVE_SUCC Data = sData.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);
-                        cnEvent tempEvent = new cnEvent((int)FuncType.ItemMove);
+                        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.ReceiveItemMove);
                         cnEvent.SendEvent(tempEvent, new object[] { (int)Data.eFrom, Data.iFromSlotNum, (int)Data.eTo, Data.iToSlotNum });
 
                         cnAvatarAnimation charaAni = (cnAvatarAnimation)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarAnimation));
@@ -297,7 +297,7 @@ class CnEquip : MonoBehaviour
 
 						Send(false);
 
-						cnEvent cn = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent cn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						cn[0] = sData;
 						cnEvent.SendEvent(cn);
 
@@ -308,7 +308,7 @@ class CnEquip : MonoBehaviour
 				// The tune fail reply does not clear bSend.
 				case csDefines.P_FE2CL_REP_NANO_TUNE_FAIL:
 					{
-						cnEvent cn = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent cn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						cn[0] = sData;
 						cnEvent.SendEvent(cn);
 
@@ -336,7 +336,7 @@ class CnEquip : MonoBehaviour
 						Send(false);
 						myEvent.iReturn = 1;
 
-                        cnEvent TutoMSG = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.UseConditionItem);
+                        cnEvent TutoMSG = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                         cnEvent.SendEvent(TutoMSG);
 
 						break;
@@ -352,7 +352,7 @@ class CnEquip : MonoBehaviour
 					{
 						sP_FE2CL_REP_NANO_EQUIP_SUCC Data = sData.GetStructT<sP_FE2CL_REP_NANO_EQUIP_SUCC>(0);
 						
-						cnEvent callEvent = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						callEvent[0] = sData;
 						cnEvent.SendEvent(callEvent);
 
@@ -376,7 +376,7 @@ class CnEquip : MonoBehaviour
 						
 						Send(false);					
 
-						cnEvent callEvent = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						callEvent[0] = sData;
 						cnEvent.SendEvent(callEvent);
                         break;
@@ -388,12 +388,12 @@ class CnEquip : MonoBehaviour
 						Send(false);
 						Exit();                       
 
-                        cnEvent mycn = new cnEvent((int)GameGUIManager.FuncType.GetGameMenu);
-                        mycn[0] = (int)GameGUIManager.GameMenu.Bazaar;
+                        cnEvent mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                        mycn[0] = (int)eGameMode.UserStore;
                         cnEvent.SendEvent(mycn);
 
-                        mycn = new cnEvent((int)MainProcess.FuncType.ControlDisable, MainProcess.eCtrl.All);
-                        cnEvent.SendEvent(mycn);
+                        mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.InitMode);
+                        cnEvent.SendEvent(mycn, (int)cnStore.eStoreMode.eMyStore, null);
 
 						cnFirstUseSysManager.CheckCondition(30);
 						break;
@@ -416,7 +416,7 @@ class CnEquip : MonoBehaviour
                         // The ItemMove event with -1/0/-1/0 arguments is used only to refresh the
                         // panels. ReceiveItemMove sees from == to and returns without sending
                         // anything.
-                        cnEvent callEvent = new cnEvent((int)FuncType.ItemMove);
+                        cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.ReceiveItemMove);
                         cnEvent.SendEvent(callEvent, new object[] { (int)-1, 0, (int)-1, 0 });
 
                         Send(false);
@@ -446,7 +446,7 @@ class CnEquip : MonoBehaviour
         if ((move.eFrom == move.eTo) && (move.iFromSlotNum == move.iToSlotNum))
             return;
 
-		cnEvent cMyEvent = new cnEvent((int)Inventory.FuncType.GetSlot, 0);		
+		cnEvent cMyEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);		
 		cnEvent.SendEvent(cMyEvent, (int)move.eFrom, 0, move.iFromSlotNum);
 
 		OCSlotEntity slotEntity = (OCSlotEntity)cMyEvent[0];
@@ -504,26 +504,26 @@ class CnEquip : MonoBehaviour
         sSerialNumber iserial = new sSerialNumber(iEntityItem.iSerial);
         switch (iEntityItem.iItemType)
         {
-            case (int)InventoryManagerScript.sItemType.eItemType_FootStep:
-                iTableID = (int)ItemTableScript.StepID.STEP_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_Foot:
+                iTableID = (int)TableContainer.TableObject.ShoesItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Earring:
-                iTableID = (int)ItemTableScript.StepID.EARRING_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_Head:
+                iTableID = (int)TableContainer.TableObject.HatItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Glove:
-                iTableID = (int)ItemTableScript.StepID.GLOVE_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_Hand:
+                iTableID = (int)TableContainer.TableObject.WeaponItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Chest:
-                iTableID = (int)ItemTableScript.StepID.UPPER_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_UpperBody:
+                iTableID = (int)TableContainer.TableObject.ShirtsItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Right:
-                iTableID = (int)ItemTableScript.StepID.RIGHT_EAR;
+            case (int)InventoryManagerScript.sItemType.eItemType_Back:
+                iTableID = (int)TableContainer.TableObject.BackItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Pant:
-                iTableID = (int)ItemTableScript.StepID.LOWER_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_LowerBody:
+                iTableID = (int)TableContainer.TableObject.PantsItemTable;
                 break;
             case (int)InventoryManagerScript.sItemType.eItemType_Face:
-                iTableID = (int)ItemTableScript.StepID.FACE_ID;
+                iTableID = (int)TableContainer.TableObject.GlassItemTable;
                 break;
         }
 
@@ -534,12 +534,12 @@ class CnEquip : MonoBehaviour
         int iMixid = ((iitem.iItemOpt >> 16) & 0x0000ffff);
         if (localized.combine == eCombine.eUse && iMixid > 0)
         {
-            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            callEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(callEvent, iTableID, 0, entity.Item.iItemTableID);
 
             ItemElement stepele = (ItemElement)callEvent[0];
 
-            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            callEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(callEvent, iTableID, 0, iMixid);
 
             ItemElement mixele = (ItemElement)callEvent[0];
@@ -556,7 +556,7 @@ class CnEquip : MonoBehaviour
             {
                 if (stepele.m_iMinReqLev > bagicstatus.iLevel)
                     iEquipType = 1;
-                if (mixele.m_iReqSex != (int)eSex.Both && mixele.m_iReqSex != status.iGender)
+                if (mixele.m_iReqSex != (int)eGender.NONE && mixele.m_iReqSex != status.iGender)
                     iEquipType = 2;
                 if (mixele.m_iMentor != 0 && mixele.m_iMentor != ownstatus.iGuide)
                     iEquipType = 3;
@@ -566,7 +566,7 @@ class CnEquip : MonoBehaviour
         }
         else
         {
-            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            callEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(callEvent, iTableID, 0, entity.Item.iItemTableID);	// Payload
 
             ItemElement fitemEle = (ItemElement)callEvent[0];
@@ -579,7 +579,7 @@ class CnEquip : MonoBehaviour
             {
                 if (fitemEle.m_iMinReqLev > bagicstatus.iLevel)
                     iEquipType = 1;
-                if (fitemEle.m_iReqSex != (int)eSex.Both && fitemEle.m_iReqSex != status.iGender)
+                if (fitemEle.m_iReqSex != (int)eGender.NONE && fitemEle.m_iReqSex != status.iGender)
                     iEquipType = 2;
                 if (fitemEle.m_iMentor != 0 && fitemEle.m_iMentor != ownstatus.iGuide)
                     iEquipType = 3;
@@ -602,13 +602,13 @@ class CnEquip : MonoBehaviour
 				
 				// Add conditional to keep left/right footstep depths from clashing
 
-				if (EquipPos == (int)ItemTableScript.StepID.RIGHT_EAR && entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_FootStep)
+				if (EquipPos == (int)csDefines.EQUIP_SLOT_VEHICLE && entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle)
 				{
-					move.iToSlotNum = (int)ItemTableScript.StepID.RIGHT_EAR;
+					move.iToSlotNum = (int)csDefines.EQUIP_SLOT_VEHICLE;
 				}
-				else if (entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Right)
+				else if (entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle)
 				{
-					move.iToSlotNum = (int)ItemTableScript.StepID.RIGHT_FOOT;
+					move.iToSlotNum = (int)csDefines.EQUIP_SLOT_VEHICLE;
 				}
 				else
 				{
@@ -634,7 +634,7 @@ class CnEquip : MonoBehaviour
 				case 2:
 					// The message depends on the player's own gender: 133 is shown when the player
 					// is male, 134 otherwise.
-					if (status.iGender == (int)eSex.Male)
+					if (status.iGender == (int)eGender.MALE)
 	                    msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 133);
 					else
 	                    msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 134);
@@ -660,7 +660,7 @@ class CnEquip : MonoBehaviour
     /// </summary>
     public void SetEquipMode(cnEvent recEvent)
     {
-        cnEvent mycn = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+        cnEvent mycn = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(mycn);
 
         Transform player = (Transform)mycn[0];
@@ -682,8 +682,8 @@ class CnEquip : MonoBehaviour
         switch ((eInvenMode)recEvent[0])
         {
 			case eInvenMode.eInvenMode_Item:
-				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
-				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoCulture);
+				mycn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+				cnEvent.SendEvent(mycn, (int)GUIMode.eGui_Equip);
 
 				//카메라를 셋팅하며 켜질 GUI를 지정.
 				inventoryTab.closeDialog += CloseDlg;
@@ -694,8 +694,8 @@ class CnEquip : MonoBehaviour
 				equipmentTab.ShowWindow();
 				break;
 			case eInvenMode.eInvenMode_NanoBook:
-				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
-				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoCulture);
+				mycn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+				cnEvent.SendEvent(mycn, (int)GUIMode.eGui_Equip);
 
 				//카메라를 셋팅하며 켜질 GUI를 지정.
 				inventoryTab.closeDialog += CloseDlg;
@@ -708,10 +708,10 @@ class CnEquip : MonoBehaviour
 			case eInvenMode.eInvenMode_NanoManager:
 				break;
 			case eInvenMode.eInvenMode_NanoTuner:
-				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
+				mycn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 				// Unlike the other modes, the tuner camera is given a target Transform that must
 				// be in recEvent[1].
-				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoTuner, (Transform)recEvent[1]);
+				cnEvent.SendEvent(mycn, (int)GUIMode.eGui_NanoMachine, (Transform)recEvent[1]);
 
 				//카메라를 셋팅하며 켜질 GUI를 지정.
 				inventoryTab.closeDialog += CloseDlg;
@@ -731,7 +731,7 @@ class CnEquip : MonoBehaviour
 	{
 		Logger.Log("CnEquip.UseItem called.");
 
-		cnEvent cMyEvent = new cnEvent((int)Inventory.FuncType.GetSlot, 0);
+		cnEvent cMyEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		
 		// Slot type 1 is the inventory. The slot number is in recEvent[0], and recEvent[1] and [2]
 		// carry the companion flag and the companion slot.
@@ -761,9 +761,9 @@ class CnEquip : MonoBehaviour
         {
             int iUseNano = (int)recEvent[1];
 
-			cnEvent ItemChk = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+			cnEvent ItemChk = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 
-			cnEvent.SendEvent(ItemChk, (int)InventoryManagerScript.sItemType.eItemType_General, 0, (int)slotEntity.Item.iItemTableID);
+			cnEvent.SendEvent(ItemChk, (int)TableContainer.TableObject.GeneralItemTable, 0, (int)slotEntity.Item.iItemTableID);
 
             GeneralItemElement element = (GeneralItemElement)ItemChk[0];
 
@@ -791,7 +791,7 @@ class CnEquip : MonoBehaviour
 				{
 					Logger.Log("Element is not null and is a store type.");
 
-					cnEvent callEvent = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+					cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 					cnEvent.SendEvent(callEvent);
 
 					// Storage (shop) items need a map building entry for the current map, no
@@ -892,16 +892,16 @@ class CnEquip : MonoBehaviour
 					Data.iSlotNum = (int)recEvent[0];
 					if(iUseNano > 0) {
 						int slotnum = (int)recEvent[2];
-						ItemChk = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+						ItemChk = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 						// slotnum indexes iNanoSlot with no range check and must be 0 to 2, the
 						// three slots searched after creation.
-						cnEvent.SendEvent(ItemChk, (int)GameTableManager.ElementTable.Nano, 0, ownstatus.iNanoSlot[slotnum]);
+						cnEvent.SendEvent(ItemChk, (int)TableContainer.TableObject.NanoTable, 0, ownstatus.iNanoSlot[slotnum]);
 						NanoElement element2 = (NanoElement)ItemChk[0];
 						// A stim pack works on a companion only when its attribute equals the
 						// companion's style + 1. For example, style 2 needs m_iStimPackAttri 3.
 						if (element != null && element2 != null && element.m_iStimPackAttri != (element2.m_iStyle+1))
 						{
-		                    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.NANO_ATTRI_DOESNT_MATCH);
+		                    cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, this.gameObject, "", "", "This stim pack does not suit the type of that nano.");
 							return;
 						}
 						Data.iNanoSlot = (short)slotnum;
@@ -913,17 +913,17 @@ class CnEquip : MonoBehaviour
 							{
 								if( GameCondition.IsItemCoolTime(element.m_iLinkSkill) == true )
 								{
-									ItemChk = new cnEvent((int)GameTableManager.FuncType.GetTable);
-									cnEvent.SendEvent(ItemChk, GameTableManager.ElementTable.Message);
+									ItemChk = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+									cnEvent.SendEvent(ItemChk, TableContainer.TableObject.MessageTable);
 									MessageTableScript messageTable = (MessageTableScript)ItemChk[0];
 
-									CnGuiChat.AddEventString(4, messageTable.GetAt(0, CnGuiChat.MSG_ITEM_COOLTIME).m_szString);
+									CnGuiChat.AddEventString(4, ((MessageElement)messageTable.GetAt(0, 239)).m_szString);
 									return;
 								}
 							}
 							else if(element.m_iItemType == (int)eGeneralItem.RANDOM_WARP)
 							{
-								cnEvent mycn = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+								cnEvent mycn = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 								cnEvent.SendEvent(mycn);
 
 								Transform player = (Transform)mycn[0];
@@ -936,12 +936,9 @@ class CnEquip : MonoBehaviour
 								// screen has exited.
 								if (!GameCondition.IsEventCondition(eCondition.eC_Combat) && move.MoveTYPE != cnAvatarStatus.MoveType.BroomStick)
 								{
-									ItemChk = new cnEvent((int)GameCondition.FuncType.IsEventCondition, (int)eCondition.eC_TaskWarPVP);
-									cnEvent.SendEvent(ItemChk);
-
-									if( (bool)ItemChk[0] == true )
+									if( GameCondition.IsEventCondition(eCondition.eC_TaskWarPVP) == true )
 									{
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.SYS_IMPOSSIBLE_IN_TASKWAR);
+										cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, this.gameObject, "", "", "This cannot be used during a task war.");
 										return;
 									}
 
@@ -951,17 +948,17 @@ class CnEquip : MonoBehaviour
 									cnOwnAvatarStatus ownstatus = (cnOwnAvatarStatus)player.GetComponent(typeof(cnOwnAvatarStatus));
 									if( ownstatus.bInsMap == true )	// TIMING WARNING
 									{
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.RANDOM_WARP_USE_FAIL);
+										cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, this.gameObject, "", "", "A random warp cannot be used here.");
 										return;
 									}
 
 									Exit();
 
-									ItemChk = new cnEvent((int)GameCondition.FuncType.AddCondition, (int)eCondition.eC_Teleport);
-									cnEvent.SendEvent(ItemChk);
+									GameCondition.SetGameCondition(eCondition.eC_Teleport, true);
 
-									ItemChk = new cnEvent((int)RenderManager.FuncType.StartTeleport, (int)0, (bool)true, (eItemLocation)eItemLocation.eIL_Inven, (int)recEvent[0]);
-									cnEvent.SendEvent(ItemChk);
+									// The server moves the player when the warp item is used.
+									Data.iNanoSlot = 0;
+									cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_USE)), (uint)csDefines.P_CL2FE_REQ_ITEM_USE, Data);
 								}
 								return;
 							}
@@ -1056,12 +1053,12 @@ class CnEquip : MonoBehaviour
 
     void ClickHelp()
     {
-        cnEvent cMyEvent = new cnEvent((int)TutorialManager.FuncType.ShowTutorialSequenceHelp);
+        cnEvent cMyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
 
         if (iInvenMode == (int)eInvenMode.eInvenMode_Item)
-            cnEvent.SendEvent(cMyEvent, (int)TutorialManager.ePCstuffScript.ITEM);
+            cnEvent.SendEvent(cMyEvent, 0);
         else
-            cnEvent.SendEvent(cMyEvent, (int)TutorialManager.ePCstuffScript.NANO);
+            cnEvent.SendEvent(cMyEvent, 0);
     }
 
     #region NanoTuneAimation
@@ -1086,7 +1083,7 @@ class CnEquip : MonoBehaviour
         NanoAnimation ani = (NanoAnimation)TuningNano.GetComponent(typeof(NanoAnimation));
         NanoMoveControllerClone move = (NanoMoveControllerClone)TuningNano.GetComponent(typeof(NanoMoveControllerClone));
 
-        NanoTableScript nTable = (NanoTableScript)TableContainer.GetTable((int)GameTableManager.ElementTable.Nano);
+        NanoTableScript nTable = (NanoTableScript)TableContainer.GetTable((int)TableContainer.TableObject.NanoTable);
 
         // The tuned skill ID is matched against the companion's three tune entries and picks start
         // animation 1 to 3. If none match, iStartSkillAni keeps its previous value.
