@@ -142,7 +142,7 @@ public partial class InventoryManagerScript : MonoBehaviour
     public Rect rectCacu = new Rect((Screen.width / 2) - 125f, (Screen.height / 2) - 50f, 350f, 200f);
     public Rect rectDoUse = new Rect((Screen.width / 2) - 220f, (Screen.height / 2) - 220f, 230f, 300f);
 
-    public GUIMode InvenMode = GUIMode.eGui_Max;
+    public GUIMode InvenMode = GUIMode.eGui_Exit;
     public int InvenSecondeMode = 0;
 
     public Rect PopupSize = new Rect((Screen.width / 2) - 220f, (Screen.height / 2) - 220f, 435f, 205f);
@@ -1031,23 +1031,23 @@ public partial class InventoryManagerScript : MonoBehaviour
             m_AvatarStatus.Model.animation.Play("scooter_stand1");
             StartCoroutine(LoadVehicle(m_AvatarStatus.Model));
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_NONE)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_hand)
         {
             m_AvatarStatus.Model.animation.Play("stand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_NORMAL)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_Stick)
         {
             m_AvatarStatus.Model.animation.Play("stand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_PISTOL)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_pistol)
         {
             m_AvatarStatus.Model.animation.Play("pistolstand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_RIFLE)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_rifle)
         {
             m_AvatarStatus.Model.animation.Play("riflestand1");
         }
-        else if (m_AvatarStatus.iAniStyle == (int)AnimationStyle.ANIMATION_STYLE_ROCKET)
+        else if (m_AvatarStatus.iAniStyle == (int)eUserAniSta.eAniSta_rocket)
         {
             m_AvatarStatus.Model.animation.Play("rocketstand1");
         }
@@ -1645,7 +1645,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             int iSlot = (int)mClickItem.ItemType;
             if (mClickItem.ItemType == sItemType.eItemType_Vehicle)
-                iSlot = (int)eItemSlot.Vehicle;
+                iSlot = (int)csDefines.EQUIP_SLOT_VEHICLE;
 
             // Any nonzero option sends the item to equip slot 7, which the "Equip 2" button uses.
             if (iEquipOpt > 0)
@@ -2646,6 +2646,12 @@ public partial class InventoryManagerScript : MonoBehaviour
         }
         if (target == null)
             return;
+        // Bank slots say so by their drop type; their empty places carry no slot type.
+        if (eDropType == sItemType.eItemType_Bank)
+        {
+            PutItemInBankSlot(dragged, target.SlotID, rect);
+            return;
+        }
 
         switch ((eSlotType)target.iSlotType)
         {
@@ -2979,7 +2985,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                         {
 
                             if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
-                                iType = (int)eItemSlot.Vehicle;
+                                iType = (int)csDefines.EQUIP_SLOT_VEHICLE;
 
                             if (EnableEquip((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt, mClickItem.serialNumber))
                             {
@@ -3000,7 +3006,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 info.SetData((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt);
 
                 // Items that cannot be traded show message 176 with their icon.
-                if (info.Trade == "Not tradable")
+                if (info.Trade == TextManager.GetStr("Not tradable"))
                 {
                     cnSystemMessageElement iCount = cnSystemMessageManager.SendSystemMessageBox(null, 176);
                     iCount.IconTexture = info.Icon;
@@ -3269,7 +3275,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     cnEvent Itemevent = new cnEvent(2, 3, 1);
 
                     if (mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
-                        iSlot = (int)eItemSlot.Vehicle;
+                        iSlot = (int)csDefines.EQUIP_SLOT_VEHICLE;
 
                     ToSlotItem = pNew;
                     if (EnableEquip((int)mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt, mPlayerInvItem.serialNumber))
@@ -3348,7 +3354,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 // count.
                 info.SetData((int)mPlayerInvItem.ItemType, mPlayerInvItem.iID, 1);
 
-                if (info.Trade == "Not tradable")
+                if (info.Trade == TextManager.GetStr("Not tradable"))
                 {
                     cnSystemMessageElement iCount = cnSystemMessageManager.SendSystemMessageBox(null, 176);
                     iCount.IconTexture = info.Icon;
@@ -3356,7 +3362,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 }
                 Logger.Log("PutItemInPc2pcSlot general");
                 //item slot empty or duplicate
-                PopupControll.Popup((int)InvenMode, mPlayerInvItem.iSlotType, new Rect(-1, -1, 0, 0), (int)InventoryMgrAddOn.State.NORMAL, new System.Object[] { mPlayerInvItem, ownstatus, this });
+                PopupControll.Popup((int)InvenMode, mPlayerInvItem.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[] { mPlayerInvItem, ownstatus, this });
             }
             else if ((int)mPlayerInvItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General || 
                 mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
@@ -3365,7 +3371,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                 info.SetData((int)mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt);
 
-                if (info.Trade == "Not tradable")
+                if (info.Trade == TextManager.GetStr("Not tradable"))
                 {
                     cnSystemMessageElement iCount = cnSystemMessageManager.SendSystemMessageBox(null, 176);
                     iCount.IconTexture = info.Icon;
@@ -3651,12 +3657,12 @@ public partial class InventoryManagerScript : MonoBehaviour
     public void VendorClickItem(PlayerInventoryItem item)
     {
         mClickItem= item;
-        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), (int)InventoryMgrAddOn.State.NORMAL, new System.Object[]{item,ownstatus,this});
+        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[]{item,ownstatus,this});
     }
 	public void StoreClickItem(PlayerInventoryItem item)
 	{
         mClickItem = item;
-        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), (int)InventoryMgrAddOn.State.NORMAL, new System.Object[] { item, ownstatus, this,1 });
+        PopupControll.Popup((int)InvenMode, item.iSlotType, new Rect(-1, -1, 0, 0), 7, new System.Object[] { item, ownstatus, this,1 });
 	}
 
     public void RenderTryOn(Rect ownposition)
