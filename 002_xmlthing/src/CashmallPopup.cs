@@ -278,7 +278,7 @@ public class CashmallPopup : BagicPopup
 		// exists at a time.
 		if (OwnAvatar != null)
 		{
-			Destroy(OwnAvatar);
+			Object.Destroy(OwnAvatar);
 			OwnAvatar = null;
 		}
 

@@ -56,17 +56,17 @@ public class TuringPopup : BagicPopup {
 
 			if (generalItem != null)
 			{
-				if (generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_DropBoost ||
-					generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_RaceBoost ||
-					generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_QuestBoost ||
-					generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_MultiBoost)
+				if (generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerDrop ||
+					generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerRace ||
+					generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerQuest ||
+					generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerAll)
 				{
 					if ( GUI.Button( rectActivateBut, TextManager.GetStr("ACTIVATE")))
 					{
 						// A single-type boost asks for confirmation only when a boost of its own
 						// type is already running. A MultiBoost asks when any of the three is
 						// running. Only the first matching branch runs.
-						if (UserContainer.ms_userContainer.IsQuestBoostActive() && generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_QuestBoost)
+						if (UserContainer.ms_userContainer.IsQuestBoostActive() && generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerQuest)
 						{
 							script.mConfirmItem = mClickItem;
 							script.ConfirmDialogText = "You already have a Quest Boost active. Would you like to overwrite it?";
@@ -76,21 +76,21 @@ public class TuringPopup : BagicPopup {
 							script.ConfirmCallback = () => { SendUse(0); };
 							script.PopupWindow(InventoryManagerScript.sWindowType.eWindowType_UseConfirm);
 						}
-						else if (UserContainer.ms_userContainer.IsDropBoostActive() && generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_DropBoost)
+						else if (UserContainer.ms_userContainer.IsDropBoostActive() && generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerDrop)
 						{
 							script.mConfirmItem = mClickItem;
 							script.ConfirmDialogText = "You already have a Drop Boost active. Would you like to overwrite it?";
 							script.ConfirmCallback = () => { SendUse(0); };
 							script.PopupWindow(InventoryManagerScript.sWindowType.eWindowType_UseConfirm);
 						}
-						else if (UserContainer.ms_userContainer.IsRaceBoostActive() && generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_RaceBoost)
+						else if (UserContainer.ms_userContainer.IsRaceBoostActive() && generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerRace)
 						{
 							script.mConfirmItem = mClickItem;
 							script.ConfirmDialogText = "You already have a Race Boost active. Would you like to overwrite it?";
 							script.ConfirmCallback = () => { SendUse(0); };
 							script.PopupWindow(InventoryManagerScript.sWindowType.eWindowType_UseConfirm);
 						}
-						else if (generalItem.m_iItemType == (int)GeneralItemData.Type.eItem_MultiBoost &&
+						else if (generalItem.m_iItemType == (int)eGIType.eGI_BoostContainerAll &&
 									(UserContainer.ms_userContainer.IsQuestBoostActive() || 
 										UserContainer.ms_userContainer.IsDropBoostActive() ||
 										UserContainer.ms_userContainer.IsRaceBoostActive()))
@@ -135,7 +135,7 @@ public class TuringPopup : BagicPopup {
 			}
 			else if ( popupType == (int) cnItemDisplayInfo.PopupType.eMyBank)
 			{
-				if (mClickItem.iSlotType == (int)cnBankManager.BankItemType.eBitem_Consignment)
+				if (mClickItem.iSlotType == (int)eSlotType.eSlotType_UserStore)
 				{
 					if (GUI.Button( rectEquipBut, TextManager.GetStr("UNREGIST")))
 					{
@@ -144,7 +144,7 @@ public class TuringPopup : BagicPopup {
 						PopupControll.HidePopup(this);
 					}
 				}				
-				else if (mClickItem.iSlotType == (int)cnBankManager.BankItemType.eBitem_Purchase)
+				else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Store)
 				{
 					if ( GUI.Button( rectEquipBut, TextManager.GetStr("BUY ITEM") ) )
 					{
@@ -156,7 +156,7 @@ public class TuringPopup : BagicPopup {
 			}			
 			else if ( popupType == (int) cnItemDisplayInfo.PopupType.eEnchant)
 			{
-				if (mClickItem.iSlotType == (int)InventoryManagerScript.sSlotType.eSlotType_Normal)
+				if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
 				{
 					// Code 1 draws a disabled button that can never be clicked; codes 2 and 3
 					// attach the item to the weapon and armor enchant slots respectively. Any
@@ -167,7 +167,7 @@ public class TuringPopup : BagicPopup {
 						GUI.enabled = false;
 						if ( GUI.Button( rectEquipBut, TextManager.GetStr("USE ITEM")))
 						{	
-							script.AttachEnchantItem(mClickItem, (int)InventoryManagerScript.sSlotType.eSlotType_WeaponEnchant);
+							script.AttachEnchantItem(mClickItem, (int)eSlotType.eSlotType_WpnRaw);
 							PopupControll.HidePopup(this);
 						}
 						GUI.enabled = bEnchantState;
@@ -176,7 +176,7 @@ public class TuringPopup : BagicPopup {
 					{
 						if ( GUI.Button( rectEquipBut, TextManager.GetStr("USE ITEM")))
 						{	
-							script.AttachEnchantItem(mClickItem, (int)InventoryManagerScript.sSlotType.eSlotType_WeaponEnchant);
+							script.AttachEnchantItem(mClickItem, (int)eSlotType.eSlotType_WpnRaw);
 							PopupControll.HidePopup(this);
 						}
 					}
@@ -184,25 +184,25 @@ public class TuringPopup : BagicPopup {
 					{
 						if ( GUI.Button( rectEquipBut, TextManager.GetStr("USE ITEM")))
 						{	
-							script.AttachEnchantItem(mClickItem, (int)InventoryManagerScript.sSlotType.eSlotType_ArmorEnchant);
+							script.AttachEnchantItem(mClickItem, (int)eSlotType.eSlotType_ArmorRaw);
 							PopupControll.HidePopup(this);
 						}
 					}
 				}
-				else if (mClickItem.iSlotType == (int)InventoryManagerScript.sSlotType.eSlotType_WeaponEnchant || mClickItem.iSlotType == (int)InventoryManagerScript.sSlotType.eSlotType_ArmorEnchant)
+				else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_WpnRaw || mClickItem.iSlotType == (int)eSlotType.eSlotType_ArmorRaw)
 				{
 					if ( GUI.Button( rectEquipBut, TextManager.GetStr("MOVE TO MY STUFF") ) )
 					{
 						// Detach always passes the weapon enchant slot type, even when the item
 						// sits in the armor enchant slot.
-						script.DetachEnchantItem(mClickItem, (int)InventoryManagerScript.sSlotType.eSlotType_WeaponEnchant);
+						script.DetachEnchantItem(mClickItem, (int)eSlotType.eSlotType_WpnRaw);
 						PopupControll.HidePopup(this);
 					}
 				}
 			}
 			else if (popupType == (int) cnItemDisplayInfo.PopupType.eTransform)
 			{
-				if (mClickItem.iSlotType == (int)InventoryManagerScript.sSlotType.eSlotType_PcCheckMaterial || mClickItem.iSlotType == (int)InventoryManagerScript.sSlotType.eSlotType_PcCrackMaterial)
+				if (mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiLook || mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiStat)
 				{
 					// Fixed rectangle, not taken from the serialized rects, so it ignores layout
 					// changes made in the inspector.
@@ -229,9 +229,9 @@ public class TuringPopup : BagicPopup {
 				SoundUtil.ButtonSound();
 			}
 			// System mode shows only the close and trash buttons.
-			if (uiMode == (int)InventoryManagerScript.sUIMode.eUIMode_System)
+			if (uiMode == (int)GUIMode.eGui_Exit)
 				return;
-			else if (uiMode == (int)InventoryManagerScript.sUIMode.eUIMode_Bank)
+			else if (uiMode == (int)GUIMode.eGui_Bank)
 			{
 				if (mInout == eInout.eIn)
 				{
@@ -310,11 +310,11 @@ public class TuringPopup : BagicPopup {
 	{
                 if (mClickItem != null)
                 {
-                    if (mClickItem.iSlotType == (int)InventoryManagerScript.sSlotType.eSlotType_Free)
+                    if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Vendor)
                     {
                         // All three branches send the same free-slot purchase event with an option
                         // of 0.
-                        if (mClickItem.ItemType <= InventoryManagerScript.sItemType.ePet)
+                        if (mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Vehicle)
                         {
                             cnEvent ev = new cnEvent(2, 3, 1);
                             cnEvent.SendEvent(ev, mClickItem.iID, (int)mClickItem.ItemType, 0, mClickItem.iTimeLimit);
@@ -330,7 +330,7 @@ public class TuringPopup : BagicPopup {
                             cnEvent.SendEvent(ev, mClickItem.iID, (int)mClickItem.ItemType, 0, mClickItem.iTimeLimit);
                         }
                     }
-                    else if (mClickItem.ItemType <= InventoryManagerScript.sItemType.ePet && mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
+                    else if (mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Vehicle && mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
                     {
                         cnEvent ev = new cnEvent(2, 3, 3);
                         // Slot IDs are sent one-based here, while SendUse and SendBank send SlotID

@@ -69,7 +69,7 @@ public partial class UnequipPopup : BagicPopup
 
 		// Rating colors are computed only for item types in this range. Other types keep the
 		// neutral color.
-		if (mClickItem.ItemType >= InventoryManagerScript.sItemType.eItemType_New_Weapon && mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_New_Accessory)
+		if (mClickItem.ItemType >= InventoryManagerScript.sItemType.eItemType_Hand && mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back)
 		{
 			cnItemDisplayInfo tempInfo = new cnItemDisplayInfo();
 			tempInfo.SetData((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt);
@@ -108,13 +108,13 @@ public partial class UnequipPopup : BagicPopup
 
 			if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)	// 탈것은 특별 슬롯에 넣지만 실제 착용 부위는 Vehicle이 아니다.
 			{
-				Slot = (int)InventoryManagerScript.sItemType.eItemType_New_Pet;
+				Slot = (int)csDefines.EQUIP_SLOT_VEHICLE;
 			}
 
 			// A positive option always wins over the vehicle remap above, whatever the item type
 			// is.
 			if(iEquipOpt > 0)
-				Slot = (int)InventoryManagerScript.sItemType.eItemType_New_Personnel;
+				Slot = (int)InventoryManagerScript.sItemType.eItemType_BackupWeapon;
 
 			cnEvent _Event = new cnEvent(2, 3, 1);
 			cnEvent.SendEvent(_Event, 1, mClickItem.SlotID, 0, Slot, mClickItem);
@@ -190,7 +190,7 @@ public partial class UnequipPopup : BagicPopup
 		{
 			// Only these types are checked with EnableEquip. A red frame replaces the rarity frame
 			// when the player cannot equip the item.
-			if ((mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_New_Costume) || mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
+			if ((mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back) || mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 			{
 				if (!script.EnableEquip((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt, mClickItem.serialNumber))
 				{
@@ -231,7 +231,7 @@ public partial class UnequipPopup : BagicPopup
 			// The icon is drawn after the frame so it sits on top of it.
 			GUI.DrawTexture(rectIcon, info.Icon);
 
-			if ((int)mClickItem.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Foosack)
+			if ((int)mClickItem.ItemType <= (int)InventoryManagerScript.sItemType.eItemType_Back)
 			{
 				// The upper 16 bits of iOpt hold the combined-item count. The cast to short makes
 				// values of 0x8000 and above negative, so they fail the > 0 test. For example,
@@ -367,7 +367,7 @@ public partial class UnequipPopup : BagicPopup
 			{
 				// The PET table entry for this id is cast directly to ItemElement to read its
 				// speed class.
-				ItemElement elem = (ItemElement)(TableContainer.GetTableData(_TABLE_NAME.PET, 0, info.iID));
+				ItemElement elem = (ItemElement)(TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, info.iID));
 				GUI.Label(rectRateVal, elem.m_iUp_runSpeed + " Class", centerLabel);
 			}
 			else
