@@ -90,7 +90,7 @@ public class GumPopup : BagicPopup
 	void SendUse(int iUseOpt, int iNanoSlot)
 	{
 		Logger.Log("SendUse slot " + mClickItem.SlotID);
-		cnEvent NormalEvent = new cnEvent(2, (int)cnEvent.eMessageType.CG_Item_EventType,(int)cnEvent.cg_item_eventtype.CG_ITEM_REQUEST_EAT);
+		cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT,(int)CnEquip.FuncType.UseItem);
 		cnEvent.SendEvent(NormalEvent, mClickItem.SlotID, iUseOpt,iNanoSlot);
 	}
 	
@@ -102,13 +102,13 @@ public class GumPopup : BagicPopup
 	{
 		/////find info
 		
-		cnEvent ei = new cnEvent((int) cnEvent.eMessageType.Manager_Script,
-		                         (int) cnEvent.manager_script.GetGeneralItemTable);
+		cnEvent ei = new cnEvent((int)cnEvent.ManagerType.TableManager,
+		                         (int)TableContainer.FuncType.GetTableData);
 		cnEvent.SendEvent(ei, (int)TableContainer.TableObject.GeneralItemTable, 0, mClickItem.iID);  
 		GeneralItemElement geitem = (GeneralItemElement)( ei[0] );
 		
-		ei = new cnEvent((int)cnEvent.eMessageType.Manager_Script,
-		                 (int)cnEvent.manager_script.GetNanoTable);
+		ei = new cnEvent((int)cnEvent.ManagerType.TableManager,
+		                 (int)TableContainer.FuncType.GetTableData);
 		cnEvent.SendEvent(ei, (int)TableContainer.TableObject.NanoTable, 0, ownStatus.iNanoSlot[i]); 
 		NanoElement nanoele = (NanoElement)( ei[0] );
 
@@ -157,8 +157,8 @@ public class GumPopup : BagicPopup
 					{
 						/////find info
 
-						cnEvent ev = new cnEvent((int) cnEvent.eMessageType.Manager_Script,
-						                         (int) cnEvent.manager_script.GetPlayerInvenTable,
+						cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User,
+						                         (int)UserContainer.FuncType.ReceiveSlot,
 						                         0);
 						// The general item entry is looked up again here through the inventory
 						// slot's table ID, instead of reusing the lookup in EnableGum. The
@@ -166,8 +166,8 @@ public class GumPopup : BagicPopup
 						cnEvent.SendEvent(ev, 1  , 0 , mClickItem.SlotID);  
 						OCSlotEntity entity = (OCSlotEntity)(  ev[0] );
 						
-						ev = new cnEvent( (int)cnEvent.eMessageType.Manager_Script,
-						                  (int)cnEvent.manager_script.GetGeneralItemTable  );
+						ev = new cnEvent( (int)cnEvent.ManagerType.TableManager,
+						                  (int)TableContainer.FuncType.GetTableData  );
 						cnEvent.SendEvent(ev, (int)TableContainer.TableObject.GeneralItemTable , 0 , entity.Item.iItemTableID );      
 						GeneralItemElement geitem = (GeneralItemElement)( ev[0] );
 
@@ -199,9 +199,9 @@ public class GumPopup : BagicPopup
 				// Delete only asks for confirmation through the message box, and only in the
 				// simple inventory mode. In any other mode the button does nothing and the popup
 				// stays open.
-				if(uiMode == (int)cnPlayerInventoryUI.UIMode.UI_Simple)
+				if(uiMode == (int)GUIMode.eGui_Equip)
 				{
-					cnEvent NormalEvent = new cnEvent((int)cnEvent.eMessageType.UI, (int)UIScript.cs_ui_member.PopupMessageBox);
+					cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
 					cnEvent.SendEvent(NormalEvent, "DeleteItem", mClickItem);
 					PopupControll.HidePopup(this);
 				}
@@ -219,12 +219,12 @@ public class GumPopup : BagicPopup
 		{
 			// Vendor-slot items below the equip type are bought with a quantity of 0. Equip-type
 			// and higher items send the keypad amount, and only when it is above zero.
-			if(mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_Vendor)
+			if(mClickItem.iSlotType == (int)eSlotType.eSlotType_Vendor)
 			{
-				if(mClickItem.ItemType < InventoryManagerScript.sItemType.eItemType_Equip) 
+				if(mClickItem.ItemType < InventoryManagerScript.sItemType.eItemType_General) 
 				{
-					cnEvent NormalEvent = new cnEvent( 2, (int)cnEvent.eMessageType.CG_Item_TradeType,
-					                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_VENDOR_BUY);
+					cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT,
+					                                  (int)cnVendor.FuncType.Buy);
 					cnEvent.SendEvent(NormalEvent, mClickItem.iID,
 					                  (int)mClickItem.ItemType,
 					                  0,
@@ -233,10 +233,9 @@ public class GumPopup : BagicPopup
 				else
 				{
 					if(iCacuNums > 0){
-						cnEvent NormalEvent = new cnEvent(
-						                                  2,
-						                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-						                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_VENDOR_BUY
+						cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+						                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+						                                  (int)cnVendor.FuncType.Buy
 						                                  );
 						cnEvent.SendEvent(NormalEvent,  mClickItem.iID,  (int)mClickItem.ItemType, (int)iCacuNums,
 						                  mClickItem.iTimeLimit);
@@ -244,13 +243,12 @@ public class GumPopup : BagicPopup
 				}
 			}
 			
-			else if(mClickItem.ItemType < InventoryManagerScript.sItemType.eItemType_Equip &&
+			else if(mClickItem.ItemType < InventoryManagerScript.sItemType.eItemType_General &&
 			        mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 			{
-				cnEvent NormalEvent = new cnEvent(
-				                                  2,
-				                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-				                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_ITEM_BUY
+				cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+				                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+				                                  (int)cnVendor.FuncType.RecentBuy
 				                                  );
 				cnEvent.SendEvent(NormalEvent, mClickItem.SlotID,
 				                  mClickItem.iID,
@@ -261,10 +259,9 @@ public class GumPopup : BagicPopup
 			else{
 				
 				
-				cnEvent NormalEvent = new cnEvent(
-				                                  2,
-				                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-				                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_ITEM_BUY
+				cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+				                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+				                                  (int)cnVendor.FuncType.RecentBuy
 				                                  );
 				cnEvent.SendEvent(NormalEvent, mClickItem.SlotID,
 				                  mClickItem.iID,
@@ -281,11 +278,11 @@ public class GumPopup : BagicPopup
 		{
 			// Item types below equip always sell a quantity of 1. Higher types sell the keypad
 			// amount, and nothing is sent when that amount is zero.
-			if(mClickItem.ItemType < InventoryManagerScript.sItemType.eItemType_Equip )
+			if(mClickItem.ItemType < InventoryManagerScript.sItemType.eItemType_General )
 			{
 				
-				cnEvent NormalEvent = new cnEvent(2, (int)cnEvent.eMessageType.CG_Item_TradeType,
-				                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_VENDOR_SELL
+				cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT,
+				                                  (int)cnVendor.FuncType.Sell
 				                                  );
 				cnEvent.SendEvent(NormalEvent,  mClickItem.iID,
 				                  (int)mClickItem.ItemType,
@@ -296,10 +293,9 @@ public class GumPopup : BagicPopup
 			{
 				if(iCacuNums > 0)
 				{
-					cnEvent NormalEvent = new cnEvent(
-					                                  2,
-					                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-					                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_VENDOR_SELL
+					cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+					                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+					                                  (int)cnVendor.FuncType.Sell
 					                                  );
 					cnEvent.SendEvent(NormalEvent, mClickItem.iID,
 					                  (int)mClickItem.ItemType,
@@ -315,9 +311,9 @@ public class GumPopup : BagicPopup
 	{
 		if(mClickItem != null)
 		{
-			if(mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_Equipment)
+			if(mClickItem.iSlotType == (int)eSlotType.eSlotType_Equip)
 			{
-				cnEvent NormalEvent = new cnEvent((int)cnEvent.eMessageType.UI, (int)UIScript.cs_ui_member.PopupMessageBox);
+				cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
 				cnEvent.SendEvent(NormalEvent, "DeleteItem", mClickItem);
 			}
 			
@@ -355,8 +351,8 @@ public class GumPopup : BagicPopup
 		// disabled and the amount is forced to iMaxNums on every frame.
 		if(popupType == (int)ePopupType.eTrade ||
 		   (popupType == (int)ePopupType.eBank && mInout == eInout.eOut) ||
-		   (popupType == (int)ePopupType.eStroe && (mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_StoreItem 
-		                                            || mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_StoreBuyType)))
+		   (popupType == (int)ePopupType.eStroe && (mClickItem.iSlotType == (int)eSlotType.eSlotType_UserStore 
+		                                            || mClickItem.iSlotType == (int)eSlotType.eSlotType_Store)))
 		{
 			GUI.enabled = false;
 			iCacuNums = iMaxNums;
@@ -416,9 +412,9 @@ public class GumPopup : BagicPopup
 			
 			if(GUI.Button(rectCacuEnter, TextManager.GetStr("DELETE"), skin.GetStyle("RedButton")))
 			{
-				if(uiMode == (int)cnPlayerInventoryUI.UIMode.UI_Simple && iCacuNums>0)
+				if(uiMode == (int)GUIMode.eGui_Equip && iCacuNums>0)
 				{
-					cnEvent NormalEvent = new cnEvent((int)cnEvent.eMessageType.UI, (int)UIScript.cs_ui_member.PopupMessageBox);
+					cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
 					cnEvent.SendEvent(NormalEvent, "DeleteItem", mClickItem);
 					PopupControll.HidePopup(this);
 				}
@@ -432,7 +428,7 @@ public class GumPopup : BagicPopup
 		case ePopupType.eEmail:
 			// GetEmailUIType picks the buttons shown. Mail type 0 allows attach and unattach, and
 			// type 1 allows accepting an attached item.
-			cnEvent mailTypeEvent = new cnEvent(2, (int)cnEvent.eMessageType.CLIENT, (int)cnEvent.client.GetEmailUIType);
+			cnEvent mailTypeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.GetEmailMode);
 			cnEvent.SendEvent(mailTypeEvent);
 			int iMailType = (int)mailTypeEvent[0];
 
@@ -443,8 +439,8 @@ public class GumPopup : BagicPopup
 					GameObject script = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 					InventoryManagerScript invenScript = script.GetComponent<InventoryManagerScript>();
 					int iTradeAble = 0;
-					cnEvent tableEvent = new cnEvent((int) cnEvent.eMessageType.Manager_Script,
-					                                 (int) cnEvent.manager_script.GetGeneralItemTable);
+					cnEvent tableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager,
+					                                 (int)TableContainer.FuncType.GetTableData);
 					if(mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
 					{
 						cnEvent.SendEvent(tableEvent,
@@ -469,7 +465,7 @@ public class GumPopup : BagicPopup
 						int iUsedSlots = 0;
 						foreach(InventoryManagerScript.PlayerInventoryItem PII in invenScript.PlayerInventoryList)
 						{
-							if(PII.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_Email)
+							if(PII.iSlotType == (int)eSlotType.eSlotType_SendEmail)
 							{
 								iAttachCount++;
 								// The bit mask marks used mail slots by setting bit BankSlotID +
@@ -483,7 +479,7 @@ public class GumPopup : BagicPopup
 						// At most four attachments are allowed. When all four are used, or the
 						// item did not come from an equipment slot, the popup closes without
 						// attaching anything.
-						if(iAttachCount < 4 && mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_Equipment)
+						if(iAttachCount < 4 && mClickItem.iSlotType == (int)eSlotType.eSlotType_Equip)
 						{
 							for(int iSlot = 1 ; iSlot < 5 ; iSlot ++)
 							{
@@ -512,8 +508,8 @@ public class GumPopup : BagicPopup
 			}
 			else if(iMailType == 1 && GUI.Button(rectCacuEnter, TextManager.GetStr("ACCEPT")))
 			{
-				cnEvent slotEvent = new cnEvent((int) cnEvent.eMessageType.Manager_Script,
-				                                (int) cnEvent.manager_script.GetPlayerInvenTable,
+				cnEvent slotEvent = new cnEvent((int)cnEvent.ManagerType.User,
+				                                (int)UserContainer.FuncType.ReceiveSlot,
 				                                6);
 				cnEvent.SendEvent(slotEvent, 1, 0);
 				// A negative value means the inventory has no empty slot. In that case message 183
@@ -521,10 +517,9 @@ public class GumPopup : BagicPopup
 				int iEmptySlot = (int)slotEvent[0];
 				if(iEmptySlot >= 0)
 				{
-					slotEvent = new cnEvent(
-					                        2,
-					                        (int)cnEvent.eMessageType.CG_Item_TradeType,
-					                        (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_EMAIL_ITEM_TAKE
+					slotEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+					                        (int)cnGameModeEvent.SEND_TO_ELEMENT,
+					                        (int)EmailMode.FuncType.GetEmailItem
 					                        );
 					cnEvent.SendEvent(slotEvent, mClickItem.SlotID, iEmptySlot, null);
 				}
@@ -539,15 +534,14 @@ public class GumPopup : BagicPopup
 			break;
 			case ePopupType.eTrade:
 
-				if(mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_Trade)
+				if(mClickItem.iSlotType == (int)eSlotType.eSlotType_Pc2pc)
 				{
 
 					if(GUI.Button(rectUnRegEnter, TextManager.GetStr("REMOVE FROM TRADE")))
 					{
-						cnEvent NormalEvent = new cnEvent(
-						                                  2,
-						                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-						                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_REQUEST_TRADE_DEL
+						cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+						                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+						                                  (int)cnTrade.FuncType.Unregist
 						                                  );
 						// The id and slot type are narrowed to short for this request. The whole
 						// stack is removed by sending iMaxNums rather than the keypad amount.
@@ -577,7 +571,7 @@ public class GumPopup : BagicPopup
 							resultX = invenScript.PlayerInventoryList.Find(
 							                                                   delegate (InventoryManagerScript.PlayerInventoryItem PII)
 							                                                   {
-								return PII.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_Trade &&
+								return PII.iSlotType == (int)eSlotType.eSlotType_Pc2pc &&
 									PII.SlotID == iEmpty;
 							}
 							                                                   );
@@ -589,10 +583,9 @@ public class GumPopup : BagicPopup
 							}
 						}
 						
-						cnEvent NormalEvent = new cnEvent(
-						                                  2,
-						                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-						                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_REQUEST_TRADE_ADD
+						cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+						                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+						                                  (int)cnTrade.FuncType.SetTrade
 						                                  );
 						if(resultX == null && iCacuNums>0)
 							cnEvent.SendEvent(NormalEvent,
@@ -640,14 +633,13 @@ public class GumPopup : BagicPopup
 
 			case ePopupType.eStroe:
 				
-				if(mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_StoreItem)
+				if(mClickItem.iSlotType == (int)eSlotType.eSlotType_UserStore)
 				{
 					if(GUI.Button(rectUnRegEnter, TextManager.GetStr("REMOVE FROM STORE")))
 					{
-						cnEvent NormalEvent = new cnEvent(
-						                                  2,
-						                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-						                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_REQUEST_STORE_DEL
+						cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+						                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+						                                  (int)cnStore.FuncType.Unregist
 						                                  );
 						cnEvent.SendEvent(NormalEvent, 
 						                  (short)mClickItem.iID,
@@ -658,15 +650,14 @@ public class GumPopup : BagicPopup
 					}
 				}
 				
-				if(mClickItem.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_StoreBuyType)
+				if(mClickItem.iSlotType == (int)eSlotType.eSlotType_Store)
 				{
 					
 					if(GUI.Button(rectCacuEnter, TextManager.GetStr("BUY")))
 					{
-						cnEvent NormalEvent = new cnEvent(
-						                                  2,
-						                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-						                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_REQUEST_STORE_BUY);
+						cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+						                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+						                                  (int)cnStore.FuncType.Buy);
 						cnEvent.SendEvent(NormalEvent, 
 						                  mClickItem.BankSlotID,
 						                  mClickItem.iTaros );
@@ -697,7 +688,7 @@ public class GumPopup : BagicPopup
 								StoreItem = invenScript.PlayerInventoryList.Find(
 								   delegate (InventoryManagerScript.PlayerInventoryItem PII)
 									{
-										return PII.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_StoreItem &&
+										return PII.iSlotType == (int)eSlotType.eSlotType_UserStore &&
 											PII.BankSlotID == iEmpty;
 									}
 								);
@@ -739,7 +730,7 @@ public class GumPopup : BagicPopup
 								var resultX = invenScript.PlayerInventoryList.Find(
 								                                                   delegate (InventoryManagerScript.PlayerInventoryItem PII)
 								                                                   {
-									return PII.iSlotType == (int)OCSlotEntity.eSlotType.eSlotType_StoreItem &&
+									return PII.iSlotType == (int)eSlotType.eSlotType_UserStore &&
 										PII.BankSlotID == iEmpty;
 								}
 								                                                   );
@@ -751,10 +742,9 @@ public class GumPopup : BagicPopup
 								}
 							}
 							
-							cnEvent NormalEvent = new cnEvent(
-							                                  2,
-							                                  (int)cnEvent.eMessageType.CG_Item_TradeType,
-							                                  (int)cnEvent.cg_item_tradetype.CG_ITEM_REQUEST_REQUEST_STORE_ADD
+							cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+							                                  (int)cnGameModeEvent.SEND_TO_ELEMENT,
+							                                  (int)cnStore.FuncType.SetItem
 							                                  );
 							Logger.Log(" StoreItem == null && StoreItemNums " + StoreItemNums + " iCacuNums " + iCacuNums);
 							if(mClickItem != null && StoreItemNums >0 && iCacuNums >0 && StoreSlot != -1)

@@ -9,7 +9,7 @@ public class cnSystemMessageManager : MonoBehaviour
 		bFocusOut = focus;
 	}
 
-	public static cnSystemMessageElement SendSystemMessageBox( GameObject pMode, int iStrNum, string funcName1, string funcName2, params string[] stringlist )
+	public static cnSystemMessageElement SendSystemMessageBox( GameObject pMode, int iStrNum, string funcName1 = "", string funcName2 = "", params string[] stringlist )
 	{
 		Logger.Log( "SendSystemMessageBox " );
 		cnEvent cnEvent = new cnEvent( 10, 0 );
