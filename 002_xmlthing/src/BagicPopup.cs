@@ -35,6 +35,45 @@ public class BagicPopup
 	}
 
 
+	/// <summary>
+	/// Opens the popup for the clicked item (arrO[0]; then the owner's status and the inventory
+	/// manager, where given) in the given inventory mode, at Pos unless Pos.x is negative.
+	/// </summary>
+	public virtual void ShowPopup(int iUiMode, int iPopupType, eInout inout, Rect Pos, int iDepth, params object[] arrO)
+	{
+		uiMode = iUiMode;
+		popupType = iPopupType;
+		mInout = inout;
+		depth = iDepth;
+		mClickItem = arrO.Length > 0 ? arrO[0] as InventoryManagerScript.PlayerInventoryItem : null;
+	}
+
+	/// <summary>
+	/// The item's display facts, read from its table.
+	/// </summary>
+	protected cnItemDisplayInfo ItemInfo()
+	{
+		cnItemDisplayInfo info = new cnItemDisplayInfo();
+		if (mClickItem != null)
+			info.SetData((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt);
+		return info;
+	}
+
+	protected static T Arg<T>(object[] arrO, int i) where T : class
+	{
+		return arrO.Length > i ? arrO[i] as T : null;
+	}
+
+	protected static Rect At(Rect rect, Rect Pos)
+	{
+		if (Pos.x >= 0)
+		{
+			rect.x = Pos.x;
+			rect.y = Pos.y;
+		}
+		return rect;
+	}
+
 	public virtual void DrawPopup()
 	{
 

@@ -96,6 +96,17 @@ public class CacuPopup : BagicPopup
 		GUI.EndGroup();        
 	}
 	
+	public override void ShowPopup(int iUiMode, int iPopupType, eInout inout, Rect Pos, int iDepth, params object[] arrO)
+	{
+		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
+		script = Arg<InventoryManagerScript>(arrO, 2);
+		rectWindow = At(rectWindow, Pos);
+		if (mClickItem != null)
+			iCacuNums = iMaxNums = mClickItem.iOpt;
+		if (rectCacuBut == null) rectCacuBut = new Rect[12];
+		if (butstyle == null) butstyle = new GUIStyle[12];
+	}
+
 	public override void DrawPopup()
 	{
 		GUI.depth = depth;

@@ -87,6 +87,18 @@ public class CashmallPopup : BagicPopup
 	private CashmallGUI cmg;
 	private cnBuddySystemManager pBuddyMngr;
 	
+	/// <summary>
+	/// Opens on the item that the cash mall screen last clicked (CashmallGUI.currentPopupItem).
+	/// </summary>
+	public void ShowPopup(int iDepth, InventoryManagerScript inventory)
+	{
+		depth = iDepth;
+		script = inventory;
+		CashmallGUI gui = Object.FindObjectOfType(typeof(CashmallGUI)) as CashmallGUI;
+		if (gui != null)
+			item = gui.currentPopupItem;
+	}
+
 	void DisplayFriendsList()
 	{
 		GUI.BeginGroup(sidebarFriends.pos, sidebarFriends.style);

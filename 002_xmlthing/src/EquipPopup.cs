@@ -1060,6 +1060,15 @@ public partial class EquipPopup : BagicPopup
     /// rectPop. The try-on view is drawn after both groups are closed, so it uses rectWindow's
     /// parent coordinates. The skin is swapped in and restored at the end.
     /// </summary>
+	public override void ShowPopup(int iUiMode, int iPopupType, eInout inout, Rect Pos, int iDepth, params object[] arrO)
+	{
+		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
+		info = ItemInfo();
+		ownStatue = Arg<cnOwnAvatarStatus>(arrO, 1);
+		script = Arg<InventoryManagerScript>(arrO, 2);
+		rectWindow = At(rectWindow, Pos);
+	}
+
     public override void DrawPopup()
     {
         GUISkin tempSkin = GUI.skin;

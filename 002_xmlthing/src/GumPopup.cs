@@ -765,6 +765,22 @@ public class GumPopup : BagicPopup
 		}
 	}
 	
+	public override void ShowPopup(int iUiMode, int iPopupType, eInout inout, Rect Pos, int iDepth, params object[] arrO)
+	{
+		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
+		info = ItemInfo();
+		ownStatus = Arg<cnOwnAvatarStatus>(arrO, 1);
+		rectWindow = At(rectWindow, Pos);
+		bFirst = true;
+		if (mClickItem != null)
+			iCacuNums = iMaxNums = mClickItem.iOpt;
+		if (rectCacuBut == null) rectCacuBut = new Rect[12];
+		if (butstyle == null) butstyle = new GUIStyle[12];
+		if (rectNanoIcon == null) rectNanoIcon = new Rect[3];
+		if (rectNanoGumBut == null) rectNanoGumBut = new Rect[3];
+		if (nanoIcon == null) nanoIcon = new Texture[3];
+	}
+
 	public override void DrawPopup()
 	{
 		GUI.depth = depth;

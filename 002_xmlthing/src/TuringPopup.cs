@@ -399,6 +399,14 @@ public class TuringPopup : BagicPopup {
 	{		
 	}
 	
+	public override void ShowPopup(int iUiMode, int iPopupType, eInout inout, Rect Pos, int iDepth, params object[] arrO)
+	{
+		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
+		info = ItemInfo();
+		script = Arg<InventoryManagerScript>(arrO, 2);
+		rectWindow = At(rectWindow, Pos);
+	}
+
 	public override void DrawPopup()
 	{
 		GUI.depth = depth;

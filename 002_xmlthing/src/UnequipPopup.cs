@@ -408,4 +408,12 @@ public partial class UnequipPopup : BagicPopup
 
 		GUI.skin = g_temp;
 	}
+
+	public override void ShowPopup(int iUiMode, int iPopupType, eInout inout, Rect Pos, int iDepth, params object[] arrO)
+	{
+		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
+		info = ItemInfo();
+		script = Arg<InventoryManagerScript>(arrO, 2);
+		rectWindow = At(rectWindow, Pos);
+	}
 }
