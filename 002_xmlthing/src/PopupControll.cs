@@ -42,7 +42,7 @@ public class PopupControll
 
         if (iUiMode == (int) GUIMode.eGui_Equip)
         {
-            if (item.ItemType == InventoryManagerScript.sItemType.eItemType_MainWepon)
+            if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Hand)
             {
                 Logger.Log("Shwo hand Item");
                 // The tutorial condition fires before the popup is shown. The condition checks
@@ -92,7 +92,7 @@ public class PopupControll
                 var ev = new cnEvent(1, 0);
                 // The event is used as a request and reply. After SendEvent, ev[0] holds the chest
                 // table. An item iID that is not in m_pItemData makes the lookup fail.
-                cnEvent.SendEvent(ev, (int) GamePlayData.ServerDataTableType.eChestItemTable);
+                cnEvent.SendEvent(ev, (int) TableContainer.TableObject.ChestItemTable);
                 var chestTable = (ChestItemTableScript) ev[0];
                 var data = chestTable.m_pItemData[item.iID];
                 // A chest check value of 0 triggers first-use hint 8. The same check is repeated
@@ -142,7 +142,7 @@ public class PopupControll
             if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
             {
                 var ev = new cnEvent(1, 0);
-                cnEvent.SendEvent(ev, (int) GamePlayData.ServerDataTableType.eChestItemTable);
+                cnEvent.SendEvent(ev, (int) TableContainer.TableObject.ChestItemTable);
                 var chestTable = (ChestItemTableScript) ev[0];
                 var data = chestTable.m_pItemData[item.iID];
                 if (data.m_iChestCheck == 0)
@@ -240,7 +240,7 @@ public class PopupControll
             return true;
         }
 
-        if (iUiMode == (int) GUIMode.eGui_Vendor || iUiMode == (int) GUIMode.eGui_VendorCashMall)
+        if (iUiMode == (int) GUIMode.eGui_Vendor || iUiMode == (int) GUIMode.eGui_Cashmall)
         {
             // Re-vendor slots always show the equip popup, even for chests and general items.
             if (popType == ePopupType.eReVendor)
@@ -255,7 +255,7 @@ public class PopupControll
             if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
             {
                 var ev = new cnEvent(1, 0);
-                cnEvent.SendEvent(ev, (int) GamePlayData.ServerDataTableType.eChestItemTable);
+                cnEvent.SendEvent(ev, (int) TableContainer.TableObject.ChestItemTable);
                 var chestTable = (ChestItemTableScript) ev[0];
                 var data = chestTable.m_pItemData[item.iID];
                 if (data.m_iChestCheck == 0)
@@ -305,7 +305,7 @@ public class PopupControll
                 return true;
             }
 
-            if (slotType == (int) eSlotType.eSlotType_MyStore)
+            if (slotType == (int) eSlotType.eSlotType_UserStore)
             {
                 // In a store, chests return false for every slot type shown here, so no popup
                 // opens.
@@ -338,7 +338,7 @@ public class PopupControll
                 return true;
             }
 
-            if (slotType == (int) eSlotType.eSlotType_Inven)
+            if (slotType == (int) eSlotType.eSlotType_Inventory)
             {
                 if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest) return false;
 
@@ -353,9 +353,9 @@ public class PopupControll
         }
         else if (iUiMode == (int) GUIMode.eGui_Combi)
         {
-            if (slotType == (int) eSlotType.eSlotType_Inven ||
-                slotType == (int) eSlotType.eSlotType_SellItem ||
-                slotType == (int) eSlotType.eSlotType_RepairItem)
+            if (slotType == (int) eSlotType.eSlotType_Inventory ||
+                slotType == (int) eSlotType.eSlotType_CombiLook ||
+                slotType == (int) eSlotType.eSlotType_CombiStat)
             {
                 if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest ||
                     item.ItemType == InventoryManagerScript.sItemType.eItemType_General)
@@ -376,7 +376,7 @@ public class PopupControll
         }
         else if (iUiMode == (int) GUIMode.eGui_Enchant)
         {
-            if (slotType == (int) eSlotType.eSlotType_Inven || slotType == (int) eSlotType.eSlotType_Bank)
+            if (slotType == (int) eSlotType.eSlotType_Inventory || slotType == (int) eSlotType.eSlotType_Bank)
             {
                 if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
                 {
@@ -433,9 +433,9 @@ public class PopupControll
                 return true;
             }
 
-            if (slotType == (int) eSlotType.eSlotType_BasicMaterials ||
-                slotType == (int) eSlotType.eSlotType_EquipItem ||
-                slotType == (int) eSlotType.eSlotType_MakeItem ||
+            if (slotType == (int) eSlotType.eSlotType_EnchantHelp1 ||
+                slotType == (int) eSlotType.eSlotType_WpnRaw ||
+                slotType == (int) eSlotType.eSlotType_ArmorRaw ||
                 slotType == (int) eSlotType.eSlotType_Enchant)
             {
                 var turingPopup = new TuringPopup();
@@ -484,7 +484,7 @@ public class PopupControll
         var inoutVal = eInout.eIn;
         // Items outside the inventory slot are shown as eOut. In bank mode, slot type 0 is forced
         // back to eIn below.
-        if (item.iSlotType != (int) eSlotType.eSlotType_Inven) inoutVal = eInout.eOut;
+        if (item.iSlotType != (int) eSlotType.eSlotType_Inventory) inoutVal = eInout.eOut;
 
         var popType = ePopupType.eEquip;
 
@@ -532,7 +532,7 @@ public class PopupControll
 
         // Items in the equipment slot open the unequip popup in the equip and crafting screens,
         // before any per-kind routing.
-        if (slotType == (int) eSlotType.eSlotType_Equipment && iUiMode == (int) GUIMode.eGui_Equip)
+        if (slotType == (int) eSlotType.eSlotType_Equip && iUiMode == (int) GUIMode.eGui_Equip)
         {
             Logger.Log("Shwo Equip Item");
             var uenPopup = new UnequipPopup();
@@ -542,7 +542,7 @@ public class PopupControll
             return true;
         }
 
-        if (slotType == (int) eSlotType.eSlotType_Equipment && iUiMode == (int) GUIMode.eGui_Combi)
+        if (slotType == (int) eSlotType.eSlotType_Equip && iUiMode == (int) GUIMode.eGui_Combi)
         {
             var uenPopup = new UnequipPopup();
             popupList.Add(uenPopup);
@@ -600,7 +600,7 @@ public class PopupControll
         if (iUiMode == (int) GUIMode.eGui_Equip)
         {
             var ev = new cnEvent(1, 1);
-            cnEvent.SendEvent(ev, (int) GamePlayData.ServerDataTableType.eItem_Table, 0, item.iID);
+            cnEvent.SendEvent(ev, (int) TableContainer.TableObject.GeneralItemTable, 0, item.iID);
             var itemInfo = (GeneralItemElement) ev[0];
 
             // Subtype 3 opens the GumPopup with hint 10. Subtypes 4, 5, 7, 8 and 9 use the
@@ -678,7 +678,7 @@ public class PopupControll
         if (iUiMode == (int) GUIMode.eGui_Trade)
         {
             var ev = new cnEvent(1, 1);
-            cnEvent.SendEvent(ev, (int) GamePlayData.ServerDataTableType.eItem_Table, 0, item.iID);
+            cnEvent.SendEvent(ev, (int) TableContainer.TableObject.GeneralItemTable, 0, item.iID);
             var itemInfo = (GeneralItemElement) ev[0];
 
             // A non-tradable message is shown, but the popup still opens afterwards.
@@ -704,7 +704,7 @@ public class PopupControll
         if (iUiMode == (int) GUIMode.eGui_Vendor)
         {
             var ev = new cnEvent(1, 1);
-            cnEvent.SendEvent(ev, (int) GamePlayData.ServerDataTableType.eItem_Table, 0, item.iID);
+            cnEvent.SendEvent(ev, (int) TableContainer.TableObject.GeneralItemTable, 0, item.iID);
             var itemInfo = (GeneralItemElement) ev[0];
 
             // In the vendor screen, items can be viewed if they are sellable or if they are on the
@@ -728,7 +728,7 @@ public class PopupControll
         }
         else if (iUiMode == (int) GUIMode.eGui_Store)
         {
-            if (slotType == (int) eSlotType.eSlotType_MyStore)
+            if (slotType == (int) eSlotType.eSlotType_UserStore)
             {
                 var turingPopup = new TuringPopup();
                 popupList.Add(turingPopup);
@@ -746,7 +746,7 @@ public class PopupControll
                 return true;
             }
 
-            if (slotType == (int) eSlotType.eSlotType_Inven)
+            if (slotType == (int) eSlotType.eSlotType_Inventory)
             {
                 var gem = new GumPopup();
                 popupList.Add(gem);
@@ -757,7 +757,7 @@ public class PopupControll
         }
         else if (iUiMode == (int) GUIMode.eGui_Combi)
         {
-            if (slotType == (int) eSlotType.eSlotType_Inven)
+            if (slotType == (int) eSlotType.eSlotType_Inventory)
             {
                 var gem = new GumPopup();
                 popupList.Add(gem);
@@ -768,7 +768,7 @@ public class PopupControll
         }
         else if (iUiMode == (int) GUIMode.eGui_Enchant)
         {
-            if (slotType == (int) eSlotType.eSlotType_Inven)
+            if (slotType == (int) eSlotType.eSlotType_Inventory)
             {
                 var gem = new GumPopup();
                 popupList.Add(gem);

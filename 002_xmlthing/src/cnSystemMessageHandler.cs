@@ -53,6 +53,18 @@ public class cnSystemMessageElement
 }
 
 /// <summary>
+/// Message table rows that the popups name: the item can't be traded (shown with its icon).
+/// </summary>
+public class cnSystemMessage
+{
+	public enum ID
+	{
+		Fee_Info = 261,
+		non_tradable = 262,
+	}
+}
+
+/// <summary>
 /// 닌자톡을 위한 클래스
 /// </summary>
 public class cnNanoMessage : cnSystemMessageElement

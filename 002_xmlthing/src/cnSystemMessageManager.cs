@@ -4,6 +4,19 @@ using UnityEngine;
 
 public class cnSystemMessageManager : MonoBehaviour
 {
+	/// <summary>
+	/// Message table rows that the chat names by number.
+	/// </summary>
+	public enum eSysMsgType
+	{
+		Type212 = 212,
+		Type213 = 213,
+		Type214 = 214,
+		Type215 = 215,
+		Type219 = 219,
+		Type220 = 220,
+	}
+
 	public static void SetFocusOUt( bool focus )
 	{
 		bFocusOut = focus;
