@@ -307,31 +307,31 @@ public class AvatarUtil
         int iIconID = 0;
 
         // parts
-        if ((iItemType < 7) || (iItemType == (int)cnLocalize.eTableType.PETRIBUTE))
+        if ((iItemType < 7) || (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle))
         {
             int partsType = 0;
             switch (iItemType)
             {
-                case (int)cnLocalize.eTableType.WEAPON:
-                    partsType = (int)cnLocalize.eTable.PARTS_RIGHT_WRIST_R;
+                case (int)InventoryManagerScript.sItemType.eItemType_Hand:
+                    partsType = (int)TableContainer.TableObject.WeaponItemTable;
                     break;
-                case (int)cnLocalize.eTableType.INNER:
-                    partsType = (int)cnLocalize.eTable.PARTS_INNER;
+                case (int)InventoryManagerScript.sItemType.eItemType_UpperBody:
+                    partsType = (int)TableContainer.TableObject.ShirtsItemTable;
                     break;
-                case (int)cnLocalize.eTableType.OUTER:
-                    partsType = (int)cnLocalize.eTable.PARTS_OUTER;
+                case (int)InventoryManagerScript.sItemType.eItemType_Foot:
+                    partsType = (int)TableContainer.TableObject.ShoesItemTable;
                     break;
-                case (int)cnLocalize.eTableType.PANTS:
-                    partsType = (int)cnLocalize.eTable.PARTS_PANTS;
+                case (int)InventoryManagerScript.sItemType.eItemType_LowerBody:
+                    partsType = (int)TableContainer.TableObject.PantsItemTable;
                     break;
-                case (int)cnLocalize.eTableType.ACCESSORY:
-                    partsType = (int)cnLocalize.eTable.PARTS_ACCESSORY;
+                case (int)InventoryManagerScript.sItemType.eItemType_Face:
+                    partsType = (int)TableContainer.TableObject.GlassItemTable;
                     break;
-                case (int)cnLocalize.eTableType.HEADGEAR:
-                    partsType = (int)cnLocalize.eTable.PARTS_HEADGEAR;
+                case (int)InventoryManagerScript.sItemType.eItemType_Head:
+                    partsType = (int)TableContainer.TableObject.HatItemTable;
                     break;
-                case (int)cnLocalize.eTableType.PETRIBUTE:
-                    partsType = (int)cnLocalize.eTable.PET;
+                case (int)InventoryManagerScript.sItemType.eItemType_Vehicle:
+                    partsType = (int)TableContainer.TableObject.VehicleItemTable;
                     break;
             }
 
@@ -350,78 +350,78 @@ public class AvatarUtil
             ItemElement item = (ItemElement)TableContainer.GetTableData(partsType, 0, partsID);
 
             iTableNum = partsType;
-            iColumn = (int)eITEM_TABLE.ICON_ID;
+            iColumn = (int)EquipmentItemTableScript.Type.Icon;
             iIconID = item.m_iIcon;
         }
         // weapon
-        else if (iItemType == (int)eITEM_TYPE.WEAPON)
+        else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Nano)
         {
-            NanoElement pWeaponEle = (NanoElement)TableContainer.GetTableData((int)eTBLIDX.WEAPON, 0, iID);
+            NanoElement pWeaponEle = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, 0, iID);
 
-            iTableNum = (int)eTBLIDX.WEAPON;
-            iColumn = (int)eWeapon.WEP_ICON;
+            iTableNum = (int)TableContainer.TableObject.NanoTable;
+            iColumn = (int)NanoTableScript.Type.Icon;
             iIconID = pWeaponEle.m_iIcon1;
         }
-        else if (iItemType == (int)eITEM_TYPE.QUEST_ITEM)
+        else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Quest)
         {
-            QuestItemElement pQuestItemEle = (QuestItemElement)TableContainer.GetTableData((int)eTBLIDX.QUEST_ITEM, 0, iID);
+            QuestItemElement pQuestItemEle = (QuestItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.QuestItemTable, 0, iID);
 
-            iTableNum = (int)eTBLIDX.QUEST_ITEM;
-            iColumn = (int)eITEM_TABLE.ICON_ID;
+            iTableNum = (int)TableContainer.TableObject.QuestItemTable;
+            iColumn = (int)QuestItemTableScript.Type.Icon;
             iIconID = pQuestItemEle.m_iIcon;
             // Quest items always return null, even though the lookup above has already run.
             return null;
         }
-        else if (iItemType == (int)eITEM_TYPE.GUILD_ITEM)
+        else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Chest)
         {
-            ChestItemElement pChestItemElement = (ChestItemElement)TableContainer.GetTableData((int)eTBLIDX.CHEST_ITEM, 0, iID);
+            ChestItemElement pChestItemElement = (ChestItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChestItemTable, 0, iID);
 
-            iTableNum = (int)eTBLIDX.CHEST_ITEM;
-            iColumn = (int)eITEM_TABLE.ICON_ID;
+            iTableNum = (int)TableContainer.TableObject.ChestItemTable;
+            iColumn = (int)ChestItemTableScript.Type.Icon;
             iIconID = pChestItemElement.m_iIcon;
         }
         // bullet
-        else if (iItemType == (int)eITEM_TYPE.BULLET)
+        else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_NanoTune)
         {
-            NanoElement pBulletEle = (NanoElement)TableContainer.GetTableData((int)eTBLIDX.WEAPON, 0, iID);
+            NanoElement pBulletEle = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, 0, iID);
 
-            iTableNum = (int)eTBLIDX.WEAPON;
-            iColumn = (int)eWeapon.BULLET_ICON;
+            iTableNum = (int)TableContainer.TableObject.NanoTable;
+            iColumn = (int)NanoTableScript.Type.TuneIcon;
             iIconID = pBulletEle.m_iIcon1;
         }
         // npc
-        else if (iItemType == (int)eITEM_TYPE.NPC_ARMOR)
+        else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Npc)
         {
-            NpcTableElement pNpcEle = (NpcTableElement)TableContainer.GetTableData((int)eTBLIDX.NPC_INFO, 0, iID);
+            NpcTableElement pNpcEle = (NpcTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.NpcTable, 0, iID);
 
-            iTableNum = (int)eTBLIDX.NPC_INFO;
-            iColumn = (int)eNpcTable.ICON_ID_1;
+            iTableNum = (int)TableContainer.TableObject.NpcTable;
+            iColumn = (int)NpcTableScript.Type.Icon;
             iIconID = pNpcEle.m_iIcon1;
         }
         // skill
-        else if (iItemType == (int)eITEM_TYPE.SKILL)
+        else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Skill)
         {
-            SkillElement pSkillEle = (SkillElement)TableContainer.GetTableData((int)eTBLIDX.SKILL, 0, iID);
+            SkillElement pSkillEle = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, iID);
 
-            iTableNum = (int)eTBLIDX.SKILL;
-            iColumn = (int)eSkillTable.ICON_ID;
+            iTableNum = (int)TableContainer.TableObject.SkillTable;
+            iColumn = (int)SkillTableScript.Type.Icon;
             iIconID = pSkillEle.m_iIcon;
         }
         //국가 뿌리기 보상 버프용 아이콘 읽기 추가
-        else if (iItemType == (int)eITEM_TYPE.WARFIELD_AWARD_BUFF)
+        else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_SkillBuffEffect)
         {
-            SkillBuffElement pSkillgBuff = (SkillBuffElement)TableContainer.GetTableData((int)eTBLIDX.SKILL, (int)eTableIndex.TABLE_1, iID);
+            SkillBuffElement pSkillgBuff = (SkillBuffElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Buff, iID);
 
-            iTableNum = (int)eTBLIDX.SKILL;
-            iColumn = (int)eSkillTable.ICON_ID;
+            iTableNum = (int)TableContainer.TableObject.SkillTable;
+            iColumn = (int)SkillTableScript.Type.Icon;
             iIconID = pSkillgBuff.m_iBuffIcon;
         }
         else
         {
-            GeneralItemElement pXItemEle = (GeneralItemElement)TableContainer.GetTableData((int)eTBLIDX.GENERALITEM, 0, iID);
+            GeneralItemElement pXItemEle = (GeneralItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.GeneralItemTable, 0, iID);
 
-            iTableNum = (int)eTBLIDX.GENERALITEM;
-            iColumn = (int)eGeneralItemTable.ICON;
+            iTableNum = (int)TableContainer.TableObject.GeneralItemTable;
+            iColumn = (int)GeneralItemTableScript.Type.Icon;
             iIconID = pXItemEle.m_iIcon;
         }
 
@@ -434,7 +434,7 @@ public class AvatarUtil
     public static int GetItemTypeToSlotNumber(int iItemType)
     {
         // Pet items map to slot 8. Every other type is returned unchanged as its slot number.
-        if (iItemType == (int)cnLocalize.eTableType.PETRIBUTE)
+        if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle)
         {
             return 8;
         }
@@ -699,24 +699,24 @@ public class AvatarUtil
 
         switch (tableType)
         {
-            case (int)cnLocalize.eTableType.WEAPON:
-                return (int)eTBLIDX.PARTS_RIGHT_WRIST_R;
-            case (int)cnLocalize.eTableType.INNER:
-                return (int)eTBLIDX.PARTS_INNER;
-            case (int)cnLocalize.eTableType.OUTER:
-                return (int)eTBLIDX.PARTS_OUTER;
-            case (int)cnLocalize.eTableType.PANTS:
-                return (int)eTBLIDX.PARTS_PANTS;
-            case (int)cnLocalize.eTableType.ACCESSORY:
-                return (int)eTBLIDX.PARTS_ACCESSORY;
-            case (int)cnLocalize.eTableType.HEADGEAR:
-                return (int)eTBLIDX.PARTS_HEADGEAR;
+            case (int)InventoryManagerScript.sItemType.eItemType_Hand:
+                return (int)TableContainer.TableObject.WeaponItemTable;
+            case (int)InventoryManagerScript.sItemType.eItemType_UpperBody:
+                return (int)TableContainer.TableObject.ShirtsItemTable;
+            case (int)InventoryManagerScript.sItemType.eItemType_Foot:
+                return (int)TableContainer.TableObject.ShoesItemTable;
+            case (int)InventoryManagerScript.sItemType.eItemType_LowerBody:
+                return (int)TableContainer.TableObject.PantsItemTable;
+            case (int)InventoryManagerScript.sItemType.eItemType_Face:
+                return (int)TableContainer.TableObject.GlassItemTable;
+            case (int)InventoryManagerScript.sItemType.eItemType_Head:
+                return (int)TableContainer.TableObject.HatItemTable;
             // Type 7 is matched by its literal value and maps to the general item table. Unknown
             // types return -1.
             case 7:
-                return (int)eTBLIDX.GENERALITEM;
-            case (int)cnLocalize.eTableType.PETRIBUTE:
-                return (int)eTBLIDX.PET;
+                return (int)TableContainer.TableObject.GeneralItemTable;
+            case (int)InventoryManagerScript.sItemType.eItemType_Vehicle:
+                return (int)TableContainer.TableObject.VehicleItemTable;
         }
 
         return -1;
@@ -733,12 +733,12 @@ public class AvatarUtil
 
         if (iItemType >= 7)
         {
-            pEvent = new cnEvent(cnEvent.ANY_WAIT, cnEvent.GET_USING_OBJECT);
-            cnEvent.SendEvent(pEvent, (int)eTBLIDX.GENERALITEM);
+            pEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+            cnEvent.SendEvent(pEvent, (int)TableContainer.TableObject.GeneralItemTable);
 
             GeneralItemTableScript GenitemTable = (GeneralItemTableScript)pEvent[0];
-            GeneralItemElement item = (GeneralItemElement)GenitemTable.GetAt((int)eTableIndex.TABLE_0, iID);
-            StringTableElement str = (StringTableElement)GenitemTable.GetAt((int)eTableIndex.TABLE_1, item.m_iItemName);
+            GeneralItemElement item = (GeneralItemElement)GenitemTable.GetAt((int)GeneralItemTableScript.Type.Data, iID);
+            StringTableElement str = (StringTableElement)GenitemTable.GetAt((int)GeneralItemTableScript.Type.String, item.m_iItemName);
 
             strList[0] = str.m_strName;
             strList[1] = str.m_strComment + str.m_strComment1 + str.m_strComment2;
@@ -749,30 +749,30 @@ public class AvatarUtil
         int partsType = 0;
         switch (iItemType)
         {
-            case (int)cnLocalize.eTableType.WEAPON:
-                partsType = (int)cnLocalize.eTable.PARTS_RIGHT_WRIST_R;
+            case (int)InventoryManagerScript.sItemType.eItemType_Hand:
+                partsType = (int)TableContainer.TableObject.WeaponItemTable;
                 break;
-            case (int)cnLocalize.eTableType.INNER:
-                partsType = (int)cnLocalize.eTable.PARTS_INNER;
+            case (int)InventoryManagerScript.sItemType.eItemType_UpperBody:
+                partsType = (int)TableContainer.TableObject.ShirtsItemTable;
                 break;
-            case (int)cnLocalize.eTableType.OUTER:
-                partsType = (int)cnLocalize.eTable.PARTS_OUTER;
+            case (int)InventoryManagerScript.sItemType.eItemType_Foot:
+                partsType = (int)TableContainer.TableObject.ShoesItemTable;
                 break;
-            case (int)cnLocalize.eTableType.PANTS:
-                partsType = (int)cnLocalize.eTable.PARTS_PANTS;
+            case (int)InventoryManagerScript.sItemType.eItemType_LowerBody:
+                partsType = (int)TableContainer.TableObject.PantsItemTable;
                 break;
-            case (int)cnLocalize.eTableType.ACCESSORY:
-                partsType = (int)cnLocalize.eTable.PARTS_ACCESSORY;
+            case (int)InventoryManagerScript.sItemType.eItemType_Face:
+                partsType = (int)TableContainer.TableObject.GlassItemTable;
                 break;
-            case (int)cnLocalize.eTableType.HEADGEAR:
-                partsType = (int)cnLocalize.eTable.PARTS_HEADGEAR;
+            case (int)InventoryManagerScript.sItemType.eItemType_Head:
+                partsType = (int)TableContainer.TableObject.HatItemTable;
                 break;
-            case (int)cnLocalize.eTableType.PETRIBUTE:
-                partsType = (int)cnLocalize.eTable.PET;
+            case (int)InventoryManagerScript.sItemType.eItemType_Vehicle:
+                partsType = (int)TableContainer.TableObject.VehicleItemTable;
                 break;
         }
 
-        pEvent = new cnEvent(cnEvent.ANY_WAIT, cnEvent.GET_USING_OBJECT);
+        pEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(pEvent, partsType);
 
         EquipmentItemTableScript partsTable = (EquipmentItemTableScript)pEvent[0];
@@ -780,9 +780,9 @@ public class AvatarUtil
         int partsID = (iOpt >> 16) & 0xFFFF;
         if ((localized.combine == eCombine.eUse) && (partsID > 0))
         {
-            ItemElement combine_item = (ItemElement)partsTable.GetAt((int)eTableIndex.INDEX, partsID);
-            ItemElement item = (ItemElement)partsTable.GetAt((int)eTableIndex.INDEX, iID);
-            StringTableElement combine_str = (StringTableElement)partsTable.GetAt((int)eTableIndex.TABLE_1, combine_item.m_iItemName);
+            ItemElement combine_item = (ItemElement)partsTable.GetAt((int)EquipmentItemTableScript.Type.Data, partsID);
+            ItemElement item = (ItemElement)partsTable.GetAt((int)EquipmentItemTableScript.Type.Data, iID);
+            StringTableElement combine_str = (StringTableElement)partsTable.GetAt((int)EquipmentItemTableScript.Type.String, combine_item.m_iItemName);
 
             if (combine_str != null)
             {
@@ -808,8 +808,8 @@ public class AvatarUtil
         }
         else
         {
-            ItemElement item = (ItemElement)partsTable.GetAt((int)eTableIndex.INDEX, iID);
-            StringTableElement str = (StringTableElement)partsTable.GetAt((int)eTableIndex.TABLE_1, item.m_iItemName);
+            ItemElement item = (ItemElement)partsTable.GetAt((int)EquipmentItemTableScript.Type.Data, iID);
+            StringTableElement str = (StringTableElement)partsTable.GetAt((int)EquipmentItemTableScript.Type.String, item.m_iItemName);
 
             if (str != null)
             {

@@ -369,7 +369,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			if (Slot == null || Slot.Empty == true)
 				continue;
 
-			if (Slot.Item.iItemType != (int)eITEM_TYPE.GENERAL_ITEM)
+			if (Slot.Item.iItemType != (int)InventoryManagerScript.sItemType.eItemType_General)
 				continue;
 
 			myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);

@@ -1222,7 +1222,7 @@ public class cnAvatarAttack : MonoBehaviour
 
 		cnEvent itemele = null;
 
-		if (entity.Item.iItemType > (int)eITEM_TYPE.NANO  && entity.Item.iItemType != (int)eITEM_TYPE.VEHICLE) 
+		if (entity.Item.iItemType > (int)InventoryManagerScript.sItemType.eItemType_Back  && entity.Item.iItemType != (int)InventoryManagerScript.sItemType.eItemType_Vehicle) 
 			return false;
 			
 
