@@ -120,7 +120,7 @@ public partial class EquipPopup : BagicPopup
             }
             else
             {
-                found = script.PlayerInventoryList.Find(PII => PII.iSlotType == (int)eInvenType.Equiped && PII.SlotID == (int)mClickItem.ItemType);
+                found = script.PlayerInventoryList.Find(PII => PII.iSlotType == (int)eSlotType.eSlotType_Equip && PII.SlotID == (int)mClickItem.ItemType);
             }
 
             // With a compared item, each stat is compared with that item's stat. Without one, each
@@ -203,21 +203,21 @@ public partial class EquipPopup : BagicPopup
             // The payload reads as source container, source slot, target container, target slot,
             // item. SendBank shows 1 as the inventory and 3 as the bank, so here the move goes
             // from container 1 into container 0.
-            cnEvent ev = new cnEvent((int)cnEvent.EventMessage.eClient_MediatorMsg, (int)cnEvent.EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenMove);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.ItemMove);
             cnEvent.SendEvent(ev, new object[]{1, mClickItem.SlotID, 0, destSlot, mClickItem});
         }
         else
         {
             // An unequip first asks for a free slot in container 1. A result of -1 means none is
             // free, and then no move is sent and no message is shown.
-            cnEvent slotInfo = new cnEvent((int)cnEvent.EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenSlotInfo, (int)cnEvent.eSlotInfoType.eFreeIven);
+            cnEvent slotInfo = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlot);
             cnEvent.SendEvent(slotInfo, new object[] { 1, 0 });
 
             int invenSlotID = (int)slotInfo[0];
 
             if (invenSlotID > -1)
             {
-                slotInfo = new cnEvent((int)cnEvent.EventMessage.eClient_MediatorMsg, (int)cnEvent.EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenMove);
+                slotInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.ItemMove);
                 cnEvent.SendEvent(slotInfo, new object[]{0, mClickItem.SlotID, 1, invenSlotID, mClickItem});
             }
 
@@ -234,12 +234,12 @@ public partial class EquipPopup : BagicPopup
     {
         if (mClickItem != null)
         {
-            if (mClickItem.iSlotType == (int)eInvenType.Bank)
+            if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Bank)
             {
 
                 // The reply is written back into the event, and index 0 holds the free slot number
                 // or a negative value when none is free.
-                cnEvent slotInfo = new cnEvent((int)cnEvent.EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenSlotInfo, (int)cnEvent.eSlotInfoType.eFreeIven);
+                cnEvent slotInfo = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlot);
                 cnEvent.SendEvent(slotInfo, new object[]{1,0});
 
                 int invenEmptySlot = (int)slotInfo[0];
@@ -251,15 +251,15 @@ public partial class EquipPopup : BagicPopup
                     return;
                 }
 
-                slotInfo = new cnEvent((int)cnEvent.EventMessage.eClient_MediatorMsg, (int)cnEvent.EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenMove);
+                slotInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.ItemMove);
                 Logger.Log("click slot " + mClickItem.SlotID + " inven slot " + invenEmptySlot);
                 cnEvent.SendEvent(slotInfo, new object[]{3, mClickItem.SlotID, 1, invenEmptySlot, mClickItem});
                 
 
             }
-            else // eInvenType.Equiped or eInvenType.Inventory
+            else // eSlotType.eSlotType_Equip or eSlotType.eSlotType_Inventory
             {
-                cnEvent bankInfo = new cnEvent((int)cnEvent.EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenSlotInfo, (int)cnEvent.eSlotInfoType.eFreeIven);
+                cnEvent bankInfo = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlot);
                 cnEvent.SendEvent(bankInfo, new object[]{3,0});
 
                 int bankEmptySlot = (int)bankInfo[0];
@@ -270,7 +270,7 @@ public partial class EquipPopup : BagicPopup
                     return;
                 }
 
-                bankInfo = new cnEvent((int)cnEvent.EventMessage.eClient_MediatorMsg, (int)cnEvent.EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenMove);
+                bankInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.ItemMove);
                 Logger.Log("click slot " + mClickItem.SlotID + " bank slot " + bankEmptySlot);
                 cnEvent.SendEvent(bankInfo, new object[]{1, mClickItem.SlotID, 3, bankEmptySlot, mClickItem});
                 
@@ -289,19 +289,19 @@ public partial class EquipPopup : BagicPopup
     {
         if (mClickItem != null)
         {
-            if (mClickItem.iSlotType == (int)eInvenType.Vehicle)
+            if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Vendor)
             {
 
                 if ((int)mClickItem.ItemType < 7 || mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
                 {
-                    cnEvent slotInfo = new cnEvent((int)cnEvent.EventMessage.eClient_MediatorMsg, (int)cnEvent.EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenMove);
+                    cnEvent slotInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.ItemMove);
                     cnEvent.SendEvent(slotInfo, new object[] { mClickItem.iID, (int)mClickItem.ItemType, 0, mClickItem.iTimeLimit });
                 }
 
             }
             else
             {
-                cnEvent bankInfo = new cnEvent((int)cnEvent.EventMessage.eClient_MediatorMsg, (int)cnEvent.EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenCashBuy);
+                cnEvent bankInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.RecentBuy);
                 cnEvent.SendEvent(bankInfo, new object[] { mClickItem.SlotID + 1, mClickItem.iID, (int)mClickItem.ItemType, mClickItem.iOpt, mClickItem.iTimeLimit });
             }
         }
@@ -313,9 +313,9 @@ public partial class EquipPopup : BagicPopup
     /// </summary>
     void SendDel()
     {
-        if (mClickItem != null && (mClickItem.iSlotType == (int)eInvenType.Inventory))
+        if (mClickItem != null && (mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory))
         {
-            cnEvent unequip = new cnEvent((int)EventMessage.eClient_MediatorMsg, (int)EventParam.eParam_SgtMsg);
+            cnEvent unequip = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
             cnEvent.SendEvent(unequip, new object[]{"DeleteItem", mClickItem});
         }
     }
@@ -329,13 +329,13 @@ public partial class EquipPopup : BagicPopup
         {
             if ((int)mClickItem.ItemType < 7)
             {
-                cnEvent slotInfo = new cnEvent((int)EventMessage.eClient_MediatorMsg, (int)EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenSell);
+                cnEvent slotInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.Sell);
                 cnEvent.SendEvent(slotInfo, new object[] { mClickItem.iID, (int)mClickItem.ItemType, mClickItem.SlotID, 1});
             }
 
             if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
             {
-                cnEvent slotInfo = new cnEvent((int)EventMessage.eClient_MediatorMsg, (int)EventParam.eParam_InvenMsg, (int)InventoryMsg.eMsg_InvenSell);
+                cnEvent slotInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.Sell);
                 cnEvent.SendEvent(slotInfo, new object[] { mClickItem.iID, (int)mClickItem.ItemType, mClickItem.SlotID, mClickItem.iOpt});
             }
 
@@ -365,12 +365,12 @@ public partial class EquipPopup : BagicPopup
             {
                 // Trash only acts in the listed UI modes. In any other mode the button is still
                 // drawn, but clicking it does nothing.
-                if (uiMode == (int)eUIMode.eStorageInven ||
-                uiMode == (int)eUIMode.eStorageBank ||
-                uiMode == (int)eUIMode.Mannequin ||
-                uiMode == (int)eUIMode.WeaponShop||
-                uiMode == (int)eUIMode.OpenStore||
-                uiMode == (int)eUIMode.TierBonus)
+                if (uiMode == (int)GUIMode.eGui_Equip ||
+                uiMode == (int)GUIMode.eGui_Bank ||
+                uiMode == (int)GUIMode.eGui_Equip ||
+                uiMode == (int)GUIMode.eGui_Vendor||
+                uiMode == (int)GUIMode.eGui_Store||
+                uiMode == (int)GUIMode.eGui_Combi)
                 {
                     SendDel();
                     PopupControll.HidePopup(this);
@@ -381,7 +381,7 @@ public partial class EquipPopup : BagicPopup
 
         // Which buttons appear depends on popupType, then on where the item sits (mInout and
         // iSlotType).
-        if (popupType == (int)ePopupType.eMyBag)
+        if (popupType == (int)ePopupType.eEquip)
         {
             if ((int)mClickItem.ItemType == 0) // eItemType.eItemType_Weapon
             {
@@ -434,7 +434,7 @@ public partial class EquipPopup : BagicPopup
         }
         else if (popupType == (int)ePopupType.eBank)
         {
-            if ((int)mInout == (int)ePopupInout.eInventory)
+            if ((int)mInout == (int)eInout.eIn)
             {
                 if (GUI.Button(rectBankBut, TextManager.GetStr("MOVE TO VAULT")))
                 {
@@ -464,11 +464,11 @@ public partial class EquipPopup : BagicPopup
 
             }
         }
-        else if (popupType == (int)ePopupType.eMail)
+        else if (popupType == (int)ePopupType.eEmail)
         {
             // This asks for the character's mail state. Index 0 is 0 while composing, which allows
             // attach and unattach, and 1 for received mail, which allows accept.
-            cnEvent charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenCharData);
+            cnEvent charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.GetEmailMode);
             cnEvent.SendEvent(charInfo);
 
             int iAttached = (int)charInfo[0];
@@ -487,7 +487,7 @@ public partial class EquipPopup : BagicPopup
 
                         int tradeValue = 0;
 
-                        charInfo = new cnEvent((int)EventMessage.eClient_DataMsg, (int)DBDataMsg.eMsg_DB_GetTableElement);
+                        charInfo = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 
                         if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
                         {
@@ -519,7 +519,7 @@ public partial class EquipPopup : BagicPopup
 
                         foreach (InventoryManagerScript.PlayerInventoryItem PII in iMgr.PlayerInventoryList)
                         {
-                            if (PII.iSlotType == (int)InventoryManagerScript.eItemType.eItemType_MailAttach)
+                            if (PII.iSlotType == (int)eSlotType.eSlotType_SendEmail)
                             {
                                 iEmptySlot++;
 
@@ -533,14 +533,14 @@ public partial class EquipPopup : BagicPopup
                         // At most 4 attachments are allowed, and only from the inventory. The loop
                         // takes the lowest clear bit i from 1 to 4 and attaches to slot i - 1.
                         // With the mask of 10 above, i is 2, so slot 1 is used.
-                        if (iEmptySlot < 4 && mClickItem.iSlotType == (int)InventoryManagerScript.eItemType.eItemType_Inventory)
+                        if (iEmptySlot < 4 && mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
                         {
                             for (int i = 1; i < 5; i++)
                             {
                                 if ((iAttached_Slot & (1 << i)) == 0)
                                 {
                                     Logger.Log("slot num " + (i - 1));
-                                    iMgr.AttachMailItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Inventory, i - 1, true);
+                                    iMgr.AttachMailItem(mClickItem, (int)eSlotType.eSlotType_Inventory, i - 1, true);
                                     break;
                                 }
                             }
@@ -560,7 +560,7 @@ public partial class EquipPopup : BagicPopup
                     {
                         // Unattaching only resets the item's local fields, and no event is sent
                         // from here.
-                        mClickItem.iSlotType = (int)eInvenType.Inventory;
+                        mClickItem.iSlotType = (int)eSlotType.eSlotType_Inventory;
                         mClickItem.BankSlotID = 0;
                         PopupControll.HidePopup(this);
                         SoundUtil.ButtonSound();
@@ -572,13 +572,13 @@ public partial class EquipPopup : BagicPopup
                     {
                         // Accepting mail needs a free inventory slot first. Without one, message
                         // 184 is shown and nothing moves.
-                        charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenSlotInfo, (int)eSlotInfoType.eFreeIven);
+                        charInfo = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlot);
                         cnEvent.SendEvent(charInfo, new object[]{1,0});
 
                         int iEmptySlot = (int)charInfo[0];
                         if (iEmptySlot >= 0)
                         {
-                            charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenMailItem, (int)eMailItemMoveType.eMail_Inven);
+                            charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.GetEmailItem);
                             cnEvent.SendEvent(charInfo, new object[]{mClickItem.SlotID, iEmptySlot, null});
                         }
                         else
@@ -595,7 +595,7 @@ public partial class EquipPopup : BagicPopup
             }
 
         }
-        else if (popupType == (int)ePopupType.ePostItem)
+        else if (popupType == (int)ePopupType.eVendor)
         {
             if (mInout == eInout.eOut)
             {
@@ -606,15 +606,15 @@ public partial class EquipPopup : BagicPopup
                         {
                             switch ((int)mClickItem.ItemType)
                             {
-                                case (int)InventoryManagerScript.eItemType.eItemType_Weapon:
+                                case (int)InventoryManagerScript.sItemType.eItemType_Hand:
                                     SoundUtil.Playsound("Weapon_Equipped");
                                     break;
-                                case (int)InventoryManagerScript.eItemType.eItemType_Head:
-                                case (int)InventoryManagerScript.eItemType.eItemType_Face:
-                                case (int)InventoryManagerScript.eItemType.eItemType_UpperBody:
-                                case (int)InventoryManagerScript.eItemType.eItemType_LowerBody:
-                                case (int)InventoryManagerScript.eItemType.eItemType_Foot:
-                                case (int)InventoryManagerScript.eItemType.eItemType_Back:
+                                case (int)InventoryManagerScript.sItemType.eItemType_Head:
+                                case (int)InventoryManagerScript.sItemType.eItemType_Face:
+                                case (int)InventoryManagerScript.sItemType.eItemType_UpperBody:
+                                case (int)InventoryManagerScript.sItemType.eItemType_LowerBody:
+                                case (int)InventoryManagerScript.sItemType.eItemType_Foot:
+                                case (int)InventoryManagerScript.sItemType.eItemType_Back:
                                     SoundUtil.Playsound("Clothing_Equipped");
                                     break;
                             }
@@ -660,9 +660,9 @@ public partial class EquipPopup : BagicPopup
 
 
         }
-        else if (popupType == (int)ePopupType.eDropItem)
+        else if (popupType == (int)ePopupType.eTrade)
         {
-            if (mClickItem.iSlotType == (int)eInvenType.Delete)
+            if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Pc2pc)
             {
                 Rect overRect = new Rect(rectBankBut);
                 overRect.x -= 70;
@@ -672,14 +672,14 @@ public partial class EquipPopup : BagicPopup
                 {
                     // Taking an item back out of a trade needs a free inventory slot. The id and
                     // slot type are sent as short.
-                    cnEvent charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenSlotInfo, (int)eSlotInfoType.eFreeIven);
+                    cnEvent charInfo = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlot);
                     cnEvent.SendEvent(charInfo, new object[]{1,0});
 
                     int iEmptySlot = (int)charInfo[0];
 
                     if (iEmptySlot > -1)
                     {
-                        charInfo = new cnEvent((int)EventMessage.eClient_DataMsg, (int)InventoryMsg.eMsg_InvenTradeMsg, (int)eInTradeMsgType.eInTrade_DEL_ITEM);
+                        charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnTrade.FuncType.Unregist);
                         cnEvent.SendEvent(charInfo, new object[]{(short)mClickItem.iID, (short)mClickItem.iSlotType, mClickItem.iOpt, mClickItem.SlotID});
                     }
                     else
@@ -690,7 +690,7 @@ public partial class EquipPopup : BagicPopup
                     PopupControll.HidePopup(this);
                 }
             }
-            else if (mClickItem.iSlotType != (int)eInvenType.Trade)
+            else if (mClickItem.iSlotType != (int)eSlotType.eSlotType_Pc2pc)
             {
                 if (GUI.Button(rectEquipBut, TextManager.GetStr("ADD")))
                 {
@@ -707,11 +707,11 @@ public partial class EquipPopup : BagicPopup
                     // found stays non-null and no event is sent, though the popup still closes.
                     for (nowCnt = 0; nowCnt < 5; nowCnt++)
                     {
-                        found = iMgr.PlayerInventoryList.Find(PII => PII.iSlotType == (int)InventoryManagerScript.eItemType.eItemType_Trade && PII.SlotID == nowCnt);
+                        found = iMgr.PlayerInventoryList.Find(PII => PII.iSlotType == (int)eSlotType.eSlotType_Pc2pc && PII.SlotID == nowCnt);
                         if (found == null) break;
                     }
 
-                    slotInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenToTrade);
+                    slotInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnTrade.FuncType.SetTrade);
                     if (found == null)
                     {
                         cnEvent.SendEvent(slotInfo, new object[] { mClickItem.SlotID, mClickItem.iID, (int)mClickItem.ItemType, 0, nowCnt });
@@ -721,7 +721,7 @@ public partial class EquipPopup : BagicPopup
                 }
             }
         }
-        else if (popupType == (int)ePopupType.eBuyback)
+        else if (popupType == (int)ePopupType.eReVendor)
         {
             if (GUI.Button(rectEquipBut, TextManager.GetStr("BUY BACK")))
             {
@@ -730,12 +730,12 @@ public partial class EquipPopup : BagicPopup
                 PopupControll.HidePopup(this);
             }
         }
-        else if (popupType == (int)ePopupType.eCardList)
+        else if (popupType == (int)ePopupType.eStroe)
         {
             // Store cards leave with eCover_Out, buying a card uses eCover_BUY, and inventory
             // items are added to the first free stash slot. Each of these needs a free inventory
             // slot, or in the last case a free stash slot.
-            if (mClickItem.iSlotType == (int)InventoryManagerScript.eItemType.eItemType_MallCardStsh)
+            if (mClickItem.iSlotType == (int)eSlotType.eSlotType_UserStore)
             {
                 Rect overRect = new Rect(rectBankBut);
                 overRect.x -= 70;
@@ -743,14 +743,14 @@ public partial class EquipPopup : BagicPopup
 
                 if (GUI.Button(overRect, TextManager.GetStr("REMOVE FROM STORE")))
                 {
-                    cnEvent charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenSlotInfo, (int)eSlotInfoType.eFreeIven);
+                    cnEvent charInfo = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlot);
                     cnEvent.SendEvent(charInfo, new object[]{1,0});
 
                     int iEmptySlot = (int)charInfo[0];
 
                     if (iEmptySlot > -1)
                     {
-                        charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenCardMsg, (int)InvenCardMsgType.eCover_Out);
+                        charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.Unregist);
                         cnEvent.SendEvent(charInfo, new object[]{mClickItem.BankSlotID});
                     }
                     else
@@ -761,7 +761,7 @@ public partial class EquipPopup : BagicPopup
                     PopupControll.HidePopup(this);
                 }
             }
-            else if (mClickItem.iSlotType == (int)InventoryManagerScript.eItemType.eItemType_MallCard)
+            else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Store)
             {
                 if (mInout == eInout.eOut)
                 {
@@ -772,15 +772,15 @@ public partial class EquipPopup : BagicPopup
                             {
                                 switch ((int)mClickItem.ItemType)
                                 {
-                                    case (int)InventoryManagerScript.eItemType.eItemType_Weapon:
+                                    case (int)InventoryManagerScript.sItemType.eItemType_Hand:
                                         SoundUtil.Playsound("Weapon_Equipped");
                                         break;
-                                    case (int)InventoryManagerScript.eItemType.eItemType_Head:
-                                    case (int)InventoryManagerScript.eItemType.eItemType_Face:
-                                    case (int)InventoryManagerScript.eItemType.eItemType_UpperBody:
-                                    case (int)InventoryManagerScript.eItemType.eItemType_LowerBody:
-                                    case (int)InventoryManagerScript.eItemType.eItemType_Foot:
-                                    case (int)InventoryManagerScript.eItemType.eItemType_Back:
+                                    case (int)InventoryManagerScript.sItemType.eItemType_Head:
+                                    case (int)InventoryManagerScript.sItemType.eItemType_Face:
+                                    case (int)InventoryManagerScript.sItemType.eItemType_UpperBody:
+                                    case (int)InventoryManagerScript.sItemType.eItemType_LowerBody:
+                                    case (int)InventoryManagerScript.sItemType.eItemType_Foot:
+                                    case (int)InventoryManagerScript.sItemType.eItemType_Back:
                                         SoundUtil.Playsound("Clothing_Equipped");
                                         break;
                                 }
@@ -801,14 +801,14 @@ public partial class EquipPopup : BagicPopup
                 {
                     cnEvent charInfo;
 
-                    charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenSlotInfo, (int)eSlotInfoType.eFreeIven);
+                    charInfo = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlot);
                     cnEvent.SendEvent(charInfo, new object[]{1,0});
 
                     int iEmptySlot = (int)charInfo[0];
 
                     if (iEmptySlot > -1)
                     {
-                        charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenCardMsg, (int)InvenCardMsgType.eCover_BUY);
+                        charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.Buy);
                         cnEvent.SendEvent(charInfo, new object[]{mClickItem.BankSlotID, mClickItem.iTaros});
                     }
                     else
@@ -818,7 +818,7 @@ public partial class EquipPopup : BagicPopup
                     PopupControll.HidePopup(this);
                 }
             }
-            else if (mClickItem.iSlotType == (int)InventoryManagerScript.eItemType.eItemType_Inventory)
+            else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
             {
                 if (GUI.Button(rectBuyBut, TextManager.GetStr("ADD")))
                 {
@@ -831,13 +831,13 @@ public partial class EquipPopup : BagicPopup
                     // stash.
                     for (nowCnt = 0; nowCnt < 5; nowCnt++)
                     {
-                        found = iMgr.PlayerInventoryList.Find(PII => PII.iSlotType == (int)InventoryManagerScript.eItemType.eItemType_MallCardStsh && PII.BankSlotID == nowCnt);
+                        found = iMgr.PlayerInventoryList.Find(PII => PII.iSlotType == (int)eSlotType.eSlotType_UserStore && PII.BankSlotID == nowCnt);
                         if (found == null) break;
                     }
 
                     if (found == null)
                     {
-                        cnEvent charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenCardInOut, (int)eInvenCardInOutType.eCardInOut_BACK_ITEM);
+                        cnEvent charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.SetItem);
                         cnEvent.SendEvent(charInfo, new object[]{nowCnt, mClickItem});
                     }
 
@@ -845,12 +845,12 @@ public partial class EquipPopup : BagicPopup
                 }
             }
         }
-        else  if (popupType == (int)ePopupType.eMyCody)
+        else  if (popupType == (int)ePopupType.eCombi)
         {
             // Style and stats slots accept only weapons, upper body, lower body and foot items.
             // Time-limited inventory items cannot be moved in.
             if (
-                    (int)mClickItem.ItemType == (int)InventoryManagerScript.eItemType.eItemType_Weapon ||
+                    (int)mClickItem.ItemType == (int)InventoryManagerScript.sItemType.eItemType_Hand ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_UpperBody ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_LowerBody ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Foot)
@@ -858,7 +858,7 @@ public partial class EquipPopup : BagicPopup
                 GameObject invenMgr = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
                 InventoryManagerScript iMgr = (InventoryManagerScript)invenMgr.GetComponent(typeof(InventoryManagerScript));
 
-                if (mClickItem.iSlotType == (int)eInvenType.Inventory &&
+                if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory &&
                     !mClickItem.serialNumber.IsTimeLimited)
                 {
 
@@ -870,7 +870,7 @@ public partial class EquipPopup : BagicPopup
 
                     if (GUI.Button(cody00But, TextManager.GetStr("MOVE TO STYLE SLOT")))
                     {
-                        iMgr.AttachCombiItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Cody00);
+                        iMgr.AttachCombiItem(mClickItem, (int)eSlotType.eSlotType_CombiLook);
                         PopupControll.HidePopup(this);
                     }
 
@@ -878,17 +878,17 @@ public partial class EquipPopup : BagicPopup
 
                     if (GUI.Button(cody01But, TextManager.GetStr("MOVE TO STATS SLOT")))
                     {
-                        iMgr.AttachCombiItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Cody01);
+                        iMgr.AttachCombiItem(mClickItem, (int)eSlotType.eSlotType_CombiStat);
                         PopupControll.HidePopup(this);
                     }
                 }
-                else if (mClickItem.iSlotType == (int)eInvenType.Cody00)
+                else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiLook)
                 {
                     Rect invenBut = new Rect(100f, 360f, 190f, 28f);
 
                     if (GUI.Button(invenBut, TextManager.GetStr("MOVE TO MY STUFF")))
                     {
-                        iMgr.DetachCombiItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Cody00);
+                        iMgr.DetachCombiItem(mClickItem, (int)eSlotType.eSlotType_CombiLook);
                         PopupControll.HidePopup(this);
                     }
 
@@ -898,19 +898,19 @@ public partial class EquipPopup : BagicPopup
                     {
                         // Moving between the two style slots detaches the item first and then
                         // attaches the returned item, not mClickItem, to the other slot.
-                        InventoryManagerScript.PlayerInventoryItem mail_detach = iMgr.DetachCombiItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Cody00);
-                        iMgr.AttachCombiItem(mail_detach, (int)InventoryManagerScript.eItemType.eItemType_Cody01);
+                        InventoryManagerScript.PlayerInventoryItem mail_detach = iMgr.DetachCombiItem(mClickItem, (int)eSlotType.eSlotType_CombiLook);
+                        iMgr.AttachCombiItem(mail_detach, (int)eSlotType.eSlotType_CombiStat);
 
                         PopupControll.HidePopup(this);
                     }
                 }
-                else if (mClickItem.iSlotType == (int)eInvenType.Cody01)
+                else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiStat)
                 {
                     Rect invenBut = new Rect(100f, 360f, 190f, 28f);
 
                     if (GUI.Button(invenBut, TextManager.GetStr("MOVE TO MY STUFF")))
                     {
-                        iMgr.DetachCombiItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Cody01);
+                        iMgr.DetachCombiItem(mClickItem, (int)eSlotType.eSlotType_CombiStat);
                         PopupControll.HidePopup(this);
                     }
 
@@ -918,8 +918,8 @@ public partial class EquipPopup : BagicPopup
 
                     if (GUI.Button(cody00But, TextManager.GetStr("MOVE TO STYLE SLOT")))
                     {
-                        InventoryManagerScript.PlayerInventoryItem mail_detach = iMgr.DetachCombiItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Cody01);
-                        iMgr.AttachCombiItem(mail_detach, (int)InventoryManagerScript.eItemType.eItemType_Cody00);
+                        InventoryManagerScript.PlayerInventoryItem mail_detach = iMgr.DetachCombiItem(mClickItem, (int)eSlotType.eSlotType_CombiStat);
+                        iMgr.AttachCombiItem(mail_detach, (int)eSlotType.eSlotType_CombiLook);
 
                         PopupControll.HidePopup(this);
                     }
@@ -929,10 +929,10 @@ public partial class EquipPopup : BagicPopup
 
             }
         }
-        else if (popupType == (int)ePopupType.eMyEnchant)
+        else if (popupType == (int)ePopupType.eEnchant)
         {
             if (
-                    mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Weapon ||
+                    mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Hand ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_UpperBody ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_LowerBody ||
                     mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Foot)
@@ -940,26 +940,26 @@ public partial class EquipPopup : BagicPopup
                 GameObject invenMgr = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
                 InventoryManagerScript iMgr = (InventoryManagerScript)invenMgr.GetComponent(typeof(InventoryManagerScript));
 
-                if (mClickItem.iSlotType == (int)eInvenType.Inventory)
+                if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
                 {
 
                     Rect cody00But = new Rect(100f, 375f, 190f, 28f);
 
                     if (GUI.Button(cody00But, TextManager.GetStr("MOVE TO ENCHANT SLOT")))
                     {
-                        iMgr.AttachEnchantItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Enchant);
+                        iMgr.AttachEnchantItem(mClickItem, (int)eSlotType.eSlotType_Enchant);
                         PopupControll.HidePopup(this);
                     }
 
 
                 }
-                else if (mClickItem.iSlotType == (int)eInvenType.Enchant)
+                else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Enchant)
                 {
                     Rect invenBut = new Rect(100f, 375f, 190f, 28f);
 
                     if (GUI.Button(invenBut, TextManager.GetStr("MOVE TO MY STUFF")))
                     {
-                        iMgr.DetachEnchantItem(mClickItem, (int)InventoryManagerScript.eItemType.eItemType_Enchant);
+                        iMgr.DetachEnchantItem(mClickItem, (int)eSlotType.eSlotType_Enchant);
                         PopupControll.HidePopup(this);
                     }
                 }
@@ -968,13 +968,13 @@ public partial class EquipPopup : BagicPopup
 
             }
         }
-        else if (popupType == (int)ePopupType.eMyEnchant_Hold)
+        else if (popupType == (int)ePopupType.eEnchantPreview)
         {
             Rect enchantBut = new Rect(100f, 375f, 190f, 28f);
 
             if (GUI.Button(enchantBut, TextManager.GetStr("ENCHANT")))
             {
-                cnEvent charInfo = new cnEvent((int)EventMessage.eClient_InvenMsg, (int)InventoryMsg.eMsg_InvenBrandisMsg, (int)eBrandisMsgType.eBrandis_General_Go);
+                cnEvent charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnEnchantMode.FuncType.Enchant);
                 cnEvent.SendEvent(charInfo);
 
                 PopupControll.HidePopup(this);
@@ -994,7 +994,7 @@ public partial class EquipPopup : BagicPopup
         // Color
         Color tempColor = GUI.color;
 
-        if (popupType == (int)ePopupType.ePostItem)
+        if (popupType == (int)ePopupType.eVendor)
         {
             if (mInout == eInout.eOut)
             {
@@ -1003,7 +1003,7 @@ public partial class EquipPopup : BagicPopup
                 GUI.Label(rectTagStr, TextManager.GetStr("For Sale"));
             }
         }
-        else if (popupType == (int)ePopupType.eDropItem)
+        else if (popupType == (int)ePopupType.eTrade)
         {
             if (mInout == eInout.eOut)
             {
@@ -1013,16 +1013,16 @@ public partial class EquipPopup : BagicPopup
             }
 
         }
-        else if (popupType == (int)ePopupType.eMyCody)
+        else if (popupType == (int)ePopupType.eCombi)
         {
-            if (mClickItem.iSlotType == (int)eInvenType.Cody00)
+            if (mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiLook)
             {
                 GUI.Label(rectTag, "", textureTag);
                 GUI.color = new Color(0.0f, 0.0f, 0.0f);
                 GUI.Label(rectTagStr, TextManager.GetStr("STYLE"));
 
             }
-            else if (mClickItem.iSlotType == (int)eInvenType.Cody01)
+            else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_CombiStat)
             {
                 GUI.Label(rectTag, "", textureTag);
                 GUI.color = new Color(0.0f, 0.0f, 0.0f);
@@ -1033,9 +1033,9 @@ public partial class EquipPopup : BagicPopup
         // In the second popup the tag reads "Equipped" for both the inventory and out cases.
         if (bSecondPopup)
         {
-            if (popupType == (int)ePopupType.eMyBag)
+            if (popupType == (int)ePopupType.eEquip)
             {
-                if ((int)mInout == (int)ePopupInout.eInventory)
+                if ((int)mInout == (int)eInout.eIn)
                 {
                     GUI.Label(rectTag, "", textureTag);
                     GUI.color = new Color(0.0f, 0.0f, 0.0f);
@@ -1068,6 +1068,55 @@ public partial class EquipPopup : BagicPopup
 		script = Arg<InventoryManagerScript>(arrO, 2);
 		rectWindow = At(rectWindow, Pos);
 	}
+
+    /// <summary>
+    /// Dresses a copy of the player's avatar in the clicked item, parked out of sight for the
+    /// inventory's try-on camera, which TryonRender draws into rectTryonRender.
+    /// </summary>
+    void TryOn()
+    {
+        sPCStyle sStyle = script.status.GetStyle();
+        cnAvatarStatus status = script.status;
+
+        RemoveTry();
+        OwnAvatar = new GameObject("OwnUserAvatar");
+        cnAvatarStatus cnAvatarTry = OwnAvatar.AddComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
+        for (int i = 0; i < 7; i++)
+            cnAvatarTry.iEquipSlot[i] = status.iEquipSlot[i];
+
+        // The high 16 bits of iOpt hold the combined item's look, used when combining is on.
+        int iLook = (localized.combine == eCombine.eUse && ((mClickItem.iOpt >> 16) & 0xffff) > 0) ? mClickItem.iOpt >> 16 : mClickItem.iID;
+        cnAvatarTry.iEquipSlot[(int)AvatarUtil.GetItemTypeToSlotNumber((int)mClickItem.ItemType)] = iLook;
+        cnAvatarTry.SetLook(sStyle);
+        OwnAvatar.transform.position = new Vector3(0, -2000, 0);
+
+        cmOwnAvatar = script.cmTryOn;
+        cnSimpleCharRenderCamera render = cmOwnAvatar.GetComponent(typeof(cnSimpleCharRenderCamera)) as cnSimpleCharRenderCamera;
+        render.Distance = 2.2f;
+        render.SetAvatar(OwnAvatar.transform);
+        cmOwnAvatar.enabled = false;
+        bTryon = true;
+    }
+
+    void TryonRender()
+    {
+        GUI.BeginGroup(rectTryon);
+        script.RenderTryOn(rectTryonRender);
+        if (GUI.Button(rectTryonClose, "", close))
+        {
+            bTryon = false;
+            RemoveTry();
+        }
+        else if (GUI.RepeatButton(rectLeftTurn, "", rightTurn))
+        {
+            OwnAvatar.transform.Rotate(0, Time.smoothDeltaTime * fSpeed, 0.0f);
+        }
+        else if (GUI.RepeatButton(rectRightTurn, "", leftTurn))
+        {
+            OwnAvatar.transform.Rotate(0, Time.smoothDeltaTime * (-fSpeed), 0.0f);
+        }
+        GUI.EndGroup();
+    }
 
     public override void DrawPopup()
     {
@@ -1176,7 +1225,7 @@ public partial class EquipPopup : BagicPopup
 
         GUI.Label(rectName, itemName);
 
-        if (popupType == (int)ePopupType.eMail)
+        if (popupType == (int)ePopupType.eEmail)
         {
             // On mail, iOpt is printed over the icon.
             Rect mailRect = new Rect(rectIcon.left + 5, rectIcon.top + 5, 62, 62);
@@ -1231,7 +1280,7 @@ public partial class EquipPopup : BagicPopup
 
             string dateStr2 = null;
 
-            if (mInout == eInout.eOut && popupType == (int)ePopupType.ePostItem)
+            if (mInout == eInout.eOut && popupType == (int)ePopupType.eVendor)
             {
                 dateStr1 = "Expires: ";
 
@@ -1286,7 +1335,7 @@ public partial class EquipPopup : BagicPopup
         {
             // For vehicles, the Range row shows run speed read from the vehicle table instead of
             // the rate of fire.
-            ItemElement data = (ItemElement)TableContainer.GetTableData((int)AVATAR.VEHICLE_PARTS, 0, info.iID);
+            ItemElement data = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, info.iID);
             GUI.Label(rectRateVal, data.m_iUp_runSpeed + " Class", centerLabel);
         }
         else
@@ -1322,7 +1371,7 @@ public partial class EquipPopup : BagicPopup
         // Val
         float maxWidth, minWidth;
         Rect imageRect;
-        if (popupType == (int)ePopupType.ePostItem)
+        if (popupType == (int)ePopupType.eVendor)
         {
             if (mInout == eInout.eOut)
             {
@@ -1404,7 +1453,7 @@ public partial class EquipPopup : BagicPopup
 
             }
         }
-        else if (popupType == (int)ePopupType.eDropItem)
+        else if (popupType == (int)ePopupType.eTrade)
         {
             moneyLabel.CalcMinMaxWidth(new GUIContent(info.iItemPrice.ToString()), out maxWidth, out minWidth);
 
