@@ -96,6 +96,17 @@ public class CacuPopup : BagicPopup
 		GUI.EndGroup();        
 	}
 	
+	public override void ShowPopup(int iUiMode, int iPopupType, eInout inout, Rect Pos, int iDepth, params object[] arrO)
+	{
+		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
+		script = Arg<InventoryManagerScript>(arrO, 2);
+		rectWindow = At(rectWindow, Pos);
+		if (mClickItem != null)
+			iCacuNums = iMaxNums = mClickItem.iOpt;
+		if (rectCacuBut == null) rectCacuBut = new Rect[12];
+		if (butstyle == null) butstyle = new GUIStyle[12];
+	}
+
 	public override void DrawPopup()
 	{
 		GUI.depth = depth;
@@ -147,8 +158,8 @@ public class CacuPopup : BagicPopup
 			// which may be 0, and then closes.
 			if(GUI.Button(rectCacuEnter, TextManager.GetStr("ADD TO TRADE")))
 			{
-				cnEvent NormalEvent = new cnEvent(2, (int)cnEvent.eMessageType.CG_Characher_InfoStatus,
-				                                  (int)cnEvent.cg_cha_act.CG_Char_Act_AddTaros);
+				cnEvent NormalEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT,
+				                                  (int)cnTrade.FuncType.SetTaros);
 				Logger.Log("iCacuNums " + iCacuNums );
 				cnEvent.SendEvent(NormalEvent, iCacuNums);
 				PopupControll.HidePopup(this);
