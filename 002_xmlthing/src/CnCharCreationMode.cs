@@ -1198,9 +1198,9 @@ public class CnCharCreationMode : MonoBehaviour
 			iShirtStyle = (int)CreationItem.m_iShirtF;
 		
 		// The slot is compared with the looked-up item id, not the GUI offset.
-		if(iShirtStyle != (int)iEquipSlot[(int)Player.UPPER_BODY])
+		if(iShirtStyle != (int)iEquipSlot[(int)eItemType.eItemType_UpperBody])
 		{
-			iEquipSlot[(int)Player.UPPER_BODY] = (sbyte)iShirtStyle;
+			iEquipSlot[(int)eItemType.eItemType_UpperBody] = (sbyte)iShirtStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
@@ -1244,9 +1244,9 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iPantsStyle = (int)CreationItem.m_iPantsF;
 
-		if(iPantsStyle != (int)iEquipSlot[(int)Player.LOWER_BODY])
+		if(iPantsStyle != (int)iEquipSlot[(int)eItemType.eItemType_LowerBody])
 		{
-			iEquipSlot[(int)Player.LOWER_BODY] = (sbyte)iPantsStyle;
+			iEquipSlot[(int)eItemType.eItemType_LowerBody] = (sbyte)iPantsStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
@@ -1290,9 +1290,9 @@ public class CnCharCreationMode : MonoBehaviour
 		else if(sStyle.iGender == 2)
 			iShoesStyle = CreationItem.m_iShoesF;
 
-		if(iShoesStyle != iEquipSlot[(int)Player.FOOT])
+		if(iShoesStyle != iEquipSlot[(int)eItemType.eItemType_Foot])
 		{
-			iEquipSlot[(int)Player.FOOT] = iShoesStyle;
+			iEquipSlot[(int)eItemType.eItemType_Foot] = iShoesStyle;
 			if(sStyle.iGender == 1)
 			{
 				cnAvatarStatus AvatarStatus = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
@@ -1408,9 +1408,9 @@ public class CnCharCreationMode : MonoBehaviour
         CreatePacket.PCStyle									= sStyle;
         // Hand, head, face and back start empty. Only upper, lower and foot come from this screen.
         CreatePacket.sOn_Item.iEquipHandID                      = 0;
-        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)Player.UPPER_BODY];
-        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)Player.LOWER_BODY];
-        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)Player.FOOT];
+        CreatePacket.sOn_Item.iEquipUBID                        = (short)iEquipSlot[(int)eItemType.eItemType_UpperBody];
+        CreatePacket.sOn_Item.iEquipLBID                        = (short)iEquipSlot[(int)eItemType.eItemType_LowerBody];
+        CreatePacket.sOn_Item.iEquipFootID                      = (short)iEquipSlot[(int)eItemType.eItemType_Foot];
         CreatePacket.sOn_Item.iEquipHeadID                      = 0;
         CreatePacket.sOn_Item.iEquipFaceID                      = 0;
         CreatePacket.sOn_Item.iEquipBackID                      = 0;

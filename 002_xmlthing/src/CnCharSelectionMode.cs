@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Collections;
 using UnityEngine;
 using System.Text;
-using EquipSlot = Player;
+using EquipSlot = eItemType;
 
 /// <summary>
 /// Drives the character selection screen. Events from the event system reach it through
@@ -939,46 +939,46 @@ public class CnCharSelectionMode : MonoBehaviour {
                 // replaces the item ID as the shown model. For example, iOpt 0x00050003 gives 5.
                 int tempEquipSlot = (charInfo.arrItems[2].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = charInfo.arrItems[2].iID;
-                Logger.Log("EQUIP_SLOT_LOWERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody] = charInfo.arrItems[2].iID;
+                Logger.Log("EQUIP_SLOT_LOWERBODY " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody]);
                 tempEquipSlot = (charInfo.arrItems[1].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = charInfo.arrItems[1].iID;
-                Logger.Log("EQUIP_SLOT_UPPERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody] = charInfo.arrItems[1].iID;
+                Logger.Log("EQUIP_SLOT_UPPERBODY " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody]);
                 tempEquipSlot = (charInfo.arrItems[3].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = charInfo.arrItems[3].iID;
-                Logger.Log("EQUIP_SLOT_FOOT " + avatarStatus.iEquipSlot[(int)EquipSlot.FOOT]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot] = charInfo.arrItems[3].iID;
+                Logger.Log("EQUIP_SLOT_FOOT " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot]);
                 tempEquipSlot = (charInfo.arrItems[0].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = charInfo.arrItems[0].iID;
-                Logger.Log("EQUIP_SLOT_HAND " + avatarStatus.iEquipSlot[(int)EquipSlot.HAND]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand] = charInfo.arrItems[0].iID;
+                Logger.Log("EQUIP_SLOT_HAND " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand]);
                 tempEquipSlot = (charInfo.arrItems[6].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = charInfo.arrItems[6].iID;
-                Logger.Log("EQUIP_SLOT_BACK " + avatarStatus.iEquipSlot[(int)EquipSlot.BACK]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back] = charInfo.arrItems[6].iID;
+                Logger.Log("EQUIP_SLOT_BACK " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back]);
                 tempEquipSlot = (charInfo.arrItems[5].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = charInfo.arrItems[5].iID;
-                Logger.Log("EQUIP_SLOT_FACE " + avatarStatus.iEquipSlot[(int)EquipSlot.FACE]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face] = charInfo.arrItems[5].iID;
+                Logger.Log("EQUIP_SLOT_FACE " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face]);
                 tempEquipSlot = (charInfo.arrItems[4].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = charInfo.arrItems[4].iID;
-                Logger.Log("EQUIP_SLOT_HEAD " + avatarStatus.iEquipSlot[(int)EquipSlot.HEAD]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head] = charInfo.arrItems[4].iID;
+                Logger.Log("EQUIP_SLOT_HEAD " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head]);
                 avatarStatus.SetLook(charInfo.sStyle);
                 // Chooses the idle animation from the avatar's animation style. Unknown styles
                 // fall back to "stand1".

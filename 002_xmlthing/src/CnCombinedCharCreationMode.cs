@@ -602,9 +602,9 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		reqdata.sOn_Item.iEquipHandID=0;
 		// iEquipSlot is filled by RandomCharacter and GenderSelected. It holds item IDs for the
 		// current gender, not GUI indices.
-		reqdata.sOn_Item.iEquipUBID=(short)iEquipSlot[(int)Player.UPPER_BODY];
-		reqdata.sOn_Item.iEquipLBID=(short)iEquipSlot[(int)Player.LOWER_BODY];
-		reqdata.sOn_Item.iEquipFootID=(short)iEquipSlot[(int)Player.FOOT];
+		reqdata.sOn_Item.iEquipUBID=(short)iEquipSlot[(int)eItemType.eItemType_UpperBody];
+		reqdata.sOn_Item.iEquipLBID=(short)iEquipSlot[(int)eItemType.eItemType_LowerBody];
+		reqdata.sOn_Item.iEquipFootID=(short)iEquipSlot[(int)eItemType.eItemType_Foot];
 		reqdata.sOn_Item.iEquipHeadID=0;
 		reqdata.sOn_Item.iEquipFaceID=0;
 		reqdata.sOn_Item.iEquipBackID=0;
@@ -1094,7 +1094,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtM;
+			iEquipSlot[(int)eItemType.eItemType_UpperBody] = create.m_iShirtM;
 		}
 		else
 		{
@@ -1107,7 +1107,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtF;
+			iEquipSlot[(int)eItemType.eItemType_UpperBody] = create.m_iShirtF;
 		}
 		guiCreation.SetShirt(shirt1);
 		
@@ -1123,7 +1123,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsM;
+			iEquipSlot[(int)eItemType.eItemType_LowerBody] = create.m_iPantsM;
 		}
 		else
 		{
@@ -1136,7 +1136,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsF;
+			iEquipSlot[(int)eItemType.eItemType_LowerBody] = create.m_iPantsF;
 		}
 		guiCreation.SetPants(pant1);
 		
@@ -1152,7 +1152,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)Player.FOOT] = create.m_iShoesM;
+			iEquipSlot[(int)eItemType.eItemType_Foot] = create.m_iShoesM;
 		}
 		else
 		{
@@ -1165,7 +1165,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-			iEquipSlot[(int)Player.FOOT] = create.m_iShoesF;
+			iEquipSlot[(int)eItemType.eItemType_Foot] = create.m_iShoesF;
 		}
 		guiCreation.SetShoes(shoes1);
 
@@ -1339,7 +1339,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtM;
+				iEquipSlot[(int)eItemType.eItemType_UpperBody] = create.m_iShirtM;
 			
 				guiCreation.SetShirt(guiCreation.iShirtMMax+1);
 				
@@ -1356,7 +1356,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtM;
+				iEquipSlot[(int)eItemType.eItemType_UpperBody] = create.m_iShirtM;
 				
 				guiCreation.SetShirt(guiCreation.iShirtSelected);
 			}
@@ -1374,7 +1374,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsM;
+				iEquipSlot[(int)eItemType.eItemType_LowerBody] = create.m_iPantsM;
 				
 				guiCreation.SetPants(guiCreation.iPantsMMax+1);
 			}
@@ -1390,7 +1390,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsM;	
+				iEquipSlot[(int)eItemType.eItemType_LowerBody] = create.m_iPantsM;	
 				
 				guiCreation.SetPants(guiCreation.iPantsSelected);
 			}
@@ -1408,7 +1408,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.FOOT] = create.m_iShoesM;
+				iEquipSlot[(int)eItemType.eItemType_Foot] = create.m_iShoesM;
 				
 				guiCreation.SetShoes(guiCreation.iShoesMMax+1);
 			}
@@ -1424,7 +1424,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.FOOT] = create.m_iShoesM;	
+				iEquipSlot[(int)eItemType.eItemType_Foot] = create.m_iShoesM;	
 				
 				guiCreation.SetShoes(guiCreation.iShoesSelected);
 			}
@@ -1535,7 +1535,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtF;
+				iEquipSlot[(int)eItemType.eItemType_UpperBody] = create.m_iShirtF;
 			
 				guiCreation.SetShirt(guiCreation.iShirtFMax+1);
 				
@@ -1552,7 +1552,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.UPPER_BODY] = create.m_iShirtF;
+				iEquipSlot[(int)eItemType.eItemType_UpperBody] = create.m_iShirtF;
 				
 				guiCreation.SetShirt(guiCreation.iShirtSelected);
 			}
@@ -1570,7 +1570,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsF;
+				iEquipSlot[(int)eItemType.eItemType_LowerBody] = create.m_iPantsF;
 				
 				guiCreation.SetPants(guiCreation.iPantsFMax+1);
 			}
@@ -1586,7 +1586,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.LOWER_BODY] = create.m_iPantsF;	
+				iEquipSlot[(int)eItemType.eItemType_LowerBody] = create.m_iPantsF;	
 				
 				guiCreation.SetPants(guiCreation.iPantsSelected);
 			}
@@ -1604,7 +1604,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.FOOT] = create.m_iShoesF;
+				iEquipSlot[(int)eItemType.eItemType_Foot] = create.m_iShoesF;
 				
 				guiCreation.SetShoes(guiCreation.iShoesFMax+1);
 			}
@@ -1620,7 +1620,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 				CreationItemElement create = (CreationItemElement)newEvent[0];
 			
-				iEquipSlot[(int)Player.FOOT] = create.m_iShoesF;	
+				iEquipSlot[(int)eItemType.eItemType_Foot] = create.m_iShoesF;	
 				
 				guiCreation.SetShoes(guiCreation.iShoesSelected);
 			}

@@ -3316,7 +3316,7 @@ public partial class GameFrame : MonoBehaviour
 						subEvent[3] = pc.sItem;
 						cnEvent.SendEvent(subEvent);
 						
-						if (pc.sItem.iType == (int)eItemType.QUESTITEM) // quest item.
+						if (pc.sItem.iType == (int)eItemType.eItemType_Quest) // quest item.
 						{
 							Logger.Log("Quest item receive : "+pc.sItem.iID+",npc id "+pak.iNPC_TypeID+",Task id "+pak.iTaskID);
 
@@ -3341,11 +3341,11 @@ public partial class GameFrame : MonoBehaviour
 							subEvent[1] = pc; 
 							cnEvent.SendEvent(subEvent);
 							cnFirstUseSysManager.CheckCondition(2);
-							if (pc.sItem.iType == (int)eItemType.WEAPON)
+							if (pc.sItem.iType == (int)eItemType.eItemType_Hand)
 							{
 								SoundUtil.Playsound("Weapon_Unequipped");
 							}
-							else if (pc.sItem.iType <= (int)eItemType.CLOTH)
+							else if (pc.sItem.iType <= (int)eItemType.eItemType_Back)
 							{
 								SoundUtil.Playsound("Clothing_Unequipped");
 							}
