@@ -670,7 +670,7 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_REP_SHINY_PICKUP_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_SHINY_PICKUP_SUCC>(0);
                 cnEvent subEvent = new cnEvent(2, 4, 21);
-                subEvent[0] = (int)CurrencyGUIController.eCYPE.eCT_MILEAGE; // static is not generic for other currency use. but its ok for now.
+                subEvent[0] = (int)eGameMode.MainGame; // static is not generic for other currency use. but its ok for now.
                 subEvent[1] = (sP_FE2CL_REP_SHINY_PICKUP_SUCC)pc;
                 cnEvent.SendEvent(subEvent);
                 
@@ -794,7 +794,7 @@ public partial class GameFrame : MonoBehaviour
 				{
 					// automatic nano equipping!
 					bool bnoequip = true;
-					for (int a=0; a<(int)MAX_EQUIP_NANO_COUNT; ++a)
+					for (int a=0; a<(int)eEquipSlot.eEquipSlot_Nano; ++a)
 					{
 						if (myowstatus.iNanoSlot[a] == pc.iNanoID)
 						{
@@ -803,7 +803,7 @@ public partial class GameFrame : MonoBehaviour
 						}
 					}
 					if (bnoequip)
-						for (int b=0; b<(int)MAX_EQUIP_NANO_COUNT; ++b)
+						for (int b=0; b<(int)eEquipSlot.eEquipSlot_Nano; ++b)
 						{
 							if ((int)myowstatus.iNanoSlot[b] <= 0) // if empty nano slot found
 							{
@@ -870,7 +870,7 @@ public partial class GameFrame : MonoBehaviour
 				
 
                 subEvent = new cnEvent(5, 16, 2);
-                subEvent[0] = (int)eItemLocation.NANO_INVENTORY;
+                subEvent[0] = (int)eItemLocation.eIL_Nano;
                 subEvent[1] = 0;
                 subEvent[2] = pc.Nano.iID - 1;
                 subEvent[3] = pc.Nano;
