@@ -3260,7 +3260,7 @@ public partial class GameFrame : MonoBehaviour
 
                             GeneralItemElement itemEle = (GeneralItemElement)itemTable.GetAt(0, ocslotent.Item.iItemTableID);
                             GameCondition.IsItemCoolTime(itemEle.m_iLinkSkill);
-                            if (itemEle.m_iItemType == (int)eITEMTYPE.CASH_TICKER)
+                            if (itemEle.m_iItemType == (int)eGIType.eGI_Ticket)
                             {
                                 if(CurrentMode == GameModes[(int)eGameMode.UserStore])
                                 {
@@ -3725,7 +3725,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_PC_QUICK_SLOT_INFO:
 			{
 				sP_FE2CL_PC_QUICK_SLOT_INFO pc = sSocketData.GetStructT<sP_FE2CL_PC_QUICK_SLOT_INFO>(0);
-				for (int i = 0; i<(int)MAX_PC_QUICK_SLOT_NUM; i++)
+				for (int i = 0; i<pc.aQuickSlot.Length; i++)
 				{
 					myowstatus.quickSlot[i] = pc.aQuickSlot[i];
 					InventoryManagerScript.SetQuickitem(i, pc.aQuickSlot[i].iID);
@@ -3764,7 +3764,7 @@ public partial class GameFrame : MonoBehaviour
 						if ((int)sInfo.eIL == 0)
 						{
 							sItemHead t = slot.Item;
-							if (t.iItemType == (int)eITEMTYPE.MOTORCYCLE)
+							if (t.iItemType == (int)eItemType.eItemType_Vehicle)
 							{
 								cnAvatarStatus _av = UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 								_av.iEquipSlot[8] = 0;

@@ -376,7 +376,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			GeneralItemElement GeneralItem = (GeneralItemElement)myevent[0];
 
 
-			if (GeneralItem != null && GeneralItem.m_iItemType == (int)eGENERAL_ITEM_TYPE.POSITION_RETURNER)
+			if (GeneralItem != null && GeneralItem.m_iItemType == (int)eGIType.eGI_Resurrect)
 				iResuItemSlot = Slot.Colum;
 		}
 	}
