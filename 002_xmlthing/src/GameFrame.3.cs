@@ -3402,10 +3402,10 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.iBatteryWpn    = pak.m_iBatteryW;
 
 					if (pak.m_iBatteryN > 0)
-						cnFirstUseSysManager.CheckCondition((int)GUIFirstUseTutorialManager.eFirstUseCondition.FIRST_BGET_BY_FIGHT);
+						cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.NanoPotions);
 					
 					if (pak.m_iBatteryW > 0)
-						cnFirstUseSysManager.CheckCondition((int)GUIFirstUseTutorialManager.eFirstUseCondition.FIRST_SGET_BY_FIGHT);
+						cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.WeaponBoosts);
 					
                     subEvent = new cnEvent(11, 2);
                     cnEvent.SendEvent(subEvent);
