@@ -603,6 +603,38 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 		GUI.color	= cWhite;
 	}
 
+	// The five eye colours, the same fixed swatches as CnGuiCharCreation's.
+	static Color[] eyeColors = {
+		new Color(0.78515625f, 0.86328125f, 0.2734375f), new Color(0.03125f, 0.3203125f, 0.79296875f),
+		new Color(0.05078125f, 0.5546875f, 0.15234375f), new Color(0.49609375f, 0.28125f, 0.12890625f),
+		new Color(0, 0, 0) };
+
+	void DoEyeColorSelection(int _x, int _y, GUIStyle style)
+	{
+		Rect	rectBG			= new Rect (_x, _y, 177, 37);
+		GUI.Label(new Rect (rectBG.x + 64, rectBG.y, 41, 12), TextManager.GetStr("EYE COLOR"), style);
+		GUI.Box(new Rect (rectBG.x, rectBG.y + 16, rectBG.width, rectBG.height), "", "NameDisplay");
+
+		int		iColorX			= (int)rectBG.x + 10;
+		int		iRowY			= (int)rectBG.y + 24;
+		for (int i = 0; i < eyeColors.Length; i++)
+		{
+			Rect rectColor = new Rect (iColorX + (i * 27), iRowY, 22, 21);
+			GUI.color	= Color.white;
+			GUI.Label(rectColor, "", "ColorOutline");
+			GUI.color	= eyeColors[i];
+			if (GUI.Button(new Rect (rectColor.x, rectColor.y, 22, 20), "", "ColorInside"))
+			{
+				SoundUtil.Playsound("Select_Color");
+				creationMode.EyeColorSelected (i);
+			}
+			// The stored eye colour starts at 1 while swatches start at 0.
+			GUI.color	= Color.white;
+			if (creationMode.sStyle.iEyeColor - 1 == i)
+				GUI.Label(rectColor, "", "ColorSelected");
+		}
+	}
+
 	void DoHairColorSelection(int _x, int _y, GUIStyle style)
 	{
 		Rect	rectBG			= new Rect (_x, _y, 177, 89);
