@@ -102,7 +102,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		
 		// Requests creation row 1. Its counts become the per-gender maxima used by every Change*
 		// and UpdateIcons call.
-		cnEvent evt = new cnEvent((int)cnEvent.MAIN_SCENE, (int)cnEvent.SYSTEM_DATAREQUEST);
+		cnEvent evt = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         evt[0] = (int)TableContainer.TableObject.CreationItemTable;
         evt[1] = 0;
         evt[2] = 1;
@@ -126,7 +126,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 			texBG = AssetLoader.Load("UIAssets/UI_backgrounds/charcreationBG.png", typeof(Texture)) as Texture;
         
         // get strings
-        evt = new cnEvent(cnEvent.MAIN_SCENE, 0);
+        evt = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 
         cnEvent.SendEvent(evt, TableContainer.TableObject.ClassTable);
         ClassTableScript classTableClassB = (ClassTableScript)evt[0];
@@ -1360,7 +1360,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		// Set per gender from the maxima loaded in LoadAssets. The highest selectable index is
 		// iMaxCount + 1.
 		int iMaxCount = 0;
-		cnEvent evt = new cnEvent(cnEvent.MAIN_SCENE, cnEvent.SYSTEM_DATAREQUEST);
+		cnEvent evt = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		
 		if(iType == (int)eCreationItemIconType.SHIRT)
 		{

@@ -77,7 +77,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 
 		// Create Item Event
 		cnEvent	evt				= new cnEvent(1, 1);
-		evt[0]					= (int)cnEvent.ClientEvent.GetCreationItem;
+		evt[0]					= (int)TableContainer.TableObject.CreationItemTable;
 		evt[1]					= 0;
 		evt[2]					= 1;
 
@@ -765,7 +765,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 		// The name table is returned in evt[0]; columns 0, 1 and 2 of GetAt hold the first, middle
 		// and last name parts.
 		cnEvent	evt				= new cnEvent (1, 0);
-		evt[0]					= (int)cnEvent.ClientEvent.GetData;
+		evt[0]					= (int)TableContainer.TableObject.NameTable;
 		cnEvent.SendEvent (evt);
 		NameTableScript	tempTable	= (NameTableScript)evt[0];
 		
