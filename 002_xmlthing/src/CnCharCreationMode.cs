@@ -523,17 +523,17 @@ public class CnCharCreationMode : MonoBehaviour
 	                        Logger.Log(ShardFailPacket.iErrorCode+" Enter fail: Shard number error");
 							// The last argument names the callback that the message box runs. It
 							// matches ShardSelectFail below.
-							cnSystemMessageManager.SendSystemMessageBox(gameObject, text.SYS_SHARD_NUM_ENTER_FAIL, "ShardSelectFail");
+							cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.SYS_SHARD_NUM_ENTER_FAIL, "ShardSelectFail");
 							break;
 							
 						case (int)ShardSelectlog.Connect:
 	                        Logger.Log(ShardFailPacket.iErrorCode+" Enter fail: Shard connection error");
-							cnSystemMessageManager.SendSystemMessageBox(gameObject, text.SYS_SHARD_CONNECT_FAIL, "ShardSelectFail");
+							cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.SYS_SHARD_CONNECT_FAIL, "ShardSelectFail");
 							break;
 							
 						case (int)ShardSelectlog.Select:
 	                        Logger.Log(ShardFailPacket.iErrorCode+" Enter fail: Selected character error");
-							cnSystemMessageManager.SendSystemMessageBox(gameObject, text.SYS_SHARD_SELECT_FAIL, "ShardSelectFail");
+							cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.SYS_SHARD_SELECT_FAIL, "ShardSelectFail");
 							break;
 						
 						default:
@@ -545,7 +545,7 @@ public class CnCharCreationMode : MonoBehaviour
 				    sP_FE2CL_REP_PC_ENTER_FAIL      m_FEReceivePacket_FAIL = SocketData.GetStructT<sP_FE2CL_REP_PC_ENTER_FAIL>(0);
 					Logger.Log("PC Enter fail (error code : " + m_FEReceivePacket_FAIL.iErrorCode + ")");
 				    // After a world-entry failure the player is only offered the end-game box.
-				    cnSystemMessageManager.SendSystemMessageBox(gameObject, text.SYS_GAME_END, "EndGame");
+				    cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.SYS_GAME_END, "EndGame");
 				    break;
 
 				case csDefines.P_FE2CL_REP_PC_ENTER_SUCC:

@@ -25,8 +25,8 @@ public class CnCharNameCreationMode : MonoBehaviour
 	/// <summary>
 	/// Message box string ids used directly rather than through StringIdMessageBox.
 	/// </summary>
-	private const uint MSG_NAME_NOT_ALLOWED = 192;
-	private const uint MSG_SHARD_CONNECTION_ERROR = 194;
+	private const int MSG_NAME_NOT_ALLOWED = 192;
+	private const int MSG_SHARD_CONNECTION_ERROR = 194;
 
 	public CnGuiNameCreation guiNameCreation;
 	public CnGuiSubmitName guiSubmitName;
@@ -143,7 +143,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 								guiNameCreation.bCheckSucc = true;
 								guiNameCreation.bGUIEnabled = true;
 								guiNameCreation.bCheckOnly = false;
-								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_GOOD_NAME);
+								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_GOOD_NAME);
 							}
 							else	// nomal
 							{
@@ -184,15 +184,15 @@ public class CnCharNameCreationMode : MonoBehaviour
 					    guiNameCreation.bGUIEnabled = true;
 						if(packetRecv.iErrorCode == 1)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_BAD_FIRST_NAME);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_BAD_FIRST_NAME);
 					    }
 					    else if(packetRecv.iErrorCode == 4)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_CANT_USE_SPECIAL_LETTER);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_CANT_USE_SPECIAL_LETTER);
 					    }
 					    else if(packetRecv.iErrorCode == 5)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_NUMBER_OVER);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_NUMBER_OVER);
 					    }
 						else
 						{
@@ -209,7 +209,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						// TempNameOk continues using the packet stored in temp.
 						if(guiNameCreation.bGenerate == false)
 						{
-					        cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk", "", "Player " + packetRecv.iPC_UID);
+					        cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk", "", "Player " + packetRecv.iPC_UID);
 					        temp = packetRecv;
 						}
 						else
@@ -239,7 +239,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					    guiNameCreation.bGUIEnabled = true;
 					    if(packetRecv.iErrorCode == 2)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_BAD_FIRST_NAME);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_BAD_FIRST_NAME);
 					    }
 						else
 						{
@@ -259,7 +259,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						// select; in generation mode the select is sent directly.
 						if(guiNameCreation.bGenerate == false)
 						{
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk");
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk");
 						}
 						else
 						{
@@ -408,7 +408,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						{
 							case 0:		// Select shard Number error
 								Logger.Log("" + packetRecv.iErrorCode + " Enter fail: Shard number error");
-								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_INVALID_SHARD_NUMBER, "ShardSelectFail");
+								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_INVALID_SHARD_NUMBER, "ShardSelectFail");
 								break;
 
 							case 1:		// Local Master DB connection error
@@ -420,7 +420,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 
 							case 2:		// User Select Shard Info error
 								Logger.Log("" + packetRecv.iErrorCode + " Enter fail: Selected character error");
-								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_FAIL_TO_UPDATE_SELECTED_SHARD, "ShardSelectFail");
+								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_FAIL_TO_UPDATE_SELECTED_SHARD, "ShardSelectFail");
 								break;
 						}
 					}

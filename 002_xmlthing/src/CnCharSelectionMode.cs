@@ -638,7 +638,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             // is re-enabled so another character can be picked.
             if (iPaymentFlag == 0 && charInfo.sStyle2.iPayzoneFlag == 1)
             {
-                cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)UIStringDefinitions.STR_RESTRICTED_PC);
+                cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.STR_RESTRICTED_PC);
                 guiSelection.bGUIEnabled = true;
                 return;
             }

@@ -168,7 +168,7 @@ public class CnGuiNameCreation : MonoBehaviour
 
         if (GUI.Button(rectButtonExit, TextManager.GetStr("EXIT"), "ExitButton"))
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_modeselect, "ExitNameCreation", "", null);
+            cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_modeselect, "ExitNameCreation", "", null);
         }
 
 
@@ -184,11 +184,11 @@ public class CnGuiNameCreation : MonoBehaviour
                     // next, because single-part names are rejected.
                     if (strCompleteName == "")
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_name, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_name, "", "", null);
                     }
                     else if (strCurLastName == "")
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_random, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_random, "", "", null);
                     }
                     else
                     {
@@ -212,11 +212,11 @@ public class CnGuiNameCreation : MonoBehaviour
 
                     if (strOwnCompleteName == "")
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_name, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_name, "", "", null);
                     }
                     else if (infos.Length == 1)
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_inputname_single, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_inputname_single, "", "", null);
                     }
                     else if (infos[0].Length > 8)
                     {
@@ -343,7 +343,7 @@ public class CnGuiNameCreation : MonoBehaviour
     void InitNameList()
     {
         cnEvent nameEvent = new cnEvent(1, 0);
-        nameEvent[0] = (int)EGameQuery.eGQ_NameList;
+        nameEvent[0] = (int)TableContainer.TableObject.NameTable;
         cnEvent.SendEvent(nameEvent);
         NameTableScript nameTable = (NameTableScript)nameEvent[0];
         int nCount = nameTable.m_pFirstName.Length;

@@ -697,7 +697,7 @@ public partial class GameFrame : MonoBehaviour
                         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_EXIT)), (int)csDefines.P_CL2FE_REQ_PC_EXIT,
                                            (object)packetData);
                         bTimeOut = true;
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)eMsgType.ERROR, "InputTimeOut","", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.InputTimeOut, "InputTimeOut","", null);
                     }
 
                     // The input flag is cleared every frame. This means bInputUpdate reflects only
