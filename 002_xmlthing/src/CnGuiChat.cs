@@ -1865,7 +1865,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			// Warp is enabled only when a buddy is selected, the buddy's iPCState is nonzero, the
 			// avatar is moving on the ground and the player is not in the training grounds.
-			if ( (m_iBuddyIndex<0 || pBuddyMngr.m_sBuddyList[iSendIndex].iPCState == 0) || move.MoveTYPE != eActionType.GROUNDMOVE )
+			if ( (m_iBuddyIndex<0 || pBuddyMngr.m_sBuddyList[iSendIndex].iPCState == 0) || move.MoveTYPE != cnAvatarStatus.MoveType.None )
 				GUI.enabled = false;
 			
 			if(UserContainer.IsInTrainingGrounds() == true )
@@ -2290,7 +2290,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		sP_CL2FE_REQ_PC_REGEN AwayWarp;
 		AwayWarp = new sP_CL2FE_REQ_PC_REGEN();
 		
-		AwayWarp.iRegenType = (int)eRegenType.WARP;
+		AwayWarp.iRegenType = (int)ePCRegenType.ePCRegenType_Xcom;
 		AwayWarp.iIndex = GetXCom();
 		
 		csSocketData data = new csSocketData();
@@ -2621,7 +2621,7 @@ public partial class CnGuiChat : MonoBehaviour{
 
 		// Only levels at or below Dev run these commands. The cases assume the needed arguments
 		// are present, and int.Parse throws on missing or non-numeric input.
-		if(ownstatus.iUserLevel <= (int)eUL.Dev )
+		if(ownstatus.iUserLevel <= (int)csDefines.CN_ACCOUNT_LEVEL__DEVELOPER )
 		{
 			string [] splits = ChatString.Split(new char[]{' '});
 			
@@ -3004,7 +3004,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 				packet.Item.iID = (short) int.Parse(splits[1]);
 				packet.Item.iOpt = (int) int.Parse(splits[2]);
-				packet.Item.iType = (short)eItem.QUEST_ITEM;
+				packet.Item.iType = (short)eITEM_TYPE.QUEST_ITEM;
 				
 				if ( packet.Item.iID > 0 && packet.Item.iOpt > 0 && packet.iSlotNum != -1)
 				{
@@ -4099,7 +4099,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				cnEvent.SendEvent(_sEvent);
 				
 				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 25);
-				_sEvent[0] = (int)UVAL.VALUE6;
+				_sEvent[0] = (int)eGameMode.MainGame;
 				cnEvent.SendEvent(_sEvent);
 				
 				return true;
