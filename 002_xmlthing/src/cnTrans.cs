@@ -361,6 +361,17 @@ internal partial class cnTrans : MonoBehaviour {
         scrollPos.y -= Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1.0f, 1.0f) * 75.0f;
     }
 
+    /// <summary>
+    /// Selects row i of the destination list (-1 for none); the target is that destination, or the
+    /// start when nothing is selected, and the map shows the whole zone texture.
+    /// </summary>
+    void SelectTrans(int i)
+    {
+        iSelectTrans = i;
+        kTargetPos = (i >= 0 && i < TransportList.Count) ? ((TransportEl)TransportList[i]).vPos : kStartPos;
+        TargetWorldMapRect = new Rect(0, 0, 1, 1);
+    }
+
     public void Trans()	// 이동 메세지를 전달한다
     {
         if (iSelectTrans < 0)
