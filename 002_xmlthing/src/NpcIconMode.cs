@@ -1587,10 +1587,10 @@ public class NpcIconMode : MonoBehaviour
                 strNames = "Player " + bManager.m_sBuddyList[iSlot].iPCUID;
             }
 
-            int icheck = (int)MessageStringTableEKR.MESSAGEEKR.ENUM_BUDDY_ERR_ALREADY_ADDED;
+            int icheck = (int)cnMessageCodeTable.Code.ENUM_BUDDY_ERR_ALREADY_ADDED;
             if (bManager.m_sBuddyList[iSlot].bBlocked != (int)BUDDYSTATE.Normal)
             {
-                icheck = (int)MessageStringTableEKR.MESSAGEEKR.ENUM_BUDDY_ERR_NOT_PERMITTED_BLOCKED_BUDDY_ADD;
+                icheck = (int)cnMessageCodeTable.Code.ENUM_BUDDY_ERR_NOT_PERMITTED_BLOCKED_BUDDY_ADD;
             }
 
             cnGUINanocom.SendMessageBox(gameObject, 0,

@@ -279,7 +279,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
         // The button callbacks are found by name string, so the two methods below must keep these
         // exact names.
-        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY", "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
+        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageCodeTable.Code.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY", "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
     }
     
     private void func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY(System.Object obj)
@@ -309,28 +309,28 @@ public class cnBuddySystemManager : MonoBehaviour
 
         if (g_RECVPKT.iErrorCode == 1)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_SELF;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_SELF;
         }
         if (g_RECVPKT.iErrorCode == 2)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_NOT_FOUND;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_NOT_FOUND;
         }
         if (g_RECVPKT.iErrorCode == 3)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_BUSY;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_BUSY;
         }
         if (g_RECVPKT.iErrorCode == 4)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
         }
         if (g_RECVPKT.iErrorCode == 5)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_INITVALUE_01;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_INITVALUE_01;
         }
         // Codes 3 and 6 both map to the busy message.
         if (g_RECVPKT.iErrorCode == 6)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_BUSY;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_BUSY;
         }
 
         Transform tmpPlayer = UserContainer.GetPlayer();
@@ -364,23 +364,23 @@ public class cnBuddySystemManager : MonoBehaviour
 
         if (g_RECVPKT.iErrorCode == 1)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_OFF_LINE;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_OFF_LINE;
         }
         if (g_RECVPKT.iErrorCode == 2)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_SELF;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_SELF;
         }
         if (g_RECVPKT.iErrorCode == 3)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
         }
         if (g_RECVPKT.iErrorCode == 4)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_INITVALUE_01;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_INITVALUE_01;
         }
         if (g_RECVPKT.iErrorCode == 5)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_NOT_FOUND;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_NOT_FOUND;
         }
 
         Logger.Log("func_P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_FAIL ------ iErrorCode : " + g_RECVPKT.iErrorCode );
@@ -539,15 +539,15 @@ public class cnBuddySystemManager : MonoBehaviour
 
         if (g_RECVPKT.iErrorCode == 5)
         {
-            nStrnum = (int)cnMessageNode.MSG_BUDDY_CHAT_FAIL_BUDDY_STATEBLOCK;
+            nStrnum = (int)cnMessageCodeTable.Code.MSG_BUDDY_CHAT_FAIL_BUDDY_STATEBLOCK;
         }
         else if (g_RECVPKT.iErrorCode == 3)
         {
-            nStrnum = (int)cnMessageNode.MSG_BUDDY_CHAT_FAIL_DEFUALTBLOCK;
+            nStrnum = (int)cnMessageCodeTable.Code.MSG_BUDDY_CHAT_FAIL_DEFUALTBLOCK;
         }
         else if (g_RECVPKT.iErrorCode == 2)
         {
-            nStrnum = (int)cnMessageNode.MSG_BUDDY_CHAT_FAIL_IGNOREBLOCK;
+            nStrnum = (int)cnMessageCodeTable.Code.MSG_BUDDY_CHAT_FAIL_IGNOREBLOCK;
         }    
 
         if (nStrnum > 0)
@@ -712,7 +712,7 @@ public class cnBuddySystemManager : MonoBehaviour
             pGUIChat.m_sBuddyChatStrings[g_RECVPKT.BuddyInfo.iPCUID].Clear();
         }
 
-        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_BUDDY_SUCCESS, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", Tmp);
+        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageCodeTable.Code.MSG_BUDDY_SUCCESS, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", Tmp);
 
         SoundUtil.Playsound("Action_Sucess");
     }
@@ -739,7 +739,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // loaded players.
         if (g_RECVPKT.iErrorCode == 6)
         {
-            message = (int)cnMessageNode.MSG_BUDDY_ERROR_BUSY;
+            message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_BUSY;
         }
 
         if (message > 0)
@@ -832,7 +832,7 @@ public class cnBuddySystemManager : MonoBehaviour
                 // The message box carries the prefilled packet. Its two button callbacks are found
                 // by method name, so renaming the accept or reject methods breaks this box without
                 // any compile error.
-                cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY", "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT", avatarstat.szFirstName + " " + avatarstat.szLastName);
+                cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageCodeTable.Code.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY", "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT", avatarstat.szFirstName + " " + avatarstat.szLastName);
             }
         }
     }
@@ -850,21 +850,21 @@ public class cnBuddySystemManager : MonoBehaviour
 
             // Error codes without a specific mapping fall back to the generic request failure
             // message.
-            int message = (int)cnMessageNode.MSG_BUDDY_ERROR_REQUEST_FAIL;
+            int message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_REQUEST_FAIL;
             
             if (g_RECVPKT.iErrorCode == 3)
             {
-                message = (int)cnMessageNode.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
+                message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
             }
             
             if( g_RECVPKT.iErrorCode == 4)
             {
-                message = (int)cnMessageNode.MSG_BUDDY_ERROR_WAITING;
+                message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_WAITING;
             }
 
             if (g_RECVPKT.iErrorCode == 5)
             {
-                message = (int)cnMessageNode.MSG_BUDDY_ERROR_INITVALUE_01;
+                message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_INITVALUE_01;
             }
 
             Logger.Log("func_FE2CL_REQUEST_MAKE_BUDDY_FAIL ---- iErrorCode : " + g_RECVPKT.iErrorCode );
