@@ -80,7 +80,7 @@ public partial class GameFrame : MonoBehaviour
                 myAnimation.SetInvenMode(true);
                 sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH p = new sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH();
                 p.iPC_ID               = mystatus.iID;
-                p.iSpecialStateFlag   |= (int)CN_SPECIAL_STATE_FLAG__eCN_SPECIAL_STATE_FLAG.CN_SPECIAL_STATE_FLAG__INVISIBLE;
+                p.iSpecialStateFlag   |= (int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE;
                 // send
                 cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, p);
             }
@@ -165,7 +165,7 @@ public partial class GameFrame : MonoBehaviour
                 myAnimation.SetInvenMode(false);
                 sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH p = new sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH();
                 p.iPC_ID = mystatus.iID;
-                p.iSpecialStateFlag |= (int)CN_SPECIAL_STATE_FLAG__eCN_SPECIAL_STATE_FLAG.CN_SPECIAL_STATE_FLAG__INVISIBLE;
+                p.iSpecialStateFlag |= (int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE;
                 // send
                 cnEvent.SendPacket((int)Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, p);
             }

@@ -2144,7 +2144,7 @@ public partial class GameFrame : MonoBehaviour
                     Status playerStatus = player.GetComponent(typeof(Status)) as Status;
 					playerStatus.ProcessSpecialState(pc.iSpecialState, pc.iReqSpecialStateFlag);
 					cnAvatarAnimation anim = player.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
-					if ((pc.iSpecialState & (int)ePC_SPECIAL_STATE_FLAG.STREETSTALL) != 0)
+					if ((pc.iSpecialState & (int)csDefines.CN_SPECIAL_STATE_FLAG__STREETSTALL) != 0)
 					{
 						anim.SetInvenMode(true);
 					}
