@@ -16,7 +16,7 @@ internal partial class cnQuit : MonoBehaviour
 
     public delegate void ManagerFunc(cnEvent myevent);
 
-    private ManagerFunc[] arrayCallFunc;
+    private ManagerFunc[] arrayCallFunc = new ManagerFunc[(int)FuncType.Max];
 
     public GUISkin pSkin;
     Rect back;
@@ -30,8 +30,6 @@ internal partial class cnQuit : MonoBehaviour
 
     void Awake()
     {
-        // arrayCallFunc is never allocated here, so this line needs the array to be created before
-        // Awake runs.
         arrayCallFunc[(int)FuncType.Init] = new ManagerFunc(ReceiveInit);
     }
 
