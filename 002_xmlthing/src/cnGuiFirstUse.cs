@@ -147,7 +147,7 @@ public class cnGuiFirstUse : MonoBehaviour
 		cnEvent evtNew = null;
 		
 		evtNew = new cnEvent(2, 0);
-		evtNew[0] = (object)(EES_INTERFACE.ESI_LOBBY2);
+		evtNew[0] = (object)((int)eGameMode.Guide);
 		cnEvent.SendEvent(evtNew);
 		
 		evtNew = new cnEvent(2, 3, 0);
@@ -158,7 +158,7 @@ public class cnGuiFirstUse : MonoBehaviour
 
 	public void AddToIconArray(int iTableID)
 	{
-		FirstUseTableElement pData = (FirstUseTableElement)TableContainer.GetTableData((int)eDT.FIRSTUSE, 0, iTableID);
+		FirstUseTableElement pData = (FirstUseTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.FirstUseTable, 0, iTableID);
 		
 		sHintInfo compInfo = new sHintInfo();
 		
@@ -167,7 +167,7 @@ public class cnGuiFirstUse : MonoBehaviour
 		compInfo.iLinkHelpPageMain = pData.m_iHelpMain;
 		compInfo.iLinkHelpPageSub = pData.m_iHelpSub;
 		
-		StringTableElement pStrInfo = (StringTableElement)TableContainer.GetTableData((int)eDT.FIRSTUSE, 1, pData.m_iString);
+		StringTableElement pStrInfo = (StringTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.FirstUseTable, 1, pData.m_iString);
 		
 		compInfo.strName = pStrInfo.m_strName;
 		compInfo.strDesc = pStrInfo.m_strComment;
@@ -190,7 +190,7 @@ public class cnGuiFirstUse : MonoBehaviour
 		
 			// Table IDs 2, 62, 63, 11 and 15 are queued rather than shown at once unless the chat
 			// event type is active. Every other hint replaces the current one immediately.
-			if ((iEvent != (int)eCL2UI_EVENT_TYPE.CL2UI_EVENT_CHATING) &&
+			if ((iEvent != (int)eGameMode.MainGame) &&
 				((iTableID == 2) || (iTableID == 62) || (iTableID == 63) || (iTableID == 11) || (iTableID == 15)))
 			{
 				queHints.Enqueue( compInfo );
@@ -260,7 +260,7 @@ public class cnGuiFirstUse : MonoBehaviour
 				int iEvent = (int)evtNew[0];
 				// This tests the hint still held in sCurInfo, not the one just dequeued. A
 				// deferred hint goes to the back of the queue, so the order rotates.
-				if ((iEvent != (int)eCL2UI_EVENT_TYPE.CL2UI_EVENT_CHATING) &&
+				if ((iEvent != (int)eGameMode.MainGame) &&
 					((sCurInfo.iTableID == 2) || (sCurInfo.iTableID == 62) || (sCurInfo.iTableID == 63) || (sCurInfo.iTableID == 11) || (sCurInfo.iTableID == 15)))
 				{
 					// Set directly instead of through SetDrawTip, so the texture is kept and the
@@ -318,7 +318,7 @@ public class cnGuiFirstUse : MonoBehaviour
 			cnEvent evtNew = new cnEvent(2, 2);
 			cnEvent.SendEvent(evtNew);
 			int iEvent = (int)evtNew[0];
-			if ((iEvent != (int)eCL2UI_EVENT_TYPE.CL2UI_EVENT_CHATING) &&
+			if ((iEvent != (int)eGameMode.MainGame) &&
 				((sCurInfo.iTableID == 2) || (sCurInfo.iTableID == 62) || (sCurInfo.iTableID == 63) || (sCurInfo.iTableID == 11) || (sCurInfo.iTableID == 15)))
 			{
 				queHints.Enqueue( compInfo );
