@@ -764,7 +764,7 @@ public class cnMainGame : MonoBehaviour {
 		CnGuiSkillBuffIcon buffObj = HUD.GetComponent( typeof( CnGuiSkillBuffIcon)) as CnGuiSkillBuffIcon;
 		// Updates buff icons only for the monster currently shown in the info panel, and only when
 		// it is displayed as a mob.
-		if(buffObj && mobAvatar == mobinfo.InfoAvatar && mobinfo.displaytype == CnGuiMonster_info.enumMonsterInfoType.TYPE_MOB)
+		if(buffObj && mobAvatar == mobinfo.InfoAvatar && mobinfo.displaytype == AvatarType.eMOB)
 			buffObj.UpdateIconListForNPC(mobAvatar);
 	}
 
