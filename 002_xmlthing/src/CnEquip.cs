@@ -492,9 +492,9 @@ class CnEquip : MonoBehaviour
     {
         cnEvent callEvent = null;
         sItemHead gItem = entity.Item;
-        // Only item types below 7 and the face type can be equipped. Anything else leaves without
-        // a message.
-        if (gItem.iItemType >= 7 && gItem.iItemType != (int)InventoryManagerScript.sItemType.eItemType_Face)	// Equip
+        // Only item types below 7 and vehicles can be equipped. Anything else leaves without a
+        // message.
+        if (gItem.iItemType >= 7 && gItem.iItemType != (int)InventoryManagerScript.sItemType.eItemType_Vehicle)	// Equip
             return;
 
         int iEquipType = 0;
@@ -524,6 +524,9 @@ class CnEquip : MonoBehaviour
                 break;
             case (int)InventoryManagerScript.sItemType.eItemType_Face:
                 iTableID = (int)TableContainer.TableObject.GlassItemTable;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Vehicle:
+                iTableID = (int)TableContainer.TableObject.VehicleItemTable;
                 break;
         }
 
@@ -793,30 +796,21 @@ class CnEquip : MonoBehaviour
 
 					cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 					cnEvent.SendEvent(callEvent);
+					Vector3 vPlayerPos = ((Transform)callEvent[0]).position;
 
-					// Storage (shop) items need a map building entry for the current map, no
-					// active bazaar cooldown, a map that allows bark mode, and a player standing
-					// on the ground inside the allowed area.
-					sMapBuilding mapInfo = (sMapBuilding)GameTableManager.FindElement(GameTableManager.ElementTable.MapBuilding, ownstatus.iCurrentMapNum);
-					if( mapInfo == null )
+					// Storage (shop) items need a map outside the instances and the training
+					// grounds, a player standing on the ground, and no other store nearby.
+					if( ownstatus.bInsMap )
 					{
-						cnEvent callSystem = new cnEvent((int)cnSystemMessageManager.eSystemFunc.SendMessageOk);
-						callSystem[0] = localized.TalkBox.Message.MSG_FAILURE_NOT_ENOUGH_SPACE_DISPLAY;
-						cnEvent.SendEvent(callSystem);
+						cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "There is not enough space to open a store here.");
 
 						return;
 					}
-                    else if (Timers.SinceServerTime(ownstatus.Timer.MyBazaarTime) <= TimeSpan.FromMilliseconds((double)ownstatus.Timer.iBazaarCoolTime))
-                    {
-                        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, localized.TalkBox.Message.MSG_FAILURE_BAZAAR_COOLTIME_ERROR);
-                    }
-					else if (mapInfo != null
-						&& mapInfo.iAllowsPCBarkMode != (int)eBarkModeAllow.IMPOSSIBLE //Forbidden mapInfo.iAllowsPCBarkMode
-						&& EnvGeomUtil.IsInHorizon(0x01, UserPosition.Attribute, 0x04) == true // AmIInkArea
-						&& EnvGeomUtil.IsInHorizon(cnOwnAvatarStatus.Position, MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position), 0.5f) == true)	// AmIOnGround
+					else if (!UserContainer.IsInTrainingGrounds()
+						&& Mathf.Abs(vPlayerPos.y - MapAttributeTable.GetHeight(vPlayerPos)) < 0.5f)	// AmIOnGround
 					{
-						callEvent = new cnEvent((int)CnAvatar.FuncType.GetAvatarList);
-						cnEvent.SendEvent(callEvent);
+						callEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SearchStore);
+						cnEvent.SendEvent(callEvent, vPlayerPos);
 
 						IEnumerator iter = callEvent.ValueList.GetEnumerator();
 						while (iter.MoveNext() == true)
@@ -825,61 +819,34 @@ class CnEquip : MonoBehaviour
 							Status status = (Status)target.GetComponent(typeof(Status));
 
 							// [Warning] sqrMagnitude return squre of magnitude.
-							Vector3 dist = status.transform.position - cnOwnAvatarStatus.Position;
+							Vector3 dist = status.transform.position - vPlayerPos;
 							if (dist.sqrMagnitude < 1) // magnitude < 1
 							{
-								cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, localized.TalkBox.Message.MSG_FAILURE_OTHER_BAZAAR);
+								cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "Another store is already open here.");
 								return;
 							}
 						}
-						cnEvent mycn;
-						mycn = new cnEvent((int)GameGUIManager.FuncType.GetGameMenu);
-						mycn[0] = (int)GameGUIManager.GameMenu.Bazaar;
-						cnEvent.SendEvent(mycn);
 
-						mycn = new cnEvent((int)MainProcess.FuncType.ControlDisable, MainProcess.eCtrl.All);
-						cnEvent.SendEvent(mycn);
-
-						// Exit runs after the bazaar menu has been opened and all control
-						// disabled. Exit then re-enables movement, so the order decides which
-						// state is left in the end.
+						// Exit runs first: it returns to the game mode, and the store mode opens
+						// after it.
 						Exit();
 
-						// Check Tuto Event
-						mycn = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.OpenShopWindow);
+						cnEvent mycn;
+						mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+						mycn[0] = (int)eGameMode.UserStore;
 						cnEvent.SendEvent(mycn);
 
-						// Where the selling window opens depends on the slot type. 1 is the
-						// inventory and opens the bazaar sell mode, 2 opens the bank and 3 opens
-						// the storage bank in post-sell mode.
-						if( slotEntity.SlotType == 1 )
-						{
-							mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
-							mycn[0] = (int)Panel_Bazaar.EventType.SetBazaarMode;
-							mycn[1] = (int)PersonalStoreWindow.Mode.Sell;
-							mycn[2] = (int)slotEntity.Colum;
-							cnEvent.SendEvent(mycn);
-						}
-                        else if (slotEntity.SlotType == 2)
-                        {
-                            mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
-                            mycn[0] = (int)eCharacterGUIType.Bank;
-                            mycn[1] = (int)PersonalStoreWindow.Mode.Sell_Post; // Sell_Post, Buy_Post
-                            mycn[2] = (int)slotEntity.Colum;
-                            cnEvent.SendEvent(mycn);
-                        }
-                        else if (slotEntity.SlotType == 3)
-                        {
-                            mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
-                            mycn[0] = (int)eCharacterGUIType.StorageBank;
-                            mycn[1] = (int)PersonalStoreWindow.Mode.Sell_Post; // Sell_Post, Buy_Post
-                            mycn[2] = (int)slotEntity.Colum;
-                            cnEvent.SendEvent(mycn);
-                        }
+						// Check Tuto Event
+						cnFirstUseSysManager.CheckCondition(30);
+
+						// The player's own store opens on the inventory slot of the item that
+						// opens it.
+						mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.InitMode);
+						cnEvent.SendEvent(mycn, (int)cnStore.eStoreMode.eMyStore, slotEntity.Colum);
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "Can't open store area. " + (UserPosition.Attribute & 0x01) + " " + (UserPosition.Attribute & 0x04) + " " + (EnvGeomUtil.IsInHorizon(cnOwnAvatarStatus.Position, MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position), 0.5f)) + " " + base.transform.position.y + " " + MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position) + " " + Mathf.Abs(base.transform.position.y - MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position)) + " " + (Mathf.Abs(base.transform.position.y - MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position)) < 0.5f));
+						cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "Can't open store area. " + MapAttributeTable.GetAttributes(vPlayerPos) + " " + vPlayerPos.y + " " + MapAttributeTable.GetHeight(vPlayerPos));
 					}
 
 				}
