@@ -870,4 +870,20 @@ public partial class Panel_Trade : MonoBehaviour
 		bUserReady = false;
 		bownReady = false;
 	}
+
+	/// <summary>
+	/// The window's slide-in after ShowWindow: fWindowScroll runs from 0 to 1 at fScrollFos per
+	/// second, and the panel takes no input until it arrives. A speed of 0 shows it at once.
+	/// </summary>
+	void ScrollWindow()
+	{
+		if (fWindowScroll < 1f)
+		{
+			fWindowScroll += Time.deltaTime * fScrollFos;
+			if (fWindowScroll >= 1f || fScrollFos <= 0f)
+				fWindowScroll = 1f;
+			else
+				GUI.enabled = false;
+		}
+	}
 }

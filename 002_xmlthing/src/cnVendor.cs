@@ -120,14 +120,14 @@ class cnVendor : MonoBehaviour
     private void Exit()
     {
         // Closes the NPC window before the cursor lock is restored and the panel assets are freed.
-        cnEvent npcopen_ev = new cnEvent(11, (int)cInterface.iNpcOpen);
-        cnEvent.SendEvent(npcopen_ev, (int)cInterface.NpcOpenFunc.Close);
+        cnEvent npcopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(npcopen_ev, (int)GUIMode.eGui_Exit);
 
         // Restores the lock state saved in SetVendorNpc. Exit before SetVendorNpc would write the
         // default false.
         Screen.lockCursor = bOldLockCursor;
 
-        npcopen_ev = new cnEvent(2, (int)cInterface.InterfaceFunc.MouseCursorWindow);
+        npcopen_ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(npcopen_ev);
 
         SoundUtil.StopUIModeSound();
@@ -150,7 +150,7 @@ class cnVendor : MonoBehaviour
 
         if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
-            cnEvent interfaceopen_ev = new cnEvent(2, (int)cInterface.InterfaceFunc.InterfaceOpend);
+            cnEvent interfaceopen_ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(interfaceopen_ev);
 
             // Escape only closes the shop when no reply is pending, the interface reports open and
@@ -159,7 +159,7 @@ class cnVendor : MonoBehaviour
             {
                 interfaceopen_ev.Clear();
 
-                cnEvent inventoryopen_ev = new cnEvent(11, (int)cInterface.iInventoryOpen);
+                cnEvent inventoryopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
                 cnEvent.SendEvent(inventoryopen_ev);
                 int bShow = (int)inventoryopen_ev[0];
 
@@ -207,7 +207,7 @@ class cnVendor : MonoBehaviour
     {
         if (bSend == false)
         {
-            cnEvent inventoryopen_ev = new cnEvent(11, (int)cInterface.iInventoryOpen);
+            cnEvent inventoryopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
             cnEvent.SendEvent(inventoryopen_ev);
             // Handlers are detached before the exit check so they do not stack. SetVendorNpc
             // attaches them again on every opening.
@@ -232,7 +232,7 @@ class cnVendor : MonoBehaviour
 
     public void ReceivePacket(cnEvent myEvent)
     {
-        csSocketData packet = (csSocketData)myEvent[(int)EventArg.eObject];
+        csSocketData packet = (csSocketData)myEvent[0];
 
         if (packet != null)
         {
@@ -269,8 +269,8 @@ class cnVendor : MonoBehaviour
                 case csDefines.P_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC:
                     {
                         sP_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC pRecBuf = packet.GetStructT<sP_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC>(0);
-                        cnEvent npcopen_ev = new cnEvent(11, (int)cInterface.iNpcOpen);
-                        cnEvent.SendEvent(npcopen_ev, (int)cInterface.NpcOpenFunc.SetVendorItem, pRecBuf);
+                        cnEvent npcopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+                        cnEvent.SendEvent(npcopen_ev, (int)GUIMode.eGui_Vendor, pRecBuf);
 
                         myEvent.iReturn = 1;
                         Send(false);
@@ -451,7 +451,7 @@ class cnVendor : MonoBehaviour
         else
         {
             invenSlotEv = new cnEvent(1, 1);
-            cnEvent.SendEvent(invenSlotEv, (int)TableData.eTableAssets.GENERAL_TABLE,
+            cnEvent.SendEvent(invenSlotEv, (int)TableContainer.TableObject.GeneralItemTable,
                                 (int)GeneralItemTableScript.Type.Data, iItemID);
             GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
 
@@ -773,8 +773,8 @@ class cnVendor : MonoBehaviour
 
     void ClickHelp()
     {
-        cnEvent ev = new cnEvent(2, (int)cInterface.InterfaceFunc.Help);
-        cnEvent.SendEvent(ev, (int)cInterface.HelpFunc.MenuHelp);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
+        cnEvent.SendEvent(ev, 0);
     }
 
     int iDeleteItem;

@@ -115,7 +115,7 @@ public partial class Panel_Vendor : MonoBehaviour {
 		mItemNums = 0;
 		for(int i = 0;i < 20;i++)
 		{
-			InventoryManagerScript.PlayerInventoryItem temp = mInventoryManagerScript.PlayerInventoryList.Find( PII => (PII.iSlotType == (int)InventoryManagerScript.eNCSType.PReDisplay && PII.SlotID == i));
+			InventoryManagerScript.PlayerInventoryItem temp = mInventoryManagerScript.PlayerInventoryList.Find( PII => (PII.iSlotType == (int)eSlotType.eSlotType_Vendor && PII.SlotID == i));
 			if(temp != null)
 				mItemNums++;
 		}
@@ -370,7 +370,7 @@ public partial class Panel_Vendor : MonoBehaviour {
 		GUI.Label(rectItemName, TextManager.GetStr("LEVEL") + " " + mItemInfo.iLevel.ToString());
 		if(pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 		{
-			ItemElement ite = (ItemElement)TableContainer.GetTableData((int)PersistentTable.VEHICLE, 0, mItemInfo.iID);
+			ItemElement ite = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, mItemInfo.iID);
 			Rect label2 = rectItemName;
 			label2.y += 15f;
 			GUI.Label(label2, TextManager.GetStr("Speed: " + ite.m_iUp_runSpeed + " Class"));
@@ -399,11 +399,11 @@ public partial class Panel_Vendor : MonoBehaviour {
 	
 	void DoSlot()
 	{
-		var slot = (int)InventoryManagerScript.eNCSType.PReDisplay;
+		var slot = (int)eSlotType.eSlotType_Vendor;
 		var count = mItemNums;
 		if(iTabMode!=(int)eVendorTab.eWepTab)
 		{
-			slot = (int)InventoryManagerScript.eNCSType.RepempInventory;
+			slot = (int)eSlotType.eSlotType_RecVendor;
 			count = 5;
 		}
 		var num=0;
@@ -441,37 +441,37 @@ public partial class Panel_Vendor : MonoBehaviour {
 					{
 						Logger.Log("TempItem.ItemType "+temp.ItemType);
 						SoundUtil.ButtonSound();
-						if(temp.iSlotType == (int)InventoryManagerScript.eNCSType.PReDisplay)
+						if(temp.iSlotType == (int)eSlotType.eSlotType_Vendor)
 						{
 							if(temp.ItemType < InventoryManagerScript.sItemType.eItemType_General||
 								temp.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 							{
 								
 								Logger.Log("TempItem.ItemType < InventoryManagerScript.sItemType.eItemType_General");
-								cnEvent mEvent = new cnEvent((int)cnEventType.ChatLog,3,1);
+								cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.Buy);
 								cnEvent.SendEvent(mEvent,new object[]{temp.iID,(int)(temp.ItemType),0,temp.iTimeLimit});
 							}else if(temp.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
 							{
-								cnEvent mEvent = new cnEvent((int)cnEventType.ChatLog,3,1);
+								cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.Buy);
 								cnEvent.SendEvent(mEvent,new object[]{temp.iID,(int)(temp.ItemType),0,temp.iTimeLimit});
 							}else
 							{
 								mInventoryManagerScript.VendorClickItem(temp);
 							}
-						}else if(temp.iSlotType == (int)InventoryManagerScript.eNCSType.RepempInventory)
+						}else if(temp.iSlotType == (int)eSlotType.eSlotType_RecVendor)
 						{
 							if(temp.ItemType < InventoryManagerScript.sItemType.eItemType_General||
 								temp.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 							{
 								
 								Logger.Log("TempItem.ItemType < InventoryManagerScript.sItemType.eItemType_General");
-								cnEvent mEvent = new cnEvent((int)cnEventType.ChatLog,3,3);
+								cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.RecentBuy);
 								// Buy-back events send SlotID plus one, so slot 0 is sent as 1.
 								cnEvent.SendEvent(mEvent,new object[]{temp.SlotID+1,temp.iID,(int)(temp.ItemType),temp.iOpt});
 							}else
 							{
 								Logger.Log("TempItem.ItemType < InventoryManagerScript.sItemType.eItemType_General");
-								cnEvent mEvent = new cnEvent((int)cnEventType.ChatLog,3,3);
+								cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.RecentBuy);
 								cnEvent.SendEvent(mEvent,new object[]{temp.SlotID+1,temp.iID,(int)(temp.ItemType),temp.iOpt});
 							}
 						}
@@ -522,7 +522,7 @@ public partial class Panel_Vendor : MonoBehaviour {
 		mNpcName = ((PrintName)t.GetComponent(typeof(PrintName))).GetName();
 		NpcMoveController pNpcMoveController=(NpcMoveController)t.GetComponent(typeof(NpcMoveController));
 		Status mStatus = t.GetComponent(typeof(Status)) as Status;
-		var table = (NpcTableScript)TableContainer.GetTable((int)PersistentTable.Npc);
+		var table = (NpcTableScript)TableContainer.GetTable((int)TableContainer.TableObject.NpcTable);
 		var val = (NpcTableElement)table.GetAt(0, mStatus.iTableID);
 		// The NPC camera view is only shown when the table entry has a positive m_iHNpc value; a
 		// missing entry hides it.
@@ -551,17 +551,17 @@ public partial class Panel_Vendor : MonoBehaviour {
 	{
 		// The events are sent in this order: close the vendor, open the inventory, then show the
 		// player inventory slots.
-		cnEvent myevent = new cnEvent((int)cnEventType.ChatLog, 3, 5);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnVendor.FuncType.GoToStuff);
 		cnEvent.SendEvent( myevent );
 		
-		myevent = new cnEvent( (int)cnEventType.ChatLog, (int)InventoryManagerScript.eScriptEventID.eInventoryOpen );
-		cnEvent.SendEvent( myevent, new object[]{ (int)InventoryManagerScript.EmpSlotDefineID.PInven } );
+		myevent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE );
+		cnEvent.SendEvent( myevent, new object[]{ (int)eGameMode.UserEquip } );
 		
-		myevent = new cnEvent((int)cnEventType.ChatLog,3,0);
-		cnEvent.SendEvent(myevent,new object[]{(int)InventoryManagerScript.eNCSType.PInventory});	
+		myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.SetEquipMode);
+		cnEvent.SendEvent(myevent,new object[]{(int)eInvenMode.eInvenMode_Item});	
 		
-		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eCondition.EXCHANGE_VENDOR_PANEL);
-		myevent = new cnEvent((int)cnEventType.Dialog, 19);
+		cnFirstUseSysManager.CheckCondition(3);
+		myevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.CheckVehicleFirstuse);
 		cnEvent.SendEvent( myevent);
 	}
 	
@@ -574,4 +574,19 @@ public partial class Panel_Vendor : MonoBehaviour {
 		
 	}
 
+	/// <summary>
+	/// The window's slide-in after ShowWindow: fWindowScroll runs from 0 to 1 at fScrollFos per
+	/// second, and the panel takes no input until it arrives. A speed of 0 shows it at once.
+	/// </summary>
+	void ScrollWindow()
+	{
+		if (fWindowScroll < 1f)
+		{
+			fWindowScroll += Time.deltaTime * fScrollFos;
+			if (fWindowScroll >= 1f || fScrollFos <= 0f)
+				fWindowScroll = 1f;
+			else
+				GUI.enabled = false;
+		}
+	}
 }
