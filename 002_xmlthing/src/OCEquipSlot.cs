@@ -21,8 +21,8 @@ public class OCEquipSlot
 		}
 
 		ItemSlot[equipPos] = new OCSlotEntity();
-		ItemSlot[equipPos].SlotType = (int)eSlotType.eSlotType_Equipment;		
-		ItemSlot[equipPos].SetSlotPos( (int)eContainerType.eContainerType_Occupied, equipPos );
+		ItemSlot[equipPos].SlotType = (int)eSlotType.eSlotType_Equip;		
+		ItemSlot[equipPos].SetSlotPos( 0, equipPos );
 
 		return ItemSlot[equipPos].SetItemBase( itemBase );
 	}
@@ -30,7 +30,7 @@ public class OCEquipSlot
 
 	public int EnterEntity( int equipPos )
 	{
-		return (int)eCharItemSlot.eCharItemSlot_Weapon;
+		return (int)csDefines.EQUIP_SLOT_HAND;
 	}
 
 
@@ -86,8 +86,8 @@ public class OCEquipSlot
 		}
 
 		NanoSlot[equipPos] = new OCSlotEntity();
-		NanoSlot[equipPos].SlotType = (int)eSlotType.eSlotType_NanoEquipment;
-		NanoSlot[equipPos].SetSlotPos( (int)eContainerType.eContainerType_Occupied, equipPos);
+		NanoSlot[equipPos].SlotType = (int)eSlotType.eSlotType_NanoEquip;
+		NanoSlot[equipPos].SetSlotPos( 0, equipPos);
 
 		return NanoSlot[equipPos].SetItemBase( itemBase );
 	}

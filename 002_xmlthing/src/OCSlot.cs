@@ -53,17 +53,17 @@ public class OCInventorySlot
 	{
 		// Unlike the quest and bank slots, this branch does not return: the slot is cleared and
 		// then refilled below unless the ID is the empty-slot ID.
-		if (itemBase.iType == (int)ItemType.RARE && itemBase.iOpt == 0)					// unequipped rare item clears slot
+		if (itemBase.iType == (int)eItemType.eItemType_General && itemBase.iOpt == 0)					// unequipped rare item clears slot
 			this.m_Slot[iRow, iColum] = null;
 
-		if (itemBase.iID == (int)GameDefine.ABILITY_EMPTY_SLOT_ID)						// Empty slot, clears slot
+		if (itemBase.iID == 0)						// Empty slot, clears slot
 		{
 			this.m_Slot[iRow, iColum] = null;
 			return 1;
 		}
 
 		this.m_Slot[iRow, iColum] = new OCSlotEntity();									// Set item at row, colum
-		this.m_Slot[iRow, iColum].SlotType = (int)gI.DialogsManager.EItemType.INVENTORY;
+		this.m_Slot[iRow, iColum].SlotType = (int)eSlotType.eSlotType_Inventory;
 		this.m_Slot[iRow, iColum].SetSlotPos(iRow, iColum);
 		return this.m_Slot[iRow, iColum].SetItemBase(itemBase);
 	}
@@ -232,9 +232,9 @@ public class OCNanoSlot
 
 		itemBase.iID		= nanoBase.iID;
 		itemBase.iOpt		= nanoBase.iSkillID;
-		itemBase.iType		= (int)ItemType.NANO_YA;
+		itemBase.iType		= (int)eItemType.eItemType_Nano;
     
-		if (itemBase.iID == (int)GameDefine.ABILITY_EMPTY_SLOT_ID)						// Empty slot, clears slot
+		if (itemBase.iID == 0)						// Empty slot, clears slot
 		{
             // A cleared slot leaves its m_Nano entry untouched.
             Logger.Log(iColum + " " + m_Slot.Length);
@@ -243,7 +243,7 @@ public class OCNanoSlot
 		}
 
 		this.m_Slot[iRow, iColum] = new OCSlotEntity();									// Set item at row, colum
-		this.m_Slot[iRow, iColum].SlotType = (int)gI.DialogsManager.EItemType.NANO_BANK;
+		this.m_Slot[iRow, iColum].SlotType = (int)eSlotType.eSlotType_NanoInven;
 		// The sNano is stored one column to the right of its slot entity, so slot iColum pairs
 		// with m_Nano column iColum + 1; the last slot column has no room for that offset.
 		m_Nano[iRow, iColum+1] = nanoBase;
@@ -347,13 +347,13 @@ public class OCQuestSlot
 	{
 		// A RARE item with iOpt 0 is not stored here and reports 1, unlike the inventory which
 		// only clears first.
-		if (itemBase.iType == (int)ItemType.RARE && itemBase.iOpt == 0)				// for equipped item (wear.rare table) clean existing item
+		if (itemBase.iType == (int)eItemType.eItemType_General && itemBase.iOpt == 0)				// for equipped item (wear.rare table) clean existing item
 		{
 			this.m_Slot[iRow, iColum] = null;
 			return 1;																// 효과가 없는 아이템은 착용 시키지 않는다.
 		}
 
-		if (itemBase.iID == (int)GameDefine.ABILITY_EMPTY_SLOT_ID)						// Empty slot, clears slot
+		if (itemBase.iID == 0)						// Empty slot, clears slot
 		{
 			this.m_Slot[iRow, iColum] = null;
 			return 1;		
@@ -361,7 +361,7 @@ public class OCQuestSlot
 
 
 		this.m_Slot[iRow, iColum] = new OCSlotEntity();									// Set item at row, colum
-		this.m_Slot[iRow, iColum].SlotType = (int)gI.DialogsManager.EItemType.QUEST;
+		this.m_Slot[iRow, iColum].SlotType = (int)eSlotType.eSlotType_Quest;
 		this.m_Slot[iRow, iColum].SetSlotPos(iRow, iColum);
 		return this.m_Slot[iRow, iColum].SetItemBase(itemBase);
 	}
@@ -491,21 +491,21 @@ public class OCBankSlot
 
 		// A BANK-type item with iOpt 0 is not stored and reports 1, the same result as an empty
 		// slot.
-		if (itemBase.iType == (int)ItemType.BANK && itemBase.iOpt == 0)					// Unequipped bank item clears slot
+		if (itemBase.iType == (int)eItemType.eItemType_General && itemBase.iOpt == 0)					// Unequipped bank item clears slot
 		{
 			this.m_Slot[iRow, iColum] = null;
 			return 1;
 		}
 
 
-		if (itemBase.iID == (int)GameDefine.ABILITY_EMPTY_SLOT_ID)						// Empty slot, clears slot
+		if (itemBase.iID == 0)						// Empty slot, clears slot
 		{
 			this.m_Slot[iRow, iColum] = null;
 			return 1;
 		}
 
 		this.m_Slot[iRow, iColum] = new OCSlotEntity();									// Set item at row, colum
-		this.m_Slot[iRow, iColum].SlotType = (int)gI.DialogsManager.EItemType.BANK;
+		this.m_Slot[iRow, iColum].SlotType = (int)eSlotType.eSlotType_Bank;
 		this.m_Slot[iRow, iColum].SetSlotPos(iRow, iColum);
 		return this.m_Slot[iRow, iColum].SetItemBase(itemBase);
 	}

@@ -120,7 +120,7 @@ public class OCSlotEntity
             {
                 ID = itemHead.iItemTableID;
             }
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 1 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
 			cnEvent.SendEvent(	e, new object[] {iTable, 0, ID} );
             
 			ItemElement pI = (ItemElement)e[0];
@@ -131,8 +131,8 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 19)
 		{
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 0 );
-			e[0] = (int)eTableItemType.NANO_ITEM_TABLE;
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 0 );
+			e[0] = (int)TableContainer.TableObject.NanoTable;
 			cnEvent.SendEvent( e );
 			NanoTableScript pNanoTable = (NanoTableScript)e[0];
 			// Out-of-range IDs leave pIconElement as it was rather than throwing.
@@ -142,14 +142,14 @@ public class OCSlotEntity
 			}
 			
 			NanoElement pT = pNanoTable.m_pNanoData[itemHead.iItemTableID];
-			iTableLocation	= (int)eTableItemType.NANO_ITEM_TABLE;
+			iTableLocation	= (int)TableContainer.TableObject.NanoTable;
 			iIconType		= 3;
 			iIconNumber		= pT.m_iIcon1;
 		}
 		else if (itemHead.iItemType == 8)
 		{
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 0 );
-			e[0] = (int)eTableItemType.QUEST_ITEM_TABLE;
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 0 );
+			e[0] = (int)TableContainer.TableObject.QuestItemTable;
 			cnEvent.SendEvent( e );
 			QuestItemTableScript pTable = (QuestItemTableScript)e[0];
 			if(pTable.m_pItemData.Length <= itemHead.iItemTableID)
@@ -158,7 +158,7 @@ public class OCSlotEntity
 			}
 
 			QuestItemElement pT = pTable.m_pItemData[itemHead.iItemTableID];
-			iTableLocation	= (int)eTableItemType.QUEST_ITEM_TABLE;
+			iTableLocation	= (int)TableContainer.TableObject.QuestItemTable;
 			iIconType		= 2;
 			iIconNumber		= pT.m_iIcon;
 			// Returns before the icon lookup, so quest items keep any previous icon element.
@@ -166,90 +166,90 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 9)
 		{
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 1 );
-			e[0] = (int)eTableItemType.CHEST_ITEM_TABLE;
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e[0] = (int)TableContainer.TableObject.ChestItemTable;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
 			cnEvent.SendEvent( e );
             
 			ChestItemElement pI = (ChestItemElement)e[0];
 
-			iTableLocation	= (int)eTableItemType.CHEST_ITEM_TABLE;
+			iTableLocation	= (int)TableContainer.TableObject.ChestItemTable;
 			iIconType		= 2;
 			iIconNumber		= pI.m_iIcon;
 		}
 		else if (itemHead.iItemType == 24)
 		{
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 1 );
-			e[0] = (int)eTableItemType.NANO_ITEM_TABLE;
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e[0] = (int)TableContainer.TableObject.NanoTable;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
 			cnEvent.SendEvent( e );
 			
 			NanoElement pI = (NanoElement)e[0];
 			
-			iTableLocation	= (int)eTableItemType.NANO_ITEM_TABLE;
+			iTableLocation	= (int)TableContainer.TableObject.NanoTable;
 			iIconType		= 6;
 			iIconNumber		= pI.m_iIcon1;
 		}
 		else if (itemHead.iItemType == 30)
 		{
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 1 );
-			e[0] = (int)eTableItemType.NPC_TABLE;
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e[0] = (int)TableContainer.TableObject.NpcTable;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
 			cnEvent.SendEvent( e );
 			
 			NpcTableElement pI = (NpcTableElement)e[0];
 			
-			iTableLocation	= (int)eTableItemType.NPC_TABLE;
+			iTableLocation	= (int)TableContainer.TableObject.NpcTable;
 			iIconType		= 3;
 			iIconNumber		= pI.m_iIcon1;
 		}
 		else if (itemHead.iItemType == 27)
 		{
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 1 );
-			e[0] = (int)eTableItemType.SKILL_TABLE;;
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e[0] = (int)TableContainer.TableObject.SkillTable;;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
 			cnEvent.SendEvent( e );
 			
 			SkillElement pI = (SkillElement)e[0];
 			
-			iTableLocation	= (int)eTableItemType.SKILL_TABLE;
+			iTableLocation	= (int)TableContainer.TableObject.SkillTable;
 			iIconType		= 2;
 			iIconNumber		= pI.m_iIcon;
 		}
         else if (itemHead.iItemType == 138)     // buff tool
         {
-            e = new cnEvent((int)eCNEvent.SEL_D_TABLE, 1);
-            e[0] = (int)eTableItemType.SKILL_TABLE;
+            e = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+            e[0] = (int)TableContainer.TableObject.SkillTable;
             e[1] = 1;       // buff skill
             e[2] = itemHead.iItemTableID;
             cnEvent.SendEvent(e);
 
             SkillBuffElement pI = (SkillBuffElement)e[0];
 
-            iTableLocation = (int)eTableItemType.SKILL_TABLE;
+            iTableLocation = (int)TableContainer.TableObject.SkillTable;
             iIconType = 2;
             iIconNumber = pI.m_iBuffIcon;
         }
 		else
 		{
-			e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 1 );
-			e[0] = (int)eTableItemType.ITEM_TABLE; // Chest, Potion 
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e[0] = (int)TableContainer.TableObject.GeneralItemTable; // Chest, Potion 
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
 			cnEvent.SendEvent( e );
 			GeneralItemElement pI = (GeneralItemElement)e[0];
 			
-			iTableLocation	= (int)eTableItemType.ITEM_TABLE;
+			iTableLocation	= (int)TableContainer.TableObject.GeneralItemTable;
 			iIconType		= 2;
 			iIconNumber		= pI.m_iIcon;
 		}
 
 		// Final lookup keyed by the table chosen above, the icon type and icon number.
-		e = new cnEvent( (int)eCNEvent.SEL_D_TABLE, 1 );
+		e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
 		e[0] = iTableLocation;
 		e[1] = iIconType;
 		e[2] = iIconNumber;

@@ -600,7 +600,7 @@ public class UserSlot : MonoBehaviour
 
                         if (comStatus.iLevel >= csItem.m_iMinReqLev
                             && (csInvenItem.m_iReqSex == (int)eGender.NONE || comStatusAvatar.iGender == csInvenItem.m_iReqSex)
-                            && csInvenItem.m_iMentor == (int)eMentor.MENTOR_NONE
+                            && csInvenItem.m_iMentor == 0
                             && (!UserContainer.IsInTrainingGrounds() || csItem.m_iStarterZoneEnabled != 0))
                         {
                             // Remembers the matching slot so the next request of the same type
@@ -630,7 +630,7 @@ public class UserSlot : MonoBehaviour
 
                         if (comStatus.iLevel >= csItem.m_iMinReqLev
                             && (csItem.m_iReqSex == (int)eGender.NONE || comStatusAvatar.iGender == csItem.m_iReqSex)
-                            && (csItem.m_iMentor == (int)eMentor.MENTOR_NONE || csItem.m_iMentor == (int)comStatusOwnAvatar.iGuide)
+                            && (csItem.m_iMentor == 0 || csItem.m_iMentor == (int)comStatusOwnAvatar.iGuide)
                             && (!UserContainer.IsInTrainingGrounds() || csItem.m_iStarterZoneEnabled != 0))
                         {
                             iCurSlot[eItemType] = i;
