@@ -780,7 +780,7 @@ public class cnGUINanocom : MonoBehaviour
             // The quit key first asks the menu handler. The quit menu opens only if it returns 1.
             if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.QUIT))
             {
-                cnEvent pQuitMenu = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Open_MenuAndTitle);
+                cnEvent pQuitMenu = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 
                 cnEvent.SendEvent(pQuitMenu);
 
@@ -916,7 +916,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			// The time machine button appears only for free accounts in the future zone, outside
 			// the tutorial, and while no message is queued.
-			if(CnCharSelectionMode.iPaymentFlag == eChargingType.ACCOUNT_FREE && bFutureZone && cntutorialscript.bTutorial == false)
+			if(CnCharSelectionMode.iPaymentFlag == 0 && bFutureZone && cntutorialscript.bTutorial == false)
 			{
 				{
 					timeRect = timeMachineRect;
@@ -1230,11 +1230,12 @@ public class cnGUINanocom : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Asks the object container for the inventory item of this type. Returns null if it has none.
+	/// Asks the player's slots for the item in this equip slot (the boosters sit in slots 9 to 11).
+	/// Returns null if it has none.
 	/// </summary>
 	OCSlotEntity GetItem(uint type) {
-		cnEvent entityRequest = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.GET_PLAYERITEM, 0);
-		cnEvent.SendEvent(entityRequest, new object[] {(int)OCContainer.Inventory, 0, (int)type});
+		cnEvent entityRequest = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+		cnEvent.SendEvent(entityRequest, new object[] {(int)eItemLocation.eIL_Equip, 0, (int)type});
 		if (entityRequest[0] != null)
 			return (OCSlotEntity) entityRequest[0];
 		else
@@ -1254,7 +1255,7 @@ public class cnGUINanocom : MonoBehaviour
 		return 0;
 	}
 	public Texture GetBoostQuestTexture() {
-		int time = GetTimeRemaining(GetItem((uint)eItemCode.EICODE_BOOSTER_QUEST));
+		int time = GetTimeRemaining(GetItem(csDefines.EQUIP_SLOT_QUEST));
 		Texture result = boostQuestEmpty;
 		// More than a day left shows full, more than an hour shows the 1-day image, and anything
 		// less shows the 1-hour image. For example, 90000s is full, 7200s is 1-day and 1800s is
@@ -1271,7 +1272,7 @@ public class cnGUINanocom : MonoBehaviour
 		return result;
 	}
 	public Texture GetBoostRaceTexture() {
-		int time = GetTimeRemaining(GetItem((uint)eItemCode.EICODE_BOOSTER_RACE));
+		int time = GetTimeRemaining(GetItem(csDefines.EQUIP_SLOT_RACE));
 		Texture result = boostRaceEmpty;
 		if (0 < time) {
 			if (DAY < time) {
@@ -1285,7 +1286,7 @@ public class cnGUINanocom : MonoBehaviour
 		return result;
 	}
 	public Texture GetBoostCombatTexture() {
-		int time = GetTimeRemaining(GetItem((uint)eItemCode.EICODE_BOOSTER_HUNTER));
+		int time = GetTimeRemaining(GetItem(csDefines.EQUIP_SLOT_DROP));
 		Texture result = boostCombatEmpty;
 		if (0 < time) {
 			if (DAY < time) {
@@ -2286,7 +2287,7 @@ public class cnGUINanocom : MonoBehaviour
 		if (MouseInRect(faceToFaceBooster))
 		{
 			// Grab info and display the time.
-			OCSlotEntity entity = GetItem((uint)eItemCode.EICODE_BOOSTER_RACE);
+			OCSlotEntity entity = GetItem(csDefines.EQUIP_SLOT_RACE);
 			int timeRemaining = GetTimeRemaining(entity);
 			if (0 < timeRemaining)
 			{
@@ -2311,7 +2312,7 @@ public class cnGUINanocom : MonoBehaviour
 		if (MouseInRect(combatBooster))
 		{
 			// Grab info and display the time.
-			OCSlotEntity entity = GetItem((uint)eItemCode.EICODE_BOOSTER_HUNTER);
+			OCSlotEntity entity = GetItem(csDefines.EQUIP_SLOT_DROP);
 			int timeRemaining = GetTimeRemaining(entity);
 			if (0 < timeRemaining)
 			{
@@ -2334,7 +2335,7 @@ public class cnGUINanocom : MonoBehaviour
 		if (MouseInRect(questBooster))
 		{
 			// Grab info and display the time.
-			OCSlotEntity entity = GetItem((uint)eItemCode.EICODE_BOOSTER_QUEST);
+			OCSlotEntity entity = GetItem(csDefines.EQUIP_SLOT_QUEST);
 			int timeRemaining = GetTimeRemaining(entity);
 			if (0 < timeRemaining)
 			{
@@ -2362,13 +2363,13 @@ public class cnGUINanocom : MonoBehaviour
 		}
 
 		// First use system
-		cnFirstUseSysManager.CheckCondition((int)CN_FIRST_USE_SYSTEM.eFUS_WORLD_MAP);
+		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Map);
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_WORLD_MAP;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.WorldMap;
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(pEvent);
 	}
 	
@@ -2379,7 +2380,7 @@ public class cnGUINanocom : MonoBehaviour
             return;
         }
 
-        cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_Tutorial);
+        cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GUIDE_PRESSED);
 		cnEvent.SendEvent(pEvent);
 	}
 	
@@ -2390,8 +2391,8 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.EventTitle;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.QuitMenu;
 		pEvent[1] = (bool)true;
 		cnEvent.SendEvent(pEvent);
 	}
@@ -2403,11 +2404,11 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_OPTION_WINDOW;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.Option;
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(pEvent);
 	}
 	
@@ -2418,10 +2419,10 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		cnEvent.SendEvent(pEvent, new object[] {(int)Windiw_Name.WN_My_EMAIL});
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eGameMode.Email});
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(pEvent);
 
 		// Opening the mail window clears the new-mail badge.
@@ -2435,13 +2436,13 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_Journal_WINDOW;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.MissionSystem;
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_Journal, 0);
-		pEvent[0] = (int)eJournalList.eJournalList_Mission;
-		pEvent[1] = eJournalMode.eJM_ActiveMission;
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
+		pEvent[0] = eJournalMode.eJM_ActiveMission;
+		pEvent[1] = null;
 		pEvent[2] = null;
 		pEvent[3] = null;
 		cnEvent.SendEvent(pEvent);
@@ -2455,16 +2456,16 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		cnEvent.SendEvent(pEvent, new object[] {(int)Windiw_Name.WN_CHARACTER_WINDOW});
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eGameMode.UserEquip});
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
-		cnEvent.SendEvent(pEvent, new object[] {(int)eMyStuff.eMyStuff_Stat});
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eInvenMode.eInvenMode_Item});
 		
 		// First use system
-		cnFirstUseSysManager.CheckCondition((int)CN_FIRST_USE_SYSTEM.eFUS_MY_STUFF_WINDOW);
+		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.OpenInventory);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_Inventory, (int)InventoryEvent.Update_Inventory);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
 		cnEvent.SendEvent(pEvent);
 	}
 
@@ -2475,13 +2476,13 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		cnEvent.SendEvent(pEvent, new object[] {(int)Windiw_Name.WN_CHARACTER_WINDOW});
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eGameMode.UserEquip});
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
-		cnEvent.SendEvent(pEvent, new object[] {(int)eMyStuff.eMyStuff_NanoBook});
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eInvenMode.eInvenMode_NanoBook});
 
-		cnFirstUseSysManager.CheckCondition((int)CN_FIRST_USE_SYSTEM.eFUS_NANAL_WINDOW);
+		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.NanoBook);
 	}
 	
 	// =====================================
@@ -2504,29 +2505,29 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Close_AllWindows);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(pEvent);
 		
 		// Garbage collect
@@ -2539,7 +2540,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			cnSystemMessageManager.SetFocusOUt(true);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect );
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
 			WorldDataContainer.SkipUpdate(true);
@@ -2556,17 +2557,17 @@ public class cnGUINanocom : MonoBehaviour
 			System.Threading.Thread.Sleep(2000);
 			
 			// Disconnect
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-			pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			pEvent[0] = (int)eGameMode.Login;
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(pEvent);
 
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 12);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 12);
 			cnEvent.SendEvent(pEvent);
 		}
 		
@@ -2586,29 +2587,29 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Close_AllWindows);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(pEvent);
 		
 		// Garbage collect
@@ -2619,7 +2620,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			cnSystemMessageManager.SetFocusOUt(true);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect );
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
 			WorldDataContainer.SkipUpdate(true);
@@ -2635,17 +2636,17 @@ public class cnGUINanocom : MonoBehaviour
 			System.Threading.Thread.Sleep(2000);
 			
 			// Disconnect
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-			pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			pEvent[0] = (int)eGameMode.Login;
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(pEvent);
 
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 12);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 12);
 			cnEvent.SendEvent(pEvent);
 		}
 		
@@ -2668,29 +2669,29 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Close_AllWindows);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(pEvent);
 		
 		// Garbage collect
@@ -2701,7 +2702,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			cnSystemMessageManager.SetFocusOUt(true);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect );
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
 			WorldDataContainer.SkipUpdate(true);
@@ -2717,17 +2718,17 @@ public class cnGUINanocom : MonoBehaviour
 			System.Threading.Thread.Sleep(2000);
 			
 			// Disconnect
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-			pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			pEvent[0] = (int)eGameMode.Login;
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(pEvent);
 
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 12);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 12);
 			cnEvent.SendEvent(pEvent);
 		}
 		
@@ -2750,26 +2751,26 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 		
 		// Returning to character select always waits 2 seconds, then disconnects and shows the
@@ -2780,17 +2781,17 @@ public class cnGUINanocom : MonoBehaviour
 		Logger.Log("Character Select Gabage Collect");
 
 		// Disconnect
-		pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.Login;
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 9);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 9);
 		cnEvent.SendEvent(pEvent);
 		
 		Screen.lockCursor = false;
