@@ -223,7 +223,7 @@ public class NpcIconMode : MonoBehaviour
     /// </summary>
     bool CheckMissionSlot(int iMissionType)
     {
-        if (iMissionType < (int)cnMissionManager.TabType.EP || iMissionType > (int)cnMissionManager.TabType.FM)
+        if (iMissionType < (int)eMissionTypeProperty.Guide || iMissionType > (int)eMissionTypeProperty.Normal)
             return false;
 
         cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetList);
@@ -246,15 +246,15 @@ public class NpcIconMode : MonoBehaviour
             int iType = node.GetMe().m_iHMissionType;
             switch (iType)
             {
-                case (int)cnMissionManager.TabType.EP:
+                case (int)eMissionTypeProperty.Guide:
                     ++iEpslot;
                     break;
 
-                case (int)cnMissionManager.TabType.RV:
+                case (int)eMissionTypeProperty.Nano:
                     ++iCombat;
                     break;
 
-                case (int)cnMissionManager.TabType.FM:
+                case (int)eMissionTypeProperty.Normal:
                     ++iFlight;
                     break;
                 default: break;
@@ -263,17 +263,17 @@ public class NpcIconMode : MonoBehaviour
 
         switch (iMissionType)
         {
-            case (int)cnMissionManager.TabType.EP:
+            case (int)eMissionTypeProperty.Guide:
                 if (1 <= iEpslot)
                     return false;
                 break;
 
-            case (int)cnMissionManager.TabType.RV:
+            case (int)eMissionTypeProperty.Nano:
                 if (1 <= iCombat)
                     return false;
                 break;
 
-            case (int)cnMissionManager.TabType.FM:
+            case (int)eMissionTypeProperty.Normal:
                 if (4 <= iFlight)
                     return false;
                 break;
@@ -310,11 +310,11 @@ public class NpcIconMode : MonoBehaviour
         // Icon choice: EP missions index pMissionIcon by m_iCSTReqGuide, RV missions use the last
         // icon, and all others use the first. pMissionIcon must be long enough for every guide
         // value.
-        if (textElement.Mission.m_iHMissionType == (int)cnMissionManager.TabType.EP)
+        if (textElement.Mission.m_iHMissionType == (int)eMissionTypeProperty.Guide)
         {
             textElement.MissionIcon = pMissionIcon[textElement.Mission.m_iCSTReqGuide];
         }
-        else if (textElement.Mission.m_iHMissionType == (int)cnMissionManager.TabType.RV)
+        else if (textElement.Mission.m_iHMissionType == (int)eMissionTypeProperty.Nano)
         {
             textElement.MissionIcon = pMissionIcon[pMissionIcon.Length - 1];
         }
@@ -361,11 +361,11 @@ public class NpcIconMode : MonoBehaviour
         textElement.pTerminator    = pTarget;
         
         textElement.Mission     = node.GetMe();
-        if (textElement.Mission.m_iHMissionType == (int)cnMissionManager.TabType.EP)
+        if (textElement.Mission.m_iHMissionType == (int)eMissionTypeProperty.Guide)
         {
             textElement.MissionIcon = pMissionIcon[textElement.Mission.m_iCSTReqGuide];
         }
-        else if (textElement.Mission.m_iHMissionType == (int)cnMissionManager.TabType.RV)
+        else if (textElement.Mission.m_iHMissionType == (int)eMissionTypeProperty.Nano)
         {
             textElement.MissionIcon = pMissionIcon[pMissionIcon.Length - 1];
         }
@@ -454,7 +454,7 @@ public class NpcIconMode : MonoBehaviour
         for (int i = 0; i < iCount; ++i)
         {
             MissionText textElement = (MissionText)listToOrganize[i];
-            if (textElement.Mission.m_iHMissionType == (int)cnMissionManager.TabType.RV)
+            if (textElement.Mission.m_iHMissionType == (int)eMissionTypeProperty.Nano)
             {
                 arrayToOrganize.Add(textElement);
             }
@@ -463,7 +463,7 @@ public class NpcIconMode : MonoBehaviour
         for (int i = 0; i < iCount; ++i)
         {
             MissionText textElement = (MissionText)listToOrganize[i];
-            if (textElement.Mission.m_iHMissionType == (int)cnMissionManager.TabType.EP)
+            if (textElement.Mission.m_iHMissionType == (int)eMissionTypeProperty.Guide)
             {                
                 arrayToOrganize.Add(textElement);
             }
@@ -472,7 +472,7 @@ public class NpcIconMode : MonoBehaviour
         for (int i = 0; i < iCount; ++i)
         {
             MissionText textElement = (MissionText)listToOrganize[i];
-            if (textElement.Mission.m_iHMissionType == (int)cnMissionManager.TabType.FM)
+            if (textElement.Mission.m_iHMissionType == (int)eMissionTypeProperty.Normal)
             {
                 arrayToOrganize.Add(textElement);
             }

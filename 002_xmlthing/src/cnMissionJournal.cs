@@ -750,19 +750,19 @@ public class cnMissionJournal : MonoBehaviour
 
         // Equipment types are everything up to chest, plus nano equipment. The numbers in the
         // switch select the lookup table used for that slot.
-        if (iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST || iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (iType <= (int)eItemType.eItemType_Back || iType == (int)eItemType.eItemType_Vehicle)
         {
             int iEquipType = 0;
-            switch ((ePacketID.SItemBase.eIL)iType)
+            switch ((eItemType)iType)
             {
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_HAT: iEquipType = 25; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_STUGON: iEquipType = 23; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_FOOTGEAR: iEquipType = 22; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_BACKPACK: iEquipType = 24; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_LFWEAPON: iEquipType = 20; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_RFWEAPON: iEquipType = 19; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_CHEST: iEquipType = 17; break;
-                case ePacketID.SItemBase.eIL.eIL_NANO_EQUIP: iEquipType = 26; break;
+                case eItemType.eItemType_Hand: iEquipType = 25; break;
+                case eItemType.eItemType_UpperBody: iEquipType = 23; break;
+                case eItemType.eItemType_LowerBody: iEquipType = 22; break;
+                case eItemType.eItemType_Foot: iEquipType = 24; break;
+                case eItemType.eItemType_Head: iEquipType = 20; break;
+                case eItemType.eItemType_Face: iEquipType = 19; break;
+                case eItemType.eItemType_Back: iEquipType = 17; break;
+                case eItemType.eItemType_Vehicle: iEquipType = 26; break;
             }
 
             cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
@@ -779,7 +779,7 @@ public class cnMissionJournal : MonoBehaviour
             iStringType = 2;
             iIconIndex = item.m_iIcon;
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_QUEST_ITEM)
+        else if (iType == (int)eItemType.eItemType_Quest)
         {
             cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
             ev[0] = (int)cnGlobal.TableType.TaskItem;
@@ -803,7 +803,7 @@ public class cnMissionJournal : MonoBehaviour
             // are not drawn.
             return null;
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_CHEST)
+        else if (iType == (int)eItemType.eItemType_Chest)
         {
             cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
             ev[0] = (int)cnGlobal.TableType.ChestReward;
@@ -823,7 +823,7 @@ public class cnMissionJournal : MonoBehaviour
             iStringType = 2;
             iIconIndex = cie.m_iIcon;
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_NANO)
+        else if (iType == (int)eItemType.eItemType_Nano)
         {
             cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
             ev[0] = (int)cnGlobal.TableType.NanoDB;
@@ -844,7 +844,7 @@ public class cnMissionJournal : MonoBehaviour
             iIconIndex = ne.m_iIcon1;
 
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_TABLE_NPC)
+        else if (iType == (int)eItemType.eItemType_Npc)
         {
             cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
             ev[0] = (int)cnGlobal.TableType.NpcTable;
@@ -1670,7 +1670,7 @@ public class cnMissionJournal : MonoBehaviour
 
                     double iVal = currentReward.m_iFusionMatter;
                     double fVal = UserContainer.GetPlayerContainer().GetBaseRewardRate();
-                    double bVal = UserContainer.GetPlayerContainer().GetBoostRewardRate((byte)BaseProtocol.Boost.FUSIONMATTER);
+                    double bVal = UserContainer.GetPlayerContainer().GetBoostRewardRate((byte)csDefines.EQUIP_SLOT_QUEST);
 
                     // Each multiplier is applied with floor after it. For example, 105 with a base
                     // rate of 1.5 and a boost of 1.2 gives floor(157.5) = 157, then floor(188.4) =
@@ -1891,8 +1891,8 @@ public class cnMissionJournal : MonoBehaviour
     /// </summary>
     private bool CheckMissionSlot(int iMissionType)
     {
-        if (iMissionType < (int)ePacketID.EMission.GUIDE_MISSION ||
-            iMissionType > (int)ePacketID.EMission.NORMAL_MISSION)
+        if (iMissionType < (int)eMissionTypeProperty.Guide ||
+            iMissionType > (int)eMissionTypeProperty.Normal)
         {
             return false;
         }
@@ -1913,29 +1913,29 @@ public class cnMissionJournal : MonoBehaviour
 
             switch (node.GetMe().m_iHMissionType)
             {
-                case (int)ePacketID.EMission.GUIDE_MISSION: iCountG++; break;
-                case (int)ePacketID.EMission.NANO_MISSION: iCountN++; break;
-                case (int)ePacketID.EMission.NORMAL_MISSION: iCountW++; break;
+                case (int)eMissionTypeProperty.Guide: iCountG++; break;
+                case (int)eMissionTypeProperty.Nano: iCountN++; break;
+                case (int)eMissionTypeProperty.Normal: iCountW++; break;
             }
         }
 
-        switch ((ePacketID.EMission)iMissionType)
+        switch ((eMissionTypeProperty)iMissionType)
         {
-            case ePacketID.EMission.GUIDE_MISSION:
+            case eMissionTypeProperty.Guide:
                 {
                     if (1 <= iCountG)
                         return false;
                 }
                 break;
 
-            case ePacketID.EMission.NANO_MISSION:
+            case eMissionTypeProperty.Nano:
                 {
                     if (1 <= iCountN)
                         return false;
                 }
                 break;
 
-            case ePacketID.EMission.NORMAL_MISSION:
+            case eMissionTypeProperty.Normal:
                 {
                     if (4 <= iCountW)
                         return false;
@@ -1998,7 +1998,7 @@ public class cnMissionJournal : MonoBehaviour
                 }
             }
 
-            if (currentMission.m_iHTaskType == (int)CheckForDestroyMission.TYPE.ESCORT_TASK &&
+            if (currentMission.m_iHTaskType == (int)eTaskTypeProperty.EscortDefence &&
                 0 < currentMission.m_iCSUDEFNPCID)
             {
                 cnEvent c11 = new cnEvent((int)cnElement.DefineType.MenuManager, (int)cnMenuManager.FuncType.GetStatusPtr);
@@ -2072,13 +2072,13 @@ public class cnMissionJournal : MonoBehaviour
 
             if (me.m_iHJournalNPCID > 0)
             {
-                mje.pIcon = GetItemIcon((int)ePacketID.SItemBase.eIL.eIL_TABLE_NPC, me.m_iHJournalNPCID, ref name);
+                mje.pIcon = GetItemIcon((int)eItemType.eItemType_Npc, me.m_iHJournalNPCID, ref name);
             }
             switch (me.m_iHMissionType)
             {
-                case (int)ePacketID.EMission.GUIDE_MISSION: GuideArray.Add(mje); break;
-                case (int)ePacketID.EMission.NANO_MISSION: NanoArray.Add(mje); break;
-                case (int)ePacketID.EMission.NORMAL_MISSION: NormalArray.Add(mje); break;
+                case (int)eMissionTypeProperty.Guide: GuideArray.Add(mje); break;
+                case (int)eMissionTypeProperty.Nano: NanoArray.Add(mje); break;
+                case (int)eMissionTypeProperty.Normal: NormalArray.Add(mje); break;
             }
         }
     }
@@ -2165,10 +2165,10 @@ public class cnMissionJournal : MonoBehaviour
             GUI.Label(titlerect, new GUIContent(" " + TextManager.GetStr("NANO MISSION"), pMissionIcon[5]), GUI.skin.GetStyle("BigFont16"));
 
             titlerect = new Rect(290, iY, 100, 20);
-            GUI.Label(titlerect, NanoArray.Count + "/" + ((int)ePacketID.EMission.NANO_MISSION_MAX_NUM).ToString(), GUI.skin.GetStyle("BigFont16"));
+            GUI.Label(titlerect, NanoArray.Count + "/" + (1).ToString(), GUI.skin.GetStyle("BigFont16"));
             iY += 20;
 
-            iY = RenderActive(NanoArray, iY, (int)ePacketID.EMission.NANO_MISSION_MAX_NUM);
+            iY = RenderActive(NanoArray, iY, 1);
 
             if (ownStatus == null || ownStatus.iGuide == 0)
             {
@@ -2182,19 +2182,19 @@ public class cnMissionJournal : MonoBehaviour
             }
 
             titlerect = new Rect(290, iY, 100, 20);
-            GUI.Label(titlerect, GuideArray.Count + "/" + ((int)ePacketID.EMission.GUIDE_MISSION_MAX_NUM).ToString(), GUI.skin.GetStyle("BigFont16"));
+            GUI.Label(titlerect, GuideArray.Count + "/" + (1).ToString(), GUI.skin.GetStyle("BigFont16"));
             iY += 20;
 
-            iY = RenderActive(GuideArray, iY, (int)ePacketID.EMission.GUIDE_MISSION_MAX_NUM);
+            iY = RenderActive(GuideArray, iY, 1);
 
             titlerect = new Rect(5, iY, 300, 24);
             GUI.Label(titlerect, new GUIContent(" " + TextManager.GetStr("WORLD MISSIONS"), pMissionIcon[6]), GUI.skin.GetStyle("BigFont16"));
 
             titlerect = new Rect(290, iY, 100, 20);
-            GUI.Label(titlerect, NormalArray.Count + "/" + ((int)ePacketID.EMission.NORMAL_MISSION_MAX_NUM).ToString(), GUI.skin.GetStyle("BigFont16"));
+            GUI.Label(titlerect, NormalArray.Count + "/" + (4).ToString(), GUI.skin.GetStyle("BigFont16"));
             iY += 20;
 
-            iY = RenderActive(NormalArray, iY, (int)ePacketID.EMission.NORMAL_MISSION_MAX_NUM);
+            iY = RenderActive(NormalArray, iY, 4);
 
             GUI.EndScrollView();
         }
@@ -2652,8 +2652,8 @@ public class cnMissionJournal : MonoBehaviour
 
         // Up to three item panels are centred side by side with 15-pixel gaps. For example, three
         // panels take 3 * width + 30 pixels.
-        if (rewardItem.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            rewardItem.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (rewardItem.iType <= (int)eItemType.eItemType_Back ||
+            rewardItem.iType == (int)eItemType.eItemType_Vehicle)
         {
             InfoRect.y = (WindowRect.height - ItemPopRect.height) / 2;
 
@@ -2713,12 +2713,12 @@ public class cnMissionJournal : MonoBehaviour
 
         Rect backgroundIcon;
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            item.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (item.iType <= (int)eItemType.eItemType_Back ||
+            item.iType == (int)eItemType.eItemType_Vehicle)
         {
             backgroundIcon = new Rect(wRect.x + 2, wRect.y + 170, 305, 84);
             GUI.DrawTexture(wRect, PopupBackTexture);
-            if (item.iType != (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+            if (item.iType != (int)eItemType.eItemType_Vehicle)
             {
                 GUI.DrawTexture(backgroundIcon, equipTexture);
             }
@@ -2745,7 +2745,7 @@ public class cnMissionJournal : MonoBehaviour
         GUI.Label(IconRect, "", invenMan.FFSlot);
         GUI.Label(IconRect, item.Icon);
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_LFWEAPON)
+        if (item.iType <= (int)eItemType.eItemType_Head)
         {
             // The high 16 bits of iOpt hold the combine type. The low 16 bits hold the enchant
             // value, and the level shown is that value minus 1, so 3 shows "+2".
@@ -2769,8 +2769,8 @@ public class cnMissionJournal : MonoBehaviour
         GUILayout.BeginArea(NameRect);
         GUILayout.Label(item.Name, GUI.skin.GetStyle("bigfont14"));
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            item.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (item.iType <= (int)eItemType.eItemType_Back ||
+            item.iType == (int)eItemType.eItemType_Vehicle)
         {
             GUI.color = Color.yellow;
             GUILayout.Label(TextManager.GetStr("level") + " " + item.iLevel, GUI.skin.GetStyle("bigfont14"));
@@ -2782,8 +2782,8 @@ public class cnMissionJournal : MonoBehaviour
 
         GUI.Label(DescriptRect, item.Description);
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            item.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (item.iType <= (int)eItemType.eItemType_Back ||
+            item.iType == (int)eItemType.eItemType_Vehicle)
         {
             GUIStyle gs = new GUIStyle(GUI.skin.GetStyle("bigfont14"));
             gs.alignment = TextAnchor.MiddleCenter;
@@ -2943,8 +2943,8 @@ public class cnMissionJournal : MonoBehaviour
         Transform player = UserContainer.GetPlayer();
         cnAvatarStatus status = player.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 
-        if (itemtype <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            itemtype == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (itemtype <= (int)eItemType.eItemType_Back ||
+            itemtype == (int)eItemType.eItemType_Vehicle)
         {
             int iEquipTempID = status.iEquipAttri[AvatarUtil.GetItemTypeToSlotNumber(itemtype)];
 
@@ -2963,15 +2963,15 @@ public class cnMissionJournal : MonoBehaviour
 
             // For a hat reward, the panel also reads the BACKPACK slot. The value read is shown in
             // the third "Backup" panel, using the hat's item type.
-            if (itemtype == (int)ePacketID.SItemBase.eIL.eIL_PC_EQUIP_HAT)
+            if (itemtype == (int)eItemType.eItemType_Hand)
             {
-                iEquipTempID = status.iEquipAttri[(int)AvatarEquipSlotType.BACKPACK];
+                iEquipTempID = status.iEquipAttri[(int)csDefines.EQUIP_SLOT_HAND_EX];
 
                 cnEvent c = new cnEvent((int)cnElement.DefineType.Avatar,
                                 (int)cnAvatar.FuncType.GetOwnEquip,
                                 (int)cnAvatar.GetEquipMode.Real);
 
-                cnEvent.SendEvent(c, 0, 0, (int)AvatarEquipSlotType.BACKPACK);
+                cnEvent.SendEvent(c, 0, 0, (int)csDefines.EQUIP_SLOT_HAND_EX);
 
                 OCSlotEntity itemSlot = (OCSlotEntity)c[0];
                 if (iEquipTempID > 0)
