@@ -402,7 +402,7 @@ public partial class GameFrame : MonoBehaviour
 			target = src;
 		}
 
-		if(iFormula == (int)eSkillType.EST_DAMAGE)
+		if(iFormula == (int)eSkillType.eST_Damage)
 		{	
 			// 데미지 받음
 			for(int i=0; i<iTargetNum; i++)
@@ -446,7 +446,7 @@ public partial class GameFrame : MonoBehaviour
 				MakeSkillBullet(target, tTarget, iSkillID, iFormula, structSSR.eCT, iUserID, structSSR.iID, structSSR.iDamage, iStyle);
 			}
 		}
-		else if(iFormula == (int)eSkillType.EST_POTION || iFormula == (int)eSkillType.EST_PSITALK_HEAL)
+		else if(iFormula == (int)eSkillType.eST_Heal_HP || iFormula == (int)eSkillType.eST_ReturnHomeHeal)
 		{	
 			//체력 보조 받음
 			for(int i=0; i<iTargetNum; i++)
@@ -483,7 +483,7 @@ public partial class GameFrame : MonoBehaviour
 			}	
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_RUNE)
+		else if(iFormula == (int)eSkillType.eST_Heal_Stamina)
 		{	
 			// 나노 스태미너 회복(나노 회복 물약)
 			for(int i=0; i<iTargetNum; i++)
@@ -512,8 +512,8 @@ public partial class GameFrame : MonoBehaviour
 			}	
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_POISON || iFormula == (int)eSkillType.EST_NANO_DEBUFF
-				|| iFormula == (int)eSkillType.EST_DIRECT_DAMAGE || iFormula == (int)eSkillType.EST_BLOW)
+		else if(iFormula == (int)eSkillType.eST_InfectionDamage || iFormula == (int)eSkillType.eST_CorruptionAttack
+				|| iFormula == (int)eSkillType.eST_DirectDamage || iFormula == (int)eSkillType.eST_KnockDown)
 		{
 			// 중독 데미지, 디버프 나노 스킬 데미지
 			for(int i=0; i<iTargetNum; i++)
@@ -552,10 +552,10 @@ public partial class GameFrame : MonoBehaviour
 
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_SLOW || iFormula == (int)eSkillType.EST_STUN || iFormula == (int)eSkillType.EST_GROUP_HEAL || iFormula == (int)eSkillType.EST_GROUP_RECALL
-					|| iFormula == (int)eSkillType.EST_INCREASE_HP || iFormula == (int)eSkillType.EST_INCREASE_STMN || iFormula == (int)eSkillType.EST_MONKEY || iFormula == (int)eSkillType.EST_FORCEFIELD
-					|| iFormula == (int)eSkillType.EST_BOUNDINGATTACK || iFormula == (int)eSkillType.EST_NANOSTIMPAK || iFormula == (int)eSkillType.EST_NANO_CURSE || iFormula == (int)eSkillType.EST_NANO_CURSE_BOUNDINGATTACK
-					|| iFormula == (int)eSkillType.EST_NANO_CURSE_CARRY || iFormula == (int)eSkillType.EST_NANO_CURSE_TIME || iFormula == (int)eSkillType.EST_TELEPORT || iFormula == (int)eSkillType.EST_SHOCKANDAWE)
+		else if(iFormula == (int)eSkillType.eST_Snare || iFormula == (int)eSkillType.eST_Stun || iFormula == (int)eSkillType.eST_BuffHeal || iFormula == (int)eSkillType.eST_Recall_Group
+					|| iFormula == (int)eSkillType.eST_IncreaseHP || iFormula == (int)eSkillType.eST_Stamina_Self || iFormula == (int)eSkillType.eST_Jump || iFormula == (int)eSkillType.eST_Invulnerable
+					|| iFormula == (int)eSkillType.eST_BoundingBall || iFormula == (int)eSkillType.eST_NanoStimPak || iFormula == (int)eSkillType.eST_NanoCurse || iFormula == (int)eSkillType.eST_NanoCurse_BoundingAttack
+					|| iFormula == (int)eSkillType.eST_NanoCurse_Carry || iFormula == (int)eSkillType.eST_NanoCurse_Time || iFormula == (int)eSkillType.eST_Recall || iFormula == (int)eSkillType.eST_ShockAndAwe)
 		{
 			for(int i=0; i<iTargetNum; i++)
 			{
@@ -592,7 +592,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_LEAK)	//힐이면서 데미지인 위험함..
+		else if(iFormula == (int)eSkillType.eST_BloodSucking)	//힐이면서 데미지인 위험함..
 		{
 			// This skill type carries one heal record for the caster before the per-target damage
 			// records, so offset is advanced past it before the loop reads targets.
@@ -646,7 +646,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_CARRY)
+		else if(iFormula == (int)eSkillType.eST_KnockBack)
 		{
 			// 운반 스킬
 			evt.Clear();
@@ -658,7 +658,7 @@ public partial class GameFrame : MonoBehaviour
 			t.ProcessSkillResult(evt);
 			MakeSkillBullet(target, src, iSkillID, iFormula, iUserCharType, iUserID, iUserID, 0, iStyle);
 		}
-		else if(iFormula == (int)eSkillType.EST_MOVE)
+		else if(iFormula == (int)eSkillType.eST_RetroRocket_Self)
 		{
 			// 이동 스킬
 			for(int i=0; i<iTargetNum; i++)
@@ -692,7 +692,7 @@ public partial class GameFrame : MonoBehaviour
 
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_AWAKE)
+		else if(iFormula == (int)eSkillType.eST_Freedom)
 		{
 			for(int i=0; i<iTargetNum; i++)
 			{
@@ -725,7 +725,7 @@ public partial class GameFrame : MonoBehaviour
 
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_REWARD_BLOB)
+		else if(iFormula == (int)eSkillType.eST_RewardBlob)
 		{
 			// 부활 스킬
 			for(int i=0; i<iTargetNum; i++)
@@ -755,7 +755,7 @@ public partial class GameFrame : MonoBehaviour
 			
 		}
 		// Dark Blob Skill
-		else if (iFormula == (int)eSkillType.EST_BATTERYDRAIN)
+		else if (iFormula == (int)eSkillType.eST_BatteryDrain)
 		{
 			// Battery Drain Skill
 			for (int i = 0; i < iTargetNum; i++)
@@ -802,29 +802,29 @@ public partial class GameFrame : MonoBehaviour
 
 		// iNanoID selects the bullet variant: 3 for damage types, 2 for buff and support types, 3
 		// to 5 for curse effects, and -1 for the plain bullet.
-		if(iSkillType == (int)eSkillType.EST_DAMAGE || iSkillType == (int)eSkillType.EST_BLOW || iSkillType == (int)eSkillType.EST_POISON
-			|| iSkillType == (int)eSkillType.EST_NANO_DEBUFF || iSkillType == (int)eSkillType.EST_DIRECT_DAMAGE || iSkillType == (int)eSkillType.EST_LEAK
-			|| iSkillType == (int)eSkillType.EST_BATTERYDRAIN)
+		if(iSkillType == (int)eSkillType.eST_Damage || iSkillType == (int)eSkillType.eST_KnockDown || iSkillType == (int)eSkillType.eST_InfectionDamage
+			|| iSkillType == (int)eSkillType.eST_CorruptionAttack || iSkillType == (int)eSkillType.eST_DirectDamage || iSkillType == (int)eSkillType.eST_BloodSucking
+			|| iSkillType == (int)eSkillType.eST_BatteryDrain)
 		{
 			iNanoID = 3;
 		}
-		else if(iSkillType == (int)eSkillType.EST_POTION || iSkillType == (int)eSkillType.EST_BOUNDINGATTACK || iSkillType == (int)eSkillType.EST_SLOW
-			|| iSkillType == (int)eSkillType.EST_STUN || iSkillType == (int)eSkillType.EST_FORCEFIELD || iSkillType == (int)eSkillType.EST_MONKEY
-			|| iSkillType == (int)eSkillType.EST_INCREASE_HP || iSkillType == (int)eSkillType.EST_INCREASE_STMN || iSkillType == (int)eSkillType.EST_NANO_CURSE_CARRY
-			|| iSkillType == (int)eSkillType.EST_NANOSTIMPAK || iSkillType == (int)eSkillType.EST_GROUP_RECALL || iSkillType == (int)eSkillType.EST_NANO_CURSE
-			|| iSkillType == (int)eSkillType.EST_NANO_CURSE_BOUNDINGATTACK || iSkillType == (int)eSkillType.EST_SHOCKANDAWE)
+		else if(iSkillType == (int)eSkillType.eST_Heal_HP || iSkillType == (int)eSkillType.eST_BoundingBall || iSkillType == (int)eSkillType.eST_Snare
+			|| iSkillType == (int)eSkillType.eST_Stun || iSkillType == (int)eSkillType.eST_Invulnerable || iSkillType == (int)eSkillType.eST_Jump
+			|| iSkillType == (int)eSkillType.eST_IncreaseHP || iSkillType == (int)eSkillType.eST_Stamina_Self || iSkillType == (int)eSkillType.eST_NanoCurse_Carry
+			|| iSkillType == (int)eSkillType.eST_NanoStimPak || iSkillType == (int)eSkillType.eST_Recall_Group || iSkillType == (int)eSkillType.eST_NanoCurse
+			|| iSkillType == (int)eSkillType.eST_NanoCurse_BoundingAttack || iSkillType == (int)eSkillType.eST_ShockAndAwe)
 		{
 			iNanoID = 2;
 		}
-		else if(iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_BOUNDINGATTACK)
+		else if(iSkillType == (int)eSkillType.eST_NanoCurseEff_BoundingAttack)
 		{
 			iNanoID = 3;
 		}
-		else if(iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_CARRY)
+		else if(iSkillType == (int)eSkillType.eST_NanoCurseEff_Carry)
 		{
 			iNanoID = 4;
 		}
-		else if(iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_TIME)
+		else if(iSkillType == (int)eSkillType.eST_NanoCurseEff_Time)
 		{
 			iNanoID = 5;
 		}
@@ -888,15 +888,15 @@ public partial class GameFrame : MonoBehaviour
 		int iUserSelfID = pstatus.iID;
 		int iNanoID = -1;
 
-		if( iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_BOUNDINGATTACK )
+		if( iSkillType == (int)eSkillType.eST_NanoCurseEff_BoundingAttack )
 		{
 			iNanoID = 3;
 		}
-		else if( iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_CARRY )
+		else if( iSkillType == (int)eSkillType.eST_NanoCurseEff_Carry )
 		{
 			iNanoID = 4;
 		}
-		else if( iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_TIME )
+		else if( iSkillType == (int)eSkillType.eST_NanoCurseEff_Time )
 		{
 			iNanoID = 5;
 		}
