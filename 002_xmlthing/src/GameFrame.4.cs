@@ -57,7 +57,7 @@ public partial class GameFrame : MonoBehaviour
 		if(tPeer == null)
 		{
 			// 거래 제의가 오고 확답을 하는 중에 떠났음
-			sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT structSend;
+			sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT structSend = new sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT();
 			structSend.iID_From = rep.iID_From;
 			structSend.iID_To = rep.iID_To;
 			structSend.iID_Request = s.iID;
@@ -75,14 +75,14 @@ public partial class GameFrame : MonoBehaviour
 		
 
 			// Interaction mode switches to Trade only after the accept packet has gone out.
-			cnEvent cnevent = new cnEvent((int)eEvent_ID.ETC, (int)eEvent_TYPE_ETC.SET_INTERACTION);
-			cnevent[0] = (int)eInteractionMode.Trade;
+			cnEvent cnevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cnevent[0] = (int)eGameMode.Pc2pc;
 			
 			cnEvent.SendEvent(cnevent);
 			
 			// chatting gui 를 trading gui로 바꿈			
-			cnevent = new cnEvent((int)eEvent_ID.GUI, (int)eEvent_TYPE_GUI.DRAW, (int)eEVENT_OBJECT_GUI_DRAW.CHATTING);
-			cnEvent.SendEvent(cnevent, (int)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, rep);
+			cnevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnTrade.FuncType.Init);
+			cnEvent.SendEvent(cnevent, (int)csDefines.P_FE2CL_REP_PC_TRADE_OFFER, rep);
 		}
 		
 	}
@@ -99,7 +99,7 @@ public partial class GameFrame : MonoBehaviour
 
 		sP_FE2CL_REP_PC_TRADE_OFFER rep = (sP_FE2CL_REP_PC_TRADE_OFFER)obj;
 		
-		cnEvent cnevent = new cnEvent((int)eEvent_ID.ELEMENT, (int)eEVENT_ELEMENT.USER_PLAYER);
+		cnEvent cnevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 		cnEvent.SendEvent(cnevent);
 		
 		// The ELEMENT event fills slot 0 with the local player's transform during SendEvent.
@@ -395,7 +395,7 @@ public partial class GameFrame : MonoBehaviour
 				iStyle = 2; //서쪽(남에게) 발사
 			iUserCharType = (int)eCharType.eCT_PC;
 			
-			evt = new cnEvent((int)eEvent_ID.ELEMENT, (int)eEVENT_ELEMENT.USER_ID);
+			evt = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
 			evt[0] = iUserID;
 			cnEvent.SendEvent(evt);
 			src = (Transform)evt[0];
@@ -604,7 +604,7 @@ public partial class GameFrame : MonoBehaviour
 			// The heal is applied to the caster, so src must carry a Status component here.
 			Status t = src.GetComponent(typeof(Status)) as Status;
 			t.ProcessSkillResult(evt);
-			MakeSkillBullet(target, src, (int)eAvatarBullet.FEMALE_HEAL_HP, (int)eFIRETYPE.NONTARGET, iUserCharType, iUserID, iUserID, healResult.iHealHP, iStyle);
+			MakeSkillBullet(target, src, (int)eAvatarBullet.FEMALE_HEAL_HP, (int)eSkillType.eST_None, iUserCharType, iUserID, iUserID, healResult.iHealHP, iStyle);
 			
 			// Without this step the first damage record would be read from the heal record's
 			// bytes.
@@ -792,7 +792,7 @@ public partial class GameFrame : MonoBehaviour
 	void MakeSkillBullet(Transform src, Transform target, int iSkillID, int iSkillType, int iCharType, int iUserID, int iTargetID, int iNum, int priority)
 	{
 		// The bullet table row is keyed by skill ID; its target effect picks the effect shape.
-		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)eFieldTable.BULLET, 0, iSkillID);
+		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, iSkillID);
 		Transform player = UserContainer.GetPlayer();
 		Status pstatus = player.GetComponent(typeof(Status)) as Status;
 		int iUserSelfID = pstatus.iID;
@@ -871,14 +871,14 @@ public partial class GameFrame : MonoBehaviour
 		if(iUserSelfID == iUserID && iCharType != (int)eCharType.eCT_PC && iNanoID != 2)
 		{
 			NanoContainer t = player.GetComponent(typeof(NanoContainer)) as NanoContainer;
-			CnGuiChat.AddEventString((int)eHowUseTarget.Supplication, "You have attacked MOB with <" + t.SkillName + ">.");
+			CnGuiChat.AddEventString((int)CnGuiChat.eChatType.Attack, "You have attacked MOB with <" + t.SkillName + ">.");
 		}
 
 	}
 
 	void MakeCorruptionSkillBullet(Transform src, Transform target, int iSkillID, int iSkillType, int iCharType, int iUserID, int iTargetID, int iNum, int priority, int iStyle)
 	{
-		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)eFieldTable.BULLET, 0, iSkillID);
+		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, iSkillID);
 		// Adding iStyle to the effect ID picks a directional variant: with a target effect of 500,
 		// style 2 gives shape 500 + 2 = 502.
 		int shapeID = bullet.m_iTargetEffect + iStyle;
