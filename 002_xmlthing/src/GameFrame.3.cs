@@ -102,7 +102,7 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.aNanoBank[i+pak.elementOffset] = pak.element[i];
 					if (UserContainer.ms_userContainer.slotscript.m_NanoItem.SetEntity(0,
 					                               i+(int)pak.elementOffset-1,
-					                               pak.element[i]) > 0)
+					                               pak.element[i], 0) > 0)
 						UserContainer.ms_userContainer.slotscript.m_NanoItem.SetEmptySlot(0,i+(int)pak.elementOffset-1);
 				}
 				
@@ -1180,7 +1180,7 @@ public partial class GameFrame : MonoBehaviour
                      + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
 					Transform target = null;
-					if (attack_result.eCT == eCharType.eCT_NPC)
+					if (attack_result.eCT == (int)eCharType.eCT_NPC)
 					{
 						target = NpcContainer.SearchNpc(attack_result.iID);
 						if (target)
@@ -1245,7 +1245,7 @@ public partial class GameFrame : MonoBehaviour
                     }
 					
 					
-					if (ar.eCT == eCharType.eCT_NPC)
+					if (ar.eCT == (int)eCharType.eCT_NPC)
 					{
 						Transform enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy)
@@ -1456,14 +1456,14 @@ public partial class GameFrame : MonoBehaviour
                         if (owner)
                         {
 							NpcMoveController NPCMove = owner.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
-							if(sar.eCT == eCharType.eCT_PC)
+							if(sar.eCT == (int)eCharType.eCT_PC)
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_SUCC);
 							else
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_HITMELEE);
                         }
                     }
 					
-					if (sar.eCT == eCharType.eCT_PC)
+					if (sar.eCT == (int)eCharType.eCT_PC)
 					{
 						if (sar.iID == myID)
 						{
@@ -1586,7 +1586,7 @@ public partial class GameFrame : MonoBehaviour
                     {
 						Transform target = null;
 						
-                		if (sourcedamage.eCT == eCharType.eCT_NPC)
+                		if (sourcedamage.eCT == (int)eCharType.eCT_NPC)
 						{
 							target = NpcContainer.SearchNpc(sourcedamage.iID);
 							if (target)
@@ -1595,7 +1595,7 @@ public partial class GameFrame : MonoBehaviour
 								NPCMove.AttackResult(sourcedamage); 
 							}
 						}
-                		else if (sourcedamage.eCT == eCharType.eCT_PC)
+                		else if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 						{
 							target = UserContainer.SearchPlayer(sourcedamage.iID);
 							if (target)
@@ -1640,7 +1640,7 @@ public partial class GameFrame : MonoBehaviour
 							
 							if (target)
 							{
-								if (sourcedamage.eCT == eCharType.eCT_NPC)
+								if (sourcedamage.eCT == (int)eCharType.eCT_NPC)
 								{
 		                            NpcMoveController nm = target.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 		                            if (nm)
@@ -1653,7 +1653,7 @@ public partial class GameFrame : MonoBehaviour
 		                                dm.Damage(damage);
 		                            }
 								}
-								else if (sourcedamage.eCT == eCharType.eCT_PC)
+								else if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 								{
 									cnAvatarStatus av = target.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 									if (av)
@@ -2287,7 +2287,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_CHAR_TIME_BUFF_TIME_OUT:
             {
 				sP_FE2CL_CHAR_TIME_BUFF_TIME_OUT pc = sSocketData.GetStructT<sP_FE2CL_CHAR_TIME_BUFF_TIME_OUT>(0);
-				if (pc.eCT == eCharType.eCT_PC)
+				if (pc.eCT == (int)eCharType.eCT_PC)
 				{
 					Transform p = UserContainer.SearchPlayer(pc.iID);
 					if((bool)p)
@@ -2297,7 +2297,7 @@ public partial class GameFrame : MonoBehaviour
 						s.UpdateSkillBuff();
 					}
 				}
-				else if (pc.eCT == eCharType.eCT_NPC)
+				else if (pc.eCT == (int)eCharType.eCT_NPC)
 				{
 					
 					Transform n = NpcContainer.SearchNpc(pc.iID);
@@ -2485,7 +2485,7 @@ public partial class GameFrame : MonoBehaviour
 					{
 						Transform enemy = (Transform)getlocaltsrc[0]; // cur target
 						cnAvatarStatus status = enemy.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnModeMessageBox.NormalMessageBoxStyle.eYesNo, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
+						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnNanoMessage.NanoComType.eBtn_YesNo, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
 					}
 				}
 				else
@@ -3070,7 +3070,7 @@ public partial class GameFrame : MonoBehaviour
 					cnEvent SkillEvent = new cnEvent();
                 	SkillEvent[0] = ar;
 					
-					if (ar.eCT == eCharType.eCT_PC)
+					if (ar.eCT == (int)eCharType.eCT_PC)
 					{
 						enemy = UserContainer.SearchPlayer(ar.iID);
 						if (enemy != null)
@@ -3114,7 +3114,7 @@ public partial class GameFrame : MonoBehaviour
 							}
 						}
 					}
-					else if (ar.eCT == eCharType.eCT_MOB || ar.eCT == eCharType.eCT_NPC)
+					else if (ar.eCT == (int)eCharType.eCT_MOB || ar.eCT == (int)eCharType.eCT_NPC)
 					{
 						enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy != null)
@@ -3161,7 +3161,7 @@ public partial class GameFrame : MonoBehaviour
 							sSocketData.GetStructT<sAttackResult>(Marshal.SizeOf(typeof(sP_FE2CL_NPC_BULLET_STYLE_HIT))
 	                        + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
-						if (sourcedamage.eCT == eCharType.eCT_PC)
+						if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 						{
 							if (ownerid == sourcedamage.iID)
 							{
@@ -3205,7 +3205,7 @@ public partial class GameFrame : MonoBehaviour
 								}
 		                    }
 						}
-	                    else if (sourcedamage.eCT == eCharType.eCT_NPC || sourcedamage.eCT == eCharType.eCT_MOB)
+	                    else if (sourcedamage.eCT == (int)eCharType.eCT_NPC || sourcedamage.eCT == (int)eCharType.eCT_MOB)
 	                    {
 	                        cnEvent getrealrhs = new cnEvent(4, 10, 3);
 	                        getrealrhs[0] = sourcedamage.iID;
@@ -3379,13 +3379,13 @@ public partial class GameFrame : MonoBehaviour
 					{
 						cnGUINanocom.SendMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eMsg_FatigueLv2,
                                        "Warning: your NanoCom is low on energy. You will begin to collect less Fusion Matter and fewer Taros. Take a break from playing to recharge your NanoCom.",
-                                       (int)cnModeMessageBox.NormalMessageBoxStyle.eOk);
+                                       (int)cnNanoMessage.NanoComType.eBtn_OK);
 					}
 					if (myowstatus.iFatigureValue > 0 && pak.iFatigue == 0)
 					{
 						cnGUINanocom.SendMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eMsg_FatigueLv2,
                                        "Warning: your NanoCom is about to lose its charge. You will no longer be able to collect Fusion Matter and Taros. Take abreak from playing to recharge your NanoCom.",
-                                       (int)cnModeMessageBox.NormalMessageBoxStyle.eOk);
+                                       (int)cnNanoMessage.NanoComType.eBtn_OK);
 					}
 					
 					myowstatus.iFatigureLevel = pak.iFatigue_Level; // int iFatigue_Level; - short fatigue %
@@ -3450,7 +3450,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_REP_IM_CHANGE_SWITCH_STATUS:
 			{
 				sP_FE2CL_REP_IM_CHANGE_SWITCH_STATUS pc = sSocketData.GetStructT<sP_FE2CL_REP_IM_CHANGE_SWITCH_STATUS>(0);
-				EpTrigger eptrigger = GameFrameEpContainer.SearchEpElement(myuser.position, EpTrigger.TriggerType.EPTRIGGER_SWITCH, pc.iSwitchGID);
+				EpTrigger eptrigger = GameFrameEpContainer.SearchEpElement(myuser.position, EpTrigger.TriggerType.Switch, pc.iSwitchGID);
 				if ((bool)eptrigger) eptrigger.SwitchOn();
 				break;
 			}
@@ -3698,7 +3698,7 @@ public partial class GameFrame : MonoBehaviour
 				myowstatus.StartCoroutine(myowstatus.NanoTimeEffect());
 				
 				cnEvent submsg = new cnEvent(12, 19); // msg mission map level up
-				submsg[0] = (int)TABLE_TYPE.BEGIN_TABLE;
+				submsg[0] = (int)TableContainer.TableObject.MissionTable;
 				cnEvent.SendEvent(submsg);
                 break;
 			}
