@@ -2287,7 +2287,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_CHAR_TIME_BUFF_TIME_OUT:
             {
 				sP_FE2CL_CHAR_TIME_BUFF_TIME_OUT pc = sSocketData.GetStructT<sP_FE2CL_CHAR_TIME_BUFF_TIME_OUT>(0);
-				if (pc.eCT == (int)eCharType.eCT_PC)
+				if (pc.eCT == eCharType.eCT_PC)
 				{
 					Transform p = UserContainer.SearchPlayer(pc.iID);
 					if((bool)p)
@@ -2297,7 +2297,7 @@ public partial class GameFrame : MonoBehaviour
 						s.UpdateSkillBuff();
 					}
 				}
-				else if (pc.eCT == (int)eCharType.eCT_NPC)
+				else if (pc.eCT == eCharType.eCT_NPC)
 				{
 					
 					Transform n = NpcContainer.SearchNpc(pc.iID);
