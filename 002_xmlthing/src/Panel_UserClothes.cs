@@ -238,8 +238,8 @@ public class Panel_UserClothes : MonoBehaviour {
             // Class names are read from the tables once and then kept for later openings.
             for (i = 0; i < 4; i++)
             {
-                ClassTypeElement cte = (ClassTypeElement)TableContainer.GetTableData((int)TABLE.CLASSTYPE, 0, i + 1);
-                StringTableElement ste = (StringTableElement)TableContainer.GetTableData((int)TABLE.STRINGTABLE, (int)eTEXT.UI_TEXT, cte.m_iClassName);
+                ClassTypeElement cte = (ClassTypeElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassTypeData, i + 1);
+                StringTableElement ste = (StringTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassString, cte.m_iClassName);
                 ClassName[i] = ste.m_strName;
             }
         }
@@ -461,7 +461,7 @@ public class Panel_UserClothes : MonoBehaviour {
         ulong server_unixtime = GameFrame.uiServerTime / 1000;
         int server_unixtime32 = (int)(server_unixtime & 0xFFFFFFFF);
 		
-        cnEvent e = new cnEvent(EVENT_CONDITION.ITEM, InteractiveTool.INV_NAME, 0);
+        cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 
         // Slot 9 is the quest booster; RenderMouseOver looks up the same slot with GetItem(9).
         cnEvent.SendEvent
@@ -502,7 +502,7 @@ public class Panel_UserClothes : MonoBehaviour {
         ulong server_unixtime = GameFrame.uiServerTime / 1000;
         int server_unixtime32 = (int)(server_unixtime & 0xFFFFFFFF);
 		
-        cnEvent e = new cnEvent(EVENT_CONDITION.ITEM, InteractiveTool.INV_NAME, 0);
+        cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
         // Slot 11. This matches GetItem(11) in RenderMouseOver, whose pop-up is labelled "Race".
         cnEvent.SendEvent
         (
@@ -538,7 +538,7 @@ public class Panel_UserClothes : MonoBehaviour {
         ulong server_unixtime = GameFrame.uiServerTime / 1000;
         int server_unixtime32 = (int)(server_unixtime & 0xFFFFFFFF);
 		
-        cnEvent e = new cnEvent(EVENT_CONDITION.ITEM, InteractiveTool.INV_NAME, 0);
+        cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
         // Slot 10. This matches GetItem(10) in RenderMouseOver, whose pop-up is labelled "Hunter".
         cnEvent.SendEvent
         (
@@ -625,7 +625,7 @@ public class Panel_UserClothes : MonoBehaviour {
 
     OCSlotEntity GetItem(uint type)
     {
-        cnEvent e = new cnEvent(EVENT_CONDITION.ITEM, InteractiveTool.INV_NAME, 0);
+        cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
         cnEvent.SendEvent(e, 0, 0, (int)type);
         if (e[0] != null)
         {
@@ -1140,8 +1140,8 @@ public class Panel_UserClothes : MonoBehaviour {
 				int iSkillCosume = 1;
 				int iBetteryUsed = 0;
 				
-				NanoElement nete = (NanoElement)TableContainer.GetTableData((int)TABLE.NANO, 0, ownStatus.iNanoSlot[i]);
-				StringTableElement stete = (StringTableElement)TableContainer.GetTableData((int)TABLE.STRINGTABLE, (int)eTEXT.NANO_NAME, nete.m_iNanoName);
+				NanoElement nete = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, 0, ownStatus.iNanoSlot[i]);
+				StringTableElement stete = (StringTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.String, nete.m_iNanoName);
 				iBetteryUsed = nete.m_iNanoBattery1;
 				
 				sNano n = ownStatus.aNanoBank[ ownStatus.iNanoSlot[i] ];
@@ -1154,19 +1154,19 @@ public class Panel_UserClothes : MonoBehaviour {
 				strNanoType[i] = stete.m_strComment1;
 				iNanoType[i] = nete.m_iStyle;
 				
-				SkillElement skte = (SkillElement)TableContainer.GetTableData((int)TABLE.SKILL, 0, n.iSkillID );
+				SkillElement skte = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, n.iSkillID );
 				if( skte != null )
 				{
-					IconElement ite = (IconElement)TableContainer.GetTableData((int)TABLE.ICON, (int)ICON.SKILL_ICON, skte.m_iIcon );
+					IconElement ite = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Icon, skte.m_iIcon );
 					texSkillIcon[i] = AvatarUtil.GetIconTexture( ite );
 				}
 			}
 		}
 		
-		if( avStatus.iEquipSlot[ (int)sItemType.eItemType_FOOT ] > 0 )
+		if( avStatus.iEquipSlot[ (int)csDefines.EQUIP_SLOT_VEHICLE ] > 0 )
 		{
-			ItemElement ite = (ItemElement)TableContainer.GetTableData((int)TABLE.ITEM, 0, avStatus.iEquipSlot[ (int)sItemType.eItemType_FOOT ]);
-			StringTableElement stete = (StringTableElement)TableContainer.GetTableData((int)TABLE.STRINGTABLE, (int)eTEXT.ITEM_NAME, ite.m_iItemName);
+			ItemElement ite = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, avStatus.iEquipSlot[ (int)csDefines.EQUIP_SLOT_VEHICLE ]);
+			StringTableElement stete = (StringTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, (int)EquipmentItemTableScript.Type.String, ite.m_iItemName);
 			
 			strVehicleName = stete.m_strName;
 		}
