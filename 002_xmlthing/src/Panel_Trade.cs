@@ -191,7 +191,7 @@ public partial class Panel_Trade : MonoBehaviour
 		iOwnMoney = mInventoryManagerScript.iOptCount;
 		
 		// send money event
-		cnEvent	Event = new cnEvent((int)cnEvent.eEvent.eCommon, (int)cnEvent.eCommon.eTrade, (int)cnEvent.eTrade.eTaros);
+		cnEvent	Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnTrade.FuncType.SetTrade);
 		cnEvent.SendEvent(Event, 0, 0, 0, (int)iOwnMoney, 0);
 	}
 	
@@ -312,7 +312,7 @@ public partial class Panel_Trade : MonoBehaviour
 			// result comes back through OkMoney.
 			InventoryManagerScript.PlayerInventoryItem inventoryItem = new InventoryManagerScript.PlayerInventoryItem(-1, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Cash, false);
 			inventoryItem.iOpt = mInventoryManagerScript.ownstatus.iTaros;
-			PopupControll.Popup((int)PopupControll.eWindowBit.eWindowBit_Popup, inventoryItem.iSlotType, new Rect(-1, -1, 0, 0), 2, inventoryItem, null, mInventoryManagerScript);
+			PopupControll.Popup((int)GUIMode.eGui_Trade, inventoryItem.iSlotType, new Rect(-1, -1, 0, 0), 2, inventoryItem, null, mInventoryManagerScript);
 		}
 		
 		// name
@@ -325,7 +325,7 @@ public partial class Panel_Trade : MonoBehaviour
 		
 		// The icon is drawn when the free-chat prohibition state is NOT set. This mirrors the
 		// negated check for the partner.
-		if(! statusOwn.CheckSpecialState((int)cnAvatarStatus.eSTATE.STATE_FREECHAT_PROHIBITION))
+		if(! statusOwn.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 		{
 			Rect rectProhibition = new Rect(rectOwnFace.x, rectOwnFace.y, 18f, 14f);
 			GUI.DrawTexture(rectProhibition, mInventoryManagerScript.FreeChatIcon);
@@ -421,7 +421,7 @@ public partial class Panel_Trade : MonoBehaviour
 		// draw user face		
 		AvatarUtil.DrawCamera(rectFace, userCamera.camera);
 		
-		if(! statusUser.CheckSpecialState((int)cnAvatarStatus.eSTATE.STATE_FREECHAT_PROHIBITION))
+		if(! statusUser.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 		{
 			Rect rectProhibition = new Rect(rectFace.x, rectFace.y, 18f, 14f);
 			GUI.DrawTexture(rectProhibition, mInventoryManagerScript.FreeChatIcon);
@@ -436,7 +436,7 @@ public partial class Panel_Trade : MonoBehaviour
 	/// </summary>
 	void ReceiveMenuChat(sP_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC chat)
     {
-		cnEvent	Event = new cnEvent((int)cnEvent.eEvent.eGetComponent, (int)cnEvent.eGetComponent.eTransform);
+		cnEvent	Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
 		Event[0] = chat.iPC_ID;
 		cnEvent.SendEvent(Event);
 		
@@ -522,7 +522,7 @@ public partial class Panel_Trade : MonoBehaviour
 			// cleared below.
 			if ((freeChat.Length > 0) && (!CheckCheatKey(freeChat)))
 			{		
-				if(mInventoryManagerScript.baseStatus.CheckSpecialState((int)cnAvatarStatus.eSTATE.STATE_FREECHAT_PROHIBITION)) // chat is prohibited
+				if(mInventoryManagerScript.baseStatus.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT)) // chat is prohibited
 				{
 					// This return skips EndGroup for the chat box during the current frame.
 					freeChat = "";
@@ -626,7 +626,7 @@ public partial class Panel_Trade : MonoBehaviour
 			return true;
 		}
 		
-		if(baseStatus.CheckSpecialState((int)cnAvatarStatus.eSTATE.STATE_FREECHAT_PROHIBITION)) // chat is prohibited
+		if(baseStatus.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT)) // chat is prohibited
 		{
 			return true;
 		}
@@ -642,7 +642,7 @@ public partial class Panel_Trade : MonoBehaviour
 			{
 				SoundUtil.Playsound("Yes_Button");
 			
-				cnEvent	Event = new cnEvent((int)cnEvent.eEvent.eCommon, (int)cnEvent.eCommon.eTrade, (int)cnEvent.eTrade.eTradeSubmit);
+				cnEvent	Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnTrade.FuncType.Confirm);
 				cnEvent.SendEvent(Event);
 			}
 		
@@ -677,7 +677,7 @@ public partial class Panel_Trade : MonoBehaviour
 			bownReady = true;
 			SoundUtil.Playsound("Yes_Button");
 			
-			cnEvent	Event = new cnEvent((int)cnEvent.eEvent.eCommon, (int)cnEvent.eCommon.eTrade, (int)cnEvent.eTrade.eTradeSubmit);
+			cnEvent	Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnTrade.FuncType.Confirm);
 			cnEvent.SendEvent(Event);
 		}		
 	}

@@ -438,7 +438,7 @@ public partial class Panel_UserStore : MonoBehaviour
                     }
                     if (n > 0)
                     {
-                        cnEvent ev = new cnEvent((int)cnEvent.Flag.Store, (int)cnStore.eStoreEvent.eStoreEvent_CreateStoreDlg, (int)cnStore.Flag.eOpenStore);
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.OpenStore);
                         cnEvent.SendEvent(ev);
                     }
                 }
@@ -454,7 +454,7 @@ public partial class Panel_UserStore : MonoBehaviour
                 {
                     // Leaving for the game sends eClosure while the stall stays open, which is
                     // different from CLOSE STORE.
-                    cnEvent ev = new cnEvent((int)cnEvent.Flag.Store, (int)cnStore.eStoreEvent.eStoreEvent_CreateStoreDlg, (int)cnStore.Flag.eClosure);
+                    cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.GotoMain);
                     cnEvent.SendEvent(ev);
                 }
             }

@@ -127,8 +127,12 @@ internal class cnStore : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Leaves the screen for the game while the stall stays open.
+	/// </summary>
 	private void ReceiveGotoMain(cnEvent myevent)
 	{
+		this.Exit();
 	}
 
 	private void Update()
@@ -659,6 +663,7 @@ internal class cnStore : MonoBehaviour
 	{
 		eMyStore,
 		eUserStore,
-		eReturnStore
+		eReturnStore,
+		eNONE_STORE = -1
 	}
 }
