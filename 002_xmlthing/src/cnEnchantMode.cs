@@ -52,8 +52,8 @@ public class cnEnchantMode : MonoBehaviour
 		inventoryTab.closeDialog += CloseDlg;
 		inventoryTab.ShowWindow();
 		equipmentTab.ShowWindow();
-		myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.SelectTab );
-		cnEvent.SendEvent( myevent, (int)Panel_Inventory.InventoryTab.Tab_CandyCash );
+		myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode );
+		cnEvent.SendEvent( myevent, (int)GUIMode.eGui_Enchant );
 		bOldLockCursor = Screen.lockCursor;
 		Screen.lockCursor = false;
 		Send( false );
@@ -170,7 +170,7 @@ public class cnEnchantMode : MonoBehaviour
 		// before the reply arrives.
 		if ( !bSend )
 		{
-			cnEvent closemsg = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.IsDlgMode );
+			cnEvent closemsg = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit );
 			cnEvent.SendEvent( closemsg );
 			inventoryTab.closeDialog -= CloseDlg;
 			// The inventory handler writes its dialog-mode state into closemsg[0]. The screen
@@ -184,13 +184,13 @@ public class cnEnchantMode : MonoBehaviour
 
 	private void Exit()
 	{
-		cnEvent myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.Show );
-		cnEvent.SendEvent( myevent, (int)Panel_Inventory.ShowPanel.ShowPanel_UseMode );
+		cnEvent myevent = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode );
+		cnEvent.SendEvent( myevent, (int)GUIMode.eGui_Exit );
 		// This restores the cursor lock saved in InitEnchantMode, so the order matters:
 		// InitEnchantMode must run before Exit.
 		Screen.lockCursor = bOldLockCursor;
 
-		myevent = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AIRCRAFT_MODE_FIRSTFLYCAM1, (int)cnFlyCamGround.FuncType.SetCanControl );
+		myevent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE );
 		cnEvent.SendEvent( myevent );
 		Send( false );
 
@@ -252,53 +252,53 @@ public class cnEnchantMode : MonoBehaviour
 	{
 		switch ( (int)recEvent[( 0 )] )
 		{
-		case (int)Panel_Enchant.eSlotType.eSlotType_Enchant:
+		case (int)eSlotType.eSlotType_Enchant:
 			bItemAttached = (bool)recEvent[1];
 			break;
-		case (int)Panel_Enchant.eSlotType.eSlotType_WpnRaw:
+		case (int)eSlotType.eSlotType_WpnRaw:
 			bWpnRawItemAttached = (bool)recEvent[1];
 			break;
-		case (int)Panel_Enchant.eSlotType.eSlotType_ArmorRaw:
+		case (int)eSlotType.eSlotType_ArmorRaw:
 			bArmorRawItemAttached = (bool)recEvent[1];
 			break;
-		case (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp1:
+		case (int)eSlotType.eSlotType_EnchantHelp1:
 			bHelpItem1Attached = (bool)recEvent[1];
 			break;
-		case (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp2:
+		case (int)eSlotType.eSlotType_EnchantHelp2:
 			bHelpItem2Attached = (bool)recEvent[1];
 			break;
 		}
 
 
-		if ( (int)recEvent[( 0 )] == (int)Panel_Enchant.eSlotType.eSlotType_Enchant )
+		if ( (int)recEvent[( 0 )] == (int)eSlotType.eSlotType_Enchant )
 		{
 			// Code 1 detaches only the material and helper slots and leaves the enchant item
 			// itself attached, because it has just been placed or removed.
 			ClearAll( 1 );
 			if ( bItemAttached )
 			{
-				InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_Enchant );
+				InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_Enchant );
 				if ( ItemFromTo == null )
 				{
 					Logger.LogError( "Inventory Item : Cannot find eSlotType_Enchant item, Debug!" );
 					return;
 				}
 
-				cnEvent AvatarInfo = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AVATAR_MANAGER, (int)cnAvatarModeInfo.FuncType.get_IAvatarItemTable );
+				cnEvent AvatarInfo = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable );
 				int iSlotType = 0;
 				switch ( (InventoryManagerScript.sItemType)ItemFromTo.ItemType )
 				{
 				case InventoryManagerScript.sItemType.eItemType_Hand:
-					iSlotType = (int)Avatar_DressingRoom.SlotType.eSlotType_Wpn;
+					iSlotType = (int)TableContainer.TableObject.WeaponItemTable;
 					break;
 				case InventoryManagerScript.sItemType.eItemType_UpperBody:
-					iSlotType = (int)Avatar_DressingRoom.SlotType.eSlotType_Frock;
+					iSlotType = (int)TableContainer.TableObject.ShirtsItemTable;
 					break;
 				case InventoryManagerScript.sItemType.eItemType_LowerBody:
-					iSlotType = (int)Avatar_DressingRoom.SlotType.eSlotType_Dress;
+					iSlotType = (int)TableContainer.TableObject.PantsItemTable;
 					break;
 				case InventoryManagerScript.sItemType.eItemType_Foot:
-					iSlotType = (int)Avatar_DressingRoom.SlotType.eSlotType_Shoes;
+					iSlotType = (int)TableContainer.TableObject.ShoesItemTable;
 					break;
 				}
 				cnEvent.SendEvent( AvatarInfo, iSlotType );
@@ -321,7 +321,7 @@ public class cnEnchantMode : MonoBehaviour
 					panelEnchant.iEnchantLevel = 1;
 				}
 
-				AvatarInfo = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AVATAR_MANAGER, (int)cnAvatarModeInfo.FuncType.get_IEnchantItemTable );
+				AvatarInfo = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 				// The table row is looked up for the next level, which is current + 1. The meaning
 				// of arguments 38 and 1 is not shown here.
 				cnEvent.SendEvent( AvatarInfo, 38, 1, panelEnchant.iEnchantLevel + 1 );
@@ -394,18 +394,15 @@ public class cnEnchantMode : MonoBehaviour
 
 				if ( iWpnMaterialNeededID > 0 )
 				{
-					AvatarInfo = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AVATAR_MANAGER, (int)cnAvatarModeInfo.FuncType.get_IGeneralItemTable );
+					AvatarInfo = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable );
 					{
-						cnEvent.SendEvent( AvatarInfo, (int)InvGeneral_DataManager.GENERALITEMTYPE.GENERALITEMTYPE_ENCHANT );
+						cnEvent.SendEvent( AvatarInfo, (int)TableContainer.TableObject.GeneralItemTable );
 						GeneralItemTableScript pGI = (GeneralItemTableScript)AvatarInfo[( 0 )];
 						GeneralItemElement itemElement1 = (GeneralItemElement)pGI.GetAt( 0, iWpnMaterialNeededID );
 						IconElement iconElement = pGI.m_pItemIconData[itemElement1.m_iIcon];
 						panelEnchant.texWpnRawItem = AvatarUtil.GetIconTexture( iconElement );
-						// Names and descriptions for general-item IDs are read from the equipment
-						// table pEI, while the icons come from the general table pGI. Both are
-						// indexed by the same ID.
-						panelEnchant.strWpnRawItemName = pEI.m_pItemStringData[pEI.m_pItemData[iWpnMaterialNeededID].m_iItemName].m_strName;
-						panelEnchant.strWpnRawItemDesc = pEI.m_pItemStringData[pEI.m_pItemData[iWpnMaterialNeededID].m_iItemName].m_strComment;
+						panelEnchant.strWpnRawItemName = pGI.m_pItemStringData[pGI.m_pItemData[iWpnMaterialNeededID].m_iItemName].m_strName;
+						panelEnchant.strWpnRawItemDesc = pGI.m_pItemStringData[pGI.m_pItemData[iWpnMaterialNeededID].m_iItemName].m_strComment;
 					}
 				}
 				else
@@ -416,15 +413,15 @@ public class cnEnchantMode : MonoBehaviour
 
 				if ( iArmorMaterialNeededID > 0 )
 				{
-					AvatarInfo = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AVATAR_MANAGER, (int)cnAvatarModeInfo.FuncType.get_IGeneralItemTable );
+					AvatarInfo = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable );
 					{
-						cnEvent.SendEvent( AvatarInfo, (int)InvGeneral_DataManager.GENERALITEMTYPE.GENERALITEMTYPE_ENCHANT );
+						cnEvent.SendEvent( AvatarInfo, (int)TableContainer.TableObject.GeneralItemTable );
 						GeneralItemTableScript pGI = (GeneralItemTableScript)AvatarInfo[( 0 )];
 						GeneralItemElement itemElement2 = (GeneralItemElement)pGI.GetAt( 0, iArmorMaterialNeededID );
 						IconElement iconElement = pGI.m_pItemIconData[itemElement2.m_iIcon];
 						panelEnchant.texArmorRawItem = AvatarUtil.GetIconTexture( iconElement );
-						panelEnchant.strArmorRawItemName = pEI.m_pItemStringData[pEI.m_pItemData[iArmorMaterialNeededID].m_iItemName].m_strName;
-						panelEnchant.strArmorRawItemDesc = pEI.m_pItemStringData[pEI.m_pItemData[iArmorMaterialNeededID].m_iItemName].m_strComment;
+						panelEnchant.strArmorRawItemName = pGI.m_pItemStringData[pGI.m_pItemData[iArmorMaterialNeededID].m_iItemName].m_strName;
+						panelEnchant.strArmorRawItemDesc = pGI.m_pItemStringData[pGI.m_pItemData[iArmorMaterialNeededID].m_iItemName].m_strComment;
 					}
 				}
 				else
@@ -433,22 +430,22 @@ public class cnEnchantMode : MonoBehaviour
 					panelEnchant.strArmorRawItemDesc = "";
 				}
 
-				AvatarInfo = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AVATAR_MANAGER, (int)cnAvatarModeInfo.FuncType.get_IGeneralItemTable );
+				AvatarInfo = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable );
 				{
-					cnEvent.SendEvent( AvatarInfo, (int)InvGeneral_DataManager.GENERALITEMTYPE.GENERALITEMTYPE_ENCHANT );
+					cnEvent.SendEvent( AvatarInfo, (int)TableContainer.TableObject.GeneralItemTable );
 					GeneralItemTableScript pGI = (GeneralItemTableScript)AvatarInfo[( 0 )];
 					// Helper item icons and names are filled in every time an item is attached,
 					// whether or not helpers are used.
 					GeneralItemElement itemElement3 = (GeneralItemElement)pGI.GetAt( 0, iHelpItemID1 );
 					IconElement iconElement = pGI.m_pItemIconData[itemElement3.m_iIcon];
 					panelEnchant.texHelpItem1 = AvatarUtil.GetIconTexture( iconElement );
-					panelEnchant.strHelpItemName1 = pEI.m_pItemStringData[pEI.m_pItemData[iHelpItemID1].m_iItemName].m_strName;
-					panelEnchant.strHelpItemDesc1 = pEI.m_pItemStringData[pEI.m_pItemData[iHelpItemID1].m_iItemName].m_strComment;
+					panelEnchant.strHelpItemName1 = pGI.m_pItemStringData[pGI.m_pItemData[iHelpItemID1].m_iItemName].m_strName;
+					panelEnchant.strHelpItemDesc1 = pGI.m_pItemStringData[pGI.m_pItemData[iHelpItemID1].m_iItemName].m_strComment;
 					itemElement3 = (GeneralItemElement)pGI.GetAt( 0, iHelpItemID2 );
 					iconElement = pGI.m_pItemIconData[itemElement3.m_iIcon];
 					panelEnchant.texHelpItem2 = AvatarUtil.GetIconTexture( iconElement );
-					panelEnchant.strHelpItemName2 = pEI.m_pItemStringData[pEI.m_pItemData[iHelpItemID2].m_iItemName].m_strName;
-					panelEnchant.strHelpItemDesc2 = pEI.m_pItemStringData[pEI.m_pItemData[iHelpItemID2].m_iItemName].m_strComment;
+					panelEnchant.strHelpItemName2 = pGI.m_pItemStringData[pGI.m_pItemData[iHelpItemID2].m_iItemName].m_strName;
+					panelEnchant.strHelpItemDesc2 = pGI.m_pItemStringData[pGI.m_pItemData[iHelpItemID2].m_iItemName].m_strComment;
 				}
 			}
 			else
@@ -480,7 +477,7 @@ public class cnEnchantMode : MonoBehaviour
 				bHelpItem2Attached = false;
 			}
 		}
-		else if ( (int)recEvent[( 0 )] == (int)Panel_Enchant.eSlotType.eSlotType_WpnRaw )
+		else if ( (int)recEvent[( 0 )] == (int)eSlotType.eSlotType_WpnRaw )
 		{
 			if ( bWpnRawItemAttached )
 			{
@@ -488,7 +485,7 @@ public class cnEnchantMode : MonoBehaviour
 				// flag is cleared again and no error is reported.
 				if ( bItemAttached )
 				{
-					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_WpnRaw );
+					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_WpnRaw );
 					if ( ItemFromTo == null )
 					{
 						Logger.LogError( "Inventory Item : Cannot find eSlotType_WpnRaw item, Debug!" );
@@ -513,13 +510,13 @@ public class cnEnchantMode : MonoBehaviour
 				iWpnRawItemError = 0;
 			}
 		}
-		else if ( (int)recEvent[( 0 )] == (int)Panel_Enchant.eSlotType.eSlotType_ArmorRaw )
+		else if ( (int)recEvent[( 0 )] == (int)eSlotType.eSlotType_ArmorRaw )
 		{
 			if ( bArmorRawItemAttached )
 			{
 				if ( bItemAttached )
 				{
-					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_ArmorRaw );
+					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_ArmorRaw );
 					if ( ItemFromTo == null )
 					{
 						Logger.LogError( "Inventory Item : Cannot find eSlotType_ArmorRaw item, Debug!" );
@@ -543,13 +540,13 @@ public class cnEnchantMode : MonoBehaviour
 			}
 
 		}
-		else if ( (int)recEvent[( 0 )] == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp1 )
+		else if ( (int)recEvent[( 0 )] == (int)eSlotType.eSlotType_EnchantHelp1 )
 		{
 			if ( bHelpItem1Attached )
 			{
 				if ( bItemAttached )
 				{
-					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp1 );
+					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_EnchantHelp1 );
 					if ( ItemFromTo == null )
 					{
 						Logger.LogError( "Inventory Item : Cannot find eSlotType_EnchantHelp1 item, Debug!" );
@@ -562,13 +559,13 @@ public class cnEnchantMode : MonoBehaviour
 				}
 			}
 		}
-		else if ( (int)recEvent[( 0 )] == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp2 )
+		else if ( (int)recEvent[( 0 )] == (int)eSlotType.eSlotType_EnchantHelp2 )
 		{
 			if ( bHelpItem2Attached )
 			{
 				if ( bItemAttached )
 				{
-					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp2 );
+					InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_EnchantHelp2 );
 					if ( ItemFromTo == null )
 					{
 						Logger.LogError( "Inventory Item : Cannot find eSlotType_EnchantHelp2 item, Debug!" );
@@ -603,46 +600,46 @@ public class cnEnchantMode : MonoBehaviour
 	{
 		if ( iCode == 0 && bItemAttached )
 		{
-			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_Enchant; } );
+			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)eSlotType.eSlotType_Enchant; } );
 			if ( ItemFromTo != null )
 			{
-				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)Panel_Enchant.eSlotType.eSlotType_Enchant );
+				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)eSlotType.eSlotType_Enchant );
 			}
 		}
 
 		if ( bWpnRawItemAttached )
 		{
-			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_WpnRaw; } );
+			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)eSlotType.eSlotType_WpnRaw; } );
 			if ( ItemFromTo != null )
 			{
-				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)Panel_Enchant.eSlotType.eSlotType_WpnRaw );
+				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)eSlotType.eSlotType_WpnRaw );
 			}
 		}
 
 		if ( bArmorRawItemAttached )
 		{
-			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_ArmorRaw; } );
+			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)eSlotType.eSlotType_ArmorRaw; } );
 			if ( ItemFromTo != null )
 			{
-				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)Panel_Enchant.eSlotType.eSlotType_ArmorRaw );
+				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)eSlotType.eSlotType_ArmorRaw );
 			}
 		}
 
 		if ( bHelpItem1Attached )
 		{
-			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp1; } );
+			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)eSlotType.eSlotType_EnchantHelp1; } );
 			if ( ItemFromTo != null )
 			{
-				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp1 );
+				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)eSlotType.eSlotType_EnchantHelp1 );
 			}
 		}
 
 		if ( bHelpItem2Attached )
 		{
-			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp2; } );
+			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( delegate( InventoryManagerScript.PlayerInventoryItem PII ) { return PII.iSlotType == (int)eSlotType.eSlotType_EnchantHelp2; } );
 			if ( ItemFromTo != null )
 			{
-				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp2 );
+				mInventoryManagerScript.DetachEnchantItem( ItemFromTo, (int)eSlotType.eSlotType_EnchantHelp2 );
 			}
 		}
 
@@ -717,9 +714,9 @@ public class cnEnchantMode : MonoBehaviour
 
 	public void Enchant()
 	{
-		InventoryManagerScript.PlayerInventoryItem EnchantItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_Enchant );
-		InventoryManagerScript.PlayerInventoryItem WpnRawItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_WpnRaw );
-		InventoryManagerScript.PlayerInventoryItem ArmorRawItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_ArmorRaw );
+		InventoryManagerScript.PlayerInventoryItem EnchantItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_Enchant );
+		InventoryManagerScript.PlayerInventoryItem WpnRawItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_WpnRaw );
+		InventoryManagerScript.PlayerInventoryItem ArmorRawItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_ArmorRaw );
 
 		if ( EnchantItem != null )
 		{
@@ -750,8 +747,8 @@ public class cnEnchantMode : MonoBehaviour
 					EnchantReq.iDefenceMaterialItemSlot = -1;
 				}
 
-				InventoryManagerScript.PlayerInventoryItem Tiger = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp1 );
-				InventoryManagerScript.PlayerInventoryItem StarPiece = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_EnchantHelp2 );
+				InventoryManagerScript.PlayerInventoryItem Tiger = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_EnchantHelp1 );
+				InventoryManagerScript.PlayerInventoryItem StarPiece = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_EnchantHelp2 );
 
 				if ( Tiger != null )
 				{
@@ -784,7 +781,7 @@ public class cnEnchantMode : MonoBehaviour
 
 	public void Preview()
 	{
-		InventoryManagerScript.PlayerInventoryItem EnchantItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_Enchant );
+		InventoryManagerScript.PlayerInventoryItem EnchantItem = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_Enchant );
 
 		Transform player = UserContainer.GetPlayer();
 		cnOwnAvatarStatus avatar = player.GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
@@ -792,10 +789,10 @@ public class cnEnchantMode : MonoBehaviour
 		// This changes the attached item's iOpt directly by adding 1 to the level, before the
 		// preview popup gets the item.
 		EnchantItem.iOpt += 1;
-		int popupID = (int)PopupControll.PopupID.POPUP_SYSTEM_MESSAGE_BOX2;
+		int popupID = (int)GUIMode.eGui_EnchantPreview;
 		int nOpt = 21;
 		Rect dummyRect = new Rect( -1, -1, 0, 0 );
-		PopupControll.Popup( popupID, nOpt, dummyRect, (int)SystemMessageBox.PARENTLOCK_TEXTURE, new object[] { EnchantItem, avatar, mInventoryManagerScript } );
+		PopupControll.Popup( popupID, nOpt, dummyRect, 7, new object[] { EnchantItem, avatar, mInventoryManagerScript } );
 	}
 
 	public void ReceiveEnchant(cnEvent myevent)
@@ -848,7 +845,7 @@ public class cnEnchantMode : MonoBehaviour
 
 			// Event target 5 and argument 2 are left as they are. Index 0 is the load/save mode, 1
 			// is the location, 2 is the slot and 3 is the item data from the server.
-			cnEvent AddItemSlot = new cnEvent( 5, (int)Panel_Inventory.InventoryFunc.SetInventorySlot, 2 );
+			cnEvent AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iEnchantItemSlot;
@@ -860,7 +857,7 @@ public class cnEnchantMode : MonoBehaviour
 			// material was sent.
 			if ( succ.iWeaponMaterialItemSlot != -1 )
 			{
-				AddItemSlot = new cnEvent( 5, (int)Panel_Inventory.InventoryFunc.SetInventorySlot, 2 );
+				AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 				AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 				AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 				AddItemSlot[2] = succ.iWeaponMaterialItemSlot;
@@ -870,7 +867,7 @@ public class cnEnchantMode : MonoBehaviour
 
 			if ( succ.iDefenceMaterialItemSlot != -1 )
 			{
-				AddItemSlot = new cnEvent( 5, (int)Panel_Inventory.InventoryFunc.SetInventorySlot, 2 );
+				AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 				AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 				AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 				AddItemSlot[2] = succ.iDefenceMaterialItemSlot;
@@ -878,7 +875,7 @@ public class cnEnchantMode : MonoBehaviour
 				cnEvent.SendEvent( AddItemSlot );
 			}
 
-			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
+			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot );
 			cnEvent.SendEvent( UpdateInven );
 
 			EnchantItemInfo.SetData( succ.sEnchantItem.iType, succ.sEnchantItem.iID, succ.sEnchantItem.iOpt );
@@ -911,7 +908,7 @@ public class cnEnchantMode : MonoBehaviour
 			Send( false );
 			mInventoryManagerScript.ownstatus.iTaros = succ.iCandy;
 
-			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)Panel_Enchant.eSlotType.eSlotType_Enchant );
+			InventoryManagerScript.PlayerInventoryItem ItemFromTo = mInventoryManagerScript.PlayerInventoryList.Find( PII => PII.iSlotType == (int)eSlotType.eSlotType_Enchant );
 			// The level is read from the slot before the refresh events overwrite the item.
 			// Without that, the downgrade amount would always come out as 0.
 			int oldEnchantLevel = 0;
@@ -920,7 +917,7 @@ public class cnEnchantMode : MonoBehaviour
 				oldEnchantLevel = ( ItemFromTo.iOpt & 0xFFFF );
 			}
 
-			cnEvent AddItemSlot = new cnEvent( 5, (int)Panel_Inventory.InventoryFunc.SetInventorySlot, 2 );
+			cnEvent AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iEnchantItemSlot;
@@ -930,21 +927,21 @@ public class cnEnchantMode : MonoBehaviour
 
 			// Unlike the success path, both material slots are refreshed even when the server
 			// reports -1.
-			AddItemSlot = new cnEvent( 5, (int)Panel_Inventory.InventoryFunc.SetInventorySlot, 2 );
+			AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iWeaponMaterialItemSlot;
 			AddItemSlot[3] = succ.sWeaponMaterialItem;
 			cnEvent.SendEvent( AddItemSlot );
 
-			AddItemSlot = new cnEvent( 5, (int)Panel_Inventory.InventoryFunc.SetInventorySlot, 2 );
+			AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iDefenceMaterialItemSlot;
 			AddItemSlot[3] = succ.sDefenceMaterialItem;
 			cnEvent.SendEvent( AddItemSlot );
 
-			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.UpdateInventory );
+			cnEvent UpdateInven = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot );
 			cnEvent.SendEvent( UpdateInven );
 
 			// Levels lost = old level - new level. For example, going from 7 to 5 shows 2, and a
@@ -980,13 +977,13 @@ public class cnEnchantMode : MonoBehaviour
 		bEnchantSucc = false;
 		Send( false );
 		Exit();
-		cnEvent evt = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AIRCRAFT_MODE, (int)cnAvatarAircraftMode.FuncType.ChangeModeAvatarDressed );
-		cnEvent.SendEvent( evt, 7 );
-		evt = new cnEvent( (int)GlobalManager.ManagerLifeEvent.AVATAR_MODE, 3, 0 );
-		cnEvent.SendEvent( evt, (int)cnAvatarMode.MODEFUNCTYPE.AVATARMODE_CHANGE_DRESSINGROOM_DRESSED );
+		cnEvent evt = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE );
+		cnEvent.SendEvent( evt, (int)eGameMode.UserEquip );
+		evt = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.SetEquipMode );
+		cnEvent.SendEvent( evt, (int)eInvenMode.eInvenMode_Item );
 		cnFirstUseSysManager.CheckCondition( 3 );
 
-		evt = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)Panel_Inventory.InventoryFunc.GiveFocus );
+		evt = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.CheckVehicleFirstuse );
 		cnEvent.SendEvent( evt );
 	}
 
