@@ -143,7 +143,7 @@ public class NpcIconMode : MonoBehaviour
                 bSendFlag = true;
                 fWarpWaitTime = 0f;
 
-                cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.FuncType.MovementFade);
+                cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
                 sendevent[0] = eFadeType.WIn;
                 cnEvent.SendEvent(sendevent);
 
@@ -159,7 +159,7 @@ public class NpcIconMode : MonoBehaviour
         {
             if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) && !bSendFlag && fWarpWaitTime <= 0f && !cnSystemMessageManager.IsSysPopUp())
             {
-                cnEvent quickEvent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.FuncType.EscGuiClose);
+                cnEvent quickEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
                 cnEvent.SendEvent(quickEvent);
 
                 // The Esc request goes to the GUI manager first. This menu closes only if that
@@ -203,8 +203,8 @@ public class NpcIconMode : MonoBehaviour
     /// </summary>
     bool CheckVendor(NpcMoveController npc)
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        sendevent[0] = (int)TableData.RDB_TYPE.NPC_PRODUCE;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        sendevent[0] = (int)TableContainer.TableObject.VendorTable;
         cnEvent.SendEvent(sendevent);
 
         VendorTableScript stable = (VendorTableScript)sendevent[0];
@@ -324,9 +324,9 @@ public class NpcIconMode : MonoBehaviour
         }
 
 
-        getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.String);
-        getevent[0] = (int)LocalStringTable.Table.NPCNAME;
-        getevent[1] = (int)LocalStringTable.Field.NAME;
+        getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+        getevent[0] = (int)TableContainer.TableObject.MissionTable;
+        getevent[1] = (int)MissionTableScript.Type.String;
         getevent[2] = node.GetMe().m_iHMissionName;
         cnEvent.SendEvent(getevent);
 
@@ -375,9 +375,9 @@ public class NpcIconMode : MonoBehaviour
         }
 
 
-        getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.String);
-        getevent[0] = (int)LocalStringTable.Table.NPCNAME;
-        getevent[1] = (int)LocalStringTable.Field.NAME;
+        getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+        getevent[0] = (int)TableContainer.TableObject.MissionTable;
+        getevent[1] = (int)MissionTableScript.Type.String;
         getevent[2] = node.GetMe().m_iHMissionName;
         cnEvent.SendEvent(getevent);
 
@@ -537,7 +537,7 @@ public class NpcIconMode : MonoBehaviour
 
     void NpcInteraction()
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Action, (int)cnActionManager.ElementType.Npc, (int)cnActionManager.FuncType.sP_Interaction);
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.NpcInteraction);
         sendevent[0] = true;    // bIconMode
         sendevent[1] = pTarget;     // npc Transform
         cnEvent.SendEvent(sendevent);
@@ -550,7 +550,7 @@ public class NpcIconMode : MonoBehaviour
     void CheckTransport(int itype)
     {
         cnEvent sendevent;
-        sendevent = new cnEvent((int)ManagerType.Action, (int)cnActionManager.ElementType.Npc, (int)cnActionManager.FuncType.GetTransportLocation);
+        sendevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.CheckTransportation);
         sendevent[0] = pTarget; ;     // npc Transform
         cnEvent.SendEvent(sendevent);
         int tID = (int)sendevent[0];
@@ -596,7 +596,7 @@ public class NpcIconMode : MonoBehaviour
         cnPlayerCamera playercam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
         playercam.SetSubTarget(sendevent);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.FuncType.MovementFade);
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
         sendevent[0] = eFadeType.In;
         cnEvent.SendEvent(sendevent);
     }
@@ -637,9 +637,9 @@ public class NpcIconMode : MonoBehaviour
         // Buildings are treated as NPCs. A building that is not on the friendly team closes the
         // menu immediately. pTarget is cleared before EndMode so no close voice or fade is played
         // for it.
-        if (status.iType == (int)ePawnType.Building)
+        if (status.iType == (int)ECN_TYPE.NPC)
         {
-            if (status.iTeam != (int)ePvPTeamType.Friendly)
+            if (status.iTeam != (int)eRelationType.Friend)
             {
                 pTarget = null;
                 EndMode();
@@ -671,13 +671,13 @@ public class NpcIconMode : MonoBehaviour
             if (npc.pTable.m_iNpcNumber == 668 || npc.pTable.m_iNpcNumber == 1060 || npc.pTable.m_iNpcNumber == 1406 || 
                 npc.pTable.m_iNpcNumber == 1407 || npc.pTable.m_iNpcNumber == 1409 || npc.pTable.m_iNpcNumber == 1865)
             {
-                cnFirstUseSysManager.CheckCondition(COND_TIP.NEED_STONE);
+                cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.CocoEgg);
             }
 
             // Map icon 33 triggers the combat tip.
             if (npc.pTable.m_iMapIcon == 33)
             {
-                cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_COMBAT);
+                cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.ABC);
             }
 
 
@@ -691,7 +691,7 @@ public class NpcIconMode : MonoBehaviour
             if (npc.pTable.m_iNpcType == (int)ePCShapeType.Buying_Npc || npc.pTable.m_iNpcType == (int)ePCShapeType.Field_Trader || npc.pTable.m_iNpcType == (int)ePCShapeType.Furniture_Shop)
             {
                 ButtonArray.Add(new IconString((int)ButtonType.Npc_NanoTune, " " + TextManager.GetStr("NANO STATION")));    // NanoTuning                
-                cnFirstUseSysManager.CheckCondition(COND_TIP.NANO_STATION);
+                cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.TuneNano);
             }
 
             if (npc.pTable.m_iNpcType == (int)ePCShapeType.Banker)
@@ -702,7 +702,7 @@ public class NpcIconMode : MonoBehaviour
             if (npc.pTable.m_iNpcType >= (int)ePCShapeType.Character_Selection && npc.pTable.m_iNpcType < (int)ePCShapeType.Sappo)
             {
                 ButtonArray.Add(new IconString((int)ButtonType.Npc_Guide, " " + TextManager.GetStr("GUIDE CHANGER")));
-                cnFirstUseSysManager.CheckCondition(COND_TIP.GUIDE_CHANGER);
+                cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.GuideChanger);
             }
             
             if (npc.pTable.m_iNpcType == (int)ePCShapeType.Sappo)
@@ -724,20 +724,20 @@ public class NpcIconMode : MonoBehaviour
                         || npc.pTable.m_iNpcNumber == 1221 || npc.pTable.m_iNpcNumber == 1223)
                     {
                         //<워프 시스템>은(는) 미리 등록된 장소를 이동하는 기능이다.
-                        cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_WARP);
+                        cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.WarpGates);
                     }
                 }
                 else if (npc.pTable.m_iNpcType == (int)ePCShapeType.Transport)
                 {
                     ButtonArray.Add(new IconString((int)ButtonType.Npc_Scamp, " " + TextManager.GetStr("WARP")));        // warp
                     //<TP 시스템>은(는) 현재 이용가능한 전송 포인트이다.
-                    cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_TP);
+                    cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.EPWarp);
                 }
                 else if (npc.pTable.m_iNpcType == (int)ePCShapeType.Transport2)
                 {
                     ButtonArray.Add(new IconString((int)ButtonType.Npc_Monkey, " " + TextManager.GetStr("WARP")));        // warp
                     //<TP 시스템>은(는) 현재 이용가능한 전송 포인트이다.
-                    cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_TP2);
+                    cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.EPWarp);
                 }
 
             }
@@ -772,7 +772,7 @@ public class NpcIconMode : MonoBehaviour
                     else
                         ButtonArray.Add(new IconString((int)ButtonType.Npc_Ep, " " + TextManager.GetStr("START RACE")));      // Noraml race
                     //<Ring-Race 시스템>을(를) 치르면 레이스 기록을 기반으로 해서 시즌 랭킹이 갱신된다.
-                    cnFirstUseSysManager.CheckCondition(COND_TIP.GUIDE_RACE);
+                    cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.EPRaces);
                 }
                 ButtonArray.Add(new IconString((int)ButtonType.Npc_Rank, " " + TextManager.GetStr("RACE RANK")));
             }
@@ -780,7 +780,7 @@ public class NpcIconMode : MonoBehaviour
             if (npc.pTable.m_iNpcType == (int)ePCShapeType.CombiGoods)
             {
                 ButtonArray.Add(new IconString((int)ButtonType.Npc_Combi, " " + TextManager.GetStr("COMBINE ITEMS")));
-                cnFirstUseSysManager.CheckCondition(COND_TIP.NPC_COMBI);
+                cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Combining);
             }
 
             if (npc.pTable.m_iNpcType == (int)ePCShapeType.Enhance_Trader)
@@ -812,8 +812,8 @@ public class NpcIconMode : MonoBehaviour
             // and HELP ranking above CITYINFO, so the CITYINFO default adds no button.
             if (iRuleIndex > (int)FixedIndex.CITYINFO)
             {
-                RulesTableElement ruleElement = (RulesTableElement)TableContainer.GetTableData((int)TableData.RDB_TYPE.RULES, (int)RulesTable.STRINGID, iRuleIndex);
-                StringTableElement stringElement = (StringTableElement)TableContainer.GetTableData((int)TableData.RDB_TYPE.RULES, (int)RulesStringTable.Name, ruleElement.m_iString);
+                RulesTableElement ruleElement = (RulesTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.RulesTable, (int)RulesTableScript.Type.Data, iRuleIndex);
+                StringTableElement stringElement = (StringTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.RulesTable, (int)RulesTableScript.Type.String, ruleElement.m_iString);
 
                 ButtonArray.Add(new IconString((int)ButtonType.Npc_Rule, " " + TextManager.GetStr(stringElement.m_strName)));                     // 정보, 도움말, 규칙
             }
@@ -882,7 +882,7 @@ public class NpcIconMode : MonoBehaviour
 
         Screen.lockCursor = bCursor;
 
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.FuncType.GuiStatus);
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(sendevent);
 
 
@@ -910,7 +910,7 @@ public class NpcIconMode : MonoBehaviour
                 && npc.pTable.m_iNpcType != (int)ePCShapeType.Transport2)
                 {
 
-                    sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.FuncType.MovementFade);
+                    sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
                     sendevent[0] = eFadeType.In;
                     cnEvent.SendEvent(sendevent);
                 }
@@ -1010,8 +1010,8 @@ public class NpcIconMode : MonoBehaviour
     {
         NpcMoveController npc = pTarget.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 
-        cnEvent sendevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        sendevent[0] = (int)TableData.RDB_TYPE.NPC_PRODUCE;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        sendevent[0] = (int)TableContainer.TableObject.VendorTable;
         cnEvent.SendEvent(sendevent);
 
         VendorTableScript stable = (VendorTableScript)sendevent[0];
@@ -1019,13 +1019,13 @@ public class NpcIconMode : MonoBehaviour
         {
             if (npc.pTable.m_iNpcNumber == vendor.m_iNpcNumber)
             {
-                sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-                cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.General);
+                sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                cnEvent.SendEvent(sendevent, (int)eGameMode.Vendor);
 
-                sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveEvent, (int)cnGUIFrameManager.ElementFunc.Default);
+                sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
                 cnEvent.SendEvent(sendevent, vendor.m_iNpcNumber, vendor.m_iNpcNumber, pTarget);
 
-                cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_UI_VENDOR_MACHINE);
+                cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Vendor);
 
                 break;
             }
@@ -1034,21 +1034,21 @@ public class NpcIconMode : MonoBehaviour
 
     void StartNanoMachine(int iType)
     {        
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.Repairing);
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cnEvent.SendEvent(sendevent, (int)eGameMode.NanoFreeTuning);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveEvent, (int)cnGUIFrameManager.ElementFunc.Default);
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
         cnEvent.SendEvent(sendevent, 0, pTarget);
     }
     void StartBank()
     {
-		cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-		cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.ItemExchange);
+		cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(sendevent, (int)eGameMode.Bank);
 		
-        sendevent = new cnEvent((int) ManagerType.Gui, (int) cnGUIManager.Act_FuncType.ReceiveEvent, (int) cnGUIFrameManager.ElementFunc.Default);
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
         cnEvent.SendEvent(sendevent);
 
-        cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_UI_BANK);
+        cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Bank);
     }
 
     void StartMission()
@@ -1058,8 +1058,8 @@ public class NpcIconMode : MonoBehaviour
     void StartWarp()
     {
         bool IsSelectedWarpKarass = false;
-        cnEvent getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        getevent[0] = (int)TableData.RDB_TYPE.WARP;
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        getevent[0] = (int)TableContainer.TableObject.InstanceTable;
         cnEvent.SendEvent(getevent);
 
         InstanceTableScript warptable = (InstanceTableScript)getevent[0];
@@ -1113,8 +1113,8 @@ public class NpcIconMode : MonoBehaviour
     {
         NpcMoveController npc = pTarget.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 
-        cnEvent getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        getevent[0] = (int)TableData.RDB_TYPE.WARP;
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        getevent[0] = (int)TableContainer.TableObject.InstanceTable;
         cnEvent.SendEvent(getevent);
 
         InstanceTableScript warptable = (InstanceTableScript)getevent[0];
@@ -1266,7 +1266,7 @@ public class NpcIconMode : MonoBehaviour
                     // During the tutorial, a successful warp shows tutorial page 6.
                     if (cntutorialscript.bTutorial)
                     {
-                        cnEvent gevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cntutorialscript.FuncType.TutorialShow);
+                        cnEvent gevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.SendToTutorialEvent);
                         gevent[0] = 6;               //pagenumber
                         gevent[1] = 33;
                         cnEvent.SendEvent(gevent);
@@ -1325,12 +1325,12 @@ public class NpcIconMode : MonoBehaviour
             EndMode();
             return;
         }
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.NpcDlgTransport;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        sendevent[0] = (int)eGameMode.Transpotation;
         cnEvent.SendEvent(sendevent);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.NpcDlgTransport;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+        sendevent[0] = (int)eGameMode.Transpotation;
         sendevent[1] = pTarget;     // npc Transform
         sendevent[2] = false;
         cnEvent.SendEvent(sendevent);
@@ -1338,35 +1338,35 @@ public class NpcIconMode : MonoBehaviour
     void StartRank()
     {
 
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.RankInfo;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        sendevent[0] = (int)eGameMode.RaceRankMode;
         cnEvent.SendEvent(sendevent);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.RankInfo;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+        sendevent[0] = (int)eGameMode.RaceRankMode;
         sendevent[1] = strName;
         cnEvent.SendEvent(sendevent);
     }
 
     void StartRule()
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.Help;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        sendevent[0] = (int)eGameMode.Rule;
         cnEvent.SendEvent(sendevent);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveEvent, (int)cnGUIFrameManager.ElementFunc.Default);
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
         sendevent[0] = iRuleIndex;
         cnEvent.SendEvent(sendevent);
     }
 
     void StartSECom()
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.RingRace;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        sendevent[0] = (int)eGameMode.RaceMode;
         cnEvent.SendEvent(sendevent);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.RingRace;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+        sendevent[0] = (int)eGameMode.RaceMode;
         sendevent[1] = cnRaceMode.Type.StartEcom;
         sendevent[2] = pTarget;
         cnEvent.SendEvent(sendevent);
@@ -1374,12 +1374,12 @@ public class NpcIconMode : MonoBehaviour
 
     void StartEECom()
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.RingRace;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        sendevent[0] = (int)eGameMode.RaceMode;
         cnEvent.SendEvent(sendevent);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.RingRace;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+        sendevent[0] = (int)eGameMode.RaceMode;
         sendevent[1] = cnRaceMode.Type.EndEcom;
         sendevent[2] = pTarget;
         cnEvent.SendEvent(sendevent);
@@ -1388,7 +1388,7 @@ public class NpcIconMode : MonoBehaviour
 
     void StartRXCom()
     {
-        cnFirstUseSysManager.CheckCondition(COND_TIP.RECALL);
+        cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.RecallMarker);
 
         GameObject OnwnAvatar = GameObject.FindGameObjectWithTag("Player");
         if (OnwnAvatar != null)
@@ -1406,7 +1406,7 @@ public class NpcIconMode : MonoBehaviour
 					int id = pStatus.aNanoBank[pStatus.iNanoSlot[i]].iSkillID;
 
                     cnEvent getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.String);
-					getevent[0] = (int)TableData.RDB_TYPE.SKILL;
+					getevent[0] = (int)TableContainer.TableObject.SkillTable;
 					getevent[1] = 0;
 					getevent[2] = id;
 					cnEvent.SendEvent(getevent);
@@ -1462,24 +1462,24 @@ public class NpcIconMode : MonoBehaviour
         {
             if (CnCharSelectionMode.iPaymentFlag == 0)
             {
-                sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-                cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.NpcNotice);
+                sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                cnEvent.SendEvent(sendevent, (int)eGameMode.Upsell);
 
-                sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveEvent, (int)cnGUIFrameManager.ElementFunc.Default);
+                sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
                 cnEvent.SendEvent(sendevent, 4);
                 return;
             }
         }
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.NpcGuaideAndMissiongive;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        sendevent[0] = (int)eGameMode.Guide;
         cnEvent.SendEvent(sendevent);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveEvent, (int)cnGUIFrameManager.ElementFunc.Default);
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
         // Guide NPC types map to button numbers counted from 1. For example, Character_Selection +
         // 2 gives 3. The academy NPC maps to Ketchup.
         if (iType == (int)ePCShapeType.Sappo)
-            sendevent[0] = (int)cnGUIGuideAndMission.ButNumber.Ketchup;
+            sendevent[0] = (int)eGuideType.None;
         else
             sendevent[0] = iType - (int)ePCShapeType.Character_Selection + 1;
         sendevent[1] = pTarget;
@@ -1492,7 +1492,7 @@ public class NpcIconMode : MonoBehaviour
         {
             return;
         }
-        cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_UI_TRADE);
+        cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.InviteTrade);
 
         sP_CL2FE_REQ_PC_TRADE_OFFER pOffer;
         pOffer = new sP_CL2FE_REQ_PC_TRADE_OFFER();
@@ -1524,10 +1524,10 @@ public class NpcIconMode : MonoBehaviour
 
         Status status = pTarget.GetComponent(typeof(Status)) as Status;
 
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.ConcludeStore);
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cnEvent.SendEvent(sendevent, (int)eGameMode.UserStore);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveEvent, (int)cnGUIFrameManager.ElementFunc.Default);
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
         cnEvent.SendEvent(sendevent, 1, status.iID);
 
     }
@@ -1539,7 +1539,7 @@ public class NpcIconMode : MonoBehaviour
             return;
         }
 
-        cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_UI_GROUP);
+        cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.InviteGroup);
 
         sP_CL2FE_REQ_PC_GROUP_INVITE pOffer;
         pOffer = new sP_CL2FE_REQ_PC_GROUP_INVITE();
@@ -1560,7 +1560,7 @@ public class NpcIconMode : MonoBehaviour
             return;
         }
 
-        cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_UI_BUDDY);
+        cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.InviteBuddy);
 
         sP_CL2FE_REQ_REQUEST_MAKE_BUDDY pOffer;
         pOffer = new sP_CL2FE_REQ_REQUEST_MAKE_BUDDY();
@@ -1689,7 +1689,7 @@ public class NpcIconMode : MonoBehaviour
             return;
         }
 
-        cnFirstUseSysManager.CheckCondition(COND_TIP.COMP_UI_REJECT);
+        cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.IgnorePlayer);
 
         Transform OnwnAvatar = UserContainer.GetPlayer();
         Status pOnwnStatus = OnwnAvatar.GetComponent(typeof(Status)) as Status;
@@ -1979,12 +1979,12 @@ public class NpcIconMode : MonoBehaviour
 						// server replies.
 						if(iAskItemID > 0)
 						{
-                            cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-                            sendevent[0] = (int)cnGUIFrameManager.IWindowMode.NpcTaskGet;
+                            cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                            sendevent[0] = (int)eGameMode.MissionSystem;
                             cnEvent.SendEvent(sendevent);
 
-                            sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-							sendevent[0] = (int)cnGUIFrameManager.IWindowMode.NpcTaskGet;
+                            sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+							sendevent[0] = (int)eGameMode.MissionSystem;
 							sendevent[1] = eJournalMode.eJM_Reward;
 							sendevent[2] = textMission.Mission;
 							sendevent[3] = pTarget;
@@ -2024,12 +2024,12 @@ public class NpcIconMode : MonoBehaviour
 						
                         SoundUtil.ButtonSound();
 						
-                        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-                        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.NpcTaskGet;
+                        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                        sendevent[0] = (int)eGameMode.MissionSystem;
                         cnEvent.SendEvent(sendevent);
 
-                        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-                        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.NpcTaskGet;
+                        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+                        sendevent[0] = (int)eGameMode.MissionSystem;
                         sendevent[1] = eJournalMode.eJM_Allow;
 						sendevent[2] = textMission.Mission;
 						sendevent[3] = pTarget;
@@ -2202,29 +2202,29 @@ public class NpcIconMode : MonoBehaviour
     }
     void StartCombi()
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.CombiNpcTalk);
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cnEvent.SendEvent(sendevent, (int)eGameMode.Combi);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.CombiNpcTalk;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+        sendevent[0] = (int)eGameMode.Combi;
         cnEvent.SendEvent(sendevent);
     }
     void StartCombiRule()
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.CombiNpcTalk);
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cnEvent.SendEvent(sendevent, (int)eGameMode.Combi);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Rule);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.CombiNpcTalk;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnCombiMode.FuncType.InitCombiRuleMode);
+        sendevent[0] = (int)eGameMode.Combi;
         cnEvent.SendEvent(sendevent);
     }
     void StartEnchant()
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.AtvOn);
-        cnEvent.SendEvent(sendevent, (int)cnGUIFrameManager.IWindowMode.Enhancement);
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cnEvent.SendEvent(sendevent, (int)eGameMode.Enchant);
 
-        sendevent = new cnEvent((int)ManagerType.Gui, (int)cnGUIManager.Act_FuncType.ReceiveFrameEvent, (int)cnGUIFrameManager.ElementFunc.Default);
-        sendevent[0] = (int)cnGUIFrameManager.IWindowMode.Enhancement;
+        sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+        sendevent[0] = (int)eGameMode.Enchant;
         cnEvent.SendEvent(sendevent);
     }
 }
