@@ -1084,7 +1084,7 @@ public class NpcIconMode : MonoBehaviour
         ButtonArray.Clear();
 
         int warpnumber = (int)myevent[0];
-        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)cnNpcManager.FuncType.Instantiate);
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
         getevent[0] = warpnumber;
         cnEvent.SendEvent(getevent);
 
@@ -1148,16 +1148,16 @@ public class NpcIconMode : MonoBehaviour
 
                 if (iWarpCode == 0 && instance.m_iLimit_ItemID != 0)
                 {
-                    getevent = new cnEvent((int)ManagerType.Action, (int)cnActionManager.ElementType.Inventory, (int)cnActionManager.FuncType.GetItemSlotNumberByItemTypeID);
+                    getevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
                     // Chest items are searched in the Fuse slot range and everything else in the
                     // Equip range. A negative slot number means the item was not found.
-                    if (instance.m_iLimit_ItemType == (int)eItemEquipLocation.CHEST)
+                    if (instance.m_iLimit_ItemType == (int)eItemType.eItemType_Quest)
                     {
-                        getevent[0] = (int)eCharItemSlotRange.Fuse;
+                        getevent[0] = (int)eItemLocation.eIL_QInven;
                     }
                     else
                     {
-                        getevent[0] = (int)eCharItemSlotRange.Equip;
+                        getevent[0] = (int)eItemLocation.eIL_Inven;
                     }
                     getevent[1] = 0;    //itemType 안찾음.
                     getevent[2] = instance.m_iLimit_ItemID;
@@ -1172,16 +1172,16 @@ public class NpcIconMode : MonoBehaviour
 
                 if (iWarpCode == 0 && instance.m_iLimit_UseItemID != 0)
                 {
-                    getevent = new cnEvent((int)ManagerType.Action, (int)cnActionManager.ElementType.Inventory, (int)cnActionManager.FuncType.GetItemSlotNumberByItemTypeID);
+                    getevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
                     // This reuses m_iLimit_ItemType, not m_iLimit_UseItemType, to choose the slot
                     // range. Only the type argument below uses the use-item type.
-                    if (instance.m_iLimit_ItemType == (int)eItemEquipLocation.CHEST)
+                    if (instance.m_iLimit_ItemType == (int)eItemType.eItemType_Quest)
                     {
-                        getevent[0] = (int)eCharItemSlotRange.Fuse;
+                        getevent[0] = (int)eItemLocation.eIL_QInven;
                     }
                     else
                     {
-                        getevent[0] = (int)eCharItemSlotRange.Equip;
+                        getevent[0] = (int)eItemLocation.eIL_Inven;
                     }
                     getevent[1] = 0;    //itemType 안찾음.
                     getevent[2] = instance.m_iLimit_UseItemID;
@@ -1405,7 +1405,7 @@ public class NpcIconMode : MonoBehaviour
 				{
 					int id = pStatus.aNanoBank[pStatus.iNanoSlot[i]].iSkillID;
 
-                    cnEvent getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.String);
+                    cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 					getevent[0] = (int)TableContainer.TableObject.SkillTable;
 					getevent[1] = 0;
 					getevent[2] = id;
@@ -1414,7 +1414,7 @@ public class NpcIconMode : MonoBehaviour
                     SkillElement pList = (SkillElement)getevent[0];
 
                     Logger.Log("Recall Point: " + id + " " + pList.m_iSkillType);
-                    if (pList.m_iSkillType == (int)eSkillType.Recall || pList.m_iSkillType == (int)eSkillType.RecallCom)
+                    if (pList.m_iSkillType == (int)eSkillType.eST_Recall || pList.m_iSkillType == (int)eSkillType.eST_Recall_Group)
                     {
 						bnab = true;
 						break;
@@ -1588,7 +1588,7 @@ public class NpcIconMode : MonoBehaviour
             }
 
             int icheck = (int)cnMessageCodeTable.Code.ENUM_BUDDY_ERR_ALREADY_ADDED;
-            if (bManager.m_sBuddyList[iSlot].bBlocked != (int)BUDDYSTATE.Normal)
+            if (bManager.m_sBuddyList[iSlot].bBlocked != 0)
             {
                 icheck = (int)cnMessageCodeTable.Code.ENUM_BUDDY_ERR_NOT_PERMITTED_BLOCKED_BUDDY_ADD;
             }
@@ -1620,7 +1620,7 @@ public class NpcIconMode : MonoBehaviour
 		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
-        for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
+        for (int i = 0; i < (int)cnBuddySystemManager.NumDef.Buddy_Number_Max; ++i)
         {
 			if(kBuddySys.m_sBuddyList[i].iPCUID != 0 && iTargetUID == kBuddySys.m_sBuddyList[i].iPCUID)
             {
@@ -1635,7 +1635,7 @@ public class NpcIconMode : MonoBehaviour
 		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
-        for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
+        for (int i = 0; i < (int)cnBuddySystemManager.NumDef.Buddy_Number_Max; ++i)
         {
 			if(kBuddySys.m_sBuddyList[i].iID != 0 && iTargetID == kBuddySys.m_sBuddyList[i].iID)
             {
@@ -1650,7 +1650,7 @@ public class NpcIconMode : MonoBehaviour
 		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
         cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
-        for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
+        for (int i = 0; i < (int)cnBuddySystemManager.NumDef.Buddy_Number_Max; ++i)
         {
 			if(kBuddySys.m_sBuddyList[i].iID != 0 && iTargetID == kBuddySys.m_sBuddyList[i].iID)
             {
@@ -1668,7 +1668,7 @@ public class NpcIconMode : MonoBehaviour
 		GameObject kBuddyWin = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 
-        for (int i = 0; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
+        for (int i = 0; i < (int)cnBuddySystemManager.NumDef.Buddy_Number_Max; ++i)
         {
 			if(kBuddySys.m_sBuddyList[i].iPCUID != 0 && iTargetUID == kBuddySys.m_sBuddyList[i].iPCUID)
             {
@@ -1714,7 +1714,7 @@ public class NpcIconMode : MonoBehaviour
         	cnBuddySystemManager kBuddySys = kBuddyWin.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 		
 	        int i = 0;
-	        for (; i < (int)BUDDYCON.BUDDY_LIST_SIZE; ++i)
+	        for (; i < (int)cnBuddySystemManager.NumDef.Buddy_Number_Max; ++i)
 	        {
 				if(kBuddySys.m_sBuddyList[i].iPCUID != 0 && status.iUniqueID == kBuddySys.m_sBuddyList[i].iPCUID)
 	            {
@@ -1722,7 +1722,7 @@ public class NpcIconMode : MonoBehaviour
 				}
 			}
 			
-			if( i < (int)BUDDYCON.BUDDY_LIST_SIZE )
+			if( i < (int)cnBuddySystemManager.NumDef.Buddy_Number_Max )
 			{
 	        	sP_CL2FE_REQ_SET_BUDDY_BLOCK pOffer;
 				pOffer = new sP_CL2FE_REQ_SET_BUDDY_BLOCK();
@@ -1869,7 +1869,7 @@ public class NpcIconMode : MonoBehaviour
                     {
                         // At the race start, a red warning is shown when the inventory has no
                         // empty slot, because item rewards could not be received.
-                        cnEvent sendevent = new cnEvent((int)ManagerType.Action, (int)cnActionManager.ElementType.Inventory, (int)cnActionManager.FuncType.GetEmptySlotCount);
+                        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEmptySlotNums);
                         cnEvent.SendEvent(sendevent, 1, 0);
 
                         int iEmptySlot = (int)sendevent[0];
