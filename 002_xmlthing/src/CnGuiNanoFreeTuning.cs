@@ -34,13 +34,13 @@ public class CnGuiNanoFreeTuning : MonoBehaviour
 	/// </summary>
 	public void SetNanoInfo(int iNano)
 	{
-		cnEvent OwnerDataCheckEvent = new cnEvent((int)cnEvent.ID.OBJECT, (int)cnEvent.USER_EVENT.OWNER_INFO);
+		cnEvent OwnerDataCheckEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 		cnEvent.SendEvent(OwnerDataCheckEvent);		
 
 		Transform tMyUser = (Transform)OwnerDataCheckEvent[0];
 		Status OwnerStatus = (Status)tMyUser.GetComponent( typeof(Status) );
 		
-		curNanoInfo.SetData((int)cnEvent.eGAMEMODE.NANOTUNING, iNano, 0, OwnerStatus.iLevel, false);
+		curNanoInfo.SetData((int)eItemType.eItemType_Nano, iNano, 0, OwnerStatus.iLevel, false);
 		// -1 means no power chosen yet; a button press sets it to 0, 1 or 2.
 		iSendSkill = -1;
 	}
@@ -119,7 +119,7 @@ public class CnGuiNanoFreeTuning : MonoBehaviour
 			Rect btn01Rect= new Rect(237,145,97,20);
 			if(GUI.Button(btn01Rect,TextManager.GetStr("SELECT")))
 			{
-				cnEvent evSendGUI = new cnEvent((int)cnEvent.ID.GUI, (int)cnEvent.GUIType.FREETUNING_SELECT, (int)cnEvent.eGAMEMODE.NANOTUNING);
+				cnEvent evSendGUI = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NanoFreeTuningMode.FuncType.ReceiveNanoFreeTune);
 				// Slot 0 of the event carries the chosen index, and it has to match the row shown.
 				evSendGUI[0] = 0;
 				iSendSkill = 0;
@@ -140,7 +140,7 @@ public class CnGuiNanoFreeTuning : MonoBehaviour
 			Rect btn02Rect= new Rect(237,232,97,20);
 			if(GUI.Button(btn02Rect,TextManager.GetStr("SELECT")))
 			{
-				cnEvent evSendGUI = new cnEvent((int)cnEvent.ID.GUI, (int)cnEvent.GUIType.FREETUNING_SELECT, (int)cnEvent.eGAMEMODE.NANOTUNING);
+				cnEvent evSendGUI = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NanoFreeTuningMode.FuncType.ReceiveNanoFreeTune);
 				evSendGUI[0] = 1;
 				iSendSkill = 1;
 				cnEvent.SendEvent(evSendGUI);
@@ -161,7 +161,7 @@ public class CnGuiNanoFreeTuning : MonoBehaviour
 			Rect btn03Rect= new Rect(237,317,97,20);
 			if(GUI.Button(btn03Rect,TextManager.GetStr("SELECT")))
 			{
-				cnEvent evSendGUI = new cnEvent((int)cnEvent.ID.GUI, (int)cnEvent.GUIType.FREETUNING_SELECT, (int)cnEvent.eGAMEMODE.NANOTUNING);
+				cnEvent evSendGUI = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NanoFreeTuningMode.FuncType.ReceiveNanoFreeTune);
 				evSendGUI[0] = 2;		
 				iSendSkill = 2;
 				cnEvent.SendEvent(evSendGUI);

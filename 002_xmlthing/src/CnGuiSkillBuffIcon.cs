@@ -130,7 +130,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 		arrIconTexture.Clear();
 
 		// Slot 1 = -1 clears the shortcut highlight before any nano-slot buff sets it again.
-		cnEvent SetBuffIconEvent = new cnEvent((int)cnEvent.ID.GUI,(int)cnEvent.GUIType.SHORTCUT, (int)cnEvent.eGAMEMODE.BUFFICON_UPDATE);
+		cnEvent SetBuffIconEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
 		SetBuffIconEvent[0] = (int)6;
 		SetBuffIconEvent[1] = (int)-1;
 		cnEvent.SendEvent(SetBuffIconEvent);
@@ -157,21 +157,21 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				// stays 0, so no icon is added for them.
 				if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT1)//아치
 				{
-					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ID.GUI,(int)cnEvent.GUIType.SHORTCUT, (int)cnEvent.eGAMEMODE.BUFFICON_UPDATE);
+					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
 					SetBuffIconEvent2[0] = (int)6;
 					SetBuffIconEvent2[1] = (int)0;
 					cnEvent.SendEvent(SetBuffIconEvent2);
 				}
 				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT2)//퍼즈		
 				{
-					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ID.GUI,(int)cnEvent.GUIType.SHORTCUT, (int)cnEvent.eGAMEMODE.BUFFICON_UPDATE);
+					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
 					SetBuffIconEvent2[0] = (int)6;
 					SetBuffIconEvent2[1] = (int)1;
 					cnEvent.SendEvent(SetBuffIconEvent2);
 				}
 				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT3)//힙
 				{
-					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ID.GUI,(int)cnEvent.GUIType.SHORTCUT, (int)cnEvent.eGAMEMODE.BUFFICON_UPDATE);
+					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
 					SetBuffIconEvent2[0] = (int)6;
 					SetBuffIconEvent2[1] = (int)2;
 					cnEvent.SendEvent(SetBuffIconEvent2);				

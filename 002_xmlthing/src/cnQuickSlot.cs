@@ -30,14 +30,13 @@ void Update()
 		return;
 
 	// Keys 5 to 0, then keypad minus and equals, map to slots 0 to 7, and a slot with no item
-	// sends nothing. These events carry the zero-based slot index, while a click in DoQuick sends
-	// i+1.
+	// sends nothing. These events carry the zero-based slot index, as a click in DoQuick does.
 	if(Input.GetKeyDown(KeyCode.Alpha5))
 	{
 		if(InventoryManagerScript.QuickItem[0] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);
 		newe[0] = 0;
 		cnEvent.SendEvent(newe);
 		
@@ -49,7 +48,7 @@ void Update()
 		if(InventoryManagerScript.QuickItem[1] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);		
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);		
 		newe[0] = 1;
 		cnEvent.SendEvent(newe);
 		Logger.Log("UseQuick 2");
@@ -60,7 +59,7 @@ void Update()
 		if(InventoryManagerScript.QuickItem[2] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);		
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);		
 		newe[0] = 2;
 		cnEvent.SendEvent(newe);
 		Logger.Log("UseQuick 3");
@@ -71,7 +70,7 @@ void Update()
 		if(InventoryManagerScript.QuickItem[3] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);
 		
 		newe[0] = 3;
 		cnEvent.SendEvent(newe);
@@ -83,7 +82,7 @@ void Update()
 		if(InventoryManagerScript.QuickItem[4] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);		
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);		
 		newe[0] = 4;
 		cnEvent.SendEvent(newe);
 		Logger.Log("UseQuick 5");
@@ -94,7 +93,7 @@ void Update()
 		if(InventoryManagerScript.QuickItem[5] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);		
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);		
 		newe[0] = 5;
 		cnEvent.SendEvent(newe);
 	}
@@ -104,7 +103,7 @@ void Update()
 		if(InventoryManagerScript.QuickItem[6] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);		
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);		
 		newe[0] = 6;
 		cnEvent.SendEvent(newe);
 	}
@@ -114,7 +113,7 @@ void Update()
 		if(InventoryManagerScript.QuickItem[7] <= 0)
 			return;
 
-		cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);		
+		cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);		
 		newe[0] = 7;
 		cnEvent.SendEvent(newe);
 	}
@@ -161,9 +160,9 @@ void DoQuick(bool bEnClick)
 					for(int kk = 0 ; kk < 8 ; kk++)
 						str += InventoryManagerScript.QuickItem[kk] + " ";
 					Logger.Log(str);
-					cnEvent newe = new cnEvent((int)cnEvent.Id.UseItem, (int)cnEvent.eDetail.QuickSlot);
+					cnEvent newe = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UseQuick);
 					
-					newe[0] = i+1;
+					newe[0] = i;
 					cnEvent.SendEvent(newe);
 					}
 				}
