@@ -147,8 +147,8 @@ public class cnMissionJournal : MonoBehaviour
                 if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Space))
                 {
 
-                    cnEvent ev = new cnEvent((int)cnElement.DefineType.StateMachine,
-                                             (int)cnStateMachine.FuncType.GetCurrentState);
+                    cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                             (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 
                     cnEvent.SendEvent(ev);
 
@@ -319,25 +319,25 @@ public class cnMissionJournal : MonoBehaviour
         if (missionTableScript != null)
             return;
 
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.Global,
-                                 (int)cnGlobal.FuncType.GetData);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager,
+                                 (int)TableContainer.FuncType.GetTable);
 
-        ev[0] = (int)cnGlobal.TableType.MissionTable;
+        ev[0] = (int)TableContainer.TableObject.MissionTable;
         cnEvent.SendEvent(ev);
         missionTableScript = (MissionTableScript)ev[0];
 
-        ev = new cnEvent((int)cnElement.DefineType.Global,
-                                 (int)cnGlobal.FuncType.GetData);
+        ev = new cnEvent((int)cnEvent.ManagerType.TableManager,
+                                 (int)TableContainer.FuncType.GetTable);
 
-        ev[0] = (int)cnGlobal.TableType.NpcTable;
+        ev[0] = (int)TableContainer.TableObject.NpcTable;
         cnEvent.SendEvent(ev);
 
         NpcTable = (NpcTableScript)ev[0];
 
-        ev = new cnEvent((int)cnElement.DefineType.Global,
-                         (int)cnGlobal.FuncType.GetData);
+        ev = new cnEvent((int)cnEvent.ManagerType.TableManager,
+                         (int)TableContainer.FuncType.GetTable);
 
-        ev[0] = (int)cnGlobal.TableType.StringTable;
+        ev[0] = (int)TableContainer.TableObject.MessageTable;
         cnEvent.SendEvent(ev);
 
         sysMessage = (MessageTableScript)ev[0];
@@ -410,7 +410,7 @@ public class cnMissionJournal : MonoBehaviour
     /// </summary>
     void SetDefaultMission()
     {
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetSelectedMission);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetSelectedMission);
         cnEvent.SendEvent(ev);
 
         if (ev[0] != null)
@@ -443,7 +443,7 @@ public class cnMissionJournal : MonoBehaviour
         {
             Logger.Log("default mission set#2");
 
-            ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetMissionList);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetMissionList);
             cnEvent.SendEvent(ev);
 
             ArrayList mission = (ArrayList)ev[0];
@@ -452,7 +452,7 @@ public class cnMissionJournal : MonoBehaviour
             {
                 currentMission = ((cnMissionNode)mission[mission.Count - 1]).GetMe();
 
-                ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetCompleteTask);
+                ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteTask);
                 ev[0] = currentMission.m_iHMissionID;
                 cnEvent.SendEvent(ev);
 
@@ -480,7 +480,7 @@ public class cnMissionJournal : MonoBehaviour
 
     void GetSelectMission()
     {
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetSelectedMission);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetSelectedMission);
         cnEvent.SendEvent(ev);
 
         if (ev[0] != null)
@@ -497,7 +497,7 @@ public class cnMissionJournal : MonoBehaviour
     void SetCurrentMission(MissionElement me)
     {
 
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetSelectedMission);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetSelectedMission);
         cnEvent.SendEvent(ev);
         if (ev[0] != null)
         {
@@ -518,7 +518,7 @@ public class cnMissionJournal : MonoBehaviour
             cnMissionNode mn;
             currentMission = me;
 
-            ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetCompleteTask);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteTask);
             ev[0] = currentMission.m_iHMissionID;
             cnEvent.SendEvent(ev);
 
@@ -613,7 +613,7 @@ public class cnMissionJournal : MonoBehaviour
                 }
             }
 
-            ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetCompleteTask);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteTask);
             ev[0] = currentMission.m_iHMissionID;
             cnEvent.SendEvent(ev);
 
@@ -623,7 +623,7 @@ public class cnMissionJournal : MonoBehaviour
             {
                 cnMissionNode next = mn.GetChildByIndex(0);
 
-                ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType._GetStringData);
+                ev = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ClientNpcJalvelorName);
 
                 // The NPC shown is the next task's NPC when it has one, and otherwise the journal
                 // NPC. Names containing "unknown" are blanked.
@@ -662,14 +662,14 @@ public class cnMissionJournal : MonoBehaviour
             // off-screen at z = -3000, and drawn by cmNano into the journal.
             if (currentMission.m_iHMissionType == 2)
             {
-                ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetData);
-                ev[0] = (int)cnGlobal.TableType.NanoDB;
+                ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+                ev[0] = (int)TableContainer.TableObject.NanoTable;
                 cnEvent.SendEvent(ev);
 
                 NanoTableScript nt = (NanoTableScript)ev[0];
 
-                ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetData);
-                ev[0] = (int)cnGlobal.TableType.SkillData;
+                ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+                ev[0] = (int)TableContainer.TableObject.SkillTable;
                 cnEvent.SendEvent(ev);
 
                 SkillTableScript skit = (SkillTableScript)ev[0];
@@ -765,12 +765,12 @@ public class cnMissionJournal : MonoBehaviour
                 case eItemType.eItemType_Vehicle: iEquipType = 26; break;
             }
 
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, iEquipType, (int)StringTableDB.PLAYER, iID);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, iEquipType, (int)EquipmentItemTableScript.Type.Data, iID);
 
             ItemElement item = (ItemElement)ev[0];
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, iEquipType, (int)StringTableDB.DEVELOPER, item.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, iEquipType, (int)EquipmentItemTableScript.Type.String, item.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n" + TextManager.GetStr("Level") + " " + item.m_iMinReqLev;
@@ -781,22 +781,22 @@ public class cnMissionJournal : MonoBehaviour
         }
         else if (iType == (int)eItemType.eItemType_Quest)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.TaskItem;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.QuestItemTable;
+            ev[1] = (int)QuestItemTableScript.Type.Data;
             ev[2] = iID;
 
             cnEvent.SendEvent(ev);
 
             QuestItemElement qie = (QuestItemElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.TaskItem, (int)StringTableDB.DEVELOPER, qie.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.QuestItemTable, (int)QuestItemTableScript.Type.String, qie.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n";
 
-            iTableIndex = (int)cnGlobal.TableType.TaskItem;
+            iTableIndex = (int)TableContainer.TableObject.QuestItemTable;
             iStringType = 2;
             iIconIndex = qie.m_iIcon;
             // Quest items always return null, so they get no icon, and reward slots holding them
@@ -805,82 +805,82 @@ public class cnMissionJournal : MonoBehaviour
         }
         else if (iType == (int)eItemType.eItemType_Chest)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.ChestReward;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.ChestItemTable;
+            ev[1] = (int)ChestItemTableScript.Type.Data;
             ev[2] = iID;
             cnEvent.SendEvent(ev);
 
             ChestItemElement cie = (ChestItemElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.ChestReward, (int)StringTableDB.DEVELOPER, cie.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.ChestItemTable, (int)ChestItemTableScript.Type.String, cie.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n";
 
-            iTableIndex = (int)cnGlobal.TableType.ChestReward;
+            iTableIndex = (int)TableContainer.TableObject.ChestItemTable;
             iStringType = 2;
             iIconIndex = cie.m_iIcon;
         }
         else if (iType == (int)eItemType.eItemType_Nano)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.NanoDB;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.NanoTable;
+            ev[1] = (int)NanoTableScript.Type.Data;
             ev[2] = iID;
             cnEvent.SendEvent(ev);
 
             NanoElement ne = (NanoElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.NanoDB, (int)StringTableDB.DEVELOPER, ne.m_iNanoName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.String, ne.m_iNanoName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName;
             name += "/" + strItem.m_strComment + ":" + strItem.m_strComment1;
-            iTableIndex = (int)cnGlobal.TableType.NanoDB;
+            iTableIndex = (int)TableContainer.TableObject.NanoTable;
             iStringType = 3;
             iIconIndex = ne.m_iIcon1;
 
         }
         else if (iType == (int)eItemType.eItemType_Npc)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.NpcTable;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.NpcTable;
+            ev[1] = (int)NpcTableScript.Type.Data;
             ev[2] = iID;
             cnEvent.SendEvent(ev);
 
             NpcTableElement ne = (NpcTableElement)ev[0];
 
-            iTableIndex = (int)cnGlobal.TableType.NpcTable;
+            iTableIndex = (int)TableContainer.TableObject.NpcTable;
             iStringType = 3;
             iIconIndex = ne.m_iIcon1;
         }
         else
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.GeneralItem;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.GeneralItemTable;
+            ev[1] = (int)GeneralItemTableScript.Type.Data;
             ev[2] = iID;
 
             cnEvent.SendEvent(ev);
 
             GeneralItemElement qie = (GeneralItemElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.GeneralItem, (int)StringTableDB.DEVELOPER, qie.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.GeneralItemTable, (int)GeneralItemTableScript.Type.String, qie.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n";
 
-            iTableIndex = (int)cnGlobal.TableType.GeneralItem;
+            iTableIndex = (int)TableContainer.TableObject.GeneralItemTable;
             iStringType = 2;
             iIconIndex = qie.m_iIcon;
         }
 
-        cnEvent ev1 = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
+        cnEvent ev1 = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         ev1[0] = iTableIndex;
         ev1[1] = iStringType;
         ev1[2] = iIconIndex;
@@ -931,7 +931,7 @@ public class cnMissionJournal : MonoBehaviour
             cnPlayerCamera mainCam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
             mainCam.EndSubTarget();
             Screen.lockCursor = bCursor;
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.UIManager, (int)cnUIManager.FuncType.EndMode);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
             cnEvent.SendEvent(ev);
         }
 
@@ -945,11 +945,11 @@ public class cnMissionJournal : MonoBehaviour
         Screen.lockCursor = bCursor;
         if (pTarget)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.StateMachine, (int)cnStateMachine.FuncType.SetState);
-            ev[0] = (int)cnStateMachine.StateDefine.NormalMode;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            ev[0] = (int)eGameMode.NpcIcon;
             cnEvent.SendEvent(ev);
 
-            ev = new cnEvent((int)cnElement.DefineType.UIManager, (int)cnUIManager.FuncType.SetMode, (int)UIModeDefine.NpcInteraction);
+            ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NpcIconMode.FuncType.InitMode);
             ev[0] = pTarget;
             ev[1] = false;
 
@@ -960,7 +960,7 @@ public class cnMissionJournal : MonoBehaviour
             cnPlayerCamera mainCam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
             mainCam.EndSubTarget();
             Screen.lockCursor = bCursor;
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.UIManager, (int)cnUIManager.FuncType.EndMode);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
             cnEvent.SendEvent(ev);
         }
     }
@@ -1358,9 +1358,9 @@ public class cnMissionJournal : MonoBehaviour
                         if (SelectMission.GetMe().m_iCSUItemID[i] <= 0) continue;
                         if (SelectMission.GetMe().m_iCSUItemNumNeeded[i] <= 0) continue;
 
-                        cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-                        ev[0] = (int)cnGlobal.TableType.TaskItem;
-                        ev[1] = (int)StringTableDB.PLAYER;
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+                        ev[0] = (int)TableContainer.TableObject.QuestItemTable;
+                        ev[1] = (int)QuestItemTableScript.Type.Data;
                         ev[2] = SelectMission.GetMe().m_iCSUItemID[i];
                         cnEvent.SendEvent(ev);
 
@@ -1378,8 +1378,8 @@ public class cnMissionJournal : MonoBehaviour
                         {
                             Maintask += "\n";
                         }
-                        cnEvent ev1 = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-                        cnEvent.SendEvent(ev1, (int)cnGlobal.TableType.TaskItem, (int)StringTableDB.DEVELOPER, iItemID);
+                        cnEvent ev1 = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+                        cnEvent.SendEvent(ev1, (int)TableContainer.TableObject.QuestItemTable, (int)QuestItemTableScript.Type.String, iItemID);
                         StringTableElement ste1 = (StringTableElement)ev1[0];
                         Maintask += ste1.m_strName + " : " + Mathf.Min(iNum, SelectMission.GetMe().m_iCSUItemNumNeeded[i]) + "/" + SelectMission.GetMe().m_iCSUItemNumNeeded[i];
                         iCount = 1;
@@ -1809,7 +1809,7 @@ public class cnMissionJournal : MonoBehaviour
 
                             Send(true, currentMission.m_iHTaskID);
 
-                            cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.StartTask);
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.StartTask);
                             ev[0] = currentMission.m_iHTaskID;
                             ev[1] = currentMission.m_iHNPCID;
                             cnEvent.SendEvent(ev);
@@ -1844,7 +1844,7 @@ public class cnMissionJournal : MonoBehaviour
                         {
                             SoundUtil.ButtonSound();
 
-                            cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                                          (int)cnMissionManager.FuncType.SetSelectedMission);
                             ev[0] = currentMission.m_iHMissionID;
                             cnEvent.SendEvent(ev);
@@ -1897,7 +1897,7 @@ public class cnMissionJournal : MonoBehaviour
             return false;
         }
 
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                 (int)cnMissionManager.FuncType.GetMissionList);
         cnEvent.SendEvent(ev);
         ArrayList mission = (ArrayList)ev[0];
@@ -1955,7 +1955,7 @@ public class cnMissionJournal : MonoBehaviour
     /// </summary>
     void DeleteMission()
     {
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                 (int)cnMissionManager.FuncType.GetMissionList);
         cnEvent.SendEvent(ev);
         ArrayList mission = (ArrayList)ev[0];
@@ -1983,7 +1983,7 @@ public class cnMissionJournal : MonoBehaviour
             sP_CL2FE_REQ_PC_TASK_END p = new sP_CL2FE_REQ_PC_TASK_END();
             p.iTaskNum = currentMission.m_iHTaskID;
 
-            cnEvent c1 = new cnEvent((int)cnElement.DefineType.MenuManager, (int)cnMenuManager.FuncType.GetStatusPtr);
+            cnEvent c1 = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
             c1[0] = currentMission.m_iHTerminatorNPCID;
             cnEvent.SendEvent(c1);
 
@@ -2001,7 +2001,7 @@ public class cnMissionJournal : MonoBehaviour
             if (currentMission.m_iHTaskType == (int)eTaskTypeProperty.EscortDefence &&
                 0 < currentMission.m_iCSUDEFNPCID)
             {
-                cnEvent c11 = new cnEvent((int)cnElement.DefineType.MenuManager, (int)cnMenuManager.FuncType.GetStatusPtr);
+                cnEvent c11 = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
                 c11[0] = currentMission.m_iHTerminatorNPCID;
                 cnEvent.SendEvent(c11);
 
@@ -2104,8 +2104,8 @@ public class cnMissionJournal : MonoBehaviour
         if (GUI.Button(helpRect, ""))
         {
             SoundUtil.ButtonSound();
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.MenuManager,
-                                        (int)cnMenuManager.FuncType.Open);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                        (int)cnGameModeEvent.INIT_HELP_GUIDE);
             cnEvent.SendEvent(ev, 46);
         }
 
@@ -2357,7 +2357,7 @@ public class cnMissionJournal : MonoBehaviour
                         if (btemp && !bSelected)
                         {
                             SelectMission = mje.mission;
-                            cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                                         (int)cnMissionManager.FuncType.SetSelectedMission);
                             ev[0] = mje.mission.GetMe().m_iHMissionID;
                             cnEvent.SendEvent(ev);
@@ -2418,7 +2418,7 @@ public class cnMissionJournal : MonoBehaviour
                     {
                         SelectMission = mje.mission;
 
-                        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                                      (int)cnMissionManager.FuncType.SetSelectedMission);
 
                         ev[0] = mje.mission.GetMe().m_iHMissionID;
@@ -2586,7 +2586,7 @@ public class cnMissionJournal : MonoBehaviour
 
             if (iSelectTab == 0)
             {
-                cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                             (int)cnMissionManager.FuncType.GetMissionList);
                 cnEvent.SendEvent(ev);
                 ArrayList mission = (ArrayList)ev[0];
@@ -2601,7 +2601,7 @@ public class cnMissionJournal : MonoBehaviour
             }
             else
             {
-                cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                             (int)cnMissionManager.FuncType.GetCompleteMissionNodeArray);
                 cnEvent.SendEvent(ev);
 
@@ -2950,9 +2950,9 @@ public class cnMissionJournal : MonoBehaviour
 
             if (iEquipTempID > 0)
             {
-                cnEvent c = new cnEvent((int)cnElement.DefineType.Avatar,
-                                        (int)cnAvatar.FuncType.GetOwnEquip,
-                                        (int)cnAvatar.GetEquipMode.Real);
+                cnEvent c = new cnEvent((int)cnEvent.ManagerType.User,
+                                        (int)UserContainer.FuncType.ReceiveSlot,
+                                        (int)UserSlot.FuncType.GetEntity);
 
                 cnEvent.SendEvent(c, 0, 0, itemtype);
 
@@ -2967,9 +2967,9 @@ public class cnMissionJournal : MonoBehaviour
             {
                 iEquipTempID = status.iEquipAttri[(int)csDefines.EQUIP_SLOT_HAND_EX];
 
-                cnEvent c = new cnEvent((int)cnElement.DefineType.Avatar,
-                                (int)cnAvatar.FuncType.GetOwnEquip,
-                                (int)cnAvatar.GetEquipMode.Real);
+                cnEvent c = new cnEvent((int)cnEvent.ManagerType.User,
+                                (int)UserContainer.FuncType.ReceiveSlot,
+                                (int)UserSlot.FuncType.GetEntity);
 
                 cnEvent.SendEvent(c, 0, 0, (int)csDefines.EQUIP_SLOT_HAND_EX);
 
