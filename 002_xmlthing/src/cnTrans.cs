@@ -143,7 +143,7 @@ internal partial class cnTrans : MonoBehaviour {
             iSlotNum = 0;
         }
 
-        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetOwnAvatarMove);
+        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(tempEvent);
 
         Transform myAvt = (Transform)tempEvent[0];
@@ -171,7 +171,7 @@ internal partial class cnTrans : MonoBehaviour {
             }
         }
 
-        tempEvent = new cnEvent((int)MainManager.FuncType.GetTableData, (int)TableData.FuncType.GetTableData);
+        tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(tempEvent, TableContainer.TableObject.TransportationTable);
 
         tScript = (TransportationTableScript)tempEvent[0];
@@ -228,7 +228,7 @@ internal partial class cnTrans : MonoBehaviour {
     }
     private bool IsFuture()
     {
-        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetOwnAvatarMove);
+        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(tempEvent);
 
         Transform myAvt = (Transform)tempEvent[0];
@@ -333,7 +333,7 @@ internal partial class cnTrans : MonoBehaviour {
                 Send(true);
                 bWarp = false;
 
-                cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetDirector, (int)Director.FuncType.FadeSet);
+                cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
                 tempEvent[0] = eFadeType.WIn;
                 cnEvent.SendEvent(tempEvent);
             }
@@ -342,7 +342,7 @@ internal partial class cnTrans : MonoBehaviour {
 
         if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.mode))
         {
-            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetCamera, (int)CameraControler.FuncType.IsMode);
+            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(tempEvent);
 
             if ((int)(tempEvent).iReturn == 1)
@@ -445,7 +445,7 @@ internal partial class cnTrans : MonoBehaviour {
 
         if (!isItemUse)
         {
-            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetTableData, (int)TableData.FuncType.GetNpcTableElement);
+            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(tempEvent, TableContainer.TableObject.NpcTable, NpcTableScript.Type.Data, Npcstatus.iTableID);
 
             tNpc = (NpcTableElement)tempEvent[0];
@@ -495,7 +495,7 @@ internal partial class cnTrans : MonoBehaviour {
                     tEl.vPos.y = CoordUtil.Distance_SToC(tScript.m_pBroomstickLocation[ee.m_iEndLocation].m_iYpos);
 
                     {
-                        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetRegionName);
+                        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
                         tempEvent[0] = tEl.vPos;
                         cnEvent.SendEvent(tempEvent);
 
@@ -550,7 +550,7 @@ internal partial class cnTrans : MonoBehaviour {
                     {
                         temp = AvatarUtil.GetIconTexture(tScript.m_pTransIcon[ee.m_iIcon]);
                         {
-                            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetOwnAvatarMove);
+                            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 
                             cnEvent.SendEvent(tempEvent);
 
@@ -583,7 +583,7 @@ internal partial class cnTrans : MonoBehaviour {
                         tEl.vPos.y = CoordUtil.Distance_SToC(ee.m_iYpos);
 
                         {
-                            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetRegionName);
+                            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
                             tempEvent[0] = tEl.vPos;
                             cnEvent.SendEvent(tempEvent);
 
@@ -648,7 +648,7 @@ internal partial class cnTrans : MonoBehaviour {
                         tEl.vPos.y = CoordUtil.Distance_SToC(tScript.m_pTransportationWarpLocation[ee.m_iEndLocation].m_iYpos);
 
                         {
-                            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetRegionName);
+                            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
                             tempEvent[0] = tEl.vPos;
                             cnEvent.SendEvent(tempEvent);
 
@@ -686,7 +686,7 @@ internal partial class cnTrans : MonoBehaviour {
         cnPlayerCamera tcam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
         tcam.EndSubTarget();
         Screen.lockCursor = bCursor;
-        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetMainManager, (int)MainManager.FuncType.EndMode);
+        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(tempEvent);
         FreeAssets();
     }
