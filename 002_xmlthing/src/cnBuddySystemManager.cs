@@ -232,7 +232,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
         //그룹없애고  
         Logger.Log("CL2FE_GROUP_LEAVE");
-        cnEvent newevent = new cnEvent((int)cnEvent.EventType.INTERFACE, (int)cnEvent.UserInterfaceType.WARPING_TO_FRIENDS_COORDINATE_IN_SAME_CHANNEL);
+        cnEvent newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
         cnEvent.SendEvent(newevent);     
                
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_LEAVE)), (int)csDefines.P_CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
@@ -433,43 +433,43 @@ public class cnBuddySystemManager : MonoBehaviour
         // These events reset every subsystem for the new shard: connection, GUI, avatar, system
         // messages, chat, quests, minimap and group check. The raw numeric event codes must match
         // their receivers.
-        cnEvent newevent = new cnEvent((int)cnEvent.EventType.NETWORK, (int)cnEvent.NetWork2Client.CL2LS_REQ_CHANGE_SHARD_CONN);
+        cnEvent newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnLoginMode.FuncType.SetSelectedServer);
+        cnEvent.SendEvent(newevent, (int)eGameMode.Login, (sbyte)g_RECVPKT.iShardNum);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnServerSelectionMode.FuncType.SetSelectedServer);
+        cnEvent.SendEvent(newevent, (int)eGameMode.ServerSelection, (int)g_RECVPKT.iShardNum);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.ToCharacter);
+        cnEvent.SendEvent(newevent, (int)eGameMode.MainGame);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.GUI, (int)cnGuiEvent.DesLtCommand);
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnLoginMode.FuncType.WarpShard);
+        cnEvent.SendEvent(newevent, (int)eGameMode.Login);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.HideMenu);
+        cnEvent.SendEvent(newevent, (int)eGameMode.MainGame);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.AVATAR, 3);
+        newevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.RemoveAll);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.SYSMSG, 3);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.NETWORK, 20);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.GUICHAT, (int)cnGuiChatEvent.INITWORK);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.INTERFACE, (int)cnEvent.UserInterfaceType.WARPING_TO_FRIENDS_COORDINATE);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.QUEST, (int)cnGuiQuestEvent.InitQuestContain);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.QUETSTOBJECT, 0);
+        newevent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
         newevent[0] = (int)1;
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.MINIMAP, 3, (int)cnMinimap.FuncType.ReqMapInfo);
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.MINIMAP, 3, (int)cnMinimap.FuncType.MINIMAP_CHANGEZONE);
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
         // The minimap zone change is given the target shard number.
         newevent[0] = g_RECVPKT.iShardNum;
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.MINIMAP, 3, (int)cnGroupManager.FuncType.CheckGroup);
+        newevent = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.CheckGroup);
         cnEvent.SendEvent(newevent);
 
         // The character selection mode is searched for again only if one was found in Awake, and
