@@ -3004,7 +3004,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 				packet.Item.iID = (short) int.Parse(splits[1]);
 				packet.Item.iOpt = (int) int.Parse(splits[2]);
-				packet.Item.iType = (short)eITEM_TYPE.QUEST_ITEM;
+				packet.Item.iType = (short)eItemType.eItemType_Quest;
 				
 				if ( packet.Item.iID > 0 && packet.Item.iOpt > 0 && packet.iSlotNum != -1)
 				{
