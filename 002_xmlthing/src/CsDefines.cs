@@ -446,6 +446,7 @@ public struct csDefines
 	public const uint CN_SPECIAL_STATE_FLAG__PRINT_GM        = 0x00000001;
 	public const uint CN_SPECIAL_STATE_FLAG__INVISIBLE        = 0x00000002;
 	public const uint CN_SPECIAL_STATE_FLAG__INVULNERABLE        = 0x00000004;
+	public const uint CN_SPECIAL_STATE_FLAG__STREETSTALL = 0x00000008;
 	public const uint CN_SPECIAL_STATE_FLAG__FULL_UI        = 0x00000010;
 	public const uint CN_SPECIAL_STATE_FLAG__COMBAT        = 0x00000020;
 	public const uint CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT = 0x00000040;
@@ -3219,6 +3220,9 @@ public struct csDefines
 	// 공격 결과 iHitFlag 의 옵션 비트 (낮은 비트는 eHitFlag)
 	public enum AttackResOpt : byte
 	{
+		ATTACK_RESOPT_BLOCK = 0x04,
+		ATTACK_RESOPT_DODGE = 0x08,
+		ATTACK_RESOPT_PARRYING = 0x10,
 		ATTACK_RESOPT_BOMBSTYLE = 0x40,
 	}
 

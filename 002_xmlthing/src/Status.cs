@@ -101,7 +101,7 @@ public class Status : MonoBehaviour
 	{
 		if ((iState & Flag) != 0)
 		{
-			if (Flag == (int)ePC_STATE_FLAG.ePC_STATE_FLAG__INVISIBLE)
+			if (Flag == (int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)
 			{
 				Quaternion quat = Quaternion.identity;
 				// The effect goes on the "state" bone tilted 90° on X, or on the model root
@@ -133,13 +133,13 @@ public class Status : MonoBehaviour
 			{
 				SendMessage("SetVisible", false);
 			}
-			else if (Flag == (int)ePC_STATE_FLAG.ePC_STATE_FLAG__INVENEMY)
+			else if (Flag == (int)csDefines.CN_SPECIAL_STATE_FLAG__INVULNERABLE)
 			{
 			}
 		}
 		else
 		{
-			if (Flag == (int)ePC_STATE_FLAG.ePC_STATE_FLAG__INVISIBLE)
+			if (Flag == (int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)
 			{
 				// Only the one invisible effect is tracked in pGmEffect. It is destroyed here and
 				// the reference cleared.
@@ -158,7 +158,7 @@ public class Status : MonoBehaviour
 			{
 				SendMessage("SetVisible", true);
 			}
-			else if (Flag == (int)ePC_STATE_FLAG.ePC_STATE_FLAG__INVENEMY)
+			else if (Flag == (int)csDefines.CN_SPECIAL_STATE_FLAG__INVULNERABLE)
 			{
 			}
 		}
@@ -174,7 +174,7 @@ public class Status : MonoBehaviour
 	{
 		iSpecialState = iState;
 
-		if ((iState & (int)ePC_STATE_FLAG.ePC_STATE_FLAG__INVISIBLE) != 0)
+		if ((iState & (int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE) != 0)
 		{
 			Quaternion quat = Quaternion.identity;
 			Transform _trans = AvatarUtil.FindObjectByName(pModel, "state");
@@ -196,7 +196,7 @@ public class Status : MonoBehaviour
 		{
 			SendMessage("SetVisible", false);
 		}
-		else if ((iState & (int)ePC_STATE_FLAG.ePC_STATE_FLAG__INVEHICLE) != 0)
+		else if ((iState & (int)csDefines.CN_SPECIAL_STATE_FLAG__STREETSTALL) != 0)
 		{
 			SendMessage("SetInvenMode", true);
 		}
@@ -229,17 +229,17 @@ public class Status : MonoBehaviour
 			{
 				case eCharStatusTimeBuffID.eCSTB_MiniMapEnemy:
 				{
-					cnEvent pEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBUF);
-					pEvent[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-					pEvent[(byte)eNAVI.BLIP] = true;
+					cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewMob);
+					pEvent[0] = (int)eGameMode.MainGame;
+					pEvent[1] = true;
 					cnEvent.SendEvent(pEvent);
 					break;
 				}
 				case eCharStatusTimeBuffID.eCSTB_MiniMapTresure:
 				{
-					cnEvent pEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBEQUIP);
-					pEvent[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-					pEvent[(byte)eNAVI.BLIP] = true;
+					cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewShiny);
+					pEvent[0] = (int)eGameMode.MainGame;
+					pEvent[1] = true;
 					cnEvent.SendEvent(pEvent);
 					break;
 				}
@@ -254,16 +254,16 @@ public class Status : MonoBehaviour
 
 			switch (update.eCSTB) {
 				case eCharStatusTimeBuffID.eCSTB_MiniMapEnemy: {
-					cnEvent pEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBUF);
-					pEvent[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-					pEvent[(byte)eNAVI.BLIP] = false;
+					cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewMob);
+					pEvent[0] = (int)eGameMode.MainGame;
+					pEvent[1] = false;
 					cnEvent.SendEvent(pEvent);
 					break;
 				}
 				case eCharStatusTimeBuffID.eCSTB_MiniMapTresure: {
-					cnEvent pEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBEQUIP);
-					pEvent[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-					pEvent[(byte)eNAVI.BLIP] = false;
+					cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewShiny);
+					pEvent[0] = (int)eGameMode.MainGame;
+					pEvent[1] = false;
 					cnEvent.SendEvent(pEvent);
 					break;
 				}
@@ -272,8 +272,8 @@ public class Status : MonoBehaviour
 			}
 		}
 
-		cnEvent _event = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVATAR, (int)eAVT.BUFFUPDATE);
-		_event[(byte)eAVT.AVT] = GlobalVariables.g_iMyCharacterID;
+		cnEvent _event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.UpdateSkillCashBuffIcon);
+		_event[0] = (int)eGameMode.MainGame;
 		cnEvent.SendEvent(_event);
 	}
 
@@ -290,7 +290,7 @@ public class Status : MonoBehaviour
 		pStatus.BaseAttrib.iRunSpeed += iPositiveSpdBuff;
 		if (pMotion.iVehicle > 0)
 		{
-			ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, pStatus.iEquipSlot[(int)eEQUIP_SLOT.VEHICLE]);
+			ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, pStatus.iEquipSlot[(int)csDefines.EQUIP_SLOT_VEHICLE]);
 			// The vehicle's item speed acts as a floor before the slow-down is subtracted, so a
 			// slow still lowers vehicle speed.
 			if (pElement.m_iUp_runSpeed > pStatus.BaseAttrib.iRunSpeed)
@@ -342,8 +342,8 @@ public class Status : MonoBehaviour
 		// The effect refresh runs before the per-slot stat changes and the equip-update event.
 		UpdateSkillBuff();//< 스킬이 표시될때 도 -  버프 표시
 
-		cnEvent pEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVATAR, (int)eAVT.ITEMEQ);
-		pEvent[(byte)eAVT.AVT] = GlobalVariables.g_iMyCharacterID;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.UpdateSkillBuffIcon);
+		pEvent[0] = (int)eGameMode.MainGame;
 		cnEvent.SendEvent(pEvent);
 
 		if (update.eTBU == eTimeBuffUpdate.eTBU_Add || update.eTBU == eTimeBuffUpdate.eTBU_Change)
@@ -362,7 +362,7 @@ public class Status : MonoBehaviour
 				pStatus.BaseAttrib.iRunSpeed += update.TimeBuff.iValue;
 				if (pMotion.iVehicle > 0)
 				{
-					ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, pStatus.iEquipSlot[(int)eEQUIP_SLOT.VEHICLE]);
+					ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, pStatus.iEquipSlot[(int)csDefines.EQUIP_SLOT_VEHICLE]);
 					if (pElement.m_iUp_runSpeed > pStatus.BaseAttrib.iRunSpeed)
 					{
 						pStatus.BaseAttrib.iRunSpeed = pElement.m_iUp_runSpeed;
@@ -390,17 +390,17 @@ public class Status : MonoBehaviour
 
 			case eCharStatusTimeBuffID.eCSTB_MiniMapEnemy:
 				{
-					cnEvent _event = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBUF);
-					_event[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-					_event[(byte)eNAVI.BLIP] = true;
+					cnEvent _event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewMob);
+					_event[0] = (int)eGameMode.MainGame;
+					_event[1] = true;
 					cnEvent.SendEvent(_event);
 					break;
 				}
 			case eCharStatusTimeBuffID.eCSTB_MiniMapTresure:
 				{
-					cnEvent _event = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBEQUIP);
-					_event[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-					_event[(byte)eNAVI.BLIP] = true;
+					cnEvent _event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewShiny);
+					_event[0] = (int)eGameMode.MainGame;
+					_event[1] = true;
 					cnEvent.SendEvent(_event);
 					break;
 				}
@@ -418,7 +418,7 @@ public class Status : MonoBehaviour
 				}
 				if (pMotion.iVehicle > 0)
 				{
-					ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, pStatus.iEquipSlot[(int)eEQUIP_SLOT.VEHICLE]);
+					ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, pStatus.iEquipSlot[(int)csDefines.EQUIP_SLOT_VEHICLE]);
 					if (pElement.m_iUp_runSpeed - update.TimeBuff.iValue > pStatus.BaseAttrib.iRunSpeed)
 					{
 						pStatus.BaseAttrib.iRunSpeed = pElement.m_iUp_runSpeed - update.TimeBuff.iValue;
@@ -449,7 +449,7 @@ public class Status : MonoBehaviour
 					pStatus.BaseAttrib.iRunSpeed = pStatus.BaseCopy.iRunSpeed;
 					if (pMotion.iVehicle > 0)
 					{
-						ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, pStatus.iEquipSlot[(int)eEQUIP_SLOT.VEHICLE]);
+						ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, pStatus.iEquipSlot[(int)csDefines.EQUIP_SLOT_VEHICLE]);
 						if (pElement.m_iUp_runSpeed > pStatus.BaseAttrib.iRunSpeed)
 						{
 							pStatus.BaseAttrib.iRunSpeed = pElement.m_iUp_runSpeed;
@@ -470,17 +470,17 @@ public class Status : MonoBehaviour
 					break;
 				case eCharStatusTimeBuffID.eCSTB_MiniMapEnemy:
 					{
-						cnEvent _event = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBUF);
-						_event[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-						_event[(byte)eNAVI.BLIP] = false;
+						cnEvent _event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewMob);
+						_event[0] = (int)eGameMode.MainGame;
+						_event[1] = false;
 						cnEvent.SendEvent(_event);
 						break;
 					}
 				case eCharStatusTimeBuffID.eCSTB_MiniMapTresure:
 					{
-						cnEvent _event = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.NAVI, (int)eNAVI_SUB.CASHBEQUIP);
-						_event[(byte)eNAVI.UNIQUEID] = GlobalVariables.g_iMyCharacterID;
-						_event[(byte)eNAVI.BLIP] = false;
+						cnEvent _event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.MiniMapViewShiny);
+						_event[0] = (int)eGameMode.MainGame;
+						_event[1] = false;
 						cnEvent.SendEvent(_event);
 						break;
 					}
@@ -492,7 +492,7 @@ public class Status : MonoBehaviour
 					pStatus.BaseAttrib.iRunSpeed += iPositiveSpdBuff;
 					if (pMotion.iVehicle > 0)
 					{
-						ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, pStatus.iEquipSlot[(int)eEQUIP_SLOT.VEHICLE]);
+						ItemElement pElement = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, pStatus.iEquipSlot[(int)csDefines.EQUIP_SLOT_VEHICLE]);
 						if (pElement.m_iUp_runSpeed > pStatus.BaseAttrib.iRunSpeed)
 						{
 							pStatus.BaseAttrib.iRunSpeed = pElement.m_iUp_runSpeed;
@@ -540,7 +540,7 @@ public class Status : MonoBehaviour
 				// same flags does not stack duplicates.
 				if (arrCashTimeBuff[i].pEffect == null)
 				{
-					SkillBuffElement pElement = (SkillBuffElement)TableContainer.GetTableData((int)eTABLE.SKILLBUFF, (int)eSKILLBUFF.CASH, i);
+					SkillBuffElement pElement = (SkillBuffElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Buff, i);
 					int iEffect = pElement.m_iBuffEffect;
 					Transform _trans = null;
 					Quaternion quat = Quaternion.identity;
@@ -559,7 +559,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Stun)
 						{
-							iTimeBuffCondition = (int)ePC_STATE.ePC_STATE_AIRBORNE;
+							iTimeBuffCondition = (int)eSkillStatus1.aNoMove;
 							_trans = AvatarUtil.FindObjectByName(transform, "state");
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
@@ -587,7 +587,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Sleep)
 						{
-							iTimeBuffCondition = (int)ePC_STATE.ePC_STATE_SLEEP;
+							iTimeBuffCondition = (int)eSkillStatus1.aGrounded;
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
 							{
@@ -666,11 +666,11 @@ public class Status : MonoBehaviour
         // transform before the effects are refreshed.
         if (pStatus == null && transform)
         {
-            pEvent.iManager = (int)eEVENT.ACTOR;
-            pEvent.FuncNumber = (int)eACTOR.FRACTION;
-            pEvent.ElementFuncNumber = (int)eFRACTION.FRACTION_BUFF_IN;
-            pEvent[(int)eFRACTION.FRACTION_OWNER] = GlobalVariables.g_iMyCharacterID;	// eU_TYPE
-            pEvent[(int)eFRACTION.FRACTION_TABLE_ID] = transform;
+            pEvent.iManager = (int)cnEvent.ManagerType.MainFrame;
+            pEvent.FuncNumber = (int)cnGameModeEvent.SEND_TO_MODE;
+            pEvent.ElementFuncNumber = (int)cnMainGame.FuncType.UpdateSkillBuffIconForNPC;
+            pEvent[0] = (int)eGameMode.MainGame;	// eU_TYPE
+            pEvent[1] = transform;
             cnEvent.SendEvent(pEvent);
         }
 		
@@ -694,7 +694,7 @@ public class Status : MonoBehaviour
 				// per-frame retry from Update, never duplicate it.
 				if (arrSkillTimeBuff[i].pEffect == null)
 				{
-					SkillBuffElement pElement = (SkillBuffElement)TableContainer.GetTableData((int)eTABLE.SKILLBUFF, (int)eSKILLBUFF.SKILL, i);
+					SkillBuffElement pElement = (SkillBuffElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Buff, i);
 					int iEffect = pElement.m_iBuffEffect;
 					Transform _trans = null;
 					Quaternion quat = Quaternion.identity;
@@ -713,7 +713,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Stun)
 						{
-							iTimeBuffCondition = (int)ePC_STATE.ePC_STATE_AIRBORNE;
+							iTimeBuffCondition = (int)eSkillStatus1.aNoMove;
 							_trans = AvatarUtil.FindObjectByName(transform, "state");
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
@@ -741,7 +741,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Sleep)
 						{
-							iTimeBuffCondition = (int)ePC_STATE.ePC_STATE_SLEEP;
+							iTimeBuffCondition = (int)eSkillStatus1.aGrounded;
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
 							{
@@ -811,10 +811,10 @@ public class Status : MonoBehaviour
 		if (pOwner == null)
 		{
 			// Other characters use the GU2 effect tier, and the own avatar uses 0.
-			iRes = (int)eTYPE.GU2;
+			iRes = (int)EFFECT_PRIORITY.EFXPT_VLOW;
 		}
 		sP_FE2CL_CHAR_TIME_BUFF_TIME_TICK tick = (sP_FE2CL_CHAR_TIME_BUFF_TIME_TICK)myevent[(byte)eCDS.SERVERPACKET];
-		if (tick.iTB_ID == (int)eCharStatusTimeBuffID.eCSTB_Poison)
+		if (tick.iTB_ID == (int)eCharStatusTimeBuffID.eCSTB_BoundingBall)
 		{
 			sSkillResult_Damage BuffData = (sSkillResult_Damage)myevent[(byte)eCDS.DFUNC1];
 
@@ -830,14 +830,14 @@ public class Status : MonoBehaviour
 				pOwner.SetHP(BuffData.iHP);
 
 				// 데미지 수치효과 표시
-				cnEvent pDamageEvent = new cnEvent((int)eEVENT.EFFECT, (int)eEFFECT.DAMAGE_VALUE);
-				pDamageEvent[(int)eED.CASTER] = this.transform;
-				pDamageEvent[(int)eED.TYPE] = (int)eDAMAGE_TYPE.DEBUFF; //1 : Attack, 2 : Heal(Heal:GU2)
-				pDamageEvent[(int)eED.DAMAGE] = BuffData.iDamage;
+				cnEvent pDamageEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.AddFloatingPt);
+				pDamageEvent[0] = this.transform;
+				pDamageEvent[1] = (int)FloatingPoint.Type.eDotDamage; //1 : Attack, 2 : Heal(Heal:GU2)
+				pDamageEvent[2] = BuffData.iDamage;
 				cnEvent.SendEvent(pDamageEvent);
 
-				pDamageEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-				pDamageEvent[(int)eAVT.AVT] = this.transform;
+				pDamageEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+				pDamageEvent[0] = this.transform;
 				cnEvent.SendEvent(pDamageEvent);
 
 				cnEvent newEvent = new cnEvent();
@@ -919,26 +919,26 @@ public class Status : MonoBehaviour
 			}
 
 		}
-		else if (tick.iTB_ID == (int)eCharStatusTimeBuffID.eCSTB_PoisonCash)
+		else if (tick.iTB_ID == (int)eCharStatusTimeBuffID.eCSTB_Infection)
 		{
 			sSkillResult_DotDamage BuffData = (sSkillResult_DotDamage)myevent[(byte)eCDS.DFUNC1];
 
 			if (pOwner != null)
 			{
-				cnFirstUseSysManager.CheckCondition((int)eCSE.POT_POISON);
+				cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.InfectedPatch);
 
 				//< 자신에 대한 처리
 				pOwner.SetHP(BuffData.iHP);
 
 				// 데미지 수치효과 표시
-				cnEvent pDamageEvent = new cnEvent((int)eEVENT.EFFECT, (int)eEFFECT.DAMAGE_VALUE);
-				pDamageEvent[(int)eED.CASTER] = this.transform;
-				pDamageEvent[(int)eED.TYPE] = (int)eDAMAGE_TYPE.DEBUFF; //1 : Attack, 2 : Heal(Heal:GU2)
-				pDamageEvent[(int)eED.DAMAGE] = BuffData.iDamage;
+				cnEvent pDamageEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.AddFloatingPt);
+				pDamageEvent[0] = this.transform;
+				pDamageEvent[1] = (int)FloatingPoint.Type.eDotDamage; //1 : Attack, 2 : Heal(Heal:GU2)
+				pDamageEvent[2] = BuffData.iDamage;
 				cnEvent.SendEvent(pDamageEvent);
 
-				pDamageEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-				pDamageEvent[(int)eAVT.AVT] = this.transform;
+				pDamageEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+				pDamageEvent[0] = this.transform;
 				cnEvent.SendEvent(pDamageEvent);
 
 				cnEvent newEvent = new cnEvent();
@@ -1047,7 +1047,7 @@ public class Status : MonoBehaviour
 				EffectController.InstantiateEffect(iPoisonEffect, postion, Quaternion.identity, iRes);
 			}
 		}
-		else if (tick.iTB_ID == (int)eCharStatusTimeBuffID.eCSTB_Healing_HP)
+		else if (tick.iTB_ID == (int)eCharStatusTimeBuffID.eCSTB_Heal)
 		{
 			sSkillResult_Heal_HP BuffData = (sSkillResult_Heal_HP)myevent[(byte)eCDS.DFUNC1];
 
@@ -1061,10 +1061,10 @@ public class Status : MonoBehaviour
 				pOwner.SetHP(BuffData.iHP);
 
 				//<심플 이펙트 시스템에 추가 //< 체력 회복 시 hp가 주인공 머리위에 띄워짐, 중복해서 치유효과가 뜰 수 있으니 주의
-				cnEvent HealEvent = new cnEvent((int)eEVENT.EFFECT, (int)eEFFECT.DAMAGE_VALUE);
-				HealEvent[(int)eED.CASTER] = this.transform;
-				HealEvent[(int)eED.TYPE] = (int)eDAMAGE_TYPE.HEAL; //1 : Attack, 2 : Heal(Heal:GU2)
-				HealEvent[(int)eED.DAMAGE] = BuffData.iHealHP;
+				cnEvent HealEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.AddFloatingPt);
+				HealEvent[0] = this.transform;
+				HealEvent[1] = (int)FloatingPoint.Type.eHeal; //1 : Attack, 2 : Heal(Heal:GU2)
+				HealEvent[2] = BuffData.iHealHP;
 				cnEvent.SendEvent(HealEvent);
 			}
 			else
@@ -1118,15 +1118,15 @@ public class Status : MonoBehaviour
 		cnAvatarStatus pStatus = GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 
 		cnEvent pTargetEvent = new cnEvent();
-		if ((int)eRESULT.DAMAGE == iRes)
+		if ((int)eSkillType.eST_Damage == iRes)
 		{
 			// In NTF_CL, the target can be ourselves.
 			sSkillResult_Damage BuffData = (sSkillResult_Damage)myevent[(byte)eCDS.SERVERPACKET];
 
 			if (pOwner != null)
 			{
-				pTargetEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-				pTargetEvent[(int)eAVT.AVT] = transform;
+				pTargetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+				pTargetEvent[0] = transform;
 				cnEvent.SendEvent(pTargetEvent);
 
 				pOwner.SetHP(BuffData.iHP);
@@ -1181,7 +1181,7 @@ public class Status : MonoBehaviour
 				}
 			}
 		}
-		else if (iRes == (int)eRESULT.HEAL_P || iRes == (int)eRESULT.HEAL_P_GRU)
+		else if (iRes == (int)eSkillType.eST_Heal_HP || iRes == (int)eSkillType.eST_ReturnHomeHeal)
 		{
 			sSkillResult_Heal_HP BuffData = (sSkillResult_Heal_HP)myevent[(byte)eCDS.SERVERPACKET];
 			if (pOwner != null)
@@ -1193,7 +1193,7 @@ public class Status : MonoBehaviour
 				iCurHP = BuffData.iHP;
 			}
 		}
-		else if (iRes == (int)eRESULT.HEAL_S)
+		else if (iRes == (int)eSkillType.eST_Heal_Stamina)
 		{
 			sSkillResult_Heal_Stamina BuffData = (sSkillResult_Heal_Stamina)myevent[(byte)eCDS.SERVERPACKET];
 			if (pOwner != null)
@@ -1207,7 +1207,7 @@ public class Status : MonoBehaviour
 				pAvatarNano.SetCurrentStamina((int)(BuffData.Nano.iStamina));
 			}
 		}
-		else if (iRes == (int)eRESULT.DAMAGE_N_DEBUFF || iRes == (int)eRESULT.P2P_DAMAGE_N_DEBUFF || iRes == (int)eRESULT.P2P_DEBUFF || iRes == (int)eRESULT.P2P_PENALTY)
+		else if (iRes == (int)eSkillType.eST_InfectionDamage || iRes == (int)eSkillType.eST_DirectDamage || iRes == (int)eSkillType.eST_KnockDown || iRes == (int)eSkillType.eST_CorruptionAttack)
 		{
 			// In NTF_CL, the target can be ourselves.
 			sSkillResult_Damage_N_Debuff BuffData = (sSkillResult_Damage_N_Debuff)myevent[(byte)eCDS.SERVERPACKET];
@@ -1216,13 +1216,13 @@ public class Status : MonoBehaviour
 			{
 				pOwner.SetHP(BuffData.iHP);
 
-				pTargetEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-				pTargetEvent[(int)eAVT.AVT] = transform;
+				pTargetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+				pTargetEvent[0] = transform;
 				cnEvent.SendEvent(pTargetEvent);
 
-                if (iRes == (int)eRESULT.P2P_PENALTY)
+                if (iRes == (int)eSkillType.eST_CorruptionAttack)
                 {
-                    cnFirstUseSysManager.CheckCondition((int)eCSE.TEAMATTACK_GET);
+                    cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.CorruptionAttack);
                 }
 			}
 			else
@@ -1319,7 +1319,7 @@ public class Status : MonoBehaviour
 				ProcessInstantBuffEffect(iRes);
 			}
 		}
-		else if (iRes == (int)eRESULT.BUFF || iRes == (int)eRESULT.P2P_BUFF || iRes == (int)eRESULT.P2P_PROTECT || iRes == (int)eRESULT.P2P_SHORT_RANGE_MOVE || iRes == (int)eRESULT.DEBUFF || iRes == (int)eRESULT.SHORT_RANGE_MOVE || iRes == (int)eRESULT.TIMEBUFF || iRes == (int)eRESULT.RESURRECTION || iRes == (int)eRESULT.P2P_RESURRECTION || iRes == (int)eRESULT.GM_SET_CHARACTER_BUFF || iRes == (int)eRESULT.P2P_TIMEBUFF || iRes == (int)eRESULT.GM_SET_CHARACTER_TIMEBUFF)
+		else if (iRes == (int)eSkillType.eST_BuffHeal || iRes == (int)eSkillType.eST_Stamina_Self || iRes == (int)eSkillType.eST_Invulnerable || iRes == (int)eSkillType.eST_Recall || iRes == (int)eSkillType.eST_Snare || iRes == (int)eSkillType.eST_Recall_Group || iRes == (int)eSkillType.eST_Jump || iRes == (int)eSkillType.eST_NanoStimPak || iRes == (int)eSkillType.eST_BoundingBall || iRes == (int)eSkillType.eST_Stun || iRes == (int)eSkillType.eST_IncreaseHP || iRes == (int)eSkillType.eST_ShockAndAwe)
 		{
 			sSkillResult_Buff BuffData = (sSkillResult_Buff)myevent[(byte)eCDS.SERVERPACKET];
 
@@ -1357,7 +1357,7 @@ public class Status : MonoBehaviour
 				UpdateSkillBuff();
 			}
 		}
-		else if (iRes == (int)eRESULT.P2P_DAMAGE_GRU)
+		else if (iRes == (int)eSkillType.eST_BloodSucking)
 		{
 			// The same result code carries a heal packet for the matching target and a damage
 			// packet for everyone else.
@@ -1368,8 +1368,8 @@ public class Status : MonoBehaviour
 				if (pOwner != null)
 				{
 					pOwner.SetHP(BuffData.iHP);
-					pTargetEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-					pTargetEvent[(int)eAVT.AVT] = transform;
+					pTargetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+					pTargetEvent[0] = transform;
 					cnEvent.SendEvent(pTargetEvent);
 				}
 				else
@@ -1384,8 +1384,8 @@ public class Status : MonoBehaviour
 				if (pOwner != null)
 				{
 					pOwner.SetHP(BuffData.iHP);
-					pTargetEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-					pTargetEvent[(int)eAVT.AVT] = transform;
+					pTargetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+					pTargetEvent[0] = transform;
 					cnEvent.SendEvent(pTargetEvent);
 				}
 				else
@@ -1433,7 +1433,7 @@ public class Status : MonoBehaviour
 				}
 			}
 		}
-		else if (iRes == (int)eRESULT.P2P_RUNAWAY)
+		else if (iRes == (int)eSkillType.eST_KnockBack)
 		{
 			if (iID == iTargetId)
 			{
@@ -1444,7 +1444,7 @@ public class Status : MonoBehaviour
 				}
 			}
 		}
-		else if (iRes == (int)eRESULT.P2P_RECALL)
+		else if (iRes == (int)eSkillType.eST_Freedom)
 		{
 			// The recall target id comes from DFUNC, not from the transform. The prompt is shown
 			// only on the own avatar and only when the target differs from this character.
@@ -1459,16 +1459,16 @@ public class Status : MonoBehaviour
 					GameObject objRecallMessage = GameObject.Find("MainGame");
 
 					// Getting the name of the person who asked to recall.
-					cnEvent FindFirstPcNameEvent = new cnEvent(((int)eEVENT.GROUP), (int)eUIGROUP.FIND_PC_NAME);
-					FindFirstPcNameEvent[(int)eUIGROUP.GROUP_UI_FIND_PC_ID] = iUniqueID;
+					cnEvent FindFirstPcNameEvent = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.FindPcName);
+					FindFirstPcNameEvent[0] = iUniqueID;
 					cnEvent.SendEvent(FindFirstPcNameEvent);
-					sPCGroupMemberInfo FindFirstPcNameResult = (sPCGroupMemberInfo)FindFirstPcNameEvent[(int)eUIGROUP.GROUP_UI_FIND_PC_ID];
-					if (FindFirstPcNameResult != null)
+					sPCGroupMemberInfo FindFirstPcNameResult = (sPCGroupMemberInfo)FindFirstPcNameEvent[0];
+					if (FindFirstPcNameResult.szFirstName != null)
 					{
 						string sMessage = String.Format("{0} {1} is trying to recall you. Accept?", FindFirstPcNameResult.szFirstName, FindFirstPcNameResult.szLastName);
 
 						// Pop a window that says "Are you going to accept a recall from ABC?"
-						cnGUINanocom.SendMessageBox(objRecallMessage, (int)msgTYPE.YESNO, sMessage, (int)eMSGCLR.DEFAULT, iTargetId,
+						cnGUINanocom.SendMessageBox(objRecallMessage, 0, sMessage, (int)cnNanoMessage.NanoComType.eBtn_YesNo, iTargetId,
 												 "RecallOk", "RecallNo", null);
 
 						pOwner.bRecallLock = true;
@@ -1486,7 +1486,7 @@ public class Status : MonoBehaviour
 				}
 			}
 		}
-		else if (iRes == (int)eRESULT.P2P_DAMAGE_PHOENIX)
+		else if (iRes == (int)eSkillType.eST_Phoenix)
 		{
 			// Flags the phoenix skill only when this own avatar is already dead and the skill came
 			// from someone else.
@@ -1495,13 +1495,13 @@ public class Status : MonoBehaviour
 				pOwner.bPhoenixSkill = true;
 			}
 		}
-		else if (iRes == (int)eRESULT.P2P_BDRAIN)
+		else if (iRes == (int)eSkillType.eST_BatteryDrain)
 		{
 			//eFeCommand Battery Drain
 			sSkillResult_BatteryDrain BuffData = (sSkillResult_BatteryDrain)myevent[(byte)eCDS.SERVERPACKET];
 
 			// Adding the feedback system
-			cnFirstUseSysManager.CheckCondition((int)eCSE.HEALTH_BATTERY);
+			cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.MonsterBoostDrainAttacks);
 
 			if (pOwner)
 			{
@@ -1510,8 +1510,8 @@ public class Status : MonoBehaviour
 				pOwner.iBatteryNano = BuffData.iBatteryN;
 				pOwner.iBatteryWpn = BuffData.iBatteryW;
 
-				pTargetEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-				pTargetEvent[(int)eAVT.AVT] = transform;
+				pTargetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+				pTargetEvent[0] = transform;
 				cnEvent.SendEvent(pTargetEvent);
 			}
 
@@ -1624,15 +1624,15 @@ public class Status : MonoBehaviour
 				}
 
 				// Only one reaction plays, checked in the order R, S, P, which pass 2, 1 and 3.
-				if ((Result.iHitFlag & (int)eEHT.eAnimation_DamageR) != 0)
+				if ((Result.iHitFlag & (int)csDefines.AttackResOpt.ATTACK_RESOPT_BLOCK) != 0)
 				{
 					pAvatarNano.RPSDamage(2);
 				}
-				else if ((Result.iHitFlag & (int)eEHT.eAnimation_DamageS) != 0)
+				else if ((Result.iHitFlag & (int)csDefines.AttackResOpt.ATTACK_RESOPT_DODGE) != 0)
 				{
 					pAvatarNano.RPSDamage(1);
 				}
-				else if ((Result.iHitFlag & (int)eEHT.eAnimation_DamageP) != 0)
+				else if ((Result.iHitFlag & (int)csDefines.AttackResOpt.ATTACK_RESOPT_PARRYING) != 0)
 				{
 					pAvatarNano.RPSDamage(3);
 				}
@@ -1647,8 +1647,8 @@ public class Status : MonoBehaviour
 
 		if (pOwner != null)
 		{
-			pTargetEvent = new cnEvent((int)eEVENT.ACTOR, (int)eACTOR.AVT_HIT);
-			pTargetEvent[(int)eAVT.AVT] = transform;
+			pTargetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.Hit);
+			pTargetEvent[0] = transform;
 			cnEvent.SendEvent(pTargetEvent);
 
 			pOwner.SetHP(Result.iHP);
@@ -1721,59 +1721,59 @@ public class Status : MonoBehaviour
 
 		switch (iSkillType)
 		{
-		case (int)eSKT.HEAL_P:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Healing_HP;
+		case (int)eSkillType.eST_Heal_HP:
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Heal;
 			break;
 		case (int)eSKT.POT_POISON:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Posion_DD;
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Infection;
 			break;
-		case (int)eSKT.UP_JUMP:
+		case (int)eSkillType.eST_Jump:
 			iIndex = (int)eCharStatusTimeBuffID.eCSTB_UpJumpHeight;
 			break;
-		case (int)eSKT.PROTECT_BATTERY:
+		case (int)eSkillType.eST_ProtectBattery:
 			iIndex = (int)eCharStatusTimeBuffID.eCSTB_ProtectBattery;
 			break;
-		case (int)eSKT.PROTECT_INFECTION:
+		case (int)eSkillType.eST_ProtectInfection:
 			iIndex = (int)eCharStatusTimeBuffID.eCSTB_ProtectInfection;
 			break;
-		case (int)eSKT.RUN_AWAY: //< 도망쳐!!
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_RunAway;
+		case (int)eSkillType.eST_Run: //< 도망쳐!!
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_UpMoveSpeed;
 			break;
-		case (int)eSKT.DOT_DMG: //< DOT 데미지의 타임틱
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_DotDmg;
+		case (int)eSkillType.eST_InfectionDamage: //< DOT 데미지의 타임틱
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Infection;
 			break;
 		case (int)eSKT.DN_MOVE:
 			iIndex = (int)eCharStatusTimeBuffID.eCSTB_DnMoveSpeed;
 			break;
 
 		case (int)eSKT.DOT_TOXIC:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_DotToxic;
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Infection;
 			break;
 		case (int)eSKT.DOT_FIRE:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_DotFire;
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Infection;
 			break;
 		case (int)eSKT.DOT_COLD:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_DotCold;
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Infection;
 			break;
 		case (int)eSKT.DOT_ELEC:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_DotElec;
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Infection;
 			break;
-		case (int)eSKT.SLEEP:
+		case (int)eSkillType.eST_Sleep:
 			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Sleep;
 			break;
 		case (int)eSKT.P2P_UP_GRU_STATE:
 			iIndex = (int)eCharStatusTimeBuffID.eCSTB_UpGruState;
 			break;
-		case (int)eSKT.P2P_BOUND:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Bound;
+		case (int)eSkillType.eST_BoundingBall:
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_BoundingBall;
 			break;
-		case (int)eSKT.P2P_SNARE:
-			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Snare;
+		case (int)eSkillType.eST_Snare:
+			iIndex = (int)eCharStatusTimeBuffID.eCSTB_DnMoveSpeed;
 			break;
-		case (int)eSKT.P2P_FREEDOM:
+		case (int)eSkillType.eST_Freedom:
             iIndex = (int)eCharStatusTimeBuffID.eCSTB_Freedom;
 			break;
-		case (int)eSKT.P2P_BDRAIN:
+		case (int)eSkillType.eST_BatteryDrain:
 			iIndex = (int)eCharStatusTimeBuffID.eCSTB_Bdrain_H;
 			break;
 		}
@@ -1791,7 +1791,7 @@ public class Status : MonoBehaviour
 		int iBuffNumber = 0;
 		iBuffNumber = GetSkillBuff(iSkillType);
 
-		SkillBuffElement pElement = (SkillBuffElement)TableContainer.GetTableData((int)eTABLE.SKILLBUFF, (int)eSKILLBUFF.SKILL, iBuffNumber);
+		SkillBuffElement pElement = (SkillBuffElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.Buff, iBuffNumber);
 		int instantEffectNumber = pElement.m_iBuffEffectInstant;
 
 		if (instantEffectNumber == 0)

@@ -93,6 +93,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         NanoCreate,
         NanoTune,
         CashBuffUpdate,
+        Hit,
         Max
     }
 
@@ -138,6 +139,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         arrayCallFunc[(int)FuncType.NanoTune] = ReceiveNanoTune;
         arrayCallFunc[(int)FuncType.NanoCreate] = ReceiveNanoCreate;
         arrayCallFunc[(int)FuncType.CashBuffUpdate] = ReceiveCashBuffUpdate;
+        arrayCallFunc[(int)FuncType.Hit] = ReceiveHit;
                    
     }
 
@@ -257,6 +259,14 @@ public class cnOwnAvatarStatus : MonoBehaviour
         status.UpdateCashSkillBuff( value );
     }
     
+    /// <summary>
+    /// A skill or a damage tick hit the own avatar (slot 0: its transform): it flinches.
+    /// </summary>
+    private void ReceiveHit(cnEvent myevent)
+    {
+        ani.DamageMotion();
+    }
+
     private void ReceiveEmote(cnEvent myevent)
     {
         sP_FE2CL_REP_PC_AVATAR_EMOTES_CHAT send = (sP_FE2CL_REP_PC_AVATAR_EMOTES_CHAT)myevent[0];
@@ -984,8 +994,8 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		// movement type is active, or when the tutorial locks nano activation. Slot hotkeys are
 		// numbered 1 to 3, and 0 means no request.
 		if( bInputEnable == true &&  cnSystemMessageManager.IsSysPopUp()== false && status.iCurHP > 0 && 
-			status.iTimeBuffCondition!= (int)eCharStatusTimeBuffID.eCSTB_BarrackDashNoInput &&
-			status.iTimeBuffCondition!= (int)eCharStatusTimeBuffID.eCSTB_NoInput && 
+			status.iTimeBuffCondition!= (int)eSkillStatus1.aNoMove &&
+			status.iTimeBuffCondition!= (int)eSkillStatus1.aGrounded && 
             movecontroller.MoveTYPE == MOVETYPE.INACTIVE && 
             cntutorialscript.IsLock(cntutorialscript.eLock.NanoActive) == false)
         {	

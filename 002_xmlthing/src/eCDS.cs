@@ -12,9 +12,46 @@ public enum eCDS
 }
 
 /// <summary>
-/// Effect tier of a buff tick: 0 for the own avatar, GU2 for every other character.
+/// Priority of a buff effect (EffectController's priority: 0 passes at any particle setting): the
+/// own avatar's effects load at state priority, every other character's at very low priority (GU2).
 /// </summary>
-public enum eTYPE
+public enum EFFECT_PRIORITY
 {
-	GU2 = 1,
+	EFXPT_STATE = 0,
+	EFXPT_VLOW = 2,
+}
+
+/// <summary>
+/// Status.iTimeBuffCondition while a stun or sleep buff holds the character: movement and attacks
+/// wait until it clears (cnAvatarThirdPersonMove reads the same values, 5 and 6).
+/// </summary>
+public enum eSkillStatus1
+{
+	aNoMove = 5,
+	aGrounded = 6,
+}
+
+/// <summary>
+/// Skill kinds that Status.GetSkillBuff names and eSkillType has no member for (damage-over-time
+/// kinds, the slowing and the GRU state). They are numbered past eSkillType, so a server type never
+/// matches them.
+/// </summary>
+public enum eSKT
+{
+	POT_POISON = 100,
+	DN_MOVE,
+	DOT_TOXIC,
+	DOT_FIRE,
+	DOT_COLD,
+	DOT_ELEC,
+	P2P_UP_GRU_STATE,
+}
+
+/// <summary>
+/// The special state's top bit (csDefines names the others): while it is set the character's name
+/// and shadow are hidden (Status.ProcessSpecialState and SetSpecialState).
+/// </summary>
+public enum ePC_STATE_FLAG
+{
+	ePC_STATE_FLAG__LIGHT = -128,
 }
