@@ -24,6 +24,11 @@ public partial class PrintName : MonoBehaviour{
     /// <summary>
     /// The indexes into CombatIcon that SetCombatIcon takes; clear hides the icon.
     /// </summary>
+    /// <summary>
+    /// The colour indexes that UserContainer sets on other players: Normal for anyone, Modal for a
+    /// member of the player's group.
+    /// </summary>
+    public enum ColorType { Normal = 1, Modal = 2 }
     public enum CombatIconType { clear = -1, attack = 0, attack_other, talk, npc_talk, target_execpt }
     /// <summary>
     /// The state past the icons that SetCombatIcon checks for the first-use tip.

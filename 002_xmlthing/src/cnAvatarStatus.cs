@@ -402,17 +402,17 @@ public class cnAvatarStatus : MonoBehaviour
         }
 
         // 귓말 금지 확인, 2차 마을 블록에 의한 추가
-        cnEvent evt = new cnEvent((int)eCNEVENT_2ND_BLOCK.GET_BLOCK_INFORM, (int)eCNEVENT_RECEIVER.MESSAGE);
+        cnEvent evt = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.GetBlockInform);
         // The block event is sent synchronously. A receiver fills the BLOCK_INFORM_IS_ENABLED
         // slot, which is read right after.
-        evt[(int)eCNEVENT_SEND_INDEX.BLOCK_INFORM_UID] = data.iPC_UID;
+        evt[0] = data.iPC_UID;
         cnEvent.SendEvent(evt);
 
         // A non-null entry marks the player as blocked, and the name is then shown in the system
         // chat colour.
-        if ((evt[(int)eCNEVENT_RECEIVE_INDEX.BLOCK_INFORM_IS_ENABLED] != null) && (Print_Name != null))
+        if ((evt[1] != null) && (Print_Name != null))
         {
-            Print_Name.ChangeColor((int)eChatType.CHAT_TYPE_SYSTEM);
+            Print_Name.ChangeColor((int)CnGuiChat.eChatType.SystemMessage);
         }
 
         if (Model == null)
@@ -469,9 +469,9 @@ public class cnAvatarStatus : MonoBehaviour
         if (actorSkin != null)
         {
             // Fresh arrays sized BODYPART.BOUND discard any parts left from the previous look.
-            actorSkin.clothes = new GameObject[(int)BODYPART.BOUND];
-            actorSkin.primaryTextures = new Texture[(int)BODYPART.BOUND];
-            actorSkin.secondaryTextures = new Texture[(int)BODYPART.BOUND];
+            actorSkin.clothes = new GameObject[(int)eAvatarParts.eAvatarParts_Max];
+            actorSkin.primaryTextures = new Texture[(int)eAvatarParts.eAvatarParts_Max];
+            actorSkin.secondaryTextures = new Texture[(int)eAvatarParts.eAvatarParts_Max];
 
             if (iGender == 1) actorSkin.female = false;
             else if (iGender == 2) actorSkin.female = true;
@@ -487,13 +487,13 @@ public class cnAvatarStatus : MonoBehaviour
         // is applied last for the same reasons as in SetLook.
         SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, iSkinFaceStyle, 1);
         SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_HairStyle, iHairStyle, 1);
-        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Body, iEquipSlot[2], 1);
-        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Pants, iEquipSlot[1], 1);
-        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Shoes, iEquipSlot[3], 1);
-        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Hand1, iEquipSlot[0], 1);
-        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Back, iEquipSlot[6], 1);
-        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Hand2, iEquipSlot[5], 1);
-        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Hat, iEquipSlot[4], 1);
+        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_UpperBody, iEquipSlot[2], 1);
+        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_LowerBody, iEquipSlot[1], 1);
+        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Foot, iEquipSlot[3], 1);
+        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Hand, iEquipSlot[0], 1);
+        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Backpack, iEquipSlot[6], 1);
+        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Face, iEquipSlot[5], 1);
+        SetAvatarLookType((int)eAvatarLookType.eAvatarLookType_Head, iEquipSlot[4], 1);
 
         LoadZiplineObject();
 
@@ -553,9 +553,9 @@ public class cnAvatarStatus : MonoBehaviour
 
         if (actorSkin != null)
         {
-            actorSkin.clothes = new GameObject[(int)BODYPART.BOUND];
-            actorSkin.primaryTextures = new Texture[(int)BODYPART.BOUND];
-            actorSkin.secondaryTextures = new Texture[(int)BODYPART.BOUND];
+            actorSkin.clothes = new GameObject[(int)eAvatarParts.eAvatarParts_Max];
+            actorSkin.primaryTextures = new Texture[(int)eAvatarParts.eAvatarParts_Max];
+            actorSkin.secondaryTextures = new Texture[(int)eAvatarParts.eAvatarParts_Max];
 
             if (iGender == 1) actorSkin.female = false;
             else if (iGender == 2) actorSkin.female = true;
@@ -593,13 +593,13 @@ public class cnAvatarStatus : MonoBehaviour
             // may remove or replace both. bLoad false only fills the name arrays.
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, iSkinFaceStyle, 1, false);
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_HairStyle, iHairStyle, 1, false);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Body, iEquipSlot[2], 1, false);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Pants, iEquipSlot[1], 1, false);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Shoes, iEquipSlot[3], 1, false);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand1, iEquipSlot[0], 1, false);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Back, iEquipSlot[6], 1, false);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand2, iEquipSlot[5], 1, false);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hat, iEquipSlot[4], 1, false);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_UpperBody, iEquipSlot[2], 1, false);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_LowerBody, iEquipSlot[1], 1, false);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Foot, iEquipSlot[3], 1, false);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand, iEquipSlot[0], 1, false);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Backpack, iEquipSlot[6], 1, false);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Face, iEquipSlot[5], 1, false);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Head, iEquipSlot[4], 1, false);
 
             LoadZiplineObject();
 
@@ -801,7 +801,7 @@ public class cnAvatarStatus : MonoBehaviour
 
         iSkinFaceStyle = iChoice;
         // The face is a body part in the clothes arrays, not an attach object.
-        int iClothesIndex = (int)BODYPART.FACE;
+        int iClothesIndex = (int)eAvatarParts.eAvatarParts_SkinFace;
 
         // Load names are cleared first, so a removed or failed face does not leave stale names for
         // the coroutine loaders.
@@ -810,12 +810,12 @@ public class cnAvatarStatus : MonoBehaviour
         // Choice 0 removes the face.
         if (iChoice == 0)
         {
-            RemoveParts((int)BODYPART.FACE);
+            RemoveParts((int)eAvatarParts.eAvatarParts_SkinFace);
             return;
         }
 
-        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)AVATAR.FACE, 0, iChoice);
-        MeshNameElement temp2 = (MeshNameElement)TableContainer.GetTableData((int)AVATAR.FACE, (int)ItemConstData.Type.MESH, TempTableData.m_iMesh);
+        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.FaceItemTable, 0, iChoice);
+        MeshNameElement temp2 = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.FaceItemTable, (int)EquipmentItemTableScript.Type.Mesh, TempTableData.m_iMesh);
         if (temp2 == null)
         {
             Logger.Log("eAvatarLookType_SkinFaceStyle Load Faile");
@@ -858,7 +858,7 @@ public class cnAvatarStatus : MonoBehaviour
     void SetHead(int iType, int iChoice, int iEquipType, bool bLoad)
     {
         string temp = "";
-        int iClothesIndex = (int)BODYPART.HAIR;
+        int iClothesIndex = (int)eAvatarParts.eAvatarParts_Hair;
 
         if (iType == (int)eAvatarLookType.eAvatarLookType_HairStyle)
         {
@@ -879,15 +879,15 @@ public class cnAvatarStatus : MonoBehaviour
 
         if (iType == (int)eAvatarLookType.eAvatarLookType_HairStyle)
         {
-            ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)AVATAR.HAIR, 0, iChoice);
-            MeshNameElement temp2 = (MeshNameElement)TableContainer.GetTableData((int)AVATAR.HAIR, (int)ItemConstData.Type.MESH, TempTableData.m_iMesh);
+            ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.HeadItemTable, 0, iChoice);
+            MeshNameElement temp2 = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.HeadItemTable, (int)EquipmentItemTableScript.Type.Mesh, TempTableData.m_iMesh);
 
             ItemElement HatTableData = null;
 
             // A hat id of 0 means no hat, so the hat table is only queried for positive ids.
-            if (iEquipSlot[(int)BODYPART.HAT] > 0)
+            if (iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] > 0)
             {
-                HatTableData = (ItemElement)TableContainer.GetTableData((int)AVATAR.HAT, 0, iEquipSlot[(int)BODYPART.HAT]);
+                HatTableData = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.HatItemTable, 0, iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD]);
             }
 
             // 헤어 스타일 결정
@@ -1019,14 +1019,14 @@ public class cnAvatarStatus : MonoBehaviour
 
         // The face mesh comes from the current face style, so eye colour can change without
         // changing the face.
-        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)AVATAR.FACE, 0, iSkinFaceStyle);
-        MeshNameElement temp2 = (MeshNameElement)TableContainer.GetTableData((int)AVATAR.FACE, (int)ItemConstData.Type.MESH, TempTableData.m_iMesh);
+        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.FaceItemTable, 0, iSkinFaceStyle);
+        MeshNameElement temp2 = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.FaceItemTable, (int)EquipmentItemTableScript.Type.Mesh, TempTableData.m_iMesh);
 
-        ClearCloth((int)BODYPART.FACE);
+        ClearCloth((int)eAvatarParts.eAvatarParts_SkinFace);
 
         temp = GetEyeTexture(temp2, iEyeColor);
-        if (bLoad) actorSkin.primaryTextures[(int)BODYPART.FACE] = AssetLoader.Load("texture/" + temp, typeof(Texture)) as Texture;
-        primaryname[(int)BODYPART.FACE] = "Texture/" + temp;
+        if (bLoad) actorSkin.primaryTextures[(int)eAvatarParts.eAvatarParts_SkinFace] = AssetLoader.Load("texture/" + temp, typeof(Texture)) as Texture;
+        primaryname[(int)eAvatarParts.eAvatarParts_SkinFace] = "Texture/" + temp;
     }
 
     // 몸체
@@ -1047,10 +1047,10 @@ public class cnAvatarStatus : MonoBehaviour
         // clothes index 1, pants to slot 1 and index 2, shoes to slot 3 and index 0.
         switch (iType)
         {
-            case (int)eAvatarLookType.eAvatarLookType_Body:	// 상체 복장
+            case (int)eAvatarLookType.eAvatarLookType_UpperBody:	// 상체 복장
                 iModeSlot = 2;
                 iEquipSlot[iModeSlot] = iChoice;
-                iTableNumber = (int)AVATAR.UPPER;
+                iTableNumber = (int)TableContainer.TableObject.ShirtsItemTable;
                 iClothesIndex = 1;
 
                 // With no item equipped, the fixed bare-body files for the gender are used in
@@ -1070,9 +1070,9 @@ public class cnAvatarStatus : MonoBehaviour
                 }
                 break;
 
-            case (int)eAvatarLookType.eAvatarLookType_Pants:  // 하체 복장
+            case (int)eAvatarLookType.eAvatarLookType_LowerBody:  // 하체 복장
                 iModeSlot = 1;
-                iTableNumber = (int)AVATAR.LOWER;
+                iTableNumber = (int)TableContainer.TableObject.PantsItemTable;
                 iEquipSlot[iModeSlot] = iChoice;
                 iClothesIndex = 2;
 
@@ -1091,9 +1091,9 @@ public class cnAvatarStatus : MonoBehaviour
                 }
                 break;
 
-            case (int)eAvatarLookType.eAvatarLookType_Shoes:	// 신발
+            case (int)eAvatarLookType.eAvatarLookType_Foot:	// 신발
                 iModeSlot = 3;
-                iTableNumber = (int)AVATAR.SHOES;
+                iTableNumber = (int)TableContainer.TableObject.ShoesItemTable;
                 iEquipSlot[iModeSlot] = iChoice;
                 iClothesIndex = 0;
 
@@ -1120,7 +1120,7 @@ public class cnAvatarStatus : MonoBehaviour
             ClearCloth(iClothesIndex);
 
             ItemElement TempTableData = (ItemElement)TableContainer.GetTableData(iTableNumber, 0, iChoice);
-            MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData(iTableNumber, (int)ItemConstData.Type.MESH, TempTableData.m_iMesh);
+            MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData(iTableNumber, (int)EquipmentItemTableScript.Type.Mesh, TempTableData.m_iMesh);
 
             temp2 = GetMeshName(TempMeshData);
             temp3 = GetTextureName(TempMeshData);
@@ -1147,9 +1147,9 @@ public class cnAvatarStatus : MonoBehaviour
 
         // The hat id is recorded before the lookup, so SetFaceHand and SetHead see the current
         // hat.
-        iEquipSlot[(int)BODYPART.HAT] = iChoice;
-        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)AVATAR.HAT, 0, iChoice);
-        MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData((int)AVATAR.HAT, (int)ItemConstData.Type.MESH, TempTableData.m_iMesh);
+        iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = iChoice;
+        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.HatItemTable, 0, iChoice);
+        MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.HatItemTable, (int)EquipmentItemTableScript.Type.Mesh, TempTableData.m_iMesh);
 
         // Attach index 0 holds the hat.
         ClearAttach(0);
@@ -1162,7 +1162,7 @@ public class cnAvatarStatus : MonoBehaviour
             // replaced any of them.
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_HairStyle, iHairStyle, 1, bLoad);
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, iSkinFaceStyle, 1, bLoad);
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand2, iEquipSlot[(int)BODYPART.HAND2], 1, bLoad);
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Face, iEquipSlot[(int)csDefines.EQUIP_SLOT_FACE], 1, bLoad);
 
             return;
         }
@@ -1200,25 +1200,25 @@ public class cnAvatarStatus : MonoBehaviour
             // SetFaceHand calls SetHat again whenever the hat slot is non-zero. Clearing it keeps
             // the two methods from calling each other without end. The slot is restored right
             // after, before the hair is redone.
-            iEquipSlot[(int)BODYPART.HAT] = 0;
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand2, iEquipSlot[(int)BODYPART.HAND2], 1, bLoad);
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = 0;
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Face, iEquipSlot[(int)csDefines.EQUIP_SLOT_FACE], 1, bLoad);
 
-            iEquipSlot[(int)BODYPART.HAT] = iChoice;
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = iChoice;
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_HairStyle, iHairStyle, 2, bLoad);
         }
         else if (TempTableData.m_iEquipType == (int)HatEquipType.HideMask)
         {
             // HideMask removes the hair, and clears its load name too, so the deferred loaders
             // will not bring it back.
-            RemoveParts((int)BODYPART.HAIR);
-            clothname[(int)BODYPART.HAIR] = "";
+            RemoveParts((int)eAvatarParts.eAvatarParts_Hair);
+            clothname[(int)eAvatarParts.eAvatarParts_Hair] = "";
 
             // As with the Hide case, the hat slot is zeroed so that reapplying Hand2 does not
             // re-enter SetHat. It is restored before the face is reloaded with equip type 2.
-            iEquipSlot[(int)BODYPART.HAT] = 0;
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand2, iEquipSlot[(int)BODYPART.HAND2], 1, bLoad);
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = 0;
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Face, iEquipSlot[(int)csDefines.EQUIP_SLOT_FACE], 1, bLoad);
 
-            iEquipSlot[(int)BODYPART.HAT] = iChoice;
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = iChoice;
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, iSkinFaceStyle, 2, bLoad);
         }
         else if (TempTableData.m_iEquipType == (int)HatEquipType.Normal)
@@ -1226,44 +1226,44 @@ public class cnAvatarStatus : MonoBehaviour
             // Same guard as above: with the hat slot at zero, SetFaceHand skips its closing SetHat
             // call. The slot is set back to iChoice before the hair reload, which reads it to
             // decide on HideMask.
-            iEquipSlot[(int)BODYPART.HAT] = 0;
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand2, iEquipSlot[(int)BODYPART.HAND2], 1, bLoad);
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = 0;
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Face, iEquipSlot[(int)csDefines.EQUIP_SLOT_FACE], 1, bLoad);
 
-            iEquipSlot[(int)BODYPART.HAT] = iChoice;
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = iChoice;
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_HairStyle, iHairStyle, 1, bLoad);
         }
         else if (TempTableData.m_iEquipType == (int)HatEquipType.AddMask)
         {
             // A mask hides the hair part entirely. The face is reloaded as equip type 2, so a mesh
             // name such as "<face>_type02.nif" is picked.
-            RemoveParts((int)BODYPART.HAIR);
-            clothname[(int)BODYPART.HAIR] = "";
+            RemoveParts((int)eAvatarParts.eAvatarParts_Hair);
+            clothname[(int)eAvatarParts.eAvatarParts_Hair] = "";
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_SkinFaceStyle, iSkinFaceStyle, 2, bLoad);
 
             // This hat type takes the HAT2 attach slot's place, so any object left there from an
             // earlier hat is dropped.
-            actorSkin.AttachObject[(int)BODYPART.HAT2] = null;
-            partname[(int)BODYPART.HAT2] = "";
+            actorSkin.AttachObject[(int)ActorSkinCombiner.AttachName.Hat] = null;
+            partname[(int)ActorSkinCombiner.AttachName.Hat] = "";
         }
         else if (TempTableData.m_iEquipType == (int)HatEquipType.AddHat)
         {
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_HairStyle, iHairStyle, 1, bLoad);
 
-            actorSkin.AttachObject[(int)BODYPART.HAT2] = null;
-            partname[(int)BODYPART.HAT2] = "";
+            actorSkin.AttachObject[(int)ActorSkinCombiner.AttachName.Hat] = null;
+            partname[(int)ActorSkinCombiner.AttachName.Hat] = "";
         }
         else if (TempTableData.m_iEquipType == (int)HatEquipType.Add)
         {
             // Zero the hat slot so the glove refresh does not loop back into SetHat, then restore
             // it for the hair reload.
-            iEquipSlot[(int)BODYPART.HAT] = 0;
-            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Hand2, iEquipSlot[(int)BODYPART.HAND2], 1, bLoad);
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = 0;
+            SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_Face, iEquipSlot[(int)csDefines.EQUIP_SLOT_FACE], 1, bLoad);
 
-            iEquipSlot[(int)BODYPART.HAT] = iChoice;
+            iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] = iChoice;
             SetAvatarLookLoad((int)eAvatarLookType.eAvatarLookType_HairStyle, iHairStyle, 2, bLoad);
 
-            actorSkin.AttachObject[(int)BODYPART.HAT2] = null;
-            partname[(int)BODYPART.HAT2] = "";
+            actorSkin.AttachObject[(int)ActorSkinCombiner.AttachName.Hat] = null;
+            partname[(int)ActorSkinCombiner.AttachName.Hat] = "";
         }
     }
 
@@ -1281,7 +1281,7 @@ public class cnAvatarStatus : MonoBehaviour
         int iModelIndex = 0;
         cnOwnAvatarStatus status;
 
-        if (iType == (int)eAvatarLookType.eAvatarLookType_Hand2)
+        if (iType == (int)eAvatarLookType.eAvatarLookType_Face)
         {
             // Attach index 1 holds the Hand2 item.
             ClearAttach(1);
@@ -1300,7 +1300,7 @@ public class cnAvatarStatus : MonoBehaviour
             iTableNumber = 19;
             iModelIndex = 1;
         }
-        else if (iType == (int)eAvatarLookType.eAvatarLookType_Hand1) // 무기 장착
+        else if (iType == (int)eAvatarLookType.eAvatarLookType_Hand) // 무기 장착
         {
             status = GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
             if (status != null)
@@ -1332,8 +1332,8 @@ public class cnAvatarStatus : MonoBehaviour
             iTableNumber = 25;
             ItemElement TempWpnTableScript = (ItemElement)TableContainer.GetTableData(iTableNumber, 0, iChoice);
             WpnItemElement = TempWpnTableScript;
-            WpnSoundElement = (SoundElement)TableContainer.GetTableData(iTableNumber, (int)ItemConstData.Type.SOUND, TempWpnTableScript.m_iSound1);
-            WpnSoundElement2 = (SoundElement)TableContainer.GetTableData(iTableNumber, (int)ItemConstData.Type.SOUND, TempWpnTableScript.m_iSound2);
+            WpnSoundElement = (SoundElement)TableContainer.GetTableData(iTableNumber, (int)EquipmentItemTableScript.Type.Sound, TempWpnTableScript.m_iSound1);
+            WpnSoundElement2 = (SoundElement)TableContainer.GetTableData(iTableNumber, (int)EquipmentItemTableScript.Type.Sound, TempWpnTableScript.m_iSound2);
             iModelIndex = 3;
             // The weapon's m_iEffect1 is the bullet count.
             iBulletNum = TempWpnTableScript.m_iEffect1;
@@ -1393,7 +1393,7 @@ public class cnAvatarStatus : MonoBehaviour
 
         // Shared by both hand types: the table and attach index come from the branch above.
         ItemElement TempWpnItemElement = (ItemElement)TableContainer.GetTableData(iTableNumber, 0, iChoice);
-        MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData(iTableNumber, (int)ItemConstData.Type.MESH, TempWpnItemElement.m_iMesh);
+        MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData(iTableNumber, (int)EquipmentItemTableScript.Type.Mesh, TempWpnItemElement.m_iMesh);
 
         HandName = GetMeshName(TempMeshData);
         if (bLoad) actorSkin.AttachObject[iModelIndex] = AssetLoader.Load("wear/" + HandName, typeof(GameObject)) as GameObject;
@@ -1423,9 +1423,9 @@ public class cnAvatarStatus : MonoBehaviour
         // Gloves and hats share attach data, so a hat that is worn is reapplied after every hand
         // change. SetHat zeroes the hat slot around its own Hand2 call to stop this from
         // recursing.
-        if (iEquipSlot[(int)BODYPART.HAT] != 0)
+        if (iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD] != 0)
         {
-            SetHat((int)eAvatarLookType.eAvatarLookType_Hat, iEquipSlot[(int)BODYPART.HAT], 1, bLoad);
+            SetHat((int)eAvatarLookType.eAvatarLookType_Head, iEquipSlot[(int)csDefines.EQUIP_SLOT_HEAD], 1, bLoad);
         }
     }
 
@@ -1439,23 +1439,23 @@ public class cnAvatarStatus : MonoBehaviour
         string temp = "";
         string temp2 = "";
 
-        int iClothesIndex = (int)BODYPART.BACK;
+        int iClothesIndex = (int)eAvatarParts.eAvatarParts_EquipBackpack;
 
         ClearCloth(iClothesIndex);
         // A back item goes in either the clothes BACK index or the BACK2 attach slot, so both are
         // cleared first.
-        ClearAttach((int)BODYPART.BACK2);
+        ClearAttach((int)ActorSkinCombiner.AttachName.Back);
 
         if (iChoice == 0)
         {
             RemoveParts(iClothesIndex);
-            RemoveObject((int)BODYPART.BACK2);
+            RemoveObject((int)ActorSkinCombiner.AttachName.Back);
             return;
         }
 
         iEquipSlot[6] = iChoice;
-        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)AVATAR.BACK, 0, iChoice);
-        MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData((int)AVATAR.BACK, (int)ItemConstData.Type.MESH, TempTableData.m_iMesh);
+        ItemElement TempTableData = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.BackItemTable, 0, iChoice);
+        MeshNameElement TempMeshData = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.BackItemTable, (int)EquipmentItemTableScript.Type.Mesh, TempTableData.m_iMesh);
         temp = GetMeshName(TempMeshData);
         temp2 = GetTextureName(TempMeshData);
         string temp3_1 = GetTextureName2(TempMeshData);
@@ -1464,9 +1464,9 @@ public class cnAvatarStatus : MonoBehaviour
         // type is drawn as an attach object and empties the clothing slot.
         if (TempTableData.m_iEquipType == (int)BackEquipType.Normal)
         {
-            actorSkin.AttachObject[(int)BODYPART.BACK2] = null;
-            actorSkin.Mains[(int)BODYPART.BACK2] = null;
-            actorSkin.Subs[(int)BODYPART.BACK2] = null;
+            actorSkin.AttachObject[(int)ActorSkinCombiner.AttachName.Back] = null;
+            actorSkin.Mains[(int)ActorSkinCombiner.AttachName.Back] = null;
+            actorSkin.Subs[(int)ActorSkinCombiner.AttachName.Back] = null;
 
             if (bLoad) actorSkin.clothes[iClothesIndex] = AssetLoader.Load("wear/" + temp, typeof(GameObject)) as GameObject;
             if (bLoad) actorSkin.primaryTextures[iClothesIndex] = AssetLoader.Load("texture/" + temp2, typeof(Texture)) as Texture;
@@ -1490,20 +1490,20 @@ public class cnAvatarStatus : MonoBehaviour
             actorSkin.primaryTextures[iClothesIndex] = null;
             actorSkin.secondaryTextures[iClothesIndex] = null;
 
-            if (bLoad) actorSkin.AttachObject[(int)BODYPART.BACK2] = AssetLoader.Load("wear/" + temp, typeof(GameObject)) as GameObject;
-            if (bLoad) actorSkin.Mains[(int)BODYPART.BACK2] = AssetLoader.Load("texture/" + temp2, typeof(Texture)) as Texture;
-            if (bLoad) actorSkin.Subs[(int)BODYPART.BACK2] = null;
+            if (bLoad) actorSkin.AttachObject[(int)ActorSkinCombiner.AttachName.Back] = AssetLoader.Load("wear/" + temp, typeof(GameObject)) as GameObject;
+            if (bLoad) actorSkin.Mains[(int)ActorSkinCombiner.AttachName.Back] = AssetLoader.Load("texture/" + temp2, typeof(Texture)) as Texture;
+            if (bLoad) actorSkin.Subs[(int)ActorSkinCombiner.AttachName.Back] = null;
 
             if (temp3_1.Length > 0 && !temp3_1.Equals("null"))
             {
-                if (bLoad) actorSkin.Subs[(int)BODYPART.BACK2] = AssetLoader.Load("texture/" + temp3_1, typeof(Texture)) as Texture;
+                if (bLoad) actorSkin.Subs[(int)ActorSkinCombiner.AttachName.Back] = AssetLoader.Load("texture/" + temp3_1, typeof(Texture)) as Texture;
             }
 
-            partname[(int)BODYPART.BACK2] = "wear/" + temp;
-            mainname[(int)BODYPART.BACK2] = "texture/" + temp2;
+            partname[(int)ActorSkinCombiner.AttachName.Back] = "wear/" + temp;
+            mainname[(int)ActorSkinCombiner.AttachName.Back] = "texture/" + temp2;
             if (temp3_1.Length > 0 && !temp3_1.Equals("null"))
             {
-                subname[(int)BODYPART.BACK2] = "texture/" + temp3_1;
+                subname[(int)ActorSkinCombiner.AttachName.Back] = "texture/" + temp3_1;
             }
         }
     }
@@ -1537,19 +1537,19 @@ public class cnAvatarStatus : MonoBehaviour
                 case (int)eAvatarLookType.eAvatarLookType_EyeColor:
                     SetEyeColor(iType, iChoice, iEquipType, bLoad);
                     break;
-                case (int)eAvatarLookType.eAvatarLookType_Body:
-                case (int)eAvatarLookType.eAvatarLookType_Pants:
-                case (int)eAvatarLookType.eAvatarLookType_Shoes:
+                case (int)eAvatarLookType.eAvatarLookType_UpperBody:
+                case (int)eAvatarLookType.eAvatarLookType_LowerBody:
+                case (int)eAvatarLookType.eAvatarLookType_Foot:
                     SetBody(iType, iChoice, iEquipType, bLoad);
                     break;
-                case (int)eAvatarLookType.eAvatarLookType_Hat:
+                case (int)eAvatarLookType.eAvatarLookType_Head:
                     SetHat(iType, iChoice, iEquipType, bLoad);
                     break;
-                case (int)eAvatarLookType.eAvatarLookType_Hand1:
-                case (int)eAvatarLookType.eAvatarLookType_Hand2:
+                case (int)eAvatarLookType.eAvatarLookType_Hand:
+                case (int)eAvatarLookType.eAvatarLookType_Face:
                     SetFaceHand(iType, iChoice, iEquipType, bLoad);
                     break;
-                case (int)eAvatarLookType.eAvatarLookType_Back:
+                case (int)eAvatarLookType.eAvatarLookType_Backpack:
                     SetBackFack(iType, iChoice, iEquipType, bLoad);
                     break;
             }
@@ -1560,7 +1560,7 @@ public class cnAvatarStatus : MonoBehaviour
     private void InitAvatarAttrib()
     {
         // Row 1 of the avatar table gives the default stats shared by all characters.
-        AvatarElement TempTableData = (AvatarElement)TableContainer.GetTableData((int)TABLE.AVATAR, 0, 1);
+        AvatarElement TempTableData = (AvatarElement)TableContainer.GetTableData((int)TableContainer.TableObject.AvatarTable, (int)AvatarTableScript.Type.Status, 1);
 
         BaseAttrib.iAccuracy = TempTableData.m_iAccuracy;
         BaseAttrib.iAttackAngle = TempTableData.m_iAtkAngle;
@@ -1598,7 +1598,7 @@ public class cnAvatarStatus : MonoBehaviour
         PrintName print_name = GetComponent(typeof(PrintName)) as PrintName;
 
         // The level-up row for the current level sets max HP and the four core stats.
-        AvatarGrowElement TempTableData = (AvatarGrowElement)TableContainer.GetTableData((int)AvatarGrowTableScript.Type.TABLE_TYPE, 1, status.iLevel);
+        AvatarGrowElement TempTableData = (AvatarGrowElement)TableContainer.GetTableData((int)TableContainer.TableObject.AvatarTable, (int)AvatarTableScript.Type.Grow, status.iLevel);
 
         status.iMaxHP = TempTableData.m_iMaxHP;
 
@@ -1623,7 +1623,7 @@ public class cnAvatarStatus : MonoBehaviour
         // Only classes past STREETWALKER get class bonuses.
         if (iClass > (int)PC_CLASS.STREETWALKER)
         {
-            ClassTypeElement TempClassData = (ClassTypeElement)TableContainer.GetTableData((int)Item.CLASSTYPE, 0, iClass);
+            ClassTypeElement TempClassData = (ClassTypeElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassTypeData, iClass);
 
             if (TempClassData != null)
             {
@@ -1678,23 +1678,23 @@ public class cnAvatarStatus : MonoBehaviour
                     case 0:	// 무기
                         iPartsNum = 25; break;
                     case 1:
-                        iPartsNum = (int)AVATAR.LOWER; break;
+                        iPartsNum = (int)TableContainer.TableObject.PantsItemTable; break;
                     case 2:
-                        iPartsNum = (int)AVATAR.UPPER; break;
+                        iPartsNum = (int)TableContainer.TableObject.ShirtsItemTable; break;
                     case 3:	//신발
-                        iPartsNum = (int)AVATAR.SHOES; break;
+                        iPartsNum = (int)TableContainer.TableObject.ShoesItemTable; break;
                     case 4:
-                        iPartsNum = (int)AVATAR.HAT; break;
+                        iPartsNum = (int)TableContainer.TableObject.HatItemTable; break;
                     case 5:
                         iPartsNum = 19; break;
                     case 6:
-                        iPartsNum = (int)AVATAR.BACK; break;
+                        iPartsNum = (int)TableContainer.TableObject.BackItemTable; break;
                 }
 
                 Logger.Log("*** i=" + i + " iPartsNum=" + iPartsNum + "");
 
-                Logger.Log(" (int)EquipmentItemTableScript.Type.Data=" + (int)ItemConstData.Type.DATA + " iEquipAttri[i]=" + iEquipAttri[i]);
-                ItemElement TempTableData = (ItemElement)TableContainer.GetTableData(iPartsNum, (int)ItemConstData.Type.DATA, iEquipAttri[i]);
+                Logger.Log(" (int)EquipmentItemTableScript.Type.Data=" + (int)EquipmentItemTableScript.Type.Data + " iEquipAttri[i]=" + iEquipAttri[i]);
+                ItemElement TempTableData = (ItemElement)TableContainer.GetTableData(iPartsNum, (int)EquipmentItemTableScript.Type.Data, iEquipAttri[i]);
 
                 switch (i)
                 {
@@ -1768,7 +1768,7 @@ public class cnAvatarStatus : MonoBehaviour
 
         // The extra cash item slot only records ids. It has no model part, so it returns before
         // any look change.
-        if (iEquipSlotNum == (int)ExtraInfo.ExtraCashItem)	// 부가정보가 장착했는지는 UpdateAvatarLook에서 체크하지 않음
+        if (iEquipSlotNum == (int)csDefines.EQUIP_SLOT_BOOST1)	// 부가정보가 장착했는지는 UpdateAvatarLook에서 체크하지 않음
         {
             return;
         }
@@ -1777,31 +1777,31 @@ public class cnAvatarStatus : MonoBehaviour
         switch (iEquipSlotNum)
         {
             case 0:	// 무기
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Hand1;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_Hand;
                 break;
             case 2:
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Body;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_UpperBody;
                 break;
             case 1:
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Pants;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_LowerBody;
                 break;
             case 3:	//신발
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Shoes;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_Foot;
                 break;
             case 6:
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Back;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_Backpack;
                 break;
             case 5:
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Hand2;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_Face;
                 break;
             case 4:
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Hat;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_Head;
 
                 break;
             // Slot 7 is drawn through the Hand1 model part. It stores the raw item id, not a mesh
             // override.
             case 7:
-                iModelPart = (int)eAvatarLookType.eAvatarLookType_Hand1;
+                iModelPart = (int)eAvatarLookType.eAvatarLookType_Hand;
                 iEquipSlot[7] = itemBase.iID;
                 break;
         }
@@ -1977,7 +1977,7 @@ public class cnAvatarStatus : MonoBehaviour
         Status status = GetComponent(typeof(Status)) as Status;
         // Regenerating the skin makes the model visible again, so a GM-invisible character is
         // hidden once more after every equip change.
-        if (status && (status.iSpecialState & (int)eSTATE_STATUS3.eSTATUS3_GM_INVISIBLE) != 0)
+        if (status && (status.iSpecialState & (int)ePC_STATE_FLAG.ePC_STATE_FLAG__LIGHT) != 0)
         {
             Logger.Log("GM invisible");
             SendMessage("SetVisible", false);
