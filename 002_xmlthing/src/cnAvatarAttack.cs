@@ -110,7 +110,7 @@ public class cnAvatarAttack : MonoBehaviour
 			return false;
 
 		// 클래스정보 읽기
-		cnEvent clsEvent = new cnEvent(eEvent.Table,(int)eTable.Find);
+		cnEvent clsEvent = new cnEvent((int)cnEvent.ManagerType.TableManager,(int)TableContainer.FuncType.GetTable);
 		cnEvent.SendEvent(clsEvent, new object[] { TableContainer.TableObject.ClassTable});
 		ClassTableScript pClassTable = (ClassTableScript)clsEvent[0];
 		
@@ -148,7 +148,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		if(avstatus.iEquipAttri[0] > 0)
 		{
-			pMainWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[0]);
+			pMainWpnItem = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.WeaponItemTable, 0, avstatus.iEquipSlot[0]);
 			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
 	            // 공격속도 개선 전직무기 
@@ -174,7 +174,7 @@ public class cnAvatarAttack : MonoBehaviour
 			
 			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
-				pMainWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pMainWpnItem.m_iTargetMode);
+				pMainWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassWpnTypeData, pMainWpnItem.m_iTargetMode);
 				
 				// Cooldown slot 17 tracks main weapon overheat and slot 18 tracks sub weapon
 				// overheat. Both are sized from the weapon-type table, in tenths of a second.
@@ -185,7 +185,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		if(avstatus.iEquipAttri[7] > 0)
 		{
-			pSubWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[7]);
+			pSubWpnItem = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.WeaponItemTable, 0, avstatus.iEquipSlot[7]);
 			
 			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
@@ -207,7 +207,7 @@ public class cnAvatarAttack : MonoBehaviour
 			GameCondition.SetCoolTimeMax(1, handsubdelay);
 			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
-				pSubWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pSubWpnItem.m_iTargetMode);
+				pSubWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassWpnTypeData, pSubWpnItem.m_iTargetMode);
 				GameCondition.SetCoolTimeMax(18, pSubWpnOveheatTemp.m_iCoolTime*0.1f);
 			}
 		}
@@ -243,7 +243,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(pMainWpn != null)
 		{
 			
-			cnEvent build1 = new cnEvent(eEvent.Effect, 4);
+			cnEvent build1 = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.LoadBulletParticle);
 			build1[0]=pMainWpn.m_iEffect1;
 			cnEvent.SendEvent(build1);
 			build1.Clear();
@@ -559,7 +559,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(movecontroller.MoveTYPE == cnAvatarStatus.MoveType.Skill)
 			return;
 								
-		if(movecontroller.MoveTYPE != cnAvatarStatus.MoveType.Normal)
+		if(movecontroller.MoveTYPE != cnAvatarStatus.MoveType.None)
 		{
 			myname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 			mobinfo.MobInfo(null);
@@ -1138,11 +1138,11 @@ public class cnAvatarAttack : MonoBehaviour
 				{
 					// The slot contents are read right after sending the move request, so they
 					// describe the slots before the server applies it.
-					cnEvent getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+					cnEvent getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 					cnEvent.SendEvent(getinv1, new object[]{0,0,0});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 					OCSlotEntity ent1=(OCSlotEntity)getinv1[0];
 					
-					getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+					getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 					cnEvent.SendEvent(getinv1, new object[]{0,0,7});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 					OCSlotEntity ent2=(OCSlotEntity)getinv1[0];
 					
@@ -1261,7 +1261,7 @@ public class cnAvatarAttack : MonoBehaviour
 				break;
 		}
 		
-		itemele = new cnEvent(eEvent.Table, 1);
+		itemele = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		
 		// The upper 16 bits of iItemOpt hold a second table ID. For 0x00050003 it gives 5. When it
 		// is set, sex and mentor rules come from that entry, and only the level rule comes from
@@ -1312,17 +1312,17 @@ public class cnAvatarAttack : MonoBehaviour
 		switch(iType)
 		{
 			case 1: // 착용 레벨제한.
-				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_LEVEL_LACK, "", "");
+				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_LEVEL_LACK, "", "");
 				break;
 			case 2: // 착용성별 제한.
 				if(avstatus.iGender == (int)eGender.MALE)
-					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_GENDER_LACK, "", "");
+					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_GENDER_LACK, "", "");
 				else
-					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_GENDER_LACK_GIRL, "", "");
+					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_GENDER_LACK_GIRL, "", "");
 				
 				break;
 			case 3: // 착용 멘토제한.
-				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_MENTOR_LACK, "", "");
+				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_MENTOR_LACK, "", "");
 				break;
 		}
 		
@@ -1342,7 +1342,7 @@ public class cnAvatarAttack : MonoBehaviour
 		int iEQ = 0;
 		int iEH = 0;
 		
-		cnEvent getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+		cnEvent getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		cnEvent.SendEvent(getinv1, new object[]{0,0,0});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 		OCSlotEntity ent1=(OCSlotEntity)getinv1[0];
 		
@@ -1352,7 +1352,7 @@ public class cnAvatarAttack : MonoBehaviour
 			iEQ = 1;
 		}
 		
-		getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+		getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		cnEvent.SendEvent(getinv1, new object[]{0,0,7});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 		OCSlotEntity ent2=(OCSlotEntity)getinv1[0];
 		
@@ -1388,10 +1388,10 @@ public class cnAvatarAttack : MonoBehaviour
 		if (npc == null)
 			return;
 		
-		cnEvent Inoutevent = new cnEvent(eEvent.Gui, 0);
-		Inoutevent[0]=(int)eTextBox.InOut;
+		cnEvent Inoutevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		Inoutevent[0]=(int)eGameMode.NpcIcon;
 		cnEvent.SendEvent(Inoutevent);
-		Inoutevent= new cnEvent(eEvent.Gui, 3, 0);
+		Inoutevent= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NpcIconMode.FuncType.InitMode);
 		Inoutevent[0]=npc;
 		Inoutevent[1]=true;
 		cnEvent.SendEvent(Inoutevent);
@@ -1403,10 +1403,10 @@ public class cnAvatarAttack : MonoBehaviour
 		if (user == null)
 			return;
 		
-		cnEvent Inoutevent = new cnEvent(eEvent.Gui, 0);
-		Inoutevent[0]=(int)eTextBox.InOut;
+		cnEvent Inoutevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		Inoutevent[0]=(int)eGameMode.NpcIcon;
 		cnEvent.SendEvent(Inoutevent);
-		Inoutevent= new cnEvent(eEvent.Gui, 3, 0);
+		Inoutevent= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NpcIconMode.FuncType.InitMode);
 		Inoutevent[0]=user;
 		Inoutevent[1]=false;
 		cnEvent.SendEvent(Inoutevent);
@@ -1436,7 +1436,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if (bChangeWpn)
 			return;
 		
-		if (status.CheckSpecialState((int)eSpecialState.aUntargetable))
+		if (status.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE))
 			return;
 		
 		if (GameCondition.IsCallCoolTime(0))
@@ -1573,12 +1573,12 @@ public class cnAvatarAttack : MonoBehaviour
 					NpcMoveController _ctrl = (NpcMoveController)transnpc.GetComponent(typeof(NpcMoveController));
 					if (_ctrl)	// NPC 타입
 					{
-						int _type = (int) eAttackType.NPC;
+						int _type = (int) eCharType.eCT_NPC;
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
 					else	// Player 타입
 					{
-						int _type = (int) eAttackType.PC;
+						int _type = (int) eCharType.eCT_PC;
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
 				}
@@ -1608,7 +1608,7 @@ public class cnAvatarAttack : MonoBehaviour
 			}
 			
 
-			cnEvent eve = new cnEvent(eEvent.ServerEvent, (int)eServerEvent.SendPacket);
+			cnEvent eve = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 			eve[0]=postData;
 			cnEvent.SendEvent(eve);
 		}
@@ -1628,7 +1628,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if (bChangeWpn)
 			return;
 		
-		if (status.CheckSpecialState((int)eSpecialState.aUntargetable)) {
+		if (status.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)) {
 			Logger.Log("status.CheckSpecialState ");
 			return;
 		}
@@ -1735,12 +1735,12 @@ public class cnAvatarAttack : MonoBehaviour
 					NpcMoveController _ctrl = (NpcMoveController)transnpc.GetComponent(typeof(NpcMoveController));
 					if (_ctrl)	// NPC 타입
 					{
-						int _type = (int) eAttackType.NPC;
+						int _type = (int) eCharType.eCT_NPC;
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
 					else	// Player 타입
 					{
-						int _type = (int) eAttackType.PC;
+						int _type = (int) eCharType.eCT_PC;
 						Logger.Log(_type);
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
@@ -1766,7 +1766,7 @@ public class cnAvatarAttack : MonoBehaviour
 				}
 			}
 
-			cnEvent eve = new cnEvent(eEvent.ServerEvent, (int)eServerEvent.SendPacket);
+			cnEvent eve = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 			eve[0]=postData;
 			cnEvent.SendEvent(eve);
 		}
@@ -1822,7 +1822,7 @@ public class cnAvatarAttack : MonoBehaviour
 			return;
 		
 		// 스킬 DB에서 스킬 정보를 읽어온다.
-		SkillElement skill = (SkillElement) TableContainer.GetTableData((int)eTABLE.SKILL, 0, nskillid);
+		SkillElement skill = (SkillElement) TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, nskillid);
 		// Only active-drain skills get target marking.
 		if (skill.m_iBatteryDrainType != (int)eBATTERY_DRAIN_TYPE.ACTIVE) return;//패시브인지를 확인하고 있다면? 그냥 리턴...
 		
@@ -1830,9 +1830,9 @@ public class cnAvatarAttack : MonoBehaviour
 		targetList.Clear();
 		
 		// 타겟을 찾는다.
-		if (skill.m_iEffectType == (int)eSkillEffectType.Target) // 단일 또는 광역을 검사하고
+		if (skill.m_iEffectType == (int)eSkillBulletType.eSBT_Target) // 단일 또는 광역을 검사하고
 		{
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.SingleTargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Target) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 			{
 				// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 				// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -1864,7 +1864,7 @@ public class cnAvatarAttack : MonoBehaviour
 					Logger.Log("Error!! Not valid skill target type");
 				}
 			}
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Cone) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 			{
 				// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 				// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -1910,7 +1910,7 @@ public class cnAvatarAttack : MonoBehaviour
 					}
 				}
 			}
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.AOE)
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_SelfArea)
 			{
 				// 광역 타겟이므로 중심지점을 찾아야하는 데
 				// 그 지정의 중심점은 무조건 유저 
@@ -1924,7 +1924,7 @@ public class cnAvatarAttack : MonoBehaviour
 					pUserContainer.GetNearListAnyTeam(targetList, transform.position, CoordUtil.Distance_SToC(skill.m_iEffectArea));
 				}
 			}
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetBased)
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_TargetArea)
 			{
 				// 광역 중심지가 단일 지정 타겟인 경우
 				// 먼저 지정한 타겟이고
@@ -1989,25 +1989,25 @@ public class cnAvatarAttack : MonoBehaviour
 		if(nskillid > 0)
 		{
 			// 스킬 DB에서 스킬 정보를 읽어온다.
-			SkillElement skill = (SkillElement) TableContainer.GetTableData((int)eTABLE.SKILL, 0, nskillid);
+			SkillElement skill = (SkillElement) TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, nskillid);
 			if(skill != null && ownstatus.aNanoBank[ownstatus.iNanoSlot[avstatus.iCurActiveNanoSlot]].iStamina > 0 && skill.m_iBatteryDrainType == (int)eBATTERY_DRAIN_TYPE.ACTIVE)
 			{
 				
 				
-				cnEvent cltsend = new cnEvent(eEvent.ServerEvent, (int)eServerEvent.SendPacket);
+				cnEvent cltsend = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				sP_CL2FE_REQ_NANO_SKILL_USE cltpak = new sP_CL2FE_REQ_NANO_SKILL_USE();
 				csSocketData packet = new csSocketData();
 				cltpak.iTargetCnt = 0;
-				cltpak.iBulletID = (int)eAttackType.NONE;	//-1
+				cltpak.iBulletID = -1;	//-1
 				cltpak.iArg1 = 0;
 				
 				// 타겟리스트를 클리어하고
 				targetList.Clear();
 				
 				// 타겟을 찾는다.
-				if (skill.m_iEffectType == (int)eSkillEffectType.Target) // 단일 또는 광역을 검사하고
+				if (skill.m_iEffectType == (int)eSkillBulletType.eSBT_Target) // 단일 또는 광역을 검사하고
 				{
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.SingleTargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Target) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 					{
 						// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 						// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -2045,10 +2045,10 @@ public class cnAvatarAttack : MonoBehaviour
 							Logger.Log("Error!! Not valid skill target type");
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.Player)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Self)
 					{
 						// 스킬의 종류가 전속력 돌격회피 스킬일 시 따로 처리
-					    if (skill.m_iSkillType == (int)eNanoSkill.Jump_Performance_Improvement)   
+					    if (skill.m_iSkillType == (int)eSkillType.eST_Jump)   
 						{
 							cnAvatarThirdPersonMove _move = (cnAvatarThirdPersonMove)GetComponent(typeof(cnAvatarThirdPersonMove));
 							if (!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
@@ -2060,7 +2060,7 @@ public class cnAvatarAttack : MonoBehaviour
 									// The bit at aMaxCombinative + slot marks a jump buff for that
 									// slot. Its level is read from buff entry 21 + slot and
 									// indexes m_iValueA. Without the buff, index 0 is used.
-									int iCheckBit = 1 << ((int)eSpecialState.aMaxCombinative + avstatus.iCurActiveNanoSlot);
+									int iCheckBit = 1 << ((int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1 - 1 + avstatus.iCurActiveNanoSlot);
 									if((status.iSkillconditionBitFlag & iCheckBit) > 0)
 									{
 										int iTemp = status.arrSkillTimeBuff[21 + avstatus.iCurActiveNanoSlot].Buff.iValue;	//매티브점프 레벨
@@ -2073,7 +2073,7 @@ public class cnAvatarAttack : MonoBehaviour
 								}
 							}
 						}
-						else if(skill.m_iSkillType == (int)eNanoSkill.Cosmo_Shooting || skill.m_iSkillType == (int)eNanoSkill.Tempest_Double_Kick)
+						else if(skill.m_iSkillType == (int)eCn_skillType.Nskt_Spring_Top || skill.m_iSkillType == (int)eCn_skillType.Nskt_Spring_East)
 						{
 							// 현재 운용중이며, 파괴력 향상 코스모 샷 스킬의 사용에 쿨타임 체크
 							// 검사해야 할 쿨타임은 어느 슬롯번호에 해당하는 나노가 운용중인지를 체크하여 결정
@@ -2091,9 +2091,9 @@ public class cnAvatarAttack : MonoBehaviour
 								if(!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 								{
 									if(!ownstatus.bInsMap)
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_NANO_RESIST_SPIRIT_ONLY_IN_INSTANCEMAP, "", "");
+										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_NANO_RESIST_SPIRIT_ONLY_IN_INSTANCEMAP, "", "");
 									else if(ownstatus.iRXCom == (int)eRX_COMMAND_TYPE.RXCOM_NONE)
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_NANO_RESIST_SPIRIT_ONLY_IN_LARVA, "", "");
+										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_NANO_RESIST_SPIRIT_ONLY_IN_LARVA, "", "");
 								}
 							}
 						}
@@ -2103,7 +2103,7 @@ public class cnAvatarAttack : MonoBehaviour
 							targetList.Add(transform);
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Cone) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 					{
 						// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 						// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -2153,11 +2153,11 @@ public class cnAvatarAttack : MonoBehaviour
 							Logger.Log("Error!! not a valid skill target type");
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.Battery)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Area)
 					{
 						Logger.Log("Something wrong!!! Not a valid skill target type!!!");
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.AOE)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_SelfArea)
 					{
 						//광역 타겟이므로 중심지점을 찾아야하는 데
 						//그 지정의 중심점은 무조건 유저 
@@ -2179,7 +2179,7 @@ public class cnAvatarAttack : MonoBehaviour
 							targetList.Add(transform);
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetBased)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_TargetArea)
 					{
 						// 광역 중심지가 단일 지정 타겟인 경우
 						// 먼저 지정한 타겟이고
@@ -2283,7 +2283,7 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				int _skillID = ownstatus.aNanoBank[ownstatus.iNanoSlot[i]].iSkillID;
 				SkillElement skill = null;
-				skill = (SkillElement) TableContainer.GetTableData((int)eTABLE.SKILL, 0, _skillID);
+				skill = (SkillElement) TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, _skillID);
 				
 				if (iCoolType != 0 && skill.m_iCoolType == iCoolType)
 				{

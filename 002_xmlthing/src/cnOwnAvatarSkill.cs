@@ -78,7 +78,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 		// a second Start call keeps the first list.
 		if(null == classSkillScript)
 		{
-			cnEvent e = new cnEvent((int)EventSystemType.TABLE,(int)TABLE.GETSKILLTABLE);
+			cnEvent e = new cnEvent((int)cnEvent.ManagerType.TableManager,(int)TableContainer.FuncType.GetTable);
 			cnEvent.SendEvent(e, TableContainer.TableObject.ClassSkillTable);
 			classSkillScript = (ClassSkillTableScript)e[0];
 
@@ -120,7 +120,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 
 			if(e != null)
 			{
-				cnEvent oe2 = new cnEvent((int)EventSystemType.NET, (int)NET.SENDDATA);
+				cnEvent oe2 = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				sP_CL2FE_REQ_NANO_SKILL_USE data;
 				data = new sP_CL2FE_REQ_NANO_SKILL_USE();
 				csSocketData sock = new csSocketData();
@@ -133,11 +133,11 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 				targetList.Clear();
 
 				//타겟 설정
-				if(e.m_iEffectType == (int)eCN_NanoSkillEffectType.NSkEftT_Beam)
+				if(e.m_iEffectType == (int)eSkillBulletType.eSBT_Target)
 				{
-					if(e.m_iEffectTarget == (int)eCN_NanoSkillEffectTarget.NSkEftTt_Cone)
+					if(e.m_iEffectTarget == (int)eSkillTargetType.eSTT_Target)
 					{
-						if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Enemy)
+						if(e.m_iTargetType == (int)eSkillTarget.Enemy)
 						{
 							if(null != mobinfo.InfoAvatar)
 							{
@@ -151,7 +151,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 								}
 							}
 						}
-						else if (e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Friend)
+						else if (e.m_iTargetType == (int)eSkillTarget.Ally)
 						{
 							if(null != mobinfo.InfoAvatar)
 							{
@@ -165,14 +165,14 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 								}
 							}
 						}
-						else if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Any)
+						else if(e.m_iTargetType == (int)eSkillTarget.Self)
 						{
 							Logger.Log("Error!! Not valid skill target type");
 						}
 					}
-					else if(e.m_iEffectTarget == (int)eCN_NanoSkillEffectTarget.NSkEftTt_Me)
+					else if(e.m_iEffectTarget == (int)eSkillTargetType.eSTT_Self)
 					{
-						if(e.m_iSkillType == (int)eCn_skillType.Nskt_Jump)
+						if(e.m_iSkillType == (int)eSkillType.eST_Jump)
 						{
 							cnAvatarThirdPersonMove move = GetComponent(typeof(cnAvatarThirdPersonMove))as cnAvatarThirdPersonMove;
 
@@ -230,9 +230,9 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 							targetList.Add(transform);
 						}
 					}
-					else if(e.m_iEffectTarget == (int)eCN_NanoSkillEffectTarget.NSkEftT_MeCone)
+					else if(e.m_iEffectTarget == (int)eSkillTargetType.eSTT_Cone)
 					{
-						if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Enemy)
+						if(e.m_iTargetType == (int)eSkillTarget.Enemy)
 						{
 							if(null != mobinfo.InfoAvatar)
 							{
@@ -258,7 +258,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 								}
 							}
 						}
-						else if (e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Friend)
+						else if (e.m_iTargetType == (int)eSkillTarget.Ally)
 						{
 							if(null != mobinfo.InfoAvatar)
 							{
@@ -280,40 +280,40 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 								}
 							}
 						}
-						else if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Any)
+						else if(e.m_iTargetType == (int)eSkillTarget.Self)
 						{
 							Logger.Log("Error!! not a valid skill target type");
 						}
 					}
-					else if(e.m_iEffectTarget == (int)eCN_NanoSkillEffectTarget.NSkEftTt_All)
+					else if(e.m_iEffectTarget == (int)eSkillTargetType.eSTT_Area)
 					{
 						Logger.Log("Something wrong!!! Not a valid skill target type!!!");
 					}
-					else if(e.m_iEffectTarget == (int)eCN_NanoSkillEffectTarget.NSkEftTt_Around)
+					else if(e.m_iEffectTarget == (int)eSkillTargetType.eSTT_SelfArea)
 					{
 						data.iArg1 = status.iID;
 
-						if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Enemy)
+						if(e.m_iTargetType == (int)eSkillTarget.Enemy)
 						{
 							//주위에 몬스터 찾기.
 							pNpcContainer.GetNearListMobTeam(targetList, transform.position, CoordUtil.Distance_SToC(e.m_iEffectArea));
 						}
-						else if (e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Friend)
+						else if (e.m_iTargetType == (int)eSkillTarget.Ally)
 						{
 							// The caster is added first, ahead of nearby users.
 							targetList.Add(transform);
 							//주위에 유져 찾기.
 							pUserContainer.GetNearListAnyTeam(targetList, transform.position, CoordUtil.Distance_SToC(e.m_iEffectArea));
 						}
-						else if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Any)
+						else if(e.m_iTargetType == (int)eSkillTarget.Self)
 						{
 							targetList.Add(transform);
 						}
 
 					}
-					else if(e.m_iEffectTarget == (int)eCN_NanoSkillEffectTarget.NSkEftTt_TargetAround)
+					else if(e.m_iEffectTarget == (int)eSkillTargetType.eSTT_TargetArea)
 					{
-						if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Enemy)
+						if(e.m_iTargetType == (int)eSkillTarget.Enemy)
 						{
 							if(null != mobinfo.InfoAvatar)
 							{
@@ -329,7 +329,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 								}
 							}
 						}
-						else if (e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Friend)
+						else if (e.m_iTargetType == (int)eSkillTarget.Ally)
 						{
 							if(null != mobinfo.InfoAvatar)
 							{
@@ -345,7 +345,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 								}
 							}
 						}
-						else if(e.m_iTargetType == (int)eCN_NanoSoillTargetType.NSkTargetT_Any)
+						else if(e.m_iTargetType == (int)eSkillTarget.Self)
 						{
 							Logger.Log("Error!! Not a valid skill target type");
 						}
@@ -449,12 +449,12 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 			k++;
 		}
 
-		cnEvent oe2 = new cnEvent((int)EventSystemType.NET,(int)NET.SENDDATA);
+		cnEvent oe2 = new cnEvent((int)cnEvent.ManagerType.Network,(int)cnNetworkManager.FuncType.SendPacket);
 		oe2[0] = sock;
 		
 		cnEvent.SendEvent(oe2);
 
-		ClassSkillString sString = (ClassSkillString)classSkillScript.GetAt((int)STABLE.SKILLSTRING,el.m_iSkillNumber);
+		ClassSkillString sString = (ClassSkillString)classSkillScript.GetAt((int)ClassSkillTableScript.Type.ClassSkillString,el.m_iSkillNumber);
 		ani.AvatarSkill(sString.m_animationName, (float)SkillEle.m_iAnimationTime * 0.1f);
 	}
 
@@ -530,14 +530,14 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 				k++;
 			}
 			
-			cnEvent oe2 = new cnEvent((int)EventSystemType.NET,(int)NET.SENDDATA);
+			cnEvent oe2 = new cnEvent((int)cnEvent.ManagerType.Network,(int)cnNetworkManager.FuncType.SendPacket);
 			oe2[0] = sock;
 			
 			cnEvent.SendEvent(oe2);
 		}//send
 
 		Logger.Log("el.m_iSkillNmber " + curSkillMannager.m_iSkillNumber);
-		ClassSkillString sString = (ClassSkillString)classSkillScript.GetAt((int)STABLE.SKILLSTRING,curSkillMannager.m_iSkillNumber);
+		ClassSkillString sString = (ClassSkillString)classSkillScript.GetAt((int)ClassSkillTableScript.Type.ClassSkillString,curSkillMannager.m_iSkillNumber);
 		// Also pushes down by 1e-6 on every axis each frame.
 		controller.Move(vDeir * Time.deltaTime - Vector3.one * Mathf.Pow(10, -6));
 		ani.AvatarSkill(sString.m_animationName, (float)SkillEle.m_iAnimationTime * 0.1f);
