@@ -348,30 +348,30 @@ public class UserContainer : MonoBehaviour
     {
         cnAvatarStatus self = GetPlayerAvatarStatus();
         return ( null != self )
-               && ( 0 != self.iEquipSlot[(int)AvatarSlotNumber.AVATAR_SLOT_QUEST_EVENT_ITEM] );
+               && ( 0 != self.iEquipSlot[(int)csDefines.EQUIP_SLOT_QUEST] );
     }
 
     public bool IsDropBoostActive()
     {
         cnAvatarStatus self = GetPlayerAvatarStatus();
         return ( null != self )
-               && ( 0 != self.iEquipSlot[(int)AvatarSlotNumber.AVATAR_SLOT_TRADE_EVENT_ITEM ]);
+               && ( 0 != self.iEquipSlot[(int)csDefines.EQUIP_SLOT_DROP ]);
     }
 
     public bool IsRaceBoostActive()
     {
         cnAvatarStatus self = GetPlayerAvatarStatus();
         return ( null != self )
-               && ( 0 != self.iEquipSlot[(int)AvatarSlotNumber.AVATAR_SLOT_GM_EVENT_ITEM] );
+               && ( 0 != self.iEquipSlot[(int)csDefines.EQUIP_SLOT_RACE] );
     }
 
     public bool AreAllBoostsActive()
     {
         cnAvatarStatus self = GetPlayerAvatarStatus();
         return ( null != self )
-               && ( 0 != self.iEquipSlot[(int)AvatarSlotNumber.AVATAR_SLOT_QUEST_EVENT_ITEM] )
-               && ( 0 != self.iEquipSlot[(int)AvatarSlotNumber.AVATAR_SLOT_TRADE_EVENT_ITEM] )
-               && ( 0 != self.iEquipSlot[(int)AvatarSlotNumber.AVATAR_SLOT_GM_EVENT_ITEM] );
+               && ( 0 != self.iEquipSlot[(int)csDefines.EQUIP_SLOT_QUEST] )
+               && ( 0 != self.iEquipSlot[(int)csDefines.EQUIP_SLOT_DROP] )
+               && ( 0 != self.iEquipSlot[(int)csDefines.EQUIP_SLOT_RACE] );
     }
 
     public double GetBoostRewardRate( uint boostSlot )
@@ -380,8 +380,8 @@ public class UserContainer : MonoBehaviour
 
         // Only slots 9 to 11 (the quest, trade and GM event slots) can boost. An equipped item
         // there multiplies the rate by 1.5; any other slot returns 1.0.
-        if ( (uint)AvatarSlotNumber.AVATAR_SLOT_QUEST_EVENT_ITEM <= boostSlot	// >= 9
-            && (uint)AvatarSlotNumber.AVATAR_SLOT_GM_EVENT_ITEM >= boostSlot )	// <= 11
+        if ( csDefines.EQUIP_SLOT_QUEST <= boostSlot	// >= 9
+            && csDefines.EQUIP_SLOT_RACE >= boostSlot )	// <= 11
         {
             cnAvatarStatus self = GetPlayerAvatarStatus();
             if ( null != self && 0 != self.iEquipSlot[ boostSlot ] )
@@ -492,9 +492,9 @@ public class UserContainer : MonoBehaviour
 
                     if (null == tempstatus)
                         continue;
-                    if (tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_INVISIBLE))
+                    if (tempstatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE))
                         continue;
-                    if (tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_STEALTH))
+                    if (tempstatus.CheckSkillBitFlag((int)csDefines.CSB_BIT_UP_STEALTH))
                         continue;
 
                     CharacterController tempcontroller = tempmove.GetComponent(typeof(CharacterController)) as CharacterController;
@@ -606,7 +606,7 @@ public class UserContainer : MonoBehaviour
         sPCStyle data = (sPCStyle)myevent[0];
         Transform ret = CreateDummy(data, pOtherUserPrefab, (int)SelfDefine.eAvatarType.AVATAR_OTHER);
         myevent[0] = ret;
-        myevent.iReturn = (int)ReturnValue.DEFAULT_DONOTHING_TABLE;
+        myevent.iReturn = (int)eReturnValue.S_OK;
     }
 
     public void ReceiveAdd(cnEvent myevent)
@@ -650,7 +650,7 @@ public class UserContainer : MonoBehaviour
         
         // LOAD_START is sent before the clone is built, so listeners see the enter data before the
         // avatar exists.
-        cnEvent LockEV = new cnEvent( (int)cnMessage.SYSTEM, (int)cnMessage.LOAD_START );
+        cnEvent LockEV = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN );
         LockEV[0] = data;
         cnEvent.SendEvent( LockEV );
 
@@ -664,11 +664,11 @@ public class UserContainer : MonoBehaviour
         myevent.Clear();
         myevent[0] = pOwnUser;
 
-        cnEvent ev = new cnEvent((int)cnMessage.INPUT, (int)cnMessage.OWNAVATARINFO);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_AVATAR);
         ev[0] = pOwnUser;
         cnEvent.SendEvent(ev);
 
-        cnEvent tempEventStatus = new cnEvent((int)cnMessage.OPTION, (int)cnMessage.SETLOCKTARGET);
+        cnEvent tempEventStatus = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InputEnable);
         tempEventStatus[0] = true;
         cnEvent.SendEvent(tempEventStatus);
 
@@ -757,7 +757,7 @@ public class UserContainer : MonoBehaviour
         else
             myevent[0] = bsdManager.cSkinColor.skinColor[(int)myevent[0]];
 
-        myevent.iReturn = (int)ReturnValue.DEFAULT_DONOTHING_TABLE;
+        myevent.iReturn = (int)eReturnValue.S_OK;
     }
     
     public void ReceiveGetHairColor(cnEvent myevent)
@@ -767,7 +767,7 @@ public class UserContainer : MonoBehaviour
         else
             myevent[0] = bsdManager.cHairColor.hairColor[(int)myevent[0]];
 
-        myevent.iReturn = (int)ReturnValue.DEFAULT_DONOTHING_TABLE;
+        myevent.iReturn = (int)eReturnValue.S_OK;
     }
     
     /// <summary>
@@ -922,10 +922,10 @@ public class UserContainer : MonoBehaviour
             if (tempstatus == null) continue;
             if (!(tempstatus.IsLive())) continue;
 
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_INVISIBLE)))
+            if ((tempstatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)))
                 continue;
 
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_STEALTH)))
+            if ((tempstatus.CheckSkillBitFlag((int)csDefines.CSB_BIT_UP_STEALTH)))
             {
                 continue;
             }
@@ -1003,10 +1003,10 @@ public class UserContainer : MonoBehaviour
 
             if (tempstatus == null) continue;
             if (!(tempstatus.IsLive())) continue;
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_INVISIBLE)))
+            if ((tempstatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)))
                 continue;
 
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_STEALTH)))
+            if ((tempstatus.CheckSkillBitFlag((int)csDefines.CSB_BIT_UP_STEALTH)))
             {
                 continue;
             }
@@ -1090,10 +1090,10 @@ public class UserContainer : MonoBehaviour
 
             if (!(tempstatus.IsLive())) continue;
 
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_INVISIBLE)))
+            if ((tempstatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)))
                 continue;
 
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_STEALTH)))
+            if ((tempstatus.CheckSkillBitFlag((int)csDefines.CSB_BIT_UP_STEALTH)))
             {
                 continue;
             }
@@ -1206,10 +1206,10 @@ public class UserContainer : MonoBehaviour
 
             if (!(tempstatus.IsLive())) continue;
 
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_INVISIBLE)))
+            if ((tempstatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)))
                 continue;
 
-            if ((tempstatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_STEALTH)))
+            if ((tempstatus.CheckSkillBitFlag((int)csDefines.CSB_BIT_UP_STEALTH)))
             {
                 continue;
             }
@@ -1276,10 +1276,10 @@ public class UserContainer : MonoBehaviour
 
             if (!(mystatus.IsLive())) continue;
 
-            if ((mystatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_INVISIBLE)))
+            if ((mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)))
                 continue;
 
-            if ((mystatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_STEALTH)))
+            if ((mystatus.CheckSkillBitFlag((int)csDefines.CSB_BIT_UP_STEALTH)))
             {
                 continue;
             }
@@ -1357,10 +1357,10 @@ public class UserContainer : MonoBehaviour
 
             if (!(mystatus.IsLive())) continue;
 
-            if ((mystatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_INVISIBLE)))
+            if ((mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)))
                 continue;
 
-            if ((mystatus.CheckSpecialState((uint)eCSB_FLAG.CSB_BIT_STEALTH)))
+            if ((mystatus.CheckSkillBitFlag((int)csDefines.CSB_BIT_UP_STEALTH)))
             {
                 continue;
             }
@@ -1392,11 +1392,11 @@ public class UserContainer : MonoBehaviour
 
         GameObject tempkfm = null;
 
-        if (Data.iGender == (int)ePCGenderTypes.PC_MALE)
+        if (Data.iGender == (int)eGender.MALE)
         {
             tempkfm = (GameObject)Instantiate(AssetLoader.Load("Actor/m.kfm", typeof(GameObject)), v1, Quaternion.identity);
         }
-        else if (Data.iGender == (int)ePCGenderTypes.PC_FEMALE)
+        else if (Data.iGender == (int)eGender.FEMALE)
         {
             tempkfm = (GameObject)Instantiate(AssetLoader.Load("Actor/w.kfm", typeof(GameObject)), v1, Quaternion.identity);
         }
@@ -1445,7 +1445,7 @@ public class UserContainer : MonoBehaviour
         Transform clone = (Transform)Instantiate(pPrefab, v1, Quaternion.Euler(0, Data.iAngle, 0));
         GameObject tempkfm = null;
         GameObject objkfm = null;
-        if (Data.PCStyle.iGender == (int)ePCGenderTypes.PC_MALE)
+        if (Data.PCStyle.iGender == (int)eGender.MALE)
         {
             // The male and female model prefabs are loaded once and cached in mKFM/wKFM. Automatic
             // animation playback is switched off on the cached prefab, so every instance starts
@@ -1463,7 +1463,7 @@ public class UserContainer : MonoBehaviour
             }
             tempkfm = mKFM;
         }
-        else if (Data.PCStyle.iGender == (int)ePCGenderTypes.PC_FEMALE)
+        else if (Data.PCStyle.iGender == (int)eGender.FEMALE)
         {
             if (!wKFM)
             {
@@ -1525,7 +1525,7 @@ public class UserContainer : MonoBehaviour
 		if (null != status)
 		{
 			status.iType = iAvatarType;
-			status.iTeam = (int)SelfDefine.eFactionsType.PLAYERS;
+			status.iTeam = (int)eRelationType.Friend;
 			status.iLevel = Data.iLv;
             status.iSpecialState = Data.iSpecialState;
 			status.iID = Data.iID;
@@ -1553,7 +1553,7 @@ public class UserContainer : MonoBehaviour
         if (status)
         {
             AvatarGrowElement data1 =
-                (AvatarGrowElement)TableContainer.GetTableData((int)eTDATA.eTDATA_PCGROW, 1, Data.iLv);
+                (AvatarGrowElement)TableContainer.GetTableData((int)TableContainer.TableObject.AvatarTable, (int)AvatarTableScript.Type.Grow, Data.iLv);
             status.iMaxHP = data1.m_iMaxHP;
             status.iCurHP = Data.iHP;
 			status.UpdateSkillBuff();
@@ -1655,7 +1655,7 @@ public class UserContainer : MonoBehaviour
         // The server coordinates are converted to a client position, and the environment and the
         // area around that point are loaded before the own avatar is placed there.
         CoordUtil.ServerToClient(ref Data.PCLoadData2CL.iX, ref Data.PCLoadData2CL.iY, ref Data.PCLoadData2CL.iZ, ref v1);
-        cnEvent ev1 = new cnEvent((int)cnMessage.ENVMESSAGE, (int)cnMessage.GETCURENVCONTAINER);
+        cnEvent ev1 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(ev1);
 
         JalvelorLoader.LoadPosition(v1);
@@ -1669,7 +1669,7 @@ public class UserContainer : MonoBehaviour
 
         GameObject tempkfm = null;
         GameObject objkfm = null;
-        if (Data.PCLoadData2CL.PCStyle.iGender == (int)ePCGenderTypes.PC_MALE)
+        if (Data.PCLoadData2CL.PCStyle.iGender == (int)eGender.MALE)
         {
             if (!mKFM)
             {
@@ -1684,7 +1684,7 @@ public class UserContainer : MonoBehaviour
             }
             tempkfm = mKFM;
         }
-        else if (Data.PCLoadData2CL.PCStyle.iGender == (int)ePCGenderTypes.PC_FEMALE)
+        else if (Data.PCLoadData2CL.PCStyle.iGender == (int)eGender.FEMALE)
         {
             if (!wKFM)
             {
@@ -1708,7 +1708,7 @@ public class UserContainer : MonoBehaviour
         if (null != status)
         {
             status.iType = iAvatarType;
-            status.iTeam = (int)SelfDefine.eFactionsType.PLAYERS;
+            status.iTeam = (int)eRelationType.Friend;
             status.iLevel = Data.PCLoadData2CL.iLevel;
             status.iID = Data.iID;
             status.iStyle = -1;
@@ -1726,7 +1726,7 @@ public class UserContainer : MonoBehaviour
         if (status)
         {
             AvatarGrowElement data1 =
-                (AvatarGrowElement)TableContainer.GetTableData((int)eTDATA.eTDATA_PCGROW, 1, Data.PCLoadData2CL.iLevel);
+                (AvatarGrowElement)TableContainer.GetTableData((int)TableContainer.TableObject.AvatarTable, (int)AvatarTableScript.Type.Grow, Data.PCLoadData2CL.iLevel);
             status.iMaxHP = data1.m_iMaxHP;
             status.iCurHP = Data.PCLoadData2CL.iHP;
             status.UpdateSkillBuff();

@@ -55,3 +55,25 @@ public enum ePC_STATE_FLAG
 {
 	ePC_STATE_FLAG__LIGHT = -128,
 }
+
+/// <summary>
+/// Status.iType of a player's avatar (the own one, or another player's); NPCs are 3.
+/// </summary>
+public class SelfDefine
+{
+	public enum eAvatarType
+	{
+		AVATAR_OWN = 1,
+		AVATAR_OTHER = 2,
+	}
+}
+
+/// <summary>
+/// The sizes of the avatar colour palettes (bsddata): skin colours 1 to 12 and hair colours 1 to
+/// 18, as character creation draws them; UserContainer takes the colour less one as the index.
+/// </summary>
+public enum ePC_STYLE_INDEX
+{
+	PC_STYLE_SKIN_COLOR_MAX = 12,
+	PC_STYLE_HAIR_COLOR_MAX = 18,
+}
