@@ -156,6 +156,24 @@ public class EnvironmentCollision
 		terrainCorrection = Vector3.zero;
 	}
 
+	/// <summary>
+	/// While the controller stands on ground steeper than its slope limit (the last contact
+	/// normal), the move is pushed down the slope, scaled by slideSpeedModifier, and sliding is set
+	/// so that landing is not counted; true while it slides.
+	/// </summary>
+	public bool HandleSurfaceSliding ( CharacterController controller, float slopeLimit, float slideSpeedModifier, ref Vector3 moveDirection )
+	{
+		Vector3 n = contactPointNormal.normalized;
+		sliding = ((int)controller.collisionFlags & (int)CollisionFlags.CollidedBelow) != 0
+			&& n != Vector3.zero && Vector3.Dot(n, Vector3.up) < Mathf.Cos(slopeLimit * Mathf.Deg2Rad);
+		if(sliding)
+		{
+			moveDirection.x += (1f - n.y) * n.x * slideSpeedModifier;
+			moveDirection.z += (1f - n.y) * n.z * slideSpeedModifier;
+		}
+		return sliding;
+	}
+
 	public void GetTerrainCorrection ( Vector3 transformPosition, ControllerColliderHit hit )
 	{
 	 	if(hit.gameObject.layer == terrainLayer)

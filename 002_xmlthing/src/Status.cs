@@ -559,7 +559,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Stun)
 						{
-							iTimeBuffCondition = (int)eSkillStatus1.aNoMove;
+							iTimeBuffCondition = (int)eBuffCondition.Stun;
 							_trans = AvatarUtil.FindObjectByName(transform, "state");
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
@@ -587,7 +587,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Sleep)
 						{
-							iTimeBuffCondition = (int)eSkillStatus1.aGrounded;
+							iTimeBuffCondition = (int)eBuffCondition.Sleep;
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
 							{
@@ -713,7 +713,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Stun)
 						{
-							iTimeBuffCondition = (int)eSkillStatus1.aNoMove;
+							iTimeBuffCondition = (int)eBuffCondition.Stun;
 							_trans = AvatarUtil.FindObjectByName(transform, "state");
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
@@ -741,7 +741,7 @@ public class Status : MonoBehaviour
 						}
 						else if (i == (int)eCharStatusTimeBuffID.eCSTB_Sleep)
 						{
-							iTimeBuffCondition = (int)eSkillStatus1.aGrounded;
+							iTimeBuffCondition = (int)eBuffCondition.Sleep;
 							NpcAnimation NAnimation2 = GetComponent(typeof(NpcAnimation)) as NpcAnimation;
 							if (NAnimation2)
 							{

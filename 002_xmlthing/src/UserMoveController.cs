@@ -150,7 +150,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 
 		// 위치 이동
 		Vector3 pos = Vector3.zero;
-		CoordUtil.ServerToClient(ref RegenInfo.PCRegenDataForOtherPC.iX, ref RegenInfo.PCRegenDataForOtherPC.iY, ref RegenInfo.PCRegenDataForOtherPC.iZ, out pos);
+		CoordUtil.ServerToClient(ref RegenInfo.PCRegenDataForOtherPC.iX, ref RegenInfo.PCRegenDataForOtherPC.iY, ref RegenInfo.PCRegenDataForOtherPC.iZ, ref pos);
 		transform.position = pos;
 		// 스탠드로 설정, kMove = 0, MoveDirNum = 0
 		GotoDir(Vector3.zero, 0);
@@ -312,8 +312,8 @@ public delegate void ManagerFunc( cnEvent myevent );
 		warhead.iType = Bullet.Bullet.iID;
 		warhead.iID = Bullet.iBulletID;
 		warhead.bUpdate = true;
-		CoordUtil.ServerToClient (ref Bullet.iX, ref Bullet.iY, ref Bullet.iZ, out warhead.kStartPos);
-		CoordUtil.ServerToClient (ref Bullet.iToX, ref Bullet.iToY, ref Bullet.iToZ, out warhead.kToPos);
+		CoordUtil.ServerToClient (ref Bullet.iX, ref Bullet.iY, ref Bullet.iZ, ref warhead.kStartPos);
+		CoordUtil.ServerToClient (ref Bullet.iToX, ref Bullet.iToY, ref Bullet.iToZ, ref warhead.kToPos);
 
 		warhead.bOther = true;
 		cnWarHeadContainer pWarheadContainer = (cnWarHeadContainer)GetComponent(typeof(cnWarHeadContainer));
@@ -370,7 +370,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 		warhead.bUpdate = true;
 		warhead.kStartPos = transform.position;
 		warhead.kStartPos.y += 0.8f;
-		CoordUtil.ServerToClient (ref Bullet.iToX, ref Bullet.iToY, ref Bullet.iToZ, out warhead.kToPos);
+		CoordUtil.ServerToClient (ref Bullet.iToX, ref Bullet.iToY, ref Bullet.iToZ, ref warhead.kToPos);
 
 		warhead.bOther = true;
 		cnWarHeadContainer pWarheadContainer = (cnWarHeadContainer)GetComponent(typeof(cnWarHeadContainer));
@@ -508,7 +508,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void Move(sP_FE2CL_PC_MOVE move)
 	{
 		Vector3 pos = new Vector3();
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
 		transform.position = pos;
 		float speed = CoordUtil.Distance_SToC (move.iSpeed);
 
@@ -532,9 +532,9 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void MovePlatform( sP_FE2CL_PC_MOVEPLATFORM move)
 	{
 		Vector3 pos = new Vector3();
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
 		Vector3 lPos = new Vector3();
-		CoordUtil.ServerToClient (ref move.iLcX, ref move.iLcY, ref move.iLcZ, out lPos);
+		CoordUtil.ServerToClient (ref move.iLcX, ref move.iLcY, ref move.iLcZ, ref lPos);
 		transform.position = pos;
 		GameObject[] platformObs = GameObject.FindGameObjectsWithTag("EpPlatformTrigger");
 		foreach (GameObject platformOb in platformObs)
@@ -566,9 +566,9 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void MoveBelt( sP_FE2CL_PC_BELT move)
 	{
 		Vector3 pos = new Vector3();
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
 		Vector3 lPos = new Vector3();
-		CoordUtil.ServerToClient (ref move.iLcX, ref move.iLcY, ref move.iLcZ, out lPos);
+		CoordUtil.ServerToClient (ref move.iLcX, ref move.iLcY, ref move.iLcZ, ref lPos);
 		transform.position = pos;
 		GameObject[] beltObs = GameObject.FindGameObjectsWithTag("EpBeltTrigger");
 		foreach (GameObject beltOb in beltObs)
@@ -598,7 +598,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void MoveRope( sP_FE2CL_PC_ROPE move)
 	{
 		Vector3 pos = new Vector3();
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
 		transform.position = pos;
 
         // The rope move keeps its own vector and speed and does not call GotoDir, so MoveType
@@ -631,7 +631,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void MoveSlope( sP_FE2CL_PC_SLOPE move)
 	{
 		Vector3 pos = new Vector3();
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
 		// Cleared first so that an unmatched slope ID leaves no stale slope.
 		enCol.currentSlope = null;
 		transform.position = pos;
@@ -660,9 +660,9 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void MoveTransportation( sP_FE2CL_PC_MOVETRANSPORTATION move)
 	{
 		Vector3 pos = new Vector3();
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
 		Vector3 lPos = new Vector3();
-		CoordUtil.ServerToClient (ref move.iLcX, ref move.iLcY, ref move.iLcZ, out lPos);
+		CoordUtil.ServerToClient (ref move.iLcX, ref move.iLcY, ref move.iLcZ, ref lPos);
 		cnBusMoveController pBus = cnBusContainer.SearchBus(move.iT_ID);
 		if (pBus)
 		{
@@ -688,7 +688,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void Stop(sP_FE2CL_PC_STOP stop)
 	{
 		Vector3 pos = Vector3.zero;
-		CoordUtil.ServerToClient(ref stop.iX, ref stop.iY, ref stop.iZ, out pos);
+		CoordUtil.ServerToClient(ref stop.iX, ref stop.iY, ref stop.iZ, ref pos);
 		transform.position = pos;
 		MoveDirNum = 0;
 		GotoDir(Vector3.zero, 0);
@@ -698,7 +698,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void Jump(sP_FE2CL_PC_JUMP jump)
     {
         Vector3 pos = new Vector3();
-        CoordUtil.ServerToClient(ref jump.iX, ref jump.iY, ref jump.iZ, out pos);
+        CoordUtil.ServerToClient(ref jump.iX, ref jump.iY, ref jump.iZ, ref pos);
         transform.position = pos;
 
         float speed = CoordUtil.Distance_SToC(jump.iSpeed);
@@ -728,7 +728,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 	public void JumpPad(sP_FE2CL_PC_JUMPPAD jump)
 	{
 		Vector3 pos = new Vector3();
-		CoordUtil.ServerToClient(ref jump.iX, ref jump.iY, ref jump.iZ, out pos);
+		CoordUtil.ServerToClient(ref jump.iX, ref jump.iY, ref jump.iZ, ref pos);
 		transform.position = pos;
 
 		Vector3 dir = Vector3.zero;
@@ -759,7 +759,7 @@ public delegate void ManagerFunc( cnEvent myevent );
         enCol.currentPlatform = null;
         enCol.currentBus = null;
 		ani.AvatarJump();
-		avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.ZiplineOrSkateboard, false);
+		avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Zipline, false);
     }
 
     private void DJump(int i)
@@ -783,9 +783,9 @@ public delegate void ManagerFunc( cnEvent myevent );
 		Vector3 pos = new Vector3();
 		zipFrom = new Vector3();
 
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
-		CoordUtil.ServerToClient(ref move.iStX, ref move.iStY, ref move.iStZ, out zipFrom);
-		CoordUtil.ServerToClientF(ref move.fVX, ref move.fVY, ref move.fVZ, out zipvectorTo);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
+		CoordUtil.ServerToClient(ref move.iStX, ref move.iStY, ref move.iStZ, ref zipFrom);
+		CoordUtil.ServerToClientF(ref move.fVX, ref move.fVY, ref move.fVZ, ref zipvectorTo);
 
 		transform.position = pos; //라인 끝 작은 턱에 부드럽게 쳐박혔다 조금씩 오르는 이슈 방지.
 		fOldZipHeight = 0;
@@ -799,7 +799,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 			ani.ShowPistol();
 			ani.AvatarJump();
 			
-			avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.ZiplineOrSkateboard, false);
+			avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Zipline, false);
 
 			fOldZipHeight = 0;
 		}
@@ -814,7 +814,7 @@ public delegate void ManagerFunc( cnEvent myevent );
             MoveType = cnAvatarStatus.MoveType.EpZipline;
             ani.AvatarZipline(2);
 
-			avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.ZiplineOrSkateboard, false);
+			avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Zipline, false);
 		}
 	}
 	//사용자 낙하산
@@ -824,8 +824,8 @@ public delegate void ManagerFunc( cnEvent myevent );
 		Vector3 pos = new Vector3();
 		zipFrom = new Vector3();
 		
-		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, out pos);
-		CoordUtil.ServerToClient(ref move.iVX, ref move.iVY, ref move.iVZ, out zipvectorTo);
+		CoordUtil.ServerToClient(ref move.iX, ref move.iY, ref move.iZ, ref pos);
+		CoordUtil.ServerToClient(ref move.iVX, ref move.iVY, ref move.iVZ, ref zipvectorTo);
         if (localized.local == eLocal.JPN && move.iCliTime % 1000 == 1)
         {
             fVelocityZ = CoordUtil.Distance_SToC(move.iSpeed);
@@ -863,7 +863,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 		if (moveType == cnAvatarStatus.MoveType.EpZipline)
 		{
 			ani.ShowPistol();
-			avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.BackPack, true);
+			avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Back, true);
 		}
 
         // GotoDir always clears MoveType, so callers that need a special move type (zipline) must
@@ -1030,7 +1030,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 			//이것은 처음에 zipHeight =0인 상황을 처리하지 못함으로써 생기는 현상을 막기 위해 넣는다.
             //디딜 발판이 있는 경우에는 zipHeight >= oldzipHeight로 비교해도 되지만, 없는 경우에는 매달려 있는 (손-발의 높이차는 일정한)
             //상황이므로 zipHeight가 일정해도 상관없다.
-            avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.ZiplineOrSkateboard, true);
+            avatarstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Zipline, true);
 			if (hand == null)
 			{
 				hand = AvatarUtil.FindObjectByName(avatarstatus.Model, "Bip01 L Hand");
@@ -1069,7 +1069,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 		if (enCol.currentRope.moveType == 2)
 		{
 			Vector3 target2 = transform.position + transform.forward * controller.radius * 1.1f + Vector3.up * controller.height * 1.0f ;
-			if(enCol.currentRope.GetNearPosition(target2, out newstartPos, out nearestPos, out nearestPosVParam)== true)
+			if(enCol.currentRope.GetNearPosition(target2, ref newstartPos, ref nearestPos, ref nearestPosVParam)== true)
 			{
 				transform.position = nearestPos - transform.forward * controller.radius * 1.1f - Vector3.up * controller.height * 1.0f;
 			}
@@ -1077,7 +1077,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 		else
 		{
 			Vector3 target = transform.position + Vector3.up * controller.height * 1.1f;
-			if(enCol.currentRope.GetNearPosition(target, out newstartPos, out nearestPos, out nearestPosVParam)== true)
+			if(enCol.currentRope.GetNearPosition(target, ref newstartPos, ref nearestPos, ref nearestPosVParam)== true)
 			{
 				transform.position = nearestPos - Vector3.up * controller.height * 1.1f;
 			}

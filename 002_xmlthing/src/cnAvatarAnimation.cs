@@ -420,7 +420,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
 			ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-			if( iVehicle == 0 ) actor_skin.LinkObjectActive(ActorSkinCombiner.AttachName.Attach_Wpn_Right, true);
+			if( iVehicle == 0 ) actor_skin.LinkObjectActive(ActorSkinCombiner.AttachName.RightPistol, true);
 
 			actor.SendMessage("emote_face_off", new AnimationEvent(), SendMessageOptions.DontRequireReceiver);
 
@@ -444,7 +444,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
         ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, false);
+        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
     }
 
     /// <summary>
@@ -485,7 +485,7 @@ public class cnAvatarAnimation : MonoBehaviour {
                 
                 ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-                if( iVehicle == 0 ) actor_skin.LinkObjectActive(ActorSkinCombiner.AttachName.Attach_Wpn_Right, true);
+                if( iVehicle == 0 ) actor_skin.LinkObjectActive(ActorSkinCombiner.AttachName.RightPistol, true);
 
                 AnimationEventHandler handler = actor.GetComponent(typeof(AnimationEventHandler)) as AnimationEventHandler;
                 
@@ -701,7 +701,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 				{
 					ActorSkinCombiner actor_skin = actor.GetComponent (typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-					actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, false);
+					actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
 
 					int i = Random.RandomRange (0, 2);
 					switch (i)
@@ -2117,15 +2117,15 @@ public class cnAvatarAnimation : MonoBehaviour {
     {
         ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, false);
+        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
     }
 
     public void ShowPistol()
     {
         ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-        if( iVehicle == 0) actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, true);
-        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right_Hand, false);
+        if( iVehicle == 0) actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, true);
+        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Zipline, false);
     }
 
     public void AvatarLauncher(bool bUp)
@@ -2195,7 +2195,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
 		ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-		actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, false);
+		actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
 
     	cnEvent _event = new cnEvent(1, 1);
 		_event[0] = (object)3;
@@ -2219,7 +2219,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
         ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, false);
+        actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
     	Play(name);
     }
 
@@ -2249,7 +2249,7 @@ public class cnAvatarAnimation : MonoBehaviour {
             {
                 ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-                actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, false);
+                actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
             }
             
             Play(sName);
@@ -2271,7 +2271,7 @@ public class cnAvatarAnimation : MonoBehaviour {
             
             ActorSkinCombiner actor_skin = actor.GetComponent(typeof(ActorSkinCombiner)) as ActorSkinCombiner;
 
-            if( iVehicle == 0 ) actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, true);
+            if( iVehicle == 0 ) actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, true);
 
             AvatarStand();
             Logger.Log("Broomstick End!!!");
@@ -2527,7 +2527,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
         if(iVehicle>0)
         {
-            avatarstatus.actorSkin.LinkObjectActive (ActorSkinCombiner.AttachName.Attach_Wpn_Right, false);
+            avatarstatus.actorSkin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
         }
         
         // While the own avatar rises, the jump loop is forced unless a non-finishing jump or a
@@ -2663,7 +2663,7 @@ public class cnAvatarAnimation : MonoBehaviour {
     {
         switch(type)
         {
-            case eAniType.eAniType_Walk:
+            case eAniType.eAniType_Move:
                 break;
 
             case eAniType.eAniType_Attack:

@@ -842,7 +842,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(cnSystemMessageManager.IsSysPopUp() == true)
 			return;
 		
-		if(status.iTimeBuffCondition == (int)eSkillStatus1.aNoMove || status.iTimeBuffCondition == (int)eSkillStatus1.aGrounded)
+		if(status.iTimeBuffCondition == (int)eBuffCondition.Stun || status.iTimeBuffCondition == (int)eBuffCondition.Sleep)
 			return;
 		
 		bool bImsi = false;

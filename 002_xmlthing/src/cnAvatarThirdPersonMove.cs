@@ -273,6 +273,91 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 		if(enCol.currentSlope) currentSlopeWaypoint = enCol.currentSlope.head;
 	}
 
+    /// <summary>
+    /// Moves the own avatar while an EP element carries it, as UserMoveController.EpUpdate moves
+    /// other players: down a slope segment by segment, through a launcher's arc until it hits
+    /// something, along a rope with the up and down keys (leaving it past either end), or toward
+    /// the broomstick's target; a zipline ride is driven by cnZipline. True while one of them moves
+    /// the avatar, so ForceUpdate skips walking.
+    /// </summary>
+    bool EpUpdate() {
+        if (moveType == cnAvatarStatus.MoveType.EpZipline)
+            return true;
+        if (moveType == cnAvatarStatus.MoveType.EpSlope) {
+            if (currentSlopeWaypoint == null || currentSlopeWaypoint.next == null) {
+                SetMoveType(cnAvatarStatus.MoveType.None);
+                return false;
+            }
+            Vector3 sMin = currentSlopeWaypoint.transform.position;
+            Vector3 sMax = currentSlopeWaypoint.next.transform.position;
+            Vector3 seg = (sMax - sMin).normalized;
+            if (Vector3.Dot(transform.position - sMax, seg) > 0)
+                currentSlopeWaypoint = currentSlopeWaypoint.next;
+            float fSide = bInputEnable ? ConfigurableInput.GetAxis(ConfigurableInput.Axis.Horizontal) : 0f;
+            float fFore = bInputEnable ? ConfigurableInput.GetAxis(ConfigurableInput.Axis.Vertical) : 0f;
+            // Drift decays per frame (normalized to 30 fps) and is pushed along the slope.
+            slopeMoveVector *= 1f - driftCoefficient * Time.deltaTime * 30;
+            slopeMoveVector += seg * driftCoefficient * Time.deltaTime * 30;
+            float fSpeed = enCol.currentSlope ? enCol.currentSlope.speed : 2.0f;
+            kMovement = slopeMoveVector * fSpeed * slopeInputFactor * (2 + fFore) + transform.right * fSide * slopeInputFactor * 10f;
+            kMovement.y -= fGravity;
+            transform.LookAt(sMax + seg * 10f);
+            transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
+            fCurAngle = transform.eulerAngles.y;
+            controller.Move(kMovement * Time.deltaTime);
+            MovePacket(fSpeed);
+            return true;
+        }
+        if (moveType == cnAvatarStatus.MoveType.EpLauncher) {
+            fVelocityZ -= fGravity * Time.deltaTime;
+            if (fVelocityZ < -fGravity)
+                fVelocityZ = -fGravity;
+            Vector3 vLaun = zipvectorTo;
+            vLaun.y = fVelocityZ;
+            CollisionFlags flags = controller.Move(vLaun * Time.deltaTime - new Vector3(0.000001f, 0.000001f, 0.000001f));
+            // Hitting anything ends the launch in a normal fall.
+            if (flags != CollisionFlags.None) {
+                SetMoveType(cnAvatarStatus.MoveType.None);
+                bJumpFlag = true;
+                ani.AvatarJump();
+            }
+            return true;
+        }
+        if (moveType == cnAvatarStatus.MoveType.EpRope && enCol.currentRope != null) {
+            float fDir = bInputEnable ? ConfigurableInput.GetAxis(ConfigurableInput.Axis.Vertical) : 0f;
+            fMoveLength += fDir * enCol.currentRope.speed * Time.deltaTime;
+            if (fMoveLength < 0f || fMoveLength > fMaxDistance) {
+                avstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Hat, true);
+                ani.AvatarRope(-1, 0);
+                enCol.currentRope = null;
+                enCol.currentRopeSurface = null;
+                SetMoveType(cnAvatarStatus.MoveType.None);
+                Jump(0f);
+                return false;
+            }
+            Vector3 vPos = Vector3.zero;
+            Vector3 vAngle = Vector3.zero;
+            if (enCol.currentRope.GetLengthPosition(fMoveLength, fMaxDistance, ref vPos, ref vAngle))
+                transform.position = vPos - Vector3.up * controller.height * 1.1f;
+            fLastRopeDir = fDir;
+            ani.AvatarRope(enCol.currentRope.moveType, fDir > 0f ? 1 : (fDir < 0f ? 2 : 0));
+            MovePacket(enCol.currentRope.speed);
+            return true;
+        }
+        if (moveType == cnAvatarStatus.MoveType.BroomStick) {
+            Vector3 vMove = vBroomTo - transform.position;
+            float fDist = vMove.magnitude;
+            vMove.Normalize();
+            // The step is capped at the remaining distance, so the avatar never overshoots.
+            vMove *= Mathf.Min(fBroomSpeed * Time.deltaTime, fDist);
+            controller.Move(vMove - new Vector3(0.000001f, 0.000001f, 0.000001f));
+            if (fBroomSpeed > 0.0001f)
+                transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(-kBroomDir, Vector3.up), Time.deltaTime * 4.0f);
+            return true;
+        }
+        return false;
+    }
+
     bool SkillUpdate() {
         if(Skill == null) 
             Skill = this.GetComponent(typeof(cnOwnAvatarSkill)) as cnOwnAvatarSkill;
@@ -889,7 +974,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 		CoordUtil.ClientToServer(ref jump_pad.iX, ref jump_pad.iY, ref jump_pad.iZ, ref vPos);
 		CoordUtil.ClientToServer(ref jump_pad.iVX, ref jump_pad.iVY, ref jump_pad.iVZ, ref kMovement);
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_JUMPPAD)), (int)EGameEvent.SendJumpPadMove, jump_pad);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_JUMPPAD)), (int)csDefines.P_CL2FE_REQ_PC_JUMPPAD, jump_pad);
 
 		fLastSendAngle = fCurAngle;
 		fLastSendTime = Time.time;
@@ -920,7 +1005,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 		               	jump.cKeyValue += (byte)(50*iJumpDir);
 					}
 
-                    cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_JUMP)), (int)EGameEvent.SendJump, jump);
+                    cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_JUMP)), (int)csDefines.P_CL2FE_REQ_PC_JUMP, jump);
 
 				}
 				else if(iMoveDirNum == 0) {
@@ -935,7 +1020,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 						move_transport.iT_ID = enCol.currentBus.iD;
 
 
-						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVETRANSPORTATION)), (int)EGameEvent.SendMoveTransportation, move_transport);
+						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVETRANSPORTATION)), (int)csDefines.P_CL2FE_REQ_PC_MOVETRANSPORTATION, move_transport);
 
                         Logger.Log("Bus Stop : " + loc.ToString());
 
@@ -950,7 +1035,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 						move_platform.iAngle = (int)fCurAngle-180;
 						move_platform.iPlatformID = (uint)((EpTrigger)enCol.currentPlatform).objectId;
 
-						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVEPLATFORM)), (int)EGameEvent.SendMovePlatform, move_platform);
+						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVEPLATFORM)), (int)csDefines.P_CL2FE_REQ_PC_MOVEPLATFORM, move_platform);
 					}
 					else if(enCol.currentBelt != null) {
 						Vector3 loc = transform.position - enCol.currentBelt.transform.position;
@@ -962,7 +1047,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 						move_belt.iAngle = (int)fCurAngle-180;
 						move_belt.iBeltID = (uint)((EpTrigger)enCol.currentBelt).objectId;
 						move_belt.iSpeed = (int)(enCol.currentBelt.speed*100);
-						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BELT)), (int)EGameEvent.SendMoveBelt, move_belt);
+						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BELT)), (int)csDefines.P_CL2FE_REQ_PC_BELT, move_belt);
 					}
 					else {
 						Vector3 vPos = transform.position;
@@ -970,7 +1055,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 							Vector3 vStopPos = transform.position;
 							CoordUtil.ClientToServer(ref stop.iX, ref stop.iY, ref stop.iZ, ref vStopPos);
 							stop.iCliTime = 0;
-							cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_STOP)), (int)EGameEvent.SendStop, stop);
+							cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_STOP)), (int)csDefines.P_CL2FE_REQ_PC_STOP, stop);
 						}
 					}
 				}
@@ -989,7 +1074,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 						move_transport.fVZ = kMovement.y;
 						move_transport.iSpeed=(int)(speed*100);
 						move_transport.iT_ID = enCol.currentBus.iD;
-						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVETRANSPORTATION)), (int)EGameEvent.SendMoveTransportation, move_transport);
+						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVETRANSPORTATION)), (int)csDefines.P_CL2FE_REQ_PC_MOVETRANSPORTATION, move_transport);
 					}
 					else if(enCol.currentPlatform != null) {
 						Vector3 loc = transform.position - enCol.currentPlatform.transform.position;
@@ -1004,7 +1089,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 						move_platform.fVZ = kMovement.y;
 						move_platform.iSpeed=(int)(speed*100);
 						move_platform.iPlatformID = (uint)((EpTrigger)enCol.currentPlatform).objectId;
-						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVEPLATFORM)), (int)EGameEvent.SendMovePlatform, move_platform);
+						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVEPLATFORM)), (int)csDefines.P_CL2FE_REQ_PC_MOVEPLATFORM, move_platform);
 					}
 					else if(enCol.currentBelt != null) {
 						Vector3 loc = transform.position - enCol.currentBelt.transform.position;
@@ -1019,7 +1104,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 						move_belt.fVZ = kMovement.y;
 						move_belt.iBeltID = (uint)((EpTrigger)enCol.currentBelt).objectId;
                         move_belt.iSpeed = (int)(enCol.currentBelt.speed * 100);
-						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BELT)), (int)EGameEvent.SendMoveBelt, move_belt);
+						cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BELT)), (int)csDefines.P_CL2FE_REQ_PC_BELT, move_belt);
 					}
 					else {
 						Vector3 vPos = transform.position;
@@ -1031,7 +1116,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 						move.iSpeed=(int)(speed*100);
                         move.iCliTime = 0;
 						move.cKeyValue = (byte)iMoveDirNum;
-                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVE)), (int)EGameEvent.SendMove, move);
+                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MOVE)), (int)csDefines.P_CL2FE_REQ_PC_MOVE, move);
 
                     }
 				}
@@ -1116,7 +1201,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
 		fMaxDistance = zipvectorTo.magnitude;
         transform.rotation = Quaternion.Euler(0, rotate, 0);
 		ani.AvatarLauncher(fVelocityZ>0);
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_LAUNCHER)), (int)EGameEvent.SendLauncherMove, sPacket);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_LAUNCHER)), (int)csDefines.P_CL2FE_REQ_PC_LAUNCHER, sPacket);
     }
 	
 	void StartSlope(EpSlopeTrigger slope) {
@@ -1147,11 +1232,11 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
             Vector3 backPos = new Vector3();
             Vector3 forePos = new Vector3();
             float fDistance = 0f;
-			if (slope.moveType == EpRopeTrigger.MoveType.Crawl)
+			if (slope.moveType == (int)EpRopeTrigger.eMove.eUpDown)
             {
 				Vector3 pos = transform.position + transform.forward*controller.radius*1.2f
 					+ Vector3.up * controller.height * 1f;
-                if (slope.GetNearPosition(pos, out backPos, out forePos, out fDistance))
+                if (slope.GetNearPosition(pos, ref backPos, ref forePos, ref fDistance))
                 {
                     transform.position = forePos - transform.forward * controller.radius * 1.2f
                        - Vector3.up * controller.height * 1f;
@@ -1160,14 +1245,14 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
             }
 			else {
                 Vector3 pos = transform.position + Vector3.up * controller.height * 1.1f;
-                if (slope.GetNearPosition(pos, out backPos, out forePos, out fDistance))
+                if (slope.GetNearPosition(pos, ref backPos, ref forePos, ref fDistance))
                 {
                     transform.position = forePos - Vector3.up * controller.height * 1.1f;
                 }
 
 				
 			}
-			avstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Hair, false);
+			avstatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Hat, false);
 			SetMoveType(cnAvatarStatus.MoveType.EpRope);
 			fMaxDistance = slope.GetTotalLength();
 			fMoveLength = fDistance;

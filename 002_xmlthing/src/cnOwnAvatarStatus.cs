@@ -994,8 +994,8 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		// movement type is active, or when the tutorial locks nano activation. Slot hotkeys are
 		// numbered 1 to 3, and 0 means no request.
 		if( bInputEnable == true &&  cnSystemMessageManager.IsSysPopUp()== false && status.iCurHP > 0 && 
-			status.iTimeBuffCondition!= (int)eSkillStatus1.aNoMove &&
-			status.iTimeBuffCondition!= (int)eSkillStatus1.aGrounded && 
+			status.iTimeBuffCondition!= (int)eBuffCondition.Stun &&
+			status.iTimeBuffCondition!= (int)eBuffCondition.Sleep && 
             movecontroller.MoveTYPE == MOVETYPE.INACTIVE && 
             cntutorialscript.IsLock(cntutorialscript.eLock.NanoActive) == false)
         {	

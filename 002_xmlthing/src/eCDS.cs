@@ -22,16 +22,6 @@ public enum EFFECT_PRIORITY
 }
 
 /// <summary>
-/// Status.iTimeBuffCondition while a stun or sleep buff holds the character: movement and attacks
-/// wait until it clears (cnAvatarThirdPersonMove reads the same values, 5 and 6).
-/// </summary>
-public enum eSkillStatus1
-{
-	aNoMove = 5,
-	aGrounded = 6,
-}
-
-/// <summary>
 /// Skill kinds that Status.GetSkillBuff names and eSkillType has no member for (damage-over-time
 /// kinds, the slowing and the GRU state). They are numbered past eSkillType, so a server type never
 /// matches them.
