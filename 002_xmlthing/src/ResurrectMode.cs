@@ -339,7 +339,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iKind = (int)myEvent[0];
 
-		if (iKind == (int)NanoWindowType.NANO_RUNNING_CHANCE_UI)
+		if (iKind == (int)eGameMode.NanoFreeTuning)
 			bNanoSelect = true;
 		else
 			bNanoSelect = false;
@@ -404,7 +404,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			// The auto-revival fires once, because SendRevivalPacket sets bSendPacket.
 			if (UnityEngine.Time.time - fStartTime > fResurrectTime && bSendPacket == false)
 			{
-				SendRevivalPacket((int)eREVIVAL.eRV_WARP);
+				SendRevivalPacket((int)ePCRegenType.ePCRegenType_Xcom);
 			}
 		}
 	}
@@ -464,14 +464,14 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		{
 			if( UnityEngine.GUI.Button(ResurectButton, TextManager.GetStr("GO")) )
 			{
-				SendRevivalPacket((int)eREVIVAL.eRV_WARP);
+				SendRevivalPacket((int)ePCRegenType.ePCRegenType_Xcom);
 			}
 
 			if( bPhoenixGroup == true )
 			{
 				if( UnityEngine.GUI.Button( PhoenixButton, TextManager.GetStr("REVIVE")))
 				{
-					SendRevivalPacket((int)eREVIVAL.eRV_PHOENIX_GROUP);
+					SendRevivalPacket((int)ePCRegenType.ePCRegenType_HereByPhoenixGroup);
 				}
 				UnityEngine.GUI.DrawTexture( PhoenixSkillBack, SkillIconBack );
 				UnityEngine.GUI.DrawTexture(PhoenixSkill, PhoenixGroupIcon);
@@ -480,7 +480,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			{
 				if (UnityEngine.GUI.Button(PhoenixButton, TextManager.GetStr("REVIVE")))
 				{
-					SendRevivalPacket((int)eREVIVAL.eRV_PHOENIX_SELF);
+					SendRevivalPacket((int)ePCRegenType.ePCRegenType_HereByPhoenix);
 				}
 				UnityEngine.GUI.DrawTexture(PhoenixSkillBack, SkillIconBack);
 				UnityEngine.GUI.DrawTexture(PhoenixSkill, PhoenixSelfIcon);
@@ -489,7 +489,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			// resu item
 			if (iResuItemSlot >= 0 && UnityEngine.GUI.Button(PhoenixButton, TextManager.GetStr("USE ITE")))
 			{
-				SendRevivalPacket((int)eREVIVAL.eRV_ITEM);
+				SendRevivalPacket((int)ePCRegenType.ePCRegenType_HereByPhoenixItem);
 			}
 		}
 
