@@ -56,6 +56,15 @@ public class CoordUtil {
 		return fRet;
 		
 	}
+	/// <summary>
+	/// A client value in the server's form, by kind (iType): the player's angle, a yaw in degrees,
+	/// goes as the movement packets send it, turned by 180 degrees.
+	/// </summary>
+	public static void ClientToServer_Viit(ref int iOut, float fValue, int iType)
+	{
+		iOut = (int)fValue - 180;
+	}
+
 	// CM to METER
 	public static float Distance_SToC(int iDist)
 	{

@@ -312,7 +312,7 @@ public partial class Panel_Trade : MonoBehaviour
 			// result comes back through OkMoney.
 			InventoryManagerScript.PlayerInventoryItem inventoryItem = new InventoryManagerScript.PlayerInventoryItem(-1, 0, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Cash, false);
 			inventoryItem.iOpt = mInventoryManagerScript.ownstatus.iTaros;
-			PopupControll.Popup((int)PopupControll.eWindowBit.eWindowBit_Popup, inventoryItem.iSlotType, new Rect(-1, -1, 0, 0), 2, inventoryItem, null, mInventoryManagerScript);
+			PopupControll.Popup((int)GUIMode.eGui_Trade, inventoryItem.iSlotType, new Rect(-1, -1, 0, 0), 2, inventoryItem, null, mInventoryManagerScript);
 		}
 		
 		// name

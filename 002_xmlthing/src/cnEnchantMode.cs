@@ -792,7 +792,7 @@ public class cnEnchantMode : MonoBehaviour
 		// This changes the attached item's iOpt directly by adding 1 to the level, before the
 		// preview popup gets the item.
 		EnchantItem.iOpt += 1;
-		int popupID = (int)PopupControll.PopupID.POPUP_SYSTEM_MESSAGE_BOX2;
+		int popupID = (int)GUIMode.eGui_EnchantPreview;
 		int nOpt = 21;
 		Rect dummyRect = new Rect( -1, -1, 0, 0 );
 		PopupControll.Popup( popupID, nOpt, dummyRect, (int)SystemMessageBox.PARENTLOCK_TEXTURE, new object[] { EnchantItem, avatar, mInventoryManagerScript } );
