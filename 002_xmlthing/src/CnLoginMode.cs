@@ -52,7 +52,7 @@ public class CnLoginMode : MonoBehaviour
 		// do mall api 
 		yield return StartCoroutine( AssetLoader.DoBaseUrlLookup() );
 
-		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset);
+		cnEvent unLoadCombatManagerEvent = new cnEvent((int)cnEvent.ManagerType.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset);
 		cnEvent.SendEvent(unLoadCombatManagerEvent);
 
 		CnGuiLogin cnGuiLogin = (CnGuiLogin)GetComponent( typeof( CnGuiLogin ) );
@@ -558,7 +558,7 @@ public class CnLoginMode : MonoBehaviour
 						AssetLoader.bFullScreen = true;
 						
 						// no GUI if game not loaded found chars
-						cnEvent myEvent01 = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.IsRenderGUI);
+						cnEvent myEvent01 = new cnEvent( (int)cnEvent.ManagerType.GUI, (int)GUIManager.FuncType.IsRenderGUI);
 						cnEvent.SendEvent(myEvent01);
 						
 						// set game state to chosing the right character...  loads up in selected character...
@@ -589,7 +589,7 @@ public class CnLoginMode : MonoBehaviour
 					{
 						int		iMode = (int)eGameMode.ServerSelection;
 						// no GUI if game not loaded found chars
-						cnEvent myEvent01 = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.IsRenderGUI);
+						cnEvent myEvent01 = new cnEvent( (int)cnEvent.ManagerType.GUI, (int)GUIManager.FuncType.IsRenderGUI);
 						cnEvent.SendEvent(myEvent01);
 						
 						// select server EvMngr
@@ -621,7 +621,7 @@ public class CnLoginMode : MonoBehaviour
 						myEvent01[3] = 0L;
 						cnEvent.SendEvent(myEvent01);
 						
-				        cnEvent elementEvent = new cnEvent( (int)Manager.Asset, (int)AssetLoader.FuncType.LoadCharSelectScreenNoChars); 
+				        cnEvent elementEvent = new cnEvent( (int)cnEvent.ManagerType.Asset, (int)AssetLoader.FuncType.LoadCharSelectScreenNoChars); 
 		 				cnEvent.SendEvent( elementEvent );
 						
 					}
@@ -640,7 +640,7 @@ public class CnLoginMode : MonoBehaviour
                     
                     bAutoLogin = false;
 					// no GUI if game not loaded found chars
-					cnEvent myEvent01 = new cnEvent( (int)Manager.GUI, (int)CnGui.FuncType.IsRenderGUI);
+					cnEvent myEvent01 = new cnEvent( (int)cnEvent.ManagerType.GUI, (int)GUIManager.FuncType.IsRenderGUI);
 					cnEvent.SendEvent(myEvent01);
 					
 					// go to jp character load screen
@@ -809,7 +809,7 @@ public class CnLoginMode : MonoBehaviour
 		loginUI.enabled = true;
 		loginUI.bButtonLogin = false;
 
-		cnEvent unLoadCombatManagerEvent = new cnEvent((int)Manager.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset );
+		cnEvent unLoadCombatManagerEvent = new cnEvent((int)cnEvent.ManagerType.Asset, (int)AssetLoader.FuncType.UnLoadAllOutCombatAsset );
 		cnEvent.SendEvent( unLoadCombatManagerEvent );
 		
 	}

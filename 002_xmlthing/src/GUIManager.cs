@@ -6,6 +6,36 @@ using UnityEngine;
 public class GUIManager : MonoBehaviour {
 
 	public GameObject[] GUIComponents;
+
+	/// <summary>
+	/// The functions of cnEvent.ManagerType.GUI: the interface hides while the game loads and shows
+	/// again with the login screen.
+	/// </summary>
+	public enum FuncType
+	{
+		IsRenderGUI = 0,
+		LoadLoginScreenGUI,
+		Max
+	}
+
+	public void ReceiveEvent(cnEvent myevent)
+	{
+		switch ((FuncType)myevent.FuncNumber)
+		{
+		case FuncType.IsRenderGUI:
+			ShowComponents(false);
+			break;
+		case FuncType.LoadLoginScreenGUI:
+			ShowComponents(true);
+			break;
+		}
+	}
+
+	void ShowComponents(bool bShow)
+	{
+		foreach (GameObject ob in GUIComponents)
+			ob.SetActiveRecursively(bShow);
+	}
 	private static GUIManager gm;
 	
 	public void Init()

@@ -45,11 +45,10 @@ public class GlobalManager : MonoBehaviour {
 	cnNetworkManager networkmanager;
 	
 	/// <summary>
-	/// Both arrays hold 17 slots and are indexed by cnEvent.ManagerType values, so every type used
-	/// as an index here must stay below 17.
+	/// Both arrays hold a slot for each cnEvent.ManagerType value below Max.
 	/// </summary>
-	GameObject[] GameManagers = new GameObject[17];
-	ManagerCallFunc[] arrayCallFunc = new ManagerCallFunc[17];
+	GameObject[] GameManagers = new GameObject[(int)cnEvent.ManagerType.Max];
+	ManagerCallFunc[] arrayCallFunc = new ManagerCallFunc[(int)cnEvent.ManagerType.Max];
 	
 	public static int iWebLogin;
 	
@@ -71,13 +70,20 @@ public class GlobalManager : MonoBehaviour {
 			ob = Instantiate(AssetLoaderManager) as GameObject;
 			ob.name = AssetLoaderManager.name;
 		}
+		// The modes send the asset loader its events (AssetLoader.FuncType) by name.
+		GameObject assetLoader = ob;
+		arrayCallFunc[(int)cnEvent.ManagerType.Asset] = new ManagerCallFunc(delegate(cnEvent ev) { assetLoader.SendMessage("ReceiveEvent", ev); });
+		GameManagers[(int)cnEvent.ManagerType.Asset] = ob;
 		
 		//Managers :  GUIManager
 		ob = GameObject.Find(GUIManager.name);
 		if(ob==null){
 			ob = Instantiate(GUIManager) as GameObject;
 		}		
-		((GUIManager)ob.GetComponent(typeof(GUIManager))).Init();
+		GUIManager guiManager = (GUIManager)ob.GetComponent(typeof(GUIManager));
+		guiManager.Init();
+		arrayCallFunc[(int)cnEvent.ManagerType.GUI] = new ManagerCallFunc(guiManager.ReceiveEvent);
+		GameManagers[(int)cnEvent.ManagerType.GUI] = ob;
 		
 		
 		//Managers :  JalvelorLoaderManager
@@ -312,8 +318,8 @@ public class GlobalManager : MonoBehaviour {
 		}
 		else
 		{
-			// Throws if the slot has no delegate, as with FontLocal, or if iManager is 17 or
-			// higher.
+			// Throws if the slot has no delegate, as with FontLocal, or if iManager is
+			// cnEvent.ManagerType.Max or higher.
 			arrayCallFunc[myevent.iManager](myevent);
 		}		
 	}

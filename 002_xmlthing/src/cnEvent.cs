@@ -35,6 +35,8 @@ public class cnEvent
 		Buddy,
 		Email,
 		FontLocal,
+		Asset,
+		GUI,
 		Max
 	}
 
