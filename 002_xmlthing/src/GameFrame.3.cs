@@ -283,7 +283,7 @@ public partial class GameFrame : MonoBehaviour
                     if (pcAppearanceData.iPCState == (int)ePCState.eAVATAR_RIDING)
                     {
                         avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, false);
-                        ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
+                        ItemElement te = ((ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]));
 
                         anim.iVehicle = te.m_iEquipType;
                         anim.AvatarMoveForce(0);
@@ -346,7 +346,7 @@ public partial class GameFrame : MonoBehaviour
 						if (pcAppearanceData.iPCState == (int)ePCState.eAVATAR_RIDING)
 						{
 							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
-							ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
+							ItemElement te = ((ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]));
 							
 							anim.iVehicle = te.m_iEquipType;
 							anim.AvatarMoveForce(0);
@@ -1974,7 +1974,7 @@ public partial class GameFrame : MonoBehaviour
 				cnAvatarAnimation anim = player2.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
 				cnAvatarStatus avatarStatus = player2.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
-				ItemElement te = ( (ItemElement) TableContainer.GetTableData (TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]) );
+				ItemElement te = ( (ItemElement) TableContainer.GetTableData ((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]) );
 				
 				anim.iVehicle = te.m_iEquipType;
 				anim.AvatarMoveForce(0);
@@ -2101,7 +2101,7 @@ public partial class GameFrame : MonoBehaviour
                         if (avatarRealStatus.iID != pc.iPC_ID)
                         {
                             avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, false);
-                            ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
+                            ItemElement te = ((ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]));
 
                             anim.iVehicle = te.m_iEquipType;
                             Logger.Log("Vehicle StartCoroutine" + pc.iPC_ID);
@@ -2399,7 +2399,7 @@ public partial class GameFrame : MonoBehaviour
 					return;
 				
                 
-				NameStringElement pText = (NameStringElement)TableContainer.GetTableData(TableData.eComType.NAME_STRING, 1, pbark.iMissionStringID);
+				NameStringElement pText = (NameStringElement)TableContainer.GetTableData((int)TableContainer.TableObject.MissionTable, (int)MissionTableScript.Type.String, pbark.iMissionStringID);
 				
 				PrintName pName = npc.GetComponent(typeof(PrintName)) as PrintName;
 				pName.SetChatBubble(pText.m_pstrNameString,

@@ -344,28 +344,28 @@ public partial class InventoryManagerScript : MonoBehaviour
         switch (iItemType)
         {
             case (int)sItemType.eItemType_Head:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_HEAD;
+                iTableType = (int)TableContainer.TableObject.HatItemTable;
                 break;
             case (int)sItemType.eItemType_Face:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_FACE;
+                iTableType = (int)TableContainer.TableObject.GlassItemTable;
                 break;
             case (int)sItemType.eItemType_Foot:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_FOOT;
+                iTableType = (int)TableContainer.TableObject.ShoesItemTable;
                 break;
             case (int)sItemType.eItemType_Back:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_BACK;
+                iTableType = (int)TableContainer.TableObject.BackItemTable;
                 break;
             case (int)sItemType.eItemType_UpperBody:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_UPPERBODY;
+                iTableType = (int)TableContainer.TableObject.ShirtsItemTable;
                 break;
             case (int)sItemType.eItemType_LowerBody:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_LOWERBODY;
+                iTableType = (int)TableContainer.TableObject.PantsItemTable;
                 break;
             case (int)sItemType.eItemType_Hand:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_HAND;
+                iTableType = (int)TableContainer.TableObject.WeaponItemTable;
                 break;
             case (int)sItemType.eItemType_Vehicle:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_VEHICLE;
+                iTableType = (int)TableContainer.TableObject.VehicleItemTable;
                 break;
         }		
 
@@ -464,7 +464,7 @@ public partial class InventoryManagerScript : MonoBehaviour
        {
            case (int)sItemType.eItemType_Chest:
                {
-                   ChestItemElement _element = (ChestItemElement)TableContainer.GetTableData((int)TableData.sTABLETYPE.XDT_CHEST_ITEM, 0, iID);
+                   ChestItemElement _element = (ChestItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChestItemTable, 0, iID);
                     // check starter enable
                     if (UserContainer.IsInTrainingGrounds())
                     {
@@ -482,7 +482,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
            case (int)sItemType.eItemType_General:
                {
-                   GeneralItemElement _element = (GeneralItemElement)TableContainer.GetTableData((int)TableData.sTABLETYPE.XDT_GENERAL_ITEM, 0, iID);
+                   GeneralItemElement _element = (GeneralItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.GeneralItemTable, 0, iID);
                     // check starter enable
                    if (UserContainer.IsInTrainingGrounds())
                    {
@@ -512,28 +512,28 @@ public partial class InventoryManagerScript : MonoBehaviour
         switch (iItemType)
         {
             case (int)sItemType.eItemType_Head:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_HEAD;
+                iTableType = (int)TableContainer.TableObject.HatItemTable;
                 break;
             case (int)sItemType.eItemType_Face:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_FACE;
+                iTableType = (int)TableContainer.TableObject.GlassItemTable;
                 break;
             case (int)sItemType.eItemType_Foot:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_FOOT;
+                iTableType = (int)TableContainer.TableObject.ShoesItemTable;
                 break;
             case (int)sItemType.eItemType_Back:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_BACK;
+                iTableType = (int)TableContainer.TableObject.BackItemTable;
                 break;
             case (int)sItemType.eItemType_UpperBody:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_UPPERBODY;
+                iTableType = (int)TableContainer.TableObject.ShirtsItemTable;
                 break;
             case (int)sItemType.eItemType_LowerBody:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_LOWERBODY;
+                iTableType = (int)TableContainer.TableObject.PantsItemTable;
                 break;
             case (int)sItemType.eItemType_Hand:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_HAND;
+                iTableType = (int)TableContainer.TableObject.WeaponItemTable;
                 break;
             case (int)sItemType.eItemType_Vehicle:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_VEHICLE;
+                iTableType = (int)TableContainer.TableObject.VehicleItemTable;
                 break;
         }		
 
@@ -744,7 +744,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     slots[i].LoadIconImage();
                 }
                 myevent = new cnEvent(1, 1);
-                cnEvent.SendEvent(myevent, (int)TableData.sTABLETYPE.XDT_NANO, 0, slots[i].Item.iItemTableID);
+                cnEvent.SendEvent(myevent, (int)TableContainer.TableObject.NanoTable, 0, slots[i].Item.iItemTableID);
                 NanoElement nano = (NanoElement)myevent[0];
                 Panel_PCStuffScript.LastNanoSlot = Mathf.Max(Panel_PCStuffScript.LastNanoSlot, nano.m_iNanoNumber);
 
@@ -757,7 +757,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 if (i + 1 >= csDefines.SIZEOF_NANO_BANK_SLOT)
                     continue;
                 myevent = new cnEvent(1, 1);
-                myevent[0] = (int)TableData.sTABLETYPE.XDT_NANO;
+                myevent[0] = (int)TableContainer.TableObject.NanoTable;
                 myevent[1] = 0;
                 myevent[2] = i+1;
                 cnEvent.SendEvent(myevent);
@@ -765,7 +765,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
 
                 myevent = new cnEvent(1, 1);
-                myevent[0] = (int)TableData.sTABLETYPE.XDT_NANO;
+                myevent[0] = (int)TableContainer.TableObject.NanoTable;
                 myevent[1] = 3;
                 myevent[2] = nano.m_iIcon1;
                 cnEvent.SendEvent(myevent);
@@ -941,8 +941,8 @@ public partial class InventoryManagerScript : MonoBehaviour
     IEnumerator LoadVehicle(Transform user)
     {  
         cnAvatarAnimation tani = (cnAvatarAnimation)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarAnimation));
-        ItemElement item_element = (ItemElement)TableContainer.GetTableData((int)TableData.sTABLETYPE.XDT_ITEM_VEHICLE, 0, status.iEquipSlot[8]);
-        MeshNameElement element = (MeshNameElement)TableContainer.GetTableData((int)TableData.sTABLETYPE.XDT_ITEM_VEHICLE, 3, item_element.m_iMesh);
+        ItemElement item_element = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, status.iEquipSlot[8]);
+        MeshNameElement element = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 3, item_element.m_iMesh);
         // Waits briefly before loading, probably so the avatar model can settle. The load is
         // abandoned if the player has left the vehicle by then.
         yield return new WaitForSeconds(0.2f);
@@ -1124,7 +1124,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                         if (Qhead.iItemType == (int)sItemType.eItemType_General)
                         {
                             cnEvent _myevent = new cnEvent(1, 1);
-                            cnEvent.SendEvent(_myevent, (int)TableData.sTABLETYPE.XDT_GENERAL_ITEM, 0, iteminslot.Item.iItemTableID);
+                            cnEvent.SendEvent(_myevent, (int)TableContainer.TableObject.GeneralItemTable, 0, iteminslot.Item.iItemTableID);
                             GeneralItemElement useitem = (GeneralItemElement)_myevent[0];
 
                             if (useitem != null)
@@ -1932,7 +1932,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     OCSlotEntity slot = (OCSlotEntity)(myevent[0]);
                     myevent = new cnEvent(1, 1);
 
-                    cnEvent.SendEvent(myevent, (int)TableData.sTABLETYPE.XDT_GENERAL_ITEM, 0, slot.Item.iItemTableID);
+                    cnEvent.SendEvent(myevent, (int)TableContainer.TableObject.GeneralItemTable, 0, slot.Item.iItemTableID);
                     GeneralItemElement element = (GeneralItemElement)myevent[0];
 
                     BuyButtonText = TextManager.GetStr("Use");
@@ -2875,7 +2875,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     int iType = (int)mClickItem.ItemType;
                     if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
                     {
-                        ChestItemElement ChestItem = (ChestItemElement)TableContainer.GetTableData((int)TableData.sTABLETYPE.XDT_CHEST_ITEM, 0, mClickItem.iID);
+                        ChestItemElement ChestItem = (ChestItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChestItemTable, 0, mClickItem.iID);
                         // check starter enable
                         if (UserContainer.IsInTrainingGrounds())
                         {
@@ -3418,7 +3418,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 			if (mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
 			{
 				ev = new cnEvent(1, 1);
-				cnEvent.SendEvent(ev, (int)TableData.sTABLETYPE.XDT_GENERAL_ITEM, 0, mPlayerInvItem.iID);
+				cnEvent.SendEvent(ev, (int)TableContainer.TableObject.GeneralItemTable, 0, mPlayerInvItem.iID);
 				GeneralItemElement item_element = (GeneralItemElement)ev[0];
 				// General items of type 3 cannot be mailed.
 				if (item_element.m_iItemType == 3)
@@ -4252,28 +4252,28 @@ public partial class InventoryManagerScript : MonoBehaviour
         switch (iItemType)
         {
             case (int)sItemType.eItemType_Head:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_HEAD;
+                iTableType = (int)TableContainer.TableObject.HatItemTable;
                 break;
             case (int)sItemType.eItemType_Face:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_FACE;
+                iTableType = (int)TableContainer.TableObject.GlassItemTable;
                 break;
             case (int)sItemType.eItemType_Foot:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_FOOT;
+                iTableType = (int)TableContainer.TableObject.ShoesItemTable;
                 break;
             case (int)sItemType.eItemType_Back:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_BACK;
+                iTableType = (int)TableContainer.TableObject.BackItemTable;
                 break;
             case (int)sItemType.eItemType_UpperBody:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_UPPERBODY;
+                iTableType = (int)TableContainer.TableObject.ShirtsItemTable;
                 break;
             case (int)sItemType.eItemType_LowerBody:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_LOWERBODY;
+                iTableType = (int)TableContainer.TableObject.PantsItemTable;
                 break;
             case (int)sItemType.eItemType_Hand:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_HAND;
+                iTableType = (int)TableContainer.TableObject.WeaponItemTable;
                 break;
             case (int)sItemType.eItemType_Vehicle:
-                iTableType = (int)TableData.sTABLETYPE.XDT_ITEM_VEHICLE;
+                iTableType = (int)TableContainer.TableObject.VehicleItemTable;
                 break;
         }
 

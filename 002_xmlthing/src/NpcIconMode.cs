@@ -203,8 +203,8 @@ public class NpcIconMode : MonoBehaviour
     /// </summary>
     bool CheckVendor(NpcMoveController npc)
     {
-        cnEvent sendevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        sendevent[0] = (int)TableData.RDB_TYPE.NPC_PRODUCE;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        sendevent[0] = (int)TableContainer.TableObject.VendorTable;
         cnEvent.SendEvent(sendevent);
 
         VendorTableScript stable = (VendorTableScript)sendevent[0];
@@ -324,7 +324,7 @@ public class NpcIconMode : MonoBehaviour
         }
 
 
-        getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.String);
+        getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         getevent[0] = (int)LocalStringTable.Table.NPCNAME;
         getevent[1] = (int)LocalStringTable.Field.NAME;
         getevent[2] = node.GetMe().m_iHMissionName;
@@ -375,7 +375,7 @@ public class NpcIconMode : MonoBehaviour
         }
 
 
-        getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.String);
+        getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         getevent[0] = (int)LocalStringTable.Table.NPCNAME;
         getevent[1] = (int)LocalStringTable.Field.NAME;
         getevent[2] = node.GetMe().m_iHMissionName;
@@ -812,8 +812,8 @@ public class NpcIconMode : MonoBehaviour
             // and HELP ranking above CITYINFO, so the CITYINFO default adds no button.
             if (iRuleIndex > (int)FixedIndex.CITYINFO)
             {
-                RulesTableElement ruleElement = (RulesTableElement)TableContainer.GetTableData((int)TableData.RDB_TYPE.RULES, (int)RulesTable.STRINGID, iRuleIndex);
-                StringTableElement stringElement = (StringTableElement)TableContainer.GetTableData((int)TableData.RDB_TYPE.RULES, (int)RulesStringTable.Name, ruleElement.m_iString);
+                RulesTableElement ruleElement = (RulesTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.RulesTable, (int)RulesTable.STRINGID, iRuleIndex);
+                StringTableElement stringElement = (StringTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.RulesTable, (int)RulesStringTable.Name, ruleElement.m_iString);
 
                 ButtonArray.Add(new IconString((int)ButtonType.Npc_Rule, " " + TextManager.GetStr(stringElement.m_strName)));                     // 정보, 도움말, 규칙
             }
@@ -1010,8 +1010,8 @@ public class NpcIconMode : MonoBehaviour
     {
         NpcMoveController npc = pTarget.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 
-        cnEvent sendevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        sendevent[0] = (int)TableData.RDB_TYPE.NPC_PRODUCE;
+        cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        sendevent[0] = (int)TableContainer.TableObject.VendorTable;
         cnEvent.SendEvent(sendevent);
 
         VendorTableScript stable = (VendorTableScript)sendevent[0];
@@ -1058,8 +1058,8 @@ public class NpcIconMode : MonoBehaviour
     void StartWarp()
     {
         bool IsSelectedWarpKarass = false;
-        cnEvent getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        getevent[0] = (int)TableData.RDB_TYPE.WARP;
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        getevent[0] = (int)TableContainer.TableObject.InstanceTable;
         cnEvent.SendEvent(getevent);
 
         InstanceTableScript warptable = (InstanceTableScript)getevent[0];
@@ -1113,8 +1113,8 @@ public class NpcIconMode : MonoBehaviour
     {
         NpcMoveController npc = pTarget.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 
-        cnEvent getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.Table);
-        getevent[0] = (int)TableData.RDB_TYPE.WARP;
+        cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+        getevent[0] = (int)TableContainer.TableObject.InstanceTable;
         cnEvent.SendEvent(getevent);
 
         InstanceTableScript warptable = (InstanceTableScript)getevent[0];
@@ -1405,8 +1405,8 @@ public class NpcIconMode : MonoBehaviour
 				{
 					int id = pStatus.aNanoBank[pStatus.iNanoSlot[i]].iSkillID;
 
-                    cnEvent getevent = new cnEvent((int)ManagerType.Data, (int)cnDataGatherer.FuncType.String);
-					getevent[0] = (int)TableData.RDB_TYPE.SKILL;
+                    cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+					getevent[0] = (int)TableContainer.TableObject.SkillTable;
 					getevent[1] = 0;
 					getevent[2] = id;
 					cnEvent.SendEvent(getevent);

@@ -171,7 +171,7 @@ internal partial class cnTrans : MonoBehaviour {
             }
         }
 
-        tempEvent = new cnEvent((int)MainManager.FuncType.GetTableData, (int)TableData.FuncType.GetTableData);
+        tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         cnEvent.SendEvent(tempEvent, TableContainer.TableObject.TransportationTable);
 
         tScript = (TransportationTableScript)tempEvent[0];
@@ -434,7 +434,7 @@ internal partial class cnTrans : MonoBehaviour {
 
         if (!isItemUse)
         {
-            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetTableData, (int)TableData.FuncType.GetNpcTableElement);
+            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(tempEvent, TableContainer.TableObject.NpcTable, NpcTableScript.Type.Data, Npcstatus.iTableID);
 
             tNpc = (NpcTableElement)tempEvent[0];

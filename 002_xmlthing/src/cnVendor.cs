@@ -451,7 +451,7 @@ class cnVendor : MonoBehaviour
         else
         {
             invenSlotEv = new cnEvent(1, 1);
-            cnEvent.SendEvent(invenSlotEv, (int)TableData.eTableAssets.GENERAL_TABLE,
+            cnEvent.SendEvent(invenSlotEv, (int)TableContainer.TableObject.GeneralItemTable,
                                 (int)GeneralItemTableScript.Type.Data, iItemID);
             GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
 
