@@ -258,6 +258,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         public      Texture2D           icon;          // icon of item
         public      sSerialNumber       serialNumber = new sSerialNumber((int)0);
         public      int                 iOpt;
+        public      int                 iExtraDataType; // 3 marks a combined item
 
 
         public PlayerInventoryItem(int mSlotType, int mSlotID, string mName, int mTimeLimit, int iSerial, int mIconID, sItemType mType, bool mIsEquipped)

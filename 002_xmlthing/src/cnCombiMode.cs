@@ -48,6 +48,152 @@ public partial class cnCombiMode : MonoBehaviour
         this.mInventoryManagerScript = (InventoryManagerScript) this.mInventoryManager.GetComponent(typeof(InventoryManagerScript));
     }
 
+    /// <summary>
+    /// Opens the combine screen: the inventory goes into combine mode, both slots start empty,
+    /// and the NPC cameras show the NPC that was clicked.
+    /// </summary>
+    public void InitCombiMode(cnEvent myevent)
+    {
+        SoundUtil.PlayUIModeSound();
+        this.iGUIMode = CombiGUIMode.GUIMode_Combi;
+        this.bLookItem = false;
+        this.bStatItem = false;
+        this.bCombiSucc = false;
+        this.bCombiWaiting = false;
+        this.tabInventory.ActiveInventoryTab = 0;
+        this.tabInventory.closeDialog += new Panel_PCStuffScript.VoidDelegate(this.CloseDlg);
+        this.tabInventory.ShowWindow();
+        this.tabEquipment.ShowWindow();
+        this.panelCombi.ShowWindow();
+        cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(event2, (int)GUIMode.eGui_Combi);
+        this.ShowSlots();
+        this.bOldLockCursor = Screen.lockCursor;
+        Screen.lockCursor = false;
+        this.Send(false);
+        if (this.backFillImage == null)
+        {
+            this.backFillImage = AssetLoader.Load("UIAssets/UI_backgrounds/panelback.png", typeof(Texture)) as Texture;
+        }
+        NpcIconMode NIM = FindObjectOfType(typeof(NpcIconMode)) as NpcIconMode;
+        this.cNPC.SendMessage("SetAvatar", NIM.pTarget);
+        this.cNPC2.SendMessage("SetAvatar", NIM.pTarget);
+    }
+
+    /// <summary>
+    /// The inventory manager reports a look (19) or stat (20) slot being filled or emptied:
+    /// myevent[0] is the slot type and myevent[1] whether an item went in.
+    /// </summary>
+    public void ReceiveSetItemAttached(cnEvent myevent)
+    {
+        int iSlotType = (int)myevent[0];
+        bool bAttached = (bool)myevent[1];
+        if (iSlotType == (int)eSlotType.eSlotType_CombiLook)
+        {
+            this.bLookItem = bAttached;
+        }
+        else if (iSlotType == (int)eSlotType.eSlotType_CombiStat)
+        {
+            this.bStatItem = bAttached;
+        }
+        this.ShowSlots();
+    }
+
+    /// <summary>
+    /// After a success, clears the result and the slots so that two more items can be placed.
+    /// </summary>
+    public void CombineMoreItem()
+    {
+        this.bCombiSucc = false;
+        this.Send(false);
+        this.ClearAll();
+        this.bLookItem = false;
+        this.bStatItem = false;
+        this.ShowSlots();
+    }
+
+    /// <summary>
+    /// Works out what the panel shows for the two slots. Look errors: 1 gender, 3 not a weapon or
+    /// armor, 4 not the stat item's type, 5 rental. Stat errors: 1 guide item, 2 premium shop item,
+    /// 3 not a weapon or armor, 4 not the look item's type, 5 rental. The chance comes from the
+    /// combining table row of the two items' level gap and their rarity gap, the cost from its
+    /// look and stat constants times the two levels.
+    /// </summary>
+    private void ShowSlots()
+    {
+        InventoryManagerScript.PlayerInventoryItem look = this.mInventoryManagerScript.PlayerInventoryList.Find(
+            delegate(InventoryManagerScript.PlayerInventoryItem PII) { return PII.iSlotType == (int)eSlotType.eSlotType_CombiLook; });
+        InventoryManagerScript.PlayerInventoryItem stat = this.mInventoryManagerScript.PlayerInventoryList.Find(
+            delegate(InventoryManagerScript.PlayerInventoryItem PII) { return PII.iSlotType == (int)eSlotType.eSlotType_CombiStat; });
+        ItemElement lookElement = null;
+        ItemElement statElement = null;
+        this.iLookItemError = 0;
+        this.iStatItemError = 0;
+        if (look != null && this.bLookItem)
+        {
+            cnItemDisplayInfo info = new cnItemDisplayInfo();
+            info.SetData((int)look.ItemType, look.iID, look.iOpt);
+            lookElement = TableContainer.GetTableData(cnItemDisplayInfo.GetItemTable((int)look.ItemType), 0, look.iID) as ItemElement;
+            this.panelCombi.texLookIcon = look.icon;
+            this.panelCombi.strLookName = info.Name;
+            this.panelCombi.strLookDesc = info.Description;
+            this.panelCombi.strLookLevel = TextManager.GetStr("LEVEL ") + info.iLevel;
+            this.panelCombi.bCombiItemCannotEquip = !this.mInventoryManagerScript.EnableEquip((int)look.ItemType, look.iID, look.iOpt, look.serialNumber);
+            if (look.ItemType >= InventoryManagerScript.sItemType.eItemType_General || lookElement == null)
+                this.iLookItemError = 3;
+            else if (look.iTimeLimit > 0)
+                this.iLookItemError = 5;
+            else if (stat != null && stat.ItemType != look.ItemType)
+                this.iLookItemError = 4;
+            else if (lookElement.m_iReqSex > 0 && lookElement.m_iReqSex != this.mInventoryManagerScript.status.iGender)
+                this.iLookItemError = 1;
+        }
+        if (stat != null && this.bStatItem)
+        {
+            cnItemDisplayInfo info = new cnItemDisplayInfo();
+            info.SetData((int)stat.ItemType, stat.iID, stat.iOpt);
+            statElement = TableContainer.GetTableData(cnItemDisplayInfo.GetItemTable((int)stat.ItemType), 0, stat.iID) as ItemElement;
+            this.panelCombi.iStatLevel = info.iLevel;
+            this.panelCombi.iStatSingle = info.iPointRat;
+            this.panelCombi.iStatMulti = info.iGroupRat;
+            this.panelCombi.iStatDefense = info.iDefenseRat;
+            this.panelCombi.strStatType = info.TypeName;
+            this.panelCombi.strStatRange = info.RateOfFire;
+            this.panelCombi.strStatRarity = info.Rarity;
+            this.panelCombi.strStatTrade = info.Trade;
+            if (stat.ItemType >= InventoryManagerScript.sItemType.eItemType_General || statElement == null)
+                this.iStatItemError = 3;
+            else if (stat.iTimeLimit > 0)
+                this.iStatItemError = 5;
+            else if (look != null && stat.ItemType != look.ItemType)
+                this.iStatItemError = 4;
+            else if (statElement.m_iMentor > 0)
+                this.iStatItemError = 1;
+            else if (stat.serialNumber.IsPremiumMemberItem())
+                this.iStatItemError = 2;
+        }
+
+        this.panelCombi.clrChance = this.panelCombi.clrDefault;
+        this.panelCombi.iChanceLevel = -1;
+        this.panelCombi.strChance = string.Empty;
+        this.panelCombi.iTaros = 0;
+        CombiningTableScript table = TableContainer.GetTable((int)TableContainer.TableObject.CombiningTable) as CombiningTableScript;
+        if (lookElement == null || statElement == null || table == null || table.m_pCombiningData == null)
+            return;
+        int iLevelGap = Mathf.Abs(statElement.m_iMinReqLev - lookElement.m_iMinReqLev);
+        foreach (CombiningElement row in table.m_pCombiningData)
+        {
+            if (row == null || row.m_iLevelGap != iLevelGap)
+                continue;
+            float[] fGrades = { row.m_fSameGrade, row.m_fOneGrade, row.m_fTwoGrade, row.m_fThreeGrade };
+            float fChance = fGrades[Mathf.Min(Mathf.Abs(statElement.m_iRarity - lookElement.m_iRarity), 3)];
+            this.panelCombi.iChanceLevel = Mathf.Clamp((int)(fChance / 20f) + 1, 1, 5);
+            this.panelCombi.strChance = Mathf.RoundToInt(fChance) + "%";
+            this.panelCombi.iTaros = row.m_iLookConstant * lookElement.m_iMinReqLev + row.m_iStatConstant * statElement.m_iMinReqLev;
+            break;
+        }
+    }
+
     public void InitCombiRuleMode(cnEvent myevent)
     {
         this.iGUIMode = CombiGUIMode.GUIMode_Rule;

@@ -306,8 +306,8 @@ public class cnGuiCombi : MonoBehaviour {
             GUI.Label(rectLevel, TextManager.GetStr("LEVEL ") + iStatLevel, "Jeff8LightBlue");
             GUI.color = Color.white;
 
-            Rect rectStatsText = new Rect(175, 352, 51, 13);
-            GUI.Label(rectStatsText, TextManager.GetStr("STATS"), "Jeff8LightBlueLeft");
+            Rect rectStatsLabel = new Rect(175, 352, 51, 13);
+            GUI.Label(rectStatsLabel, TextManager.GetStr("STATS"), "Jeff8LightBlueLeft");
 
             GUI.color = clrStatSingle;
             Rect rectStatSingle = new Rect(200, 430, 59, 14);
