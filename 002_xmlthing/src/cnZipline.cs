@@ -45,6 +45,28 @@ partial class cnZipline : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// Starts the ride on the zipline in slot 0 of the event: from its start to its end at its
+    /// velocity, measured from now.
+    /// </summary>
+    private void ReceiveZiplineInit(cnEvent myevent)
+    {
+        trigger = (EpZiplineTrigger)myevent[0];
+        tOwn = transform;
+        status = GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
+        ownstatus = GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
+        ani = GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
+        thirdmove = GetComponent(typeof(cnAvatarThirdPersonMove)) as cnAvatarThirdPersonMove;
+        From = trigger.from;
+        To = trigger.to;
+        Velocity = (To - From).normalized;
+        fMaxDistance = Vector3.Distance(From, To);
+        fSpeed = trigger.velocity;
+        fMoveDistance = 0.0f;
+        fOldTime = Time.time;
+        enabled = true;
+    }
+
     private void Update()
     {
         sP_CL2FE_REQ_PC_ZIPLINE spp;
@@ -89,10 +111,11 @@ partial class cnZipline : MonoBehaviour
             spp.iSpeed = (int)(fSpeed * 100);
 
             cnEvent.SendPacket(
-               Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (uint)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
+               Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (int)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
 
             cnEvent ev = new cnEvent(2, 1);
             cnEvent.SendEvent(ev);
+            enabled = false;
         }
         else
         {
@@ -120,7 +143,7 @@ partial class cnZipline : MonoBehaviour
             // have passed since the start.
             if(Time.fixedTime - fOldTime > 0.3f)
                 cnEvent.SendPacket(
-                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (uint)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
+                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (int)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
         }
 
         // Space drops off the line at the current position. bDown = 1 tells the server this is a
@@ -144,7 +167,7 @@ partial class cnZipline : MonoBehaviour
             spp.iSpeed = (int)(fSpeed * 100);
 
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (uint)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (int)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
         }
 
     }
