@@ -102,7 +102,7 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.aNanoBank[i+pak.elementOffset] = pak.element[i];
 					if (UserContainer.ms_userContainer.slotscript.m_NanoItem.SetEntity(0,
 					                               i+(int)pak.elementOffset-1,
-					                               pak.element[i]) > 0)
+					                               pak.element[i], 0) > 0)
 						UserContainer.ms_userContainer.slotscript.m_NanoItem.SetEmptySlot(0,i+(int)pak.elementOffset-1);
 				}
 				
@@ -670,7 +670,7 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_REP_SHINY_PICKUP_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_SHINY_PICKUP_SUCC>(0);
                 cnEvent subEvent = new cnEvent(2, 4, 21);
-                subEvent[0] = (int)CurrencyGUIController.eCYPE.eCT_MILEAGE; // static is not generic for other currency use. but its ok for now.
+                subEvent[0] = (int)eGameMode.MainGame; // static is not generic for other currency use. but its ok for now.
                 subEvent[1] = (sP_FE2CL_REP_SHINY_PICKUP_SUCC)pc;
                 cnEvent.SendEvent(subEvent);
                 
@@ -794,7 +794,7 @@ public partial class GameFrame : MonoBehaviour
 				{
 					// automatic nano equipping!
 					bool bnoequip = true;
-					for (int a=0; a<(int)MAX_EQUIP_NANO_COUNT; ++a)
+					for (int a=0; a<(int)eEquipSlot.eEquipSlot_Nano; ++a)
 					{
 						if (myowstatus.iNanoSlot[a] == pc.iNanoID)
 						{
@@ -803,7 +803,7 @@ public partial class GameFrame : MonoBehaviour
 						}
 					}
 					if (bnoequip)
-						for (int b=0; b<(int)MAX_EQUIP_NANO_COUNT; ++b)
+						for (int b=0; b<(int)eEquipSlot.eEquipSlot_Nano; ++b)
 						{
 							if ((int)myowstatus.iNanoSlot[b] <= 0) // if empty nano slot found
 							{
@@ -870,7 +870,7 @@ public partial class GameFrame : MonoBehaviour
 				
 
                 subEvent = new cnEvent(5, 16, 2);
-                subEvent[0] = (int)eItemLocation.NANO_INVENTORY;
+                subEvent[0] = (int)eItemLocation.eIL_Nano;
                 subEvent[1] = 0;
                 subEvent[2] = pc.Nano.iID - 1;
                 subEvent[3] = pc.Nano;
@@ -1180,7 +1180,7 @@ public partial class GameFrame : MonoBehaviour
                      + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
 					Transform target = null;
-					if (attack_result.eCT == eCharType.eCT_NPC)
+					if (attack_result.eCT == (int)eCharType.eCT_NPC)
 					{
 						target = NpcContainer.SearchNpc(attack_result.iID);
 						if (target)
@@ -1245,7 +1245,7 @@ public partial class GameFrame : MonoBehaviour
                     }
 					
 					
-					if (ar.eCT == eCharType.eCT_NPC)
+					if (ar.eCT == (int)eCharType.eCT_NPC)
 					{
 						Transform enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy)
@@ -1456,14 +1456,14 @@ public partial class GameFrame : MonoBehaviour
                         if (owner)
                         {
 							NpcMoveController NPCMove = owner.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
-							if(sar.eCT == eCharType.eCT_PC)
+							if(sar.eCT == (int)eCharType.eCT_PC)
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_SUCC);
 							else
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_HITMELEE);
                         }
                     }
 					
-					if (sar.eCT == eCharType.eCT_PC)
+					if (sar.eCT == (int)eCharType.eCT_PC)
 					{
 						if (sar.iID == myID)
 						{
@@ -1586,7 +1586,7 @@ public partial class GameFrame : MonoBehaviour
                     {
 						Transform target = null;
 						
-                		if (sourcedamage.eCT == eCharType.eCT_NPC)
+                		if (sourcedamage.eCT == (int)eCharType.eCT_NPC)
 						{
 							target = NpcContainer.SearchNpc(sourcedamage.iID);
 							if (target)
@@ -1595,7 +1595,7 @@ public partial class GameFrame : MonoBehaviour
 								NPCMove.AttackResult(sourcedamage); 
 							}
 						}
-                		else if (sourcedamage.eCT == eCharType.eCT_PC)
+                		else if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 						{
 							target = UserContainer.SearchPlayer(sourcedamage.iID);
 							if (target)
@@ -1640,7 +1640,7 @@ public partial class GameFrame : MonoBehaviour
 							
 							if (target)
 							{
-								if (sourcedamage.eCT == eCharType.eCT_NPC)
+								if (sourcedamage.eCT == (int)eCharType.eCT_NPC)
 								{
 		                            NpcMoveController nm = target.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 		                            if (nm)
@@ -1653,7 +1653,7 @@ public partial class GameFrame : MonoBehaviour
 		                                dm.Damage(damage);
 		                            }
 								}
-								else if (sourcedamage.eCT == eCharType.eCT_PC)
+								else if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 								{
 									cnAvatarStatus av = target.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 									if (av)
@@ -2144,7 +2144,7 @@ public partial class GameFrame : MonoBehaviour
                     Status playerStatus = player.GetComponent(typeof(Status)) as Status;
 					playerStatus.ProcessSpecialState(pc.iSpecialState, pc.iReqSpecialStateFlag);
 					cnAvatarAnimation anim = player.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
-					if ((pc.iSpecialState & (int)ePC_SPECIAL_STATE_FLAG.STREETSTALL) != 0)
+					if ((pc.iSpecialState & (int)csDefines.CN_SPECIAL_STATE_FLAG__STREETSTALL) != 0)
 					{
 						anim.SetInvenMode(true);
 					}
@@ -2485,7 +2485,7 @@ public partial class GameFrame : MonoBehaviour
 					{
 						Transform enemy = (Transform)getlocaltsrc[0]; // cur target
 						cnAvatarStatus status = enemy.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnModeMessageBox.NormalMessageBoxStyle.eYesNo, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
+						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnNanoMessage.NanoComType.eBtn_YesNo, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
 					}
 				}
 				else
@@ -3070,7 +3070,7 @@ public partial class GameFrame : MonoBehaviour
 					cnEvent SkillEvent = new cnEvent();
                 	SkillEvent[0] = ar;
 					
-					if (ar.eCT == eCharType.eCT_PC)
+					if (ar.eCT == (int)eCharType.eCT_PC)
 					{
 						enemy = UserContainer.SearchPlayer(ar.iID);
 						if (enemy != null)
@@ -3114,7 +3114,7 @@ public partial class GameFrame : MonoBehaviour
 							}
 						}
 					}
-					else if (ar.eCT == eCharType.eCT_MOB || ar.eCT == eCharType.eCT_NPC)
+					else if (ar.eCT == (int)eCharType.eCT_MOB || ar.eCT == (int)eCharType.eCT_NPC)
 					{
 						enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy != null)
@@ -3161,7 +3161,7 @@ public partial class GameFrame : MonoBehaviour
 							sSocketData.GetStructT<sAttackResult>(Marshal.SizeOf(typeof(sP_FE2CL_NPC_BULLET_STYLE_HIT))
 	                        + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
-						if (sourcedamage.eCT == eCharType.eCT_PC)
+						if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 						{
 							if (ownerid == sourcedamage.iID)
 							{
@@ -3205,7 +3205,7 @@ public partial class GameFrame : MonoBehaviour
 								}
 		                    }
 						}
-	                    else if (sourcedamage.eCT == eCharType.eCT_NPC || sourcedamage.eCT == eCharType.eCT_MOB)
+	                    else if (sourcedamage.eCT == (int)eCharType.eCT_NPC || sourcedamage.eCT == (int)eCharType.eCT_MOB)
 	                    {
 	                        cnEvent getrealrhs = new cnEvent(4, 10, 3);
 	                        getrealrhs[0] = sourcedamage.iID;
@@ -3260,7 +3260,7 @@ public partial class GameFrame : MonoBehaviour
 
                             GeneralItemElement itemEle = (GeneralItemElement)itemTable.GetAt(0, ocslotent.Item.iItemTableID);
                             GameCondition.IsItemCoolTime(itemEle.m_iLinkSkill);
-                            if (itemEle.m_iItemType == (int)eITEMTYPE.CASH_TICKER)
+                            if (itemEle.m_iItemType == (int)eGIType.eGI_Ticket)
                             {
                                 if(CurrentMode == GameModes[(int)eGameMode.UserStore])
                                 {
@@ -3316,7 +3316,7 @@ public partial class GameFrame : MonoBehaviour
 						subEvent[3] = pc.sItem;
 						cnEvent.SendEvent(subEvent);
 						
-						if (pc.sItem.iType == (int)eItemType.QUESTITEM) // quest item.
+						if (pc.sItem.iType == (int)eItemType.eItemType_Quest) // quest item.
 						{
 							Logger.Log("Quest item receive : "+pc.sItem.iID+",npc id "+pak.iNPC_TypeID+",Task id "+pak.iTaskID);
 
@@ -3341,11 +3341,11 @@ public partial class GameFrame : MonoBehaviour
 							subEvent[1] = pc; 
 							cnEvent.SendEvent(subEvent);
 							cnFirstUseSysManager.CheckCondition(2);
-							if (pc.sItem.iType == (int)eItemType.WEAPON)
+							if (pc.sItem.iType == (int)eItemType.eItemType_Hand)
 							{
 								SoundUtil.Playsound("Weapon_Unequipped");
 							}
-							else if (pc.sItem.iType <= (int)eItemType.CLOTH)
+							else if (pc.sItem.iType <= (int)eItemType.eItemType_Back)
 							{
 								SoundUtil.Playsound("Clothing_Unequipped");
 							}
@@ -3379,13 +3379,13 @@ public partial class GameFrame : MonoBehaviour
 					{
 						cnGUINanocom.SendMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eMsg_FatigueLv2,
                                        "Warning: your NanoCom is low on energy. You will begin to collect less Fusion Matter and fewer Taros. Take a break from playing to recharge your NanoCom.",
-                                       (int)cnModeMessageBox.NormalMessageBoxStyle.eOk);
+                                       (int)cnNanoMessage.NanoComType.eBtn_OK);
 					}
 					if (myowstatus.iFatigureValue > 0 && pak.iFatigue == 0)
 					{
 						cnGUINanocom.SendMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eMsg_FatigueLv2,
                                        "Warning: your NanoCom is about to lose its charge. You will no longer be able to collect Fusion Matter and Taros. Take abreak from playing to recharge your NanoCom.",
-                                       (int)cnModeMessageBox.NormalMessageBoxStyle.eOk);
+                                       (int)cnNanoMessage.NanoComType.eBtn_OK);
 					}
 					
 					myowstatus.iFatigureLevel = pak.iFatigue_Level; // int iFatigue_Level; - short fatigue %
@@ -3402,10 +3402,10 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.iBatteryWpn    = pak.m_iBatteryW;
 
 					if (pak.m_iBatteryN > 0)
-						cnFirstUseSysManager.CheckCondition((int)GUIFirstUseTutorialManager.eFirstUseCondition.FIRST_BGET_BY_FIGHT);
+						cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.NanoPotions);
 					
 					if (pak.m_iBatteryW > 0)
-						cnFirstUseSysManager.CheckCondition((int)GUIFirstUseTutorialManager.eFirstUseCondition.FIRST_SGET_BY_FIGHT);
+						cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.WeaponBoosts);
 					
                     subEvent = new cnEvent(11, 2);
                     cnEvent.SendEvent(subEvent);
@@ -3450,7 +3450,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_REP_IM_CHANGE_SWITCH_STATUS:
 			{
 				sP_FE2CL_REP_IM_CHANGE_SWITCH_STATUS pc = sSocketData.GetStructT<sP_FE2CL_REP_IM_CHANGE_SWITCH_STATUS>(0);
-				EpTrigger eptrigger = GameFrameEpContainer.SearchEpElement(myuser.position, EpTrigger.TriggerType.EPTRIGGER_SWITCH, pc.iSwitchGID);
+				EpTrigger eptrigger = GameFrameEpContainer.SearchEpElement(myuser.position, EpTrigger.TriggerType.Switch, pc.iSwitchGID);
 				if ((bool)eptrigger) eptrigger.SwitchOn();
 				break;
 			}
@@ -3698,7 +3698,7 @@ public partial class GameFrame : MonoBehaviour
 				myowstatus.StartCoroutine(myowstatus.NanoTimeEffect());
 				
 				cnEvent submsg = new cnEvent(12, 19); // msg mission map level up
-				submsg[0] = (int)TABLE_TYPE.BEGIN_TABLE;
+				submsg[0] = (int)TableContainer.TableObject.MissionTable;
 				cnEvent.SendEvent(submsg);
                 break;
 			}
@@ -3725,7 +3725,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_PC_QUICK_SLOT_INFO:
 			{
 				sP_FE2CL_PC_QUICK_SLOT_INFO pc = sSocketData.GetStructT<sP_FE2CL_PC_QUICK_SLOT_INFO>(0);
-				for (int i = 0; i<(int)MAX_PC_QUICK_SLOT_NUM; i++)
+				for (int i = 0; i<pc.aQuickSlot.Length; i++)
 				{
 					myowstatus.quickSlot[i] = pc.aQuickSlot[i];
 					InventoryManagerScript.SetQuickitem(i, pc.aQuickSlot[i].iID);
@@ -3764,7 +3764,7 @@ public partial class GameFrame : MonoBehaviour
 						if ((int)sInfo.eIL == 0)
 						{
 							sItemHead t = slot.Item;
-							if (t.iItemType == (int)eITEMTYPE.MOTORCYCLE)
+							if (t.iItemType == (int)eItemType.eItemType_Vehicle)
 							{
 								cnAvatarStatus _av = UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 								_av.iEquipSlot[8] = 0;
