@@ -85,7 +85,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 bPlayMovie = false;
                 Destroy(Player.gameObject);
 
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
                 cnEvent.SendEvent(cpevent);
             }
             if (Player.IsDone())
@@ -93,7 +93,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 bPlayMovie = false;
                 Destroy(Player.gameObject);
 
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
                 cnEvent.SendEvent(cpevent);
             }
         }
@@ -267,7 +267,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     guiSelection.bGUIEnabled = true;
                     cnOption.soundOption.Apply();
 
-                    cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                    cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                     cnEvent.SendEvent(cpevent2);
 
                     guiSelection.bWarpShard = false;
@@ -369,7 +369,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             {
                 bPlayMovie = true;
 
-                cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                 cnEvent.SendEvent(cpevent2);
             }
         }
@@ -479,7 +479,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         // Rebuilds all avatar objects from arrCharacterInfo before one of them is selected.
         DressupAvatars();
 
-        cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+        cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
         cnEvent.SendEvent(cpevent2);
 
         cnSimpleCharRenderCamera simrencam = guiSelection.cam.GetComponent(typeof(cnSimpleCharRenderCamera)) as cnSimpleCharRenderCamera;
@@ -576,7 +576,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             return;
         }
 
-        cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(cpevent);
 
         sCharacterInfo charInfo = arrCharacterInfo[iCurCharacterIndex];
@@ -668,7 +668,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         cnEvent.SendEvent(cpevent3);
 
-        cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+        cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(cpevent2);
 
         SoundUtil.StopAllSound();
@@ -814,7 +814,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             cpevent[2] = (long)0;
             cnEvent.SendEvent(cpevent);
 
-            cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+            cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
             cnEvent.SendEvent(cpevent2);
 
             // Fetched again before freeing assets, so this path does not rely on InitMode having
@@ -845,7 +845,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             if (!Application.isEditor)
             {
                 cnSystemMessageManager.SetFocusOUt(true);
-                cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                 cnEvent.SendEvent(cpevent);
 
                 WorldDataContainer.SkipUpdate(true);
