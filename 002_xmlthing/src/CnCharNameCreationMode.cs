@@ -311,7 +311,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						    eventget_shard = new cnEvent(2, 4, 2);
 							// RU passes a starting shard as the seed value; the handler may
 							// replace it.
-							eventget_shard[0] = (int)Shard.ShardType.RU_ST_NovusShard_PVE2;//START SERVER NUMBER
+							eventget_shard[0] = (int)eGameMode.ServerSelection;//START SERVER NUMBER
 							cnEvent.SendEvent(eventget_shard);
 							
 							ShardNumber = (int)eventget_shard[0];
@@ -755,7 +755,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			{
 				cnSystemMessageManager.SetFocusOUt(true);
 
-				cnEvent evt = new cnEvent(9, (int)INTERFACE_EVENT.INTER_ExitGame);
+				cnEvent evt = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
 				cnEvent.SendEvent(evt);
 				
 				WorldDataContainer.SkipUpdate(true);
