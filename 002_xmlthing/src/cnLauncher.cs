@@ -158,7 +158,7 @@ class cnLauncher : MonoBehaviour {
 			
 			
 			
-			cnEvent recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CurseStateClose);
+			cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 			cnEvent.SendEvent(recevent);
 			
 			PrintName Name = ((GameObject) tOwn.gameObject).GetComponent(typeof(PrintName)) as PrintName;
@@ -186,7 +186,7 @@ class cnLauncher : MonoBehaviour {
 				b.enabled = true;
 			}
 			
-			cnEvent recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CurseStateClose);
+			cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 			cnEvent.SendEvent(recevent);
 			PrintName Name = ((GameObject) tOwn.gameObject).GetComponent(typeof(PrintName)) as PrintName;
 			tOwn.position = OldPosition;
@@ -194,7 +194,7 @@ class cnLauncher : MonoBehaviour {
 			
 		} else {
 			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL)) {
-				cnEvent recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CheckState);
+				cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 				cnEvent.SendEvent(recevent);
 				
 				// The seat is left only when the UI state check answers 1.
@@ -218,7 +218,7 @@ class cnLauncher : MonoBehaviour {
 						b.enabled = true;
 					}
 					recevent.Clear();
-					recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CurseStateClose);
+					recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 					cnEvent.SendEvent(recevent);
 					
 					PrintName Name = ((GameObject) tOwn.gameObject).GetComponent(typeof(PrintName)) as PrintName;
@@ -272,7 +272,7 @@ class cnLauncher : MonoBehaviour {
 		
 		
 		
-		cnEvent recevent = new cnEvent((int) Manager.ManagerType.PCManager, (int) PCManager.FuncType.OwnPCGet);
+		cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 		cnEvent.SendEvent(recevent);
 		
 		tOwn = (Transform) recevent[0];
