@@ -43,6 +43,12 @@ public class cnCutSceneManager: MonoBehaviour
 		public bool bCanSkip							= true;
 	}
 	
+	// The scenes PlayScene plays: an index into the scene list the scene sets.
+	public static class Scene
+	{
+		public const int DexterShip = 0;
+	}
+	
 	public delegate void			CompletionCallback();
 	
 	/// <summary>

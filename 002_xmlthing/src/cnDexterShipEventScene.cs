@@ -86,7 +86,7 @@ public class cnDexterShipEventScene : MonoBehaviour
 
     void Start()
     {
-        EffectController.PreloadEffect(cnEventEffectNumber.CC_INVENTORY_EFFECT);
+        EffectController.PreloadEffect(EffectsIndex.CC_INVENTORY_EFFECT);
     }
     /// <summary>
     /// Recomputes the hologram flicker and bob every frame, then runs the update handler for the
@@ -321,7 +321,7 @@ public class cnDexterShipEventScene : MonoBehaviour
     {
         fScreenAlpha = 0.0f;
 
-        EffectController.PreloadEffect(cnEventEffectNumber.CC_INVENTORY_EFFECT);
+        EffectController.PreloadEffect(EffectsIndex.CC_INVENTORY_EFFECT);
 
         bEventFlag = true;
         bRenderHologram = true;
@@ -330,7 +330,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         HologramSound = LoopSound("Machine_Running");
 
         EventAni(Dexter,"inven");
-		invEffect = EffectController.InstantiateEffect(cnEventEffectNumber.CC_INVENTORY_EFFECT, Dexter.transform.position, Dexter.transform.rotation);
+		invEffect = EffectController.InstantiateEffect(EffectsIndex.CC_INVENTORY_EFFECT, Dexter.transform.position, Dexter.transform.rotation);
 
         PlaySound("Dexter_CC01", TextManager.GetSceneText(1, 4));
 
@@ -703,7 +703,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         SoundUtil.SetPlayer(null);
         VOSubTitle = "";
 
-        EffectController.PreloadEffect(cnEventEffectNumber.CC_INVENTORY_EFFECT);
+        EffectController.PreloadEffect(EffectsIndex.CC_INVENTORY_EFFECT);
         fStartTime = Time.time;
         iPC_UID = (long)myevent[(int)CharCreateEvent.PC_UID];
         CurScene = (eEventScene)myevent[(int)CharCreateEvent.PC_SceneType];
