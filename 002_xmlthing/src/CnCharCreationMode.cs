@@ -183,10 +183,10 @@ public class CnCharCreationMode : MonoBehaviour
 			// is a row in the creation item table, and the row's male or female column gives the
 			// real face id.
 			iOffset = Random.Range(2, guiCreation.iFaceMMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			// The DB manager writes its answer back into slot 0. Slot 1 = 0 looks up the creation
 			// item row at the offset in slot 2.
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -196,8 +196,8 @@ public class CnCharCreationMode : MonoBehaviour
 		else
 		{
 			iOffset = Random.Range(2, guiCreation.iFaceFMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -207,10 +207,10 @@ public class CnCharCreationMode : MonoBehaviour
 		// The GUI keeps the offset, not the item id. EnterGame sends both.
 		guiCreation.SetFaceStyle(iOffset);
 
-		myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
+		myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		// Slot 1 = 1 looks up a display string by the id in slot 2, so this must run after
 		// iFaceStyle is set.
-		myEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.FaceStyle;
+		myEvent[0] = (int)TableContainer.TableObject.FaceItemTable;
 		myEvent[1] = 1;
 		myEvent[2] = (int)sStyle.iFaceStyle;
 		cnEvent.SendEvent(myEvent);
@@ -221,8 +221,8 @@ public class CnCharCreationMode : MonoBehaviour
 		if (sStyle.iGender == 1)
 		{
 			iOffset = Random.Range(2, guiCreation.iHairMMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -232,8 +232,8 @@ public class CnCharCreationMode : MonoBehaviour
 		else
 		{
 			iOffset = Random.Range(2, guiCreation.iHairFMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -242,8 +242,8 @@ public class CnCharCreationMode : MonoBehaviour
 		}
 		guiCreation.SetHairStyle(iOffset);
 
-		myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		myEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.HairStyle;
+		myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		myEvent[0] = (int)TableContainer.TableObject.HeadItemTable;
 		myEvent[1] = 1;
 		myEvent[2] = (int)sStyle.iHairStyle;
 		cnEvent.SendEvent(myEvent);
@@ -266,8 +266,8 @@ public class CnCharCreationMode : MonoBehaviour
 		if (sStyle.iGender == 1)
 		{
 			iOffset = Random.Range(2, guiCreation.iShirtMMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -277,8 +277,8 @@ public class CnCharCreationMode : MonoBehaviour
 		else
 		{
 			iOffset = Random.Range(2, guiCreation.iShirtFMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -290,8 +290,8 @@ public class CnCharCreationMode : MonoBehaviour
 		if (sStyle.iGender == 1)
 		{
 			iOffset = Random.Range(2, guiCreation.iPantsMMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -301,8 +301,8 @@ public class CnCharCreationMode : MonoBehaviour
 		else
 		{
 			iOffset = Random.Range(2, guiCreation.iPantsFMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -314,8 +314,8 @@ public class CnCharCreationMode : MonoBehaviour
 		if (sStyle.iGender == 1)
 		{
 			iOffset = Random.Range(2, guiCreation.iShoesMMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -325,8 +325,8 @@ public class CnCharCreationMode : MonoBehaviour
 		else
 		{
 			iOffset = Random.Range(2, guiCreation.iShoesFMax + 2);
-			myEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			myEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+			myEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			myEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 			myEvent[1] = 0;
 			myEvent[2] = (int)iOffset;
 			cnEvent.SendEvent(myEvent);
@@ -392,7 +392,7 @@ public class CnCharCreationMode : MonoBehaviour
 		tutorialOut.iPC_UID							= iPC_UID;
 		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT, tutorialOut);
 
-		cnEvent LoginEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager);
+		cnEvent LoginEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
 		cnEvent.SendEvent(LoginEvent);
     }
 	
@@ -414,11 +414,11 @@ public class CnCharCreationMode : MonoBehaviour
 					// select-character menu mode, and have the DB manager set up its first-run
 					// data.
 					ConnectServer(sStyle.iPC_UID);
-				    cnEvent _evt = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.ModeTransition, cnMainFSM.SimullatorMode.MODE_MAIN_MENU);
-                    _evt[0] = cnSimulatorFSM.MainFSM_Mode.MAIN_MODE_SELECT_CHARACTER;
+				    cnEvent _evt = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                    _evt[0] = (int)eGameMode.CharacterSelection;
 					cnEvent.SendEvent(_evt);
 					
-				    cnEvent Event = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.CreateFirst);
+				    cnEvent Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharSelectionMode.FuncType.IncrementMaxChar);
 				    cnEvent.SendEvent(Event);
                     
 					SoundUtil.StopUIModeSound();
@@ -441,16 +441,16 @@ public class CnCharCreationMode : MonoBehaviour
 	                switch(localized.local)
 					{
 						case eLocal.US:
-							cnEvent Event1 = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetForeignWorldEnter);
-							Event1[0] = (int)cnGameSimulatorModelDBManager.ForeignWorld.USA;
+							cnEvent Event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnServerSelectionMode.FuncType.GetSelectedServer);
+							Event1[0] = (int)eGameMode.ServerSelection;
 							cnEvent.SendEvent(Event1);
 							// The DB manager replaces slot 0 with the shard number.
 							iShardNum = (int)Event1[0];
 							break;
 							
 						case eLocal.chinese:							
-							cnEvent Event2 = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetForeignWorldEnter);
-							Event2[0] = (int)cnGameSimulatorModelDBManager.ForeignWorld.CHINA;
+							cnEvent Event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnServerSelectionMode.FuncType.GetSelectedServer);
+							Event2[0] = (int)eGameMode.ServerSelection;
 							cnEvent.SendEvent(Event2);
 							iShardNum = (int)Event2[0];
 							break;
@@ -459,7 +459,7 @@ public class CnCharCreationMode : MonoBehaviour
 				    sP_CL2LS_REQ_SHARD_SELECT   ShardData = new sP_CL2LS_REQ_SHARD_SELECT();
 				    // Cast to sbyte, so the shard number must fit in -128..127.
 				    ShardData.ShardNum    = (sbyte)iShardNum;			
-				    cnEvent ShardPacket = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);	
+				    cnEvent ShardPacket = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);	
                     csSocketData SocketPacket = new csSocketData();
 				    SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
                     SocketPacket.SetStruct(ShardData, 0);
@@ -475,15 +475,15 @@ public class CnCharCreationMode : MonoBehaviour
                     // packet below. The front-end server receives the same key the login server
                     // issued.
                     long c = ShardSelectPacket.iEnterSerialKey;
-				    cnEvent SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SynergyManager, (int)cnSynergyManagerGameSimulator.FuncType.SetSerialKey);
+				    cnEvent SetCmd = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERIALKEY);
 				    SetCmd[0] = c;
 				    cnEvent.SendEvent(SetCmd);
-				    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SynergyManager, (int)cnSynergyManagerGameSimulator.FuncType.GetPort);
+				    SetCmd = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_SERVERPORTNUM);
 				    cnEvent.SendEvent(SetCmd);
 				    // The connection manager's port is added to the port the server sent. For
 				    // example, server port 23000 plus 1 gives 23001.
 				    int Port = (int)SetCmd[0];
-				    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SynergyManager, (int)cnSynergyManagerGameSimulator.FuncType.ConnectionConnect);
+				    SetCmd = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
 				    System.Text.Encoding encoding = System.Text.Encoding.Default;
 				    // The IP bytes are decoded with the platform default encoding. The shown code
 				    // does not trim trailing zero bytes.
@@ -495,13 +495,13 @@ public class CnCharCreationMode : MonoBehaviour
 				    // request is sent. Otherwise nothing more happens here.
 				    if(SetCmd.iReturn == 0)
 				    {
-					    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.LoginInfoID);
+					    SetCmd = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_ID);
 					    cnEvent.SendEvent(SetCmd);
 					    string AccountID = (string)SetCmd[0];
 					    sP_CL2FE_REQ_PC_ENTER EnterData = new sP_CL2FE_REQ_PC_ENTER();
 					    EnterData.szID = AccountID;
 					    EnterData.iEnterSerialKey = c;
-					    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);
+					    SetCmd = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                         csSocketData EnterPacket = new csSocketData();
 						EnterPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
 				        EnterPacket.SetStruct(EnterData, 0);
@@ -551,13 +551,13 @@ public class CnCharCreationMode : MonoBehaviour
 				case csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
 				    // Trigger effects are loaded before switching to the intro mode, which
 				    // receives the enter packet.
-				    cnEvent m_SimulatorFSMEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.LoadData);
-				    m_SimulatorFSMEvent[0] = cnGame.SimulatorData.LoadType.LOAD_TRIGGER_EFFECT;
+				    cnEvent m_SimulatorFSMEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+				    m_SimulatorFSMEvent[0] = (int)eGameMode.MainGame;
 				    cnEvent.SendEvent(m_SimulatorFSMEvent);
 
 					sP_FE2CL_REP_PC_ENTER_SUCC		m_FEReceivePacket = SocketData.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 
-				    cnEvent SimulatorFSMEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.ModeTransition, cnMainFSM.SimullatorMode.MODE_INTRO);
+				    cnEvent SimulatorFSMEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.CreatePlayer);
 				    SimulatorFSMEvent[0] = m_FEReceivePacket;
                     cnEvent.SendEvent(SimulatorFSMEvent);
 
@@ -602,8 +602,8 @@ public class CnCharCreationMode : MonoBehaviour
 			if( guiCreation.iFaceStyleSelected > guiCreation.iFaceMMax )
 			{
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iFaceMMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -614,8 +614,8 @@ public class CnCharCreationMode : MonoBehaviour
 			else
 			{
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iFaceStyleSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -624,8 +624,8 @@ public class CnCharCreationMode : MonoBehaviour
 			}	
 
 			cnEvent StringEvent;
-			StringEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			StringEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.FaceStyle;
+			StringEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			StringEvent[0] = (int)TableContainer.TableObject.FaceItemTable;
 			StringEvent[1] = 1;
 			StringEvent[2] = (int)sStyle.iFaceStyle;
 			cnEvent.SendEvent(StringEvent);
@@ -636,8 +636,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iHairMMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -649,8 +649,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iHairStyleSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -659,8 +659,8 @@ public class CnCharCreationMode : MonoBehaviour
 			}	
 
 			StringEvent.Clear();
-			StringEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			StringEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.HairStyle;
+			StringEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			StringEvent[0] = (int)TableContainer.TableObject.HeadItemTable;
 			StringEvent[1] = 1;
 			StringEvent[2] = (int)sStyle.iHairStyle;
 			cnEvent.SendEvent(StringEvent);
@@ -671,8 +671,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iShirtMMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -684,8 +684,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iShirtSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -698,8 +698,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iPantsMMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -711,8 +711,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iPantsSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -725,8 +725,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iShoesMMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -738,8 +738,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iShoesSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -759,8 +759,8 @@ public class CnCharCreationMode : MonoBehaviour
 			if( guiCreation.iFaceStyleSelected > guiCreation.iFaceFMax)
 			{
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iFaceFMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -771,8 +771,8 @@ public class CnCharCreationMode : MonoBehaviour
 			else
 			{
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iFaceStyleSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -780,8 +780,8 @@ public class CnCharCreationMode : MonoBehaviour
 				sStyle.iFaceStyle = (sbyte)CreationItem.m_iFaceF;
 			}	
             cnEvent StringEvent;
-			StringEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			StringEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.FaceStyle;
+			StringEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			StringEvent[0] = (int)TableContainer.TableObject.FaceItemTable;
 			StringEvent[1] = 1;
 			StringEvent[2] = (int)sStyle.iFaceStyle;
 			cnEvent.SendEvent(StringEvent);
@@ -792,8 +792,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iHairFMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -805,8 +805,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iHairStyleSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -815,8 +815,8 @@ public class CnCharCreationMode : MonoBehaviour
 			}
 
 			StringEvent.Clear();
-			StringEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-			StringEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.HairStyle;
+			StringEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			StringEvent[0] = (int)TableContainer.TableObject.HeadItemTable;
 			StringEvent[1] = 1;
 			StringEvent[2] = (int)sStyle.iHairStyle;
 			cnEvent.SendEvent(StringEvent);
@@ -827,8 +827,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iShirtFMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -840,8 +840,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iShirtSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -854,8 +854,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iPantsFMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -867,8 +867,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iPantsSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -881,8 +881,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)(guiCreation.iShoesFMax+1);
 				cnEvent.SendEvent(ItemIDEvent);
@@ -894,8 +894,8 @@ public class CnCharCreationMode : MonoBehaviour
 			{
 				StringEvent.Clear();
 				cnEvent ItemIDEvent;
-				ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-				ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+				ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+				ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 				ItemIDEvent[1] = 0;
 				ItemIDEvent[2] = (int)guiCreation.iShoesSelected;
 				cnEvent.SendEvent(ItemIDEvent);
@@ -1071,8 +1071,8 @@ public class CnCharCreationMode : MonoBehaviour
 	{
 		int iHairStyle = 0;
 		cnEvent ItemIDEvent;
-		ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+		ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 		ItemIDEvent[1] = 0;
 		ItemIDEvent[2] = (int)iHair;
 		cnEvent.SendEvent(ItemIDEvent);
@@ -1083,8 +1083,8 @@ public class CnCharCreationMode : MonoBehaviour
 			iHairStyle = CreationItem.m_iHairF;
 			
 		cnEvent StringEvent;
-		StringEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		StringEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.HairStyle;
+		StringEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		StringEvent[0] = (int)TableContainer.TableObject.HeadItemTable;
 		StringEvent[1] = 1;
 		StringEvent[2] = (int)iHairStyle;
 		cnEvent.SendEvent(StringEvent);
@@ -1130,8 +1130,8 @@ public class CnCharCreationMode : MonoBehaviour
 	{
 		int iFaceStyle = 0;
 		cnEvent ItemIDEvent;
-		ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+		ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 		ItemIDEvent[1] = 0;
 		ItemIDEvent[2] = (int)iFace;
 		cnEvent.SendEvent(ItemIDEvent);
@@ -1142,8 +1142,8 @@ public class CnCharCreationMode : MonoBehaviour
 			iFaceStyle = CreationItem.m_iFaceF;
 			
 		cnEvent StringEvent;
-		StringEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		StringEvent[0] = (int)cnGameSimulatorModelDBManager.EquipItemTableinfo.FaceStyle;
+		StringEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		StringEvent[0] = (int)TableContainer.TableObject.FaceItemTable;
 		StringEvent[1] = 1;
 		StringEvent[2] = (int)iFaceStyle;
 		cnEvent.SendEvent(StringEvent);
@@ -1186,8 +1186,8 @@ public class CnCharCreationMode : MonoBehaviour
 	{
 		int iShirtStyle = 0;
 		cnEvent ItemIDEvent;
-		ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+		ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 		ItemIDEvent[1] = 0;
 		ItemIDEvent[2] = (int)iShirt;
 		cnEvent.SendEvent(ItemIDEvent);
@@ -1233,8 +1233,8 @@ public class CnCharCreationMode : MonoBehaviour
 	{
 		int iPantsStyle = 0;
 		cnEvent ItemIDEvent;
-		ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+		ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 		ItemIDEvent[1] = 0;
 		ItemIDEvent[2] = (int)iPlant;
 		cnEvent.SendEvent(ItemIDEvent);
@@ -1279,8 +1279,8 @@ public class CnCharCreationMode : MonoBehaviour
 	{
 		int iShoesStyle = 0;
 		cnEvent ItemIDEvent;
-		ItemIDEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.GameSimulatorModelDBManager, (int)cnGameSimulatorModelDBManager.FuncType.GetDefaultItemStatusInfo);
-		ItemIDEvent[0] = cnGameSimulatorModelDBManager.ElementFuncType.CreationItemDB;
+		ItemIDEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+		ItemIDEvent[0] = (int)TableContainer.TableObject.CreationItemTable;
 		ItemIDEvent[1] = 0;
 		ItemIDEvent[2] = (int)iShoes;
 		cnEvent.SendEvent(ItemIDEvent);
@@ -1422,7 +1422,7 @@ public class CnCharCreationMode : MonoBehaviour
         CreatePacket.sOn_Item_Index.iFaceStyle              = (short)guiCreation.iFaceStyleSelected;
         CreatePacket.sOn_Item_Index.iHairStyle              = (short)guiCreation.iHairStyleSelected;
 
-        cnEvent OutPacketEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SocketManager, (int)cnSocketManager.FuncType.SendPacket);	
+        cnEvent OutPacketEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);	
         csSocketData SocketPacket = new csSocketData();
 		SocketPacket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE );
         SocketPacket.SetStruct(CreatePacket, 0);
@@ -1437,15 +1437,15 @@ public class CnCharCreationMode : MonoBehaviour
     /// </summary>
     public void ExitCharacterCreation()
     {
-		cnEvent BackPacket = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.ModeTransition, cnMainFSM.SimullatorMode.MODE_MAIN_MENU);
-        BackPacket[0] = cnSimulatorFSM.MainFSM_Mode.MAIN_MODE_SELECT_CHARACTER;
+		cnEvent BackPacket = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        BackPacket[0] = (int)eGameMode.CharacterSelection;
 		cnEvent.SendEvent(BackPacket);
 
 		SoundUtil.StopUIModeSound();
 
 		if(!bAppearanceFlag)
 		{
-			cnEvent SetStatus = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)(cnSimulatorFSM.FuncType.SetStatus));
+			cnEvent SetStatus = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharSelectionMode.FuncType.InitMode2);
             cnEvent.SendEvent(SetStatus);
 		}
 		else
@@ -1481,7 +1481,7 @@ public class CnCharCreationMode : MonoBehaviour
 			else
 				CopyList.sPC_Style.iNameCheck = 0;
 
-			cnEvent SendEvent = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)(cnSimulatorFSM.FuncType.SetStatus), cnSimulatorFSM.StatusFSM_Order.STATUS_FSM_APPEARANCE_CHANGE_UPDATE_APPEARANCE);
+			cnEvent SendEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharSelectionMode.FuncType.InitMode3);
 			SendEvent[0] = (object)CopyList;
             cnEvent.SendEvent(SendEvent);
 		}
@@ -1493,21 +1493,21 @@ public class CnCharCreationMode : MonoBehaviour
     /// </summary>
     private void ShardSelectFail()
     {
-	    cnEvent SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SynergyManager, (int)cnSynergyManagerGameSimulator.FuncType.CheckDisconnect);
+	    cnEvent SetCmd = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
 	    cnEvent.SendEvent(SetCmd);
 	    if(SetCmd.iReturn == 0)
 	    {
-		    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SynergyManager, (int)cnSynergyManagerGameSimulator.FuncType.ConnectionDisconn);
+		    SetCmd = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		    SetCmd[0] = 1;
 		    cnEvent.SendEvent(SetCmd);
 		
-		    SetCmd = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.UpdateNewShard);
-            cnEvent.SendEvent(SetCmd);
+		    SetCmd = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cnEvent.SendEvent(SetCmd, (int)eGameMode.Login);
 		    
 		    if(!Application.isEditor)
 		    {	    
 			    cnSystemMessageManager.SetFocusOUt(true);
-        	    cnEvent Event = new cnEvent((int)cnGameSimulatorModel.FuncType.SimulatorFSM, (int)cnSimulatorFSM.FuncType.ApplicationQuit);
+        	    cnEvent Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnLoginMode.FuncType.Quit);
         	    cnEvent.SendEvent(Event);
         	    WorldDataContainer.SkipUpdate(true);
 				GameFrame.bSaveResolution = false;
