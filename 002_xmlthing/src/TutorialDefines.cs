@@ -1,0 +1,78 @@
+// Values the tutorial script (cntutorialscript) names.
+
+// The tutorial's event code in the cut-scene text table (TextManager.GetSceneText).
+public enum eTutoScenario
+{
+	TUT = 1
+}
+
+// NPC-table rows of the NPCs the tutorial places (AddNpc): its camera target and field objects.
+public enum eMobs
+{
+	CN_CAMERA = 9,
+	CNFIELD_OBJECT1,
+	CNFIELD_OBJECT2,
+	CNFIELD_OBJECT3,
+	CNFIELD_OBJECT4,
+	CNFIELD_OBJECT5,
+	CNFIELD_OBJECT6,
+	CNFIELD_OBJECT7,
+	CNFIELD_OBJECT8
+}
+
+// A character's class (Status.iClass): the class-table rows the creation screen offers (2 to 4).
+public enum ePCClass
+{
+	EPC_ADVENTURE = 2,
+	EPC_ARMS = 3,
+	EPC_SCIENCE = 4
+}
+
+// sP_CL2LS_REQ_SAVE_CHAR_TUTOR.iTutorialFlag: character selection starts the tutorial while it is 0.
+public enum eTutorialFlag
+{
+	NOT_DONE = 0,
+	FINISHED = 1,
+	SKIPPED = 2
+}
+
+// The instance (EP) ids of the tutorial's maps (cnOwnAvatarStatus.iEp_ID).
+public enum eMapLoad
+{
+	TUTO_HYPERLAIR = 1,
+	TUTO_FUSION = 2
+}
+
+// Chapters and steps the tutorial reports through Reporter.sendTutorialProgress.
+public static class ReportDefine
+{
+	public static class TutorialChapter
+	{
+		public const int Chapter_03 = 3;
+		public const int Chapter_04 = 4;
+		public const int Chapter_05 = 5;
+		public const int Chapter_06 = 6;
+		public const int Chapter_07 = 7;
+	}
+	public static class TutorialStep
+	{
+		public const int Step_01 = 1;
+	}
+}
+
+// Slots of the tutorial's start event (character selection's StartTutorial: the screen, the
+// avatar, the character's UID).
+public enum eMainUserEventData
+{
+	Avatar = 1
+}
+public enum eNetworkEventData
+{
+	UNIQUEID = 2
+}
+
+// The kind of value CoordUtil.ClientToServer_Viit converts.
+public enum eViitType
+{
+	PLAYER_ANGLE = 0
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+// The rest of cntutorialscript: the subtitle and picture hints its steps put on the screen.
+// OnGUI draws what these add to StringList and TextureList; ClearSubText and HidePic clear them.
+public partial class cntutorialscript : MonoBehaviour {
+
+	// A subtitle line at (x, y) in the colour (r, g, b), 0 to 255 each.
+	StringDisplay SubText(int x, int y, int r, int g, int b, string str)
+	{
+		StringDisplay SD = new StringDisplay();
+		SD.strSubText = str;
+		SD.TextPos = new Vector2(x, y);
+		SD.subColor = new Color(r / 255f, g / 255f, b / 255f);
+		StringList.Add(SD);
+		return SD;
+	}
+
+	// A hint picture from the tutorial's art, with its top left at (x, y).
+	void ShowPic(int x, int y, string name)
+	{
+		ShowCursorPic(x, y, name, eAnidirection.None);
+	}
+
+	// A hint picture that bobs toward dir (an arrow pointing at something).
+	void ShowCursorPic(int x, int y, string name, eAnidirection dir)
+	{
+		Texture tex = AssetLoader.Load("Tutorial/" + name + ".png", typeof(Texture)) as Texture;
+		if (tex == null)
+			return;
+		TutDisplay TD = new TutDisplay();
+		TD.ShowTexture = tex;
+		TD.TexRect = new Rect(x, y, tex.width, tex.height);
+		TD.dir = dir;
+		TextureList.Add(TD);
+	}
+}
