@@ -672,7 +672,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		// Keeps all input locked until the live game load takes over.
 		bBackground = true;
-		cnEvent eve = new cnEvent((int)eSubProsType.MOVIE_MANAGER, (int)eMovieMessage.SET_MOVIE);
+		cnEvent eve = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InputEnable);
 		eve[0] = false;
 		cnEvent.SendEvent(eve);
 		//Game End
@@ -693,7 +693,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			(int)csDefines.P_CL2LS_REQ_CHAR_SELECT,
 			EnterData);
 		
-		cnEvent myEvent = new cnEvent((int)eSubProsType.BUILD,(int)eBuildMessage.BGM_PLAY);
+		cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
 		
 		cnEvent.SendEvent(myEvent);
 		
@@ -719,15 +719,15 @@ public partial class cntutorialscript : MonoBehaviour {
 				// Shard choice depends on the client's locale; any other locale sends shard 0.
 				if(localized.local == eLocal.US)
 				{
-					cnEvent myevent = new cnEvent((int)eSubProsType.CNLOCALIZED,(int)eLocalizeMessage.SET_SHARD_NUMBER, 10);
+					cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnLoginMode.FuncType.GetSelectedServer);
 					myevent[0] = 1;
 					cnEvent.SendEvent(myevent);
 					iShardNum = (int) myevent[0];
 				}
 				else if(localized.local == eLocal.KOREA)
 				{
-					cnEvent myevent = new cnEvent((int)eSubProsType.CNLOCALIZED,(int)eLocalizeMessage.SET_SHARD_NUMBER, 2);
-					myevent[0] = (int)eShardIndex.SHARD11;
+					cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnServerSelectionMode.FuncType.GetSelectedServer);
+					myevent[0] = (int)eGameMode.ServerSelection;
 					cnEvent.SendEvent(myevent);
 					iShardNum = (int) myevent[0];
 				}
@@ -753,16 +753,16 @@ public partial class cntutorialscript : MonoBehaviour {
 				// front-end enter request.
 				long iUniqueKey = Login_Succ.iEnterSerialKey;
 				
-				cnEvent TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.SET_SERIALKEY);
+				cnEvent TempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERIALKEY);
 				TempEvent[0] = iUniqueKey;
 				cnEvent.SendEvent (TempEvent);					
 				
-				TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.GET_WORLD_NUM);
+				TempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_SERVERPORTNUM);
 				cnEvent.SendEvent(TempEvent);					
 				
 				int iWorldNum = (int)TempEvent[0];
 				
-				TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.FE_CONNECT);
+				TempEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
 				
 				System.Text.Encoding encoding = System.Text.Encoding.Default;
 				string strIP = encoding.GetString(Login_Succ.g_FE_ServerIP);
@@ -776,7 +776,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				// The enter request is only sent when the connect event reports success (0).
 				if(0 == TempEvent.iReturn)
 				{
-					TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.GET_LOGIN_ID);
+					TempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_ID);
 					cnEvent.SendEvent (TempEvent);
 					string strLoginID = (string) TempEvent[0];
 				
@@ -801,22 +801,22 @@ public partial class cntutorialscript : MonoBehaviour {
 				cnSystemMessageManager.SetFocusOUt(false);				
 				VoiceOff();
 				
-				cnEvent tempEvent = new cnEvent((int)eSubProsType.LOCALDATA,(int)eLocalDataMessage.SET_EVENT_ON_OFF);
+				cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.ShowMenu);
 				cnEvent.SendEvent(tempEvent);	
 				
 				// Both tutorial connections are dropped and local data cleared before the real map
 				// load, so no tutorial state leaks into the live game.
-				tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.FE_DISCONNECT);
-				cnEvent.SendEvent(tempEvent);			
-				tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.WS_DISCONNECT);
-				cnEvent.SendEvent(tempEvent);		
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.VServerFlag);
+				cnEvent.SendEvent(tempEvent, false);			
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.VServerFlag);
+				cnEvent.SendEvent(tempEvent, false);		
 
-				tempEvent = new cnEvent((int)eSubProsType.LOCALDATA,(int)eLocalDataMessage.CLEAR);
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 				cnEvent.SendEvent(tempEvent);
 				
 				Logger.Log ("P_FE2CL_REP_PC_ENTER_SUCC");
 				
-				cnEvent DeleteTutorialEvent = new cnEvent( (int)eSubProsType.CNRENDERER,(int)eRendererMessage.DELETE_TUTORIAL);			
+				cnEvent DeleteTutorialEvent = new cnEvent( (int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);			
 				cnEvent.SendEvent(DeleteTutorialEvent);
 
 				sP_FE2CL_REP_PC_ENTER_SUCC kLowData = Packet.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
@@ -826,7 +826,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				// Clearing bTutorial here disables this component on its next Update and releases
 				// every tutorial input lock.
 				bTutorial = false;
-				cnEvent Evert = new cnEvent((int)eSubProsType.BUILD, (int)eBuildMessage.LOAD, (int)eMapLoadingType.ANOTHER_LOAD);	
+				cnEvent Evert = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.CreatePlayer);	
 				Evert[0] = kLowData;			
 				cnEvent.SendEvent(Evert);
 				break;
@@ -871,14 +871,14 @@ public partial class cntutorialscript : MonoBehaviour {
 			cnAvatarStatus status = (cnAvatarStatus)myPlayer.GetComponent(typeof(cnAvatarStatus));		
 			bTutorial = true;
 			
-			cnEvent eve1 = new cnEvent((int)eSubProsType.MOVIE_MANAGER, (int)eMovieMessage.SET_MOVIE);
+			cnEvent eve1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InputEnable);
 			eve1[0] = true;
 			cnEvent.SendEvent(eve1);
 					
 			///////////////////////////
 			// fake message
 			
-			cnEvent TempEvent = new cnEvent((int)eSubProsType.XREAD, (int)eXReadMessage.NPC );
+			cnEvent TempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 			TempEvent[0] = 1;
 			TempEvent[1] = 1;
 			TempEvent[2] = 1;
@@ -1123,7 +1123,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kBytePacket.InitPacket(iSize, iPackID);
 		kBytePacket.SetStruct(Packet, 0);
 
-		cnEvent PushEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.SEND);
+		cnEvent PushEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		PushEvent[0] = kBytePacket;
 		
 		cnEvent.SendEvent(PushEvent);
@@ -1669,7 +1669,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	//Npc 관련
 	Transform AddNpc(float x, float y, float z, int itype, int iID)
 	{
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.XREAD, (int)eXReadMessage.NPC );
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 		tempEvent[0] = (int)10;
 		tempEvent[1] = 0;
 		tempEvent[2] = itype;
@@ -1705,11 +1705,11 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		// Speeds above 400 use the dash motion, otherwise walk.
 		if(iSpeed > 400)
-			kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_DASH;
+			kRow.iMoveStyle = (int) eNPCMoveStyle.eNMS_Run;
 		else	
-			kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_WALK;
+			kRow.iMoveStyle = (int) eNPCMoveStyle.eNMS_Walk;
 		
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, (int)NpcMoveController.FuncType.Move);
 		tempEvent[0] = iID;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -1730,7 +1730,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	{
 		Logger.Log(" AngleNpc iAngle, "+iAngle+" iID "+iID);
 
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		tempEvent[0] = iID;
 		cnEvent.SendEvent (tempEvent);			
 		Transform tr = (Transform)tempEvent[0];
@@ -1742,7 +1742,7 @@ public partial class cntutorialscript : MonoBehaviour {
 
 	void AnimationNpc(string name, int iID)
 	{
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		tempEvent[0] = iID;
 		cnEvent.SendEvent (tempEvent);			
 		Transform tr = (Transform)tempEvent[0];
@@ -1767,7 +1767,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	
 	void AnimationNpcOnce(string name, int iID)
 	{
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		tempEvent[0] = iID;
 		cnEvent.SendEvent (tempEvent);			
 		Transform tr = (Transform)tempEvent[0];
@@ -1793,7 +1793,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	// Player Attack. 강제로.
 	void AttackNpc(int iID)
 	{	
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		tempEvent[0] = iID;
 		cnEvent.SendEvent (tempEvent);			
 		Transform tr = (Transform)tempEvent[0];
@@ -1831,14 +1831,14 @@ public partial class cntutorialscript : MonoBehaviour {
 		sAttackResult kAttack = new sAttackResult();
 		kAttack.iID = (int)pSt.iID;
 		kAttack.iDamage = iMobAttack;
-		kAttack.iHitFlag = (int)eEF_HitType.HITSTYLE_NORMAL;
+		kAttack.iHitFlag = (int)eHitFlag.eHF_Normal;
 		// The reported HP never drops below 100, so these scripted hits cannot kill the player.
 		kAttack.iHP = Mathf.Max(100,pSt.iCurHP-iMobAttack);
 		
-		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_ATTACK_PCs);
+		tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, (int)NpcMoveController.FuncType.Attack);
 		tempEvent[0] = kPacket.iNPC_ID;
 		tempEvent[1] =  kPacket;	//  npc
-		tempEvent[2] = (int)eAttackType.ATTACKTYPE_SINGLEMELEE;
+		tempEvent[2] = (int)AI.CombatDice.CombatResult.eCR_ATTACK_SUCC;
 		tempEvent[3] = kAttack;
 		cnEvent.SendEvent (tempEvent);			
 		
@@ -1857,20 +1857,20 @@ public partial class cntutorialscript : MonoBehaviour {
 		kData.m_iDamageEvent = 0;
 		kData.m_iPriority = 0;    // BulletContainer.GEN_NORMAL
 		
-		if((kAttack.iHitFlag & (int)eEF_HitType.HITSTYLE_DODGED) == (int)eEF_HitType.HITSTYLE_DODGED)
-			kData.m_iDamageType = (int)DAMAGE_COLOR.RED;
+		if((kAttack.iHitFlag & (int)csDefines.AttackResOpt.ATTACK_RESOPT_DODGE) == (int)csDefines.AttackResOpt.ATTACK_RESOPT_DODGE)
+			kData.m_iDamageType = (int)FloatingPoint.Type.eCritical;
 		else
-			kData.m_iDamageType = (int)DAMAGE_COLOR.WHITE;
+			kData.m_iDamageType = (int)FloatingPoint.Type.eDamage;
 		
 		kData.m_iDamageValue = kAttack.iDamage;
 		
-		tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.CREATE_BULLET);
+		tempEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.Add);
 		tempEvent[0] = kData;
 		
 		cnEvent.SendEvent(tempEvent);
 		
 		//Update HP		
-		tempEvent = new cnEvent((int)eSubProsType.UI, (int)eUIMessage.UPDATE, (int)eUIType.TARGET_HP);
+		tempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.AttackResult);
 		tempEvent[0] = kAttack;
 		cnEvent.SendEvent(tempEvent);//Player HP Update
 	
@@ -1879,7 +1879,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	
 	void DeleteNpc(int iID)
 	{
-		cnEvent TempEvent = new cnEvent((int)eSubProsType.CNRENDERER,(int)eRendererMessage.DEL);
+		cnEvent TempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Delete);
 		TempEvent[0] = iID;
 		cnEvent.SendEvent(TempEvent);	
 	}
@@ -1923,7 +1923,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kInven.iID = (short)id;
 		kInven.iOpt = 0;
 		
-		cnEvent TempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC);
+		cnEvent TempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.EquipItem);
 		TempEvent[0] = slot;
 		TempEvent[1] = kInven;
 		cnEvent.SendEvent (TempEvent);
@@ -1937,7 +1937,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	{
 		Vector3 kPos = new Vector3((float)x, (float)z, (float)y);
 		// Npc 찾기
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		tempEvent[0] = id;
 		cnEvent.SendEvent (tempEvent);			
 		Transform tr = (Transform)tempEvent[0];
@@ -1953,9 +1953,9 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.iToX = x*100;
 		kRow.iToY = y*100;
 		kRow.iToZ = z*100;	
-		kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_DASH;
+		kRow.iMoveStyle = (int) eNPCMoveStyle.eNMS_Run;
 		
-		tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
+		tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, (int)NpcMoveController.FuncType.Move);
 		tempEvent[0] = id;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -1975,9 +1975,9 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.iToX = Mathf.FloorToInt(kPos.x*100.0f);
 		kRow.iToY = Mathf.FloorToInt(kPos.z*100.0f);
 		kRow.iToZ = Mathf.FloorToInt(kPos.y*100.0f);
-		kRow.iMoveStyle = (int) MOVE_STYLE.MOVE_STYLE_DASH;
+		kRow.iMoveStyle = (int) eNPCMoveStyle.eNMS_Run;
 		
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_NPC_MOVE);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, (int)NpcMoveController.FuncType.Move);
 		tempEvent[0] = id;
 		tempEvent[1] = kRow;
 		cnEvent.SendEvent (tempEvent);			
@@ -2011,7 +2011,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		{
 			PlayerCamera.pCustomControll = new cnPlayerCamera.CameraMovefunc(CameraCustumControll);
 			
-			cnEvent tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+			cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 			tempEvent[0] = id;
 			cnEvent.SendEvent (tempEvent);			
 			CameraTarget = (Transform)tempEvent[0];
@@ -2060,7 +2060,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	
 	void ExitUI()
 	{
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_HIDE_ALL_PANEL);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.HideMainMenu);
 		cnEvent.SendEvent(tempEvent);
 	}
 	
@@ -2093,7 +2093,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		kRow.Nano.iStamina = 100;
 		kRow.iPC_Level = 1;
 		
-		cnEvent EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_REP_PC_NANO_CREATE_SUCC);
+		cnEvent EquipEvent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.NanoCreate);
 		EquipEvent1[0] = kRow;
 		cnEvent.SendEvent(EquipEvent1);
 		
@@ -2116,7 +2116,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			kRow2.bNanoDeactive = 0;
 		}
 		
-		EquipEvent1 = new cnEvent((int)eSubProsType.NETWORK, (int)eNetworkMessage.RECEIVE, (int)csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC);
+		EquipEvent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.NanoEquip);
 		EquipEvent1[0] = kRow2;
 		cnEvent.SendEvent(EquipEvent1);
 	}
@@ -2146,7 +2146,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	{
 		bool bCheck = false;
 		
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		tempEvent[0] = iNpcID;
 		cnEvent.SendEvent (tempEvent);			
 		Transform tr = (Transform)tempEvent[0];
@@ -2205,11 +2205,11 @@ public partial class cntutorialscript : MonoBehaviour {
 			
 			case (int) eControlUI.Inventory:
 				// The panel status query is shared by the panel-based cases below.
-				cnEvent tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_GET_STATUS);	
+				cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);	
 				cnEvent.SendEvent (tempEvent);
 				
 				int iStatus = (int) tempEvent[0];				
-				if(iStatus == (int) eUIPanel.INVENTORY)
+				if(iStatus == (int) eGameMode.UserEquip)
 					bCheck = true;
 				break;
 			case (int) eControlUI.NPC_Info:
@@ -2217,7 +2217,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				if(pMobInfo.enabled && null != pMobInfo.InfoAvatar)
 				{
 					NpcMoveController controller = (NpcMoveController) pMobInfo.InfoAvatar.GetComponent(typeof (NpcMoveController));
-					if(controller && controller.pTable.m_iTeam == (int) eMobCategory.ENEMY)
+					if(controller && controller.pTable.m_iTeam != (int) eRelationType.Friend)
 					{
 						bCheck = true;
 					}
@@ -2232,7 +2232,7 @@ public partial class cntutorialscript : MonoBehaviour {
 					if(controller)
 					{
 						PrintName name = (PrintName) pMobInfo.InfoAvatar.GetComponent(typeof (PrintName));				
-						if(controller.pTable.m_iTeam != (int) eMobCategory.ENEMY)
+						if(controller.pTable.m_iTeam == (int) eRelationType.Friend)
 						{
 							if(name.iRenderCombatIcon >=0) // 무서운놈일 때
 							{
@@ -2244,49 +2244,49 @@ public partial class cntutorialscript : MonoBehaviour {
 				break;
 			}
 			case (int) eControlUI.WorldMap:
-				tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_GET_STATUS);	
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);	
 				cnEvent.SendEvent (tempEvent);
 				
 				iStatus = (int) tempEvent[0];				
-				if(iStatus == (int) eUIPanel.WORLD_MAP)
+				if(iStatus == (int) eGameMode.WorldMap)
 					bCheck = true;
 				break;
 			case (int) eControlUI.NpcInteraction:
-				tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_GET_STATUS);	
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);	
 				cnEvent.SendEvent (tempEvent);
 				
 				iStatus = (int) tempEvent[0];				
-				if(iStatus == (int) eUIPanel.NPC_INTERACTION)
+				if(iStatus == (int) eGameMode.NpcIcon)
 				{				
 					bCheck = true;
 				}
 				break;
 			case (int) eControlUI.MissionAccept:
-				tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_GET_STATUS);	
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);	
 				cnEvent.SendEvent (tempEvent);
 				
 				iStatus = (int) tempEvent[0];				
-				if(iStatus == (int) eUIPanel.MISSION && null != journal && eJournalMode.eJM_Allow == journal.CurrentMode)
+				if(iStatus == (int) eGameMode.MissionSystem && null != journal && eJournalMode.eJM_Allow == journal.CurrentMode)
 				{				
 					bCheck = true;
 				}
 				break;
 			case (int) eControlUI.MissionReward:
-				tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_GET_STATUS);	
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);	
 				cnEvent.SendEvent (tempEvent);
 				
 				iStatus = (int) tempEvent[0];				
-				if(iStatus == (int) eUIPanel.MISSION && null != journal && eJournalMode.eJM_Reward == journal.CurrentMode)
+				if(iStatus == (int) eGameMode.MissionSystem && null != journal && eJournalMode.eJM_Reward == journal.CurrentMode)
 				{				
 					bCheck = true;
 				}
 				break;
 			case (int) eControlUI.MissionJournal:
-				tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_GET_STATUS);	
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);	
 				cnEvent.SendEvent (tempEvent);
 				
 				iStatus = (int) tempEvent[0];				
-				if(iStatus == (int) eUIPanel.MISSION 
+				if(iStatus == (int) eGameMode.MissionSystem 
 					&& null != journal && eJournalMode.eJM_Allow != journal.CurrentMode 
 					&& eJournalMode.eJM_Reward != journal.CurrentMode)
 				{				
@@ -2300,11 +2300,11 @@ public partial class cntutorialscript : MonoBehaviour {
 	
 	bool IsInteractNpc(int id)
 	{
-		cnEvent tempEvent = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.USER_GET_STATUS);	
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);	
 		cnEvent.SendEvent (tempEvent);
 		
 		int iStatus = (int) tempEvent[0];				
-		if(iStatus == (int) eUIPanel.NPC_INTERACTION)
+		if(iStatus == (int) eGameMode.NpcIcon)
 		{
 			NpcIconMode mode = FindObjectOfType(typeof(NpcIconMode)) as NpcIconMode;
 			if(mode && mode.pTarget)
@@ -2571,9 +2571,9 @@ public partial class cntutorialscript : MonoBehaviour {
 		// 카메라 펜
 		yield return new WaitForSeconds(2.0f);
 		users.avatar = myuser;
-		users.avatarai = (cnAvatarInput)myuser.GetComponent(typeof(cnAvatarInput));
+		users.avatarai = (cnPlayerCamera)Camera.main.GetComponent(typeof(cnPlayerCamera));
 		
-		users.avatarai.fMouseSensitivity = 0;
+		users.avatarai.fMouseSensivity = 0;
 		
 		// 카메라 펜
 		pFlag[9] = 2;
@@ -3259,18 +3259,18 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		AddNpc(563, 957+6, -132+6, (int) eMobs.CNFIELD_OBJECT6, 4000);//무한    체력
 		AngleNpc(266, 4000);
-		cnEvent kEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent kEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		kEvent[0] = 4000;
 		cnEvent.SendEvent (kEvent);	
 		Transform tr4000 = (Transform)kEvent[0];
 		
 		Transform tr3000 = AddNpc(562, 956+6, -132+6, (int) eMobs.CNFIELD_OBJECT7, 3000); // 달구 체력
 		NpcAnimation ani3000 = (NpcAnimation)tr3000.GetComponent(typeof(NpcAnimation));
-		ani3000.SetTarget(tr4000);
+		tr3000.LookAt(tr4000);
 		AnimationNpc("melee1event", 3000);
 		
 		NpcAnimation ani4000 = (NpcAnimation)tr4000.GetComponent(typeof(NpcAnimation));
-		ani4000.SetTarget(tr3000);
+		tr4000.LookAt(tr3000);
 		AnimationNpc("melee1", 4000);
 		myuser.transform.position = new Vector3(588, -133+6, 981+6);
 		
@@ -3618,7 +3618,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	
 	IEnumerator NanoPower_Event_A()
 	{
-		cnEvent kEvent = new cnEvent((int)eSubProsType.CNRENDERER, (int)eRendererMessage.SELECT);
+		cnEvent kEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.Search);
 		kEvent[0] = 5100;
 		cnEvent.SendEvent (kEvent);	
 		
@@ -3632,7 +3632,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		NpcAnimation ani2;
 		ani2 = (NpcAnimation)tr2.GetComponent(typeof(NpcAnimation));
 		
-		ani2.StopMoveMotion();
+		ani2.StandMotion();
 		
 		AnimationNpcOnce("open", 5101);			
 		AngleNpc(104, 5101);
@@ -3672,7 +3672,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		yield return new WaitForSeconds(15.0f);
 		
-		cnEvent eve = new cnEvent( (int)eSubProsType.CNRENDERER,(int)eRendererMessage.ALLVISIBLE,true);
+		cnEvent eve = new cnEvent( (int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SetShadow);
 		cnEvent.SendEvent(eve);
 		
 		AddNpc(907, 710, 11+1, (int) eMobs.CNFIELD_OBJECT8, 5000);//MY 캐릭터		
@@ -3716,7 +3716,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		yield return new WaitForSeconds(3.0f);
 		
-		cnEvent eve = new cnEvent((int)eSubProsType.TARGET, (int)eTargetMessage.RENDER_CLEAR);
+		cnEvent eve = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.MobInfo);
 		cnEvent.SendEvent(eve);
 		
 		////////////////// 피키스 제거 
@@ -3725,7 +3725,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		if(Logo != null)
 			Destroy (Logo);
 		
-		yield return StartCoroutine(BravoRia.Utility.ResourcesHolder.Instance.ReleaseUnusedResources());
+		yield return Resources.UnloadUnusedAssets();
 		
 		//Game End
 		sP_CL2LS_REQ_SAVE_CHAR_TUTOR SendData = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
@@ -3745,10 +3745,10 @@ public partial class cntutorialscript : MonoBehaviour {
 			(int)csDefines.P_CL2LS_REQ_CHAR_SELECT,
 			EnterData);
 
-		eve = new cnEvent((int)eSubProsType.TARGET, (int)eTargetMessage.STOP);
+		eve = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.MobInfo);
 		cnEvent.SendEvent(eve);
 		
-		cnEvent myEvent = new cnEvent((int)eSubProsType.BUILD,(int)eBuildMessage.BGM_PLAY);
+		cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
 		cnEvent.SendEvent(myEvent);
 		
 		cnOption.graphicOption.fVisibility =cameraCull;
@@ -4173,7 +4173,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			// The final cut-scene keeps the black fade for the hand-off instead of fading back in.
 			if(CurSceneNumber != eSceneNumber.NanoPower_Event_B)
 			{
-				cnEvent fade = new cnEvent((int)eSubProsType.LOCALDATA, (int)eLocalDataMessage.SCREEN_FADE);
+				cnEvent fade = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
 				
 				fade[0] = eFadeType.In;
 				cnEvent.SendEvent(fade);
