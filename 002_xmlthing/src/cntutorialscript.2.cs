@@ -33,4 +33,27 @@ public partial class cntutorialscript : MonoBehaviour {
 		TD.dir = dir;
 		TextureList.Add(TD);
 	}
+
+	// Movement chapter: the opening cut-scene (BasicMoveEvent moves the step to 1 during its
+	// panorama and to 2 when it ends), then the arrow-key hints until the player walks forward,
+	// then the combat chapter (arrayFunc[1]).
+	void Chapter_02()
+	{
+		if (pFlag[(int)eFlagType.StepNum] == 0)
+		{
+			InitStep(1);
+			StartCoroutine("BasicMoveEvent");
+			CurSceneNumber = eSceneNumber.BasicMoveEvent;
+		}
+		else if (pFlag[(int)eFlagType.StepNum] == 2)
+		{
+			InitStep(3);
+			StartCoroutine("BasicArrowKey");
+		}
+		else if (pFlag[(int)eFlagType.StepNum] == 3 && CheckEvent((int)eCheckEvent.MoveEvent, (int)AvatarUtil.DirNum.UP))
+		{
+			StopCoroutine("BasicArrowKey");
+			InitChapter(1);
+		}
+	}
 }

@@ -1576,7 +1576,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		pSoundObject.transform.position = Camera.main.transform.position + Camera.main.transform.forward;
 		
 		SoundUtil.PlayUIsound(pSoundObject.transform, "tut sound/"+str+".wav", cnOption.soundOption.GetVOVolume ());
-		CnGuiChat.AddEventString((int)(eMODE.SYSTEM), chat);			
+		CnGuiChat.AddEventString((int)CnGuiChat.eChatType.SystemMessage, chat);			
 		VOSubTitle = chat;
 		string[] Str;		
 		// "Name: line" becomes VOName "Name:" and VODialog " line".
@@ -1590,7 +1590,7 @@ public partial class cntutorialscript : MonoBehaviour {
 
 	void VOSubtitleOut(string chat)
 	{
-		CnGuiChat.AddEventString((int)(eMODE.SYSTEM), chat);			
+		CnGuiChat.AddEventString((int)CnGuiChat.eChatType.SystemMessage, chat);			
 		VOSubTitle = chat;
 		string[] Str;		
 		Str = VOSubTitle.Split(new char[]{':'});
@@ -2570,7 +2570,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		// 카메라 펜
 		yield return new WaitForSeconds(2.0f);
-		users.avatar = myuser;
+		users.avatar = myuser.transform;
 		users.avatarai = (cnPlayerCamera)Camera.main.GetComponent(typeof(cnPlayerCamera));
 		
 		users.avatarai.fMouseSensivity = 0;
@@ -3725,7 +3725,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		if(Logo != null)
 			Destroy (Logo);
 		
-		yield return Resources.UnloadUnusedAssets();
+		Resources.UnloadUnusedAssets(); yield return null;
 		
 		//Game End
 		sP_CL2LS_REQ_SAVE_CHAR_TUTOR SendData = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
@@ -3932,6 +3932,7 @@ public partial class cntutorialscript : MonoBehaviour {
             {
                 case eSceneNumber.BasicMoveEvent:
                     StopCoroutine("BasicMoveEvent");
+                    InitStep(2);    // as the cut-scene's end does, so Chapter_02 goes on to the hints
 
                     AddNpc(541, 657, -104, 2669, 100);
                     AddNpc(541, 653, -104, 2670, 101);
