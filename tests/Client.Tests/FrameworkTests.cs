@@ -26,6 +26,7 @@ public class FrameworkTests : IDisposable
 		GlobalManager gm = (GlobalManager)go.AddComponent(typeof(GlobalManager));
 		gm.AssetLoaderManager = Manager("AssetLoader", "AssetLoader");
 		gm.GUIManager = Manager("GUIManager", "GUIManager");
+		((GUIManager)gm.GUIManager.GetComponent(typeof(GUIManager))).GUIComponents = new GameObject[0];
 		gm.JalvelorLoaderManager = Manager("JalvelorLoader", "JalvelorLoader");
 		gm.TableManager = Manager(TableContainer.OwnName, "TableContainer");
 		gm.NetworkManager = Manager(cnNetworkManager.OwnName, "cnNetworkManager");
@@ -43,7 +44,13 @@ public class FrameworkTests : IDisposable
 		gm.InvManager = Manager(InventoryManagerScript.OwnName, "InventoryManagerScript");
 		gm.MissionManager = Manager(cnMissionManager.OwnName, "cnMissionManager");
 		gm.FontLocalManager = Manager(SkinFont.OwnName, "SkinFont");
-		gm.MainFrame = Manager(GameFrame.OwnName, "GameFrame");
+		// The game frame with the mode it opens first (iStartGameMode: the login).
+		GameObject frame = new GameObject(GameFrame.OwnName);
+		frame.active = false;
+		GameFrame gameFrame = (GameFrame)frame.AddComponent(typeof(GameFrame));
+		gameFrame.LoginMode = Manager("LoginMode", "CnLoginMode");
+		frame.active = true;
+		gm.MainFrame = frame;
 		gm.EmailManager = Manager(cnEmailSystemManager.OwnName, "cnEmailSystemManager");
 		go.active = true;
 		return gm;
