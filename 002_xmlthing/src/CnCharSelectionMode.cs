@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Collections;
 using UnityEngine;
 using System.Text;
-using EquipSlot = Player;
+using EquipSlot = eItemType;
 
 /// <summary>
 /// Drives the character selection screen. Events from the event system reach it through
@@ -85,7 +85,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 bPlayMovie = false;
                 Destroy(Player.gameObject);
 
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
                 cnEvent.SendEvent(cpevent);
             }
             if (Player.IsDone())
@@ -93,7 +93,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 bPlayMovie = false;
                 Destroy(Player.gameObject);
 
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
                 cnEvent.SendEvent(cpevent);
             }
         }
@@ -267,7 +267,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     guiSelection.bGUIEnabled = true;
                     cnOption.soundOption.Apply();
 
-                    cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                    cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                     cnEvent.SendEvent(cpevent2);
 
                     guiSelection.bWarpShard = false;
@@ -369,7 +369,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             {
                 bPlayMovie = true;
 
-                cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                 cnEvent.SendEvent(cpevent2);
             }
         }
@@ -479,7 +479,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         // Rebuilds all avatar objects from arrCharacterInfo before one of them is selected.
         DressupAvatars();
 
-        cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+        cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
         cnEvent.SendEvent(cpevent2);
 
         cnSimpleCharRenderCamera simrencam = guiSelection.cam.GetComponent(typeof(cnSimpleCharRenderCamera)) as cnSimpleCharRenderCamera;
@@ -576,7 +576,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             return;
         }
 
-        cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(cpevent);
 
         sCharacterInfo charInfo = arrCharacterInfo[iCurCharacterIndex];
@@ -638,7 +638,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             // is re-enabled so another character can be picked.
             if (iPaymentFlag == 0 && charInfo.sStyle2.iPayzoneFlag == 1)
             {
-                cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)UIStringDefinitions.STR_RESTRICTED_PC);
+                cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.STR_RESTRICTED_PC);
                 guiSelection.bGUIEnabled = true;
                 return;
             }
@@ -668,7 +668,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         cnEvent.SendEvent(cpevent3);
 
-        cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+        cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(cpevent2);
 
         SoundUtil.StopAllSound();
@@ -814,7 +814,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             cpevent[2] = (long)0;
             cnEvent.SendEvent(cpevent);
 
-            cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+            cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
             cnEvent.SendEvent(cpevent2);
 
             // Fetched again before freeing assets, so this path does not rely on InitMode having
@@ -845,7 +845,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             if (!Application.isEditor)
             {
                 cnSystemMessageManager.SetFocusOUt(true);
-                cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                 cnEvent.SendEvent(cpevent);
 
                 WorldDataContainer.SkipUpdate(true);
@@ -939,46 +939,46 @@ public class CnCharSelectionMode : MonoBehaviour {
                 // replaces the item ID as the shown model. For example, iOpt 0x00050003 gives 5.
                 int tempEquipSlot = (charInfo.arrItems[2].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = charInfo.arrItems[2].iID;
-                Logger.Log("EQUIP_SLOT_LOWERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody] = charInfo.arrItems[2].iID;
+                Logger.Log("EQUIP_SLOT_LOWERBODY " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody]);
                 tempEquipSlot = (charInfo.arrItems[1].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = charInfo.arrItems[1].iID;
-                Logger.Log("EQUIP_SLOT_UPPERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody] = charInfo.arrItems[1].iID;
+                Logger.Log("EQUIP_SLOT_UPPERBODY " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody]);
                 tempEquipSlot = (charInfo.arrItems[3].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = charInfo.arrItems[3].iID;
-                Logger.Log("EQUIP_SLOT_FOOT " + avatarStatus.iEquipSlot[(int)EquipSlot.FOOT]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot] = charInfo.arrItems[3].iID;
+                Logger.Log("EQUIP_SLOT_FOOT " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot]);
                 tempEquipSlot = (charInfo.arrItems[0].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = charInfo.arrItems[0].iID;
-                Logger.Log("EQUIP_SLOT_HAND " + avatarStatus.iEquipSlot[(int)EquipSlot.HAND]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand] = charInfo.arrItems[0].iID;
+                Logger.Log("EQUIP_SLOT_HAND " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand]);
                 tempEquipSlot = (charInfo.arrItems[6].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = charInfo.arrItems[6].iID;
-                Logger.Log("EQUIP_SLOT_BACK " + avatarStatus.iEquipSlot[(int)EquipSlot.BACK]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back] = charInfo.arrItems[6].iID;
+                Logger.Log("EQUIP_SLOT_BACK " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back]);
                 tempEquipSlot = (charInfo.arrItems[5].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = charInfo.arrItems[5].iID;
-                Logger.Log("EQUIP_SLOT_FACE " + avatarStatus.iEquipSlot[(int)EquipSlot.FACE]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face] = charInfo.arrItems[5].iID;
+                Logger.Log("EQUIP_SLOT_FACE " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face]);
                 tempEquipSlot = (charInfo.arrItems[4].iOpt >> 16) & 0xFFFF;
                 if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = tempEquipSlot;
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = charInfo.arrItems[4].iID;
-                Logger.Log("EQUIP_SLOT_HEAD " + avatarStatus.iEquipSlot[(int)EquipSlot.HEAD]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head] = charInfo.arrItems[4].iID;
+                Logger.Log("EQUIP_SLOT_HEAD " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head]);
                 avatarStatus.SetLook(charInfo.sStyle);
                 // Chooses the idle animation from the avatar's animation style. Unknown styles
                 // fall back to "stand1".

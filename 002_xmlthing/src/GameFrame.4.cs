@@ -57,7 +57,7 @@ public partial class GameFrame : MonoBehaviour
 		if(tPeer == null)
 		{
 			// 거래 제의가 오고 확답을 하는 중에 떠났음
-			sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT structSend;
+			sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT structSend = new sP_CL2FE_REQ_PC_TRADE_OFFER_ABORT();
 			structSend.iID_From = rep.iID_From;
 			structSend.iID_To = rep.iID_To;
 			structSend.iID_Request = s.iID;
@@ -75,14 +75,14 @@ public partial class GameFrame : MonoBehaviour
 		
 
 			// Interaction mode switches to Trade only after the accept packet has gone out.
-			cnEvent cnevent = new cnEvent((int)eEvent_ID.ETC, (int)eEvent_TYPE_ETC.SET_INTERACTION);
-			cnevent[0] = (int)eInteractionMode.Trade;
+			cnEvent cnevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cnevent[0] = (int)eGameMode.Pc2pc;
 			
 			cnEvent.SendEvent(cnevent);
 			
 			// chatting gui 를 trading gui로 바꿈			
-			cnevent = new cnEvent((int)eEvent_ID.GUI, (int)eEvent_TYPE_GUI.DRAW, (int)eEVENT_OBJECT_GUI_DRAW.CHATTING);
-			cnEvent.SendEvent(cnevent, (int)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, rep);
+			cnevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnTrade.FuncType.Init);
+			cnEvent.SendEvent(cnevent, (int)csDefines.P_FE2CL_REP_PC_TRADE_OFFER, rep);
 		}
 		
 	}
@@ -99,7 +99,7 @@ public partial class GameFrame : MonoBehaviour
 
 		sP_FE2CL_REP_PC_TRADE_OFFER rep = (sP_FE2CL_REP_PC_TRADE_OFFER)obj;
 		
-		cnEvent cnevent = new cnEvent((int)eEvent_ID.ELEMENT, (int)eEVENT_ELEMENT.USER_PLAYER);
+		cnEvent cnevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 		cnEvent.SendEvent(cnevent);
 		
 		// The ELEMENT event fills slot 0 with the local player's transform during SendEvent.
@@ -395,14 +395,14 @@ public partial class GameFrame : MonoBehaviour
 				iStyle = 2; //서쪽(남에게) 발사
 			iUserCharType = (int)eCharType.eCT_PC;
 			
-			evt = new cnEvent((int)eEvent_ID.ELEMENT, (int)eEVENT_ELEMENT.USER_ID);
+			evt = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
 			evt[0] = iUserID;
 			cnEvent.SendEvent(evt);
 			src = (Transform)evt[0];
 			target = src;
 		}
 
-		if(iFormula == (int)eSkillType.EST_DAMAGE)
+		if(iFormula == (int)eSkillType.eST_Damage)
 		{	
 			// 데미지 받음
 			for(int i=0; i<iTargetNum; i++)
@@ -446,7 +446,7 @@ public partial class GameFrame : MonoBehaviour
 				MakeSkillBullet(target, tTarget, iSkillID, iFormula, structSSR.eCT, iUserID, structSSR.iID, structSSR.iDamage, iStyle);
 			}
 		}
-		else if(iFormula == (int)eSkillType.EST_POTION || iFormula == (int)eSkillType.EST_PSITALK_HEAL)
+		else if(iFormula == (int)eSkillType.eST_Heal_HP || iFormula == (int)eSkillType.eST_ReturnHomeHeal)
 		{	
 			//체력 보조 받음
 			for(int i=0; i<iTargetNum; i++)
@@ -483,7 +483,7 @@ public partial class GameFrame : MonoBehaviour
 			}	
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_RUNE)
+		else if(iFormula == (int)eSkillType.eST_Heal_Stamina)
 		{	
 			// 나노 스태미너 회복(나노 회복 물약)
 			for(int i=0; i<iTargetNum; i++)
@@ -512,8 +512,8 @@ public partial class GameFrame : MonoBehaviour
 			}	
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_POISON || iFormula == (int)eSkillType.EST_NANO_DEBUFF
-				|| iFormula == (int)eSkillType.EST_DIRECT_DAMAGE || iFormula == (int)eSkillType.EST_BLOW)
+		else if(iFormula == (int)eSkillType.eST_InfectionDamage || iFormula == (int)eSkillType.eST_CorruptionAttack
+				|| iFormula == (int)eSkillType.eST_DirectDamage || iFormula == (int)eSkillType.eST_KnockDown)
 		{
 			// 중독 데미지, 디버프 나노 스킬 데미지
 			for(int i=0; i<iTargetNum; i++)
@@ -552,10 +552,10 @@ public partial class GameFrame : MonoBehaviour
 
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_SLOW || iFormula == (int)eSkillType.EST_STUN || iFormula == (int)eSkillType.EST_GROUP_HEAL || iFormula == (int)eSkillType.EST_GROUP_RECALL
-					|| iFormula == (int)eSkillType.EST_INCREASE_HP || iFormula == (int)eSkillType.EST_INCREASE_STMN || iFormula == (int)eSkillType.EST_MONKEY || iFormula == (int)eSkillType.EST_FORCEFIELD
-					|| iFormula == (int)eSkillType.EST_BOUNDINGATTACK || iFormula == (int)eSkillType.EST_NANOSTIMPAK || iFormula == (int)eSkillType.EST_NANO_CURSE || iFormula == (int)eSkillType.EST_NANO_CURSE_BOUNDINGATTACK
-					|| iFormula == (int)eSkillType.EST_NANO_CURSE_CARRY || iFormula == (int)eSkillType.EST_NANO_CURSE_TIME || iFormula == (int)eSkillType.EST_TELEPORT || iFormula == (int)eSkillType.EST_SHOCKANDAWE)
+		else if(iFormula == (int)eSkillType.eST_Snare || iFormula == (int)eSkillType.eST_Stun || iFormula == (int)eSkillType.eST_BuffHeal || iFormula == (int)eSkillType.eST_Recall_Group
+					|| iFormula == (int)eSkillType.eST_IncreaseHP || iFormula == (int)eSkillType.eST_Stamina_Self || iFormula == (int)eSkillType.eST_Jump || iFormula == (int)eSkillType.eST_Invulnerable
+					|| iFormula == (int)eSkillType.eST_BoundingBall || iFormula == (int)eSkillType.eST_NanoStimPak || iFormula == (int)eSkillType.eST_NanoCurse || iFormula == (int)eSkillType.eST_NanoCurse_BoundingAttack
+					|| iFormula == (int)eSkillType.eST_NanoCurse_Carry || iFormula == (int)eSkillType.eST_NanoCurse_Time || iFormula == (int)eSkillType.eST_Recall || iFormula == (int)eSkillType.eST_ShockAndAwe)
 		{
 			for(int i=0; i<iTargetNum; i++)
 			{
@@ -592,7 +592,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_LEAK)	//힐이면서 데미지인 위험함..
+		else if(iFormula == (int)eSkillType.eST_BloodSucking)	//힐이면서 데미지인 위험함..
 		{
 			// This skill type carries one heal record for the caster before the per-target damage
 			// records, so offset is advanced past it before the loop reads targets.
@@ -604,7 +604,7 @@ public partial class GameFrame : MonoBehaviour
 			// The heal is applied to the caster, so src must carry a Status component here.
 			Status t = src.GetComponent(typeof(Status)) as Status;
 			t.ProcessSkillResult(evt);
-			MakeSkillBullet(target, src, (int)eAvatarBullet.FEMALE_HEAL_HP, (int)eFIRETYPE.NONTARGET, iUserCharType, iUserID, iUserID, healResult.iHealHP, iStyle);
+			MakeSkillBullet(target, src, (int)eAvatarBullet.FEMALE_HEAL_HP, (int)eSkillType.eST_None, iUserCharType, iUserID, iUserID, healResult.iHealHP, iStyle);
 			
 			// Without this step the first damage record would be read from the heal record's
 			// bytes.
@@ -646,7 +646,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_CARRY)
+		else if(iFormula == (int)eSkillType.eST_KnockBack)
 		{
 			// 운반 스킬
 			evt.Clear();
@@ -658,7 +658,7 @@ public partial class GameFrame : MonoBehaviour
 			t.ProcessSkillResult(evt);
 			MakeSkillBullet(target, src, iSkillID, iFormula, iUserCharType, iUserID, iUserID, 0, iStyle);
 		}
-		else if(iFormula == (int)eSkillType.EST_MOVE)
+		else if(iFormula == (int)eSkillType.eST_RetroRocket_Self)
 		{
 			// 이동 스킬
 			for(int i=0; i<iTargetNum; i++)
@@ -692,7 +692,7 @@ public partial class GameFrame : MonoBehaviour
 
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_AWAKE)
+		else if(iFormula == (int)eSkillType.eST_Freedom)
 		{
 			for(int i=0; i<iTargetNum; i++)
 			{
@@ -725,7 +725,7 @@ public partial class GameFrame : MonoBehaviour
 
 			
 		}
-		else if(iFormula == (int)eSkillType.EST_REWARD_BLOB)
+		else if(iFormula == (int)eSkillType.eST_RewardBlob)
 		{
 			// 부활 스킬
 			for(int i=0; i<iTargetNum; i++)
@@ -755,7 +755,7 @@ public partial class GameFrame : MonoBehaviour
 			
 		}
 		// Dark Blob Skill
-		else if (iFormula == (int)eSkillType.EST_BATTERYDRAIN)
+		else if (iFormula == (int)eSkillType.eST_BatteryDrain)
 		{
 			// Battery Drain Skill
 			for (int i = 0; i < iTargetNum; i++)
@@ -792,7 +792,7 @@ public partial class GameFrame : MonoBehaviour
 	void MakeSkillBullet(Transform src, Transform target, int iSkillID, int iSkillType, int iCharType, int iUserID, int iTargetID, int iNum, int priority)
 	{
 		// The bullet table row is keyed by skill ID; its target effect picks the effect shape.
-		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)eFieldTable.BULLET, 0, iSkillID);
+		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, iSkillID);
 		Transform player = UserContainer.GetPlayer();
 		Status pstatus = player.GetComponent(typeof(Status)) as Status;
 		int iUserSelfID = pstatus.iID;
@@ -802,29 +802,29 @@ public partial class GameFrame : MonoBehaviour
 
 		// iNanoID selects the bullet variant: 3 for damage types, 2 for buff and support types, 3
 		// to 5 for curse effects, and -1 for the plain bullet.
-		if(iSkillType == (int)eSkillType.EST_DAMAGE || iSkillType == (int)eSkillType.EST_BLOW || iSkillType == (int)eSkillType.EST_POISON
-			|| iSkillType == (int)eSkillType.EST_NANO_DEBUFF || iSkillType == (int)eSkillType.EST_DIRECT_DAMAGE || iSkillType == (int)eSkillType.EST_LEAK
-			|| iSkillType == (int)eSkillType.EST_BATTERYDRAIN)
+		if(iSkillType == (int)eSkillType.eST_Damage || iSkillType == (int)eSkillType.eST_KnockDown || iSkillType == (int)eSkillType.eST_InfectionDamage
+			|| iSkillType == (int)eSkillType.eST_CorruptionAttack || iSkillType == (int)eSkillType.eST_DirectDamage || iSkillType == (int)eSkillType.eST_BloodSucking
+			|| iSkillType == (int)eSkillType.eST_BatteryDrain)
 		{
 			iNanoID = 3;
 		}
-		else if(iSkillType == (int)eSkillType.EST_POTION || iSkillType == (int)eSkillType.EST_BOUNDINGATTACK || iSkillType == (int)eSkillType.EST_SLOW
-			|| iSkillType == (int)eSkillType.EST_STUN || iSkillType == (int)eSkillType.EST_FORCEFIELD || iSkillType == (int)eSkillType.EST_MONKEY
-			|| iSkillType == (int)eSkillType.EST_INCREASE_HP || iSkillType == (int)eSkillType.EST_INCREASE_STMN || iSkillType == (int)eSkillType.EST_NANO_CURSE_CARRY
-			|| iSkillType == (int)eSkillType.EST_NANOSTIMPAK || iSkillType == (int)eSkillType.EST_GROUP_RECALL || iSkillType == (int)eSkillType.EST_NANO_CURSE
-			|| iSkillType == (int)eSkillType.EST_NANO_CURSE_BOUNDINGATTACK || iSkillType == (int)eSkillType.EST_SHOCKANDAWE)
+		else if(iSkillType == (int)eSkillType.eST_Heal_HP || iSkillType == (int)eSkillType.eST_BoundingBall || iSkillType == (int)eSkillType.eST_Snare
+			|| iSkillType == (int)eSkillType.eST_Stun || iSkillType == (int)eSkillType.eST_Invulnerable || iSkillType == (int)eSkillType.eST_Jump
+			|| iSkillType == (int)eSkillType.eST_IncreaseHP || iSkillType == (int)eSkillType.eST_Stamina_Self || iSkillType == (int)eSkillType.eST_NanoCurse_Carry
+			|| iSkillType == (int)eSkillType.eST_NanoStimPak || iSkillType == (int)eSkillType.eST_Recall_Group || iSkillType == (int)eSkillType.eST_NanoCurse
+			|| iSkillType == (int)eSkillType.eST_NanoCurse_BoundingAttack || iSkillType == (int)eSkillType.eST_ShockAndAwe)
 		{
 			iNanoID = 2;
 		}
-		else if(iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_BOUNDINGATTACK)
+		else if(iSkillType == (int)eSkillType.eST_NanoCurseEff_BoundingAttack)
 		{
 			iNanoID = 3;
 		}
-		else if(iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_CARRY)
+		else if(iSkillType == (int)eSkillType.eST_NanoCurseEff_Carry)
 		{
 			iNanoID = 4;
 		}
-		else if(iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_TIME)
+		else if(iSkillType == (int)eSkillType.eST_NanoCurseEff_Time)
 		{
 			iNanoID = 5;
 		}
@@ -871,14 +871,14 @@ public partial class GameFrame : MonoBehaviour
 		if(iUserSelfID == iUserID && iCharType != (int)eCharType.eCT_PC && iNanoID != 2)
 		{
 			NanoContainer t = player.GetComponent(typeof(NanoContainer)) as NanoContainer;
-			CnGuiChat.AddEventString((int)eHowUseTarget.Supplication, "You have attacked MOB with <" + t.SkillName + ">.");
+			CnGuiChat.AddEventString((int)CnGuiChat.eChatType.Attack, "You have attacked MOB with <" + t.SkillName + ">.");
 		}
 
 	}
 
 	void MakeCorruptionSkillBullet(Transform src, Transform target, int iSkillID, int iSkillType, int iCharType, int iUserID, int iTargetID, int iNum, int priority, int iStyle)
 	{
-		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)eFieldTable.BULLET, 0, iSkillID);
+		SkillElement bullet = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, iSkillID);
 		// Adding iStyle to the effect ID picks a directional variant: with a target effect of 500,
 		// style 2 gives shape 500 + 2 = 502.
 		int shapeID = bullet.m_iTargetEffect + iStyle;
@@ -888,15 +888,15 @@ public partial class GameFrame : MonoBehaviour
 		int iUserSelfID = pstatus.iID;
 		int iNanoID = -1;
 
-		if( iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_BOUNDINGATTACK )
+		if( iSkillType == (int)eSkillType.eST_NanoCurseEff_BoundingAttack )
 		{
 			iNanoID = 3;
 		}
-		else if( iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_CARRY )
+		else if( iSkillType == (int)eSkillType.eST_NanoCurseEff_Carry )
 		{
 			iNanoID = 4;
 		}
-		else if( iSkillType == (int)eSkillType.EST_NANO_CURSE_EFF_TIME )
+		else if( iSkillType == (int)eSkillType.eST_NanoCurseEff_Time )
 		{
 			iNanoID = 5;
 		}

@@ -147,8 +147,8 @@ public class cnMissionJournal : MonoBehaviour
                 if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Space))
                 {
 
-                    cnEvent ev = new cnEvent((int)cnElement.DefineType.StateMachine,
-                                             (int)cnStateMachine.FuncType.GetCurrentState);
+                    cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                             (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 
                     cnEvent.SendEvent(ev);
 
@@ -319,25 +319,25 @@ public class cnMissionJournal : MonoBehaviour
         if (missionTableScript != null)
             return;
 
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.Global,
-                                 (int)cnGlobal.FuncType.GetData);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager,
+                                 (int)TableContainer.FuncType.GetTable);
 
-        ev[0] = (int)cnGlobal.TableType.MissionTable;
+        ev[0] = (int)TableContainer.TableObject.MissionTable;
         cnEvent.SendEvent(ev);
         missionTableScript = (MissionTableScript)ev[0];
 
-        ev = new cnEvent((int)cnElement.DefineType.Global,
-                                 (int)cnGlobal.FuncType.GetData);
+        ev = new cnEvent((int)cnEvent.ManagerType.TableManager,
+                                 (int)TableContainer.FuncType.GetTable);
 
-        ev[0] = (int)cnGlobal.TableType.NpcTable;
+        ev[0] = (int)TableContainer.TableObject.NpcTable;
         cnEvent.SendEvent(ev);
 
         NpcTable = (NpcTableScript)ev[0];
 
-        ev = new cnEvent((int)cnElement.DefineType.Global,
-                         (int)cnGlobal.FuncType.GetData);
+        ev = new cnEvent((int)cnEvent.ManagerType.TableManager,
+                         (int)TableContainer.FuncType.GetTable);
 
-        ev[0] = (int)cnGlobal.TableType.StringTable;
+        ev[0] = (int)TableContainer.TableObject.MessageTable;
         cnEvent.SendEvent(ev);
 
         sysMessage = (MessageTableScript)ev[0];
@@ -410,7 +410,7 @@ public class cnMissionJournal : MonoBehaviour
     /// </summary>
     void SetDefaultMission()
     {
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetSelectedMission);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetSelectedMission);
         cnEvent.SendEvent(ev);
 
         if (ev[0] != null)
@@ -443,7 +443,7 @@ public class cnMissionJournal : MonoBehaviour
         {
             Logger.Log("default mission set#2");
 
-            ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetMissionList);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetMissionList);
             cnEvent.SendEvent(ev);
 
             ArrayList mission = (ArrayList)ev[0];
@@ -452,7 +452,7 @@ public class cnMissionJournal : MonoBehaviour
             {
                 currentMission = ((cnMissionNode)mission[mission.Count - 1]).GetMe();
 
-                ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetCompleteTask);
+                ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteTask);
                 ev[0] = currentMission.m_iHMissionID;
                 cnEvent.SendEvent(ev);
 
@@ -480,7 +480,7 @@ public class cnMissionJournal : MonoBehaviour
 
     void GetSelectMission()
     {
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetSelectedMission);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetSelectedMission);
         cnEvent.SendEvent(ev);
 
         if (ev[0] != null)
@@ -497,7 +497,7 @@ public class cnMissionJournal : MonoBehaviour
     void SetCurrentMission(MissionElement me)
     {
 
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetSelectedMission);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetSelectedMission);
         cnEvent.SendEvent(ev);
         if (ev[0] != null)
         {
@@ -518,7 +518,7 @@ public class cnMissionJournal : MonoBehaviour
             cnMissionNode mn;
             currentMission = me;
 
-            ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetCompleteTask);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteTask);
             ev[0] = currentMission.m_iHMissionID;
             cnEvent.SendEvent(ev);
 
@@ -613,7 +613,7 @@ public class cnMissionJournal : MonoBehaviour
                 }
             }
 
-            ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.GetCompleteTask);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetCompleteTask);
             ev[0] = currentMission.m_iHMissionID;
             cnEvent.SendEvent(ev);
 
@@ -623,7 +623,7 @@ public class cnMissionJournal : MonoBehaviour
             {
                 cnMissionNode next = mn.GetChildByIndex(0);
 
-                ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType._GetStringData);
+                ev = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ClientNpcJalvelorName);
 
                 // The NPC shown is the next task's NPC when it has one, and otherwise the journal
                 // NPC. Names containing "unknown" are blanked.
@@ -662,14 +662,14 @@ public class cnMissionJournal : MonoBehaviour
             // off-screen at z = -3000, and drawn by cmNano into the journal.
             if (currentMission.m_iHMissionType == 2)
             {
-                ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetData);
-                ev[0] = (int)cnGlobal.TableType.NanoDB;
+                ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+                ev[0] = (int)TableContainer.TableObject.NanoTable;
                 cnEvent.SendEvent(ev);
 
                 NanoTableScript nt = (NanoTableScript)ev[0];
 
-                ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetData);
-                ev[0] = (int)cnGlobal.TableType.SkillData;
+                ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+                ev[0] = (int)TableContainer.TableObject.SkillTable;
                 cnEvent.SendEvent(ev);
 
                 SkillTableScript skit = (SkillTableScript)ev[0];
@@ -750,27 +750,27 @@ public class cnMissionJournal : MonoBehaviour
 
         // Equipment types are everything up to chest, plus nano equipment. The numbers in the
         // switch select the lookup table used for that slot.
-        if (iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST || iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (iType <= (int)eItemType.eItemType_Back || iType == (int)eItemType.eItemType_Vehicle)
         {
             int iEquipType = 0;
-            switch ((ePacketID.SItemBase.eIL)iType)
+            switch ((eItemType)iType)
             {
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_HAT: iEquipType = 25; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_STUGON: iEquipType = 23; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_FOOTGEAR: iEquipType = 22; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_BACKPACK: iEquipType = 24; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_LFWEAPON: iEquipType = 20; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_RFWEAPON: iEquipType = 19; break;
-                case ePacketID.SItemBase.eIL.eIL_PC_EQUIP_CHEST: iEquipType = 17; break;
-                case ePacketID.SItemBase.eIL.eIL_NANO_EQUIP: iEquipType = 26; break;
+                case eItemType.eItemType_Hand: iEquipType = 25; break;
+                case eItemType.eItemType_UpperBody: iEquipType = 23; break;
+                case eItemType.eItemType_LowerBody: iEquipType = 22; break;
+                case eItemType.eItemType_Foot: iEquipType = 24; break;
+                case eItemType.eItemType_Head: iEquipType = 20; break;
+                case eItemType.eItemType_Face: iEquipType = 19; break;
+                case eItemType.eItemType_Back: iEquipType = 17; break;
+                case eItemType.eItemType_Vehicle: iEquipType = 26; break;
             }
 
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, iEquipType, (int)StringTableDB.PLAYER, iID);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, iEquipType, (int)EquipmentItemTableScript.Type.Data, iID);
 
             ItemElement item = (ItemElement)ev[0];
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, iEquipType, (int)StringTableDB.DEVELOPER, item.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, iEquipType, (int)EquipmentItemTableScript.Type.String, item.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n" + TextManager.GetStr("Level") + " " + item.m_iMinReqLev;
@@ -779,108 +779,108 @@ public class cnMissionJournal : MonoBehaviour
             iStringType = 2;
             iIconIndex = item.m_iIcon;
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_QUEST_ITEM)
+        else if (iType == (int)eItemType.eItemType_Quest)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.TaskItem;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.QuestItemTable;
+            ev[1] = (int)QuestItemTableScript.Type.Data;
             ev[2] = iID;
 
             cnEvent.SendEvent(ev);
 
             QuestItemElement qie = (QuestItemElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.TaskItem, (int)StringTableDB.DEVELOPER, qie.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.QuestItemTable, (int)QuestItemTableScript.Type.String, qie.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n";
 
-            iTableIndex = (int)cnGlobal.TableType.TaskItem;
+            iTableIndex = (int)TableContainer.TableObject.QuestItemTable;
             iStringType = 2;
             iIconIndex = qie.m_iIcon;
             // Quest items always return null, so they get no icon, and reward slots holding them
             // are not drawn.
             return null;
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_CHEST)
+        else if (iType == (int)eItemType.eItemType_Chest)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.ChestReward;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.ChestItemTable;
+            ev[1] = (int)ChestItemTableScript.Type.Data;
             ev[2] = iID;
             cnEvent.SendEvent(ev);
 
             ChestItemElement cie = (ChestItemElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.ChestReward, (int)StringTableDB.DEVELOPER, cie.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.ChestItemTable, (int)ChestItemTableScript.Type.String, cie.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n";
 
-            iTableIndex = (int)cnGlobal.TableType.ChestReward;
+            iTableIndex = (int)TableContainer.TableObject.ChestItemTable;
             iStringType = 2;
             iIconIndex = cie.m_iIcon;
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_NANO)
+        else if (iType == (int)eItemType.eItemType_Nano)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.NanoDB;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.NanoTable;
+            ev[1] = (int)NanoTableScript.Type.Data;
             ev[2] = iID;
             cnEvent.SendEvent(ev);
 
             NanoElement ne = (NanoElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.NanoDB, (int)StringTableDB.DEVELOPER, ne.m_iNanoName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.NanoTable, (int)NanoTableScript.Type.String, ne.m_iNanoName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName;
             name += "/" + strItem.m_strComment + ":" + strItem.m_strComment1;
-            iTableIndex = (int)cnGlobal.TableType.NanoDB;
+            iTableIndex = (int)TableContainer.TableObject.NanoTable;
             iStringType = 3;
             iIconIndex = ne.m_iIcon1;
 
         }
-        else if (iType == (int)ePacketID.SItemBase.eIL.eIL_TABLE_NPC)
+        else if (iType == (int)eItemType.eItemType_Npc)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.NpcTable;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.NpcTable;
+            ev[1] = (int)NpcTableScript.Type.Data;
             ev[2] = iID;
             cnEvent.SendEvent(ev);
 
             NpcTableElement ne = (NpcTableElement)ev[0];
 
-            iTableIndex = (int)cnGlobal.TableType.NpcTable;
+            iTableIndex = (int)TableContainer.TableObject.NpcTable;
             iStringType = 3;
             iIconIndex = ne.m_iIcon1;
         }
         else
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            ev[0] = (int)cnGlobal.TableType.GeneralItem;
-            ev[1] = (int)StringTableDB.PLAYER;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            ev[0] = (int)TableContainer.TableObject.GeneralItemTable;
+            ev[1] = (int)GeneralItemTableScript.Type.Data;
             ev[2] = iID;
 
             cnEvent.SendEvent(ev);
 
             GeneralItemElement qie = (GeneralItemElement)ev[0];
 
-            ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-            cnEvent.SendEvent(ev, (int)cnGlobal.TableType.GeneralItem, (int)StringTableDB.DEVELOPER, qie.m_iItemName);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(ev, (int)TableContainer.TableObject.GeneralItemTable, (int)GeneralItemTableScript.Type.String, qie.m_iItemName);
 
             StringTableElement strItem = (StringTableElement)ev[0];
             name = strItem.m_strName + "\n";
 
-            iTableIndex = (int)cnGlobal.TableType.GeneralItem;
+            iTableIndex = (int)TableContainer.TableObject.GeneralItemTable;
             iStringType = 2;
             iIconIndex = qie.m_iIcon;
         }
 
-        cnEvent ev1 = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
+        cnEvent ev1 = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         ev1[0] = iTableIndex;
         ev1[1] = iStringType;
         ev1[2] = iIconIndex;
@@ -931,7 +931,7 @@ public class cnMissionJournal : MonoBehaviour
             cnPlayerCamera mainCam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
             mainCam.EndSubTarget();
             Screen.lockCursor = bCursor;
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.UIManager, (int)cnUIManager.FuncType.EndMode);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
             cnEvent.SendEvent(ev);
         }
 
@@ -945,11 +945,11 @@ public class cnMissionJournal : MonoBehaviour
         Screen.lockCursor = bCursor;
         if (pTarget)
         {
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.StateMachine, (int)cnStateMachine.FuncType.SetState);
-            ev[0] = (int)cnStateMachine.StateDefine.NormalMode;
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            ev[0] = (int)eGameMode.NpcIcon;
             cnEvent.SendEvent(ev);
 
-            ev = new cnEvent((int)cnElement.DefineType.UIManager, (int)cnUIManager.FuncType.SetMode, (int)UIModeDefine.NpcInteraction);
+            ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NpcIconMode.FuncType.InitMode);
             ev[0] = pTarget;
             ev[1] = false;
 
@@ -960,7 +960,7 @@ public class cnMissionJournal : MonoBehaviour
             cnPlayerCamera mainCam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
             mainCam.EndSubTarget();
             Screen.lockCursor = bCursor;
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.UIManager, (int)cnUIManager.FuncType.EndMode);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
             cnEvent.SendEvent(ev);
         }
     }
@@ -1358,9 +1358,9 @@ public class cnMissionJournal : MonoBehaviour
                         if (SelectMission.GetMe().m_iCSUItemID[i] <= 0) continue;
                         if (SelectMission.GetMe().m_iCSUItemNumNeeded[i] <= 0) continue;
 
-                        cnEvent ev = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-                        ev[0] = (int)cnGlobal.TableType.TaskItem;
-                        ev[1] = (int)StringTableDB.PLAYER;
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+                        ev[0] = (int)TableContainer.TableObject.QuestItemTable;
+                        ev[1] = (int)QuestItemTableScript.Type.Data;
                         ev[2] = SelectMission.GetMe().m_iCSUItemID[i];
                         cnEvent.SendEvent(ev);
 
@@ -1378,8 +1378,8 @@ public class cnMissionJournal : MonoBehaviour
                         {
                             Maintask += "\n";
                         }
-                        cnEvent ev1 = new cnEvent((int)cnElement.DefineType.Global, (int)cnGlobal.FuncType.GetString);
-                        cnEvent.SendEvent(ev1, (int)cnGlobal.TableType.TaskItem, (int)StringTableDB.DEVELOPER, iItemID);
+                        cnEvent ev1 = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+                        cnEvent.SendEvent(ev1, (int)TableContainer.TableObject.QuestItemTable, (int)QuestItemTableScript.Type.String, iItemID);
                         StringTableElement ste1 = (StringTableElement)ev1[0];
                         Maintask += ste1.m_strName + " : " + Mathf.Min(iNum, SelectMission.GetMe().m_iCSUItemNumNeeded[i]) + "/" + SelectMission.GetMe().m_iCSUItemNumNeeded[i];
                         iCount = 1;
@@ -1670,7 +1670,7 @@ public class cnMissionJournal : MonoBehaviour
 
                     double iVal = currentReward.m_iFusionMatter;
                     double fVal = UserContainer.GetPlayerContainer().GetBaseRewardRate();
-                    double bVal = UserContainer.GetPlayerContainer().GetBoostRewardRate((byte)BaseProtocol.Boost.FUSIONMATTER);
+                    double bVal = UserContainer.GetPlayerContainer().GetBoostRewardRate((byte)csDefines.EQUIP_SLOT_QUEST);
 
                     // Each multiplier is applied with floor after it. For example, 105 with a base
                     // rate of 1.5 and a boost of 1.2 gives floor(157.5) = 157, then floor(188.4) =
@@ -1809,7 +1809,7 @@ public class cnMissionJournal : MonoBehaviour
 
                             Send(true, currentMission.m_iHTaskID);
 
-                            cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager, (int)cnMissionManager.FuncType.StartTask);
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.StartTask);
                             ev[0] = currentMission.m_iHTaskID;
                             ev[1] = currentMission.m_iHNPCID;
                             cnEvent.SendEvent(ev);
@@ -1844,7 +1844,7 @@ public class cnMissionJournal : MonoBehaviour
                         {
                             SoundUtil.ButtonSound();
 
-                            cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                                          (int)cnMissionManager.FuncType.SetSelectedMission);
                             ev[0] = currentMission.m_iHMissionID;
                             cnEvent.SendEvent(ev);
@@ -1891,13 +1891,13 @@ public class cnMissionJournal : MonoBehaviour
     /// </summary>
     private bool CheckMissionSlot(int iMissionType)
     {
-        if (iMissionType < (int)ePacketID.EMission.GUIDE_MISSION ||
-            iMissionType > (int)ePacketID.EMission.NORMAL_MISSION)
+        if (iMissionType < (int)eMissionTypeProperty.Guide ||
+            iMissionType > (int)eMissionTypeProperty.Normal)
         {
             return false;
         }
 
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                 (int)cnMissionManager.FuncType.GetMissionList);
         cnEvent.SendEvent(ev);
         ArrayList mission = (ArrayList)ev[0];
@@ -1913,29 +1913,29 @@ public class cnMissionJournal : MonoBehaviour
 
             switch (node.GetMe().m_iHMissionType)
             {
-                case (int)ePacketID.EMission.GUIDE_MISSION: iCountG++; break;
-                case (int)ePacketID.EMission.NANO_MISSION: iCountN++; break;
-                case (int)ePacketID.EMission.NORMAL_MISSION: iCountW++; break;
+                case (int)eMissionTypeProperty.Guide: iCountG++; break;
+                case (int)eMissionTypeProperty.Nano: iCountN++; break;
+                case (int)eMissionTypeProperty.Normal: iCountW++; break;
             }
         }
 
-        switch ((ePacketID.EMission)iMissionType)
+        switch ((eMissionTypeProperty)iMissionType)
         {
-            case ePacketID.EMission.GUIDE_MISSION:
+            case eMissionTypeProperty.Guide:
                 {
                     if (1 <= iCountG)
                         return false;
                 }
                 break;
 
-            case ePacketID.EMission.NANO_MISSION:
+            case eMissionTypeProperty.Nano:
                 {
                     if (1 <= iCountN)
                         return false;
                 }
                 break;
 
-            case ePacketID.EMission.NORMAL_MISSION:
+            case eMissionTypeProperty.Normal:
                 {
                     if (4 <= iCountW)
                         return false;
@@ -1955,7 +1955,7 @@ public class cnMissionJournal : MonoBehaviour
     /// </summary>
     void DeleteMission()
     {
-        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                 (int)cnMissionManager.FuncType.GetMissionList);
         cnEvent.SendEvent(ev);
         ArrayList mission = (ArrayList)ev[0];
@@ -1983,7 +1983,7 @@ public class cnMissionJournal : MonoBehaviour
             sP_CL2FE_REQ_PC_TASK_END p = new sP_CL2FE_REQ_PC_TASK_END();
             p.iTaskNum = currentMission.m_iHTaskID;
 
-            cnEvent c1 = new cnEvent((int)cnElement.DefineType.MenuManager, (int)cnMenuManager.FuncType.GetStatusPtr);
+            cnEvent c1 = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
             c1[0] = currentMission.m_iHTerminatorNPCID;
             cnEvent.SendEvent(c1);
 
@@ -1998,10 +1998,10 @@ public class cnMissionJournal : MonoBehaviour
                 }
             }
 
-            if (currentMission.m_iHTaskType == (int)CheckForDestroyMission.TYPE.ESCORT_TASK &&
+            if (currentMission.m_iHTaskType == (int)eTaskTypeProperty.EscortDefence &&
                 0 < currentMission.m_iCSUDEFNPCID)
             {
-                cnEvent c11 = new cnEvent((int)cnElement.DefineType.MenuManager, (int)cnMenuManager.FuncType.GetStatusPtr);
+                cnEvent c11 = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
                 c11[0] = currentMission.m_iHTerminatorNPCID;
                 cnEvent.SendEvent(c11);
 
@@ -2072,13 +2072,13 @@ public class cnMissionJournal : MonoBehaviour
 
             if (me.m_iHJournalNPCID > 0)
             {
-                mje.pIcon = GetItemIcon((int)ePacketID.SItemBase.eIL.eIL_TABLE_NPC, me.m_iHJournalNPCID, ref name);
+                mje.pIcon = GetItemIcon((int)eItemType.eItemType_Npc, me.m_iHJournalNPCID, ref name);
             }
             switch (me.m_iHMissionType)
             {
-                case (int)ePacketID.EMission.GUIDE_MISSION: GuideArray.Add(mje); break;
-                case (int)ePacketID.EMission.NANO_MISSION: NanoArray.Add(mje); break;
-                case (int)ePacketID.EMission.NORMAL_MISSION: NormalArray.Add(mje); break;
+                case (int)eMissionTypeProperty.Guide: GuideArray.Add(mje); break;
+                case (int)eMissionTypeProperty.Nano: NanoArray.Add(mje); break;
+                case (int)eMissionTypeProperty.Normal: NormalArray.Add(mje); break;
             }
         }
     }
@@ -2104,8 +2104,8 @@ public class cnMissionJournal : MonoBehaviour
         if (GUI.Button(helpRect, ""))
         {
             SoundUtil.ButtonSound();
-            cnEvent ev = new cnEvent((int)cnElement.DefineType.MenuManager,
-                                        (int)cnMenuManager.FuncType.Open);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                        (int)cnGameModeEvent.INIT_HELP_GUIDE);
             cnEvent.SendEvent(ev, 46);
         }
 
@@ -2165,10 +2165,10 @@ public class cnMissionJournal : MonoBehaviour
             GUI.Label(titlerect, new GUIContent(" " + TextManager.GetStr("NANO MISSION"), pMissionIcon[5]), GUI.skin.GetStyle("BigFont16"));
 
             titlerect = new Rect(290, iY, 100, 20);
-            GUI.Label(titlerect, NanoArray.Count + "/" + ((int)ePacketID.EMission.NANO_MISSION_MAX_NUM).ToString(), GUI.skin.GetStyle("BigFont16"));
+            GUI.Label(titlerect, NanoArray.Count + "/" + (1).ToString(), GUI.skin.GetStyle("BigFont16"));
             iY += 20;
 
-            iY = RenderActive(NanoArray, iY, (int)ePacketID.EMission.NANO_MISSION_MAX_NUM);
+            iY = RenderActive(NanoArray, iY, 1);
 
             if (ownStatus == null || ownStatus.iGuide == 0)
             {
@@ -2182,19 +2182,19 @@ public class cnMissionJournal : MonoBehaviour
             }
 
             titlerect = new Rect(290, iY, 100, 20);
-            GUI.Label(titlerect, GuideArray.Count + "/" + ((int)ePacketID.EMission.GUIDE_MISSION_MAX_NUM).ToString(), GUI.skin.GetStyle("BigFont16"));
+            GUI.Label(titlerect, GuideArray.Count + "/" + (1).ToString(), GUI.skin.GetStyle("BigFont16"));
             iY += 20;
 
-            iY = RenderActive(GuideArray, iY, (int)ePacketID.EMission.GUIDE_MISSION_MAX_NUM);
+            iY = RenderActive(GuideArray, iY, 1);
 
             titlerect = new Rect(5, iY, 300, 24);
             GUI.Label(titlerect, new GUIContent(" " + TextManager.GetStr("WORLD MISSIONS"), pMissionIcon[6]), GUI.skin.GetStyle("BigFont16"));
 
             titlerect = new Rect(290, iY, 100, 20);
-            GUI.Label(titlerect, NormalArray.Count + "/" + ((int)ePacketID.EMission.NORMAL_MISSION_MAX_NUM).ToString(), GUI.skin.GetStyle("BigFont16"));
+            GUI.Label(titlerect, NormalArray.Count + "/" + (4).ToString(), GUI.skin.GetStyle("BigFont16"));
             iY += 20;
 
-            iY = RenderActive(NormalArray, iY, (int)ePacketID.EMission.NORMAL_MISSION_MAX_NUM);
+            iY = RenderActive(NormalArray, iY, 4);
 
             GUI.EndScrollView();
         }
@@ -2357,7 +2357,7 @@ public class cnMissionJournal : MonoBehaviour
                         if (btemp && !bSelected)
                         {
                             SelectMission = mje.mission;
-                            cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                                         (int)cnMissionManager.FuncType.SetSelectedMission);
                             ev[0] = mje.mission.GetMe().m_iHMissionID;
                             cnEvent.SendEvent(ev);
@@ -2418,7 +2418,7 @@ public class cnMissionJournal : MonoBehaviour
                     {
                         SelectMission = mje.mission;
 
-                        cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                                      (int)cnMissionManager.FuncType.SetSelectedMission);
 
                         ev[0] = mje.mission.GetMe().m_iHMissionID;
@@ -2586,7 +2586,7 @@ public class cnMissionJournal : MonoBehaviour
 
             if (iSelectTab == 0)
             {
-                cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                             (int)cnMissionManager.FuncType.GetMissionList);
                 cnEvent.SendEvent(ev);
                 ArrayList mission = (ArrayList)ev[0];
@@ -2601,7 +2601,7 @@ public class cnMissionJournal : MonoBehaviour
             }
             else
             {
-                cnEvent ev = new cnEvent((int)cnElement.DefineType.MissionManager,
+                cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Mission,
                                             (int)cnMissionManager.FuncType.GetCompleteMissionNodeArray);
                 cnEvent.SendEvent(ev);
 
@@ -2652,8 +2652,8 @@ public class cnMissionJournal : MonoBehaviour
 
         // Up to three item panels are centred side by side with 15-pixel gaps. For example, three
         // panels take 3 * width + 30 pixels.
-        if (rewardItem.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            rewardItem.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (rewardItem.iType <= (int)eItemType.eItemType_Back ||
+            rewardItem.iType == (int)eItemType.eItemType_Vehicle)
         {
             InfoRect.y = (WindowRect.height - ItemPopRect.height) / 2;
 
@@ -2713,12 +2713,12 @@ public class cnMissionJournal : MonoBehaviour
 
         Rect backgroundIcon;
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            item.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (item.iType <= (int)eItemType.eItemType_Back ||
+            item.iType == (int)eItemType.eItemType_Vehicle)
         {
             backgroundIcon = new Rect(wRect.x + 2, wRect.y + 170, 305, 84);
             GUI.DrawTexture(wRect, PopupBackTexture);
-            if (item.iType != (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+            if (item.iType != (int)eItemType.eItemType_Vehicle)
             {
                 GUI.DrawTexture(backgroundIcon, equipTexture);
             }
@@ -2745,7 +2745,7 @@ public class cnMissionJournal : MonoBehaviour
         GUI.Label(IconRect, "", invenMan.FFSlot);
         GUI.Label(IconRect, item.Icon);
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_LFWEAPON)
+        if (item.iType <= (int)eItemType.eItemType_Head)
         {
             // The high 16 bits of iOpt hold the combine type. The low 16 bits hold the enchant
             // value, and the level shown is that value minus 1, so 3 shows "+2".
@@ -2769,8 +2769,8 @@ public class cnMissionJournal : MonoBehaviour
         GUILayout.BeginArea(NameRect);
         GUILayout.Label(item.Name, GUI.skin.GetStyle("bigfont14"));
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            item.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (item.iType <= (int)eItemType.eItemType_Back ||
+            item.iType == (int)eItemType.eItemType_Vehicle)
         {
             GUI.color = Color.yellow;
             GUILayout.Label(TextManager.GetStr("level") + " " + item.iLevel, GUI.skin.GetStyle("bigfont14"));
@@ -2782,8 +2782,8 @@ public class cnMissionJournal : MonoBehaviour
 
         GUI.Label(DescriptRect, item.Description);
 
-        if (item.iType <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            item.iType == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (item.iType <= (int)eItemType.eItemType_Back ||
+            item.iType == (int)eItemType.eItemType_Vehicle)
         {
             GUIStyle gs = new GUIStyle(GUI.skin.GetStyle("bigfont14"));
             gs.alignment = TextAnchor.MiddleCenter;
@@ -2943,16 +2943,16 @@ public class cnMissionJournal : MonoBehaviour
         Transform player = UserContainer.GetPlayer();
         cnAvatarStatus status = player.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 
-        if (itemtype <= (int)ePacketID.SItemBase.eIL_PC_EQUIP.eIL_PC_EQUIP_CHEST ||
-            itemtype == (int)ePacketID.SItemBase.eIL.eIL_NANO_EQUIP)
+        if (itemtype <= (int)eItemType.eItemType_Back ||
+            itemtype == (int)eItemType.eItemType_Vehicle)
         {
             int iEquipTempID = status.iEquipAttri[AvatarUtil.GetItemTypeToSlotNumber(itemtype)];
 
             if (iEquipTempID > 0)
             {
-                cnEvent c = new cnEvent((int)cnElement.DefineType.Avatar,
-                                        (int)cnAvatar.FuncType.GetOwnEquip,
-                                        (int)cnAvatar.GetEquipMode.Real);
+                cnEvent c = new cnEvent((int)cnEvent.ManagerType.User,
+                                        (int)UserContainer.FuncType.ReceiveSlot,
+                                        (int)UserSlot.FuncType.GetEntity);
 
                 cnEvent.SendEvent(c, 0, 0, itemtype);
 
@@ -2963,15 +2963,15 @@ public class cnMissionJournal : MonoBehaviour
 
             // For a hat reward, the panel also reads the BACKPACK slot. The value read is shown in
             // the third "Backup" panel, using the hat's item type.
-            if (itemtype == (int)ePacketID.SItemBase.eIL.eIL_PC_EQUIP_HAT)
+            if (itemtype == (int)eItemType.eItemType_Hand)
             {
-                iEquipTempID = status.iEquipAttri[(int)AvatarEquipSlotType.BACKPACK];
+                iEquipTempID = status.iEquipAttri[(int)csDefines.EQUIP_SLOT_HAND_EX];
 
-                cnEvent c = new cnEvent((int)cnElement.DefineType.Avatar,
-                                (int)cnAvatar.FuncType.GetOwnEquip,
-                                (int)cnAvatar.GetEquipMode.Real);
+                cnEvent c = new cnEvent((int)cnEvent.ManagerType.User,
+                                (int)UserContainer.FuncType.ReceiveSlot,
+                                (int)UserSlot.FuncType.GetEntity);
 
-                cnEvent.SendEvent(c, 0, 0, (int)AvatarEquipSlotType.BACKPACK);
+                cnEvent.SendEvent(c, 0, 0, (int)csDefines.EQUIP_SLOT_HAND_EX);
 
                 OCSlotEntity itemSlot = (OCSlotEntity)c[0];
                 if (iEquipTempID > 0)
