@@ -45,6 +45,8 @@ public partial class CashmallGUI : MonoBehaviour{
 		public string bundleID = "";
 		public string RentalPeriod = "";
 		public string StatOrStyleString = "";
+		public string CategoryName = "";
+		public string SubcategoryName = "";
 	}
 	
 
@@ -611,6 +613,86 @@ public partial class CashmallGUI : MonoBehaviour{
 		GUI.Window(ID,popUpRect,DrawCatagories,"",new GUIStyle());
 		
 	
+	}
+	
+	/// <summary>
+	/// The categories window: a button per category and, beside them, the chosen category's
+	/// subcategories; a subcategory loads its items.
+	/// </summary>
+	void DrawCatagories(int windowID){
+		GUI.Label(catagoriesDropdownOne.pos, "", catagoriesDropdownOne.style);
+		Rect r = catagoriesDropdownOneButtonOne.pos;
+		for(int i = 0; i < categories.Length; i++){
+			GUIStyle style = i == categorySelection ? catagoriesDropdownOneButtonTwo.style : catagoriesDropdownOneButtonOne.style;
+			if(GUI.Button(new Rect(r.x, r.y + i * r.height, r.width, r.height), categories[i].name, style)){
+				categorySelection = i;
+			}
+		}
+		if(categorySelection >= categories.Length || categories[categorySelection].subCategories == null)
+			return;
+		SubCategory[] subs = categories[categorySelection].subCategories;
+		GUI.Label(catagoriesDropdownTwo.pos, "", catagoriesDropdownTwo.style);
+		r = catagoriesDropdownTwoButtonOne.pos;
+		for(int j = 0; j < subs.Length; j++){
+			if(GUI.Button(new Rect(r.x, r.y + j * r.height, r.width, r.height), subs[j].name, catagoriesDropdownTwoButtonOne.style)){
+				currentCategoryText = categories[categorySelection].name + " / " + subs[j].name;
+				hotSellersButtonPressed = false;
+				viewAllButtonPressed = false;
+				CategoriesButtonPressed = false;
+				SubCatagoriesSelected = true;
+				StartCoroutine(LoadSelectionItems(subs[j].link));
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Draws the shop from cnCashmallMode.OnGUI: the hot sellers, all items and categories tabs,
+	/// the current selection, its items and the way back to the inventory.
+	/// </summary>
+	public void DoGUI(){
+		GUI.depth = 10;
+		GUI.skin = skin;
+		if(backFillImage != null){
+			GUI.DrawTexture(new Rect((Screen.width - 1920) / 2, (Screen.height - 1440) / 2, 1920, 1440), backFillImage, ScaleMode.ScaleToFit);
+		}
+		// The same window rectangle that DoUpdate scrolls in.
+		Rect windowRect = new Rect(Screen.width*.5f-background.pos.x, Mathf.Floor((Screen.height-background.pos.y )*.5f), background.pos.width, background.pos.height);
+		GUI.BeginGroup(windowRect, "", background.style);
+		
+		if(GUI.Toggle(hotSellersButton.pos, hotSellersButtonPressed, TextManager.GetStr("HOT SELLERS"), hotSellersButton.style) && !hotSellersButtonPressed){
+			OnHotSellers();
+		}
+		if(GUI.Toggle(viewAllButton.pos, viewAllButtonPressed, TextManager.GetStr("VIEW ALL"), viewAllButton.style) && !viewAllButtonPressed){
+			OnViewAll();
+		}
+		CategoriesButtonPressed = GUI.Toggle(CategoriesButton.pos, CategoriesButtonPressed, TextManager.GetStr("CATEGORIES"), CategoriesButton.style);
+		GUI.Label(currentCategory.pos, currentCategoryText, currentCategory.style);
+		
+		scrollViewRect = scrollViewBackground.pos;
+		GUI.Label(scrollViewRect, "", scrollViewBackground.style);
+		if(isLoading){
+			GUI.Label(loading.pos, TextManager.GetStr("LOADING"), loading.style);
+		}else if(items != null){
+			scrollPos = GUI.BeginScrollView(scrollViewRect, scrollPos, new Rect(0, 0, scrollViewRect.width - 16, items.Count * itemRowHeight));
+			for(int i = 0; i < items.Count; i++){
+				DrawItemBar((DisplayItem)items[i], i);
+			}
+			GUI.EndScrollView();
+		}
+		
+		if(GUI.Button(gotoStuffButton, TextManager.GetStr("GO TO MY STUFF"))){
+			OnGoToStuff();
+		}
+		if(CategoriesButtonPressed && categories != null){
+			DrawCatagories(new Vector2(CategoriesButton.pos.x, CategoriesButton.pos.y + CategoriesButton.pos.height));
+		}
+		GUI.EndGroup();
+		
+		// The advertisement covers the shop until a key or click (Advertisment).
+		if(!haveDisplayedAdvertisment){
+			GUI.Label(advertisment.pos, "", advertisment.style);
+			Advertisment(0);
+		}
 	}
 	
 	void OnGoToStuff(){

@@ -47,6 +47,19 @@ public class ConfirmPasswordGUI : MonoBehaviour {
 		login = FindObjectOfType(typeof(CnLoginMode)) as CnLoginMode;
 	}
 
+	/// <summary>
+	/// Shows the dialog at the given GUI depth; accepted runs once the password is confirmed.
+	/// </summary>
+	public void ShowPopup(int iDepth, PasswordAccepted accepted)
+	{
+		depth = iDepth;
+		callback = accepted;
+		password = "";
+		confirmationFailed = false;
+		init = true;
+		showing = true;
+	}
+
 	public void DrawPopup()
 	{
 		GUI.enabled = true;

@@ -37,6 +37,7 @@ public class cnItemDisplayInfo
 	public int iDefenseRat;
 	public int iDodge;
 	public int iTargetMode;
+	public GeneralItemElement gie;	// the table row of a general item, else null
 
 	static readonly string[] strTypeNames = { "Weapon", "Shirt", "Pants", "Shoes", "Hat", "Glasses", "Back", "Item", "Quest Item", "Chest", "Vehicle" };
 	static readonly string[] strRarityNames = { "Common", "Uncommon", "Rare", "Ultra Rare" };
@@ -77,6 +78,7 @@ public class cnItemDisplayInfo
 		RateOfFire = TextManager.GetStr("N/A");
 		Trade = TextManager.GetStr("Not tradable");
 		iLevel = iItemPrice = iItemSelePrice = iPointRat = iGroupRat = iDefenseRat = iDodge = iTargetMode = 0;
+		gie = null;
 
 		int iTable = GetItemTable(iItemType);
 		if (iTable < 0)
@@ -108,6 +110,7 @@ public class cnItemDisplayInfo
 		else if (element is GeneralItemElement)
 		{
 			GeneralItemElement item = (GeneralItemElement)element;
+			gie = item;
 			iName = item.m_iItemName;
 			iTradeAble = item.m_iTradeAble;
 			iItemPrice = item.m_iItemPrice;
