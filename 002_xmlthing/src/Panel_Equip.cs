@@ -524,6 +524,22 @@ public partial class Panel_Equip : MonoBehaviour
     InventoryManagerScript.PlayerInventoryItem mDownItem;
 
     /// <summary>
+    /// Runs the switch between the quick bar and the equipment panel that DoUpdate starts: input
+    /// stays off (DoGUI) until fAniTime passes the switch's 0.3 seconds.
+    /// </summary>
+    void QuickAni()
+    {
+        if (qAni == QuickBarAni.QuickBarAni_None)
+            return;
+        fAniTime += Time.deltaTime;
+        if (fAniTime >= 0.3f)
+        {
+            fAniTime = 0f;
+            qAni = QuickBarAni.QuickBarAni_None;
+        }
+    }
+
+    /// <summary>
     /// The window's slide-in after ShowWindow: fWindowScroll runs from 0 to 1 at fScrollFos per
     /// second, and the panel takes no input until it arrives. A speed of 0 shows it at once.
     /// </summary>
