@@ -620,7 +620,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         OCSlotEntity[] slots = null;
         cnEvent myevent = new cnEvent(5, 16, 1);
 
-        cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
+        cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, 0);
         slots = (OCSlotEntity[])myevent[0];
                 sItemType type;
                 // The inventory grid is read as 50 slots. Slots without an icon element are
@@ -687,7 +687,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     QuickItem[i] = ownstatus.quickSlot[i].iID;
 
                     cnEvent myevent1 = new cnEvent(5, 16, 7);
-                    cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0, (int)ownstatus.quickSlot[i].iID, (int)sItemType.eItemType_General);
+                    cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, (int)ownstatus.quickSlot[i].iID, (int)sItemType.eItemType_General);
                     int islot = (int)myevent1[0];
                     // bEmpty marks a quick slot whose item is no longer in the inventory. -1 from
                     // the search means it was not found.
@@ -716,7 +716,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         OCSlotEntity[] slots;
         cnEvent myevent = new cnEvent(5, 16, 1);
 
-        cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.NANO_SLOT, 0);
+        cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Nano, 0);
         slots = (OCSlotEntity[])myevent[0];
 
         // Nano list entries use the nano number minus one as their SlotID, not the bank index.
@@ -796,7 +796,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         OCSlotEntity[] slots = null;
         cnEvent myevent = new cnEvent(5, 16, 1);
 
-        cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.BANK_SLOT, 0);
+        cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Bank, 0);
         slots = (OCSlotEntity[])myevent[0];
 		foreach(OCSlotEntity slot in slots)
         {
@@ -1102,7 +1102,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                 cnEvent myevent1 = new cnEvent(5, 16, 7);
 
-                cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0, (int)ownstatus.quickSlot[islot].iID , (int)ownstatus.quickSlot[islot].iType);
+                cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, (int)ownstatus.quickSlot[islot].iID , (int)ownstatus.quickSlot[islot].iType);
                 int iSlot = (int)myevent1[0];
                 // The quick item is used from the inventory slot holding it. -1 means none was
                 // found.
@@ -1110,7 +1110,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 {
                     myevent1 = new cnEvent(5, 16, 0);
 
-                    myevent1[0] = (int)Inventory.SLOTTYPE.INVENTORY_SLOT;
+                    myevent1[0] = (int)eItemLocation.eIL_Inven;
                     myevent1[1] = 0;
                     myevent1[2] = iSlot;
 
@@ -1654,21 +1654,21 @@ public partial class InventoryManagerScript : MonoBehaviour
 
             // send equip event
             cnEvent myevent = new cnEvent(2, 3, 1);
-            cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, mClickItem.SlotID
-                , (int)Inventory.SLOTTYPE.EQUIP_SLOT, iSlot, mClickItem);
+            cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, mClickItem.SlotID
+                , (int)eItemLocation.eIL_Equip, iSlot, mClickItem);
         }
         else
         {
             cnEvent myevent1 = new cnEvent(5, 16, 6);
-            cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
+            cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
             int iSlot = (int)myevent1[0];
             // Unequipping needs a free inventory slot. -1 means the inventory is full and nothing
             // is sent.
             if (iSlot > -1)
             {
                 cnEvent myevent = new cnEvent(2, 3, 1);
-                cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.EQUIP_SLOT, mClickItem.SlotID
-                , (int)Inventory.SLOTTYPE.INVENTORY_SLOT, iSlot, mClickItem);
+                cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Equip, mClickItem.SlotID
+                , (int)eItemLocation.eIL_Inven, iSlot, mClickItem);
             }         
         }
     }
@@ -1746,22 +1746,22 @@ public partial class InventoryManagerScript : MonoBehaviour
             if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Bank)
             {
                 cnEvent myevent1 = new cnEvent(5, 16, 6);
-                cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
+                cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                 int iSlot = (int)myevent1[0];
 
                 cnEvent myevent = new cnEvent(2, 3, 1);
-                cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.BANK_SLOT, mClickItem.SlotID
-                    , (int)Inventory.SLOTTYPE.INVENTORY_SLOT, iSlot, mClickItem);
+                cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Bank, mClickItem.SlotID
+                    , (int)eItemLocation.eIL_Inven, iSlot, mClickItem);
             }
             else
             {
                 cnEvent myevent1 = new cnEvent(5, 16, 6);
-                cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.BANK_SLOT, 0);
+                cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Bank, 0);
                 int iSlot = (int)myevent1[0];
 
                 cnEvent myevent = new cnEvent(2, 3, 1);
-                cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, mClickItem.SlotID
-                    , (int)Inventory.SLOTTYPE.BANK_SLOT, iSlot, mClickItem);
+                cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, mClickItem.SlotID
+                    , (int)eItemLocation.eIL_Bank, iSlot, mClickItem);
             }
         }
         ShowPopupWindow = false;
@@ -1929,7 +1929,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                     cnEvent myevent = new cnEvent(5, 16, 0);
 
-                    cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0, mClickItem.SlotID);
+                    cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, 0, mClickItem.SlotID);
                     OCSlotEntity slot = (OCSlotEntity)(myevent[0]);
                     myevent = new cnEvent(1, 1);
 
@@ -2898,7 +2898,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     {
                         cnEvent myevent = new cnEvent(5, 16, 0);
 
-                        cnEvent.SendEvent(myevent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0, mClickItem.SlotID);
+                        cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, 0, mClickItem.SlotID);
                         OCSlotEntity slot= (OCSlotEntity)(myevent[0]);
                         if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
                         {
@@ -2992,8 +2992,8 @@ public partial class InventoryManagerScript : MonoBehaviour
                             {
                                 cnEvent myEvent = new cnEvent(2, 3, 1);
 
-                                cnEvent.SendEvent(myEvent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, mClickItem.SlotID
-                                     , (int)Inventory.SLOTTYPE.EQUIP_SLOT, iType, mClickItem);
+                                cnEvent.SendEvent(myEvent, (int)eItemLocation.eIL_Inven, mClickItem.SlotID
+                                     , (int)eItemLocation.eIL_Equip, iType, mClickItem);
                             }
                         }
                     }
@@ -3121,12 +3121,12 @@ public partial class InventoryManagerScript : MonoBehaviour
             if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Inventory && iFunc >= 0)
             {
                 cnEvent mEvent = new cnEvent(2, 3, iFunc);
-                cnEvent.SendEvent(mEvent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, mPlayerInvItem.SlotID, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, iNewSlotID, mPlayerInvItem);
+                cnEvent.SendEvent(mEvent, (int)eItemLocation.eIL_Inven, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Inven, iNewSlotID, mPlayerInvItem);
             }
             else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Bank)
             {
                 cnEvent mEvent = new cnEvent(2, 3, 1);
-                cnEvent.SendEvent(mEvent, (int)Inventory.SLOTTYPE.BANK_SLOT, mPlayerInvItem.SlotID, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, iNewSlotID, mPlayerInvItem);
+                cnEvent.SendEvent(mEvent, (int)eItemLocation.eIL_Bank, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Inven, iNewSlotID, mPlayerInvItem);
             }
             else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Equip)
             {
@@ -3142,12 +3142,12 @@ public partial class InventoryManagerScript : MonoBehaviour
                     ToSlotItem = null;
 
                     cnEvent myevent1 = new cnEvent(5, 16, 6);
-                    cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
+                    cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                     int iSlot = (int)myevent1[0];
                     if (iSlot > -1)
                     {
                         cnEvent mEvent = new cnEvent(2, 3, 1);
-                        cnEvent.SendEvent(mEvent, (int)Inventory.SLOTTYPE.EQUIP_SLOT, mPlayerInvItem.SlotID, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, iSlot, mPlayerInvItem);
+                        cnEvent.SendEvent(mEvent, (int)eItemLocation.eIL_Equip, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Inven, iSlot, mPlayerInvItem);
                     }
                 }
             }
@@ -3160,7 +3160,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 ToSlotItem = null;
 
                 cnEvent myevent1 = new cnEvent(5, 16, 6);
-                cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
+                cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                 int iSlot = (int)myevent1[0];
                 if (iSlot > -1)
                 {
@@ -3171,7 +3171,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Pc2pc)
             {
                 cnEvent myevent1 = new cnEvent(5, 16, 6);
-                cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
+                cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                 int iSlot = (int)myevent1[0];
                 if (iSlot > -1)
                 {
@@ -3236,12 +3236,12 @@ public partial class InventoryManagerScript : MonoBehaviour
             if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
             {
                 Logger.Log("From Type " + mPlayerInvItem.iSlotType+ " SlotID "+mPlayerInvItem.SlotID+ "To Type " +eSlotType.eSlotType_Bank+ " SlotID "+iNewSlotID);
-                cnEvent.SendEvent(ev, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, mPlayerInvItem.SlotID, (int)Inventory.SLOTTYPE.BANK_SLOT, iNewSlotID, mPlayerInvItem);
+                cnEvent.SendEvent(ev, (int)eItemLocation.eIL_Inven, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Bank, iNewSlotID, mPlayerInvItem);
             }
             else
             {
                 ev = new cnEvent(2, 3, 1);
-                cnEvent.SendEvent(ev, (int)Inventory.SLOTTYPE.BANK_SLOT, mPlayerInvItem.SlotID, (int)Inventory.SLOTTYPE.BANK_SLOT, iNewSlotID, mPlayerInvItem);           
+                cnEvent.SendEvent(ev, (int)eItemLocation.eIL_Bank, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Bank, iNewSlotID, mPlayerInvItem);           
             }
         }
     }
@@ -3282,7 +3282,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     if (EnableEquip((int)mPlayerInvItem.ItemType, mPlayerInvItem.iID, mPlayerInvItem.iOpt, mPlayerInvItem.serialNumber))
                     {
                         Logger.Log("iSlot " + iSlot + " mItemType " + mItemType);
-                        cnEvent.SendEvent(Itemevent, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, mPlayerInvItem.SlotID, 0, iSlot, mPlayerInvItem);
+                        cnEvent.SendEvent(Itemevent, (int)eItemLocation.eIL_Inven, mPlayerInvItem.SlotID, 0, iSlot, mPlayerInvItem);
                     }
 			}
 			else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Equip)
@@ -3299,7 +3299,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 					{
                         cnEvent Itemevent = new cnEvent(2, 3, 1);
 
-						cnEvent.SendEvent(Itemevent,(int)Inventory.SLOTTYPE.EQUIP_SLOT, mPlayerInvItem.SlotID,  0,7, mPlayerInvItem);
+						cnEvent.SendEvent(Itemevent,(int)eItemLocation.eIL_Equip, mPlayerInvItem.SlotID,  0,7, mPlayerInvItem);
 					}
 
 					// Slot 7 moves to slot 0. Because the first branch has already run, only an
@@ -3308,7 +3308,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 					{    
                         cnEvent Itemevent = new cnEvent(2, 3, 1);
 
-                        cnEvent.SendEvent(Itemevent, (int)Inventory.SLOTTYPE.EQUIP_SLOT, mPlayerInvItem.SlotID, 0, 0, mPlayerInvItem);
+                        cnEvent.SendEvent(Itemevent, (int)eItemLocation.eIL_Equip, mPlayerInvItem.SlotID, 0, 0, mPlayerInvItem);
 					}
 				}
 			}
@@ -3587,7 +3587,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         OCSlotEntity[] slots = null;
         cnEvent ev = new cnEvent(5, 16, 1);
 
-        cnEvent.SendEvent(ev, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0);
+        cnEvent.SendEvent(ev, (int)eItemLocation.eIL_Inven, 0);
         slots = (OCSlotEntity[])ev[0];
 
         if (bAttach)
@@ -3991,7 +3991,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             QuickInfo[islot].t = AvatarUtil.GetIconTexture(AvatarUtil.GetEquipIconElement((int)sItemType.eItemType_General, id, 1));
             cnEvent myevent1 = new cnEvent(5, 16, 7);
-            cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0, id, (int)sItemType.eItemType_General);
+            cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, id, (int)sItemType.eItemType_General);
             int islott = (int)myevent1[0];
             if (islott == -1)
                 QuickInfo[islot].bEmpty = true;
@@ -4019,7 +4019,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 if (id == iID)
                 {
                     cnEvent myevent1 = new cnEvent(5, 16, 7);
-                    cnEvent.SendEvent(myevent1, (int)Inventory.SLOTTYPE.INVENTORY_SLOT, 0, iID, (int)sItemType.eItemType_General);
+                    cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, iID, (int)sItemType.eItemType_General);
 
                     int islott=(int)myevent1[0];
                     if (islott == -1)
