@@ -278,7 +278,7 @@ public class Panel_EmailList : MonoBehaviour
 
         if( GUI.Button( rectNewEmailBut, TextManager.GetStr("SEND MAIL") ) )
 		{
-            cnEvent ev = new cnEvent(eEventType.INVENTORY_SERVER_COMMAND,(int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_NEW);
+            cnEvent ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.NewEmail );
             // The sound and the flag change are applied even when the send is suppressed.
             if( bDownButton == false ) cnEvent.SendEvent(ev);
             bDownButton = true;
@@ -305,7 +305,7 @@ public class Panel_EmailList : MonoBehaviour
     {
         string strName = "";
 
-        cnEvent ev = new cnEvent(eEventType.DATA_EVENT,(int)eDataEvent.DataCommand);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager,(int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(ev,TableContainer.TableObject.NpcTable);
         NpcTableScript npcTable = (NpcTableScript)ev[0];
         NpcTableElement npcElement = (NpcTableElement)npcTable.GetAt(0,iNpcID);
@@ -318,7 +318,7 @@ public class Panel_EmailList : MonoBehaviour
 
     string GetMissionStr(int iMissID)
     {
-        cnEvent ev = new cnEvent(eEventType.DATA_EVENT,(int)eDataEvent.DataCommand);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager,(int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(ev,TableContainer.TableObject.MissionTable);
         MissionTableScript missionTable = (MissionTableScript)ev[0];
 
@@ -333,7 +333,7 @@ public class Panel_EmailList : MonoBehaviour
     /// </summary>
     string GetMissionNameStr(int iMissID)
     {
-        cnEvent ev = new cnEvent(eEventType.DATA_EVENT,(int)eDataEvent.DataCommand);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager,(int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(ev,TableContainer.TableObject.MissionTable);
         MissionTableScript missionTable = (MissionTableScript)ev[0];
 
@@ -416,21 +416,21 @@ public class Panel_EmailList : MonoBehaviour
 			return;
 		}
 
-        if( emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == (int)eMailMode.ENUM_EMAIL_DATA_MODE.EEDM_MISSION )
+        if( emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == 1 )
         {
-            cnEvent ev = new cnEvent(eEventType.DATA_EVENT,(int)eDataEvent.DataCommand);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.TableManager,(int)TableContainer.FuncType.GetTable);
             cnEvent.SendEvent(ev,10);
             NpcTableScript npcTable = (NpcTableScript)ev[0];
 
             MissionElement missionElement = emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].Mission;
         
-            npcIcon = AvatarUtil.GetIconTexture( AvatarUtil.GetEquipIconElement((int)eDataTable.Npc, missionElement.m_iSTMessageSendNPC, 0 ));
+            npcIcon = AvatarUtil.GetIconTexture( AvatarUtil.GetEquipIconElement((int)InventoryManagerScript.sItemType.eItemType_Npc, missionElement.m_iSTMessageSendNPC, 0 ));
 
-            ev = new cnEvent(eEventType.MISSION_COMMAND,(int)eMissionCommand.GetGuideMissionNodeList);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission,(int)cnMissionManager.FuncType.GetList);
             cnEvent.SendEvent(ev);
             ArrayList missionNodeList = (ArrayList)ev[0];
 
-            ev = new cnEvent(eEventType.MISSION_COMMAND,(int)eMissionCommand.GetMentorMissionNodeList);
+            ev = new cnEvent((int)cnEvent.ManagerType.Mission,(int)cnMissionManager.FuncType.GetList);
             cnEvent.SendEvent(ev);
             ArrayList mentorMissionNodeList = (ArrayList)ev[0];
 
@@ -472,10 +472,10 @@ public class Panel_EmailList : MonoBehaviour
             Logger.Log("ENUM_EMAIL_DATA_MODE.EEDM_MISSION" + strSubjectData);
 			
         }
-        else if ( emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == (int)eMailMode.ENUM_EMAIL_DATA_MODE.EEDM_NORMAL )
+        else if ( emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == 2 )
         {
             // Assumes iGuide is at least 1. GuideNpcNum is indexed by iGuide-1.
-            npcIcon = AvatarUtil.GetIconTexture( AvatarUtil.GetEquipIconElement((int)eDataTable.Npc, GuideNpcNum[ownstatus.iGuide-1], 0 ));
+            npcIcon = AvatarUtil.GetIconTexture( AvatarUtil.GetEquipIconElement((int)InventoryManagerScript.sItemType.eItemType_Npc, GuideNpcNum[ownstatus.iGuide-1], 0 ));
             strSubjectData = GetMissionStr(emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].Mission.m_iMentorEmailID[ownstatus.iGuide-1]);
             Logger.Log("ENUM_EMAIL_DATA_MODE.EEDM_NORMAL" + strSubjectData);
         }
@@ -498,7 +498,7 @@ public class Panel_EmailList : MonoBehaviour
         strSubjectData = emailsucc.szContent;
 
         Logger.Log("UserReadEmail succ " + emailsucc.iEmailIndex + " " + emailsucc.szContent);
-        cnEvent ev = new cnEvent(eEventType.EMAIL_COMMAND,(int)eMailCommand.EMAIL_ITEM_LIST);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Inventory,(int)InventoryManagerScript.FuncType.SetEmailItem);
         cnEvent.SendEvent(ev,emailsucc.aItem);
     }
 
@@ -508,7 +508,7 @@ public class Panel_EmailList : MonoBehaviour
     public void GiveItemSucc()
     {
         bReadEmail = true;
-        cnEvent ev = new cnEvent(eEventType.EMAIL_COMMAND,(int)eMailCommand.EMAIL_ITEM_LIST);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Inventory,(int)InventoryManagerScript.FuncType.SetEmailItem);
         cnEvent.SendEvent(ev,null);
     }
 
@@ -534,7 +534,7 @@ public class Panel_EmailList : MonoBehaviour
         }
         else
         {// user email head info, text 
-			cnEvent ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_RCV_DETAIL );
+			cnEvent ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.CheckUserEmail );
             if( bDownButton == false )
             {
                 bDownButton = true;
@@ -611,7 +611,7 @@ public class Panel_EmailList : MonoBehaviour
                         string Str;
                         sEmailNode node = emailManager.EmailNodeList[j];
 
-                        if( node.iMode == (int)eMailMode.ENUM_EMAIL_DATA_MODE.EEDM_MISSION )
+                        if( node.iMode == 1 )
                         {
                             Str = GetNpcName(node.Mission.m_iSTMessageSendNPC);
                             if( Str != null )
@@ -639,7 +639,7 @@ public class Panel_EmailList : MonoBehaviour
                                 OnClick(i);       
                             }
                         }
-                        else if( node.iMode == (int)eMailMode.ENUM_EMAIL_DATA_MODE.EEDM_NORMAL )
+                        else if( node.iMode == 2 )
                         {
                             Str = GetNpcName(GuideNpcNum[ownstatus.iGuide-1]); 
                             if( Str != null )
@@ -756,7 +756,7 @@ public class Panel_EmailList : MonoBehaviour
                         Str = sInfo.szSubject;
                         // While the text-not-available state is active, subjects are replaced, and
                         // so are the detail subject and body below.
-                        if( mInventoryManagerScript.baseStatus.CheckSpecialState(CSE_INVALID_TYPE.CSIT_SE_SPECIAL_STATE_TYPE_TEXT_NOT_AVAILABLE))
+                        if( mInventoryManagerScript.baseStatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
                         {
                             Str = TextManager.GetStr("Text Unavailable");
                         }
@@ -859,7 +859,7 @@ public class Panel_EmailList : MonoBehaviour
             GUI.Label( rectGuideIcon, new GUIContent( npcIcon ));
 
             // Indexes the list using iClickList, including when it is -1.
-            if( emailManager.EmailNodeList.Count > 0 && emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == (int)eMailMode.ENUM_EMAIL_DATA_MODE.EEDM_MISSION )
+            if( emailManager.EmailNodeList.Count > 0 && emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == 1 )
             {
                 string Str = GetNpcName(emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].Mission.m_iSTMessageSendNPC);
                 if( Str != null )
@@ -881,7 +881,7 @@ public class Panel_EmailList : MonoBehaviour
                 Str = GetMissionStr(emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].Mission.m_iHMissionName);
                 GUI.Label( new Rect(rectSubjectName.x+rectGuideIcon.width,rectSubjectName.y, rectSubjectName.width, rectSubjectName.height ), Str, leftSkin);
             }
-            else if( emailManager.EmailNodeList.Count > 0 && emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == (int)eMailMode.ENUM_EMAIL_DATA_MODE.EEDM_NORMAL )
+            else if( emailManager.EmailNodeList.Count > 0 && emailManager.EmailNodeList[iClickList+(iCurGuideMailPage*5)].iMode == 2 )
             {
                 string Str = GetNpcName(GuideNpcNum[ownstatus.iGuide-1]); 
                 if( Str != null )
@@ -964,7 +964,7 @@ public class Panel_EmailList : MonoBehaviour
                 GUI.color = colorbufbuf;
                 GUI.color = colorbufbuf;
                 Str = userEmail[iClickList].szSubject;
-                if( mInventoryManagerScript.baseStatus.CheckSpecialState(CSE_INVALID_TYPE.CSIT_SE_SPECIAL_STATE_TYPE_TEXT_NOT_AVAILABLE) )
+                if( mInventoryManagerScript.baseStatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT) )
                 {
                     Str = TextManager.GetStr("Text Unavailable");
                 }
@@ -1005,7 +1005,7 @@ public class Panel_EmailList : MonoBehaviour
                                 if( emailsucc.aItem[k].iID > 0 )
                                 {
                                     Logger.Log("Input.GetMouseButtonUp2 " + k );
-                                    cnEvent ev = new cnEvent(eEventType.INVENTORY_COMMAND,(int)eInventoryCommand.INVENTORY_FIND_POSINVEN,(int)eInventoryFindPosInven.SEARCH_INVEN);
+                                    cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User,(int)UserContainer.FuncType.ReceiveSlot,(int)UserSlot.FuncType.GetEmptySlot);
                                     cnEvent.SendEvent(ev,1,0);
                                     iDataMail = (int)ev[0];
 
@@ -1014,7 +1014,7 @@ public class Panel_EmailList : MonoBehaviour
                                     if( iDataMail >= 0)
                                     {
                                         Logger.Log("Input.GetMouseButtonUp3 " + k );
-                                        ev = new cnEvent(eEventType.INVENTORY_SERVER_COMMAND,(int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_RCV_ETIEM);
+                                        ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.GetEmailItem );
                                         if( bDownButton == false ) cnEvent.SendEvent(ev, (k+1), iDataMail, null);
                                         bDownButton = true;
                                     }
@@ -1032,7 +1032,7 @@ public class Panel_EmailList : MonoBehaviour
                         // EMAIL. PII.SlotID is 1..4 here.
                         InventoryManagerScript.PlayerInventoryItem ii = mInventoryManagerScript.PlayerInventoryList.Find(delegate (InventoryManagerScript.PlayerInventoryItem PII)
                         {
-                            return PII.iSlotType == (int)eInvenType.InvenType_EMAIL && PII.SlotID == (i+1);
+                            return PII.iSlotType == (int)eSlotType.eSlotType_RecEmail && PII.SlotID == (i+1);
                         });
 
                         if (ii != null)
@@ -1123,14 +1123,14 @@ public class Panel_EmailList : MonoBehaviour
                             Color colorInBuf = new Color(0.7f, 0.7f, 0.7f);
                             GUI.backgroundColor = colorInBuf;//set the transparency
                             mInventoryManagerScript.DragButton(new Rect(rectItemBox.x + (rectItemBox.width * i), rectItemBox.y, rectItemBox.width, rectItemBox.height), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem(
-                                (int)eInvenType.InvenType_EMAIL, i, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand,false ), false,false,InventoryManagerScript.sItemType.eItemType_General);
+                                (int)eSlotType.eSlotType_RecEmail, i, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand,false ), false,false,InventoryManagerScript.sItemType.eItemType_General);
                             Color otherColorInBuf = new Color(1f, 1f, 1f);
                             GUI.backgroundColor = otherColorInBuf;
                         }
                         else
                         {
                             mInventoryManagerScript.DragButton(new Rect(rectItemBox.x + (rectItemBox.width * i), rectItemBox.y, rectItemBox.width, rectItemBox.height), new GUIContent(""), mInventoryManagerScript.FFSlotEmpty, new InventoryManagerScript.PlayerInventoryItem(
-                                (int)eInvenType.InvenType_EMAIL, i, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand,false ), false, false, InventoryManagerScript.sItemType.eItemType_General);
+                                (int)eSlotType.eSlotType_RecEmail, i, "", 0, 0, 0, InventoryManagerScript.sItemType.eItemType_Hand,false ), false, false, InventoryManagerScript.sItemType.eItemType_General);
                         }
                         
     
@@ -1152,7 +1152,7 @@ public class Panel_EmailList : MonoBehaviour
                     vSubScrollPos = GUILayout.BeginScrollView(vSubScrollPos, GUILayout.Width(rectDataBoxGuideBack2.width), GUILayout.Height(rectDataBoxGuideBack2.height));
 
                     string strbuf = strSubjectData;
-                    if( mInventoryManagerScript.baseStatus.CheckSpecialState(CSE_INVALID_TYPE.CSIT_SE_SPECIAL_STATE_TYPE_TEXT_NOT_AVAILABLE) )
+                    if( mInventoryManagerScript.baseStatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT) )
                     {
                         strbuf = TextManager.GetStr("Text Unavailable");
                     }
@@ -1197,7 +1197,7 @@ public class Panel_EmailList : MonoBehaviour
         iCurGuideMailPage = 0;
         bNext = false;
         bPrev = false;
-        cnEvent ev = new cnEvent(eEventType.INVENTORY_SERVER_COMMAND,(int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_USER);
+        cnEvent ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.ComEmail );
         cnEvent.SendEvent(ev);
         bComEmail = true;
         iClickList = 0;
@@ -1239,7 +1239,7 @@ public class Panel_EmailList : MonoBehaviour
                     bPrev = false;
                     bNext = false;
 
-                    ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_PC );
+                    ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.UserEmail );
                     // The page is requested before bComEmail turns false, so the reply fills the
                     // player tab.
                     if(  bDownButton == false ) cnEvent.SendEvent(ev, (sbyte)iUserEmailPage );
@@ -1339,7 +1339,7 @@ public class Panel_EmailList : MonoBehaviour
                     if( iUserEmailPage < 1 ) iUserEmailPage = 1;
 
                     /// Move Page
-                    ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_PC );
+                    ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.UserEmail );
                     if(  bDownButton == false ) cnEvent.SendEvent(ev, (sbyte)iUserEmailPage );
                     bDownButton = true;
 
@@ -1361,7 +1361,7 @@ public class Panel_EmailList : MonoBehaviour
                     if( iUserEmailPage > 4 ) iUserEmailPage = 4;
 
                     /// Move Page
-                    ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_PC );
+                    ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.UserEmail );
                     if(  bDownButton == false ) cnEvent.SendEvent(ev, (sbyte)iUserEmailPage );
                     bDownButton = true;
 
@@ -1419,7 +1419,7 @@ public class Panel_EmailList : MonoBehaviour
                 {
                     if( bReadEmail == true && emailsucc.iEmailIndex > 0 )
                     {
-                        ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_RCV_BAN );
+                        ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.DeleteBuddy );
                         if(  bDownButton == false ) cnEvent.SendEvent(ev, userEmail[iClickList].szFirstName, userEmail[iClickList].szLastName );
                         bDownButton = true;
                         SoundUtil.ButtonSound();
@@ -1443,8 +1443,8 @@ public class Panel_EmailList : MonoBehaviour
 
                     if( iItemNum > 0 )
                     {
-                        ev = new cnEvent( eEventType.INVENTORY_COMMAND, (int)eInventoryCommand.INVENTORY_EMPTY_NUM_SEARCH,(int)eInvenAllEmptyNumSearch.EMPTY_SEARCH );
-                        cnEvent.SendEvent(ev,(int)eInvenType.InvenType_INVEN,0);
+                        ev = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot,(int)UserSlot.FuncType.GetEmptySlotNums );
+                        cnEvent.SendEvent(ev,(int)eItemLocation.eIL_Inven,0);
                         iCheckEmailItem = (int)ev[0];
 
                         // All-items collection is requested only when the free inventory slots can
@@ -1453,7 +1453,7 @@ public class Panel_EmailList : MonoBehaviour
                         if( iCheckEmailItem >= iItemNum)
                         {
                             ArrayList List = (ArrayList)ev[1];
-                            ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST,(int)eMailType.EMAIL_RCV_EALLITEM );
+                            ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.ArrangeItem );
                             if( bDownButton == false ) cnEvent.SendEvent(ev, (int)-1, 0, List ); 
                             bDownButton = true;
                         }
@@ -1473,7 +1473,7 @@ public class Panel_EmailList : MonoBehaviour
                 {
                     if( bReadEmail == true && emailsucc.iEmailIndex > 0 && emailsucc.iCash > 0 )
                     {
-                        ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST, (int)eMailType.EMAIL_RCV_ECASH );
+                        ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.EmailCandy );
                         if( bDownButton == false ) cnEvent.SendEvent(ev);
                         bDownButton = true;
                     }
@@ -1490,7 +1490,7 @@ public class Panel_EmailList : MonoBehaviour
                     if( bReadEmail == true && emailsucc.iEmailIndex > 0 )
                     {
                         Logger.Log("Delete Mail 2");
-                        ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST, (int)eMailType.EMAIL_RCV_DEL );
+                        ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.DeleteEmail );
                         if( bDownButton == false ) cnEvent.SendEvent(ev);
                         bDownButton = true;
                         SoundUtil.ButtonSound();
@@ -1509,7 +1509,7 @@ public class Panel_EmailList : MonoBehaviour
                             // matches the opened mail.
                             if( userEmail[i].iEmailIndex == emailsucc.iEmailIndex )
                             {
-                                ev = new cnEvent( eEventType.INVENTORY_SERVER_COMMAND, (int)eInvenServerEvent.REQ_PC_EMAIL_LIST, (int)eMailType.EMAIL_NEW_RECALL );
+                                ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.ReplyEmail );
                                 if( bDownButton == false ) cnEvent.SendEvent(ev, userEmail[i].iFromPCUID, userEmail[i].szFirstName );
                                 bDownButton = true;
                                 break;
