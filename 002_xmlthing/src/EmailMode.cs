@@ -123,12 +123,12 @@ class EmailMode : MonoBehaviour
                     {
                         // Escape first asks the cn element to clear its info. The screen reacts
                         // only when that returns 1.
-                        cnEvent clear = new cnEvent((int)cnEvent.Element.cn, (int)cnEvent.cnFunc.InfoClear);
+                        cnEvent clear = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
                         cnEvent.SendEvent(clear);
                         if (clear.iReturn == 1)
                         {
                             clear.Clear();
-                            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.GetEmailMode);
+                            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)FuncType.GetEmailMode);
                             cnEvent.SendEvent(EmailmodeEvent);
                             NewEmail.HidePopup();
                             // Exit only from the plain list view (Mode.Init). Other views just
@@ -143,7 +143,7 @@ class EmailMode : MonoBehaviour
                     else
                     {
                         /// if (NewEmail.enabled == false) 인경우 : EMAIL MODE(Email List, Email)
-                        cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.GetEmailMode);
+                        cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)FuncType.GetEmailMode);
                         cnEvent.SendEvent(EmailmodeEvent);
                         NewEmail.HidePopup();
                         if ((int)EmailmodeEvent[0] == (int)Panel_EmailList.Mode.Init)
@@ -225,7 +225,7 @@ class EmailMode : MonoBehaviour
     {
         if (bSend == false)
         {
-            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.GetEmailMode);
+            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)FuncType.GetEmailMode);
             cnEvent.SendEvent(EmailmodeEvent);
 
             NewEmail.HidePopup();
@@ -291,7 +291,7 @@ class EmailMode : MonoBehaviour
             case (uint)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC:
                 // After an item move, the money display is refreshed and the open email is redrawn
                 // from the cached curEmailsucc.
-                send = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Money);
+                send = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                 cnEvent.SendEvent(send);
                 EmailList.UserReadEmail(curEmailsucc);
                 myEvent.iReturn = 1;
@@ -370,16 +370,12 @@ class EmailMode : MonoBehaviour
                 /// 아이템을 받을 수 없습니다. 인벤토리가 꽉 차있습니다.
                 if (fail.iErrorCode == 1)
                 {
-                    cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                        (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                            CsLocalDialog.INDEX_EMAIL_ITEM_NEOCOME_INVENTORY_FULL);
+                    cnSystemMessageManager.SendSystemMessageBox(gameObject, 175);
                 }
                 /// 탈론 또는 인첸트 스크롤 보유량을 초과 되었다
                 else if (fail.iErrorCode == 5) //eCSS_RS_FAIL_SCROLL_HAVE_MAX
                 {
-                    cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                        (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                            CsLocalDialog.INDEX_EMAIL_ITEM_SPECIAL_ITEM_MAX);
+                    cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You already hold as many of this item as you can.");
                 }
                 else
                 {
@@ -421,7 +417,7 @@ class EmailMode : MonoBehaviour
         Screen.lockCursor = false;
         Send(false);
 
-        cnEvent inven = new cnEvent((int)cnEvent.Element.GUIMgr_Inventory, (int)cnEvent.InventoryFunc.Money);
+        cnEvent inven = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(inven);
 
         Transform pTransform = UserContainer.GetPlayer();
@@ -443,8 +439,8 @@ class EmailMode : MonoBehaviour
         inventoryTab.clickHelp += ClickHelp;
         inventoryTab.ShowWindow();
 
-        cnEvent clicktap = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.SetTab);
-        cnEvent.SendEvent(clicktap, (int)Panel_PCStuffScript.UI_TabType.ePCInvenTabType_Inventory);
+        cnEvent clicktap = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(clicktap, (int)GUIMode.eGui_Email);
 
         if (null == backFillImage)
         {
@@ -470,12 +466,12 @@ class EmailMode : MonoBehaviour
     /// </summary>
     void Exit()
     {
-        cnEvent hide = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Hide);
-        cnEvent.SendEvent(hide, (int)cnEvent.GuiMgrMode.Email);
+        cnEvent hide = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(hide, (int)GUIMode.eGui_Exit);
 
         Screen.lockCursor = bOldLockCursor;
 
-        cnEvent mode = new cnEvent((int)cnEvent.Element.cn, (int)cnEvent.cnFunc.ModeChange);
+        cnEvent mode = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(mode);
 
         Send(false);
@@ -490,7 +486,7 @@ class EmailMode : MonoBehaviour
 
     private void ComEmail()
     {
-        cnEvent mode = new cnEvent((int)cnEvent.Element.GUIMgr_Inventory, (int)cnEvent.InventoryFunc.Money);
+        cnEvent mode = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(mode);
     }
 
@@ -605,10 +601,7 @@ class EmailMode : MonoBehaviour
         firstName = (string)recEvent[0];
         lastName = (string)recEvent[1];
 
-        cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_COMMON_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_COMMON_YES_OR_NO_DOCUMENT,
-            "DeleteBuddy", "", new string[] { firstName });
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_YesNo, gameObject, "DeleteBuddy", "", "Remove " + firstName + " from your buddy list?");
 
         recEvent.iReturn = 1;
     }
@@ -699,10 +692,7 @@ class EmailMode : MonoBehaviour
 
     private void ReceiveDeleteEmail(cnEvent recEvent)
     {
-        cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_COMMON_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_COMMON_YES_OR_NO_EMAIL_DELETE,
-            "DeleteEmail", "", null);
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_YesNo, gameObject, "DeleteEmail", "", "Delete this email?");
         recEvent.iReturn = 1;
     }
 
@@ -835,13 +825,7 @@ class EmailMode : MonoBehaviour
     {
         sP_FE2CL_REP_PC_READ_EMAIL_FAIL recv = data.GetStructT<sP_FE2CL_REP_PC_READ_EMAIL_FAIL>(0);
 
-        cnSystemMessageManager.SendSystemMessageBox(
-            gameObject,
-            (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_EMAIL_READ_ERROR,
-                "", "",
-                new string[] { recv.iEmailIndex.ToString(), recv.iErrorCode.ToString() }
-        );
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "The email could not be read. (" + recv.iEmailIndex + ", " + recv.iErrorCode + ")");
 
     }
 
@@ -909,10 +893,7 @@ class EmailMode : MonoBehaviour
 
     private void funcP_FE2CL_REP_PC_DELETE_EMAIL_FAIL(csSocketData data)
     {
-        cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_EMAIL_DELETE_ERROR,
-                "", "", null);
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "The email could not be deleted.");
     }
 
     private void funcP_FE2CL_REP_PC_SEND_EMAIL_SUCC(csSocketData data)
@@ -923,7 +904,7 @@ class EmailMode : MonoBehaviour
         sItemBase NullItem = new sItemBase();
         NullItem.iID = 0;
 
-        SendEvent = new cnEvent((int)cnEvent.Element.eInventory, (int)cnEvent.InventoryFunc.UpdateSlot, 2);
+        SendEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SetEntity);
 
         // Each attached item was removed from the sender's inventory, so its slot is redrawn with
         // id 0. Items of type 7 are skipped.
@@ -934,7 +915,7 @@ class EmailMode : MonoBehaviour
                 Logger.Log("funcP_FE2CL_REP_PC_SEND_EMAIL_SUCC " + recv.aItem[i].iSlotNum + " " + recv.aItem[i].ItemInven.iID + " " + recv.aItem[i].ItemInven.iOpt);
                 recv.aItem[i].ItemInven.iID = 0;
                 cnEvent.SendEvent(SendEvent,
-                                    (int)Panel_PCStuffScript.UI_TabType.PCInventory,//in tab
+                                    (int)eItemLocation.eIL_Inven,//in tab
                                     0,//main slot
                                     recv.aItem[i].iSlotNum,// id item
                                     recv.aItem[i].ItemInven); // data item
@@ -942,7 +923,7 @@ class EmailMode : MonoBehaviour
         }
 
         cnEvent inveventpositions =
-            new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Money);
+            new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(inveventpositions);
 
 
@@ -957,7 +938,7 @@ class EmailMode : MonoBehaviour
     private void funcP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC(csSocketData data)
     {
         cnEvent inveventpositions =
-            new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Money);
+            new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(inveventpositions);
 
         sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC recv = data.GetStructT<sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC>(0);
@@ -982,16 +963,12 @@ class EmailMode : MonoBehaviour
         //인벤토리가 꽉 찼다
         if (recv.iErrorCode == 1)
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_ITEM_NEOCOME_INVENTORY_FULL);
+            cnSystemMessageManager.SendSystemMessageBox(gameObject, 175);
         }
         //인턴트 스크롤
         else if (recv.iErrorCode == 5) //eCSS_RS_FAIL_SCROLL_HAVE_MAX
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_ITEM_SPECIAL_ITEM_MAX);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You already hold as many of this item as you can.");
         }
         else
         {
@@ -1023,15 +1000,11 @@ class EmailMode : MonoBehaviour
         Logger.Log("sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL " + recv.iErrorCode);
         if (recv.iErrorCode == 1)
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_TARO_NEOCOME_INVENTORY_FULL);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You cannot hold any more taros.");
         }
         else if (recv.iErrorCode == 5)  //eCSS_RS_FAIL_SCROLL_HAVE_MAX
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                 (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                     CsLocalDialog.INDEX_EMAIL_ITEM_SPECIAL_ITEM_MAX);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You already hold as many of this item as you can.");
         }
         else
         {
@@ -1072,9 +1045,7 @@ class EmailMode : MonoBehaviour
 
         if (recv.iErrorCode == 5) //eCSS_RS_FAIL_ENOUGH_CANDY
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_TARO_NOT_ENOUGH);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You do not have enough taros.");
         }
 
         if (recv.iErrorCode == 6) //eCSS_RS_FAIL_NOT_FOUND_ITEM
@@ -1130,8 +1101,8 @@ class EmailMode : MonoBehaviour
 
     void ClickHelp()
     {
-        cnEvent mode = new cnEvent((int)cnEvent.Element.cn, (int)cnEvent.cnFunc.Help);
-        cnEvent.SendEvent(mode, (int)cnEvent.GuiMgrMode.Email);
+        cnEvent mode = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
+        cnEvent.SendEvent(mode, 0);
     }
 
     #region Delete Item
@@ -1146,9 +1117,7 @@ class EmailMode : MonoBehaviour
 
         iDeleteItem = item.SlotID;
 
-        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_COMMON_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_COMMON_YES_OR_NO_DELETE_ITEM,
+        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 153,
             "DeleteItemOk");
 
         element.IconTexture = item.icon;
@@ -1182,9 +1151,7 @@ class EmailMode : MonoBehaviour
 
         iHammerItem = item.SlotID;
 
-        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_DIALOG_OK_OR_CANCEL |
-                CsLocalDialog.INDEX_DIALOG_SET_ITEM_BREAKDOWN,
+        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 257,
             "HammerItemOk");
 
         element.IconTexture = item.icon;

@@ -10,6 +10,18 @@ using System;
 /// </summary>
 public class Panel_EmailList : MonoBehaviour
 {
+    /// <summary>
+    /// What the mail screen shows (EmailMode.ReceiveGetEmailMode): a new mail being written, or
+    /// the list, whose two tabs are both the list view that the screen closes from.
+    /// </summary>
+    public enum Mode
+    {
+        Create,
+        Init,
+        Reply = Init,
+        UserEmail = Init,
+    }
+
     public GameObject mInventoryManager;
     InventoryManagerScript mInventoryManagerScript;
     /// <summary>
