@@ -179,7 +179,7 @@ public class Panel_NewEmail : MonoBehaviour {
         // items whose slot type is Email.
         for (int index = 0; index < 4; index ++)
         {
-            InventoryManagerScript.PlayerInventoryItem PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)Define.SlotType.Email) && (item.BankSlotID == index)); });
+            InventoryManagerScript.PlayerInventoryItem PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)eSlotType.eSlotType_SendEmail) && (item.BankSlotID == index)); });
 
             if (PII != null)
             {
@@ -225,7 +225,7 @@ public class Panel_NewEmail : MonoBehaviour {
 					),
 					new GUIContent(PII.icon),itemBackground,PII,true,true);
 
-                    if ((int)PII.ItemType < (int)cnSystemInterface.cnInventoryInfo.eInventoryPos.NORMAL)
+                    if ((int)PII.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
                     {
                         short iOptCMB;
                         // The upper 16 bits of iOpt hold the combine count; the combine badge is
@@ -290,7 +290,7 @@ public class Panel_NewEmail : MonoBehaviour {
                         ),
                         new GUIContent(PII.icon), itemBackground, PII, true,true);
 
-                    if ((int)PII.ItemType < (int)cnSystemInterface.cnInventoryInfo.eInventoryPos.NORMAL)
+                    if ((int)PII.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
                     {
                         short iOptCMB;
                         if ((iOptCMB = (short)(PII.iOpt >> 16 & 0xFFFF)) > 0)
@@ -459,7 +459,7 @@ public class Panel_NewEmail : MonoBehaviour {
 		
 		foreach (InventoryManagerScript.PlayerInventoryItem PII in mInventoryManagerScript.PlayerInventoryList)
 		{
-			if (PII.iSlotType == (int)Define.SlotType.Email)
+			if (PII.iSlotType == (int)eSlotType.eSlotType_SendEmail)
 			{
 				itemCount++;
 			}
@@ -506,7 +506,7 @@ public class Panel_NewEmail : MonoBehaviour {
         
         // When the player cannot type, the subject is replaced every frame by the first attached
         // item's name, or by the taros amount, or else by the "Text Unavailable" text.
-        if (mInventoryManagerScript.baseStatus.CheckSpecialState((int)StatusInfo.State3.CANNOT_TYPE))
+        if (mInventoryManagerScript.baseStatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
         {
             subject = TextManager.GetStr("Text Unavailable");
 
@@ -515,7 +515,7 @@ public class Panel_NewEmail : MonoBehaviour {
             for (int index = 0; index < 4; index++)
             {
 
-                PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)Define.SlotType.Email) && (item.BankSlotID == index)); });
+                PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)eSlotType.eSlotType_SendEmail) && (item.BankSlotID == index)); });
                 
                 if (PII != null)
                 {
@@ -580,7 +580,7 @@ public class Panel_NewEmail : MonoBehaviour {
 		}
 		subdata = temp;
 		
-        if (mInventoryManagerScript.baseStatus.CheckSpecialState((int)StatusInfo.State3.CANNOT_TYPE))
+        if (mInventoryManagerScript.baseStatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
         {
             subdata = TextManager.GetStr("Text Unavailable");
 
@@ -589,7 +589,7 @@ public class Panel_NewEmail : MonoBehaviour {
             for (int index = 0; index < 4; index++)
             {
 
-                PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)Define.SlotType.Email) && (item.BankSlotID == index)); });
+                PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)eSlotType.eSlotType_SendEmail) && (item.BankSlotID == index)); });
 
                 if (PII != null)
                 {
@@ -676,7 +676,7 @@ public class Panel_NewEmail : MonoBehaviour {
     {
 		// i indexes buddyList, which must not have been rebuilt since the list was drawn.
 		sBuddyBaseInfo iTemp = (sBuddyBaseInfo) (buddyList[i]);
-		if(iTemp.iNameCheckFlag != (int) namingResult.NAMING_GOOD)
+		if(iTemp.iNameCheckFlag != (int)FilterNameCheck.On_Default)
 		{
 			// A buddy whose name failed the name check is shown as "Player" plus the id, never by
 			// name.
@@ -719,7 +719,7 @@ public class Panel_NewEmail : MonoBehaviour {
         foreach(sBuddyBaseInfo BuddyListNow in buddyList )
         {
             string nameTemp = BuddyListNow.szFirstName + " " + BuddyListNow.szLastName;
-			if(BuddyListNow.iNameCheckFlag != (int) namingResult.NAMING_GOOD)
+			if(BuddyListNow.iNameCheckFlag != (int)FilterNameCheck.On_Default)
 			{
 				nameTemp = TextManager.GetStr("Player") +" "+ BuddyListNow.iPCUID;
 			}
@@ -823,15 +823,15 @@ public class Panel_NewEmail : MonoBehaviour {
 			for (int index = 0; index < 4; index++)
             {
                
-               InventoryManagerScript.PlayerInventoryItem PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)Define.SlotType.Email) && (item.BankSlotID == index)); });
+               InventoryManagerScript.PlayerInventoryItem PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)eSlotType.eSlotType_SendEmail) && (item.BankSlotID == index)); });
 
                if (PII != null)
                {
-                    mInventoryManagerScript.AttachMailItem(PII, PII.iOpt, 0);
+                    mInventoryManagerScript.AttachMailItem(PII, PII.iOpt, 0, false);
                }
             }
 
-            cnEvent tempevent = new cnEvent((Int32)cnEvent.ManagerType.Inventory, (Int32)Define.SCE_INVENTORY.GET_ACTIVE_PASSIVE, (Int32)Define.MANAGER.INVENTORY_MGR);
+            cnEvent tempevent = new cnEvent((Int32)cnEvent.ManagerType.MainFrame, (Int32)cnGameModeEvent.SEND_TO_ELEMENT, (Int32)EmailMode.FuncType.NewEmailCancel);
             cnEvent.SendEvent(tempevent);
             SoundUtil.ButtonSound();
 		}
@@ -852,7 +852,7 @@ public class Panel_NewEmail : MonoBehaviour {
         
         if (GUI.Button(rectSendBut, TextManager.GetStr("SEND"),popupButton))
         {
-        	if (mInventoryManagerScript.baseStatus.CheckSpecialState((int)StatusInfo.State3.CANNOT_TYPE))
+        	if (mInventoryManagerScript.baseStatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
         	{
            		subdata = TextManager.GetStr("Text Unavailable");
 				
@@ -860,7 +860,7 @@ public class Panel_NewEmail : MonoBehaviour {
                 
 				for (int index = 0; index < 4; index++)
             	{
-					PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)Define.SlotType.Email) && (item.BankSlotID == index)); });
+					PII = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem item) { return ((item.iSlotType == (int)eSlotType.eSlotType_SendEmail) && (item.BankSlotID == index)); });
 
                		if (PII != null)
                		{
@@ -870,7 +870,7 @@ public class Panel_NewEmail : MonoBehaviour {
             	// This only shows a message; it does not stop the send below.
             	if(PII == null && taros <= 0)
             	{
-					cnSystemMessageManager.SendSystemMessageBox(null, (int)SMSGS.SMSGS_CANT_SHARE_ITEM_AND_TAROS);
+					cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, "", "", "A mail without text needs an item or taros attached.");
             	}
         	}
      
@@ -878,7 +878,7 @@ public class Panel_NewEmail : MonoBehaviour {
             // sent.
             if( iPostage + taros  > iMaxOptCount)
             {
-                cnSystemMessageManager.SendSystemMessageBox(null, (int)SMSGS.SMSGS_OVER_MAXOPTCOUNT);
+                cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, "", "", "You do not have enough taros for the postage and the taros attached.");
             }
             else
             {
@@ -889,7 +889,7 @@ public class Panel_NewEmail : MonoBehaviour {
                 ArrayList arrayList = new ArrayList();
                 foreach (InventoryManagerScript.PlayerInventoryItem PII in mInventoryManagerScript.PlayerInventoryList)
                 {
-                    if (PII.iSlotType == (int)Define.SlotType.Email)
+                    if (PII.iSlotType == (int)eSlotType.eSlotType_SendEmail)
                     {
                         arrayList.Add(PII);
                     }
@@ -897,7 +897,7 @@ public class Panel_NewEmail : MonoBehaviour {
 
                 // The mail is sent to SelectUser with every Email-slot item, the subject, the body
                 // and the taros.
-                cnEvent tempevent = new cnEvent((Int32)cnEvent.ManagerType.Inventory, (Int32)Define.SCE_INVENTORY.GET_ACTIVE_PASSIVE, (Int32)Define.MANAGER.EMAIL_MGR);
+                cnEvent tempevent = new cnEvent((Int32)cnEvent.ManagerType.MainFrame, (Int32)cnGameModeEvent.SEND_TO_ELEMENT, (Int32)EmailMode.FuncType.SendEmail);
                 cnEvent.SendEvent(tempevent, SelectUser, arrayList, subject, subdata, taros);
             }    
             SoundUtil.ButtonSound();
@@ -924,7 +924,7 @@ public class Panel_NewEmail : MonoBehaviour {
         if(Findstate == 1)
         {
         	sBuddyBaseInfo iTemp = (sBuddyBaseInfo) (buddyList[i]);
-			if(iTemp.iNameCheckFlag != (int) namingResult.NAMING_GOOD)
+			if(iTemp.iNameCheckFlag != (int)FilterNameCheck.On_Default)
 			{
 				username = TextManager.GetStr("Player") +" "+ buddyList[i].iPCUID;
 			}
