@@ -267,14 +267,14 @@ public class cnEmailSystemManager : MonoBehaviour
 		// mentor mails.
 		ClearMissionEmail();
 
-		MissionTableScript pTable = (MissionTableScript)TableContainer.GetTable( (int)GAME_TABLE.TABLE_MISSION );
+		MissionTableScript pTable = (MissionTableScript)TableContainer.GetTable( (int)TableContainer.TableObject.MissionTable );
 		
 		cnEvent		myevent;
-		myevent = new cnEvent( (int)_EVT_.EVT_GETDATALIST, (int)MyDataArray.HAVE_MISSION);
+		myevent = new cnEvent( (int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetList);
 		cnEvent.SendEvent( myevent );
 		ArrayList	aHaveMission = (ArrayList)myevent[0];
 
-		myevent = new cnEvent( (int)_EVT_.EVT_GETDATALIST, (int)MyDataArray.DOING_MISSION);
+		myevent = new cnEvent( (int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetMissionList);
 		cnEvent.SendEvent( myevent );
 		ArrayList	aDoingMission = (ArrayList)myevent[0];
 		
@@ -362,9 +362,10 @@ public class cnEmailSystemManager : MonoBehaviour
 				continue;
 			}
 			
-			myevent = new cnEvent( (int)_EVT_.EVT_GETDATALIST, (int)eUSERMISSION_DATA_EVENT.GET_MISSION_STATUS);
+			myevent = new cnEvent( (int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.CheckMission);
 			cnEvent.SendEvent( myevent, ele.m_iHTaskID );
-			int	iTempStatus = (int)myevent[0];
+			// A running task counts as status 1 (activated), any other as 0.
+			int	iTempStatus = (bool)myevent[0] ? 1 : 0;
 			// A status of 0 is the only one that gets a mentor mail.
 			if(	iTempStatus == 0 )
 			{
