@@ -231,11 +231,11 @@ public class NanoMachineScript : MonoBehaviour
 			int itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)(0);
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
-			currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+			currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 			cnEvent.SendEvent(currentEvent);
 			int itemSlotNumber = (int)currentEvent[0];
 			
@@ -245,9 +245,9 @@ public class NanoMachineScript : MonoBehaviour
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)(0);
 				currentEvent[2] = (object)itemSlotNumber;
 				cnEvent.SendEvent(currentEvent);
 				OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -256,11 +256,11 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					Logger.Log("item number :" + itemnum);
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+					currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+					currentEvent[1] = (object)(0);
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
-					currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+					currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 					cnEvent.SendEvent(currentEvent);
 					itemSlotNumber = (int)currentEvent[0];
 				}
@@ -275,20 +275,20 @@ public class NanoMachineScript : MonoBehaviour
 			itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)(0);
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
-			currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+			currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 			cnEvent.SendEvent(currentEvent);
 			itemSlotNumber = (int)currentEvent[0];
 			
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)(0);
 				currentEvent[2] = (object)itemSlotNumber;
 				cnEvent.SendEvent(currentEvent);
 				OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -297,11 +297,11 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+					currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+					currentEvent[1] = (object)(0);
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
-					currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+					currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 					cnEvent.SendEvent(currentEvent);
 					itemSlotNumber = (int)currentEvent[0];
 				}
@@ -349,7 +349,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(327,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -629,7 +629,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(323,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -833,11 +833,11 @@ public class NanoMachineScript : MonoBehaviour
 		int needitems = 0;
 		int currentitem = 0;
 		
-		cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-		currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-		currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+		cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+		currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+		currentEvent[1] = (object)(0);
 		currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;
-		currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+		currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 		cnEvent.SendEvent(currentEvent);
 		int itemSlotNumber = (int)currentEvent[0];
 		
@@ -847,9 +847,9 @@ public class NanoMachineScript : MonoBehaviour
 		while (itemSlotNumber > -1)
 		{
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)(0);
 			currentEvent[2] = (object)itemSlotNumber;
 			cnEvent.SendEvent(currentEvent);
 			OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -862,11 +862,11 @@ public class NanoMachineScript : MonoBehaviour
 					break;
 				
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)(0);
 				currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;
-				currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+				currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 				cnEvent.SendEvent(currentEvent);
 				itemSlotNumber = (int)currentEvent[0];
 			}
