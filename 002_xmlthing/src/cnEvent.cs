@@ -127,4 +127,9 @@ public class cnEvent
 		if(!GameFrame.bHack)
 			SendEvent(ev);
 	}
+	// The packet ids are csDefines.P_* (uint).
+	public static void SendPacket(int iSize, uint iPackID, object Packet)
+	{
+		SendPacket(iSize, (int)iPackID, Packet);
+	}
 };
