@@ -625,7 +625,8 @@ public enum eItemLocation
 	eIL_Inven,
 	eIL_QInven,
 	eIL_Bank,
-	eIL__End
+	eIL__End,
+	eIL_Nano	// the nano bank, a client-side slot location only
 }
 
 public enum eItemType
