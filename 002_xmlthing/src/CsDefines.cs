@@ -446,6 +446,7 @@ public struct csDefines
 	public const uint CN_SPECIAL_STATE_FLAG__PRINT_GM        = 0x00000001;
 	public const uint CN_SPECIAL_STATE_FLAG__INVISIBLE        = 0x00000002;
 	public const uint CN_SPECIAL_STATE_FLAG__INVULNERABLE        = 0x00000004;
+	public const uint CN_SPECIAL_STATE_FLAG__STREETSTALL        = 0x00000008;	// a street stall is open
 	public const uint CN_SPECIAL_STATE_FLAG__FULL_UI        = 0x00000010;
 	public const uint CN_SPECIAL_STATE_FLAG__COMBAT        = 0x00000020;
 	public const uint CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT = 0x00000040;
