@@ -1076,7 +1076,17 @@ public enum eSkillType
 	/// These values lie past eST__End, so a size based on eST__End leaves them out.
 	/// </summary>
 	eST_CorruptionAttackWin,
-	eST_CorruptionAttackLose
+	eST_CorruptionAttackLose,
+	eST_DirectDamage,
+	eST_IncreaseHP,
+	eST_NanoCurse,
+	eST_NanoCurse_BoundingAttack,
+	eST_NanoCurse_Carry,
+	eST_NanoCurse_Time,
+	eST_ShockAndAwe,
+	eST_NanoCurseEff_BoundingAttack,
+	eST_NanoCurseEff_Carry,
+	eST_NanoCurseEff_Time
 }
 
 public enum eSlotNums
