@@ -1,7 +1,7 @@
 /// <summary>
 /// The function ids of GameFrame.ReceiveEvent (manager cnEvent.ManagerType.MainFrame), in the order
 /// that GameFrame.Awake registers their handlers and that the numeric ids in the callers use; the
-/// count (29) sizes GameFrame's handler array.
+/// count (29) sizes GameFrame's handler array. The values are GameFrame.FuncType's, value for value.
 /// </summary>
 public enum cnGameModeEvent
 {
@@ -25,9 +25,9 @@ public enum cnGameModeEvent
 	FIRST_USE_CLEAR,
 	GUIDE_PRESSED,
 	INIT_HELP_GUIDE,
-	DISABLE_HELP_GUIDE,
 	INIT_HELP_GUIDE_ACADEMY,
 	INIT_HELP_GUIDE_FIELDOFJUDGEMENT,
+	DISABLE_HELP_GUIDE,
 	GET_HELP_ONOFF,
 	CLOSE_FIRSTUSECONPUTRESS,
 	SET_NANOUP,
