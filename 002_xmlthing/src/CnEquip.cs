@@ -775,7 +775,7 @@ class CnEquip : MonoBehaviour
 
             if (element != null)
             {
-				if (element.m_iItemType == (int)eGeneralItem.MONEY_BOX || element.m_iItemType == (int)eGeneralItem.AMIE_INCREASE || element.m_iItemType == (int)eGeneralItem.NANO_POTION || element.m_iItemType == (int)eGeneralItem.VEHICLE_CONTAINER)
+				if (element.m_iItemType == (int)eGIType.eGI_BoostContainerRace || element.m_iItemType == (int)eGIType.eGI_BoostContainerQuest || element.m_iItemType == (int)eGIType.eGI_Potion || element.m_iItemType == (int)eGIType.eGI_BoostContainerAll)
 				{
 					Logger.Log("sP_CL2FE_REQ_ITEM_USE allocated for a boost container.");
 
@@ -790,7 +790,7 @@ class CnEquip : MonoBehaviour
 
 					Logger.Log("sP_CL2FE_REQ_ITEM_USE for boost container has been sent to the server.");
 				}
-				else if (element != null && element.m_iItemType == (int)eGeneralItem.STORAGE)
+				else if (element != null && element.m_iItemType == (int)eGIType.eGI_Store)
 				{
 					Logger.Log("Element is not null and is a store type.");
 
@@ -876,7 +876,7 @@ class CnEquip : MonoBehaviour
 					else {
 						if (localized.cashitem == eUseCashItem.eUse)
 						{
-							if(element.m_iItemType == (int)eGeneralItem.STIM_PACK)
+							if(element.m_iItemType == (int)eGIType.eGI_StimPak)
 							{
 								if( GameCondition.IsItemCoolTime(element.m_iLinkSkill) == true )
 								{
@@ -888,7 +888,7 @@ class CnEquip : MonoBehaviour
 									return;
 								}
 							}
-							else if(element.m_iItemType == (int)eGeneralItem.RANDOM_WARP)
+							else if(element.m_iItemType == (int)eGIType.eGL_RemoteWarp)
 							{
 								cnEvent mycn = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 								cnEvent.SendEvent(mycn);
