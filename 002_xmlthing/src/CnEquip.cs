@@ -80,7 +80,7 @@ class CnEquip : MonoBehaviour
         cnAvatarStatus status = (cnAvatarStatus)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus));
 
         if (charaAni.iVehicle > 0)
-            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.hightshadow, false);
+            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Back, false);
     }
     
     void Update()
@@ -221,7 +221,7 @@ class CnEquip : MonoBehaviour
                         cnAvatarStatus status = (cnAvatarStatus)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus));
 
                         if (charaAni.iVehicle > 0)
-                            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.hightshadow, false);
+                            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Back, false);
 
                         Send(false);
                         myEvent.iReturn = 1;
