@@ -1189,6 +1189,26 @@ public class AssetLoader : MonoBehaviour
         GUI.EndGroup();
     }
 
+    /// <summary>
+    /// The asset manager events (FuncType by FuncNumber), which GlobalManager hands over with
+    /// SendMessage (cnEvent.ManagerType.Asset).
+    /// </summary>
+    public void ReceiveEvent(cnEvent myevent)
+    {
+        switch ((FuncType)myevent.FuncNumber)
+        {
+            case FuncType.UnLoadAllOutCombatAsset:
+                // Back at the login screen: the world's assets that nothing uses any more are freed.
+                Resources.UnloadUnusedAssets();
+                break;
+            case FuncType.LoadCharSelectScreenNoChars:
+                // An account with no characters has none to load: the character screen opens with
+                // the small progress display instead of the full loading screen.
+                bFullScreen = false;
+                break;
+        }
+    }
+
     void OnGUI()
     {
         if (m_AssetBundleManifest != null)
