@@ -1,5 +1,4 @@
-// A character's gender as the server and the tables give it (iGender: 1 boy, 2 girl; an item's
-// m_iReqSex 0 = either).
+// A character's gender as its style carries it (sPCStyle.iGender, avatar status): 1 boy, 2 girl.
 public enum eGender
 {
 	NONE = 0,
