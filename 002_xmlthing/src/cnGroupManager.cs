@@ -15,6 +15,7 @@ public class cnGroupManager : MonoBehaviour
 		SetAvatar = 0,
 		CheckLeaveGroup = 1,
 		CheckGroup = 2,
+		FindPcName = 3,
 		Invite = 4,
 		InviteFail,
 		InviteRefuse,
@@ -46,6 +47,7 @@ public class cnGroupManager : MonoBehaviour
 		arrayCallFunc[(int)FuncType.SetAvatar] = new ManagerFunc(ReceiveSetAvatar);
 		arrayCallFunc[(int)FuncType.CheckLeaveGroup] = new ManagerFunc(ReceiveCheckLeaveGroup);
 		arrayCallFunc[(int)FuncType.CheckGroup] = new ManagerFunc(ReceiveCheckGroup);
+		arrayCallFunc[(int)FuncType.FindPcName] = new ManagerFunc(ReceiveFindPcName);
 		arrayCallFunc[(int)FuncType.Invite] = new ManagerFunc(ReceiveInvite);
 		arrayCallFunc[(int)FuncType.InviteFail] = new ManagerFunc(ReceiveFail);
 		arrayCallFunc[(int)FuncType.InviteRefuse] = new ManagerFunc(ReceiveInviteRefuse);
@@ -95,6 +97,21 @@ public class cnGroupManager : MonoBehaviour
 		{
 			if (m_sGroupInfo[i].iPC_ID == iID)
 				myevent.iReturn = 1;
+		}
+	}
+
+	/// <summary>
+	/// Slot 0: a PC UID (long). Answers in slot 0 the member's info, or an empty one (szFirstName
+	/// null) when no member has that UID.
+	/// </summary>
+	void ReceiveFindPcName(cnEvent myevent)
+	{
+		long iUID = (long)myevent[0];
+		myevent[0] = new sPCGroupMemberInfo();
+		for (int i = 0; i < m_iGroupSize; i++)
+		{
+			if ((long)m_sGroupInfo[i].iPCUID == iUID)
+				myevent[0] = m_sGroupInfo[i];
 		}
 	}
 
