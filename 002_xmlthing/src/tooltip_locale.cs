@@ -298,7 +298,10 @@ public enum eCharStatusTimeBuffID
 	eCSTB_StimPakSlot3,
 	eCSTB_Heal,
 	eCSTB_ExtraBank,
-	eCSTB__End
+	eCSTB__End,
+	// Status's own effect slots, with no condition bit from the server.
+	eCSTB_UpGruState,
+	eCSTB_Bdrain_H
 }
 
 public enum eCharStatusType
