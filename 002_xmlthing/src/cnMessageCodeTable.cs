@@ -1,7 +1,8 @@
 // Numbers of the system messages: the row of the message table (TableContainer.TableObject.
 // MessageTable) that cnSystemMessageManager and cnGUINanocom show for a message box. The modes
 // name them under several spellings (text, MessageIdx, StringIdMessageBox, UIStringDefinitions);
-// those already sent as numbers elsewhere keep their numbers (152, 193 to 195).
+// those already sent as numbers elsewhere keep their numbers (152, 193 to 195). Row 260 is the
+// first commit's own message and 300, 301 are cnSystemMessage.ID's, so the named block is 261-299, 302-.
 public class cnMessageCodeTable
 {
 	public enum Code
@@ -13,7 +14,7 @@ public class cnMessageCodeTable
 		SYS_SHARD_SELECT_FAIL = 195,
 		eSTR_SV_FAIL_TO_UPDATE_SELECTED_SHARD = 195,
 
-		eMsg_GoBackToLogin = 260,
+		eMsg_GoBackToLogin = 261,
 		eMsg_EncryptionFailure,
 		eMsg_CryptError,
 		eMsg_PacketIDError,
@@ -35,7 +36,7 @@ public class cnMessageCodeTable
 		eSTR_SV_GOOD_NAME,
 		eSTR_SV_NUMBER_OVER,
 		STR_RESTRICTED_PC,
-		InputTimeOut,				// 283
+		InputTimeOut,				// 284
 		// the buddy system's messages (cnBuddySystemManager and its screens)
 		MSG_BUDDY_CHAT_FAIL_BUDDY_STATEBLOCK,
 		MSG_BUDDY_CHAT_FAIL_DEFUALTBLOCK,
@@ -51,6 +52,13 @@ public class cnMessageCodeTable
 		MSG_BUDDY_SUCCESS,
 		MSG_REQUEST_ADD_BUDDY,
 		ENUM_BUDDY_ERR_ALREADY_ADDED,
-		ENUM_BUDDY_ERR_NOT_PERMITTED_BLOCKED_BUDDY_ADD	// 298
+		ENUM_BUDDY_ERR_NOT_PERMITTED_BLOCKED_BUDDY_ADD,	// 299
+		// cnAvatarAttack's limits (item level, gender, mentor; the spring skill's place)
+		OR_LEVEL_LACK = 302,
+		OR_GENDER_LACK,
+		OR_GENDER_LACK_GIRL,
+		OR_MENTOR_LACK,
+		OR_NANO_RESIST_SPIRIT_ONLY_IN_INSTANCEMAP,
+		OR_NANO_RESIST_SPIRIT_ONLY_IN_LARVA	// 307
 	}
 }
