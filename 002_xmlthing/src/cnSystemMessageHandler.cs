@@ -59,8 +59,8 @@ public class cnSystemMessage
 {
 	public enum ID
 	{
-		Fee_Info = 261,
-		non_tradable = 262,
+		Fee_Info = 300,
+		non_tradable = 301,
 	}
 }
 
