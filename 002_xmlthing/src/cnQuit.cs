@@ -86,10 +86,10 @@ internal partial class cnQuit : MonoBehaviour
             if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
             {
                 cnEvent uiEvent;
-                uiEvent = new cnEvent((int)cnElement.FuncType.Manager, (int)cnElementManager.FuncType.HavingUIWindow);
+                uiEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
                 cnEvent.SendEvent(uiEvent);
 
-                // A return value of 1 from HavingUIWindow closes the menu when the top-window key
+                // A return value of 1 (no first-use tip took the key) closes the menu when the top-window key
                 // is pressed.
                 if (uiEvent.iReturn == 1)
                 {
@@ -178,40 +178,37 @@ internal partial class cnQuit : MonoBehaviour
         // each confirmation is OK/No.
         Exit();
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager,
-                                      (int)cnElementManager.FuncType.Window,
-                                      (int)cnWindow.FuncType.ChangeCharacterMessageBox);
-        myevent[0] = (int)cnMessageBox.MBType.OkNo;
-        cnEvent.SendEvent(myevent);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                      (int)cnGameModeEvent.SEND_TO_MODE,
+                                      (int)cnMainGame.FuncType.ToCharacter);
+        ConfirmBox(myevent, (string)ButtonName[0]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
     }
 
     void OnQuit()
     {
         Exit();
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager,
-                                      (int)cnElementManager.FuncType.Window,
-                                      (int)cnWindow.FuncType.QuitMessageBox);
-        myevent[0] = (int)cnMessageBox.MBType.OkNo;
-        cnEvent.SendEvent(myevent);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                      (int)cnGameModeEvent.SEND_TO_MODE,
+                                      (int)cnMainGame.FuncType.ToQuit);
+        ConfirmBox(myevent, (string)ButtonName[1]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
     }
 
     void OnQuitLogOut()
     {
         Exit();
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager,
-                                      (int)cnElementManager.FuncType.Window,
-                                      (int)cnWindow.FuncType.QuitLogOutMessageBox);
-        myevent[0] = (int)cnMessageBox.MBType.OkNo;
-        cnEvent.SendEvent(myevent);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                      (int)cnGameModeEvent.SEND_TO_MODE,
+                                      (int)cnMainGame.FuncType.ToQuitLogOut);
+        ConfirmBox(myevent, (string)ButtonName[2]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
     }
 
     void Exit()
     {
         Screen.lockCursor = bOldLockCursor;
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager, (int)cnElementManager.FuncType.RemoveUIWindow);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 
         cnEvent.SendEvent(myevent);
     }
