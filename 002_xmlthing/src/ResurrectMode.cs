@@ -79,7 +79,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 				{
 					myEvent.iReturn = 1;
 
-					cnEvent ShowWindowEvent = new cnEvent((int)NovaEventType.eEvent_UIState, (int)ObserverConstants.OCEventShow);
+					cnEvent ShowWindowEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);   // back to the main game's screen
 					cnEvent.SendEvent(ShowWindowEvent);
 
 					UnityEngine.Screen.lockCursor = true;
@@ -88,7 +88,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 					// is told to reopen nano selection after revival.
 					if (bNanoSelect == true)
 					{
-						cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_Camera,(int)NovaEventTypeForCamera.eUIState_OpenNanoSelect);
+						cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.ForceShowNanoMenu); myevent[0] = true;
 						cnEvent.SendEvent(myevent);
 					}
 
@@ -124,7 +124,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		mysocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN)), csDefines.P_CL2FE_REQ_PC_REGEN);
 		mysocket.SetStruct(myPacket);
 
-		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_Network, (int)ObserverConstants.OCEventSend);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		myevent[0] = mysocket;
 		cnEvent.SendEvent(myevent);
 
@@ -309,7 +309,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH sPacket = new sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH();
 			//강제로 비행모드 해제
 			sPacket.iPC_ID = OwnStatus.iID;
-			sPacket.iSpecialStateFlag = (int)ePC_STATE.CN_PC_STATE_INVEN;
+			sPacket.iSpecialStateFlag = (int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE;   // inventory mode's flag, as GameFrame sends it
 			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, sPacket);
 		}
 
@@ -354,7 +354,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		// 죽었을 때 귀혼석 있는지 확인하는 용도
 		// GetStaticInven의 0번 인벤토리는 귀혼석.
 		OCSlotEntity[] StaticInven = null;
-		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_UI, (int)ObserverConstants.OCEventGetStaticInven, 1);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntityArray);   // (eIL_Inven, row 0)
 		cnEvent.SendEvent(myevent, 1, 0);
 
 		StaticInven = (OCSlotEntity[])myevent[0];
