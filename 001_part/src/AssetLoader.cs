@@ -27,6 +27,13 @@ public class AssetLoader : MonoBehaviour
         NumberOfModes
     }
 
+    // The asset manager events that the modes send (Manager.Asset).
+    public enum FuncType
+    {
+        UnLoadAllOutCombatAsset,
+        LoadCharSelectScreenNoChars
+    }
+
     public enum eStep
     {
         Preload,
@@ -513,6 +520,11 @@ public class AssetLoader : MonoBehaviour
             Logger.LogError("Failed to load " + path);
         }
         return null;
+    }
+
+    public static AudioClip LoadAudioClip(string path)
+    {
+        return Load(path, typeof(AudioClip)) as AudioClip;
     }
 
     /// <summary>
@@ -1177,6 +1189,26 @@ public class AssetLoader : MonoBehaviour
         GUI.EndGroup();
     }
 
+    /// <summary>
+    /// The asset manager events (FuncType by FuncNumber), which GlobalManager hands over with
+    /// SendMessage (cnEvent.ManagerType.Asset).
+    /// </summary>
+    public void ReceiveEvent(cnEvent myevent)
+    {
+        switch ((FuncType)myevent.FuncNumber)
+        {
+            case FuncType.UnLoadAllOutCombatAsset:
+                // Back at the login screen: the world's assets that nothing uses any more are freed.
+                Resources.UnloadUnusedAssets();
+                break;
+            case FuncType.LoadCharSelectScreenNoChars:
+                // An account with no characters has none to load: the character screen opens with
+                // the small progress display instead of the full loading screen.
+                bFullScreen = false;
+                break;
+        }
+    }
+
     void OnGUI()
     {
         if (m_AssetBundleManifest != null)
@@ -1243,7 +1275,7 @@ public class AssetLoader : MonoBehaviour
         // empty.
         if (bSetLocalState == true && strGameTips.Equals(""))
         {
-            if ((localized.bIsFontLoad && localized.local != SupportLanguage.kor) || localized.local == SupportLanguage.kor)
+            if ((localized.bIsFontLoad && localized.local != eLocal.KOREA) || localized.local == eLocal.KOREA)
             {
                 CnGuiLoadingScreenTips tl = this.GetComponent(typeof(CnGuiLoadingScreenTips)) as CnGuiLoadingScreenTips;
                 if (tl)
@@ -1356,6 +1388,7 @@ public class AssetLoader : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        AssetData.BuildTableAsset();
         //Initializing Reporter tool
         Reporter.Init(gameObject.AddComponent(typeof(Reporter)) as Reporter);
         // Reports a startup mark to the hosting page.

@@ -87,6 +87,18 @@ public class CashmallPopup : BagicPopup
 	private CashmallGUI cmg;
 	private cnBuddySystemManager pBuddyMngr;
 	
+	/// <summary>
+	/// Opens on the item that the cash mall screen last clicked (CashmallGUI.currentPopupItem).
+	/// </summary>
+	public void ShowPopup(int iDepth, InventoryManagerScript inventory)
+	{
+		depth = iDepth;
+		script = inventory;
+		CashmallGUI gui = Object.FindObjectOfType(typeof(CashmallGUI)) as CashmallGUI;
+		if (gui != null)
+			item = gui.currentPopupItem;
+	}
+
 	void DisplayFriendsList()
 	{
 		GUI.BeginGroup(sidebarFriends.pos, sidebarFriends.style);
@@ -278,7 +290,7 @@ public class CashmallPopup : BagicPopup
 		// exists at a time.
 		if (OwnAvatar != null)
 		{
-			Destroy(OwnAvatar);
+			Object.Destroy(OwnAvatar);
 			OwnAvatar = null;
 		}
 
@@ -304,7 +316,7 @@ public class CashmallPopup : BagicPopup
 				// The high 16 bits of iOpt hold an alternate item id; when combining is on and
 				// that field is nonzero it replaces iID. The test reads the bundle's iOpt while
 				// the value written comes from each bundled item.
-				if (localized.combine == eCombine.YES && ((item.iOpt >> 16) & 0xffff) > 0)
+				if (localized.combine == eCombine.eUse && ((item.iOpt >> 16) & 0xffff) > 0)
 				{
 					cnAvatarTry.iEquipSlot[(int) AvatarUtil.GetItemTypeToSlotNumber(di.iType)] = di.iOpt >> 16;
 				}
@@ -316,7 +328,7 @@ public class CashmallPopup : BagicPopup
 		}
 		else
 		{
-			if (localized.combine == eCombine.YES && ((item.iOpt >> 16) & 0xffff) > 0)
+			if (localized.combine == eCombine.eUse && ((item.iOpt >> 16) & 0xffff) > 0)
 			{
 				cnAvatarTry.iEquipSlot[(int) AvatarUtil.GetItemTypeToSlotNumber(item.iType)] = item.iOpt >> 16;
 			}

@@ -25,8 +25,8 @@ public class CnCharNameCreationMode : MonoBehaviour
 	/// <summary>
 	/// Message box string ids used directly rather than through StringIdMessageBox.
 	/// </summary>
-	private const uint MSG_NAME_NOT_ALLOWED = 192;
-	private const uint MSG_SHARD_CONNECTION_ERROR = 194;
+	private const int MSG_NAME_NOT_ALLOWED = 192;
+	private const int MSG_SHARD_CONNECTION_ERROR = 194;
 
 	public CnGuiNameCreation guiNameCreation;
 	public CnGuiSubmitName guiSubmitName;
@@ -98,7 +98,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 		{
 			switch( packet.GetPacketType() )
 			{
-				case (int)PACKETID.ID_LS_TO_CL_CHECK_CHAR_NAME_SUCC:
+				case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_SUCC:
 					{
 					    Logger.Log("P_LS2CL_REP_CHECK_CHAR_NAME_SUCC");
 						sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_CHECK_CHAR_NAME_SUCC>(0);
@@ -130,7 +130,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 								packet2Move.szLastName = packetRecv.szLastName;
 
 							    csSocketData send = new csSocketData();
-								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_CHANGE_CHAR_NAME);
+								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHANGE_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_CHANGE_CHAR_NAME);
 								send.SetStruct(packet2Move, 0);
 								eventMove[0] = send;
 								cnEvent.SendEvent(eventMove);
@@ -143,7 +143,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 								guiNameCreation.bCheckSucc = true;
 								guiNameCreation.bGUIEnabled = true;
 								guiNameCreation.bCheckOnly = false;
-								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_GOOD_NAME);
+								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_GOOD_NAME);
 							}
 							else	// nomal
 							{
@@ -158,7 +158,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 								packet2Move.iSlotNum =(sbyte)iSlotNum;
 
 							    csSocketData send = new csSocketData();
-								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_SAVE_CHAR_NAME);
+								send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_SAVE_CHAR_NAME);
 								send.SetStruct(packet2Move, 0);
 								eventMove[0] = send;
 								cnEvent.SendEvent(eventMove);
@@ -169,7 +169,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					myEvent.iReturn = 1;
 					break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHECK_CHAR_NAME_FAIL:
+				case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_FAIL:
 				    // A random name that fails the server check is silently regenerated instead of
 				    // showing an error.
 				    if(guiNameCreation.bRandomName == true)
@@ -184,15 +184,15 @@ public class CnCharNameCreationMode : MonoBehaviour
 					    guiNameCreation.bGUIEnabled = true;
 						if(packetRecv.iErrorCode == 1)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_BAD_FIRST_NAME);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_BAD_FIRST_NAME);
 					    }
 					    else if(packetRecv.iErrorCode == 4)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_CANT_USE_SPECIAL_LETTER);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_CANT_USE_SPECIAL_LETTER);
 					    }
 					    else if(packetRecv.iErrorCode == 5)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_NUMBER_OVER);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_NUMBER_OVER);
 					    }
 						else
 						{
@@ -202,14 +202,14 @@ public class CnCharNameCreationMode : MonoBehaviour
 				    myEvent.iReturn = 1;
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_SAVE_CHAR_NAME_SUCC:
+				case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_SUCC:
 					{
 						sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_SUCC>(0);
 						// Outside generation, the user must confirm the message box; its callback
 						// TempNameOk continues using the packet stored in temp.
 						if(guiNameCreation.bGenerate == false)
 						{
-					        cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk", "", "Player " + packetRecv.iPC_UID);
+					        cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk", "", "Player " + packetRecv.iPC_UID);
 					        temp = packetRecv;
 						}
 						else
@@ -233,13 +233,13 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_SAVE_CHAR_NAME_FAIL:
+				case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_FAIL:
 					{
 						sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL>(0);
 					    guiNameCreation.bGUIEnabled = true;
 					    if(packetRecv.iErrorCode == 2)
 					    {
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_BAD_FIRST_NAME);
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_BAD_FIRST_NAME);
 					    }
 						else
 						{
@@ -252,14 +252,14 @@ public class CnCharNameCreationMode : MonoBehaviour
 				    myEvent.iReturn = 1;
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHANGE_CHAR_NAME_SUCC:
+				case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_SUCC:
 					{
 						sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_SUCC>(0);
 						// On a rename, confirmation leads to TempNameOk, which sends the character
 						// select; in generation mode the select is sent directly.
 						if(guiNameCreation.bGenerate == false)
 						{
-						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk");
+						    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_MSG_CHANGE_CHAR_NAME_SUCC, "TempNameOk");
 						}
 						else
 						{
@@ -268,7 +268,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					        packet2Move.iPC_UID = iPCUID;
 
 						    csSocketData send = new csSocketData();
-					        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)PACKETID.ID_CL_TO_LS_CHAR_SELECT_REQUEST);
+					        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 						    send.SetStruct(packet2Move, 0);
 						    eventMove[0] = send;
 					        cnEvent.SendEvent(eventMove);
@@ -279,7 +279,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 					break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHANGE_CHAR_NAME_FAIL:
+				case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL:
 					{
 						sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_CHANGE_CHAR_NAME_FAIL>(0);
 					    Logger.Log("P_LS2CL_REP_CHANGE_CHAR_NAME_FAIL " + packetRecv.iErrorCode);
@@ -288,7 +288,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-			    case (int)PACKETID.ID_LS_TO_CL_CHAR_SELECT_SUCC:
+			    case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
 					{
 					    Logger.Log("P_LS2CL_REP_CHAR_SELECT_SUCC");
 
@@ -296,7 +296,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						int ShardNumber = 0;
 						cnEvent eventget_shard;
 					    
-						if(localized.local == eLocal.CN)
+						if(localized.local == eLocal.chinese)
 						{
 						    eventget_shard = new cnEvent(2, 4, 10);
 						    eventget_shard[0] = 1;
@@ -311,7 +311,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						    eventget_shard = new cnEvent(2, 4, 2);
 							// RU passes a starting shard as the seed value; the handler may
 							// replace it.
-							eventget_shard[0] = (int)Shard.ShardType.RU_ST_NovusShard_PVE2;//START SERVER NUMBER
+							eventget_shard[0] = (int)eGameMode.ServerSelection;//START SERVER NUMBER
 							cnEvent.SendEvent(eventget_shard);
 							
 							ShardNumber = (int)eventget_shard[0];
@@ -324,7 +324,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						cnEvent eventMove = new cnEvent(3, 2);
 
 					    csSocketData send = new csSocketData();
-						send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (uint)PACKETID.ID_CL_TO_LS_SHARD_SELECT_REQUEST);
+						send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (uint)csDefines.P_CL2LS_REQ_SHARD_SELECT);
 						send.SetStruct(packetResponse, 0);
 						eventMove[0] = send;
 					    cnEvent.SendEvent(eventMove);
@@ -334,7 +334,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_CHAR_SELECT_FAIL:
+				case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_FAIL:
 					{
 						sP_LS2CL_REP_CHAR_SELECT_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>(0);
 					    Logger.Log("P_LS2CL_REP_CHAR_SELECT_FAIL" + packetRecv.iErrorCode);
@@ -342,7 +342,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-                case (int)PACKETID.ID_LS_TO_CL_SHARD_SELECT_SUCC:
+                case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
                     {
 						Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
 						sP_LS2CL_REP_SHARD_SELECT_SUCC packetRecv = packet.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);
@@ -387,7 +387,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 
 							eventMove = new cnEvent(3, 2);
 							csSocketData send = new csSocketData();
-							send.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (uint)PACKETID.ID_CL_TO_FE_ENTER_REQUEST);
+							send.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (uint)csDefines.P_CL2FE_REQ_PC_ENTER);
 							send.SetStruct( packetResponse, 0);
 							eventMove[0] = send;
 							cnEvent.SendEvent( eventMove);
@@ -397,7 +397,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					}
 				    break;
 
-				case (int)PACKETID.ID_LS_TO_CL_SHARD_SELECT_FAIL:
+				case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
 					{
 						sP_LS2CL_REP_SHARD_SELECT_FAIL packetRecv = packet.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
 						String sTemp = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", packetRecv.iErrorCode);
@@ -408,7 +408,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						{
 							case 0:		// Select shard Number error
 								Logger.Log("" + packetRecv.iErrorCode + " Enter fail: Shard number error");
-								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_INVALID_SHARD_NUMBER, "ShardSelectFail");
+								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_INVALID_SHARD_NUMBER, "ShardSelectFail");
 								break;
 
 							case 1:		// Local Master DB connection error
@@ -420,13 +420,13 @@ public class CnCharNameCreationMode : MonoBehaviour
 
 							case 2:		// User Select Shard Info error
 								Logger.Log("" + packetRecv.iErrorCode + " Enter fail: Selected character error");
-								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (uint)StringIdMessageBox.eSTR_SV_FAIL_TO_UPDATE_SELECTED_SHARD, "ShardSelectFail");
+								cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eSTR_SV_FAIL_TO_UPDATE_SELECTED_SHARD, "ShardSelectFail");
 								break;
 						}
 					}
 				    break;
 
-				case (int)PACKETID.ID_FE_TO_CL_ENTER_SUCC:
+				case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
 					{
 						Logger.Log("P_FE2CL_REP_PC_ENTER_SUCC NameCreationMode");
 
@@ -474,7 +474,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			strFinalLastName = strLast;
 			guiNameCreation.RandomNameSucc();
 		}
-		else if(localized.local == eLocal.CN)
+		else if(localized.local == eLocal.chinese)
 		{
 			// CN sends the check only when both parts are non-empty; otherwise nothing happens and
 			// the GUI stays enabled.
@@ -491,7 +491,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 				packetResponse.szLastName = strLast;
 
 				csSocketData send = new csSocketData();
-				send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_CHECK_CHAR_NAME);
+				send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 				send.SetStruct(packetResponse, 0);
 				eventMove[0] = send;
 				cnEvent.SendEvent(eventMove);
@@ -511,7 +511,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			packetResponse.szLastName = strLast;
 
 			csSocketData send = new csSocketData();
-			send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)PACKETID.ID_CL_TO_LS_CHECK_CHAR_NAME);
+			send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHECK_CHAR_NAME)), (uint)csDefines.P_CL2LS_REQ_CHECK_CHAR_NAME);
 			send.SetStruct(packetResponse, 0);
 			eventMove[0] = send;
 			Logger.Log( "sP_CL2LS_REQ_CHECK_CHAR_NAME " + strFirst + " " + strLast + " " + packetResponse.iFNCode + " " + packetResponse.iMNCode + " " + packetResponse.iLNCode);
@@ -712,7 +712,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 	        packet2Move.iPC_UID = iPCUID;
 
 		    csSocketData send = new csSocketData();
-	        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)PACKETID.ID_CL_TO_LS_CHAR_SELECT_REQUEST);
+	        send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (uint)csDefines.P_CL2LS_REQ_CHAR_SELECT);
 		    send.SetStruct(packet2Move, 0);
 		    eventMove[0] = send;
 	        cnEvent.SendEvent(eventMove);
@@ -755,7 +755,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			{
 				cnSystemMessageManager.SetFocusOUt(true);
 
-				cnEvent evt = new cnEvent(9, (int)INTERFACE_EVENT.INTER_ExitGame);
+				cnEvent evt = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
 				cnEvent.SendEvent(evt);
 				
 				WorldDataContainer.SkipUpdate(true);

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Collections;
 using UnityEngine;
 using System.Text;
-using EquipSlot = Player;
+using EquipSlot = eItemType;
 
 /// <summary>
 /// Drives the character selection screen. Events from the event system reach it through
@@ -85,7 +85,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 bPlayMovie = false;
                 Destroy(Player.gameObject);
 
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
                 cnEvent.SendEvent(cpevent);
             }
             if (Player.IsDone())
@@ -93,7 +93,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 bPlayMovie = false;
                 Destroy(Player.gameObject);
 
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
                 cnEvent.SendEvent(cpevent);
             }
         }
@@ -112,7 +112,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
     public void ReceivePacket(cnEvent myEvent)
     {
-        csSocketData socket = (csSocketData)myEvent.arrayParam[0];
+        csSocketData socket = (csSocketData)myEvent[0];
         if (socket == null)
         {
             return;
@@ -120,9 +120,9 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         switch (socket.GetPacketType())
         {
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_INFO:
+            case (int)csDefines.P_LS2CL_REP_CHAR_INFO:
                 {
-                    sP_LS2CL_REP_CHAR_INFO sPCInfo = socket.GetStructT<sP_LS2CL_REP_CHAR_INFO>();
+                    sP_LS2CL_REP_CHAR_INFO sPCInfo = socket.GetStructT<sP_LS2CL_REP_CHAR_INFO>(0);
                     Logger.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!! char info slot " + sPCInfo.iSlot + " level " + sPCInfo.iLevel + " x " + sPCInfo.iX + " y " + sPCInfo.iY + " z " + sPCInfo.iZ);
 
                     // Runs as a coroutine because SetCharacterInfo may wait for assets. Replies
@@ -143,7 +143,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_SELECT_SUCC:
+            case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC:
                 {
                     Logger.Log("P_LS2CL_REP_CHAR_SELECT_SUCC");
 
@@ -153,39 +153,39 @@ public class CnCharSelectionMode : MonoBehaviour {
                     // iServerSelected must fit in -128..127.
                     sP.ShardNum = (sbyte)iServerSelected;
 
-                    cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+                    cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                     csSocketData sd = new csSocketData();
-                    sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)PACKET_ID.P_CL2LS_REQ_SHARD_SELECT);
+                    sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
                     sd.SetStruct(sP, 0);
-                    cpevent.arrayParam[0] = sd;
+                    cpevent[0] = sd;
                     cnEvent.SendEvent(cpevent);
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_SELECT_FAIL:
+            case (int)csDefines.P_LS2CL_REP_CHAR_SELECT_FAIL:
                 {
-                    sP_LS2CL_REP_CHAR_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>();
+                    sP_LS2CL_REP_CHAR_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_CHAR_SELECT_FAIL>(0);
                     string str = string.Format("sP_LS2CL_REP_CHAR_SELECT_FAIL : {0}", sP.iErrorCode);
                     Logger.Log(str);
                     guiSelection.bGUIEnabled = true;
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_SHARD_SELECT_SUCC:
+            case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC:
                 {
                     Logger.Log("sP_LS2CL_REP_SHARD_SELECT_SUCC");
-                    sP_LS2CL_REP_SHARD_SELECT_SUCC sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>();
+                    sP_LS2CL_REP_SHARD_SELECT_SUCC sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_SUCC>(0);
 
                     long key = sP.iEnterSerialKey;
-                    cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.ChangeAddress);
+                    cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
                     // The front-end IP arrives as a byte array and is decoded with the platform
                     // default encoding.
                     Encoding enc = Encoding.Default;
                     string szIP = enc.GetString(sP.g_FE_ServerIP);
-                    cpevent.arrayParam[0] = szIP;
+                    cpevent[0] = szIP;
                     // The port the server sends is offset by the port choice passed in at
                     // InitMode.
-                    cpevent.arrayParam[1] = sP.g_FE_ServerPort + iServerPortSelected;
+                    cpevent[1] = sP.g_FE_ServerPort + iServerPortSelected;
                     cnEvent.SendEvent(cpevent);
                     // The enter request goes out only if the network manager reports the address
                     // change worked.
@@ -195,28 +195,28 @@ public class CnCharSelectionMode : MonoBehaviour {
                         sPCreEnter.szID = strID;
                         Logger.Log(sPCreEnter.szID);
                         sPCreEnter.iEnterSerialKey = key;
-                        cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+                        cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                         csSocketData data = new csSocketData();
-                        data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)PACKET_ID.P_CL2FE_REQ_PC_ENTER);
+                        data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
 
                         data.SetStruct(sPCreEnter, 0);
-                        cpevent.arrayParam[0] = data;
+                        cpevent[0] = data;
 
                         cnEvent.SendEvent(cpevent);
                     }
 
                     // The serial key is handed to the login manager even when the address change
                     // failed.
-                    cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)cnDataTransferBase.FuncType.SetTransfer);
-                    cpevent.arrayParam[0] = key;
+                    cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERIALKEY);
+                    cpevent[0] = key;
                     cnEvent.SendEvent(cpevent);
 
                     myEvent.iReturn = (int)eReturnValue.A_OK;
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_SHARD_SELECT_FAIL:
+            case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
                 {
-                    sP_LS2CL_REP_SHARD_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>();
+                    sP_LS2CL_REP_SHARD_SELECT_FAIL sP = socket.GetStructT<sP_LS2CL_REP_SHARD_SELECT_FAIL>(0);
                     string str = string.Format("sP_LS2CL_REP_SHARD_SELECT_FAIL : {0}", sP.iErrorCode);
                     Logger.Log(str);
                     // Each known error code shows its own message. The "ShardSelectFail" callback
@@ -239,21 +239,21 @@ public class CnCharSelectionMode : MonoBehaviour {
                     }
                     break;
                 }
-            case (int)PACKET_ID.P_FE2CL_REP_PC_ENTER_SUCC:
+            case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
                 {
                     Logger.Log("P_FE2CL_REP_PC_ENTER_SUCC CharSelectionMode");
 
 
 
                     // The loading screen is shown before the mode change to MapLoading is sent.
-                    cnEvent cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-                    cpevent3.arrayParam[0] = (int)UIManager.Screen.LoadingScreen;
+                    cnEvent cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                    cpevent3[0] = (int)eGameMode.MainGame;
                     cnEvent.SendEvent(cpevent3);
 
-                    sP_FE2CL_REP_PC_ENTER_SUCC sP = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>();
+                    sP_FE2CL_REP_PC_ENTER_SUCC sP = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 
-                    cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.MapLoading);
-                    cpevent3.arrayParam[0] = sP;
+                    cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.CreatePlayer);
+                    cpevent3[0] = sP;
 
                     //최근 로그인한 슬롯 기억
                     cnUpsell.iCurrentSlot = iCurCharacterIndex;
@@ -267,7 +267,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                     guiSelection.bGUIEnabled = true;
                     cnOption.soundOption.Apply();
 
-                    cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                    cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                     cnEvent.SendEvent(cpevent2);
 
                     guiSelection.bWarpShard = false;
@@ -276,17 +276,17 @@ public class CnCharSelectionMode : MonoBehaviour {
                     guiSelection.FreeAssets();
                     break;
                 }
-            case (int)PACKET_ID.P_FE2CL_REP_PC_ENTER_FAIL:
+            case (int)csDefines.P_FE2CL_REP_PC_ENTER_FAIL:
                 {
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_DELETE_SUCC:
+            case (int)csDefines.P_LS2CL_REP_CHAR_DELETE_SUCC:
                 {
-                    sP_LS2CL_REP_CHAR_DELETE_SUCC sP = socket.GetStructT<sP_LS2CL_REP_CHAR_DELETE_SUCC>();
+                    sP_LS2CL_REP_CHAR_DELETE_SUCC sP = socket.GetStructT<sP_LS2CL_REP_CHAR_DELETE_SUCC>(0);
                     UpdateOnDelete(sP.iSlotNum);
                     break;
                 }
-            case (int)PACKET_ID.P_LS2CL_REP_CHAR_DELETE_FAIL:
+            case (int)csDefines.P_LS2CL_REP_CHAR_DELETE_FAIL:
                 {
                     break;
                 }
@@ -321,15 +321,15 @@ public class CnCharSelectionMode : MonoBehaviour {
         // arrayParam layout from the login manager: 0 is the login reply, 1 the account ID, 2 the
         // shard number, 3 the port choice, 4 whether we came from the login screen, and 5 the
         // warp-shard flag.
-        sP = (sP_LS2CL_REP_LOGIN_SUCC)myEvent.arrayParam[0];
+        sP = (sP_LS2CL_REP_LOGIN_SUCC)myEvent[0];
         iLastPlayedSlotNum = sP.iSlotNum;
         iMaxCharacter = sP.iCharCount;
 
         CnGuiChat.bChatAllowed = (sP.iChatEnabled == 1) ? true : false;
 
-        strID = (string)myEvent.arrayParam[1];
-        iServerSelected = (int)myEvent.arrayParam[2];
-        iServerPortSelected = (int)myEvent.arrayParam[3];
+        strID = (string)myEvent[1];
+        iServerSelected = (int)myEvent[2];
+        iServerPortSelected = (int)myEvent[3];
 
         iPaymentFlag = sP.iPaymentFlag;
         iOpenBeta = sP.iOpenBetaFlag;
@@ -345,19 +345,19 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         myEvent.iReturn = (int)eReturnValue.A_OK;
 
-        cnEvent cpEvent = new cnEvent(cnEvent.FuncType.LoginManager, (int)cnDataTransferBase.FuncType.Preprocessing);
-        cpEvent.arrayParam[0] = strID;
+        cnEvent cpEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_ID);
+        cpEvent[0] = strID;
         cnEvent.SendEvent(cpEvent);
 
-        cpEvent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetPortType);
+        cpEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERVERPORTNUM);
 
         //tcp port 받기
-        cpEvent.arrayParam[0] = iServerPortSelected;
+        cpEvent[0] = iServerPortSelected;
         cnEvent.SendEvent(cpEvent);
 
-        bool bStartFromLogin = (bool)myEvent.arrayParam[4];
+        bool bStartFromLogin = (bool)myEvent[4];
 
-        bWarpShard = (bool)myEvent.arrayParam[5];
+        bWarpShard = (bool)myEvent[5];
         guiSelection.bWarpShard = bWarpShard;
 
         // The intro movie plays only when entering from the login screen. If the player returns
@@ -369,7 +369,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             {
                 bPlayMovie = true;
 
-                cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                 cnEvent.SendEvent(cpevent2);
             }
         }
@@ -397,7 +397,7 @@ public class CnCharSelectionMode : MonoBehaviour {
 
         guiSelection.bGUIEnabled = true;
 
-        sP_LS2CL_REP_CHAR_INFO sChar = (sP_LS2CL_REP_CHAR_INFO)myevent.arrayParam[0];
+        sP_LS2CL_REP_CHAR_INFO sChar = (sP_LS2CL_REP_CHAR_INFO)myevent[0];
 
         // A newly created character raises the expected count first. That way, when its info
         // arrives, the count check in SetCharacterInfo can reach iMaxCharacter.
@@ -428,7 +428,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         if (sCharInfo.sPC_Style2.iPayzoneFlag != 0)
         {
             Logger.LogError(sCharInfo.sPC_Style.szFirstName);
-            while (!AssetLoader.IsReadyFor(AssetLoader.Mode.CharSelection))
+            while (!AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection))
             {
             yield return new WaitForSeconds(1f);
             }
@@ -479,7 +479,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         // Rebuilds all avatar objects from arrCharacterInfo before one of them is selected.
         DressupAvatars();
 
-        cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeInMusic);
+        cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
         cnEvent.SendEvent(cpevent2);
 
         cnSimpleCharRenderCamera simrencam = guiSelection.cam.GetComponent(typeof(cnSimpleCharRenderCamera)) as cnSimpleCharRenderCamera;
@@ -533,7 +533,7 @@ public class CnCharSelectionMode : MonoBehaviour {
                 if (avatarStatus != null && avatarStatus.actorSkin != null)
                 {
                     // Backpacks are hidden on the selection previews.
-                    avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.BACKPACK, false);
+                    avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Back, false);
                 }
 
             }
@@ -576,7 +576,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             return;
         }
 
-        cnEvent cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(cpevent);
 
         sCharacterInfo charInfo = arrCharacterInfo[iCurCharacterIndex];
@@ -595,21 +595,21 @@ public class CnCharSelectionMode : MonoBehaviour {
             sP.szFirstName = charInfo.sStyle.szFirstName;
             sP.szLastName = charInfo.sStyle.szLastName;
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-            cpevent.arrayParam[0] = (int)UIManager.Screen.CreationScreen;
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cpevent[0] = (int)eGameMode.CharacterCreation;
 
             cnEvent.SendEvent(cpevent);
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.Creation);
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharCreationMode.FuncType.InitCreationMode);
 
             // 슬롯
-            cpevent.arrayParam[0] = sP;
+            cpevent[0] = sP;
             //이름 적용 여부
-            if (charInfo.sStyle.iNameCheck == 1) cpevent.arrayParam[1] = true;
-            else cpevent.arrayParam[1] = false;
+            if (charInfo.sStyle.iNameCheck == 1) cpevent[1] = true;
+            else cpevent[1] = false;
 
             // 찾기 가능 여부
-            cpevent.arrayParam[2] = false;
+            cpevent[2] = false;
 
             cnEvent.SendEvent(cpevent);
 
@@ -638,11 +638,11 @@ public class CnCharSelectionMode : MonoBehaviour {
             // is re-enabled so another character can be picked.
             if (iPaymentFlag == 0 && charInfo.sStyle2.iPayzoneFlag == 1)
             {
-                cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)UIStringDefinitions.STR_RESTRICTED_PC);
+                cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.STR_RESTRICTED_PC);
                 guiSelection.bGUIEnabled = true;
                 return;
             }
-            cnEvent cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.ShowSplash);
+            cnEvent cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
             cnEvent.SendEvent(cpevent3);
 
             GameFrame.JalvelorReady();
@@ -655,20 +655,20 @@ public class CnCharSelectionMode : MonoBehaviour {
 
     void StartTutorial()
     {
-        cnEvent cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-        cpevent3.arrayParam[0] = (int)UIManager.Screen.LoadingScreen;
+        cnEvent cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cpevent3[0] = (int)eGameMode.MainGame;
         cnEvent.SendEvent(cpevent3);
 
-        cpevent3 = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeModeWithScreen, (int)LoginManager.GameMode.Tutorial);
-        cpevent3.arrayParam[0] = (int)UIManager.Screen.LoadingScreen;
+        cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InitTutorial);
+        cpevent3[0] = (int)eGameMode.MainGame;
         // The tutorial mode receives the preview avatar object itself along with the character
         // UID.
-        cpevent3.arrayParam[1] = arrMyAvatars[iCurCharacterIndex];
-        cpevent3.arrayParam[2] = arrCharacterInfo[iCurCharacterIndex].sStyle.iPC_UID;
+        cpevent3[1] = arrMyAvatars[iCurCharacterIndex];
+        cpevent3[2] = arrCharacterInfo[iCurCharacterIndex].sStyle.iPC_UID;
 
         cnEvent.SendEvent(cpevent3);
 
-        cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+        cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(cpevent2);
 
         SoundUtil.StopAllSound();
@@ -679,19 +679,19 @@ public class CnCharSelectionMode : MonoBehaviour {
     {
         isTutorial = true;
         // Returning 0 waits exactly one frame between checks.
-        while (!AssetLoader.IsReadyFor(AssetLoader.Mode.World))
+        while (!AssetLoader.IsReadyFor(AssetLoader.Mode.FreeZone))
         {
             yield return 0;
         }
 
-        cnEvent ev = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
         sP_CL2LS_REQ_CHAR_SELECT sP = new sP_CL2LS_REQ_CHAR_SELECT();
         sP.iPC_UID = info.sStyle.iPC_UID;
 
         csSocketData sd = new csSocketData();
-        sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)PACKET_ID.P_CL2LS_REQ_CHAR_SELECT);
+        sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT);
         sd.SetStruct(sP, 0);
-        ev.arrayParam[0] = sd;
+        ev[0] = sd;
         cnEvent.SendEvent(ev);
         Logger.Log("sP_CL2LS_REQ_CHAR_SELECT");
     }
@@ -705,13 +705,13 @@ public class CnCharSelectionMode : MonoBehaviour {
             // typed exactly, or if a character without an approved name gets the text "Player".
             if (info.sStyle.iNameCheck == 1 && info.sStyle.szFirstName == strFirstName || info.sStyle.iNameCheck != 1 && strFirstName == "Player")
             {
-                cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.SendPacket);
+                cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                 sP_CL2LS_REQ_CHAR_DELETE sP = new sP_CL2LS_REQ_CHAR_DELETE();
                 sP.iPC_UID = info.sStyle.iPC_UID;
                 csSocketData sd = new csSocketData();
-                sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_DELETE)), (int)PACKET_ID.P_CL2LS_REQ_CHAR_DELETE);
+                sd.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_DELETE)), (int)csDefines.P_CL2LS_REQ_CHAR_DELETE);
                 sd.SetStruct(sP, 0);
-                cpevent.arrayParam[0] = sd;
+                cpevent[0] = sd;
                 cnEvent.SendEvent(cpevent);
 
                 guiSelection.bDeleteUIEnabled = false;
@@ -795,26 +795,26 @@ public class CnCharSelectionMode : MonoBehaviour {
         if (slot != 0)
         {
             cnOption.soundOption.Apply();
-            cnEvent cpFadeVent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetFade);
+            cnEvent cpFadeVent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
 
-            cpFadeVent.arrayParam[0] = eFadeType.In;
+            cpFadeVent[0] = eFadeType.In;
             cnEvent.SendEvent(cpFadeVent);
 
-            cnEvent cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-            cpevent.arrayParam[0] = (int)UIManager.Screen.CombinedCreationScreen;
+            cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cpevent[0] = (int)eGameMode.CombinedCharacterCreation;
 
             cnEvent.SendEvent(cpevent);
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.CombinedCreation);
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCombinedCharCreationMode.FuncType.InitMode);
 
             // Parameters for creation mode: the 1-based slot, a name check of 0, and a UID of 0
             // because the character does not exist yet.
-            cpevent.arrayParam[0] = slot;
-            cpevent.arrayParam[1] = 0;
-            cpevent.arrayParam[2] = (long)0;
+            cpevent[0] = slot;
+            cpevent[1] = 0;
+            cpevent[2] = (long)0;
             cnEvent.SendEvent(cpevent);
 
-            cnEvent cpevent2 = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+            cnEvent cpevent2 = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
             cnEvent.SendEvent(cpevent2);
 
             // Fetched again before freeing assets, so this path does not rely on InitMode having
@@ -827,25 +827,25 @@ public class CnCharSelectionMode : MonoBehaviour {
 
     public void Logout()
     {
-        cnEvent cpevent = new cnEvent(cnEvent.FuncType.Network, (int)cnNetworkManager.FuncType.Disconnect_TCP);
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
         cnEvent.SendEvent(cpevent);
 
         // The screen and mode change only after the disconnect reports success.
         if (cpevent.iReturn == (int)eReturnValue.S_OK)
         {
             // back to login screen
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-            cpevent.arrayParam[0] = (int)UIManager.Screen.LoginScreen;
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cpevent[0] = (int)eGameMode.Login;
             cnEvent.SendEvent(cpevent);
 
-            cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.Login);
+            cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnLoginMode.FuncType.InitLoginMode);
             cnEvent.SendEvent(cpevent);
 
             // Outside the editor, logging out also calls the hosting page's "HomePage" function.
             if (!Application.isEditor)
             {
                 cnSystemMessageManager.SetFocusOUt(true);
-                cpevent = new cnEvent(cnEvent.FuncType.MusicControl, (int)MusicController.FuncType.FadeOutMusic);
+                cpevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                 cnEvent.SendEvent(cpevent);
 
                 WorldDataContainer.SkipUpdate(true);
@@ -938,47 +938,47 @@ public class CnCharSelectionMode : MonoBehaviour {
                 // foot, 4 head, 5 face, 6 back. For the WOA build, a nonzero high 16 bits of iOpt
                 // replaces the item ID as the shown model. For example, iOpt 0x00050003 gives 5.
                 int tempEquipSlot = (charInfo.arrItems[2].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = tempEquipSlot;
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY] = charInfo.arrItems[2].iID;
-                Logger.Log("EQUIP_SLOT_LOWERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.LOWER_BODY]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody] = charInfo.arrItems[2].iID;
+                Logger.Log("EQUIP_SLOT_LOWERBODY " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_LowerBody]);
                 tempEquipSlot = (charInfo.arrItems[1].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = tempEquipSlot;
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY] = charInfo.arrItems[1].iID;
-                Logger.Log("EQUIP_SLOT_UPPERBODY " + avatarStatus.iEquipSlot[(int)EquipSlot.UPPER_BODY]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody] = charInfo.arrItems[1].iID;
+                Logger.Log("EQUIP_SLOT_UPPERBODY " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_UpperBody]);
                 tempEquipSlot = (charInfo.arrItems[3].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = tempEquipSlot;
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FOOT] = charInfo.arrItems[3].iID;
-                Logger.Log("EQUIP_SLOT_FOOT " + avatarStatus.iEquipSlot[(int)EquipSlot.FOOT]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot] = charInfo.arrItems[3].iID;
+                Logger.Log("EQUIP_SLOT_FOOT " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Foot]);
                 tempEquipSlot = (charInfo.arrItems[0].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = tempEquipSlot;
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HAND] = charInfo.arrItems[0].iID;
-                Logger.Log("EQUIP_SLOT_HAND " + avatarStatus.iEquipSlot[(int)EquipSlot.HAND]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand] = charInfo.arrItems[0].iID;
+                Logger.Log("EQUIP_SLOT_HAND " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Hand]);
                 tempEquipSlot = (charInfo.arrItems[6].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = tempEquipSlot;
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.BACK] = charInfo.arrItems[6].iID;
-                Logger.Log("EQUIP_SLOT_BACK " + avatarStatus.iEquipSlot[(int)EquipSlot.BACK]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back] = charInfo.arrItems[6].iID;
+                Logger.Log("EQUIP_SLOT_BACK " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Back]);
                 tempEquipSlot = (charInfo.arrItems[5].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = tempEquipSlot;
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.FACE] = charInfo.arrItems[5].iID;
-                Logger.Log("EQUIP_SLOT_FACE " + avatarStatus.iEquipSlot[(int)EquipSlot.FACE]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face] = charInfo.arrItems[5].iID;
+                Logger.Log("EQUIP_SLOT_FACE " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Face]);
                 tempEquipSlot = (charInfo.arrItems[4].iOpt >> 16) & 0xFFFF;
-                if (localized.combine == eCombine.WOA && tempEquipSlot > 0)
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = tempEquipSlot;
+                if (localized.combine == eCombine.eUse && tempEquipSlot > 0)
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head] = tempEquipSlot;
                 else
-                    avatarStatus.iEquipSlot[(int)EquipSlot.HEAD] = charInfo.arrItems[4].iID;
-                Logger.Log("EQUIP_SLOT_HEAD " + avatarStatus.iEquipSlot[(int)EquipSlot.HEAD]);
+                    avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head] = charInfo.arrItems[4].iID;
+                Logger.Log("EQUIP_SLOT_HEAD " + avatarStatus.iEquipSlot[(int)eItemType.eItemType_Head]);
                 avatarStatus.SetLook(charInfo.sStyle);
                 // Chooses the idle animation from the avatar's animation style. Unknown styles
                 // fall back to "stand1".
@@ -1072,17 +1072,17 @@ public class CnCharSelectionMode : MonoBehaviour {
     {
         cnOption.soundOption.Apply();
         //must open creation screen because rejected name
-        cnEvent cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)UIManager.FuncType.SetScreen);
-        cpevent.arrayParam[0] = (int)UIManager.Screen.NameScreen;
+        cnEvent cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+        cpevent[0] = (int)eGameMode.CombinedCharacterCreation;
         cnEvent.SendEvent(cpevent);
 
-        cpevent = new cnEvent(cnEvent.FuncType.LoginManager, (int)LoginManager.FuncType.ChangeMode, (int)LoginManager.GameMode.CombinedCreation);
+        cpevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCombinedCharCreationMode.FuncType.InitMode);
 
         // The rename flow gets the stored slot, the name check state and the UID of the rejected
         // character.
-        cpevent.arrayParam[0] = tempInfo.iSlotNumber;
-        cpevent.arrayParam[1] = (int)tempInfo.sStyle.iNameCheck;
-        cpevent.arrayParam[2] = tempInfo.sStyle.iPC_UID;
+        cpevent[0] = tempInfo.iSlotNumber;
+        cpevent[1] = (int)tempInfo.sStyle.iNameCheck;
+        cpevent[2] = tempInfo.sStyle.iPC_UID;
 
         cnEvent.SendEvent(cpevent);
         guiSelection = GetComponent(typeof(CnGuiCharSelection)) as CnGuiCharSelection;

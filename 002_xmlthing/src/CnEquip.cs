@@ -62,14 +62,14 @@ class CnEquip : MonoBehaviour
 
     void Exit()
     {
-        cnEvent myevent = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.OpenInven);
-        cnEvent.SendEvent(myevent, (int)TutorialManager.eTutorialSequence.OpenInven);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(myevent, (int)GUIMode.eGui_Exit);
 
         Send(false);
         Screen.lockCursor = bOldLockCursor;
 
         //플레이어의 조작을 풂.
-        myevent = new cnEvent((int)MainProcess.FuncType.ControlEnable, (int)MainProcess.eCtrl.Move);
+        myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(myevent);
 
 
@@ -80,7 +80,7 @@ class CnEquip : MonoBehaviour
         cnAvatarStatus status = (cnAvatarStatus)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus));
 
         if (charaAni.iVehicle > 0)
-            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.hightshadow, false);
+            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Back, false);
     }
     
     void Update()
@@ -90,13 +90,13 @@ class CnEquip : MonoBehaviour
 		else
 			GUI.enabled = true;
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
-            cnEvent Exitevent = new cnEvent((int)HUD_Manager_Script.FuncType.CheckHUDState, (int)HUD_Manager_Script.eHUDState.MenuWindow);
+            cnEvent Exitevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(Exitevent);
             if (!bSend && Exitevent.iReturn == 1 && !cnSystemMessageManager.IsSysPopUp())
             {
-                Exitevent = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+                Exitevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
                 cnEvent.SendEvent(Exitevent);
 
                 int bDead = (int)Exitevent[0];
@@ -112,7 +112,7 @@ class CnEquip : MonoBehaviour
             if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowItemInven) && inventoryTab.ActiveInventoryTab == 0)
                || (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ShowNanoInven) && inventoryTab.ActiveInventoryTab == 1))
                 {
-                    cnEvent evtCheckDead = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+                    cnEvent evtCheckDead = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 
                     cnEvent.SendEvent(evtCheckDead);
 
@@ -178,7 +178,7 @@ class CnEquip : MonoBehaviour
 		// unhooked before the death check, so a dead player cannot close the screen a second time.
 		if( !bSend )
 		{
-			cnEvent Exitevent = new cnEvent((int)CnAvatar.FuncType.CheckDead, 0x0D);
+			cnEvent Exitevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(Exitevent);
 
             inventoryTab.closeDialog -= CloseDlg;
@@ -211,17 +211,17 @@ class CnEquip : MonoBehaviour
 			uint eType = sData.GetPacketType();
 			switch(eType)
 			{
-                case csDefines.P_FE2CL_REP_PC_ITEM_MOVE_SUCC:
+                case csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC:
                     {
                         sP_FE2CL_PC_ITEM_MOVE_SUCC Data = sData.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);
-                        cnEvent tempEvent = new cnEvent((int)FuncType.ItemMove);
+                        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.ReceiveItemMove);
                         cnEvent.SendEvent(tempEvent, new object[] { (int)Data.eFrom, Data.iFromSlotNum, (int)Data.eTo, Data.iToSlotNum });
 
                         cnAvatarAnimation charaAni = (cnAvatarAnimation)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarAnimation));
                         cnAvatarStatus status = (cnAvatarStatus)UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus));
 
                         if (charaAni.iVehicle > 0)
-                            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.hightshadow, false);
+                            status.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.Back, false);
 
                         Send(false);
                         myEvent.iReturn = 1;
@@ -297,7 +297,7 @@ class CnEquip : MonoBehaviour
 
 						Send(false);
 
-						cnEvent cn = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent cn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						cn[0] = sData;
 						cnEvent.SendEvent(cn);
 
@@ -308,7 +308,7 @@ class CnEquip : MonoBehaviour
 				// The tune fail reply does not clear bSend.
 				case csDefines.P_FE2CL_REP_NANO_TUNE_FAIL:
 					{
-						cnEvent cn = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent cn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						cn[0] = sData;
 						cnEvent.SendEvent(cn);
 
@@ -336,7 +336,7 @@ class CnEquip : MonoBehaviour
 						Send(false);
 						myEvent.iReturn = 1;
 
-                        cnEvent TutoMSG = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.UseConditionItem);
+                        cnEvent TutoMSG = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                         cnEvent.SendEvent(TutoMSG);
 
 						break;
@@ -352,7 +352,7 @@ class CnEquip : MonoBehaviour
 					{
 						sP_FE2CL_REP_NANO_EQUIP_SUCC Data = sData.GetStructT<sP_FE2CL_REP_NANO_EQUIP_SUCC>(0);
 						
-						cnEvent callEvent = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						callEvent[0] = sData;
 						cnEvent.SendEvent(callEvent);
 
@@ -376,7 +376,7 @@ class CnEquip : MonoBehaviour
 						
 						Send(false);					
 
-						cnEvent callEvent = new cnEvent((int)CnNanoManager.FuncType.ChangeStatus);
+						cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.NanoPacket);
 						callEvent[0] = sData;
 						cnEvent.SendEvent(callEvent);
                         break;
@@ -388,12 +388,12 @@ class CnEquip : MonoBehaviour
 						Send(false);
 						Exit();                       
 
-                        cnEvent mycn = new cnEvent((int)GameGUIManager.FuncType.GetGameMenu);
-                        mycn[0] = (int)GameGUIManager.GameMenu.Bazaar;
+                        cnEvent mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+                        mycn[0] = (int)eGameMode.UserStore;
                         cnEvent.SendEvent(mycn);
 
-                        mycn = new cnEvent((int)MainProcess.FuncType.ControlDisable, MainProcess.eCtrl.All);
-                        cnEvent.SendEvent(mycn);
+                        mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.InitMode);
+                        cnEvent.SendEvent(mycn, (int)cnStore.eStoreMode.eMyStore, null);
 
 						cnFirstUseSysManager.CheckCondition(30);
 						break;
@@ -416,7 +416,7 @@ class CnEquip : MonoBehaviour
                         // The ItemMove event with -1/0/-1/0 arguments is used only to refresh the
                         // panels. ReceiveItemMove sees from == to and returns without sending
                         // anything.
-                        cnEvent callEvent = new cnEvent((int)FuncType.ItemMove);
+                        cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.ReceiveItemMove);
                         cnEvent.SendEvent(callEvent, new object[] { (int)-1, 0, (int)-1, 0 });
 
                         Send(false);
@@ -446,7 +446,7 @@ class CnEquip : MonoBehaviour
         if ((move.eFrom == move.eTo) && (move.iFromSlotNum == move.iToSlotNum))
             return;
 
-		cnEvent cMyEvent = new cnEvent((int)Inventory.FuncType.GetSlot, 0);		
+		cnEvent cMyEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);		
 		cnEvent.SendEvent(cMyEvent, (int)move.eFrom, 0, move.iFromSlotNum);
 
 		OCSlotEntity slotEntity = (OCSlotEntity)cMyEvent[0];
@@ -492,9 +492,9 @@ class CnEquip : MonoBehaviour
     {
         cnEvent callEvent = null;
         sItemHead gItem = entity.Item;
-        // Only item types below 7 and the face type can be equipped. Anything else leaves without
-        // a message.
-        if (gItem.iItemType >= 7 && gItem.iItemType != (int)InventoryManagerScript.sItemType.eItemType_Face)	// Equip
+        // Only item types below 7 and vehicles can be equipped. Anything else leaves without a
+        // message.
+        if (gItem.iItemType >= 7 && gItem.iItemType != (int)InventoryManagerScript.sItemType.eItemType_Vehicle)	// Equip
             return;
 
         int iEquipType = 0;
@@ -504,26 +504,29 @@ class CnEquip : MonoBehaviour
         sSerialNumber iserial = new sSerialNumber(iEntityItem.iSerial);
         switch (iEntityItem.iItemType)
         {
-            case (int)InventoryManagerScript.sItemType.eItemType_FootStep:
-                iTableID = (int)ItemTableScript.StepID.STEP_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_Foot:
+                iTableID = (int)TableContainer.TableObject.ShoesItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Earring:
-                iTableID = (int)ItemTableScript.StepID.EARRING_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_Head:
+                iTableID = (int)TableContainer.TableObject.HatItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Glove:
-                iTableID = (int)ItemTableScript.StepID.GLOVE_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_Hand:
+                iTableID = (int)TableContainer.TableObject.WeaponItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Chest:
-                iTableID = (int)ItemTableScript.StepID.UPPER_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_UpperBody:
+                iTableID = (int)TableContainer.TableObject.ShirtsItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Right:
-                iTableID = (int)ItemTableScript.StepID.RIGHT_EAR;
+            case (int)InventoryManagerScript.sItemType.eItemType_Back:
+                iTableID = (int)TableContainer.TableObject.BackItemTable;
                 break;
-            case (int)InventoryManagerScript.sItemType.eItemType_Pant:
-                iTableID = (int)ItemTableScript.StepID.LOWER_ID;
+            case (int)InventoryManagerScript.sItemType.eItemType_LowerBody:
+                iTableID = (int)TableContainer.TableObject.PantsItemTable;
                 break;
             case (int)InventoryManagerScript.sItemType.eItemType_Face:
-                iTableID = (int)ItemTableScript.StepID.FACE_ID;
+                iTableID = (int)TableContainer.TableObject.GlassItemTable;
+                break;
+            case (int)InventoryManagerScript.sItemType.eItemType_Vehicle:
+                iTableID = (int)TableContainer.TableObject.VehicleItemTable;
                 break;
         }
 
@@ -532,14 +535,14 @@ class CnEquip : MonoBehaviour
         // iItemOpt 0x00050003 gives mix ID 5. With combining on, the level check uses the base
         // item, while the sex and mentor checks use the combined item.
         int iMixid = ((iitem.iItemOpt >> 16) & 0x0000ffff);
-        if (localized.combine == eCombine.eCombine_On && iMixid > 0)
+        if (localized.combine == eCombine.eUse && iMixid > 0)
         {
-            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            callEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(callEvent, iTableID, 0, entity.Item.iItemTableID);
 
             ItemElement stepele = (ItemElement)callEvent[0];
 
-            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            callEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(callEvent, iTableID, 0, iMixid);
 
             ItemElement mixele = (ItemElement)callEvent[0];
@@ -556,7 +559,7 @@ class CnEquip : MonoBehaviour
             {
                 if (stepele.m_iMinReqLev > bagicstatus.iLevel)
                     iEquipType = 1;
-                if (mixele.m_iReqSex != (int)eSex.Both && mixele.m_iReqSex != status.iGender)
+                if (mixele.m_iReqSex != (int)eGender.NONE && mixele.m_iReqSex != status.iGender)
                     iEquipType = 2;
                 if (mixele.m_iMentor != 0 && mixele.m_iMentor != ownstatus.iGuide)
                     iEquipType = 3;
@@ -566,7 +569,7 @@ class CnEquip : MonoBehaviour
         }
         else
         {
-            callEvent = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+            callEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(callEvent, iTableID, 0, entity.Item.iItemTableID);	// Payload
 
             ItemElement fitemEle = (ItemElement)callEvent[0];
@@ -579,7 +582,7 @@ class CnEquip : MonoBehaviour
             {
                 if (fitemEle.m_iMinReqLev > bagicstatus.iLevel)
                     iEquipType = 1;
-                if (fitemEle.m_iReqSex != (int)eSex.Both && fitemEle.m_iReqSex != status.iGender)
+                if (fitemEle.m_iReqSex != (int)eGender.NONE && fitemEle.m_iReqSex != status.iGender)
                     iEquipType = 2;
                 if (fitemEle.m_iMentor != 0 && fitemEle.m_iMentor != ownstatus.iGuide)
                     iEquipType = 3;
@@ -602,13 +605,13 @@ class CnEquip : MonoBehaviour
 				
 				// Add conditional to keep left/right footstep depths from clashing
 
-				if (EquipPos == (int)ItemTableScript.StepID.RIGHT_EAR && entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_FootStep)
+				if (EquipPos == (int)csDefines.EQUIP_SLOT_VEHICLE && entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle)
 				{
-					move.iToSlotNum = (int)ItemTableScript.StepID.RIGHT_EAR;
+					move.iToSlotNum = (int)csDefines.EQUIP_SLOT_VEHICLE;
 				}
-				else if (entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Right)
+				else if (entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle)
 				{
-					move.iToSlotNum = (int)ItemTableScript.StepID.RIGHT_FOOT;
+					move.iToSlotNum = (int)csDefines.EQUIP_SLOT_VEHICLE;
 				}
 				else
 				{
@@ -634,7 +637,7 @@ class CnEquip : MonoBehaviour
 				case 2:
 					// The message depends on the player's own gender: 133 is shown when the player
 					// is male, 134 otherwise.
-					if (status.iGender == (int)eSex.Male)
+					if (status.iGender == (int)eGender.MALE)
 	                    msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 133);
 					else
 	                    msg = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 134);
@@ -660,7 +663,7 @@ class CnEquip : MonoBehaviour
     /// </summary>
     public void SetEquipMode(cnEvent recEvent)
     {
-        cnEvent mycn = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+        cnEvent mycn = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(mycn);
 
         Transform player = (Transform)mycn[0];
@@ -682,8 +685,8 @@ class CnEquip : MonoBehaviour
         switch ((eInvenMode)recEvent[0])
         {
 			case eInvenMode.eInvenMode_Item:
-				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
-				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoCulture);
+				mycn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+				cnEvent.SendEvent(mycn, (int)GUIMode.eGui_Equip);
 
 				//카메라를 셋팅하며 켜질 GUI를 지정.
 				inventoryTab.closeDialog += CloseDlg;
@@ -694,8 +697,8 @@ class CnEquip : MonoBehaviour
 				equipmentTab.ShowWindow();
 				break;
 			case eInvenMode.eInvenMode_NanoBook:
-				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
-				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoCulture);
+				mycn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+				cnEvent.SendEvent(mycn, (int)GUIMode.eGui_Equip);
 
 				//카메라를 셋팅하며 켜질 GUI를 지정.
 				inventoryTab.closeDialog += CloseDlg;
@@ -708,10 +711,10 @@ class CnEquip : MonoBehaviour
 			case eInvenMode.eInvenMode_NanoManager:
 				break;
 			case eInvenMode.eInvenMode_NanoTuner:
-				mycn = new cnEvent((int)RenderManager.FuncType.SetCamera, (int)RenderManager.eCamType.NanoCulture);
+				mycn = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 				// Unlike the other modes, the tuner camera is given a target Transform that must
 				// be in recEvent[1].
-				cnEvent.SendEvent(mycn, (int)RenderManager.eCamType.NanoTuner, (Transform)recEvent[1]);
+				cnEvent.SendEvent(mycn, (int)GUIMode.eGui_NanoMachine, (Transform)recEvent[1]);
 
 				//카메라를 셋팅하며 켜질 GUI를 지정.
 				inventoryTab.closeDialog += CloseDlg;
@@ -731,7 +734,7 @@ class CnEquip : MonoBehaviour
 	{
 		Logger.Log("CnEquip.UseItem called.");
 
-		cnEvent cMyEvent = new cnEvent((int)Inventory.FuncType.GetSlot, 0);
+		cnEvent cMyEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		
 		// Slot type 1 is the inventory. The slot number is in recEvent[0], and recEvent[1] and [2]
 		// carry the companion flag and the companion slot.
@@ -761,9 +764,9 @@ class CnEquip : MonoBehaviour
         {
             int iUseNano = (int)recEvent[1];
 
-			cnEvent ItemChk = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+			cnEvent ItemChk = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 
-			cnEvent.SendEvent(ItemChk, (int)InventoryManagerScript.sItemType.eItemType_General, 0, (int)slotEntity.Item.iItemTableID);
+			cnEvent.SendEvent(ItemChk, (int)TableContainer.TableObject.GeneralItemTable, 0, (int)slotEntity.Item.iItemTableID);
 
             GeneralItemElement element = (GeneralItemElement)ItemChk[0];
 
@@ -772,7 +775,7 @@ class CnEquip : MonoBehaviour
 
             if (element != null)
             {
-				if (element.m_iItemType == (int)eGeneralItem.MONEY_BOX || element.m_iItemType == (int)eGeneralItem.AMIE_INCREASE || element.m_iItemType == (int)eGeneralItem.NANO_POTION || element.m_iItemType == (int)eGeneralItem.VEHICLE_CONTAINER)
+				if (element.m_iItemType == (int)eGIType.eGI_BoostContainerRace || element.m_iItemType == (int)eGIType.eGI_BoostContainerQuest || element.m_iItemType == (int)eGIType.eGI_Potion || element.m_iItemType == (int)eGIType.eGI_BoostContainerAll)
 				{
 					Logger.Log("sP_CL2FE_REQ_ITEM_USE allocated for a boost container.");
 
@@ -787,36 +790,27 @@ class CnEquip : MonoBehaviour
 
 					Logger.Log("sP_CL2FE_REQ_ITEM_USE for boost container has been sent to the server.");
 				}
-				else if (element != null && element.m_iItemType == (int)eGeneralItem.STORAGE)
+				else if (element != null && element.m_iItemType == (int)eGIType.eGI_Store)
 				{
 					Logger.Log("Element is not null and is a store type.");
 
-					cnEvent callEvent = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+					cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 					cnEvent.SendEvent(callEvent);
+					Vector3 vPlayerPos = ((Transform)callEvent[0]).position;
 
-					// Storage (shop) items need a map building entry for the current map, no
-					// active bazaar cooldown, a map that allows bark mode, and a player standing
-					// on the ground inside the allowed area.
-					sMapBuilding mapInfo = (sMapBuilding)GameTableManager.FindElement(GameTableManager.ElementTable.MapBuilding, ownstatus.iCurrentMapNum);
-					if( mapInfo == null )
+					// Storage (shop) items need a map outside the instances and the training
+					// grounds, a player standing on the ground, and no other store nearby.
+					if( ownstatus.bInsMap )
 					{
-						cnEvent callSystem = new cnEvent((int)cnSystemMessageManager.eSystemFunc.SendMessageOk);
-						callSystem[0] = localized.TalkBox.Message.MSG_FAILURE_NOT_ENOUGH_SPACE_DISPLAY;
-						cnEvent.SendEvent(callSystem);
+						cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "There is not enough space to open a store here.");
 
 						return;
 					}
-                    else if (Timers.SinceServerTime(ownstatus.Timer.MyBazaarTime) <= TimeSpan.FromMilliseconds((double)ownstatus.Timer.iBazaarCoolTime))
-                    {
-                        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, localized.TalkBox.Message.MSG_FAILURE_BAZAAR_COOLTIME_ERROR);
-                    }
-					else if (mapInfo != null
-						&& mapInfo.iAllowsPCBarkMode != (int)eBarkModeAllow.IMPOSSIBLE //Forbidden mapInfo.iAllowsPCBarkMode
-						&& EnvGeomUtil.IsInHorizon(0x01, UserPosition.Attribute, 0x04) == true // AmIInkArea
-						&& EnvGeomUtil.IsInHorizon(cnOwnAvatarStatus.Position, MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position), 0.5f) == true)	// AmIOnGround
+					else if (!UserContainer.IsInTrainingGrounds()
+						&& Mathf.Abs(vPlayerPos.y - MapAttributeTable.GetHeight(vPlayerPos)) < 0.5f)	// AmIOnGround
 					{
-						callEvent = new cnEvent((int)CnAvatar.FuncType.GetAvatarList);
-						cnEvent.SendEvent(callEvent);
+						callEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SearchStore);
+						cnEvent.SendEvent(callEvent, vPlayerPos);
 
 						IEnumerator iter = callEvent.ValueList.GetEnumerator();
 						while (iter.MoveNext() == true)
@@ -825,61 +819,34 @@ class CnEquip : MonoBehaviour
 							Status status = (Status)target.GetComponent(typeof(Status));
 
 							// [Warning] sqrMagnitude return squre of magnitude.
-							Vector3 dist = status.transform.position - cnOwnAvatarStatus.Position;
+							Vector3 dist = status.transform.position - vPlayerPos;
 							if (dist.sqrMagnitude < 1) // magnitude < 1
 							{
-								cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, localized.TalkBox.Message.MSG_FAILURE_OTHER_BAZAAR);
+								cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "Another store is already open here.");
 								return;
 							}
 						}
-						cnEvent mycn;
-						mycn = new cnEvent((int)GameGUIManager.FuncType.GetGameMenu);
-						mycn[0] = (int)GameGUIManager.GameMenu.Bazaar;
-						cnEvent.SendEvent(mycn);
 
-						mycn = new cnEvent((int)MainProcess.FuncType.ControlDisable, MainProcess.eCtrl.All);
-						cnEvent.SendEvent(mycn);
-
-						// Exit runs after the bazaar menu has been opened and all control
-						// disabled. Exit then re-enables movement, so the order decides which
-						// state is left in the end.
+						// Exit runs first: it returns to the game mode, and the store mode opens
+						// after it.
 						Exit();
 
-						// Check Tuto Event
-						mycn = new cnEvent((int)TutorialManager.FuncType.CheckCondition, (int)TutorialManager.eTutorialSequence.OpenShopWindow);
+						cnEvent mycn;
+						mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+						mycn[0] = (int)eGameMode.UserStore;
 						cnEvent.SendEvent(mycn);
 
-						// Where the selling window opens depends on the slot type. 1 is the
-						// inventory and opens the bazaar sell mode, 2 opens the bank and 3 opens
-						// the storage bank in post-sell mode.
-						if( slotEntity.SlotType == 1 )
-						{
-							mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
-							mycn[0] = (int)Panel_Bazaar.EventType.SetBazaarMode;
-							mycn[1] = (int)PersonalStoreWindow.Mode.Sell;
-							mycn[2] = (int)slotEntity.Colum;
-							cnEvent.SendEvent(mycn);
-						}
-                        else if (slotEntity.SlotType == 2)
-                        {
-                            mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
-                            mycn[0] = (int)eCharacterGUIType.Bank;
-                            mycn[1] = (int)PersonalStoreWindow.Mode.Sell_Post; // Sell_Post, Buy_Post
-                            mycn[2] = (int)slotEntity.Colum;
-                            cnEvent.SendEvent(mycn);
-                        }
-                        else if (slotEntity.SlotType == 3)
-                        {
-                            mycn = new cnEvent((int)CharacterGUIManager.FuncType.PostEvent);
-                            mycn[0] = (int)eCharacterGUIType.StorageBank;
-                            mycn[1] = (int)PersonalStoreWindow.Mode.Sell_Post; // Sell_Post, Buy_Post
-                            mycn[2] = (int)slotEntity.Colum;
-                            cnEvent.SendEvent(mycn);
-                        }
+						// Check Tuto Event
+						cnFirstUseSysManager.CheckCondition(30);
+
+						// The player's own store opens on the inventory slot of the item that
+						// opens it.
+						mycn = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.InitMode);
+						cnEvent.SendEvent(mycn, (int)cnStore.eStoreMode.eMyStore, slotEntity.Colum);
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "Can't open store area. " + (UserPosition.Attribute & 0x01) + " " + (UserPosition.Attribute & 0x04) + " " + (EnvGeomUtil.IsInHorizon(cnOwnAvatarStatus.Position, MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position), 0.5f)) + " " + base.transform.position.y + " " + MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position) + " " + Mathf.Abs(base.transform.position.y - MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position)) + " " + (Mathf.Abs(base.transform.position.y - MapAttributeTable.GetHeight(cnOwnAvatarStatus.Position)) < 0.5f));
+						cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, null, null, null, "Can't open store area. " + MapAttributeTable.GetAttributes(vPlayerPos) + " " + vPlayerPos.y + " " + MapAttributeTable.GetHeight(vPlayerPos));
 					}
 
 				}
@@ -892,38 +859,38 @@ class CnEquip : MonoBehaviour
 					Data.iSlotNum = (int)recEvent[0];
 					if(iUseNano > 0) {
 						int slotnum = (int)recEvent[2];
-						ItemChk = new cnEvent((int)GameTableManager.FuncType.GetElementTableData);
+						ItemChk = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 						// slotnum indexes iNanoSlot with no range check and must be 0 to 2, the
 						// three slots searched after creation.
-						cnEvent.SendEvent(ItemChk, (int)GameTableManager.ElementTable.Nano, 0, ownstatus.iNanoSlot[slotnum]);
+						cnEvent.SendEvent(ItemChk, (int)TableContainer.TableObject.NanoTable, 0, ownstatus.iNanoSlot[slotnum]);
 						NanoElement element2 = (NanoElement)ItemChk[0];
 						// A stim pack works on a companion only when its attribute equals the
 						// companion's style + 1. For example, style 2 needs m_iStimPackAttri 3.
 						if (element != null && element2 != null && element.m_iStimPackAttri != (element2.m_iStyle+1))
 						{
-		                    cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.NANO_ATTRI_DOESNT_MATCH);
+		                    cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, this.gameObject, "", "", "This stim pack does not suit the type of that nano.");
 							return;
 						}
 						Data.iNanoSlot = (short)slotnum;
 					}
 					else {
-						if (localized.cashitem == eUseCashItem.eUseCashItem_On)
+						if (localized.cashitem == eUseCashItem.eUse)
 						{
-							if(element.m_iItemType == (int)eGeneralItem.STIM_PACK)
+							if(element.m_iItemType == (int)eGIType.eGI_StimPak)
 							{
 								if( GameCondition.IsItemCoolTime(element.m_iLinkSkill) == true )
 								{
-									ItemChk = new cnEvent((int)GameTableManager.FuncType.GetTable);
-									cnEvent.SendEvent(ItemChk, GameTableManager.ElementTable.Message);
+									ItemChk = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
+									cnEvent.SendEvent(ItemChk, TableContainer.TableObject.MessageTable);
 									MessageTableScript messageTable = (MessageTableScript)ItemChk[0];
 
-									CnGuiChat.AddEventString(4, messageTable.GetAt(0, CnGuiChat.MSG_ITEM_COOLTIME).m_szString);
+									CnGuiChat.AddEventString(4, ((MessageElement)messageTable.GetAt(0, 239)).m_szString);
 									return;
 								}
 							}
-							else if(element.m_iItemType == (int)eGeneralItem.RANDOM_WARP)
+							else if(element.m_iItemType == (int)eGIType.eGL_RemoteWarp)
 							{
-								cnEvent mycn = new cnEvent((int)CnAvatar.FuncType.GetAvatar, 0);
+								cnEvent mycn = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 								cnEvent.SendEvent(mycn);
 
 								Transform player = (Transform)mycn[0];
@@ -936,12 +903,9 @@ class CnEquip : MonoBehaviour
 								// screen has exited.
 								if (!GameCondition.IsEventCondition(eCondition.eC_Combat) && move.MoveTYPE != cnAvatarStatus.MoveType.BroomStick)
 								{
-									ItemChk = new cnEvent((int)GameCondition.FuncType.IsEventCondition, (int)eCondition.eC_TaskWarPVP);
-									cnEvent.SendEvent(ItemChk);
-
-									if( (bool)ItemChk[0] == true )
+									if( GameCondition.IsEventCondition(eCondition.eC_TaskWarPVP) == true )
 									{
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.SYS_IMPOSSIBLE_IN_TASKWAR);
+										cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, this.gameObject, "", "", "This cannot be used during a task war.");
 										return;
 									}
 
@@ -951,17 +915,17 @@ class CnEquip : MonoBehaviour
 									cnOwnAvatarStatus ownstatus = (cnOwnAvatarStatus)player.GetComponent(typeof(cnOwnAvatarStatus));
 									if( ownstatus.bInsMap == true )	// TIMING WARNING
 									{
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnSystemMessageManager.eSYSTEM_MSG.RANDOM_WARP_USE_FAIL);
+										cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, this.gameObject, "", "", "A random warp cannot be used here.");
 										return;
 									}
 
 									Exit();
 
-									ItemChk = new cnEvent((int)GameCondition.FuncType.AddCondition, (int)eCondition.eC_Teleport);
-									cnEvent.SendEvent(ItemChk);
+									GameCondition.SetGameCondition(eCondition.eC_Teleport, true);
 
-									ItemChk = new cnEvent((int)RenderManager.FuncType.StartTeleport, (int)0, (bool)true, (eItemLocation)eItemLocation.eIL_Inven, (int)recEvent[0]);
-									cnEvent.SendEvent(ItemChk);
+									// The server moves the player when the warp item is used.
+									Data.iNanoSlot = 0;
+									cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_USE)), (uint)csDefines.P_CL2FE_REQ_ITEM_USE, Data);
 								}
 								return;
 							}
@@ -1056,12 +1020,12 @@ class CnEquip : MonoBehaviour
 
     void ClickHelp()
     {
-        cnEvent cMyEvent = new cnEvent((int)TutorialManager.FuncType.ShowTutorialSequenceHelp);
+        cnEvent cMyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
 
         if (iInvenMode == (int)eInvenMode.eInvenMode_Item)
-            cnEvent.SendEvent(cMyEvent, (int)TutorialManager.ePCstuffScript.ITEM);
+            cnEvent.SendEvent(cMyEvent, 0);
         else
-            cnEvent.SendEvent(cMyEvent, (int)TutorialManager.ePCstuffScript.NANO);
+            cnEvent.SendEvent(cMyEvent, 0);
     }
 
     #region NanoTuneAimation
@@ -1086,7 +1050,7 @@ class CnEquip : MonoBehaviour
         NanoAnimation ani = (NanoAnimation)TuningNano.GetComponent(typeof(NanoAnimation));
         NanoMoveControllerClone move = (NanoMoveControllerClone)TuningNano.GetComponent(typeof(NanoMoveControllerClone));
 
-        NanoTableScript nTable = (NanoTableScript)TableContainer.GetTable((int)GameTableManager.ElementTable.Nano);
+        NanoTableScript nTable = (NanoTableScript)TableContainer.GetTable((int)TableContainer.TableObject.NanoTable);
 
         // The tuned skill ID is matched against the companion's three tune entries and picks start
         // animation 1 to 3. If none match, iStartSkillAni keeps its previous value.

@@ -102,8 +102,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		
 		// Requests creation row 1. Its counts become the per-gender maxima used by every Change*
 		// and UpdateIcons call.
-		cnEvent evt = new cnEvent((int)cnEvent.MAIN_SCENE, (int)cnEvent.SYSTEM_DATAREQUEST);
-        evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+		cnEvent evt = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+        evt[0] = (int)TableContainer.TableObject.CreationItemTable;
         evt[1] = 0;
         evt[2] = 1;
 
@@ -126,7 +126,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 			texBG = AssetLoader.Load("UIAssets/UI_backgrounds/charcreationBG.png", typeof(Texture)) as Texture;
         
         // get strings
-        evt = new cnEvent(cnEvent.MAIN_SCENE, 0);
+        evt = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 
         cnEvent.SendEvent(evt, TableContainer.TableObject.ClassTable);
         ClassTableScript classTableClassB = (ClassTableScript)evt[0];
@@ -221,7 +221,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 			if(GUI.Button(rectButton6, TextManager.GetStr("CONTINUE")))
 			{
 				SoundUtil.Playsound("Continue_01");
-				if(localized.weapon == eJobMatchedWeapon.DAGGER)
+				if(localized.weapon == eJobMatchedWeapon.eUseJob)
 				{
 					bClassSelection = true;
 				}
@@ -354,9 +354,9 @@ public class CnGuiCharCreation : MonoBehaviour {
         if(GUI.Toggle(rectBoyToggle, bBoy, TextManager.GetStr("BOY")))
 		{
 			bGirl = false;
-			if(iGender == (int)eCharGender.GIRL)
+			if(iGender == (int)eGender.FEMALE)
 			{
-				iGender = (int)eCharGender.BOY;
+				iGender = (int)eGender.MALE;
 				SoundUtil.ButtonSound();
 				creationMode.GenderSelected(iGender);
 			}
@@ -371,9 +371,9 @@ public class CnGuiCharCreation : MonoBehaviour {
         if(GUI.Toggle(rectGirlToggle, bGirl, TextManager.GetStr("GIRL")))
 		{
 			bBoy = false;
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
-				iGender = (int)eCharGender.GIRL;
+				iGender = (int)eGender.FEMALE;
 				SoundUtil.ButtonSound();
 				creationMode.GenderSelected(iGender);
 			}
@@ -1191,8 +1191,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 			// Valid style indices run from 2 to the per-gender maximum plus 1, so stepping past
 			// the top wraps to 2. For example, with iHairMMax = 6 a boy cycles 2,3,4,5,6,7 and
 			// then back to 2.
-			if((iGender == (int)eCharGender.BOY && iHairStyleSelected > iHairMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iHairStyleSelected > iHairFMax + 1))
+			if((iGender == (int)eGender.MALE && iHairStyleSelected > iHairMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iHairStyleSelected > iHairFMax + 1))
 				iHairStyleSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1203,11 +1203,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			// value the index is left at 1 or below and passed on as it is.
 			if(iHairStyleSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iHairStyleSelected = iHairMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iHairStyleSelected = iHairFMax + 1;
 				}
@@ -1223,8 +1223,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iFaceStyleSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iFaceStyleSelected > iFaceMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iFaceStyleSelected > iFaceFMax + 1))
+			if((iGender == (int)eGender.MALE && iFaceStyleSelected > iFaceMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iFaceStyleSelected > iFaceFMax + 1))
 				iFaceStyleSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1233,11 +1233,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iFaceStyleSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iFaceStyleSelected = iFaceMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iFaceStyleSelected = iFaceFMax + 1;
 				}
@@ -1253,8 +1253,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iShirtSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iShirtSelected > iShirtMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iShirtSelected > iShirtFMax + 1))
+			if((iGender == (int)eGender.MALE && iShirtSelected > iShirtMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iShirtSelected > iShirtFMax + 1))
 				iShirtSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1263,11 +1263,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iShirtSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iShirtSelected = iShirtMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iShirtSelected = iShirtFMax + 1;
 				}
@@ -1288,8 +1288,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iPantsSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iPantsSelected > iPantsMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iPantsSelected > iPantsFMax + 1))
+			if((iGender == (int)eGender.MALE && iPantsSelected > iPantsMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iPantsSelected > iPantsFMax + 1))
 				iPantsSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1298,11 +1298,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iPantsSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iPantsSelected = iPantsMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iPantsSelected = iPantsFMax + 1;
 				}
@@ -1321,8 +1321,8 @@ public class CnGuiCharCreation : MonoBehaviour {
 		{
 			iShoesSelected++;
 			
-			if((iGender == (int)eCharGender.BOY && iShoesSelected > iShoesMMax + 1) ||
-				(iGender == (int)eCharGender.GIRL && iShoesSelected > iShoesFMax + 1))
+			if((iGender == (int)eGender.MALE && iShoesSelected > iShoesMMax + 1) ||
+				(iGender == (int)eGender.FEMALE && iShoesSelected > iShoesFMax + 1))
 				iShoesSelected = 2;
 		}
 		else if(iChange < 0)
@@ -1331,11 +1331,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iShoesSelected <= 1)
 			{
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					iShoesSelected = iShoesMMax + 1;
 				}
-				else if(iGender == (int)eCharGender.GIRL)
+				else if(iGender == (int)eGender.FEMALE)
 				{
 					iShoesSelected = iShoesFMax + 1;
 				}
@@ -1360,11 +1360,11 @@ public class CnGuiCharCreation : MonoBehaviour {
 		// Set per gender from the maxima loaded in LoadAssets. The highest selectable index is
 		// iMaxCount + 1.
 		int iMaxCount = 0;
-		cnEvent evt = new cnEvent(cnEvent.MAIN_SCENE, cnEvent.SYSTEM_DATAREQUEST);
+		cnEvent evt = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		
 		if(iType == (int)eCreationItemIconType.SHIRT)
 		{
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
 				iMaxCount = iShirtMMax;
 			}
@@ -1378,16 +1378,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			// 7,2,3,4,5.
 			if(iShirtSelected == 3)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1399,7 +1399,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1414,16 +1414,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1435,7 +1435,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1448,16 +1448,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1469,7 +1469,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1482,16 +1482,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1503,7 +1503,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1516,16 +1516,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 5;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1537,7 +1537,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1552,16 +1552,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShirtSelected == 2)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1573,7 +1573,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1586,16 +1586,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1607,7 +1607,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1620,16 +1620,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1641,7 +1641,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1654,16 +1654,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1675,7 +1675,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1688,16 +1688,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1709,7 +1709,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1724,16 +1724,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShirtSelected == iMaxCount + 1)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1745,7 +1745,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1758,16 +1758,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1779,7 +1779,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1792,16 +1792,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1813,7 +1813,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1826,16 +1826,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1847,7 +1847,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1860,16 +1860,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1881,7 +1881,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1896,16 +1896,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShirtSelected == iMaxCount)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 2;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1917,7 +1917,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1930,16 +1930,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1951,7 +1951,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1964,16 +1964,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -1985,7 +1985,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -1998,16 +1998,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -2019,7 +2019,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2032,16 +2032,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShirts[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShirtM;
 				}
@@ -2053,7 +2053,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2070,16 +2070,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			{
 				for(int i = 0 ; i < 5 ; i++)
 				{
-					evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+					evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 					evt[1] = 0;
 					evt[2] = iShirtSelected - 2 + i;
 			
 					cnEvent.SendEvent(evt);
 					CreationItemElement itemElem = (CreationItemElement)evt[0];
 					
-					evt[0] = (int)SwitchTable.EITEM_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 					evt[1] = 0;
-					if(iGender == (int)eCharGender.BOY)
+					if(iGender == (int)eGender.MALE)
 					{
 						evt[2] = itemElem.m_iShirtM;
 					}
@@ -2091,7 +2091,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					cnEvent.SendEvent(evt);
 					ItemElement itemElem1 = (ItemElement)evt[0];
 		
-					evt[0] = (int)SwitchTable.EITEM_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShirtsItemTable;
 					evt[1] = 2;
 					evt[2] = itemElem1.m_iIcon;
 				
@@ -2108,7 +2108,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		}
 		else if(iType == (int)eCreationItemIconType.PANTS)
 		{
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
 				iMaxCount = iPantsMMax;
 			}
@@ -2119,16 +2119,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			
 			if(iPantsSelected == 3)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2140,7 +2140,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2153,16 +2153,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2174,7 +2174,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2187,16 +2187,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2208,7 +2208,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2221,16 +2221,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 4;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2242,7 +2242,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2255,16 +2255,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 5;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2276,7 +2276,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2291,16 +2291,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iPantsSelected == 2)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2312,7 +2312,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2325,16 +2325,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2346,7 +2346,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2359,16 +2359,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2380,7 +2380,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2393,16 +2393,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2414,7 +2414,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2427,16 +2427,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2448,7 +2448,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2463,16 +2463,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iPantsSelected == iMaxCount + 1)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2484,7 +2484,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2497,16 +2497,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2518,7 +2518,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2531,16 +2531,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2552,7 +2552,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2565,16 +2565,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2586,7 +2586,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2599,16 +2599,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2620,7 +2620,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2635,16 +2635,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iPantsSelected == iMaxCount)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 2;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2656,7 +2656,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2669,16 +2669,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2690,7 +2690,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2703,16 +2703,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2724,7 +2724,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2737,16 +2737,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2758,7 +2758,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2771,16 +2771,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTexturePants[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iPantsM;
 				}
@@ -2792,7 +2792,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+				evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 			
@@ -2809,16 +2809,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			{
 				for(int i = 0 ; i < 5 ; i++)
 				{
-					evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+					evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 					evt[1] = 0;
 					evt[2] = iPantsSelected - 2 + i;
 			
 					cnEvent.SendEvent(evt);
 					CreationItemElement itemElem = (CreationItemElement)evt[0];
 					
-					evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+					evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 					evt[1] = 0;
-					if(iGender == (int)eCharGender.BOY)
+					if(iGender == (int)eGender.MALE)
 					{
 						evt[2] = itemElem.m_iPantsM;
 					}
@@ -2830,7 +2830,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					cnEvent.SendEvent(evt);
 					ItemElement itemElem1 = (ItemElement)evt[0];
 		
-					evt[0] = (int)SwitchTable.EITEM_PANTS_TABLE;
+					evt[0] = (int)TableContainer.TableObject.PantsItemTable;
 					evt[1] = 2;
 					evt[2] = itemElem1.m_iIcon;
 				
@@ -2847,7 +2847,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 		}
 		else if(iType == (int)eCreationItemIconType.SHOES)
 		{
-			if(iGender == (int)eCharGender.BOY)
+			if(iGender == (int)eGender.MALE)
 			{
 				iMaxCount = iShoesMMax;
 			}
@@ -2858,16 +2858,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 
 			if(iShoesSelected == 3)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -2879,7 +2879,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2892,16 +2892,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -2913,7 +2913,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2926,16 +2926,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -2947,7 +2947,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2960,16 +2960,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 4;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -2981,7 +2981,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -2994,16 +2994,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 5;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3015,7 +3015,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3030,16 +3030,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShoesSelected == 2)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3051,7 +3051,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3064,16 +3064,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3085,7 +3085,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3098,16 +3098,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3119,7 +3119,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3132,16 +3132,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3153,7 +3153,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3166,16 +3166,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 4;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3187,7 +3187,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3202,16 +3202,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShoesSelected == iMaxCount + 1)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3223,7 +3223,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3236,16 +3236,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3257,7 +3257,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3270,16 +3270,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3291,7 +3291,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3304,16 +3304,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3325,7 +3325,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3338,16 +3338,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 3;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3359,7 +3359,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3374,16 +3374,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			}
 			else if(iShoesSelected == iMaxCount)
 			{
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 2;
 		
 				cnEvent.SendEvent(evt);
 				CreationItemElement itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3395,7 +3395,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				ItemElement itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3408,16 +3408,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[0] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount - 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3429,7 +3429,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3442,16 +3442,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[1] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3463,7 +3463,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3476,16 +3476,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[2] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = iMaxCount + 1;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3497,7 +3497,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3510,16 +3510,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 					arrIconTextureShoes[3] = iconTex;
 				}
 				
-				evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+				evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 				evt[1] = 0;
 				evt[2] = 2;
 		
 				cnEvent.SendEvent(evt);
 				itemElem = (CreationItemElement)evt[0];
 				
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 0;
-				if(iGender == (int)eCharGender.BOY)
+				if(iGender == (int)eGender.MALE)
 				{
 					evt[2] = itemElem.m_iShoesM;
 				}
@@ -3531,7 +3531,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 				cnEvent.SendEvent(evt);
 				itemElem1 = (ItemElement)evt[0];
 	
-				evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+				evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 				evt[1] = 2;
 				evt[2] = itemElem1.m_iIcon;
 				
@@ -3548,16 +3548,16 @@ public class CnGuiCharCreation : MonoBehaviour {
 			{
 				for(int i = 0 ; i < 5 ; i++)
 				{
-					evt[0] = (int)SwitchTable.ECHARACTERPLAYER_ITEM;
+					evt[0] = (int)TableContainer.TableObject.CreationItemTable;
 					evt[1] = 0;
 					evt[2] = iShoesSelected - 2 + i;
 			
 					cnEvent.SendEvent(evt);
 					CreationItemElement itemElem = (CreationItemElement)evt[0];
 					
-					evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 					evt[1] = 0;
-					if(iGender == (int)eCharGender.BOY)
+					if(iGender == (int)eGender.MALE)
 					{
 						evt[2] = itemElem.m_iShoesM;
 					}
@@ -3569,7 +3569,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 					cnEvent.SendEvent(evt);
 					ItemElement itemElem1 = (ItemElement)evt[0];
 		
-					evt[0] = (int)SwitchTable.EITEM_SHOES_TABLE;
+					evt[0] = (int)TableContainer.TableObject.ShoesItemTable;
 					evt[1] = 2;
 					evt[2] = itemElem1.m_iIcon;
 					

@@ -272,7 +272,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		MenuBuddySelect = pMenuSkin.GetStyle("BuddySelect");
 		MenuBuddyItem = pMenuSkin.GetStyle("BuddyItem");
 		
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			initLargeChatStyle();
 		}
@@ -284,10 +284,10 @@ public partial class CnGuiChat : MonoBehaviour{
 		//
 		// 각종 매니져의 핸들러
 		//
-		GameObject obj = GlobalManager.GetManager((int)eMANAGER.RELATION);
+		GameObject obj = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		pBuddyMngr = obj.GetComponent( typeof(cnBuddySystemManager) ) as cnBuddySystemManager;
 		
-		obj = GlobalManager.GetManager((int)eMANAGER.GROUP);
+		obj = GlobalManager.GetManager((int)cnEvent.ManagerType.Group);
 		pGroupMngr = obj.GetComponent( typeof(cnGroupManager) ) as cnGroupManager;
 		
 		
@@ -417,7 +417,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szLastName = Last;
 				
 				cnEvent.SendPacket( System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_MAKE_BUDDY))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_FIND_NAME_MAKE_BUDDY, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_MAKE_BUDDY, packet);
 				
 			}
 			else
@@ -429,9 +429,9 @@ public partial class CnGuiChat : MonoBehaviour{
 				//
 				string strMessage = TextManager.GetStr("You must enter a first name and a last name.");
 				cnGUINanocom.SendMessageBox(
-					this.gameObject, (int)cnGUINanocom.eRetType.None,
+					this.gameObject, 0,
 					strMessage,
-					(int)cnGUINanocom.eMsgType.Type7);
+					(int)cnNanoMessage.NanoComType.eBtn_OK);
 			}
 			
 			// The field is cleared and the dialog closed after either branch, so a name that fails
@@ -480,7 +480,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			GUI.BringWindowToFront(WindowID);
 		}
 		
-		if (localized.chatWindowStyle == eChatWindowStyle.SMALL)
+		if (localized.chatWindowStyle == eChatWindowStyle.eSmall)
 		{
 			//메시지 박스가 켜져있거나 채팅창이 열려있으면 채팅을 그리지 않아요
 			if(cnSystemMessageManager.IsSysPopUp() || fSlideMenu > 0 || nanoCom.bNanoComMsg || bAddPressed)
@@ -502,12 +502,12 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		drawRect = new Rect(400,Screen.height - WindowRect.height,350,200);
 			
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			drawRect = new Rect(450,Screen.height - WindowRect.height,350,200);
 		}
 			
-		if(localized.quickSlot == eQuickSlot.On)
+		if(localized.quickSlot == eQuickSlot.eQuick)
 		{
 			GUI.BeginGroup(drawRect);
 			QSlot.OnOwnGUI(SendFilter != TabName[(int)Tab.eBuddy]);
@@ -532,7 +532,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			//window의 아래쪽 면을 화면 가장 아래쪽으로 붙임
 			WindowRect.y = Screen.height - WindowRect.height;
 			
-			if(localized.chatWindowStyle == eChatWindowStyle.SMALL)
+			if(localized.chatWindowStyle == eChatWindowStyle.eSmall)
 			{
 				DoSmallWindowChat(WindowRect);
 			}
@@ -590,7 +590,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			//몇개 채팅 텍스트가 있으면 마지막 줄만 보임
 			if ( CurChatStrings != null )
 			{
-				if(localized.chatWindowStyle == eChatWindowStyle.SMALL)
+				if(localized.chatWindowStyle == eChatWindowStyle.eSmall)
 				{
 					DoWindowMessage(MessageRect);
 				}
@@ -609,7 +609,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		//
 		//가끔씩 팝업되는 메시지
 		//
-		if ( localized.MacroChat == eMacroChat.On)
+		if ( localized.MacroChat == eMacroChat.eUse)
 		{
 			if ( bChatEnable == false && Input.GetKey(localized.MacroChatKey))
 			{
@@ -798,7 +798,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		
@@ -850,7 +850,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 	
@@ -860,7 +860,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	//====================================
 	private int GetBuddySlotU(long iTargetUID)
 	{
-		GameObject obj = GlobalManager.GetManager((int)eMANAGER.RELATION);
+		GameObject obj = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		cnBuddySystemManager buddyMan = obj.GetComponent( typeof(cnBuddySystemManager) ) as cnBuddySystemManager;
 		
 		for ( int i = 0 ; i < 50 ; i++ )
@@ -885,7 +885,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		//
@@ -951,7 +951,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 
@@ -1030,7 +1030,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 		
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 
 		//해당하는 아바타를 찾아서 유닛 이름을 가져오고 화면 상단에 말풍선도 출력 함
@@ -1079,7 +1079,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			return;
 		
 		//침묵 상태면 
-		if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+		if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			return;
 	}
 	
@@ -1172,7 +1172,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		// so the slide lasts about half a second.
 		fSlideMenu = 1.0f;
 		
-		if(bChatEnable || localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(bChatEnable || localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			if ( CurChatStrings != null && CurChatStrings.Count > 0 )
 			{					
@@ -1183,7 +1183,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				// 18, list height 120 gives 198 - 100 = 98.
 				scrollpos.y = ck.Offset + ck.Height - (chat_listRect.height - 20);
 				
-				if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+				if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 				{
 					//large chat modification
 					scrollpos.y += 22;
@@ -1305,7 +1305,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		// height.
 		int iChatOffset = 26;
 		
-		if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+		if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 		{
 			iChatOffset = 44;
 		}
@@ -1337,7 +1337,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			v.Offset = iLocalOffset;
 			iLocalOffset += v.Height;
 			
-			if(localized.chatWindowStyle == eChatWindowStyle.LARGE)
+			if(localized.chatWindowStyle == eChatWindowStyle.eLarge)
 			{
 				//large chat modification
 				iLocalOffset += 4;//vertical padding
@@ -1446,9 +1446,9 @@ public partial class CnGuiChat : MonoBehaviour{
 		packet.iBuddySlot = (sbyte) iSendIndex ;
 		
 		cnEvent.SendPacket( System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SET_BUDDY_BLOCK))
-			 , (int)EClientPacketID.P_CL2FE_REQ_SET_BUDDY_BLOCK, packet);
+			 , (int)csDefines.P_CL2FE_REQ_SET_BUDDY_BLOCK, packet);
 		
-		cnEvent e = new cnEvent( (int)eMANAGER.RELATION , (int)eMANAGER_RELATION.REQ_BUDDY);
+		cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Buddy , (int)cnBuddySystemManager.FuncType.SetRemoveBuddy);
 		cnEvent.SendEvent( e );
 		
 		m_iBuddyIndex = -1;
@@ -1463,10 +1463,10 @@ public partial class CnGuiChat : MonoBehaviour{
 	{
 		for(int i = 0 ; i < pGroupMngr.m_iGroupSize ; ++i)
 		{
-			if(iTarPCUID == pGroupMngr.m_sGroupInfo[i].iPCUID)
+			if(iTarPCUID == (long)pGroupMngr.m_sGroupInfo[i].iPCUID)
 			{
 				// 메시지 박스 처리
-				cnEvent e = new cnEvent( (int)eMANAGER.RELATION , (int)eMANAGER_RELATION.ON_BUDDY_WARP_TO_GROUP);
+				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Buddy , (int)cnBuddySystemManager.FuncType.OnBuddyWarpToGroup);
 				cnEvent.SendEvent( e );
 				Logger.Log("Flag OnBuddyWarpToGroup !");
 				return true;
@@ -1484,7 +1484,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			if ( !IsGroupMember ( pBuddyMngr.m_sBuddyList[iSendIndex].iPCUID ) )
 			{
 				cnSystemMessageManager.SendSystemMessageBox(this.gameObject
-					, (int)cnSystemMessageManager.eSysMsgType.Type220
+					, 220
 					, "BuddyWarp"
 					, ""
 					, new string[]{ pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName});
@@ -1502,7 +1502,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		packet.iSlotNum = (sbyte) iSendIndex;
 		
 		cnEvent.SendPacket( System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BUDDY_WARP))
-			   , (int)EClientPacketID.P_CL2FE_REQ_PC_BUDDY_WARP, packet);
+			   , (int)csDefines.P_CL2FE_REQ_PC_BUDDY_WARP, packet);
 		
 		//60초 동안 버디 쿨타임
 		pBuddyMngr.m_iBuddyWarpCooltime = 60;
@@ -1513,6 +1513,29 @@ public partial class CnGuiChat : MonoBehaviour{
 	#endregion
 	
 	#region "채팅메뉴창"
+	/// <summary>
+	/// The large chat style (eChatWindowStyle.eLarge) wraps its lines to the list width that AddList
+	/// measures them with.
+	/// </summary>
+	private void initLargeChatStyle()
+	{
+		MenuChatTexts = new GUIStyle(pMenuSkin.GetStyle("chatTexts"));
+		MenuChatTexts.wordWrap = true;
+	}
+
+	/// <summary>
+	/// Draws the large chat window: the whole window with its input line while chat is on, and only
+	/// the message lines while it is off, as the small style does with DoSmallWindowChat and
+	/// DoWindowMessage.
+	/// </summary>
+	private void DoLargeWindowChat(Rect wRect, bool bInput)
+	{
+		if (bInput)
+			DoSmallWindowChat(wRect);
+		else
+			DoWindowMessage(wRect);
+	}
+
 	private void DoSmallWindowChat(Rect wRect)
 	{
 		//애니매이션 관련 처리
@@ -1648,7 +1671,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			{
 				//버디 상태 갱신 요청 패킷
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE))
-					, (int)EClientPacketID.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+					, (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
 				
 				cnFirstUseSysManager.CheckCondition(33);
 			}
@@ -1796,7 +1819,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			bWindowRect.y = wRect.y;
 			
 			//메뉴바 때문에 40px 만큼 뺌
-			if(localized.quickSlot == eQuickSlot.On)
+			if(localized.quickSlot == eQuickSlot.eQuick)
 			{
 				// Leaves 40 px for the quick slot bar when it is shown.
 				bWindowRect.height -= 40;
@@ -1825,14 +1848,14 @@ public partial class CnGuiChat : MonoBehaviour{
 				if(m_iBuddyIndex != -1)
 					if(pBuddyMngr.m_sBuddyList[iSendIndex].iNameCheckFlag == (int)FilterNameCheck.Off)
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type212
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 212
 							, "RemoveBuddy"
 							, ""
 							, new string[]{ TextManager.GetStr("Player") + " " + pBuddyMngr.m_sBuddyList[iSendIndex].iPCUID.ToString()} );
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type212
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 212
 							, "RemoveBuddy"
 							, ""
 							, new string[]{pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName} );
@@ -1842,7 +1865,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			// Warp is enabled only when a buddy is selected, the buddy's iPCState is nonzero, the
 			// avatar is moving on the ground and the player is not in the training grounds.
-			if ( (m_iBuddyIndex<0 || pBuddyMngr.m_sBuddyList[iSendIndex].iPCState == 0) || move.MoveTYPE != eActionType.GROUNDMOVE )
+			if ( (m_iBuddyIndex<0 || pBuddyMngr.m_sBuddyList[iSendIndex].iPCState == 0) || move.MoveTYPE != cnAvatarStatus.MoveType.None )
 				GUI.enabled = false;
 			
 			if(UserContainer.IsInTrainingGrounds() == true )
@@ -1873,7 +1896,7 @@ public partial class CnGuiChat : MonoBehaviour{
 					}
 					else
 					{
-						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, (int)cnSystemMessageManager.eSysMsgType.Type213
+						cnSystemMessageManager.SendSystemMessageBox( this.gameObject, 213
 							, "PreBuddyWarpFunc"
 							, ""
 							, new string[]{szBuddyName} );
@@ -2014,7 +2037,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			packet.iEmoteCode = iEmoteCode;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_MENUCHAT_MESSAGE)),
-				(int)EClientPacketID.P_CL2FE_REQ_SEND_MENUCHAT_MESSAGE, packet);
+				(int)csDefines.P_CL2FE_REQ_SEND_MENUCHAT_MESSAGE, packet);
 		}
 		else if ( SendFilter == TabName[(int)Tab.eBuddy] && m_iBuddyIndex != -1)
 		{
@@ -2025,7 +2048,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			packet.iBuddySlot = (sbyte)iSendIndex;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_BUDDY_MENUCHAT_MESSAGE))
-				, (int)EClientPacketID.P_CL2FE_REQ_SEND_BUDDY_MENUCHAT_MESSAGE, packet);
+				, (int)csDefines.P_CL2FE_REQ_SEND_BUDDY_MENUCHAT_MESSAGE, packet);
 		}
 		else if ( SendFilter == TabName[(int)Tab.eGroup] )
 		{
@@ -2035,12 +2058,12 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			Logger.Log("send Group chat");
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE))
-				, (int)EClientPacketID.P_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE, packet);
+				, (int)csDefines.P_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE, packet);
 		}
 		
 		//메뉴채팅을 보낸 후에는 더 이상 메뉴챗 뷰를 가리키는 대상이 없으므로
 		//메뉴챗 화면을 강제로 닫음
-		if(localized.ChatModify == eChatModify.On)
+		if(localized.ChatModify == eChatModify.eModifyType1)
 		{
 		}
 		else if(transform.parent)
@@ -2065,7 +2088,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		cnAvatarAnimation pAnim = player.GetComponent( typeof( cnAvatarAnimation ) ) as cnAvatarAnimation;
 		if (pAnim.iVehicle == 0)
 		{
-			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT)), (int) EClientPacketID.P_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT, packet);
+			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT)), (int) csDefines.P_CL2FE_REQ_PC_AVATAR_EMOTES_CHAT, packet);
 		}
 		else
 		{
@@ -2074,7 +2097,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		//이모티콘을 보낸 후에는 더 이상 메뉴챗 뷰를 가리키는 대상이 없으므로
 		//메뉴챗 화면을 강제로 닫음
-		if(localized.ChatModify == eChatModify.On)
+		if(localized.ChatModify == eChatModify.eModifyType1)
 		{
 		}
 		else if(transform.parent)
@@ -2085,14 +2108,14 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	private void LeaveGroup()
 	{
-		cnEvent e = new cnEvent((int)eMANAGER.GROUP, (int)eMANAGER_GROUP.CHK_LEAVE_GROUP);
+		cnEvent e = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.CheckLeaveGroup);
 		cnEvent.SendEvent(e);
 		
 		int isleader = (int) e[0];
 		
 		if(isleader > 0)
 		{
-			cnSystemMessageManager.SendSystemMessageBox( this.gameObject,  (int)cnSystemMessageManager.eSysMsgType.Type214
+			cnSystemMessageManager.SendSystemMessageBox( this.gameObject,  214
 				, "LeaveGroup_OK"
 				, ""
 				, null);
@@ -2111,7 +2134,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		float minDist = 0;
 		int iNearestXCom = 0;
 		
-		cnEvent ct = new cnEvent((int)eMANAGER.XCOM, (int)eMANAGER_XCOM.REQ_DB_TABLE);
+		cnEvent ct = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		
 		//XCom 테이블 받기
 		ct[0] = TableContainer.TableObject.XComTable;
@@ -2193,19 +2216,19 @@ public partial class CnGuiChat : MonoBehaviour{
 		if (pAnim.iVehicle > 0)		//차에서 내리는 부분
 		{
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VEHICLE_OFF))
-				, (int)EClientPacketID.P_CL2FE_REQ_PC_VEHICLE_OFF
+				, (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF
 				, new sP_CL2FE_REQ_PC_VEHICLE_OFF());
 		}
 		else						//차에 타는 부분
 		{
-			if ( GameCondition.IsCoolTime ( (int)eCOOLTIME.GROUNDMOVE ) == true )
+			if ( GameCondition.IsCoolTime ( (int)eCoolTime.eCoolTime_Vehicle ) == true )
 			{
 				cnSystemMessageManager.SetFocusOUt ( false );
 			}
 			else
 			{
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VEHICLE_ON))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_VEHICLE_ON
+					, (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_ON
 					, new sP_CL2FE_REQ_PC_VEHICLE_ON());
 			}
 		}
@@ -2215,17 +2238,17 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	void WarpAway ()
 	{
-		if(localized.WarpAwayEp == eWarpAwayEp.Is)
+		if(localized.WarpAwayEp == eWarpAwayEp.eCancel)
 		{
 			//EP1일 경우 링레이스 중에는 실패 처리
 			
 			if(myowstatus.bRingRace)
 			{
-				cnEvent e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
-				e[0] = ((int)eUI_BASE.EPILOGUE_UI);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+				e[0] = ((int)eGameMode.RaceMode);
 				cnEvent.SendEvent(e);
 				
-				e = new cnEvent((int)eMANAGER.UI, 4, 0);
+				e = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 0);
 				e[0] = 17;
 				e[1] = cnRaceMode.Type.FailEcom;
 				e[2] = null;
@@ -2262,21 +2285,21 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		// The warp cooldown is started before the regen request is sent. Movement packets are then
 		// stopped so the client does not report a position during the warp.
-		GameCondition.SetUpdateCoolTime ( (int)eCOOLTIME.WARP );
+		GameCondition.SetUpdateCoolTime ( (int)eCoolTime.eCoolTime_WarpAway );
 		
 		sP_CL2FE_REQ_PC_REGEN AwayWarp;
 		AwayWarp = new sP_CL2FE_REQ_PC_REGEN();
 		
-		AwayWarp.iRegenType = (int)eRegenType.WARP;
+		AwayWarp.iRegenType = (int)ePCRegenType.ePCRegenType_Xcom;
 		AwayWarp.iIndex = GetXCom();
 		
 		csSocketData data = new csSocketData();
 		data.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN))
-									, (int)EClientPacketID.P_CL2FE_REQ_PC_REGEN);
+									, (int)csDefines.P_CL2FE_REQ_PC_REGEN);
 		
 		data.SetStruct( AwayWarp, 0 );
 		
-		cnEvent e = new cnEvent( (int)eMANAGER.SOCKET , (int)eMANAGER_SOCKET.REQ_SEND );
+		cnEvent e = new cnEvent( (int)cnEvent.ManagerType.Network , (int)cnNetworkManager.FuncType.SendPacket );
 		e[0] = data;
 		cnEvent.SendEvent(e);
 		
@@ -2289,7 +2312,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	private void LeaveGroup_OK()
 	{
 		cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_LEAVE)),
-			(int)EClientPacketID.P_CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
+			(int)csDefines.P_CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
 		
 		for(int i = 0; i < (int)Tab.Max; ++i)
 		{
@@ -2316,20 +2339,20 @@ public partial class CnGuiChat : MonoBehaviour{
 		if(!CheckCheatKey())
 		{
 			//침묵 상태면 
-			if (mystatus.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if (mystatus.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 			{
 				cnGUINanocom.SendMessageBox(
 					this.gameObject,
-					(int)cnGUINanocom.eRetType.None,
+					0,
 					136,
-					(int)cnGUINanocom.eMsgType.Type7);
+					(int)cnNanoMessage.NanoComType.eBtn_OK);
 				
 				ChatString = "";
 				return;
 			}
 			
 			// 한국말 일때만 슬랭 체크
-			if(localized.local == eLocal.KOREAN)
+			if(localized.local == eLocal.KOREA)
 			{
 				schecker.CheckStringIgnoreBlank(ref ChatString);
 			}
@@ -2341,7 +2364,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szFreeChat = ChatString;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_FREECHAT_MESSAGE))
-					, (int)EClientPacketID.P_CL2FE_REQ_SEND_FREECHAT_MESSAGE, packet);
+					, (int)csDefines.P_CL2FE_REQ_SEND_FREECHAT_MESSAGE, packet);
 				
 			}
 			else if(SendFilter == TabName[(int)Tab.eBuddy] && m_iBuddyIndex != -1)
@@ -2353,7 +2376,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iBuddySlot = (sbyte)iSendIndex;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE))
-					, (int)EClientPacketID.P_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE, packet);
+					, (int)csDefines.P_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE, packet);
 			}
 			else if(SendFilter == TabName[(int)Tab.eGroup])
 			{
@@ -2362,12 +2385,12 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szFreeChat = ChatString;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE))
-					, (int)EClientPacketID.P_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE, packet);
+					, (int)csDefines.P_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE, packet);
 			}
 			
 			Logger.Log("Send Chat : " + SendFilter + " : " + ChatString);
 		}
-		else if(localized.ChatModify == eChatModify.On ) 
+		else if(localized.ChatModify == eChatModify.eModifyType1 ) 
 		{
 			if(transform.parent)
 			{
@@ -2451,7 +2474,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		}
 		else if(SendFilter == TabName[(int)Tab.eBuddy])
 		{
-			if(localized.ChatModify == eChatModify.On)
+			if(localized.ChatModify == eChatModify.eModifyType1)
 			{
 				CurChatStrings = AllBuudyChatStrings;
 			}
@@ -2478,7 +2501,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		
 		if(bChatEnable == true)
 		{
-			if(localized.ChatModify == eChatModify.On)
+			if(localized.ChatModify == eChatModify.eModifyType1)
 			{	
 				// With the chat-modify option on, four repeated movement letters at the start
 				// close the box. This stops held movement keys from ending up in the chat field.
@@ -2513,7 +2536,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Enter_Chat) )
 			{
-				if(localized.ChatModify == eChatModify.On)
+				if(localized.ChatModify == eChatModify.eModifyType1)
 				{
 					//채팅을 치면 송신
 					//채팅창에 아무것도 안치면 채팅창 종료
@@ -2598,7 +2621,7 @@ public partial class CnGuiChat : MonoBehaviour{
 
 		// Only levels at or below Dev run these commands. The cases assume the needed arguments
 		// are present, and int.Parse throws on missing or non-numeric input.
-		if(ownstatus.iUserLevel <= (int)eUL.Dev )
+		if(ownstatus.iUserLevel <= (int)csDefines.CN_ACCOUNT_LEVEL__DEVELOPER )
 		{
 			string [] splits = ChatString.Split(new char[]{' '});
 			
@@ -2754,7 +2777,7 @@ public partial class CnGuiChat : MonoBehaviour{
 						packet.ScriptName = strModuleName;
 						
 						cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_AI_SCRIPT)),
-							(int)EClientPacketID.P_CL2FE_REQ_AI_SCRIPT, packet);
+							(int)csDefines.P_CL2FE_REQ_AI_SCRIPT, packet);
 					
 					}
 				}
@@ -2769,7 +2792,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet . wszText = ChatString;
 				
 				cnEvent.SendPacket ( System.Runtime.InteropServices.Marshal.SizeOf ( typeof ( sP_CL2FE_TEXT_MESSAGE ) ),
-					(int)EClientPacketID.P_CL2FE_TEXT_MESSAGE, packet );
+					(int)csDefines.P_CL2FE_TEXT_MESSAGE, packet );
 				
 				string temp = "Sent(TEXT_MESSAGE):> " + packet . wszText;
 				int type = (int)eChatType.Receive;
@@ -2778,11 +2801,11 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			case("/rule"):{
 			
-				cnEvent e = new cnEvent( (int)eMANAGER.UI , (int)eMANAGER_UI.UI_BASE);
-				e[0] = (int)eUI_BASE.DEVELOPMENT_UI;
+				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.MainFrame , (int)cnGameModeEvent.CREATE_GAMEMODE);
+				e[0] = (int)eGameMode.Rule;
 				cnEvent.SendEvent(e);
 			
-				e = new cnEvent( (int)eMANAGER.UI , (int)eMANAGER_UI.UI_UTIL , 0);
+				e = new cnEvent( (int)cnEvent.ManagerType.MainFrame , (int)cnGameModeEvent.SEND_TO_ELEMENT , 0);
 				e[0] = int.Parse(splits[1]);
 				cnEvent.SendEvent(e);
 				
@@ -2798,7 +2821,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szSystemMsg = strsplit[1];
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_MOTD_REGISTER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_MOTD_REGISTER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_MOTD_REGISTER, packet);
 				return true;
 			}
 			case("/announce"): // 공지사항
@@ -2815,7 +2838,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.szAnnounceMsg = strsplit[1];
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_ANNOUNCE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_ANNOUNCE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_ANNOUNCE, packet);
 				return true;
 			}
 			case("/nano_equip"):{
@@ -2825,7 +2848,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNanoSlotNum = (short) int.Parse(splits[2]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP))
-					, (int)EClientPacketID.P_CL2FE_REQ_NANO_EQUIP, packet);
+					, (int)csDefines.P_CL2FE_REQ_NANO_EQUIP, packet);
 				return true;
 			}
 			case("/nano_unequip"):{
@@ -2834,7 +2857,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNanoSlotNum = (short) int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP))
-					,(int)EClientPacketID.P_CL2FE_REQ_NANO_UNEQUIP ,packet);
+					,(int)csDefines.P_CL2FE_REQ_NANO_UNEQUIP ,packet);
 				return true;
 			}
 			case("/nano_active"):{
@@ -2843,7 +2866,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNanoSlotNum = (short) int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE))
-					, (int)EClientPacketID.P_CL2FE_REQ_NANO_ACTIVE, packet);
+					, (int)csDefines.P_CL2FE_REQ_NANO_ACTIVE, packet);
 				return true;
 			}
 			
@@ -2852,22 +2875,22 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int) DEBUG_SET_VALUE_TYPE.RUNSPEED;
+				packet.iSetValueType = (int) csDefines.CN_GM_SET_VALUE_TYPE__SPEED;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
 				return true;
 			}
 			case("/jump"):{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID = status.iID;
-				packet.iSetValueType = (int) DEBUG_SET_VALUE_TYPE.JUMPING;
+				packet.iSetValueType = (int) csDefines.CN_GM_SET_VALUE_TYPE__JUMP;
 				packet.iSetValue = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet);
 				return true;
 			}
 			case("/warp"):{
@@ -2883,7 +2906,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = 10000;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GOTO))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GOTO, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GOTO, packet);
 				
 				cnAvatarThirdPersonMove move	= myuser.GetComponent(typeof( cnAvatarThirdPersonMove ) ) as cnAvatarThirdPersonMove;
 				move.bEnableSendPacket = false;
@@ -2912,7 +2935,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = _z;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GOTO))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GOTO, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GOTO, packet);
 				
 				cnAvatarThirdPersonMove move	= myuser.GetComponent(typeof( cnAvatarThirdPersonMove ) ) as cnAvatarThirdPersonMove;
 				move.bEnableSendPacket = false;
@@ -2926,7 +2949,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iPC_ID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_TO_PC))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_WARP_TO_PC, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_WARP_TO_PC, packet);
 				
 				cnAvatarThirdPersonMove move	= myuser.GetComponent(typeof( cnAvatarThirdPersonMove ) ) as cnAvatarThirdPersonMove;
 				move.bEnableSendPacket = false;
@@ -2961,7 +2984,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				if ( packet.Item.iID > 0 && packet.Item.iOpt > 0 && packet.iSlotNum != -1)
 				{
 					cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_ITEM))
-						, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
+						, (int)csDefines.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
 				}
 				
 				return true;
@@ -2981,12 +3004,12 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 				packet.Item.iID = (short) int.Parse(splits[1]);
 				packet.Item.iOpt = (int) int.Parse(splits[2]);
-				packet.Item.iType = (short)eItem.QUEST_ITEM;
+				packet.Item.iType = (short)eItemType.eItemType_Quest;
 				
 				if ( packet.Item.iID > 0 && packet.Item.iOpt > 0 && packet.iSlotNum != -1)
 				{
 					cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_ITEM))
-						, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
+						, (int)csDefines.P_CL2FE_REQ_PC_GIVE_ITEM, packet);
 				}
 				return true;
 			}
@@ -3007,7 +3030,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_NANO))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_NANO, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GIVE_NANO, packet);
 					
 				return true;
 			}
@@ -3038,7 +3061,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NPC_SUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_NPC_SUMMON, packet);
+					, (int)csDefines.P_CL2FE_REQ_NPC_SUMMON, packet);
 								
 				return true;
 			}
@@ -3048,7 +3071,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNPCGroupType = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NPC_GROUP_SUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_NPC_GROUP_SUMMON, packet);
+					, (int)csDefines.P_CL2FE_REQ_NPC_GROUP_SUMMON, packet);
 								
 				return true;
 			}
@@ -3073,7 +3096,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iY += Random.Range(200,600);
 											
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_SUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_SHINY_SUMMON, packet);
+					, (int)csDefines.P_CL2FE_REQ_SHINY_SUMMON, packet);
 								
 				return true;
 			}
@@ -3106,7 +3129,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iNPC_ID = pStatus.iID;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NPC_UNSUMMON))
-					, (int)EClientPacketID.P_CL2FE_REQ_NPC_UNSUMMON, packet); 
+					, (int)csDefines.P_CL2FE_REQ_NPC_UNSUMMON, packet); 
 								
 				return true;
 			}
@@ -3118,7 +3141,7 @@ public partial class CnGuiChat : MonoBehaviour{
                 packet.iNanoSkillID = (short) int.Parse(splits[2]);
                 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_NANO_SKILL))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_GIVE_NANO_SKILL, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_GIVE_NANO_SKILL, packet);
 				return true;
 			}
 			case("/mission"):{
@@ -3127,7 +3150,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iMissionNum = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_MISSION_COMPLETE))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_MISSION_COMPLETE, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_MISSION_COMPLETE, packet);
 				return true;
 			}
 			case("/task"):{
@@ -3136,7 +3159,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTaskNum = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_TASK_COMPLETE))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_TASK_COMPLETE, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_TASK_COMPLETE, packet);
 				return true;
 			}
 			case("/unstick_n"):{
@@ -3163,7 +3186,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				
 				
 				return true;
@@ -3179,7 +3202,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3194,7 +3217,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3209,7 +3232,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__Unstick;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3221,7 +3244,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_ID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_LOCATION))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_LOCATION, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_LOCATION, packet);
 				
 				return true;
 			}
@@ -3233,7 +3256,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_UID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_LOCATION))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_LOCATION, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_LOCATION, packet);
 				
 				return true;
 			}
@@ -3254,7 +3277,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_LOCATION))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_LOCATION, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_LOCATION, packet);
 				
 				return true;
 			}
@@ -3281,7 +3304,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__MyLocation;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				return true;
 			}
 			case("/teleport2me_i"):{
@@ -3295,7 +3318,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__MyLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3310,7 +3333,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__MyLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3328,7 +3351,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[4]))*100;			// 텔레포트 될 Z 좌표값
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					,(int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					,(int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3346,7 +3369,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[4]))*100;		// 텔레포트 될 Z 좌표값
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3373,7 +3396,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				  
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				
 				return true;
 			}
@@ -3392,7 +3415,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[5]))*100;			// 텔레포트 될 Z 좌표값
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3422,7 +3445,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3441,7 +3464,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iToZ = (int.Parse(splits[5]))*100;			// 텔레포트 될 Z 좌표값
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					,(int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					,(int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 
 				return true;
 			}
@@ -3458,7 +3481,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__SomeoneLocation;	// 텔레포트 타입
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3475,7 +3498,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__SomeoneLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 								
 				return true;
 			}
@@ -3502,7 +3525,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.eTeleportType = eCN_GM_TeleportType.eCN_GM_TeleportMapType__SomeoneLocation;	// 텔레포트 타입
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, ( int ) EClientPacketID . P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet );
+					, ( int ) csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet );
 								
 				return true;
 			}
@@ -3548,7 +3571,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 			
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_TELEPORT))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_TELEPORT, packet);
 				
 				return true;
 			}
@@ -3562,7 +3585,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_ID = int.Parse(splits[1]);
 
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_KICK_PLAYER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
 								
 				return true;
 			}
@@ -3576,7 +3599,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iTargetPC_UID = int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_KICK_PLAYER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
 								
 				return true;
 			}
@@ -3600,7 +3623,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				  
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_KICK_PLAYER))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_KICK_PLAYER, packet);
 								
 				return true;
 			}
@@ -3612,7 +3635,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 2;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
 				
 				return true;
 			}
@@ -3624,7 +3647,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 4;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
 				
 				return true;
 			}
@@ -3634,11 +3657,11 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.HEALTH;					// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__HP;					// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 				return true;
 			}
@@ -3648,11 +3671,11 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.STAMINA;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__WEAPON_BATTERY;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 				return true;
 			}
@@ -3661,11 +3684,11 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.NANO_STAMINA;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__NANO_BATTERY;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 				return true;
 			}
@@ -3674,11 +3697,11 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet.iPC_ID 		= status.iID;
-				packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.FUSIONPOWER;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__FUSION_MATTER;	// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet.iSetValue	= int.Parse( splits[1] );
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int) EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
+					, (int) csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
 
 				return true;
 			}
@@ -3700,11 +3723,11 @@ public partial class CnGuiChat : MonoBehaviour{
 				sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 				packet . iPC_ID 		= status.iID;
-				packet . iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.TAROS;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+				packet . iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__CANDY;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 				packet . iSetValue	= int.Parse(splits[1]);
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int) EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
+					, (int) csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet ); 
 
 				return true;
 			}
@@ -3717,14 +3740,14 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet . iSpecialStateFlag = 1;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SPECIAL_STATE_SWITCH, packet); 
 				
 				return true;
 			}
 			
 			// 해당 인벤토리 슬롯에 장착
 			case("/equipitem"):{
-				cnEvent _sEvent = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 16, 11);
+				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 11);
 				_sEvent[0] = int.Parse(splits[1]);	// 장착할 몸통 부위
 				cnEvent.SendEvent(_sEvent);
 				
@@ -3733,7 +3756,7 @@ public partial class CnGuiChat : MonoBehaviour{
 					sP_CL2FE_REQ_ITEM_MOVE _sqMove = (sP_CL2FE_REQ_ITEM_MOVE)_sEvent[0];
 					Logger.Log("Send EquipItem");
 					cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)),
-										(int)EClientPacketID.P_CL2FE_REQ_ITEM_MOVE, _sqMove);
+										(int)csDefines.P_CL2FE_REQ_ITEM_MOVE, _sqMove);
 				}
 				
 				return true;
@@ -3755,7 +3778,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3771,7 +3794,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3788,7 +3811,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3804,7 +3827,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSpecialStateFlag = 64;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				return true;
 			}
 			
@@ -3829,7 +3852,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 				
 				return true;
 			}
@@ -3855,7 +3878,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				}
 					
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_TARGET_PC_SPECIAL_STATE_ONOFF, packet);
 
 				return true;
 			}
@@ -3863,7 +3886,7 @@ public partial class CnGuiChat : MonoBehaviour{
          	//테스트용 UI감추기
 			case ("/hideui"):{
 			
-				cnEvent e = new cnEvent( (int)eMANAGER.UI , (int)eMANAGER_UI.UI_UTIL, 20);
+				cnEvent e = new cnEvent( (int)cnEvent.ManagerType.MainFrame , (int)cnGameModeEvent.SEND_TO_ELEMENT, 20);
 				cnEvent.SendEvent(e);
 				return true;
 			}
@@ -3893,7 +3916,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 				OCSlotEntity[] itemSlot = null;
 				
-				cnEvent e = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 16, 1);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
 				
 				cnEvent.SendEvent(e, new object[]{2, 0});
 				itemSlot = (OCSlotEntity[])e[0];
@@ -3914,13 +3937,13 @@ public partial class CnGuiChat : MonoBehaviour{
 			case ("/chnum"):
 			{
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_CHANNEL_NUM))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_CHANNEL_NUM, new sP_CL2FE_REQ_PC_CHANNEL_NUM());
+					, (int)csDefines.P_CL2FE_REQ_PC_CHANNEL_NUM, new sP_CL2FE_REQ_PC_CHANNEL_NUM());
 				return true;
 			}
 			case ("/chinfo"):
 			{
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_CHANNEL_INFO))
-					, (int)EClientPacketID.P_CL2FE_REQ_CHANNEL_INFO, new sP_CL2FE_REQ_CHANNEL_INFO());
+					, (int)csDefines.P_CL2FE_REQ_CHANNEL_INFO, new sP_CL2FE_REQ_CHANNEL_INFO());
 				return true;
 			}
 			case ("/chwarp"):
@@ -3931,7 +3954,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iWarpType = 0;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_CHANNEL))
-					, (int)EClientPacketID.P_CL2FE_REQ_PC_WARP_CHANNEL, packet);
+					, (int)csDefines.P_CL2FE_REQ_PC_WARP_CHANNEL, packet);
 				return true;
 			}
 			case ("/shwarp"):
@@ -3950,20 +3973,20 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 			case ("/cashmall"):
 			{
-				cnEvent e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
-				cnEvent.SendEvent(e, new object[]{(int)eUI_BASE.MAP_CASH_MALL_UI});
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+				cnEvent.SendEvent(e, new object[]{(int)eGameMode.Cashmall});
 				
-				e = new cnEvent( (int)eMANAGER.UI ,(int)eMANAGER_UI.UI_UTIL, 0);
+				e = new cnEvent( (int)cnEvent.ManagerType.MainFrame ,(int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 				cnEvent.SendEvent(e);
 				return true;
 			}
 			
 			case ("/Store"):
 			{
-				cnEvent e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 				cnEvent.SendEvent(e, new object[]{29});
 				
-				e = new cnEvent( (int)eMANAGER.UI ,(int)eMANAGER_UI.UI_UTIL, 0);
+				e = new cnEvent( (int)cnEvent.ManagerType.MainFrame ,(int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 				cnEvent.SendEvent(e, new object[]{0});
 				return true;
 			}
@@ -4001,7 +4024,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetRateValue = iSetValue;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_REWARD_RATE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_REWARD_RATE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_REWARD_RATE, packet);
 					
 				return true;
 			}
@@ -4037,7 +4060,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				packet.iSetRateValue = iSetValue;
 				
 				cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_REWARD_RATE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_REWARD_RATE, packet);
+					, (int)csDefines.P_CL2FE_GM_REQ_REWARD_RATE, packet);
 					
 				return true;
 			}
@@ -4045,7 +4068,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			case ("/tasklog"):{
 				Logger.Log ( "/tasklog_begin" );
 				
-				cnEvent e = new cnEvent((int)eMANAGER.MISSION, (int)eMANAGER_MISSION.REQ_TASK_ALL);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetTaskAll);
 				cnEvent.SendEvent(e);
 				
 				ArrayList tasks = (ArrayList)e[0];			//수락한 미션의 테스크 데이터들
@@ -4064,19 +4087,19 @@ public partial class CnGuiChat : MonoBehaviour{
 			{
 				int _iTargetShard = int.Parse( splits[1] );
 				
-				cnEvent _sEvent = new cnEvent((int)eMANAGER.UI, 4, 11);
+				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 11);
 				_sEvent[0] = 1;
 				_sEvent[1] = ((sbyte)_iTargetShard);
 				
 				cnEvent.SendEvent(_sEvent);
 				
-				_sEvent = new cnEvent((int)eMANAGER.UI, 4, 3);
+				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 3);
 				_sEvent[0] = 27;							// 샤드워프하고
 				_sEvent[1] = (int)_iTargetShard;				// 어떤 샤드로
 				cnEvent.SendEvent(_sEvent);
 				
-				_sEvent = new cnEvent((int)eMANAGER.UI, 4, 25);
-				_sEvent[0] = (int)UVAL.VALUE6;
+				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 25);
+				_sEvent[0] = (int)eGameMode.MainGame;
 				cnEvent.SendEvent(_sEvent);
 				
 				return true;
@@ -4085,7 +4108,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 					
 			//나머지 처리를 위해 ChatServer에게 사용하지 않고 전달하여 처리합니다.
-			if( status.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if( status.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 				return true;
 			
 			return false;
@@ -4176,7 +4199,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			}
 			
 			//나머지 처리를 위해 ChatServer에게 사용하지 않고 전달하여 처리합니다.
-			if ( status.CheckSpecialState((int)eSTATE.eRSTATE_SILENCED))
+			if ( status.CheckSpecialState((sbyte)csDefines.CN_SPECIAL_STATE_FLAG__MUTE_FREECHAT))
 				return true;
 		}
 		
@@ -4199,11 +4222,11 @@ public partial class CnGuiChat : MonoBehaviour{
 			sP_CL2FE_GM_REQ_PC_SET_VALUE packet = new sP_CL2FE_GM_REQ_PC_SET_VALUE();
 				
 			packet.iPC_ID 		= status.iID;
-			packet.iSetValueType 	= (int)DEBUG_SET_VALUE_TYPE.FUSIONPOWER;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
+			packet.iSetValueType 	= (int)csDefines.CN_GM_SET_VALUE_TYPE__FUSION_MATTER;		// 변경하고자 하는 셋팅값 종류 	- eDEBUG_SET_VALUE_TYPE
 			packet.iSetValue	= myowstatus. iMaxFusionMatter;
 			
 			cnEvent.SendPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_GM_REQ_PC_SET_VALUE))
-					, (int)EClientPacketID.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
+					, (int)csDefines.P_CL2FE_GM_REQ_PC_SET_VALUE, packet); 
 
 			yield return new WaitForSeconds(0.5f);
 		}
@@ -4232,12 +4255,12 @@ public partial class CnGuiChat : MonoBehaviour{
 				szArg = pBuddyMngr.m_sBuddyList[iSendIndex].szFirstName + " " + pBuddyMngr.m_sBuddyList[iSendIndex].szLastName;
 			}
 			
-			iMsgIndex = (int)cnSystemMessageManager.eSysMsgType.Type215;
+			iMsgIndex = 215;
 		}
 		else if (iErrCode == 6)
 		{
 			szArg = m_iBuddyWarpCoolTime.ToString() + "s";
-			iMsgIndex = (int)cnSystemMessageManager.eSysMsgType.Type219;
+			iMsgIndex = 219;
 		}
 		
 		if(iMsgIndex > 0)
@@ -4253,7 +4276,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	void Scroll(){
 		if( bChatEnable == true){
 			// The wheel input is clamped to ±1 and scaled to 75 px per step.
-			float fScrollSpeed = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.ScrollWheel),-1f,1f) * 75.0f;
+			float fScrollSpeed = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel),-1f,1f) * 75.0f;
 			
 			if ( SendFilter == TabName[(int)Tab.eBuddy]
 				&& bBuddyBoxIn == true
@@ -4285,7 +4308,7 @@ public partial class CnGuiChat : MonoBehaviour{
 		if ( mode != null )
 		{
 			//각 매니져 상태 정리
-			cnEvent e = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 7);
+			cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, 7);
 			cnEvent.SendEvent(e);
 			
 			e = new cnEvent(4, 9);
@@ -4297,33 +4320,33 @@ public partial class CnGuiChat : MonoBehaviour{
 			e = new cnEvent(6, 3);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.BACKPACKSYSTEM, 20);
+			e = new cnEvent((int)cnEvent.ManagerType.User, 20);
 			cnEvent.SendEvent(e);
 			
 			e = new cnEvent(9, 6);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.GROUP, 19);
+			e = new cnEvent((int)cnEvent.ManagerType.Group, 19);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.SOCKET, 1);
+			e = new cnEvent((int)cnEvent.ManagerType.Network, 1);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_BASE);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 			e[0] = 1;
 			cnEvent.SendEvent(e);
 			
 			JalvelorLoader.GabageCollect();				//현재 맵을 없앰
 			Logger.Log("ShardWarp Gabage Collect");
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_UTIL, 8);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_UTIL, 11);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 11);
 			e[0] = ((sbyte)iShardNum);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)eMANAGER.UI, (int)eMANAGER_UI.UI_UTIL, 13);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 13);
 			cnEvent.SendEvent(e);
 			
 			mode.Play();	//새 씬 불러오기

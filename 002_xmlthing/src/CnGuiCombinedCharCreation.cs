@@ -77,7 +77,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 
 		// Create Item Event
 		cnEvent	evt				= new cnEvent(1, 1);
-		evt[0]					= (int)cnEvent.ClientEvent.GetCreationItem;
+		evt[0]					= (int)TableContainer.TableObject.CreationItemTable;
 		evt[1]					= 0;
 		evt[2]					= 1;
 
@@ -151,7 +151,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 
 		DoCharCreationWindow(rectMainCharWindow);
 
-		if (localized.local == eLocal.eENG)
+		if (localized.local == eLocal.US)
 		{
 			// Only the wheel naming path is used for this locale, so the check-only mode is turned
 			// off every frame.
@@ -177,7 +177,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 				GUI.Label(rectNameNotice, TextManager.GetStr("Names must have at least two parts. Single-word names will not be accepted."), "Transparent4");
 			}
 		}
-		else if (localized.local == eLocal.eKOR)
+		else if (localized.local == eLocal.KOREA)
 		{}
 
 		GUI.EndGroup();
@@ -217,7 +217,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
     {
         SoundUtil.Playsound("Continue_01");
 
-		if (localized.local == eLocal.eENG)
+		if (localized.local == eLocal.US)
 		{
 			// With wheel naming, the index of each part goes along with the first and last names.
 			if(bGenerate) //일반 네임 입력
@@ -288,7 +288,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 				creationMode.SubmitName(evt);
 			}
 		}
-		else if (localized.local == eLocal.eKOR)
+		else if (localized.local == eLocal.KOREA)
 		{
 			// For this locale, the typed name must first pass a separate check, and it must still
 			// equal the name that passed, before the final check is sent.
@@ -603,6 +603,38 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 		GUI.color	= cWhite;
 	}
 
+	// The five eye colours, the same fixed swatches as CnGuiCharCreation's.
+	static Color[] eyeColors = {
+		new Color(0.78515625f, 0.86328125f, 0.2734375f), new Color(0.03125f, 0.3203125f, 0.79296875f),
+		new Color(0.05078125f, 0.5546875f, 0.15234375f), new Color(0.49609375f, 0.28125f, 0.12890625f),
+		new Color(0, 0, 0) };
+
+	void DoEyeColorSelection(int _x, int _y, GUIStyle style)
+	{
+		Rect	rectBG			= new Rect (_x, _y, 177, 37);
+		GUI.Label(new Rect (rectBG.x + 64, rectBG.y, 41, 12), TextManager.GetStr("EYE COLOR"), style);
+		GUI.Box(new Rect (rectBG.x, rectBG.y + 16, rectBG.width, rectBG.height), "", "NameDisplay");
+
+		int		iColorX			= (int)rectBG.x + 10;
+		int		iRowY			= (int)rectBG.y + 24;
+		for (int i = 0; i < eyeColors.Length; i++)
+		{
+			Rect rectColor = new Rect (iColorX + (i * 27), iRowY, 22, 21);
+			GUI.color	= Color.white;
+			GUI.Label(rectColor, "", "ColorOutline");
+			GUI.color	= eyeColors[i];
+			if (GUI.Button(new Rect (rectColor.x, rectColor.y, 22, 20), "", "ColorInside"))
+			{
+				SoundUtil.Playsound("Select_Color");
+				creationMode.EyeColorSelected (i);
+			}
+			// The stored eye colour starts at 1 while swatches start at 0.
+			GUI.color	= Color.white;
+			if (creationMode.sStyle.iEyeColor - 1 == i)
+				GUI.Label(rectColor, "", "ColorSelected");
+		}
+	}
+
 	void DoHairColorSelection(int _x, int _y, GUIStyle style)
 	{
 		Rect	rectBG			= new Rect (_x, _y, 177, 89);
@@ -733,7 +765,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 		// The name table is returned in evt[0]; columns 0, 1 and 2 of GetAt hold the first, middle
 		// and last name parts.
 		cnEvent	evt				= new cnEvent (1, 0);
-		evt[0]					= (int)cnEvent.ClientEvent.GetData;
+		evt[0]					= (int)TableContainer.TableObject.NameTable;
 		cnEvent.SendEvent (evt);
 		NameTableScript	tempTable	= (NameTableScript)evt[0];
 		

@@ -136,7 +136,7 @@ public class CnGuiNameCreation : MonoBehaviour
 
         GUI.Label(rectLabel, TextManager.GetStr("CHARACTER CREATION"));
 
-        if (localized.local == eLocal.zh_TW)//中文版
+        if (localized.local == eLocal.chinese)//中文版
         {
             // The zh_TW layout only uses the generator tab, so the separate check-only flow is
             // turned off here.
@@ -161,21 +161,21 @@ public class CnGuiNameCreation : MonoBehaviour
                 GUI.Label(rectCaption2, TextManager.GetStr("Names must have at least two parts.") + "\n" + TextManager.GetStr("Single-word names will not be accepted."), "Transparent4");
             }
         }
-        else if (localized.local == eLocal.international)
+        else if (localized.local == eLocal.US)
         {
 
         }
 
         if (GUI.Button(rectButtonExit, TextManager.GetStr("EXIT"), "ExitButton"))
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_modeselect, "ExitNameCreation", "", null);
+            cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_modeselect, "ExitNameCreation", "", null);
         }
 
 
         if (GUI.Button(rectButtonSave, TextManager.GetStr("CONTINUE")))
         {
             SoundUtil.Playsound("Continue_01");
-            if (localized.local == eLocal.zh_TW)//中文版
+            if (localized.local == eLocal.chinese)//中文版
             {
                 if (bGenerate)
                 {
@@ -184,11 +184,11 @@ public class CnGuiNameCreation : MonoBehaviour
                     // next, because single-part names are rejected.
                     if (strCompleteName == "")
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_name, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_name, "", "", null);
                     }
                     else if (strCurLastName == "")
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_random, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_random, "", "", null);
                     }
                     else
                     {
@@ -212,11 +212,11 @@ public class CnGuiNameCreation : MonoBehaviour
 
                     if (strOwnCompleteName == "")
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_name, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_name, "", "", null);
                     }
                     else if (infos.Length == 1)
                     {
-                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)MessageIdx.msg_charactercreat_confirm_inputname_single, "", "", null);
+                        cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)cnMessageCodeTable.Code.msg_charactercreat_confirm_inputname_single, "", "", null);
                     }
                     else if (infos[0].Length > 8)
                     {
@@ -251,7 +251,7 @@ public class CnGuiNameCreation : MonoBehaviour
                     nameCreationMode.SubmitName(nameEvent);
                 }
             }
-            else if (localized.local == eLocal.international)
+            else if (localized.local == eLocal.US)
             {
                 // International names must pass a prior check, and the checked name must still
                 // equal the text being submitted. Editing after the check clears bCheckSucc and
@@ -343,7 +343,7 @@ public class CnGuiNameCreation : MonoBehaviour
     void InitNameList()
     {
         cnEvent nameEvent = new cnEvent(1, 0);
-        nameEvent[0] = (int)EGameQuery.eGQ_NameList;
+        nameEvent[0] = (int)TableContainer.TableObject.NameTable;
         cnEvent.SendEvent(nameEvent);
         NameTableScript nameTable = (NameTableScript)nameEvent[0];
         int nCount = nameTable.m_pFirstName.Length;

@@ -30,7 +30,7 @@ public class CnGuiWpnOverheat : MonoBehaviour
 	{
 		// The heat simulation runs only for the Korean locale; elsewhere fOverheatRatio keeps its
 		// last value.
-		if(localized.local==eLocal.LOCAL_KOR && avattack && avstatus)
+		if(localized.local==eLocal.KOREA && avattack && avstatus)
 		{
 			// Equip slot 0 is the main weapon and slot 7 the sub weapon; an ID of 0 or below means
 			// the slot is empty.
@@ -38,7 +38,7 @@ public class CnGuiWpnOverheat : MonoBehaviour
 			{
 				// While OVERHEAT_INC cooldown is active, heat changes at the firing rate;
 				// otherwise at the idle rate, which the clamp at 0 suggests is negative.
-				if( GameCondition.IsCoolTime((int)cnEvent.eGAMEMODE.OVERHEAT_INC) )
+				if( GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_WpnUse) )
 				{
 					avattack.fMainWpnOverheat += Time.deltaTime* avattack.pMainWpnOverheat.m_iUseCool;
 				}

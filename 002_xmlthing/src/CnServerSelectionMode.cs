@@ -61,7 +61,7 @@ public class CnServerSelectionMode : MonoBehaviour
 		// timer is then reset to 0, so the period is 60 seconds plus up to one frame.
 		if(fTimer > 60f)
 		{
-			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
+			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)csDefines.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
 			fTimer = 0;
 		}
 	}
@@ -83,9 +83,9 @@ public class CnServerSelectionMode : MonoBehaviour
 		myEvent.Clear();
 		// This only rebinds the local parameter. The caller's event is already cleared and is not
 		// replaced.
-		myEvent												= new cnEvent( ( int )Scenes.Server, ( int )SceneInit.LoginProcess );
+		myEvent												= new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE );
 
-		cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
+		cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_LIST_INFO)), (int)csDefines.P_CL2LS_REQ_SHARD_LIST_INFO, new sP_CL2LS_REQ_SHARD_LIST_INFO() );
 
 		Logger.Log("sP_CL2LS_REQ_SHARD_LIST_INFO");
 
@@ -95,14 +95,14 @@ public class CnServerSelectionMode : MonoBehaviour
 
 	public void ReceivePacket(cnEvent myEvent)
 	{ 
-		csSocketData moSockData	= (csSocketData)myEvent[0];
+		csSocketData moSockData	= myEvent[0] as csSocketData;
 		if(moSockData != null)
 		{
 			uint uPacketType	= moSockData.GetPacketType();
 			
 			switch(uPacketType)
 			{
-			case (int)EP_PACKET_TYPE.P_LS2CL_REP_SHARD_LIST_INFO_SUCC:
+			case (int)csDefines.P_LS2CL_REP_SHARD_LIST_INFO_SUCC:
 				{
 					sP_LS2CL_REP_SHARD_LIST_INFO_SUCC packet = moSockData.GetStructT<sP_LS2CL_REP_SHARD_LIST_INFO_SUCC>(0);
 
@@ -130,11 +130,11 @@ public class CnServerSelectionMode : MonoBehaviour
 	{
 		if(login.iCharCount > 0)
 		{
-			cnEvent cManagerEvent	= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.GotoNextScene);
-			cManagerEvent[0]		= (int) NetworkManager.SceneLogin.LoginMode;
+			cnEvent cManagerEvent	= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cManagerEvent[0]		= (int) eGameMode.CharacterSelection;
 			cnEvent.SendEvent		(cManagerEvent);
 
-			cManagerEvent			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.InitAssetLoading, 1);
+			cManagerEvent			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharSelectionMode.FuncType.InitMode);
 			cManagerEvent[0]		= login;
 			cManagerEvent[1]		= login.szID;
 			cManagerEvent[2]		= guiSSelection.iShardSelected;
@@ -147,14 +147,14 @@ public class CnServerSelectionMode : MonoBehaviour
 			// The selected server index is narrowed to sbyte, so values above 127 wrap to negative
 			// numbers.
 			ccps.ServerNum = (sbyte)guiSSelection.iServerSelected;
-			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SERVER_SELECT, ccps );
+			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)csDefines.P_CL2LS_REQ_SERVER_SELECT, ccps );
 		}
 		else
 		{
 			// Here the login data rides in the GotoNextScene event itself, one slot later than in
 			// the branch above. The flag in slot 5 is inverted.
-			cnEvent cManagerEvent	= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.GotoNextScene, 1);
-			cManagerEvent[0]		= (int) NetworkManager.SceneLogin.LoginMode;
+			cnEvent cManagerEvent	= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnCharSelectionMode.FuncType.InitMode);
+			cManagerEvent[0]		= (int) eGameMode.CharacterSelection;
 			cManagerEvent[1]		= login;
 			cManagerEvent[2]		= login.szID;
 			cManagerEvent[3]		= guiSSelection.iShardSelected;
@@ -165,16 +165,16 @@ public class CnServerSelectionMode : MonoBehaviour
 			
 			cnOption.soundOption.Apply();
 			
-			cManagerEvent			= new cnEvent(NetworkManager.Scenes.Login, ProgressScene.Load);
-			cManagerEvent[0]		= (int)CnLoadingLogoIndex.nLOADING_NEW_CHARACTER;
+			cManagerEvent			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cManagerEvent[0]		= (int)eGameMode.CharacterSelection;
 			cnEvent.SendEvent		(cManagerEvent);
 			
-			cManagerEvent			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.InitNewCharacter);
+			cManagerEvent			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnCharSelectionMode.FuncType.InitMode2);
 			cnEvent.SendEvent		( cManagerEvent );
 
 			sP_CL2LS_REQ_SERVER_SELECT ccps = new sP_CL2LS_REQ_SERVER_SELECT();
 			ccps.ServerNum = (sbyte)guiSSelection.iServerSelected;
-			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)EP_PACKET_TYPE.P_CL2LS_REQ_SERVER_SELECT, ccps );
+			cnEvent.SendPacket( Marshal.SizeOf(typeof(sP_CL2LS_REQ_SERVER_SELECT)), (int)csDefines.P_CL2LS_REQ_SERVER_SELECT, ccps );
 		}
 	}
 	
@@ -190,17 +190,17 @@ public class CnServerSelectionMode : MonoBehaviour
 	
 	public void Quit()
 	{
-		cnEvent ecm		= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.ExitProcessRequestOfDisconnectAuthServerTicket);
+		cnEvent ecm		= new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		cnEvent.SendEvent(ecm);
 		
 		// The rest of the quit sequence runs only when the disconnect handler leaves iReturn at 0.
 		if(ecm.iReturn == 0)
 		{
-			ecm			= new cnEvent(NetworkManager.Scenes.Login, ProgressScene.Load);
-			ecm[0]		= ( int )CnLoadingLogoIndex.nLOADING_LOGO_AIKA_DALMETRO;
+			ecm			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			ecm[0]		= (int)eGameMode.Login;
 			cnEvent.SendEvent(ecm);
 			
-			ecm			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.InitAssetLoading, 8);
+			ecm			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnLoginMode.FuncType.InitLoginMode);
 			cnEvent.SendEvent(ecm);
 			
 			// 웹플레이어는 어차피 닫을수 없으니 게임도 종료시키지 않는다
@@ -209,7 +209,7 @@ public class CnServerSelectionMode : MonoBehaviour
 			{
 				cnSystemMessageManager.SetFocusOUt(true);
 
-				ecm			= new cnEvent(NetworkManager.Scenes.Login, NetworkManager.SceneLogin.QuitProcess);
+				ecm			= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnLoginMode.FuncType.Quit);
 				cnEvent.SendEvent(ecm);
 				
 				WorldDataContainer.SkipUpdate (true);

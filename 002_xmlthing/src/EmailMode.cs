@@ -114,21 +114,21 @@ class EmailMode : MonoBehaviour
         // closed before the server answers.
         if (bSend == false)
         {
-            if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) == true) ||
-                ((NewEmail.enabled == false) && (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Email) == true)))
+            if ((ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) == true) ||
+                ((NewEmail.enabled == false) && (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MAILBOX) == true)))
             {
                 if (cnSystemMessageManager.IsSysPopUp() == false)
                 {
-                    if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) == true)
+                    if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) == true)
                     {
                         // Escape first asks the cn element to clear its info. The screen reacts
                         // only when that returns 1.
-                        cnEvent clear = new cnEvent((int)cnEvent.Element.cn, (int)cnEvent.cnFunc.InfoClear);
+                        cnEvent clear = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
                         cnEvent.SendEvent(clear);
                         if (clear.iReturn == 1)
                         {
                             clear.Clear();
-                            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.GetEmailMode);
+                            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)FuncType.GetEmailMode);
                             cnEvent.SendEvent(EmailmodeEvent);
                             NewEmail.HidePopup();
                             // Exit only from the plain list view (Mode.Init). Other views just
@@ -143,7 +143,7 @@ class EmailMode : MonoBehaviour
                     else
                     {
                         /// if (NewEmail.enabled == false) 인경우 : EMAIL MODE(Email List, Email)
-                        cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.GetEmailMode);
+                        cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)FuncType.GetEmailMode);
                         cnEvent.SendEvent(EmailmodeEvent);
                         NewEmail.HidePopup();
                         if ((int)EmailmodeEvent[0] == (int)Panel_EmailList.Mode.Init)
@@ -225,7 +225,7 @@ class EmailMode : MonoBehaviour
     {
         if (bSend == false)
         {
-            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.GetEmailMode);
+            cnEvent EmailmodeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)FuncType.GetEmailMode);
             cnEvent.SendEvent(EmailmodeEvent);
 
             NewEmail.HidePopup();
@@ -263,63 +263,63 @@ class EmailMode : MonoBehaviour
         Logger.Log("ReceivePacket " + packet.GetPacketType());
         switch (packet.GetPacketType())
         {
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_NEW_EMAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_NEW_EMAIL:
                 funcP_FE2CL_REP_PC_NEW_EMAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_READ_EMAIL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_READ_EMAIL_SUCC:
                 funcP_FE2CL_REP_PC_READ_EMAIL_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_READ_EMAIL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_READ_EMAIL_FAIL:
                 funcP_FE2CL_REP_PC_READ_EMAIL_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC:
                 funcP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL:
                 funcP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_MOVE_SUCC:
+            case (uint)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC:
                 // After an item move, the money display is refreshed and the open email is redrawn
                 // from the cached curEmailsucc.
-                send = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Money);
+                send = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                 cnEvent.SendEvent(send);
                 EmailList.UserReadEmail(curEmailsucc);
                 myEvent.iReturn = 1;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_MOVE_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_MOVE_FAIL:
                 myEvent.iReturn = 1;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_DELETE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_DELETE_SUCC:
                 myEvent.iReturn = 1;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_ITEM_DELETE_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_DELETE_FAIL:
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_SUCC:
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_FAIL:
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DELETE_EMAIL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_SUCC:
                 funcP_FE2CL_REP_PC_DELETE_EMAIL_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_DELETE_EMAIL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_FAIL:
                 funcP_FE2CL_REP_PC_DELETE_EMAIL_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_SEND_EMAIL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_SEND_EMAIL_SUCC:
                 funcP_FE2CL_REP_PC_SEND_EMAIL_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
@@ -330,36 +330,36 @@ class EmailMode : MonoBehaviour
                 NewEmail.bMailSend = false;
                 EmailList.ComEmail();
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_SEND_EMAIL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_SEND_EMAIL_FAIL:
                 funcP_FE2CL_REP_PC_SEND_EMAIL_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 NewEmail.bMailSend = false;
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC:
                 Logger.Log("item succ");
                 funcP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL:
                 Logger.Log("item fail");
                 funcP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC:
                 Logger.Log("candy succ");
                 funcP_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL:
                 funcP_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL(packet);
                 myEvent.iReturn = 1;
                 Send(false);
                 break;
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL:
                 // Error 1 means the inventory is full and error 5 means a scroll limit was
                 // reached, as the existing comments say. Any other code is shown with its raw
                 // number.
@@ -370,16 +370,12 @@ class EmailMode : MonoBehaviour
                 /// 아이템을 받을 수 없습니다. 인벤토리가 꽉 차있습니다.
                 if (fail.iErrorCode == 1)
                 {
-                    cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                        (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                            CsLocalDialog.INDEX_EMAIL_ITEM_NEOCOME_INVENTORY_FULL);
+                    cnSystemMessageManager.SendSystemMessageBox(gameObject, 175);
                 }
                 /// 탈론 또는 인첸트 스크롤 보유량을 초과 되었다
                 else if (fail.iErrorCode == 5) //eCSS_RS_FAIL_SCROLL_HAVE_MAX
                 {
-                    cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                        (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                            CsLocalDialog.INDEX_EMAIL_ITEM_SPECIAL_ITEM_MAX);
+                    cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You already hold as many of this item as you can.");
                 }
                 else
                 {
@@ -388,7 +384,7 @@ class EmailMode : MonoBehaviour
                 }
                 break;
 
-            case (uint)PACKET_ID.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC:
                 sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC succ = packet.GetStructT<sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC>(0);
                 // All four attachment slots are cleared in the cached email so the redrawn email
                 // shows no items left to collect.
@@ -421,7 +417,7 @@ class EmailMode : MonoBehaviour
         Screen.lockCursor = false;
         Send(false);
 
-        cnEvent inven = new cnEvent((int)cnEvent.Element.GUIMgr_Inventory, (int)cnEvent.InventoryFunc.Money);
+        cnEvent inven = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(inven);
 
         Transform pTransform = UserContainer.GetPlayer();
@@ -443,8 +439,8 @@ class EmailMode : MonoBehaviour
         inventoryTab.clickHelp += ClickHelp;
         inventoryTab.ShowWindow();
 
-        cnEvent clicktap = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.SetTab);
-        cnEvent.SendEvent(clicktap, (int)Panel_PCStuffScript.UI_TabType.ePCInvenTabType_Inventory);
+        cnEvent clicktap = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(clicktap, (int)GUIMode.eGui_Email);
 
         if (null == backFillImage)
         {
@@ -470,12 +466,12 @@ class EmailMode : MonoBehaviour
     /// </summary>
     void Exit()
     {
-        cnEvent hide = new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Hide);
-        cnEvent.SendEvent(hide, (int)cnEvent.GuiMgrMode.Email);
+        cnEvent hide = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(hide, (int)GUIMode.eGui_Exit);
 
         Screen.lockCursor = bOldLockCursor;
 
-        cnEvent mode = new cnEvent((int)cnEvent.Element.cn, (int)cnEvent.cnFunc.ModeChange);
+        cnEvent mode = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(mode);
 
         Send(false);
@@ -490,7 +486,7 @@ class EmailMode : MonoBehaviour
 
     private void ComEmail()
     {
-        cnEvent mode = new cnEvent((int)cnEvent.Element.GUIMgr_Inventory, (int)cnEvent.InventoryFunc.Money);
+        cnEvent mode = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(mode);
     }
 
@@ -516,7 +512,7 @@ class EmailMode : MonoBehaviour
         iCurPage = send.iPageNum;
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST)),
-                  (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
+                  (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
 
 
         Send(true);
@@ -570,7 +566,7 @@ class EmailMode : MonoBehaviour
 		send.iEmailIndex = (long)recEvent[0];
 
 		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_READ_EMAIL)),
-						  (uint)PACKET_ID.P_CL2FE_REQ_PC_READ_EMAIL, send);
+						  (uint)csDefines.P_CL2FE_REQ_PC_READ_EMAIL, send);
 
 		Send(true);
 		recEvent.iReturn = 1;	
@@ -596,7 +592,7 @@ class EmailMode : MonoBehaviour
         sendBuddy.iBuddySlot = (sbyte)send[1];
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)),
-            (uint)PACKET_ID.P_CL2FE_REQ_REMOVE_BUDDY, sendBuddy);
+            (uint)csDefines.P_CL2FE_REQ_REMOVE_BUDDY, sendBuddy);
     }
 
 
@@ -605,10 +601,7 @@ class EmailMode : MonoBehaviour
         firstName = (string)recEvent[0];
         lastName = (string)recEvent[1];
 
-        cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_COMMON_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_COMMON_YES_OR_NO_DOCUMENT,
-            "DeleteBuddy", "", new string[] { firstName });
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_YesNo, gameObject, "DeleteBuddy", "", "Remove " + firstName + " from your buddy list?");
 
         recEvent.iReturn = 1;
     }
@@ -632,7 +625,7 @@ class EmailMode : MonoBehaviour
         Logger.Log("ArrangeItem " + iIndex + " " + send.iEmailItemSlot + " " + send.iSlotNum);
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM)),
-             (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM, send);
+             (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM, send);
     }
 
 
@@ -647,7 +640,7 @@ class EmailMode : MonoBehaviour
             sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL sendEmail = new sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL();
             sendEmail.iEmailIndex = curEmailsucc.iEmailIndex;
             cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL)),
-                 (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL, sendEmail);
+                 (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL, sendEmail);
             Send(true);
         }
         else
@@ -667,7 +660,7 @@ class EmailMode : MonoBehaviour
         sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY send = new sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY();
         send.iEmailIndex = curEmailsucc.iEmailIndex;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY)),
-             (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_CANDY, send);
+             (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_CANDY, send);
         Send(true);
 
         recEvent.iReturn = 1;
@@ -692,17 +685,14 @@ class EmailMode : MonoBehaviour
 
         send.iEmailIndexArray[0] = curEmailsucc.iEmailIndex;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DELETE_EMAIL)),
-           (uint)PACKET_ID.P_CL2FE_REQ_PC_DELETE_EMAIL, send);
+           (uint)csDefines.P_CL2FE_REQ_PC_DELETE_EMAIL, send);
         Send(true);
     }
 
 
     private void ReceiveDeleteEmail(cnEvent recEvent)
     {
-        cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_COMMON_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_COMMON_YES_OR_NO_EMAIL_DELETE,
-            "DeleteEmail", "", null);
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_YesNo, gameObject, "DeleteEmail", "", "Delete this email?");
         recEvent.iReturn = 1;
     }
 
@@ -787,7 +777,7 @@ class EmailMode : MonoBehaviour
         send.szContent = (string)recEvent[3];
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SEND_EMAIL)),
-           (uint)PACKET_ID.P_CL2FE_REQ_PC_SEND_EMAIL, send);
+           (uint)csDefines.P_CL2FE_REQ_PC_SEND_EMAIL, send);
 
         Send(true);
 
@@ -835,13 +825,7 @@ class EmailMode : MonoBehaviour
     {
         sP_FE2CL_REP_PC_READ_EMAIL_FAIL recv = data.GetStructT<sP_FE2CL_REP_PC_READ_EMAIL_FAIL>(0);
 
-        cnSystemMessageManager.SendSystemMessageBox(
-            gameObject,
-            (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_EMAIL_READ_ERROR,
-                "", "",
-                new string[] { recv.iEmailIndex.ToString(), recv.iErrorCode.ToString() }
-        );
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "The email could not be read. (" + recv.iEmailIndex + ", " + recv.iErrorCode + ")");
 
     }
 
@@ -896,7 +880,7 @@ class EmailMode : MonoBehaviour
         send.iPageNum = (sbyte)iCurPage;
 
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST)),
-                  (uint)PACKET_ID.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
+                  (uint)csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST, send);
     }
 
     /// <summary>
@@ -909,10 +893,7 @@ class EmailMode : MonoBehaviour
 
     private void funcP_FE2CL_REP_PC_DELETE_EMAIL_FAIL(csSocketData data)
     {
-        cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_EMAIL_DELETE_ERROR,
-                "", "", null);
+        cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "The email could not be deleted.");
     }
 
     private void funcP_FE2CL_REP_PC_SEND_EMAIL_SUCC(csSocketData data)
@@ -923,7 +904,7 @@ class EmailMode : MonoBehaviour
         sItemBase NullItem = new sItemBase();
         NullItem.iID = 0;
 
-        SendEvent = new cnEvent((int)cnEvent.Element.eInventory, (int)cnEvent.InventoryFunc.UpdateSlot, 2);
+        SendEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SetEntity);
 
         // Each attached item was removed from the sender's inventory, so its slot is redrawn with
         // id 0. Items of type 7 are skipped.
@@ -934,7 +915,7 @@ class EmailMode : MonoBehaviour
                 Logger.Log("funcP_FE2CL_REP_PC_SEND_EMAIL_SUCC " + recv.aItem[i].iSlotNum + " " + recv.aItem[i].ItemInven.iID + " " + recv.aItem[i].ItemInven.iOpt);
                 recv.aItem[i].ItemInven.iID = 0;
                 cnEvent.SendEvent(SendEvent,
-                                    (int)Panel_PCStuffScript.UI_TabType.PCInventory,//in tab
+                                    (int)eItemLocation.eIL_Inven,//in tab
                                     0,//main slot
                                     recv.aItem[i].iSlotNum,// id item
                                     recv.aItem[i].ItemInven); // data item
@@ -942,7 +923,7 @@ class EmailMode : MonoBehaviour
         }
 
         cnEvent inveventpositions =
-            new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Money);
+            new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(inveventpositions);
 
 
@@ -957,7 +938,7 @@ class EmailMode : MonoBehaviour
     private void funcP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC(csSocketData data)
     {
         cnEvent inveventpositions =
-            new cnEvent((int)cnEvent.Element.GUIMgr_Mode, (int)cnEvent.IdModeFunc.Money);
+            new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
         cnEvent.SendEvent(inveventpositions);
 
         sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC recv = data.GetStructT<sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC>(0);
@@ -982,16 +963,12 @@ class EmailMode : MonoBehaviour
         //인벤토리가 꽉 찼다
         if (recv.iErrorCode == 1)
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_ITEM_NEOCOME_INVENTORY_FULL);
+            cnSystemMessageManager.SendSystemMessageBox(gameObject, 175);
         }
         //인턴트 스크롤
         else if (recv.iErrorCode == 5) //eCSS_RS_FAIL_SCROLL_HAVE_MAX
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_ITEM_SPECIAL_ITEM_MAX);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You already hold as many of this item as you can.");
         }
         else
         {
@@ -1023,15 +1000,11 @@ class EmailMode : MonoBehaviour
         Logger.Log("sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL " + recv.iErrorCode);
         if (recv.iErrorCode == 1)
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_TARO_NEOCOME_INVENTORY_FULL);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You cannot hold any more taros.");
         }
         else if (recv.iErrorCode == 5)  //eCSS_RS_FAIL_SCROLL_HAVE_MAX
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                 (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                     CsLocalDialog.INDEX_EMAIL_ITEM_SPECIAL_ITEM_MAX);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You already hold as many of this item as you can.");
         }
         else
         {
@@ -1072,9 +1045,7 @@ class EmailMode : MonoBehaviour
 
         if (recv.iErrorCode == 5) //eCSS_RS_FAIL_ENOUGH_CANDY
         {
-            cnSystemMessageManager.SendSystemMessageBox(gameObject,
-                (int)CsLocalDialog.TEXTID_ACADEMY_SYSTEMMESSAGE |
-                    CsLocalDialog.INDEX_EMAIL_TARO_NOT_ENOUGH);
+            cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject, "", "", "You do not have enough taros.");
         }
 
         if (recv.iErrorCode == 6) //eCSS_RS_FAIL_NOT_FOUND_ITEM
@@ -1130,8 +1101,8 @@ class EmailMode : MonoBehaviour
 
     void ClickHelp()
     {
-        cnEvent mode = new cnEvent((int)cnEvent.Element.cn, (int)cnEvent.cnFunc.Help);
-        cnEvent.SendEvent(mode, (int)cnEvent.GuiMgrMode.Email);
+        cnEvent mode = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
+        cnEvent.SendEvent(mode, 0);
     }
 
     #region Delete Item
@@ -1146,9 +1117,7 @@ class EmailMode : MonoBehaviour
 
         iDeleteItem = item.SlotID;
 
-        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_COMMON_SYSTEMMESSAGE |
-                CsLocalDialog.INDEX_COMMON_YES_OR_NO_DELETE_ITEM,
+        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 153,
             "DeleteItemOk");
 
         element.IconTexture = item.icon;
@@ -1166,7 +1135,7 @@ class EmailMode : MonoBehaviour
         popup.iSlotNum = iDeleteItem;
         popup.eIL = eItemLocation.eIL_Inven;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)),
-            (uint)PACKET_ID.P_CL2FE_REQ_PC_ITEM_DELETE, popup);
+            (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, popup);
         Send(true);
     }
     #endregion
@@ -1182,9 +1151,7 @@ class EmailMode : MonoBehaviour
 
         iHammerItem = item.SlotID;
 
-        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject,
-            (int)CsLocalDialog.TEXTID_DIALOG_OK_OR_CANCEL |
-                CsLocalDialog.INDEX_DIALOG_SET_ITEM_BREAKDOWN,
+        cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 257,
             "HammerItemOk");
 
         element.IconTexture = item.icon;
@@ -1195,7 +1162,7 @@ class EmailMode : MonoBehaviour
         sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM send;
         send.iItemSlot = iHammerItem;
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)),
-                    (uint)PACKET_ID.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, send);
+                    (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, send);
         Send(true);
     }
     #endregion

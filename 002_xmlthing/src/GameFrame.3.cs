@@ -16,8 +16,8 @@ public partial class GameFrame : MonoBehaviour
         switch (sSocketData.GetPacketType())
         {
 			
-            case (uint)csDefines.P_FE2CL_DUPLICATE_OUT:
-            case (uint)csDefines.P_LS2CL_DUPLICATE_OUT:
+            case (uint)csDefines.P_FE2CL_REP_PC_EXIT_DUPLICATE:
+            case (uint)csDefines.P_LS2CL_REP_PC_EXIT_DUPLICATE:
 			{
 				cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok,
                                                             this.gameObject, "DuplicateOut", "", "This account has been logged in from another location. This connection has been ended.");
@@ -102,7 +102,7 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.aNanoBank[i+pak.elementOffset] = pak.element[i];
 					if (UserContainer.ms_userContainer.slotscript.m_NanoItem.SetEntity(0,
 					                               i+(int)pak.elementOffset-1,
-					                               pak.element[i]) > 0)
+					                               pak.element[i], 0) > 0)
 						UserContainer.ms_userContainer.slotscript.m_NanoItem.SetEmptySlot(0,i+(int)pak.elementOffset-1);
 				}
 				
@@ -282,8 +282,8 @@ public partial class GameFrame : MonoBehaviour
 
                     if (pcAppearanceData.iPCState == (int)ePCState.eAVATAR_RIDING)
                     {
-                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, false);
-                        ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
+                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, false);
+                        ItemElement te = ((ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]));
 
                         anim.iVehicle = te.m_iEquipType;
                         anim.AvatarMoveForce(0);
@@ -292,7 +292,7 @@ public partial class GameFrame : MonoBehaviour
                     }
                     else if (pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS_MOVE || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_TRANSPORTATION || pcAppearanceData.iPCState == (int)ePCState.ePC_NORMAL)
                     {
-                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);
+                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);
                         anim.iVehicle = 0;
                         anim.AvatarMoveForce(0);
 						
@@ -345,8 +345,8 @@ public partial class GameFrame : MonoBehaviour
 						
 						if (pcAppearanceData.iPCState == (int)ePCState.eAVATAR_RIDING)
 						{
-							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
-							ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
+							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol,false);
+							ItemElement te = ((ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]));
 							
 							anim.iVehicle = te.m_iEquipType;
 							anim.AvatarMoveForce(0);
@@ -355,7 +355,7 @@ public partial class GameFrame : MonoBehaviour
 						}
 						else if (pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_BUS_MOVE || pcAppearanceData.iPCState == (int)ePCState.ePC_ON_TRANSPORTATION || pcAppearanceData.iPCState == (int)ePCState.ePC_NORMAL)
 						{
-							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);	
+							avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);	
 							anim.iVehicle = 0;
 							anim.AvatarMoveForce(0);
 							if (avatarStatus.VehicleObj)
@@ -670,7 +670,7 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_REP_SHINY_PICKUP_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_SHINY_PICKUP_SUCC>(0);
                 cnEvent subEvent = new cnEvent(2, 4, 21);
-                subEvent[0] = (int)CurrencyGUIController.eCYPE.eCT_MILEAGE; // static is not generic for other currency use. but its ok for now.
+                subEvent[0] = (int)eGameMode.MainGame; // static is not generic for other currency use. but its ok for now.
                 subEvent[1] = (sP_FE2CL_REP_SHINY_PICKUP_SUCC)pc;
                 cnEvent.SendEvent(subEvent);
                 
@@ -794,7 +794,7 @@ public partial class GameFrame : MonoBehaviour
 				{
 					// automatic nano equipping!
 					bool bnoequip = true;
-					for (int a=0; a<(int)MAX_EQUIP_NANO_COUNT; ++a)
+					for (int a=0; a<(int)eEquipSlot.eEquipSlot_Nano; ++a)
 					{
 						if (myowstatus.iNanoSlot[a] == pc.iNanoID)
 						{
@@ -803,7 +803,7 @@ public partial class GameFrame : MonoBehaviour
 						}
 					}
 					if (bnoequip)
-						for (int b=0; b<(int)MAX_EQUIP_NANO_COUNT; ++b)
+						for (int b=0; b<(int)eEquipSlot.eEquipSlot_Nano; ++b)
 						{
 							if ((int)myowstatus.iNanoSlot[b] <= 0) // if empty nano slot found
 							{
@@ -860,7 +860,7 @@ public partial class GameFrame : MonoBehaviour
 				sP_FE2CL_REP_PC_NANO_CREATE_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_PC_NANO_CREATE_SUCC>(0);
 				
 				
-				GameObject nanomode = GameModes[(int)eGameMode.NanoFusion] as GameObject;
+				GameObject nanomode = GameModes[(int)eGameMode.NanoFreeTuning] as GameObject;
 				NanoFreeTuningMode nf = nanomode.GetComponent(typeof(NanoFreeTuningMode)) as NanoFreeTuningMode;
 				nf.bKilledFusion = true;
 				
@@ -870,7 +870,7 @@ public partial class GameFrame : MonoBehaviour
 				
 
                 subEvent = new cnEvent(5, 16, 2);
-                subEvent[0] = (int)eItemLocation.NANO_INVENTORY;
+                subEvent[0] = (int)eItemLocation.eIL_Nano;
                 subEvent[1] = 0;
                 subEvent[2] = pc.Nano.iID - 1;
                 subEvent[3] = pc.Nano;
@@ -1180,7 +1180,7 @@ public partial class GameFrame : MonoBehaviour
                      + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
 					Transform target = null;
-					if (attack_result.eCT == ACTORTYPE.NPC)
+					if (attack_result.eCT == (int)eCharType.eCT_NPC)
 					{
 						target = NpcContainer.SearchNpc(attack_result.iID);
 						if (target)
@@ -1245,7 +1245,7 @@ public partial class GameFrame : MonoBehaviour
                     }
 					
 					
-					if (ar.eCT == ACTORTYPE.NPC)
+					if (ar.eCT == (int)eCharType.eCT_NPC)
 					{
 						Transform enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy)
@@ -1456,14 +1456,14 @@ public partial class GameFrame : MonoBehaviour
                         if (owner)
                         {
 							NpcMoveController NPCMove = owner.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
-							if(sar.eCT == ACTORTYPE.PC)
+							if(sar.eCT == (int)eCharType.eCT_PC)
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_SUCC);
 							else
 								style = NPCMove.Attack(sar, (int)AI.CombatDice.CombatResult.eCR_ATTACK_HITMELEE);
                         }
                     }
 					
-					if (sar.eCT == ACTORTYPE.PC)
+					if (sar.eCT == (int)eCharType.eCT_PC)
 					{
 						if (sar.iID == myID)
 						{
@@ -1523,7 +1523,7 @@ public partial class GameFrame : MonoBehaviour
 
                 break;
             }
-            case (uint)csDefines.P_FE2CL_PC_ROCKET_STYLE_FIRE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC:
             {
                 sP_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC bsc = sSocketData.GetStructT<sP_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC>(0);
 
@@ -1546,7 +1546,7 @@ public partial class GameFrame : MonoBehaviour
 
                 break;
             }
-            case (uint)csDefines.P_FE2CL_PC_GRENADE_STYLE_FIRE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC:
             {
                 sP_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC gsc = sSocketData.GetStructT<sP_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC>(0);
 
@@ -1586,7 +1586,7 @@ public partial class GameFrame : MonoBehaviour
                     {
 						Transform target = null;
 						
-                		if (sourcedamage.eCT == ACTORTYPE.NPC)
+                		if (sourcedamage.eCT == (int)eCharType.eCT_NPC)
 						{
 							target = NpcContainer.SearchNpc(sourcedamage.iID);
 							if (target)
@@ -1595,7 +1595,7 @@ public partial class GameFrame : MonoBehaviour
 								NPCMove.AttackResult(sourcedamage); 
 							}
 						}
-                		else if (sourcedamage.eCT == ACTORTYPE.PC)
+                		else if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 						{
 							target = UserContainer.SearchPlayer(sourcedamage.iID);
 							if (target)
@@ -1640,7 +1640,7 @@ public partial class GameFrame : MonoBehaviour
 							
 							if (target)
 							{
-								if (sourcedamage.eCT == ACTORTYPE.NPC)
+								if (sourcedamage.eCT == (int)eCharType.eCT_NPC)
 								{
 		                            NpcMoveController nm = target.GetComponent(typeof(NpcMoveController)) as NpcMoveController;
 		                            if (nm)
@@ -1653,7 +1653,7 @@ public partial class GameFrame : MonoBehaviour
 		                                dm.Damage(damage);
 		                            }
 								}
-								else if (sourcedamage.eCT == ACTORTYPE.PC)
+								else if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 								{
 									cnAvatarStatus av = target.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 									if (av)
@@ -1892,7 +1892,7 @@ public partial class GameFrame : MonoBehaviour
 				if (anim.iVehicle > 0)
 				{
 					Logger.Log("jfkshfkjewjflewjfirwjflejfiweljfiewljfil1!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!D");
-					avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
+					avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol,false);
 				}
 
                 ReceivePacketToMode(myEvent);		// first receive a packet mode;
@@ -1967,14 +1967,14 @@ public partial class GameFrame : MonoBehaviour
 				break;
 			}
 
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_ON_SUCC:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_ON_SUCC:
             {
 				Transform player2 = UserContainer.GetPlayer();
                 cnOwnAvatarStatus ownAvatarStatus = player2.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
 				cnAvatarAnimation anim = player2.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
 				cnAvatarStatus avatarStatus = player2.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand,false);
-				ItemElement te = ( (ItemElement) TableContainer.GetTableData (TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]) );
+				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol,false);
+				ItemElement te = ( (ItemElement) TableContainer.GetTableData ((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]) );
 				
 				anim.iVehicle = te.m_iEquipType;
 				anim.AvatarMoveForce(0);
@@ -2010,13 +2010,13 @@ public partial class GameFrame : MonoBehaviour
 				SoundUtil.Playsound("Vehicle_GetOn");
                 break;
             }
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_ON_FAIL:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_ON_FAIL:
             {
 				cnSystemMessageManager.SetFocusOUt(false);
                 break;
             }
 
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_OFF_SUCC:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_OFF_SUCC:
             {
 				Transform player2 = UserContainer.GetPlayer();
                 cnAvatarAnimation anim = player2.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
@@ -2027,7 +2027,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				GameObject effect = EffectController.InstantiateEffect(832,player2.position,player2.rotation);
 				
-				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);
+				avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);
 				if (avatarStatus.VehicleObj)
 				{
 				    Logger.Log("Vehicle Destroy");
@@ -2059,7 +2059,7 @@ public partial class GameFrame : MonoBehaviour
 				SoundUtil.Playsound("Vehicle_GetOff");
                 break;
             }
-            case (uint)csDefines.P_FE2CL_REP_PC_VEHICLE_OFF_FAIL:
+            case (uint)csDefines.P_FE2CL_PC_VEHICLE_OFF_FAIL:
             {
 				cnSystemMessageManager.SetFocusOUt(false);
                 break;
@@ -2073,7 +2073,7 @@ public partial class GameFrame : MonoBehaviour
 
                 if (player)
                 {
-					if (CurrentMode == GameModes[(int)eGameMode.StreetStore])
+					if (CurrentMode == GameModes[(int)eGameMode.UserStore])
 					{
                         cnEvent subEvent = new cnEvent(2, 3, 7);
                         cnEvent.SendEvent(subEvent, pc.iPC_ID, (int)pc.iState);
@@ -2082,7 +2082,7 @@ public partial class GameFrame : MonoBehaviour
                     Status playerStatus = player.GetComponent(typeof(Status)) as Status;
                     cnAvatarAnimation anim = player.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
                     cnAvatarStatus avatarStatus = player.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-					if (pc.iState == (int)ePCBodyCondition.ePC_BODYCONDITION_PLAYERSHOP)
+					if (pc.iState == (int)ePCState.ePC_STORE_READY)
 					{
 						anim.SetInvenMode(true);
 					}
@@ -2093,15 +2093,15 @@ public partial class GameFrame : MonoBehaviour
 					
 					playerStatus.SetStreetStore(pc.iState);
 
-                    if (pc.iState == (int)ePCBodyCondition.ePC_BODYCONDITION_TAXI)
+                    if (pc.iState == (int)ePCState.eAVATAR_RIDING)
                     {
                         Transform avatar = UserContainer.GetPlayer();
                         Status avatarRealStatus = avatar.GetComponent(typeof(Status)) as Status;
 
                         if (avatarRealStatus.iID != pc.iPC_ID)
                         {
-                            avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, false);
-                            ItemElement te = ((ItemElement)TableContainer.GetTableData(TableData.eComType.ITEM, 0, avatarStatus.iEquipSlot[8]));
+                            avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, false);
+                            ItemElement te = ((ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.VehicleItemTable, 0, avatarStatus.iEquipSlot[8]));
 
                             anim.iVehicle = te.m_iEquipType;
                             Logger.Log("Vehicle StartCoroutine" + pc.iPC_ID);
@@ -2110,9 +2110,9 @@ public partial class GameFrame : MonoBehaviour
                             playerStatus.UpdateVehicleSpd();
                         }
                     }
-                    else if (pc.iState == (int)ePCBodyCondition.eBODY_NORMAL || pc.iState == (int)ePCBodyCondition.eBODY_CONDITION_SITTING || pc.iState == (int)ePCBodyCondition.eBODY_CONDITION_SITTING_CHAIR || pc.iState == (int)ePCBodyCondition.eBODY_HIT)
+                    else if (pc.iState == (int)ePCState.ePC_NORMAL || pc.iState == (int)ePCState.eBODY_CONDITION_SITTING || pc.iState == (int)ePCState.eBODY_CONDITION_SITTING_CHAIR || pc.iState == (int)ePCState.eBODY_HIT)
                     {
-                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftHand, true);
+                        avatarStatus.actorSkin.LinkObjectActive(ActorSkinCombiner.AttachName.LeftPistol, true);
                         anim.iVehicle = 0;
                         anim.AvatarMoveForce(0);
 						
@@ -2144,7 +2144,7 @@ public partial class GameFrame : MonoBehaviour
                     Status playerStatus = player.GetComponent(typeof(Status)) as Status;
 					playerStatus.ProcessSpecialState(pc.iSpecialState, pc.iReqSpecialStateFlag);
 					cnAvatarAnimation anim = player.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
-					if ((pc.iSpecialState & (int)ePC_SPECIAL_STATE_FLAG.STREETSTALL) != 0)
+					if ((pc.iSpecialState & (int)csDefines.CN_SPECIAL_STATE_FLAG__STREETSTALL) != 0)
 					{
 						anim.SetInvenMode(true);
 					}
@@ -2206,7 +2206,7 @@ public partial class GameFrame : MonoBehaviour
                     sP_FE2CL_PC_EVENT pkt = new sP_FE2CL_PC_EVENT();
                     pkt.iPC_ID = pc.iPC_ID;
 
-                    if (localized.local == eLocal.ENG)
+                    if (localized.local == eLocal.US)
                         pkt.iEventID = 2;
                     else
                         pkt.iEventID = 1;
@@ -2259,8 +2259,8 @@ public partial class GameFrame : MonoBehaviour
 				sP_FE2CL_PC_EQUIP_CHANGE pc = sSocketData.GetStructT<sP_FE2CL_PC_EQUIP_CHANGE>(0);
 				Logger.Log("... GameFrame: Recv'd EQUIP_CHANGE");
 
-				int eventid = (int)csDefines.PLAYER_EVENT_SLOT;
-				int caseid = (int)csDefines.PLAYER_EVENT_CASE.EQUIP_ITEMS;
+				int eventid = (int)UserContainer.FuncType.SendToElement;
+				int caseid = (int)UserMoveController.FuncType.EquipChange;
 
 				Status s = UserContainer.GetPlayerStatus();
 				if ((bool)s)
@@ -2269,8 +2269,8 @@ public partial class GameFrame : MonoBehaviour
 					if (pc.iPC_ID == s.iID)
 					{
 						Logger.Log("The server has requested an EQUIP_CHANGE for the current user, altering event params.");
-						eventid = (int)csDefines.PLAYER_EVENT_SLOT_OWN;
-						caseid = (int)csDefines.PLAYER_EVENT_CASE.EQUIP_ITEMS;
+						eventid = (int)UserContainer.FuncType.SendToPlayer;
+						caseid = (int)cnOwnAvatarStatus.FuncType.EquipItem;
 					}
 				}
 
@@ -2399,7 +2399,7 @@ public partial class GameFrame : MonoBehaviour
 					return;
 				
                 
-				NameStringElement pText = (NameStringElement)TableContainer.GetTableData(TableData.eComType.NAME_STRING, 1, pbark.iMissionStringID);
+				NameStringElement pText = (NameStringElement)TableContainer.GetTableData((int)TableContainer.TableObject.MissionTable, (int)MissionTableScript.Type.String, pbark.iMissionStringID);
 				
 				PrintName pName = npc.GetComponent(typeof(PrintName)) as PrintName;
 				pName.SetChatBubble(pText.m_pstrNameString,
@@ -2408,7 +2408,7 @@ public partial class GameFrame : MonoBehaviour
 				break;
             }
 			
-			case (uint)csDefines.NPPACKET.FE2CL_REP_REGIST_RXCOM:
+			case (uint)csDefines.P_FE2CL_REP_REGIST_RXCOM:
 			{
 				sP_FE2CL_REP_REGIST_RXCOM pak = sSocketData.GetStructT<sP_FE2CL_REP_REGIST_RXCOM>(0);
 				int prevrx = myowstatus.iRXCom;
@@ -2465,7 +2465,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				// i am normal, accept trade
 				if (getlocaltsrc[0] != null &&
-					iCurMode == (int)GAMEMODE.NORMAL)
+					iCurMode == (int)eGameMode.MainGame)
 				{
 					if (GameCondition.IsEventCondition(eCondition.eC_Combat))
 					{
@@ -2485,7 +2485,7 @@ public partial class GameFrame : MonoBehaviour
 					{
 						Transform enemy = (Transform)getlocaltsrc[0]; // cur target
 						cnAvatarStatus status = enemy.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnModeMessageBox.NormalMessageBoxStyle.eYesNo, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
+						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnNanoMessage.NanoComType.eBtn_YesNo, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
 					}
 				}
 				else
@@ -2504,7 +2504,7 @@ public partial class GameFrame : MonoBehaviour
 			{
 				Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_REFUSAL: "+iCurMode);
 				
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					sP_FE2CL_REP_PC_TRADE_OFFER_REFUSAL pr = sSocketData.GetStructT<sP_FE2CL_REP_PC_TRADE_OFFER_REFUSAL>(0);
 					if (pr.iID_Request != mystatus.iID)
@@ -2529,7 +2529,7 @@ public partial class GameFrame : MonoBehaviour
 			
 			case (uint)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_CANCEL:
 			{
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					Logger.Log("P_FE2CL_REP_PC_TRADE_CONFIRM_CANCEL");
 					cnGUINanocom.SendMessageBox(this.gameObject, 0, "Trade cancelled.", 1, null,"","", null);
@@ -2542,7 +2542,7 @@ public partial class GameFrame : MonoBehaviour
 			
 			case (uint)csDefines.P_FE2CL_REP_PC_TRADE_CONFIRM_CANCEL:
 			{
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					Logger.Log("P_FE2CL_REP_PC_TRADE_CONFIRM_CANCEL");
 				}
@@ -2558,7 +2558,7 @@ public partial class GameFrame : MonoBehaviour
 				Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_ABORT: " + pr.iErrorCode);
 				cnGUINanocom.SendMessageBox(this.gameObject, 0, "Trade cancelled.", 1, null,"","", null);
 				
-				if (iCurMode != (int)GAMEMODE.NORMAL)
+				if (iCurMode != (int)eGameMode.MainGame)
 					ReceivePacketToMode(myEvent);		// first receive a packet mode;
 				
 				break;
@@ -2566,18 +2566,18 @@ public partial class GameFrame : MonoBehaviour
 			
 			case (uint)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC:
 			{
-				if (iCurMode == (int)GAMEMODE.NORMAL)
+				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					sP_FE2CL_REP_PC_TRADE_OFFER_SUCC tsucc = sSocketData.GetStructT<sP_FE2CL_REP_PC_TRADE_OFFER_SUCC>(0);
 					cnEvent getin = new cnEvent(2, 0);
-					getin[0] = (int)GAMEMODE.TRADE;
+					getin[0] = (int)eGameMode.Pc2pc;
 					cnEvent.SendEvent(getin);
 
 					Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_SUCC");
 					getin = new cnEvent(2, 3, 1);
 					cnEvent.SendEvent(getin, (uint)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, tsucc);
 				}
-				else if (iCurMode == (int)GAMEMODE.TRADE)
+				else if (iCurMode == (int)eGameMode.Pc2pc)
 				{
 					ReceivePacketToMode(myEvent);		// first receive a packet mode;
 				}
@@ -3070,7 +3070,7 @@ public partial class GameFrame : MonoBehaviour
 					cnEvent SkillEvent = new cnEvent();
                 	SkillEvent[0] = ar;
 					
-					if (ar.eCT == ACTORTYPE.PC)
+					if (ar.eCT == (int)eCharType.eCT_PC)
 					{
 						enemy = UserContainer.SearchPlayer(ar.iID);
 						if (enemy != null)
@@ -3114,7 +3114,7 @@ public partial class GameFrame : MonoBehaviour
 							}
 						}
 					}
-					else if (ar.eCT == ACTORTYPE.MOB || ar.eCT == ACTORTYPE.NPC)
+					else if (ar.eCT == (int)eCharType.eCT_MOB || ar.eCT == (int)eCharType.eCT_NPC)
 					{
 						enemy = NpcContainer.SearchNpc(ar.iID);
 						if (enemy != null)
@@ -3161,7 +3161,7 @@ public partial class GameFrame : MonoBehaviour
 							sSocketData.GetStructT<sAttackResult>(Marshal.SizeOf(typeof(sP_FE2CL_NPC_BULLET_STYLE_HIT))
 	                        + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
-						if (sourcedamage.eCT == ACTORTYPE.PC)
+						if (sourcedamage.eCT == (int)eCharType.eCT_PC)
 						{
 							if (ownerid == sourcedamage.iID)
 							{
@@ -3205,7 +3205,7 @@ public partial class GameFrame : MonoBehaviour
 								}
 		                    }
 						}
-	                    else if (sourcedamage.eCT == ACTORTYPE.NPC || sourcedamage.eCT == ACTORTYPE.MOB)
+	                    else if (sourcedamage.eCT == (int)eCharType.eCT_NPC || sourcedamage.eCT == (int)eCharType.eCT_MOB)
 	                    {
 	                        cnEvent getrealrhs = new cnEvent(4, 10, 3);
 	                        getrealrhs[0] = sourcedamage.iID;
@@ -3229,7 +3229,7 @@ public partial class GameFrame : MonoBehaviour
 				}
                 break;
             }
-            case (uint)csDefines.P_FE2CL_PC_ITEM_USE_SUCC:
+            case (uint)csDefines.P_FE2CL_REP_PC_ITEM_USE_SUCC:
                 {
 				
 				
@@ -3238,7 +3238,7 @@ public partial class GameFrame : MonoBehaviour
 						cnEvent.SendEvent(Event,1,0,lpPacketShopBuyItemSucc.iSlotNum);
 						OCSlotEntity css = (OCSlotEntity)Event[0];
 						int lidexx = css.Item.iItemTableID;
-						if(localized.cashitem == eUseCashItem.CASHITEM_MSG)
+						if(localized.cashitem == eUseCashItem.eUse)
 						{
                             Event = new cnEvent(5, 16, 0);
                             cnEvent.SendEvent(Event, 1, 0, lpPacketShopBuyItemSucc.iSlotNum);
@@ -3260,16 +3260,16 @@ public partial class GameFrame : MonoBehaviour
 
                             GeneralItemElement itemEle = (GeneralItemElement)itemTable.GetAt(0, ocslotent.Item.iItemTableID);
                             GameCondition.IsItemCoolTime(itemEle.m_iLinkSkill);
-                            if (itemEle.m_iItemType == (int)eITEMTYPE.CASH_TICKER)
+                            if (itemEle.m_iItemType == (int)eGIType.eGI_Ticket)
                             {
-                                if(CurrentMode == GameModes[(int)eGameMode.Sniper])
+                                if(CurrentMode == GameModes[(int)eGameMode.UserStore])
                                 {
                                     Event = new cnEvent(2, 3, 4);
                                     cnEvent.SendEvent(Event);
                                 }
 
                                 Event = new cnEvent(2, 0);
-                                cnEvent.SendEvent(Event, (int)GAMEMODE.PLAYERSHOP);
+                                cnEvent.SendEvent(Event, (int)eGameMode.UserStore);
 
                                 Event = new cnEvent(2, 3, 0);
                                 cnEvent.SendEvent(Event, 0, null);
@@ -3316,7 +3316,7 @@ public partial class GameFrame : MonoBehaviour
 						subEvent[3] = pc.sItem;
 						cnEvent.SendEvent(subEvent);
 						
-						if (pc.sItem.iType == (int)eItemType.QUESTITEM) // quest item.
+						if (pc.sItem.iType == (int)eItemType.eItemType_Quest) // quest item.
 						{
 							Logger.Log("Quest item receive : "+pc.sItem.iID+",npc id "+pak.iNPC_TypeID+",Task id "+pak.iTaskID);
 
@@ -3326,7 +3326,7 @@ public partial class GameFrame : MonoBehaviour
 							if (pak.iNPC_TypeID > 0)
 							{
 								subEvent = new cnEvent(2, 4, 22);
-		                        subEvent[0] = (int)MENU_TYPE.BOX;
+		                        subEvent[0] = (int)eGameMode.MainGame;
 		                        subEvent[1] = pak.iNPC_TypeID; 
 		                        subEvent[2] = (int)pc.sItem.iID; 
 									subEvent[3] = pak.iTaskID; 
@@ -3337,15 +3337,15 @@ public partial class GameFrame : MonoBehaviour
 						else
 						{
 							subEvent = new cnEvent(2, 4, 14);
-							subEvent[0] = (int)MENU_TYPE.BOX;
+							subEvent[0] = (int)eGameMode.MainGame;
 							subEvent[1] = pc; 
 							cnEvent.SendEvent(subEvent);
 							cnFirstUseSysManager.CheckCondition(2);
-							if (pc.sItem.iType == (int)eItemType.WEAPON)
+							if (pc.sItem.iType == (int)eItemType.eItemType_Hand)
 							{
 								SoundUtil.Playsound("Weapon_Unequipped");
 							}
-							else if (pc.sItem.iType <= (int)eItemType.CLOTH)
+							else if (pc.sItem.iType <= (int)eItemType.eItemType_Back)
 							{
 								SoundUtil.Playsound("Clothing_Unequipped");
 							}
@@ -3355,7 +3355,7 @@ public partial class GameFrame : MonoBehaviour
                     if (!bailmission && pak.iNPC_TypeID > 0)
                     {
 						subEvent = new cnEvent(2, 4, 22);
-                        subEvent[0] = (int)MENU_TYPE.BOX;
+                        subEvent[0] = (int)eGameMode.MainGame;
                         subEvent[1] = pak.iNPC_TypeID; 
                         subEvent[2] = -1; 
 							subEvent[3] = pak.iTaskID; 
@@ -3379,20 +3379,20 @@ public partial class GameFrame : MonoBehaviour
 					{
 						cnGUINanocom.SendMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eMsg_FatigueLv2,
                                        "Warning: your NanoCom is low on energy. You will begin to collect less Fusion Matter and fewer Taros. Take a break from playing to recharge your NanoCom.",
-                                       (int)cnModeMessageBox.NormalMessageBoxStyle.eOk);
+                                       (int)cnNanoMessage.NanoComType.eBtn_OK);
 					}
 					if (myowstatus.iFatigureValue > 0 && pak.iFatigue == 0)
 					{
 						cnGUINanocom.SendMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.eMsg_FatigueLv2,
                                        "Warning: your NanoCom is about to lose its charge. You will no longer be able to collect Fusion Matter and Taros. Take abreak from playing to recharge your NanoCom.",
-                                       (int)cnModeMessageBox.NormalMessageBoxStyle.eOk);
+                                       (int)cnNanoMessage.NanoComType.eBtn_OK);
 					}
 					
 					myowstatus.iFatigureLevel = pak.iFatigue_Level; // int iFatigue_Level; - short fatigue %
 					myowstatus.iFatigureValue = pak.iFatigue; // int iFatigue; - how many minutes you've played, must be sent back every minute or bar turns to 0.
 					
 					subEvent = new cnEvent(2, 4, 15);
-					subEvent[0] = (int)MENU_TYPE.BOX;
+					subEvent[0] = (int)eGameMode.MainGame;
 					subEvent[1] = pak;
 					cnEvent.SendEvent(subEvent);
 
@@ -3402,10 +3402,10 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.iBatteryWpn    = pak.m_iBatteryW;
 
 					if (pak.m_iBatteryN > 0)
-						cnFirstUseSysManager.CheckCondition((int)GUIFirstUseTutorialManager.eFirstUseCondition.FIRST_BGET_BY_FIGHT);
+						cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.NanoPotions);
 					
 					if (pak.m_iBatteryW > 0)
-						cnFirstUseSysManager.CheckCondition((int)GUIFirstUseTutorialManager.eFirstUseCondition.FIRST_SGET_BY_FIGHT);
+						cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.WeaponBoosts);
 					
                     subEvent = new cnEvent(11, 2);
                     cnEvent.SendEvent(subEvent);
@@ -3419,7 +3419,7 @@ public partial class GameFrame : MonoBehaviour
                 // show inven full msg
 			
 				cnEvent msg = new cnEvent(2, 4, 14);
-				msg[0] = (int)MENU_TYPE.BOX;
+				msg[0] = (int)eGameMode.MainGame;
 				cnEvent.SendEvent(msg);
 
                 break;
@@ -3450,7 +3450,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_REP_IM_CHANGE_SWITCH_STATUS:
 			{
 				sP_FE2CL_REP_IM_CHANGE_SWITCH_STATUS pc = sSocketData.GetStructT<sP_FE2CL_REP_IM_CHANGE_SWITCH_STATUS>(0);
-				EpTrigger eptrigger = GameFrameEpContainer.SearchEpElement(myuser.position, EpTrigger.TriggerType.EPTRIGGER_SWITCH, pc.iSwitchGID);
+				EpTrigger eptrigger = GameFrameEpContainer.SearchEpElement(myuser.position, EpTrigger.TriggerType.Switch, pc.iSwitchGID);
 				if ((bool)eptrigger) eptrigger.SwitchOn();
 				break;
 			}
@@ -3634,7 +3634,7 @@ public partial class GameFrame : MonoBehaviour
                 {
 					Logger.Log("csDefines.P_FE2CL_REP_PC_NEW_EMAIL:");
                     cnEvent cnevtOnPCEvent = new cnEvent(2, 4, 19); 
-					cnevtOnPCEvent[0] = (int)MENU_TYPE.BOX;
+					cnevtOnPCEvent[0] = (int)eGameMode.MainGame;
 					cnevtOnPCEvent[1] = pc.iNewEmailCnt;
                     cnEvent.SendEvent(cnevtOnPCEvent);
                 }
@@ -3673,7 +3673,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				cnEvent avgene = new cnEvent(1, 1);
 				avgene[0] = TableContainer.TableObject.AvatarTable;
-				avgene[1] = AvatarTableScript.Type.GROW_TABLE;
+				avgene[1] = AvatarTableScript.Type.Grow;
 				if (mystatus.iLevel == 0)
 				{
 					avgene[2] = Mathf.Min(MAX_LEVEL, mystatus.iLevel + 1);
@@ -3698,7 +3698,7 @@ public partial class GameFrame : MonoBehaviour
 				myowstatus.StartCoroutine(myowstatus.NanoTimeEffect());
 				
 				cnEvent submsg = new cnEvent(12, 19); // msg mission map level up
-				submsg[0] = (int)TABLE_TYPE.BEGIN_TABLE;
+				submsg[0] = (int)TableContainer.TableObject.MissionTable;
 				cnEvent.SendEvent(submsg);
                 break;
 			}
@@ -3725,7 +3725,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_PC_QUICK_SLOT_INFO:
 			{
 				sP_FE2CL_PC_QUICK_SLOT_INFO pc = sSocketData.GetStructT<sP_FE2CL_PC_QUICK_SLOT_INFO>(0);
-				for (int i = 0; i<(int)MAX_PC_QUICK_SLOT_NUM; i++)
+				for (int i = 0; i<pc.aQuickSlot.Length; i++)
 				{
 					myowstatus.quickSlot[i] = pc.aQuickSlot[i];
 					InventoryManagerScript.SetQuickitem(i, pc.aQuickSlot[i].iID);
@@ -3764,7 +3764,7 @@ public partial class GameFrame : MonoBehaviour
 						if ((int)sInfo.eIL == 0)
 						{
 							sItemHead t = slot.Item;
-							if (t.iItemType == (int)eITEMTYPE.MOTORCYCLE)
+							if (t.iItemType == (int)eItemType.eItemType_Vehicle)
 							{
 								cnAvatarStatus _av = UserContainer.GetPlayer().GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
 								_av.iEquipSlot[8] = 0;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using NETWORK;
-using CustomLitJson;
 
 public partial class GameFrame : MonoBehaviour
 {
@@ -85,7 +83,7 @@ public partial class GameFrame : MonoBehaviour
 
 	bool IsBlocked(int iTargetID)
 	{
-		GameObject BMObj = GlobalManager.GetManager((int)eManagerID.BUDDYSYSTEM);
+		GameObject BMObj = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy);
 		cnBuddySystemManager mngScript = BMObj.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 		// Scans a fixed 50 entries, so m_sBuddyList must hold at least 50 entries; an ID of 0
 		// marks an empty slot and never matches.
@@ -104,7 +102,7 @@ public partial class GameFrame : MonoBehaviour
 
 	void OnGuide()
 	{
-		if(CurrentMode != GameModes[(int)eGameMode.Inventory])
+		if(CurrentMode != GameModes[(int)eGameMode.UserEquip])
 			return;
 
 		if(cntutorialscript.IsLock(cntutorialscript.eLock.Inventory))

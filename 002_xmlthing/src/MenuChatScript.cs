@@ -60,7 +60,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		emote_String = TextManager.GetStr("EMOTE");
 		menu_chat_butString = TextManager.GetStr("MENU CHAT");
 		lvgroup_String = TextManager.GetStr("LEAVE GROUP");
-		GameObject manager = GlobalManager.GetManager((int)eMANAGER_TYPE.MT_MISSION);
+		GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission);
 		missionManager = manager.GetComponent(typeof(cnMissionManager)) as cnMissionManager;
 
 		buddyManager = manager.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
@@ -71,7 +71,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		
 		bShow = false;
 
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			InitLargeChatEmoteList();
 		}
 		else{
@@ -80,7 +80,7 @@ public partial class MenuChatScript : MonoBehaviour {
 
 		StartCoroutine(AnimateEmoteMenu(0.4f,true));
 
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			InitLargeChatStyle();
 		}
 	}
@@ -247,7 +247,7 @@ public partial class MenuChatScript : MonoBehaviour {
 			}
 
 			EmoteMenuRect.width = 155;
-			if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+			if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 				EmoteMenuRect.width += 19;
 			}
 
@@ -257,7 +257,7 @@ public partial class MenuChatScript : MonoBehaviour {
 			{
 				if( !ShowMenuChat ){
 
-					cnFirstUseSysManager.CheckCondition((int)eFIRST_TUTORIAL_TYPE.ETT_MENU_CHAT);
+					cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.MenuChat);
 					SwapMenuChatEmotes(1);
 				}
 			}
@@ -288,7 +288,7 @@ public partial class MenuChatScript : MonoBehaviour {
 
 			Rect EmoteMenuRect = EmoteMenuPos;
 			GUI.depth = 9;
-			if( localized.chatWindowStyle==eChatWindowStyle.EWS_Medium ){
+			if( localized.chatWindowStyle==eChatWindowStyle.eSmall ){
 				if (ShowMenuChat)
 				{
 					DoMenuChat();
@@ -315,7 +315,7 @@ public partial class MenuChatScript : MonoBehaviour {
 				
 				// Warp is off during its cooldown, during the tutorial and while the avatar plays
 				// a special animation.
-				GUI.enabled = !GameCondition.IsCoolTime((int)eGameCondition.eGC_WARP) && bEnabled!=false && cntutorialscript.bTutorial==false;
+				GUI.enabled = !GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_WarpAway) && bEnabled!=false && cntutorialscript.bTutorial==false;
 
 					if (bHold == true)
 					{
@@ -324,7 +324,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					// The target transform is requested through an event each GUI pass. It is cast
 					// without a check, so index 0 of the reply must hold a Transform with a
 					// cnAvatarAnimation.
-					cnEvent vGetData = new cnEvent((int)CNE_CONSTANTS.CNE_REQUEST_DATA, (int)eREQ_DATA_TYPE.DATA_TARGET);
+					cnEvent vGetData = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 					cnEvent.SendEvent(vGetData);
 					Transform t = (Transform)vGetData[0];
 					cnAvatarAnimation aniCon = t.GetComponent(typeof(cnAvatarAnimation)) as cnAvatarAnimation;
@@ -360,7 +360,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					// The vehicle button only works when the vehicle equip slot holds an item
 					// (value > 0). iVehicle > 0 on the animation switches the label from hop on to
 					// hop off.
-					GUI.enabled = status.iEquipSlot[(int)eITEM_EQUIPTYPE.ET_VEHICLE] > 0;
+					GUI.enabled = status.iEquipSlot[(int)csDefines.EQUIP_SLOT_VEHICLE] > 0;
 
 					if (bHold == true)
 					{
@@ -372,7 +372,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					if (anim.iVehicle > 0)
 						vehicleButtonString = "HOP OFF VEHICLE";
 					
-					if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+					if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 						if( ShowMenuChat || ShowEmotes ){
 							// In the large style, while a menu is open and idle, the vehicle
 							// control is drawn as a plain label. This keeps clicks on an
@@ -403,7 +403,7 @@ public partial class MenuChatScript : MonoBehaviour {
 					}
 					
 					
-					if( localized.chatWindowStyle==eChatWindowStyle.EWS_Medium ){
+					if( localized.chatWindowStyle==eChatWindowStyle.eSmall ){
 						GUI.enabled = bEnabled;
 						if (bHold == true)
 						{
@@ -412,7 +412,7 @@ public partial class MenuChatScript : MonoBehaviour {
 						if (GUI.Button(MChatButtonRect, menu_chat_butString, ShowMenuChat ? "ButtonLock" : "Button"))
 						{
 							if( !ShowMenuChat ){
-								cnFirstUseSysManager.CheckCondition((int)eFIRST_TUTORIAL_TYPE.ETT_MENU_CHAT);
+								cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.MenuChat);
 								SwapMenuChatEmotes(1);
 								SoundUtil.ButtonSound();
 								SoundUtil.Playsound("Click_WindowSlideOut");
@@ -425,7 +425,7 @@ public partial class MenuChatScript : MonoBehaviour {
 						if (GUI.Button(EmoteButtonRect, emote_String, ShowEmotes ? "ButtonLock" : "Button"))
 						{	
 							if( !ShowEmotes ){
-								cnFirstUseSysManager.CheckCondition((int)eFIRST_TUTORIAL_TYPE.ETT_EMOTE);
+								cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Emote);
 								SwapMenuChatEmotes(0);
 								SoundUtil.ButtonSound();
 								SoundUtil.Playsound("Click_WindowSlideOut");
@@ -438,7 +438,7 @@ public partial class MenuChatScript : MonoBehaviour {
 				
 				// In the large style the menus are drawn after EndGroup, in screen space, so they
 				// are not clipped by the emote group rect.
-				if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+				if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 					if (ShowMenuChat)
 					{
 						DoMenuChat();
@@ -547,7 +547,7 @@ public partial class MenuChatScript : MonoBehaviour {
 			int menuNum = 1;
 			float chatWidth = 0;
 		
-			if( localized.chatWindowStyle==eChatWindowStyle.EWS_Medium ){
+			if( localized.chatWindowStyle==eChatWindowStyle.eSmall ){
 				// In the medium style, level is the depth of the parent, so level 1 draws the
 				// third column and takes Level2ListSize. Level 0 takes Level1ListSize and the root
 				// takes Level0ListSize.
@@ -600,7 +600,7 @@ public partial class MenuChatScript : MonoBehaviour {
 
 						if (isChild == true)
 						{
-							if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+							if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 								if( level < 1 ){
 									buttonStyle = GUI.skin.GetStyle("ChatButton");
 									buttonStyle = item.Opened ? GUI.skin.GetStyle("ChatLock2") : buttonStyle;
@@ -644,7 +644,7 @@ public partial class MenuChatScript : MonoBehaviour {
 							if( level < 0 ){
 								menuItemOpened = item.Opened;
 
-								if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+								if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 									if( ShowEmotes && mciIndex < emoteIcon.Length+1 ){
 										chatStr = "    "+chatStr;
 									}
@@ -714,7 +714,7 @@ public partial class MenuChatScript : MonoBehaviour {
 							menuNum++; //to keep track of the current menu number
 							
 
-							if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+							if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 
 								if( level<0 && ShowEmotes && mciIndex < emoteIcon.Length && null!=emoteIcon[mciIndex] ){
 									// Icons sit in the first 26 px of the row and are centred in
@@ -748,7 +748,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		int rightOffset = 0;
 		int bottomOffset = 0;
 
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			toppos = 164;
 			rightOffset = 28;
 			bottomOffset = 6;
@@ -821,6 +821,78 @@ public partial class MenuChatScript : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// Draws the phrase menu's three columns the way DoEmote draws the emote columns. A click
+	/// outside the panel and the open columns closes it, except in macro chat, which keeps it open.
+	/// </summary>
+	public void DoMenuChat()
+	{
+		if( GameFrame.myGameFrame.guiFirstUse.bDrawHint==true )
+			return;
+
+		int toppos = 0;
+		int rightOffset = 8;
+		int bottomOffset = 0;
+
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
+			toppos = 164;
+			rightOffset = 28;
+			bottomOffset = 6;
+			tempChatBoxStyle = GUI.skin.GetStyle("newEmoteMenuBox");
+		}
+		else{
+			tempChatBoxStyle = GUI.skin.GetStyle("chatBox");
+		}
+		tempChatBoxStyle.overflow.right = -overFlowModify;
+
+		GUI.color = new Color(1,1,1,MenuChatLevel2Alpha);
+		DoCommonChat(new Rect(Level2ListPos.x, Level2ListPos.y+toppos-bottomOffset, Level2ListSize.x+rightOffset+overFlowModify, Level2ListSize.y+bottomOffset),1);
+		GUI.color = new Color(1,1,1,MenuChatLevel1Alpha);
+		DoCommonChat(new Rect(Level1ListPos.x, Level1ListPos.y+toppos-bottomOffset, Level1ListSize.x+rightOffset+overFlowModify, Level1ListSize.y+bottomOffset),0);
+		GUI.color = new Color(1,1,1,MenuChatLevel0Alpha);
+		DoCommonChat(new Rect(Level0ListPos.x, Level0ListPos.y+toppos-bottomOffset, Level0ListSize.x+rightOffset+overFlowModify, Level0ListSize.y+bottomOffset),-1);
+		GUI.color = Color.white;
+
+		if (Level0ListSize.x == 0)
+			RefreshListSize();
+
+		if (Event.current.type == EventType.MouseDown && !bMacroChat)
+		{
+			Vector2 pos = Event.current.mousePosition;
+			bool CloseMenu = !EmoteMenuPos.Contains(pos)
+				&& !new Rect(Level0ListPos.x, Level0ListPos.y, Level0ListSize.x, Level0ListSize.y).Contains(pos)
+				&& !(new Rect(Level1ListPos.x, Level1ListPos.y, Level1ListSize.x, Level1ListSize.y).Contains(pos) && MenuChatList.Exists( delegate( MenuChatItem mMCI ) { return (mMCI.Opened && mMCI.Level == 0); } ))
+				&& !(new Rect(Level2ListPos.x, Level2ListPos.y, Level2ListSize.x, Level2ListSize.y).Contains(pos) && MenuChatList.Exists( delegate( MenuChatItem mMCI ) { return (mMCI.Opened && mMCI.Level == 1); } ));
+			if( CloseMenu && false==AnimatingGUI ){
+				ClearMenuChat();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Fades the emote panel in (or out) over mTime seconds, as the column slides fade theirs.
+	/// </summary>
+	IEnumerator AnimateEmoteMenu(float mTime, bool mVisible)
+	{
+		float t = 0.0f;
+		while (t < mTime)
+		{
+			EmoteMenuAlpha = Mathf.Lerp(mVisible ? 0f : 1f, mVisible ? 1f : 0f, t/mTime);
+			t += Time.deltaTime;
+			yield return new WaitForEndOfFrame();
+		}
+		EmoteMenuAlpha = mVisible ? 1f : 0f;
+	}
+
+	/// <summary>
+	/// The large chat style lays its menu rows 18 px apart (DoCommonChat puts the emote icons and
+	/// the arrows on that pitch), so the columns are measured with that row height.
+	/// </summary>
+	void InitLargeChatStyle()
+	{
+		MenuChatButtonHeight = 18;
+	}
+
+	/// <summary>
 	/// Slides the root column in (Berp) or out (Lerp) over mTime seconds, using wall-clock frame
 	/// time. It also widens the chosen tab button by 10 px and narrows the other one. Closing also
 	/// clears both Show flags at the end.
@@ -840,7 +912,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		float MChatGUIPosStart;
 		float MChatGUIPosEnd;
 		
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			if (ShowMenuChat)
 			{
 				MChatGUIPosStart = mVisible ? 0 : 40;
@@ -949,7 +1021,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		float MChatGUIPosStart;
 		float MChatGUIPosEnd;
 		
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			if (ShowMenuChat)
 			{
 				// Level 1 slides in from behind the root column. In the large style it ends 60 px
@@ -1021,7 +1093,7 @@ public partial class MenuChatScript : MonoBehaviour {
 		float MChatGUIPosStart;
 		float MChatGUIPosEnd;
 		
-		if( localized.chatWindowStyle==eChatWindowStyle.EWS_Large ){
+		if( localized.chatWindowStyle==eChatWindowStyle.eLarge ){
 			if (ShowMenuChat)
 			{
 				MChatGUIPosStart = mVisible ? 60 : 60+Level0ListSize.x+Level1ListSize.x;
@@ -1421,7 +1493,7 @@ public partial class MenuChatScript : MonoBehaviour {
 	{
 		MenuChatList.Clear();
 
-		ChatTableScript pTable = (ChatTableScript)TableContainer.GetTable((int)eTABLE.TABLE_CHAT);
+		ChatTableScript pTable = (ChatTableScript)TableContainer.GetTable((int)TableContainer.TableObject.ChatTable);
 		
 		int Index = 0;
 		
@@ -1437,8 +1509,8 @@ public partial class MenuChatScript : MonoBehaviour {
 			if (chat.m_iItemConditionNum > 0)
 			{
 				
-				MeshNameElement pMesh = (MeshNameElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT, chat.m_iItemStringIndex);
-				MenuChatEmoteElement	pEmote =	(MenuChatEmoteElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT_EMOTE, chat.m_iItemStringIndex);
+				MeshNameElement pMesh = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.String, chat.m_iItemStringIndex);
+				MenuChatEmoteElement	pEmote =	(MenuChatEmoteElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.MenuChatEmote, chat.m_iItemStringIndex);
 				bool hasChildren = false;
 				if (chat.m_iNextItem[0] != 0)
 					hasChildren = true;
@@ -1452,12 +1524,12 @@ public partial class MenuChatScript : MonoBehaviour {
 					for (int i = 0; chat.m_iNextItem[i] > 0 && i < 30; i++)
 					{
 						
-						ChatTableElement	pChat = (ChatTableElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eTABLE_KIND.TABLE_CHAT_NEXT, chat.m_iNextItem[i]);
+						ChatTableElement	pChat = (ChatTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.Second, chat.m_iNextItem[i]);
 						hasChildren = false;
 						if (pChat.m_iNextItem[0] != 0)
 							hasChildren = true;
-						MenuChatEmoteElement	pEmote2 = (MenuChatEmoteElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT_EMOTE, pChat.m_iItemStringIndex);
-						MeshNameElement pMesh2 = (MeshNameElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT, pChat.m_iItemStringIndex);
+						MenuChatEmoteElement	pEmote2 = (MenuChatEmoteElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.MenuChatEmote, pChat.m_iItemStringIndex);
+						MeshNameElement pMesh2 = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.String, pChat.m_iItemStringIndex);
 						string addString = pMesh2.m_pstrMMeshModelString;
 
 						MenuChatItem nextChat = new MenuChatItem(((Index * 100) + i), Index, addString, (int)pEmote2.m_iLinkEmoteNum, false, 1);
@@ -1488,9 +1560,9 @@ public partial class MenuChatScript : MonoBehaviour {
 							
 							if (hasChildren)
 							{
-								ChatTableElement pChat2 = (ChatTableElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eTABLE_KIND.TABLE_CHAT_NEXT2, pChat.m_iNextItem[0]);
-								MenuChatEmoteElement	pEmote3 = (MenuChatEmoteElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT_EMOTE, pChat2.m_iItemStringIndex);
-								MeshNameElement pMesh3 = (MeshNameElement)TableContainer.GetTableData((int)eDATA_TABLE.DATA_MESH, (int)eMESH_KIND.MESH_CHAT, pChat2.m_iItemStringIndex);
+								ChatTableElement pChat2 = (ChatTableElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.Third, pChat.m_iNextItem[0]);
+								MenuChatEmoteElement	pEmote3 = (MenuChatEmoteElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.MenuChatEmote, pChat2.m_iItemStringIndex);
+								MeshNameElement pMesh3 = (MeshNameElement)TableContainer.GetTableData((int)TableContainer.TableObject.ChatTable, (int)ChatTableScript.Type.String, pChat2.m_iItemStringIndex);
 								addString += pMesh3.m_pstrMMeshModelString;
 							}
 						}

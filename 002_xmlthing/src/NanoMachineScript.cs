@@ -198,9 +198,9 @@ public class NanoMachineScript : MonoBehaviour
 			strFMRatio[0] = string.Format("{0} / {1}", ownstatus.iFusionMatter, create_element.m_iReqBlob_NanoCreate);
 			// Under the old level setting, any active mission of type 2 shows the creation cost as
 			// fully met, whatever fusion matter the player holds.
-			if (localized.LevelExpansion == eLevelExpansion.OLD_LEVEL) 
+			if (localized.LevelExpansion == eLevelExpansion.eNone) 
 			{
-				GameObject manager = GlobalManager.GetManager((int)CN_MANAGER_ID.MISSION_MANAGER);
+				GameObject manager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission);
 				cnMissionManager missionmanager = manager.GetComponent(typeof(cnMissionManager)) as cnMissionManager;
 				
 				for(int n =0; n < missionmanager.m_ActivateMissionList.Count; n++)
@@ -231,11 +231,11 @@ public class NanoMachineScript : MonoBehaviour
 			int itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)(0);
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
-			currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+			currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 			cnEvent.SendEvent(currentEvent);
 			int itemSlotNumber = (int)currentEvent[0];
 			
@@ -245,9 +245,9 @@ public class NanoMachineScript : MonoBehaviour
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)(0);
 				currentEvent[2] = (object)itemSlotNumber;
 				cnEvent.SendEvent(currentEvent);
 				OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -256,11 +256,11 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					Logger.Log("item number :" + itemnum);
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+					currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+					currentEvent[1] = (object)(0);
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
-					currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+					currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 					cnEvent.SendEvent(currentEvent);
 					itemSlotNumber = (int)currentEvent[0];
 				}
@@ -275,20 +275,20 @@ public class NanoMachineScript : MonoBehaviour
 			itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)(0);
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
-			currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+			currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 			cnEvent.SendEvent(currentEvent);
 			itemSlotNumber = (int)currentEvent[0];
 			
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)(0);
 				currentEvent[2] = (object)itemSlotNumber;
 				cnEvent.SendEvent(currentEvent);
 				OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -297,11 +297,11 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+					currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+					currentEvent[1] = (object)(0);
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
-					currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+					currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 					cnEvent.SendEvent(currentEvent);
 					itemSlotNumber = (int)currentEvent[0];
 				}
@@ -349,7 +349,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(327,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -629,7 +629,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(323,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -784,7 +784,7 @@ public class NanoMachineScript : MonoBehaviour
 				pkt.iNanoSlotNum = (short) curNanoInfo.iSlotNum;
 
 				csSocketData tmpPacket = new csSocketData();
-				tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP)), (int)EGU.F_CL2FE_REQ_NANO_UNEQUIP);
+				tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_UNEQUIP)), (int)csDefines.P_CL2FE_REQ_NANO_UNEQUIP);
 				tmpPacket.SetStruct(pkt, 0);
 				
 				currentEvent[0] = tmpPacket;
@@ -802,7 +802,7 @@ public class NanoMachineScript : MonoBehaviour
 			pkt.iNanoSlotNum = (short) (iSlotNum - 1);
 			 
 			csSocketData tmpPacket = new csSocketData();
-			tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP)), (int)EGU.F_CL2FE_REQ_NANO_EQUIP);
+			tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_EQUIP)), (int)csDefines.P_CL2FE_REQ_NANO_EQUIP);
 			tmpPacket.SetStruct(pkt, 0);
 			
 			currentEvent[0] = tmpPacket;
@@ -833,11 +833,11 @@ public class NanoMachineScript : MonoBehaviour
 		int needitems = 0;
 		int currentitem = 0;
 		
-		cnEvent currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-		currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-		currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+		cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+		currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+		currentEvent[1] = (object)(0);
 		currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;
-		currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+		currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 		cnEvent.SendEvent(currentEvent);
 		int itemSlotNumber = (int)currentEvent[0];
 		
@@ -847,9 +847,9 @@ public class NanoMachineScript : MonoBehaviour
 		while (itemSlotNumber > -1)
 		{
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)(0);
 			currentEvent[2] = (object)itemSlotNumber;
 			cnEvent.SendEvent(currentEvent);
 			OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -862,11 +862,11 @@ public class NanoMachineScript : MonoBehaviour
 					break;
 				
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)CN_MANAGER_ID.INVENTORY_MANAGER, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)(0);
 				currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;
-				currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+				currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 				cnEvent.SendEvent(currentEvent);
 				itemSlotNumber = (int)currentEvent[0];
 			}
@@ -878,7 +878,7 @@ public class NanoMachineScript : MonoBehaviour
 		// Only the packet type tells them apart.
 		currentEvent = new cnEvent((int)CN_MANAGER_ID.NANO_MANAGER, (int)NanoManagerScript.FuncType.FUNC_NANO_EQUIP);
 		csSocketData tmpPacket = new csSocketData();
-		tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)), (int)EGU.F_CL2FE_REQ_NANO_TUNE);
+		tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)), (int)csDefines.P_CL2FE_REQ_NANO_TUNE);
 		tmpPacket.SetStruct(pkt, 0);
 		currentEvent[0] = tmpPacket;
 		Logger.Log("sP_CL2FE_REQ_NANO_TUNE");

@@ -98,15 +98,13 @@ public partial class Panel_BankScript : MonoBehaviour {
 				{
 					// Each slot is looked up by a linear search for a bank-type entry with SlotID
 					// equal to ctr. A null result means the slot is drawn as empty.
-					InventoryManagerScript.PlayerInventoryItem bankItem = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem PII) { return PII.iSlotType == (int)InventoryManagerScript.sItemType.eItemType_Bank && PII.SlotID == ctr; });
+					InventoryManagerScript.PlayerInventoryItem bankItem = mInventoryManagerScript.PlayerInventoryList.Find(delegate(InventoryManagerScript.PlayerInventoryItem PII) { return PII.iSlotType == (int)eSlotType.eSlotType_Bank && PII.SlotID == ctr; });
 
 					if (bankItem != null)
 					{
 						GUIStyle g = mInventoryManagerScript.FFGuiSkin.button;
 
-						if (bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Usable ||
-							bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Equipment ||
-							bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Wing ||
+						if (bankItem.ItemType < InventoryManagerScript.sItemType.eItemType_General ||
 							bankItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 						{
 							if (mInventoryManagerScript.EnableEquip((int)bankItem.ItemType, bankItem.iID, bankItem.iOpt, bankItem.serialNumber) == false)
@@ -130,7 +128,7 @@ public partial class Panel_BankScript : MonoBehaviour {
 
 						bool useremain = true;
 						//은행반반
-						if (localized.bankhalf == eBankHalf.Use && bHalf && ctr > 100)
+						if (localized.bankhalf == eBankHalf.eBankHalfOn && bHalf && ctr > 100)
 						{
 							useremain = false;
 							g = mInventoryManagerScript.redItemBox;
@@ -160,19 +158,19 @@ public partial class Panel_BankScript : MonoBehaviour {
 							GUI.color = prev;
 
 							mInventoryManagerScript.DragButton(new Rect(X * 67, Y * 67, 66, 66), new GUIContent(bankItem.icon), g, bankItem, true, useremain, InventoryManagerScript.sItemType.eItemType_Bank);
-							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_Earring)
+							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
 							{
 								short nkey = 0;
 								// The upper 16 bits of iOpt hold the combine key, and a nonzero
 								// key shows the combine badge.
 								nkey = (short)(bankItem.iOpt >> 16 & 0xFFFF);
-								if (localized.combine == eCombine.Use
+								if (localized.combine == eCombine.eUse
 									&& nkey > 0)
 								{
 									Rect rectcombi = new Rect(X * 67 + 36, Y * 67 + 36, 26, 26);
 									GUI.Label(rectcombi, "", "combi");
 								}
-								if (localized.korEnchant == eKorEnchant.Use
+								if (localized.korEnchant == eKorEnchant.eUse
 									&& (bankItem.iOpt & 0xFFFF) > 1)
 								{
 									// The lower 16 bits hold the enhancement level plus one. For
@@ -201,17 +199,17 @@ public partial class Panel_BankScript : MonoBehaviour {
 						{
 							mInventoryManagerScript.DragButton(new Rect(X * 67, Y * 67, 66, 66), new GUIContent(bankItem.icon), g, bankItem, true, useremain, InventoryManagerScript.sItemType.eItemType_Bank);
 
-							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_Earring)
+							if ((int)bankItem.ItemType < (int)InventoryManagerScript.sItemType.eItemType_General)
 							{
 								short nkey = 0;
 								nkey = (short)(bankItem.iOpt >> 16 & 0xFFFF);
-								if (localized.combine == eCombine.Use
+								if (localized.combine == eCombine.eUse
 									&& nkey > 0)
 								{
 									Rect rectcombi = new Rect(X * 67 + 36, Y * 67 + 36, 26, 26);
 									GUI.Label(rectcombi, "", "combi");
 								}
-								if (localized.korEnchant == eKorEnchant.Use
+								if (localized.korEnchant == eKorEnchant.eUse
 									&& (bankItem.iOpt & 0xFFFF) > 1)
 								{
 									int nCuenchLevle = 0;
@@ -242,7 +240,7 @@ public partial class Panel_BankScript : MonoBehaviour {
 						GUIStyle g = mInventoryManagerScript.FFGuiSkin.button;
 						bool useremain = true;
 						//은행반반
-						if (localized.bankhalf == eBankHalf.Use && bHalf && ctr > 100)
+						if (localized.bankhalf == eBankHalf.eBankHalfOn && bHalf && ctr > 100)
 						{
 							useremain = false;
 							g = mInventoryManagerScript.redItemBox;
@@ -349,5 +347,21 @@ public partial class Panel_BankScript : MonoBehaviour {
 	public void Scroll(float fValue)
 	{
 		vecScrollPos.y -= fValue;
+	}
+
+	/// <summary>
+	/// The window's slide-in after ShowWindow: fWindowScroll runs from 0 to 1 at fScrollFos per
+	/// second, and the panel takes no input until it arrives. A speed of 0 shows it at once.
+	/// </summary>
+	void ScrollWindow()
+	{
+		if (fWindowScroll < 1f)
+		{
+			fWindowScroll += Time.deltaTime * fScrollFos;
+			if (fWindowScroll >= 1f || fScrollFos <= 0f)
+				fWindowScroll = 1f;
+			else
+				GUI.enabled = false;
+		}
 	}
 }

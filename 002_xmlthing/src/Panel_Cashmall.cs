@@ -229,7 +229,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 			// Only item types up to eItemType_Boardgame, and vehicles, are checked with
 			// EnableEquip. A failed check gets the red frame. Otherwise the frame is gold for
 			// premium-member items, silver for cash items, and FFSlot by default.
-			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Boardgame || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
+			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 				&& !this.mInventoryManagerScript.EnableEquip((int)pItem.ItemType, pItem.iID, pItem.iOpt, pItem.serialNumber))
 			{
 				GUI.Button(this.rectItemBox, cnItemDisplayInfo.Icon, style);
@@ -256,7 +256,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 		}
 		else
 		{
-			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Boardgame || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
+			if ((pItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Back || pItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 				&& !this.mInventoryManagerScript.EnableEquip((int)pItem.ItemType, pItem.iID, pItem.iOpt, pItem.serialNumber))
 			{
 				GUI.Label(this.rectItemBox, string.Empty, this.redItemBox);
@@ -429,7 +429,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 	public void ShowWindow()
 	{
 		this.fWindowScroll = 0f;
-		this.mInventoryManager = GlobalManager.GetManager(GlobalObjectEnum.InventoryManager);
+		this.mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
 		this.mInventoryManagerScript = (InventoryManagerScript)this.mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 		if (this.backFillImage == null)
 		{
@@ -632,6 +632,22 @@ public partial class Panel_Cashmall : MonoBehaviour
 		internal bool Match<T>(InventoryManagerScript.PlayerInventoryItem PII)
 		{
 			return PII.iSlotType == 9 && PII.SlotID == iSlotID;
+		}
+	}
+
+	/// <summary>
+	/// The window's slide-in after ShowWindow: fWindowScroll runs from 0 to 1 at fScrollFos per
+	/// second, and the panel takes no input until it arrives. A speed of 0 shows it at once.
+	/// </summary>
+	void ScrollWindow()
+	{
+		if (fWindowScroll < 1f)
+		{
+			fWindowScroll += Time.deltaTime * fScrollFos;
+			if (fWindowScroll >= 1f || fScrollFos <= 0f)
+				fWindowScroll = 1f;
+			else
+				GUI.enabled = false;
 		}
 	}
 }

@@ -438,7 +438,7 @@ public partial class Panel_UserStore : MonoBehaviour
                     }
                     if (n > 0)
                     {
-                        cnEvent ev = new cnEvent((int)cnEvent.Flag.Store, (int)cnStore.eStoreEvent.eStoreEvent_CreateStoreDlg, (int)cnStore.Flag.eOpenStore);
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.OpenStore);
                         cnEvent.SendEvent(ev);
                     }
                 }
@@ -454,7 +454,7 @@ public partial class Panel_UserStore : MonoBehaviour
                 {
                     // Leaving for the game sends eClosure while the stall stays open, which is
                     // different from CLOSE STORE.
-                    cnEvent ev = new cnEvent((int)cnEvent.Flag.Store, (int)cnStore.eStoreEvent.eStoreEvent_CreateStoreDlg, (int)cnStore.Flag.eClosure);
+                    cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.GotoMain);
                     cnEvent.SendEvent(ev);
                 }
             }
@@ -587,6 +587,22 @@ public partial class Panel_UserStore : MonoBehaviour
         foreach (sRegistItem r in list)
         {
             mInventoryManagerScript.AttachStoreItem(r.itembase, r.iItemSlot, r.iListSlot, r.price, true);
+        }
+    }
+
+    /// <summary>
+    /// The window's slide-in after ShowWindow: fWindowScroll runs from 0 to 1 at fScrollFos per
+    /// second, and the panel takes no input until it arrives. A speed of 0 shows it at once.
+    /// </summary>
+    void ScrollWindow()
+    {
+        if (fWindowScroll < 1f)
+        {
+            fWindowScroll += Time.deltaTime * fScrollFos;
+            if (fWindowScroll >= 1f || fScrollFos <= 0f)
+                fWindowScroll = 1f;
+            else
+                GUI.enabled = false;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using ResourceInfo;
 
 /// <summary>
 /// Defeat screen. InitMode opens it, Update auto-sends a warp revival once fResurrectTime has
@@ -76,11 +75,11 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		uint uiPacketType = csPacket.GetPacketType();
 		switch (uiPacketType)
 		{
-			case PACKETID.ePACKETID.UI_PC_REGEN:     // PC에게 부활하라는 명령
+			case csDefines.P_FE2CL_REP_PC_REGEN_SUCC:     // PC에게 부활하라는 명령
 				{
 					myEvent.iReturn = 1;
 
-					cnEvent ShowWindowEvent = new cnEvent((int)NovaEventType.eEvent_UIState, (int)ObserverConstants.OCEventShow);
+					cnEvent ShowWindowEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);   // back to the main game's screen
 					cnEvent.SendEvent(ShowWindowEvent);
 
 					UnityEngine.Screen.lockCursor = true;
@@ -89,7 +88,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 					// is told to reopen nano selection after revival.
 					if (bNanoSelect == true)
 					{
-						cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_Camera,(int)NovaEventTypeForCamera.eUIState_OpenNanoSelect);
+						cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.ForceShowNanoMenu); myevent[0] = true;
 						cnEvent.SendEvent(myevent);
 					}
 
@@ -122,10 +121,10 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		}
 
 		csSocketData mysocket = new csSocketData();
-		mysocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN)), PACKETID.ePACKETID.UG_PC_REGEN_LAND);
+		mysocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_REGEN)), csDefines.P_CL2FE_REQ_PC_REGEN);
 		mysocket.SetStruct(myPacket);
 
-		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_Network, (int)ObserverConstants.OCEventSend);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		myevent[0] = mysocket;
 		cnEvent.SendEvent(myevent);
 
@@ -146,7 +145,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iResult = 0;
 
-		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_DB, (int)NovaEventTypeForDB.eDB_GetXCom);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		myevent[0] = TableContainer.TableObject.XComTable;
 		cnEvent.SendEvent(myevent);
 		XComTableScript XComTable = (XComTableScript)myevent[0];
@@ -158,10 +157,10 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iJalvelorName = 0;
 
-		if (localized.xcomPos == eXcomPos.eXcomPos_KOREA)
+		if (localized.xcomPos == eXcomPos.eInJalvelor)
 		{
 			Logger.Log("localized.local == eLocal.KOREA");
-			myevent = new cnEvent((int)NovaEventType.eEvent_Island, (int)NovaEventTypeForIsland.eIsland_GetJalvelorName);
+			myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetJalvelorName);
 			v2dPos.x = myuser.position.x;
 			v2dPos.y = myuser.position.z;
 			myevent[0] = v2dPos;
@@ -310,8 +309,8 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH sPacket = new sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH();
 			//강제로 비행모드 해제
 			sPacket.iPC_ID = OwnStatus.iID;
-			sPacket.iSpecialStateFlag = (int)ePC_STATE.CN_PC_STATE_INVEN;
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), PACKETID.ePACKETID.UG_PC_SPECIAL_STATE_SWITCH, sPacket);
+			sPacket.iSpecialStateFlag = (int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE;   // inventory mode's flag, as GameFrame sends it
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH)), csDefines.P_CL2FE_REQ_PC_SPECIAL_STATE_SWITCH, sPacket);
 		}
 
 		myEvent.iReturn = 1;
@@ -322,10 +321,10 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		IconElement Icontable;
 
-		Icontable = (IconElement)TableContainer.GetTableData((int)NovaDataTableType.TB_SKILL, 2, iPheonixSelfIconNum);
+		Icontable = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, iPheonixSelfIconNum);
 		PhoenixSelfIcon = AvatarUtil.GetIconTexture(Icontable);
 
-		Icontable = (IconElement)TableContainer.GetTableData((int)NovaDataTableType.TB_SKILL, 2, iPheonixGroupIconNum);
+		Icontable = (IconElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 2, iPheonixGroupIconNum);
 		PhoenixGroupIcon = AvatarUtil.GetIconTexture(Icontable);
 	}
 
@@ -340,7 +339,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 
 		int iKind = (int)myEvent[0];
 
-		if (iKind == (int)NanoWindowType.NANO_RUNNING_CHANCE_UI)
+		if (iKind == (int)eGameMode.NanoFreeTuning)
 			bNanoSelect = true;
 		else
 			bNanoSelect = false;
@@ -355,7 +354,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		// 죽었을 때 귀혼석 있는지 확인하는 용도
 		// GetStaticInven의 0번 인벤토리는 귀혼석.
 		OCSlotEntity[] StaticInven = null;
-		cnEvent myevent = new cnEvent((int)NovaEventType.eEvent_UI, (int)ObserverConstants.OCEventGetStaticInven, 1);
+		cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntityArray);   // (eIL_Inven, row 0)
 		cnEvent.SendEvent(myevent, 1, 0);
 
 		StaticInven = (OCSlotEntity[])myevent[0];
@@ -369,15 +368,15 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			if (Slot == null || Slot.Empty == true)
 				continue;
 
-			if (Slot.Item.iItemType != (int)eITEM_TYPE.GENERAL_ITEM)
+			if (Slot.Item.iItemType != (int)InventoryManagerScript.sItemType.eItemType_General)
 				continue;
 
-			myevent = new cnEvent((int)NovaEventType.eEvent_DB, (int)NovaEventTypeForDB.eDB_GetItem);
-			cnEvent.SendEvent(myevent, (int)NovaDataTableType.TB_GENERAL_ITEM, 0, Slot.Item.iItemTableID);
+			myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+			cnEvent.SendEvent(myevent, (int)TableContainer.TableObject.GeneralItemTable, 0, Slot.Item.iItemTableID);
 			GeneralItemElement GeneralItem = (GeneralItemElement)myevent[0];
 
 
-			if (GeneralItem != null && GeneralItem.m_iItemType == (int)eGENERAL_ITEM_TYPE.POSITION_RETURNER)
+			if (GeneralItem != null && GeneralItem.m_iItemType == (int)eGIType.eGI_Resurrect)
 				iResuItemSlot = Slot.Colum;
 		}
 	}
@@ -405,7 +404,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			// The auto-revival fires once, because SendRevivalPacket sets bSendPacket.
 			if (UnityEngine.Time.time - fStartTime > fResurrectTime && bSendPacket == false)
 			{
-				SendRevivalPacket((int)eREVIVAL.eRV_WARP);
+				SendRevivalPacket((int)ePCRegenType.ePCRegenType_Xcom);
 			}
 		}
 	}
@@ -465,14 +464,14 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 		{
 			if( UnityEngine.GUI.Button(ResurectButton, TextManager.GetStr("GO")) )
 			{
-				SendRevivalPacket((int)eREVIVAL.eRV_WARP);
+				SendRevivalPacket((int)ePCRegenType.ePCRegenType_Xcom);
 			}
 
 			if( bPhoenixGroup == true )
 			{
 				if( UnityEngine.GUI.Button( PhoenixButton, TextManager.GetStr("REVIVE")))
 				{
-					SendRevivalPacket((int)eREVIVAL.eRV_PHOENIX_GROUP);
+					SendRevivalPacket((int)ePCRegenType.ePCRegenType_HereByPhoenixGroup);
 				}
 				UnityEngine.GUI.DrawTexture( PhoenixSkillBack, SkillIconBack );
 				UnityEngine.GUI.DrawTexture(PhoenixSkill, PhoenixGroupIcon);
@@ -481,7 +480,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			{
 				if (UnityEngine.GUI.Button(PhoenixButton, TextManager.GetStr("REVIVE")))
 				{
-					SendRevivalPacket((int)eREVIVAL.eRV_PHOENIX_SELF);
+					SendRevivalPacket((int)ePCRegenType.ePCRegenType_HereByPhoenix);
 				}
 				UnityEngine.GUI.DrawTexture(PhoenixSkillBack, SkillIconBack);
 				UnityEngine.GUI.DrawTexture(PhoenixSkill, PhoenixSelfIcon);
@@ -490,7 +489,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			// resu item
 			if (iResuItemSlot >= 0 && UnityEngine.GUI.Button(PhoenixButton, TextManager.GetStr("USE ITE")))
 			{
-				SendRevivalPacket((int)eREVIVAL.eRV_ITEM);
+				SendRevivalPacket((int)ePCRegenType.ePCRegenType_HereByPhoenixItem);
 			}
 		}
 

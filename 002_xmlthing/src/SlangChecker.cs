@@ -32,7 +32,7 @@ public class SlangChecker : MonoBehaviour
 
     public void Init()
     {
-        cnEvent reqTableEvent = new cnEvent(cnEvent.ManagerType.TableManager, cnEvent.FuncType.GetTable);
+        cnEvent reqTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(reqTableEvent, new object[]{ TableContainer.TableObject.FilterTable});
         FilterTableScript tableScript = (FilterTableScript)reqTableEvent[0];
 
@@ -74,7 +74,7 @@ public class SlangChecker : MonoBehaviour
     public void InitLanguage()
     {
         // Korean ignores both '.' and space inside words; other locales ignore only '.'.
-        if (localized.local == eLocal.kr)
+        if (localized.local == eLocal.KOREA)
         {
             iSkipCharacter = 2;
             pSkipCharacters = new ushort[2];
@@ -313,7 +313,7 @@ public class SlangChecker : MonoBehaviour
 
     public bool NameCheck(string userName)
     {
-        cnEvent reqTableEvent = new cnEvent(cnEvent.ManagerType.TableManager, cnEvent.FuncType.GetTable);
+        cnEvent reqTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         reqTableEvent[0] = (int)TableContainer.TableObject.NanoTable;
 
         // Any space makes the name invalid; an empty name yields one part and passes this check.
@@ -486,7 +486,7 @@ public class SlangChecker : MonoBehaviour
         if ('0' <= ch && '9' >= ch)
             return true;
 
-        if (localized.local == eLocal.kr && '가' <= ch && '힣' >= ch)
+        if (localized.local == eLocal.KOREA && '가' <= ch && '힣' >= ch)
             return true;
 
         return false;

@@ -458,7 +458,7 @@ public class UserSlot : MonoBehaviour
             {
                 // Equipping into slot 0 resets main-weapon overheat and slot 7 resets sub-weapon
                 // overheat, so a newly held weapon starts cool.
-                if (localized.WpnOverheat == eWpnOverheat.Enable)
+                if (localized.WpnOverheat == eWpnOverheat.eUse)
                 {
                     if (item.iToSlotNum == 0)
                     {
@@ -583,7 +583,7 @@ public class UserSlot : MonoBehaviour
                     // With combine enabled and a second ID present, gender and mentor come from
                     // that item's table entry, while level and starter-zone rules come from the
                     // slot item itself. The mentor check here accepts only MENTOR_NONE.
-                    if(localized.combine == eCombine.Enable && tempitemcode>0)
+                    if(localized.combine == eCombine.eUse && tempitemcode>0)
                     {
                         recEvent = new cnEvent(1, 1);
                         recEvent[0] = type;
@@ -600,7 +600,7 @@ public class UserSlot : MonoBehaviour
 
                         if (comStatus.iLevel >= csItem.m_iMinReqLev
                             && (csInvenItem.m_iReqSex == (int)eGender.NONE || comStatusAvatar.iGender == csInvenItem.m_iReqSex)
-                            && csInvenItem.m_iMentor == (int)eMentor.MENTOR_NONE
+                            && csInvenItem.m_iMentor == 0
                             && (!UserContainer.IsInTrainingGrounds() || csItem.m_iStarterZoneEnabled != 0))
                         {
                             // Remembers the matching slot so the next request of the same type
@@ -630,7 +630,7 @@ public class UserSlot : MonoBehaviour
 
                         if (comStatus.iLevel >= csItem.m_iMinReqLev
                             && (csItem.m_iReqSex == (int)eGender.NONE || comStatusAvatar.iGender == csItem.m_iReqSex)
-                            && (csItem.m_iMentor == (int)eMentor.MENTOR_NONE || csItem.m_iMentor == (int)comStatusOwnAvatar.iGuide)
+                            && (csItem.m_iMentor == 0 || csItem.m_iMentor == (int)comStatusOwnAvatar.iGuide)
                             && (!UserContainer.IsInTrainingGrounds() || csItem.m_iStarterZoneEnabled != 0))
                         {
                             iCurSlot[eItemType] = i;

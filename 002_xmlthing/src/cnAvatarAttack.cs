@@ -87,13 +87,13 @@ public class cnAvatarAttack : MonoBehaviour
 		myname = GetComponent(typeof(PrintName)) as PrintName;
 		mobinfo = FindObjectOfType(typeof(CnGuiMonster_info)) as CnGuiMonster_info;
 		
-		GameObject uc = GlobalManager.GetManager(GM.UserContainer);
+		GameObject uc = GlobalManager.GetManager((int)cnEvent.ManagerType.User);
 		pUserContainer = uc.GetComponent(typeof(UserContainer)) as UserContainer;
 		
-		GameObject pc = GlobalManager.GetManager(GM.NpcContainer);
+		GameObject pc = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc);
 		pNpcContainer = pc.GetComponent(typeof(NpcContainer)) as NpcContainer;
 		
-		GameObject Sc = GlobalManager.GetManager(GM.ShinyGroup);
+		GameObject Sc = GlobalManager.GetManager((int)cnEvent.ManagerType.Shiny);
 		pShinyContainer = Sc.GetComponent(typeof(cnShinyContainer)) as cnShinyContainer;
 	}
 	
@@ -110,7 +110,7 @@ public class cnAvatarAttack : MonoBehaviour
 			return false;
 
 		// 클래스정보 읽기
-		cnEvent clsEvent = new cnEvent(eEvent.Table,(int)eTable.Find);
+		cnEvent clsEvent = new cnEvent((int)cnEvent.ManagerType.TableManager,(int)TableContainer.FuncType.GetTable);
 		cnEvent.SendEvent(clsEvent, new object[] { TableContainer.TableObject.ClassTable});
 		ClassTableScript pClassTable = (ClassTableScript)clsEvent[0];
 		
@@ -148,8 +148,8 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		if(avstatus.iEquipAttri[0] > 0)
 		{
-			pMainWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[0]);
-			if(localized.weapon == eJobMatchedWeapon.Enable)
+			pMainWpnItem = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.WeaponItemTable, 0, avstatus.iEquipSlot[0]);
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
 	            // 공격속도 개선 전직무기 
 	            if (IsMatchJob(pMainWpnItem))
@@ -172,9 +172,9 @@ public class cnAvatarAttack : MonoBehaviour
 			
 			Logger.Log("Main Weapon Delay time : " + GameCondition.GetCoolTimeMax(0) + "  SubWeapon Delay time :" + handmaindelay);
 			
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
-				pMainWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pMainWpnItem.m_iTargetMode);
+				pMainWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassWpnTypeData, pMainWpnItem.m_iTargetMode);
 				
 				// Cooldown slot 17 tracks main weapon overheat and slot 18 tracks sub weapon
 				// overheat. Both are sized from the weapon-type table, in tenths of a second.
@@ -185,9 +185,9 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		if(avstatus.iEquipAttri[7] > 0)
 		{
-			pSubWpnItem = (ItemElement)TableContainer.GetTableData((int)eTABLE.ITEM, 0, avstatus.iEquipSlot[7]);
+			pSubWpnItem = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.WeaponItemTable, 0, avstatus.iEquipSlot[7]);
 			
-			if(localized.weapon == eJobMatchedWeapon.Enable)
+			if(localized.weapon == eJobMatchedWeapon.eUseJob)
 	        {
 	            // 공격속도 개선 전직무기 
 	            if (IsMatchJob(pSubWpnItem))
@@ -205,9 +205,9 @@ public class cnAvatarAttack : MonoBehaviour
 	        }
 			
 			GameCondition.SetCoolTimeMax(1, handsubdelay);
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
-				pSubWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)eTABLE.ITEMCOOL, 1, pSubWpnItem.m_iTargetMode);
+				pSubWpnOveheatTemp = (ClassWpnTypeElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassWpnTypeData, pSubWpnItem.m_iTargetMode);
 				GameCondition.SetCoolTimeMax(18, pSubWpnOveheatTemp.m_iCoolTime*0.1f);
 			}
 		}
@@ -230,7 +230,7 @@ public class cnAvatarAttack : MonoBehaviour
 			// attack is not held back.
 			GameCondition.SetCoolTime(0, Time.time-handmaindelay);
 			GameCondition.SetCoolTime(1, Time.time-handsubdelay);
-			if(localized.WpnOverheat == eWpnOverheat.Enable)
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
 				// The overheat rows are replaced only in this branch. A pure swap keeps the old
 				// ones.
@@ -243,7 +243,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(pMainWpn != null)
 		{
 			
-			cnEvent build1 = new cnEvent(eEvent.Effect, 4);
+			cnEvent build1 = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.LoadBulletParticle);
 			build1[0]=pMainWpn.m_iEffect1;
 			cnEvent.SendEvent(build1);
 			build1.Clear();
@@ -254,7 +254,7 @@ public class cnAvatarAttack : MonoBehaviour
 		// This clears the lock set by WeaponChange. Until EquipItems runs again, AttackTarget and
 		// AttackTargetUserSkill refuse to fire.
 		bChangeWpn = false;
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			// iWeaponSwitched is set in WeaponChange. 1 means both slots were full, so the heat
 			// values swap. 2 means only slot 0 held a weapon, so its heat moves to the sub. 3
@@ -333,7 +333,7 @@ public class cnAvatarAttack : MonoBehaviour
 					pShinyContainer.ShinyEffect(397, target.position, target.rotation);
 				
 				SoundUtil.Playsound("Egg_Pickup");
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)ePACKET_ID.P_CL2FE_REQ_SHINY_PICKUP, pak);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_SHINY_PICKUP)), (int)csDefines.P_CL2FE_REQ_SHINY_PICKUP, pak);
 				// The pickup is removed locally right after the request, so it is not requested
 				// again next frame.
 				pShinyContainer.Delete(pak.iShinyID);
@@ -393,12 +393,12 @@ public class cnAvatarAttack : MonoBehaviour
 								// a target, so no target icon is shown.
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							
 						}
 						else
@@ -407,13 +407,13 @@ public class cnAvatarAttack : MonoBehaviour
 							{
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 								
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 						}
 						cnt++;
 					}
@@ -431,12 +431,12 @@ public class cnAvatarAttack : MonoBehaviour
 						{
 							if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 								pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-								pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 						}
 						else
-							pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+							pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 						
 					}
 					else
@@ -445,13 +445,13 @@ public class cnAvatarAttack : MonoBehaviour
 						{
 							if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 								pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-								pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 							
 						}
 						else
-							pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+							pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 					}
 					cnt++;
 				}
@@ -472,7 +472,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		if(!GameFrame.IsReadyForPlay()) return;
 		
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			if(pMainWpnOverheat != null)
 			{
@@ -559,9 +559,9 @@ public class cnAvatarAttack : MonoBehaviour
 		if(movecontroller.MoveTYPE == cnAvatarStatus.MoveType.Skill)
 			return;
 								
-		if(movecontroller.MoveTYPE != cnAvatarStatus.MoveType.Normal)
+		if(movecontroller.MoveTYPE != cnAvatarStatus.MoveType.None)
 		{
-			myname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+			myname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 			mobinfo.MobInfo(null);
 			return;
 		}
@@ -581,7 +581,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(movecontroller.triggers.Count > 0)
 			trig= (EpTrigger)movecontroller.triggers[0];
 		
-		myname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+		myname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 		
 		if(SearchViewNpcList.iCount > 0)
 			npc = SearchViewNpcList.SearchedList[0];
@@ -656,25 +656,25 @@ public class cnAvatarAttack : MonoBehaviour
 								if(pMainWpn != null) {
 									if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 										pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-										pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 									else
-										pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 								}
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 								
 							}
 							else {
 								if(pMainWpn != null) {
 									if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 										pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-										pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 									else
-										pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+										pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 									
 								}
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 							}
 							cnt++;
 						}
@@ -691,25 +691,25 @@ public class cnAvatarAttack : MonoBehaviour
 							if(pMainWpn != null) {
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							
 						}
 						else {
 							if(pMainWpn != null) {
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 								
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 						}
 						cnt++;
 					}
@@ -757,12 +757,12 @@ public class cnAvatarAttack : MonoBehaviour
 							{
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack);
 							
 						}
 						else
@@ -771,13 +771,13 @@ public class cnAvatarAttack : MonoBehaviour
 							{
 								if(pMainWpn.m_iTargetMode == (int)eFIREMODE.INSTANTKILLSHOOT || 
 									pMainWpn.m_iTargetMode == (int)eFIREMODE.GRENADETHROW)
-									pname.SetCombatIcon((int)PrintName.CombatIcon.clear);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.clear);
 								else
-									pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+									pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 								
 							}
 							else
-								pname.SetCombatIcon((int)PrintName.CombatIcon.attack_other);
+								pname.SetCombatIcon((int)PrintName.CombatIconType.attack_other);
 						}
 						cnt++;
 						if (cnt >= avstatus.CurAttrib.iTargetNumber)
@@ -825,12 +825,12 @@ public class cnAvatarAttack : MonoBehaviour
 			else
 			{
 				// No target near the trigger, so the avatar's own icon shows the trigger prompt.
-				myname.SetCombatIcon((int)PrintName.CombatIcon.target_execpt);
+				myname.SetCombatIcon((int)PrintName.CombatIconType.target_execpt);
 			}
 		}
 
 		//▶유저스킬 타켓 찾기
-		if(localized.skilltarget == eSkillTarget.Enable)
+		if(localized.skilltarget == eSkillTarget.eView)
 			SearchNanoSkillTarget();
 
 		UpdateTargetUI(user,npc, bCheckAttackTarget);
@@ -842,7 +842,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(cnSystemMessageManager.IsSysPopUp() == true)
 			return;
 		
-		if(status.iTimeBuffCondition == (int)eSkillStatus1.aNoMove || status.iTimeBuffCondition == (int)eSkillStatus1.aGrounded)
+		if(status.iTimeBuffCondition == (int)eBuffCondition.Stun || status.iTimeBuffCondition == (int)eBuffCondition.Sleep)
 			return;
 		
 		bool bImsi = false;
@@ -868,7 +868,7 @@ public class cnAvatarAttack : MonoBehaviour
 		
 		// An axis press counts only on the frame it turns on, compared with last frame's value in
 		// bOldAttack. The Action key counts on key down.
-		bool bAttackPressed = (bImsi && bImsi != bOldAttack) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Action);
+		bool bAttackPressed = (bImsi && bImsi != bOldAttack) || ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ATTACK);
 		
 		// While mounted, any action first sends a dismount request instead of the action itself.
 		if (bAttackPressed && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig)
@@ -876,7 +876,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 				
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -888,7 +888,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(pmoveanim.iVehicle > 0)
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 			
 				cnFirstUseSysManager.CheckCondition(70);
 			}
@@ -901,17 +901,17 @@ public class cnAvatarAttack : MonoBehaviour
 				TalkUser(user);
 			}
 		}
-		else if ((bImsi || ConfigurableInput.GetKey(ConfigurableInput.Key.Action)) && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig == null)
+		else if ((bImsi || ConfigurableInput.GetKey(ConfigurableInput.Key.ATTACK)) && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack) && trig == null)
 		{//대상은 먼저 하나만
 
 			// Attacks are blocked once main weapon heat reaches m_iOverheatMax, unless overheat is
 			// disabled or there is no overheat row.
-			if(localized.WpnOverheat == eWpnOverheat.Disable || pMainWpnOverheat == null || fMainWpnOverheat < pMainWpnOverheat.m_iOverheatMax)
+			if(localized.WpnOverheat == eWpnOverheat.eNone || pMainWpnOverheat == null || fMainWpnOverheat < pMainWpnOverheat.m_iOverheatMax)
 			{
 				if(pmoveanim.iVehicle > 0)
 				{
 					sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+					cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 					cnFirstUseSysManager.CheckCondition(70);
 				}
@@ -925,7 +925,7 @@ public class cnAvatarAttack : MonoBehaviour
 					if(pmoveanim.iVehicle > 0)
 					{
 						sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
+						cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);	
 					
 						cnFirstUseSysManager.CheckCondition(70);
 					}
@@ -946,11 +946,11 @@ public class cnAvatarAttack : MonoBehaviour
 				}
 			}
 		}
-		else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WeaponChange) && !cntutorialscript.IsLock(cntutorialscript.eLock.WpnChange))
+		else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WEAPONMODE) && !cntutorialscript.IsLock(cntutorialscript.eLock.WpnChange))
 		{
 			WeaponChange();
 		}
-		else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Ride) || (ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.Switch) > 0 && !bVehicleAxisToggle))
+		else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.VEHICLE) || (ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.Switch) > 0 && !bVehicleAxisToggle))
 		{
 			// The switch axis is latched until it returns to 0 or below, so holding it toggles the
 			// vehicle only once.
@@ -960,7 +960,7 @@ public class cnAvatarAttack : MonoBehaviour
 			VehicleToggle();
 		}
 		
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Nano))	// 나노 특훈
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ABIL1))	// 나노 특훈
 		{
 			NanoCharge();
 		}
@@ -1012,7 +1012,7 @@ public class cnAvatarAttack : MonoBehaviour
 				{
 					mobinfo.MobInfo(user);
 					PrintName pname = (PrintName)user.GetComponent(typeof(PrintName));
-					pname.SetCombatIcon((int)PrintName.CombatIcon.talk);
+					pname.SetCombatIcon((int)PrintName.CombatIconType.talk);
 					bUserTalkEnable = true;
 				}
 			}
@@ -1032,7 +1032,7 @@ public class cnAvatarAttack : MonoBehaviour
 						mobinfo.MobInfo(npc);
 					
 						PrintName pname = (PrintName)npc.GetComponent(typeof(PrintName));
-						pname.SetCombatIcon((int)PrintName.CombatIcon.npc_talk);
+						pname.SetCombatIcon((int)PrintName.CombatIconType.npc_talk);
 						bNpcTalkEnable = true;
 					}
 					else
@@ -1063,7 +1063,7 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				mobinfo.MobInfo(user);
 				PrintName pname = (PrintName)user.GetComponent(typeof(PrintName));
-				pname.SetCombatIcon((int)PrintName.CombatIcon.talk);
+				pname.SetCombatIcon((int)PrintName.CombatIconType.talk);
 				bUserTalkEnable = true;
 			}
 		}
@@ -1084,7 +1084,7 @@ public class cnAvatarAttack : MonoBehaviour
 					
 					if(_stat.iTeam == (int)eRelationType.Friend && _stat.fDistance < _distance && !cntutorialscript.IsLock(cntutorialscript.eLock.Attack)){
 						PrintName pname = (PrintName)npc.GetComponent(typeof(PrintName));
-						pname.SetCombatIcon((int)PrintName.CombatIcon.npc_talk);
+						pname.SetCombatIcon((int)PrintName.CombatIconType.npc_talk);
 						bNpcTalkEnable = true;
 					}
 				}
@@ -1132,17 +1132,17 @@ public class cnAvatarAttack : MonoBehaviour
 				ItemPak.iFromSlotNum = frslot;
 				ItemPak.eTo = eItemLocation.eIL_Equip;
 				ItemPak.iToSlotNum = toslot;
-				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)ePACKET_ID.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
+				cnEvent.SendPacket(Marshal.SizeOf(ItemPak), (int)csDefines.P_CL2FE_REQ_ITEM_MOVE, ItemPak);
 				
-				if(localized.WpnOverheat == eWpnOverheat.Enable)
+				if(localized.WpnOverheat == eWpnOverheat.eUse)
 				{
 					// The slot contents are read right after sending the move request, so they
 					// describe the slots before the server applies it.
-					cnEvent getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+					cnEvent getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 					cnEvent.SendEvent(getinv1, new object[]{0,0,0});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 					OCSlotEntity ent1=(OCSlotEntity)getinv1[0];
 					
-					getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+					getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 					cnEvent.SendEvent(getinv1, new object[]{0,0,7});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 					OCSlotEntity ent2=(OCSlotEntity)getinv1[0];
 					
@@ -1182,7 +1182,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if(pmoveanim.iVehicle > 0)
 		{
 			sP_CL2FE_REQ_PC_VEHICLE_OFF Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_OFF();
-			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
+			cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF, Packetdata);
 		}
 		else
 		{
@@ -1190,7 +1190,7 @@ public class cnAvatarAttack : MonoBehaviour
 			if(!GameCondition.IsCoolTime(10))
 			{
 				sP_CL2FE_REQ_PC_VEHICLE_ON Packetdata = new sP_CL2FE_REQ_PC_VEHICLE_ON();
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_PC_VEHICLE_ON, Packetdata);
 			}
 			else
 				cnSystemMessageManager.SetFocusOUt(false);
@@ -1207,7 +1207,7 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				sP_CL2FE_REQ_CHARGE_NANO_STAMINA Packetdata = new sP_CL2FE_REQ_CHARGE_NANO_STAMINA();
 				Packetdata.iPC_ID = status.iID;
-				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)ePACKET_ID.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
+				cnEvent.SendPacket(Marshal.SizeOf(Packetdata),  (int)csDefines.P_CL2FE_REQ_CHARGE_NANO_STAMINA, Packetdata);
 
 			}
 		}
@@ -1222,7 +1222,7 @@ public class cnAvatarAttack : MonoBehaviour
 
 		cnEvent itemele = null;
 
-		if (entity.Item.iItemType > (int)eITEM_TYPE.NANO  && entity.Item.iItemType != (int)eITEM_TYPE.VEHICLE) 
+		if (entity.Item.iItemType > (int)InventoryManagerScript.sItemType.eItemType_Back  && entity.Item.iItemType != (int)InventoryManagerScript.sItemType.eItemType_Vehicle) 
 			return false;
 			
 
@@ -1261,7 +1261,7 @@ public class cnAvatarAttack : MonoBehaviour
 				break;
 		}
 		
-		itemele = new cnEvent(eEvent.Table, 1);
+		itemele = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		
 		// The upper 16 bits of iItemOpt hold a second table ID. For 0x00050003 it gives 5. When it
 		// is set, sex and mentor rules come from that entry, and only the level rule comes from
@@ -1312,17 +1312,17 @@ public class cnAvatarAttack : MonoBehaviour
 		switch(iType)
 		{
 			case 1: // 착용 레벨제한.
-				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_LEVEL_LACK, "", "");
+				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_LEVEL_LACK, "", "");
 				break;
 			case 2: // 착용성별 제한.
 				if(avstatus.iGender == (int)eGender.MALE)
-					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_GENDER_LACK, "", "");
+					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_GENDER_LACK, "", "");
 				else
-					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_GENDER_LACK_GIRL, "", "");
+					syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_GENDER_LACK_GIRL, "", "");
 				
 				break;
 			case 3: // 착용 멘토제한.
-				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_MENTOR_LACK, "", "");
+				syselement = cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_MENTOR_LACK, "", "");
 				break;
 		}
 		
@@ -1342,7 +1342,7 @@ public class cnAvatarAttack : MonoBehaviour
 		int iEQ = 0;
 		int iEH = 0;
 		
-		cnEvent getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+		cnEvent getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		cnEvent.SendEvent(getinv1, new object[]{0,0,0});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 		OCSlotEntity ent1=(OCSlotEntity)getinv1[0];
 		
@@ -1352,7 +1352,7 @@ public class cnAvatarAttack : MonoBehaviour
 			iEQ = 1;
 		}
 		
-		getinv1 = new cnEvent(eEvent.Inventory, (int)eInventory.GetInventorySlotEntity, (int)eCONTAINER_TYPE.INVEN);
+		getinv1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		cnEvent.SendEvent(getinv1, new object[]{0,0,7});	// num, type(0=inventory, 8=equip, 5=hotkey), slot
 		OCSlotEntity ent2=(OCSlotEntity)getinv1[0];
 		
@@ -1388,10 +1388,10 @@ public class cnAvatarAttack : MonoBehaviour
 		if (npc == null)
 			return;
 		
-		cnEvent Inoutevent = new cnEvent(eEvent.Gui, 0);
-		Inoutevent[0]=(int)eTextBox.InOut;
+		cnEvent Inoutevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		Inoutevent[0]=(int)eGameMode.NpcIcon;
 		cnEvent.SendEvent(Inoutevent);
-		Inoutevent= new cnEvent(eEvent.Gui, 3, 0);
+		Inoutevent= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NpcIconMode.FuncType.InitMode);
 		Inoutevent[0]=npc;
 		Inoutevent[1]=true;
 		cnEvent.SendEvent(Inoutevent);
@@ -1403,10 +1403,10 @@ public class cnAvatarAttack : MonoBehaviour
 		if (user == null)
 			return;
 		
-		cnEvent Inoutevent = new cnEvent(eEvent.Gui, 0);
-		Inoutevent[0]=(int)eTextBox.InOut;
+		cnEvent Inoutevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		Inoutevent[0]=(int)eGameMode.NpcIcon;
 		cnEvent.SendEvent(Inoutevent);
-		Inoutevent= new cnEvent(eEvent.Gui, 3, 0);
+		Inoutevent= new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)NpcIconMode.FuncType.InitMode);
 		Inoutevent[0]=user;
 		Inoutevent[1]=false;
 		cnEvent.SendEvent(Inoutevent);
@@ -1436,13 +1436,13 @@ public class cnAvatarAttack : MonoBehaviour
 		if (bChangeWpn)
 			return;
 		
-		if (status.CheckSpecialState((int)eSpecialState.aUntargetable))
+		if (status.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE))
 			return;
 		
 		if (GameCondition.IsCallCoolTime(0))
 			return;
 		
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			// Each shot restarts overheat cooldown 17 and adds m_iOverheatUse heat, reduced to 75%
 			// for a class-matched weapon: 10 becomes 7.5.
@@ -1498,7 +1498,7 @@ public class cnAvatarAttack : MonoBehaviour
 				Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 				Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1532,7 +1532,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			pinst.AvatarAttack(bAttackDelay);
 			
 			return;
@@ -1556,7 +1556,7 @@ public class cnAvatarAttack : MonoBehaviour
 				// target ID, then its attack type. For 3 targets the size is header + 4*3*2 =
 				// header + 24 bytes. Target i's ID goes at header + 8*i and its type at header +
 				// 8*i + 4.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1573,12 +1573,12 @@ public class cnAvatarAttack : MonoBehaviour
 					NpcMoveController _ctrl = (NpcMoveController)transnpc.GetComponent(typeof(NpcMoveController));
 					if (_ctrl)	// NPC 타입
 					{
-						int _type = (int) eAttackType.NPC;
+						int _type = (int) eCharType.eCT_NPC;
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
 					else	// Player 타입
 					{
-						int _type = (int) eAttackType.PC;
+						int _type = (int) eCharType.eCT_PC;
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
 				}
@@ -1590,7 +1590,7 @@ public class cnAvatarAttack : MonoBehaviour
 
 				// The NPC-only packet is the fixed header followed by one 4-byte ID per target.
 				// For 3 targets that is header + 12 bytes.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 	
 
@@ -1608,7 +1608,7 @@ public class cnAvatarAttack : MonoBehaviour
 			}
 			
 
-			cnEvent eve = new cnEvent(eEvent.ServerEvent, (int)eServerEvent.SendPacket);
+			cnEvent eve = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 			eve[0]=postData;
 			cnEvent.SendEvent(eve);
 		}
@@ -1628,7 +1628,7 @@ public class cnAvatarAttack : MonoBehaviour
 		if (bChangeWpn)
 			return;
 		
-		if (status.CheckSpecialState((int)eSpecialState.aUntargetable)) {
+		if (status.CheckSpecialState((int)csDefines.CN_SPECIAL_STATE_FLAG__INVISIBLE)) {
 			Logger.Log("status.CheckSpecialState ");
 			return;
 		}
@@ -1668,7 +1668,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY + Newpacket.iY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ + Newpacket.iZ);
 
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1700,7 +1700,7 @@ public class cnAvatarAttack : MonoBehaviour
 			Newpacket.iToY = (int)(Newpacket.iToY+dummyY);
 			Newpacket.iToZ = (int)(Newpacket.iToZ+dummyZ);
 			
-			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)ePACKET_ID.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
+			cnEvent.SendPacket(Marshal.SizeOf(Newpacket), (int)csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE, Newpacket);
 			
 			return;
 
@@ -1720,7 +1720,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				// This uses the same layout as the normal attack: header, then an ID/type pair of
 				// 8 bytes per target.
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_CHARs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iTargetCnt*2, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_CHARs);
 				postData.SetStruct(Newpacket, 0);
 
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1735,12 +1735,12 @@ public class cnAvatarAttack : MonoBehaviour
 					NpcMoveController _ctrl = (NpcMoveController)transnpc.GetComponent(typeof(NpcMoveController));
 					if (_ctrl)	// NPC 타입
 					{
-						int _type = (int) eAttackType.NPC;
+						int _type = (int) eCharType.eCT_NPC;
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
 					else	// Player 타입
 					{
-						int _type = (int) eAttackType.PC;
+						int _type = (int) eCharType.eCT_PC;
 						Logger.Log(_type);
 						postData.SetStruct(_type, Marshal.SizeOf(Newpacket)+4*(i*2+1));
 					}
@@ -1752,7 +1752,7 @@ public class cnAvatarAttack : MonoBehaviour
 				
 				Newpacket.iNPCCnt = pcnpcTargetList.iCount;
 				
-				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)ePACKET_ID.P_CL2FE_REQ_PC_ATTACK_NPCs);
+				postData.InitPacket(Marshal.SizeOf(Newpacket)+4*Newpacket.iNPCCnt, (int)csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs);
 				postData.SetStruct(Newpacket, 0);
 				
 				for (int i = 0; i < pcnpcTargetList.iCount; i++) {
@@ -1766,7 +1766,7 @@ public class cnAvatarAttack : MonoBehaviour
 				}
 			}
 
-			cnEvent eve = new cnEvent(eEvent.ServerEvent, (int)eServerEvent.SendPacket);
+			cnEvent eve = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 			eve[0]=postData;
 			cnEvent.SendEvent(eve);
 		}
@@ -1822,7 +1822,7 @@ public class cnAvatarAttack : MonoBehaviour
 			return;
 		
 		// 스킬 DB에서 스킬 정보를 읽어온다.
-		SkillElement skill = (SkillElement) TableContainer.GetTableData((int)eTABLE.SKILL, 0, nskillid);
+		SkillElement skill = (SkillElement) TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, nskillid);
 		// Only active-drain skills get target marking.
 		if (skill.m_iBatteryDrainType != (int)eBATTERY_DRAIN_TYPE.ACTIVE) return;//패시브인지를 확인하고 있다면? 그냥 리턴...
 		
@@ -1830,9 +1830,9 @@ public class cnAvatarAttack : MonoBehaviour
 		targetList.Clear();
 		
 		// 타겟을 찾는다.
-		if (skill.m_iEffectType == (int)eSkillEffectType.Target) // 단일 또는 광역을 검사하고
+		if (skill.m_iEffectType == (int)eSkillBulletType.eSBT_Target) // 단일 또는 광역을 검사하고
 		{
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.SingleTargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Target) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 			{
 				// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 				// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -1864,7 +1864,7 @@ public class cnAvatarAttack : MonoBehaviour
 					Logger.Log("Error!! Not valid skill target type");
 				}
 			}
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Cone) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 			{
 				// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 				// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -1910,7 +1910,7 @@ public class cnAvatarAttack : MonoBehaviour
 					}
 				}
 			}
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.AOE)
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_SelfArea)
 			{
 				// 광역 타겟이므로 중심지점을 찾아야하는 데
 				// 그 지정의 중심점은 무조건 유저 
@@ -1924,7 +1924,7 @@ public class cnAvatarAttack : MonoBehaviour
 					pUserContainer.GetNearListAnyTeam(targetList, transform.position, CoordUtil.Distance_SToC(skill.m_iEffectArea));
 				}
 			}
-			if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetBased)
+			if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_TargetArea)
 			{
 				// 광역 중심지가 단일 지정 타겟인 경우
 				// 먼저 지정한 타겟이고
@@ -1989,25 +1989,25 @@ public class cnAvatarAttack : MonoBehaviour
 		if(nskillid > 0)
 		{
 			// 스킬 DB에서 스킬 정보를 읽어온다.
-			SkillElement skill = (SkillElement) TableContainer.GetTableData((int)eTABLE.SKILL, 0, nskillid);
+			SkillElement skill = (SkillElement) TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, nskillid);
 			if(skill != null && ownstatus.aNanoBank[ownstatus.iNanoSlot[avstatus.iCurActiveNanoSlot]].iStamina > 0 && skill.m_iBatteryDrainType == (int)eBATTERY_DRAIN_TYPE.ACTIVE)
 			{
 				
 				
-				cnEvent cltsend = new cnEvent(eEvent.ServerEvent, (int)eServerEvent.SendPacket);
+				cnEvent cltsend = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				sP_CL2FE_REQ_NANO_SKILL_USE cltpak = new sP_CL2FE_REQ_NANO_SKILL_USE();
 				csSocketData packet = new csSocketData();
 				cltpak.iTargetCnt = 0;
-				cltpak.iBulletID = (int)eAttackType.NONE;	//-1
+				cltpak.iBulletID = -1;	//-1
 				cltpak.iArg1 = 0;
 				
 				// 타겟리스트를 클리어하고
 				targetList.Clear();
 				
 				// 타겟을 찾는다.
-				if (skill.m_iEffectType == (int)eSkillEffectType.Target) // 단일 또는 광역을 검사하고
+				if (skill.m_iEffectType == (int)eSkillBulletType.eSBT_Target) // 단일 또는 광역을 검사하고
 				{
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.SingleTargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Target) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 					{
 						// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 						// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -2045,13 +2045,13 @@ public class cnAvatarAttack : MonoBehaviour
 							Logger.Log("Error!! Not valid skill target type");
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.Player)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Self)
 					{
 						// 스킬의 종류가 전속력 돌격회피 스킬일 시 따로 처리
-					    if (skill.m_iSkillType == (int)eNanoSkill.Jump_Performance_Improvement)   
+					    if (skill.m_iSkillType == (int)eSkillType.eST_Jump)   
 						{
 							cnAvatarThirdPersonMove _move = (cnAvatarThirdPersonMove)GetComponent(typeof(cnAvatarThirdPersonMove));
-							if (!GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+							if (!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 							{
 								if(_move.JumpFlag == true)
 								{
@@ -2060,7 +2060,7 @@ public class cnAvatarAttack : MonoBehaviour
 									// The bit at aMaxCombinative + slot marks a jump buff for that
 									// slot. Its level is read from buff entry 21 + slot and
 									// indexes m_iValueA. Without the buff, index 0 is used.
-									int iCheckBit = 1 << ((int)eSpecialState.aMaxCombinative + avstatus.iCurActiveNanoSlot);
+									int iCheckBit = 1 << ((int)eCharStatusTimeBuffID.eCSTB_StimPakSlot1 - 1 + avstatus.iCurActiveNanoSlot);
 									if((status.iSkillconditionBitFlag & iCheckBit) > 0)
 									{
 										int iTemp = status.arrSkillTimeBuff[21 + avstatus.iCurActiveNanoSlot].Buff.iValue;	//매티브점프 레벨
@@ -2073,13 +2073,13 @@ public class cnAvatarAttack : MonoBehaviour
 								}
 							}
 						}
-						else if(skill.m_iSkillType == (int)eNanoSkill.Cosmo_Shooting || skill.m_iSkillType == (int)eNanoSkill.Tempest_Double_Kick)
+						else if(skill.m_iSkillType == (int)eCn_skillType.Nskt_Spring_Top || skill.m_iSkillType == (int)eCn_skillType.Nskt_Spring_East)
 						{
 							// 현재 운용중이며, 파괴력 향상 코스모 샷 스킬의 사용에 쿨타임 체크
 							// 검사해야 할 쿨타임은 어느 슬롯번호에 해당하는 나노가 운용중인지를 체크하여 결정
 							// 운용중이지 않지만 쿨타임 체크에 걸리는 경우가 있어서 체크해야 하는 쿨타임을 구분하려하지 않고
 							// 운용중인 나노를 기준으로 체크
-							if(ownstatus.bInsMap && ownstatus.iRXCom != (int)eRX_COMMAND_TYPE.RXCOM_NONE && !GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+							if(ownstatus.bInsMap && ownstatus.iRXCom != (int)eRX_COMMAND_TYPE.RXCOM_NONE && !GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 							{
 								cltpak.iArg1 = status.iID;
 								targetList.Add(transform); 
@@ -2088,12 +2088,12 @@ public class cnAvatarAttack : MonoBehaviour
 							}
 							else
 							{
-								if(!GameCondition.IsCoolTime((int)eCondition.eC_Skill0 + avstatus.iCurActiveNanoSlot))
+								if(!GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1 + avstatus.iCurActiveNanoSlot))
 								{
 									if(!ownstatus.bInsMap)
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_NANO_RESIST_SPIRIT_ONLY_IN_INSTANCEMAP, "", "");
+										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_NANO_RESIST_SPIRIT_ONLY_IN_INSTANCEMAP, "", "");
 									else if(ownstatus.iRXCom == (int)eRX_COMMAND_TYPE.RXCOM_NONE)
-										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, eMsgOperateResult.OR_NANO_RESIST_SPIRIT_ONLY_IN_LARVA, "", "");
+										cnSystemMessageManager.SendSystemMessageBox(this.gameObject, (int)cnMessageCodeTable.Code.OR_NANO_RESIST_SPIRIT_ONLY_IN_LARVA, "", "");
 								}
 							}
 						}
@@ -2103,7 +2103,7 @@ public class cnAvatarAttack : MonoBehaviour
 							targetList.Add(transform);
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetEnemy) // 단일 또는 광역에 따라 적용 타겟을 검사하고
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Cone) // 단일 또는 광역에 따라 적용 타겟을 검사하고
 					{
 						// 단일 적 타겟이므로 일단은 유저가 지정한 타겟이 있는지 부터 검사하므로
 						// 먼저 지정한 타겟이고 내 팀이 아닌지를 비교해 본 다음 가능할 경우
@@ -2153,11 +2153,11 @@ public class cnAvatarAttack : MonoBehaviour
 							Logger.Log("Error!! not a valid skill target type");
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.Battery)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_Area)
 					{
 						Logger.Log("Something wrong!!! Not a valid skill target type!!!");
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.AOE)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_SelfArea)
 					{
 						//광역 타겟이므로 중심지점을 찾아야하는 데
 						//그 지정의 중심점은 무조건 유저 
@@ -2179,7 +2179,7 @@ public class cnAvatarAttack : MonoBehaviour
 							targetList.Add(transform);
 						}
 					}
-					if(skill.m_iEffectTarget == (int)eTargetEffectType.AOETargetBased)
+					if(skill.m_iEffectTarget == (int)eSkillTargetType.eSTT_TargetArea)
 					{
 						// 광역 중심지가 단일 지정 타겟인 경우
 						// 먼저 지정한 타겟이고
@@ -2235,7 +2235,7 @@ public class cnAvatarAttack : MonoBehaviour
 						// The nano skill packet is the header plus one 4-byte ID per target, up to
 						// the skill's m_iTargetNumber. With 5 found and a limit of 3, only the
 						// first 3 IDs are written.
-						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)ePACKET_ID.P_CL2FE_REQ_NANO_SKILL_USE);
+						packet.InitPacket(Marshal.SizeOf(cltpak) + 4*cltpak.iTargetCnt, (int)csDefines.P_CL2FE_REQ_NANO_SKILL_USE);
 
 						packet.SetStruct(cltpak, 0);
 						
@@ -2249,7 +2249,7 @@ public class cnAvatarAttack : MonoBehaviour
 						
 						// The packet is built first, but it is sent only when the active slot's
 						// skill cooldown allows the call. Otherwise the skill press does nothing.
-						if (!GameCondition.IsCallCoolTime((int)eCondition.eC_Skill0+avstatus.iCurActiveNanoSlot))
+						if (!GameCondition.IsCallCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+avstatus.iCurActiveNanoSlot))
 						{
 							//내 나노가 쿨타입이 있으면, 모든 슬롯 쿨타인 표시.
 							CoolTimeCheck(skill.m_iCoolType);
@@ -2283,11 +2283,11 @@ public class cnAvatarAttack : MonoBehaviour
 			{
 				int _skillID = ownstatus.aNanoBank[ownstatus.iNanoSlot[i]].iSkillID;
 				SkillElement skill = null;
-				skill = (SkillElement) TableContainer.GetTableData((int)eTABLE.SKILL, 0, _skillID);
+				skill = (SkillElement) TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, _skillID);
 				
 				if (iCoolType != 0 && skill.m_iCoolType == iCoolType)
 				{
-					GameCondition.SetUpdateCoolTime((int)eCondition.eC_Skill0+i);
+					GameCondition.SetUpdateCoolTime((int)eCoolTime.eCoolTime_NanoSpecial_1+i);
 				}
 			}
 		}
@@ -2359,7 +2359,7 @@ public class cnAvatarAttack : MonoBehaviour
 	/// </summary>
 	public void CheckHit(Color scol)
 	{
-		if(localized.WpnOverheat == eWpnOverheat.Enable)
+		if(localized.WpnOverheat == eWpnOverheat.eUse)
 		{
 			if(pMainWpnOverheat != null)
 			{

@@ -47,13 +47,13 @@ class cnBank : MonoBehaviour {
 	/// even when no packet goes out.
 	/// </summary>
 	public void UseItem(cnEvent recEvent) {
-		cnEvent result = new cnEvent((int)Servers.CN_INVENTORY, (int)Func_Inventory.GetSlotEntity, 0);
+		cnEvent result = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		cnEvent.SendEvent(result, new object[] { (int)eItemLocation.eIL_Inven, 0, (int)recEvent[0] });
 		
 		OCSlotEntity entity = (OCSlotEntity)result[0];
 		// 우선 체스트$$ 여는것만 처리한다..
 		sItemHead itemHead = entity.Item;
-		if (itemHead.iItemType == (int)sItemType.eItemType_Chest) {
+		if (itemHead.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Chest) {
 			Logger.Log("if(entity.Item.iItemType == (int)eItemType.eItemType_Chest)");
 			sP_CL2FE_REQ_ITEM_CHEST_OPEN req = new sP_CL2FE_REQ_ITEM_CHEST_OPEN();
 			req.iSlotNum = (int)recEvent[0];
@@ -62,7 +62,7 @@ class cnBank : MonoBehaviour {
 			req.ChestItem.iType = (short)entity.Item.iItemType;
 			req.ChestItem.iTimeLimit = 0;
 			req.eIL = eItemLocation.eIL_Inven;
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)PACKET_ID.C_FE_REQ_ITEM_CHEST_OPEN, req);
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)csDefines.P_CL2FE_REQ_ITEM_CHEST_OPEN, req);
 			// Locks the panels until the server replies. ReceivePacket clears the lock on the
 			// chest-open success packet or the listed numeric packet IDs.
 			Send(true);
@@ -79,14 +79,14 @@ class cnBank : MonoBehaviour {
 		else
 			GUI.enabled = true;
 		
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape)) {
-			cnEvent Event1 = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.GetVisibleWindowCount);
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL)) {
+			cnEvent Event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 			cnEvent.SendEvent(Event1);
 			// The bank only closes on Escape when it is the only visible window, no request is
 			// pending, no popup is open, and the shop mode flag is 0.
 			if (bSend == false && Event1.iReturn == 1 && cnSystemMessageManager.IsSysPopUp() == false) {
 				Event1.Clear();
-				Event1 = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+				Event1 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 				cnEvent.SendEvent(Event1);
 				if ((int)Event1[0] == 0) {
 					BankOut();
@@ -104,7 +104,7 @@ class cnBank : MonoBehaviour {
 		if (GUI.enabled && pDelScroll != null) {
 			// The wheel axis is clamped to [-1, 1] and scaled to pixels. For example, an axis of
 			// 0.3 scrolls by 22.5 and an axis of 4 scrolls by 75.
-			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollwheel), -1f, 1f) * 75f;
+			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75f;
 			pDelScroll(fAxisY);
 		}
 		
@@ -131,7 +131,7 @@ class cnBank : MonoBehaviour {
 	/// </summary>
 	public void CloseDlg() {
 		if (bSend == false) {
-			cnEvent Event1 = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+			cnEvent Event1 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(Event1);
 			inventoryTab.closeDialog -= CloseDlg;
 			
@@ -153,9 +153,9 @@ class cnBank : MonoBehaviour {
 			return;
 		
 		switch (sockdata.GetPacketType()) {
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_SUCC: { // 보관함 오픈 성공
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_SUCC: { // 보관함 오픈 성공
 			sP_FE2CL_REP_PC_BANK_OPEN_SUCC readData = sockdata.GetStructT<sP_FE2CL_REP_PC_BANK_OPEN_SUCC>(0);			
-			cnEvent vEvent2 = new cnEvent((int)Servers.CN_INVENTORY, (int)Func_Inventory.GetSlotEntity, 4);
+			cnEvent vEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SetArray);
 			// This fills the bank slots from the server's aBank array.
 			cnEvent.SendEvent(vEvent2, new object[]{(int)eItemLocation.eIL_Bank, 0, readData.aBank});
 			
@@ -175,18 +175,18 @@ class cnBank : MonoBehaviour {
 			}
 		}
 		break;
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_FAIL: // 보관함 오픈 실패
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_FAIL: // 보관함 오픈 실패
 			// Every open failure closes the screen and restores the cursor.
 			BankOut(); 
 			break;
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_FAIL_RUNNING_EVENT: // 뛰고 있는 이벤트 때문에 실패
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_FAIL_RUNNING_EVENT: // 뛰고 있는 이벤트 때문에 실패
 			BankOut(); 
 			break;			
-		case (uint)PACKET_ID.P_FE2CL_REP_PC_BANK_OPEN_FAIL_ALREADY_OPEN: // 이미 사용 중
+		case (uint)csDefines.P_FE2CL_REP_PC_BANK_OPEN_FAIL_ALREADY_OPEN: // 이미 사용 중
 			BankOut(); 
 			break;
 		
-		case (uint)PACKET_ID.P_FE2CL_PC_ITEM_MOVE_SUCC: {
+		case (uint)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC: {
 			sP_FE2CL_PC_ITEM_MOVE_SUCC readData = sockdata.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);
 			cnEvent vEvent = new cnEvent(11, 1);
 			// The move is applied locally only after the server confirms it. The request itself
@@ -195,7 +195,7 @@ class cnBank : MonoBehaviour {
 			Send(false);
 		}
 		break;
-		case (uint)PACKET_ID.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC:
+		case (uint)csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC:
 			// 경고창 제거
 			Logger.Log("csDefines.P_FE2CL_REP_ITEM_CHEST_OPEN_SUCC");
 			Send(false);
@@ -221,7 +221,7 @@ class cnBank : MonoBehaviour {
 		if (itemInfo.eFrom == itemInfo.eTo && itemInfo.iFromSlotNum == itemInfo.iToSlotNum)
 			return;
 		
-		cnEvent Event = new cnEvent((int)Servers.CN_INVENTORY, (int)Func_Inventory.GetSlotEntity, 0);
+		cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
 		if (itemInfo.eFrom == eItemLocation.eIL_Inven) {
 			// Location codes 1 and 3 are sent raw here, not as the eItemLocation names.
 			cnEvent.SendEvent(Event, new object[]{1, 0, itemInfo.iFromSlotNum});
@@ -234,7 +234,7 @@ class cnBank : MonoBehaviour {
 		if (entity == null)
 			return;
 
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)), (uint)PACKET_ID.C_FE_REQ_ITEM_MOVE, itemInfo);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_MOVE)), (uint)csDefines.P_CL2FE_REQ_ITEM_MOVE, itemInfo);
 		myevent.iReturn = 1;
 		Send(true);
 	}
@@ -271,7 +271,7 @@ class cnBank : MonoBehaviour {
 		// Send a packet to the server requesting a bank open
 		sP_CL2FE_REQ_PC_BANK_OPEN req = new sP_CL2FE_REQ_PC_BANK_OPEN();
 		req.iPC_ID = playerStatus.iID;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BANK_OPEN)), (uint)PACKET_ID.C_FE_REQ_PC_BANK_OPEN, req);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_BANK_OPEN)), (uint)csDefines.P_CL2FE_REQ_PC_BANK_OPEN, req);
 		Send(true);
 		
 		recEvent.iReturn = 1;
@@ -299,8 +299,9 @@ class cnBank : MonoBehaviour {
 	}
 	
 	void ClickHelp() {
-		cnEvent vEvent = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.SetFlag);
-		cnEvent.SendEvent(vEvent, new object[]{(int)eUI_Flags.eUIFG_HELP_TEACH});
+		// The help opens at its first page: the bank has no page of its own.
+		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
+		cnEvent.SendEvent(vEvent, new object[]{0});
 	}
 	
 	int iDeleteItem = 0;
@@ -309,7 +310,7 @@ class cnBank : MonoBehaviour {
 		// The slot is stored so that DeleteItemOk, which is invoked by name from the confirmation
 		// box, knows which item to delete.
 		iDeleteItem = item.SlotID;
-		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)eFLAG_MSG.eMSG_NOTICE_ITEM_DELETE, "DeleteItemOk", "", null);
+		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 153, "DeleteItemOk", "", null);
 		element.IconTexture = item.icon;
 		if (item.ItemType == InventoryManagerScript.sItemType.eItemType_General) {
 			// For general items, iOpt is shown as the count to be deleted.
@@ -321,7 +322,7 @@ class cnBank : MonoBehaviour {
 		sP_CL2FE_REQ_PC_ITEM_DELETE itemInfo = new sP_CL2FE_REQ_PC_ITEM_DELETE();
 		itemInfo.iSlotNum = iDeleteItem;
 		itemInfo.eIL = eItemLocation.eIL_Inven;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)PACKET_ID.C_FE_REQ_PC_ITEM_DELETE, itemInfo);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, itemInfo);
 		Send(true);
 	}
 	
@@ -330,14 +331,14 @@ class cnBank : MonoBehaviour {
 		InventoryManagerScript.PlayerInventoryItem item = (InventoryManagerScript.PlayerInventoryItem)myevent[1];
 		// The slot is stored for HammerItemOk, which the confirmation box invokes by name.
 		iHammerItem = item.SlotID;
-		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, (int)eFLAG_MSG.eMSG_NOTICE_ITEM_HAMMER, "HammerItemOk", "", null);
+		cnSystemMessageElement element = cnSystemMessageManager.SendSystemMessageBox(gameObject, 257, "HammerItemOk", "", null);
 		element.IconTexture = item.icon;
 	}
 	
 	void HammerItemOk() {
 		sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM itemInfo = new sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM();
 		itemInfo.iItemSlot = iHammerItem;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)PACKET_ID.C_FE_REQ_PC_DISASSEMBLE_ITEM, itemInfo);
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, itemInfo);
 		Send(true);
 	}
 	

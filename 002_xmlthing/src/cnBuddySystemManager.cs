@@ -181,7 +181,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
                     if (m_iBuddyListNum > 0)
                     {                        
-                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+                        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
                     }
                 }
             }
@@ -232,10 +232,10 @@ public class cnBuddySystemManager : MonoBehaviour
 
         //그룹없애고  
         Logger.Log("CL2FE_GROUP_LEAVE");
-        cnEvent newevent = new cnEvent((int)cnEvent.EventType.INTERFACE, (int)cnEvent.UserInterfaceType.WARPING_TO_FRIENDS_COORDINATE_IN_SAME_CHANNEL);
+        cnEvent newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
         cnEvent.SendEvent(newevent);     
                
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_LEAVE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GROUP_LEAVE)), (int)csDefines.P_CL2FE_REQ_PC_GROUP_LEAVE, new sP_CL2FE_REQ_PC_GROUP_LEAVE());
     }
 
     public void func_P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_SUCC(cnEvent myEvent)
@@ -273,13 +273,13 @@ public class cnBuddySystemManager : MonoBehaviour
         {
             g_SENDPKT.iAcceptFlag = 0;
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
             return;
         }
 
         // The button callbacks are found by name string, so the two methods below must keep these
         // exact names.
-        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_ONECANCELBTN, g_SENDPKT, "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY", "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
+        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageCodeTable.Code.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY", "func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
     }
     
     private void func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY(System.Object obj)
@@ -289,7 +289,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // caller's instance.
         g_SENDPKT.iAcceptFlag = 1;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
     }
 
     private void func_P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY_REJECT(System.Object obj)
@@ -297,7 +297,7 @@ public class cnBuddySystemManager : MonoBehaviour
         sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY g_SENDPKT = (sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)obj;
         g_SENDPKT.iAcceptFlag = 0;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY)), (int)csDefines.P_CL2FE_REQ_PC_FIND_NAME_ACCEPT_BUDDY, g_SENDPKT);
     }
     
     public void func_P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL(cnEvent myEvent)
@@ -309,28 +309,28 @@ public class cnBuddySystemManager : MonoBehaviour
 
         if (g_RECVPKT.iErrorCode == 1)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_SELF;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_SELF;
         }
         if (g_RECVPKT.iErrorCode == 2)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_NOT_FOUND;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_NOT_FOUND;
         }
         if (g_RECVPKT.iErrorCode == 3)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_BUSY;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_BUSY;
         }
         if (g_RECVPKT.iErrorCode == 4)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
         }
         if (g_RECVPKT.iErrorCode == 5)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_INITVALUE_01;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_INITVALUE_01;
         }
         // Codes 3 and 6 both map to the busy message.
         if (g_RECVPKT.iErrorCode == 6)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_BUSY;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_BUSY;
         }
 
         Transform tmpPlayer = UserContainer.GetPlayer();
@@ -351,7 +351,7 @@ public class cnBuddySystemManager : MonoBehaviour
                 g_RECVPKT.szLastName = g_RECVPKT.iPCUID.ToString();
             }
 
-            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
+            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
         }
     }
 
@@ -364,30 +364,30 @@ public class cnBuddySystemManager : MonoBehaviour
 
         if (g_RECVPKT.iErrorCode == 1)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_OFF_LINE;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_OFF_LINE;
         }
         if (g_RECVPKT.iErrorCode == 2)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_SELF;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_SELF;
         }
         if (g_RECVPKT.iErrorCode == 3)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
         }
         if (g_RECVPKT.iErrorCode == 4)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_INITVALUE_01;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_INITVALUE_01;
         }
         if (g_RECVPKT.iErrorCode == 5)
         {
-            StrID = (int)cnMessageNode.MSG_BUDDY_ERROR_NOT_FOUND;
+            StrID = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_NOT_FOUND;
         }
 
         Logger.Log("func_P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_FAIL ------ iErrorCode : " + g_RECVPKT.iErrorCode );
         // Only codes 1 to 5 produce a box. Other codes are logged only.
         if (StrID > 0)
         {
-            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
+            cnGUINanocom.SendMessageBox(gameObject, 0, StrID, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", g_RECVPKT.szFirstName + " " + g_RECVPKT.szLastName);
         }
         
     }
@@ -406,7 +406,7 @@ public class cnBuddySystemManager : MonoBehaviour
     {
         sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY g_SENDPKT = (sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)obj;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
     }
 
     private void func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT(System.Object obj)
@@ -415,7 +415,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // Rejecting reuses the prefilled packet, only clearing the accept flag.
         g_SENDPKT.iAcceptFlag = 0;
 
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
     }
 
     public void func_FE2CL_PC_BUDDY_WARP_OTHER_SHARD_SUCC(cnEvent myEvent)
@@ -433,43 +433,43 @@ public class cnBuddySystemManager : MonoBehaviour
         // These events reset every subsystem for the new shard: connection, GUI, avatar, system
         // messages, chat, quests, minimap and group check. The raw numeric event codes must match
         // their receivers.
-        cnEvent newevent = new cnEvent((int)cnEvent.EventType.NETWORK, (int)cnEvent.NetWork2Client.CL2LS_REQ_CHANGE_SHARD_CONN);
+        cnEvent newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnLoginMode.FuncType.SetSelectedServer);
+        cnEvent.SendEvent(newevent, (int)eGameMode.Login, (sbyte)g_RECVPKT.iShardNum);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnServerSelectionMode.FuncType.SetSelectedServer);
+        cnEvent.SendEvent(newevent, (int)eGameMode.ServerSelection, (int)g_RECVPKT.iShardNum);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.ToCharacter);
+        cnEvent.SendEvent(newevent, (int)eGameMode.MainGame);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.GUI, (int)cnGuiEvent.DesLtCommand);
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)CnLoginMode.FuncType.WarpShard);
+        cnEvent.SendEvent(newevent, (int)eGameMode.Login);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.HideMenu);
+        cnEvent.SendEvent(newevent, (int)eGameMode.MainGame);
+
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.LOAD_SCREEN);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.AVATAR, 3);
+        newevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.RemoveAll);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.SYSMSG, 3);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.NETWORK, 20);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.GUICHAT, (int)cnGuiChatEvent.INITWORK);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.INTERFACE, (int)cnEvent.UserInterfaceType.WARPING_TO_FRIENDS_COORDINATE);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.QUEST, (int)cnGuiQuestEvent.InitQuestContain);
-        cnEvent.SendEvent(newevent);
-
-        newevent = new cnEvent((int)cnEvent.EventType.QUETSTOBJECT, 0);
+        newevent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
         newevent[0] = (int)1;
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.MINIMAP, 3, (int)cnMinimap.FuncType.ReqMapInfo);
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.MINIMAP, 3, (int)cnMinimap.FuncType.MINIMAP_CHANGEZONE);
+        newevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
         // The minimap zone change is given the target shard number.
         newevent[0] = g_RECVPKT.iShardNum;
         cnEvent.SendEvent(newevent);
 
-        newevent = new cnEvent((int)cnEvent.EventType.MINIMAP, 3, (int)cnGroupManager.FuncType.CheckGroup);
+        newevent = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.CheckGroup);
         cnEvent.SendEvent(newevent);
 
         // The character selection mode is searched for again only if one was found in Awake, and
@@ -539,15 +539,15 @@ public class cnBuddySystemManager : MonoBehaviour
 
         if (g_RECVPKT.iErrorCode == 5)
         {
-            nStrnum = (int)cnMessageNode.MSG_BUDDY_CHAT_FAIL_BUDDY_STATEBLOCK;
+            nStrnum = (int)cnMessageCodeTable.Code.MSG_BUDDY_CHAT_FAIL_BUDDY_STATEBLOCK;
         }
         else if (g_RECVPKT.iErrorCode == 3)
         {
-            nStrnum = (int)cnMessageNode.MSG_BUDDY_CHAT_FAIL_DEFUALTBLOCK;
+            nStrnum = (int)cnMessageCodeTable.Code.MSG_BUDDY_CHAT_FAIL_DEFUALTBLOCK;
         }
         else if (g_RECVPKT.iErrorCode == 2)
         {
-            nStrnum = (int)cnMessageNode.MSG_BUDDY_CHAT_FAIL_IGNOREBLOCK;
+            nStrnum = (int)cnMessageCodeTable.Code.MSG_BUDDY_CHAT_FAIL_IGNOREBLOCK;
         }    
 
         if (nStrnum > 0)
@@ -556,11 +556,11 @@ public class cnBuddySystemManager : MonoBehaviour
             // packet. The failure is assumed to belong to the most recent send.
             if (m_sBuddyList[pGUIChat.iSendIndex].iNameCheckFlag != 1)
             {
-                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", TextManager.GetStr("Player") + " " + m_sBuddyList[pGUIChat.iSendIndex].iPCUID);
+                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", TextManager.GetStr("Player") + " " + m_sBuddyList[pGUIChat.iSendIndex].iPCUID);
             }
             else
             {
-                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", m_sBuddyList[pGUIChat.iSendIndex].szFirstName + " " + m_sBuddyList[pGUIChat.iSendIndex].szLastName);
+                cnGUINanocom.SendMessageBox(gameObject, 0, nStrnum, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", m_sBuddyList[pGUIChat.iSendIndex].szFirstName + " " + m_sBuddyList[pGUIChat.iSendIndex].szLastName);
             }
         }
 
@@ -595,7 +595,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
             if (g_SENDPKT.iBuddySlot >= 0)
             {
-                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_REMOVE_BUDDY, g_SENDPKT);
+                cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_REMOVE_BUDDY)), (int)csDefines.P_CL2FE_REQ_REMOVE_BUDDY, g_SENDPKT);
             }
 
             bRemoveBuddy = false;
@@ -616,7 +616,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
             // A state refresh is requested so that the IDs and online states are fetched again
             // after the list has changed.
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
         }
     }
 
@@ -639,7 +639,7 @@ public class cnBuddySystemManager : MonoBehaviour
                 pGUIChat.m_sBuddyChatStrings[g_RECVPKT.iBuddyPCUID].Clear();
             }
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)cnEvent.NetWork2Client.CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_GET_BUDDY_STATE)), (int)csDefines.P_CL2FE_REQ_GET_BUDDY_STATE, new sP_CL2FE_REQ_GET_BUDDY_STATE());
         }        
     }
     
@@ -712,7 +712,7 @@ public class cnBuddySystemManager : MonoBehaviour
             pGUIChat.m_sBuddyChatStrings[g_RECVPKT.BuddyInfo.iPCUID].Clear();
         }
 
-        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_BUDDY_SUCCESS, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OKSOUND, null, "", "", Tmp);
+        cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageCodeTable.Code.MSG_BUDDY_SUCCESS, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", Tmp);
 
         SoundUtil.Playsound("Action_Sucess");
     }
@@ -739,7 +739,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // loaded players.
         if (g_RECVPKT.iErrorCode == 6)
         {
-            message = (int)cnMessageNode.MSG_BUDDY_ERROR_BUSY;
+            message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_BUSY;
         }
 
         if (message > 0)
@@ -759,7 +759,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
                 Logger.Log("eBtn_BuddyDecline : " + g_RECVPKT.iBuddyID + " " + g_RECVPKT.iBuddyPCUID + " " + playername + "  , " + tmpStatus.iUniqueID);
 
-                cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", playername);
+                cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", playername);
 
                 SoundUtil.Playsound("Action_Failure01");
             }
@@ -770,7 +770,7 @@ public class cnBuddySystemManager : MonoBehaviour
     {
         // The list is read through the registered global buddy manager instance, not through this
         // instance.
-        GameObject managerBuddy = GlobalManager.GetManager((int)GlobalManager.AddManager.BUDDYMANAGER) as GameObject;
+        GameObject managerBuddy = GlobalManager.GetManager((int)cnEvent.ManagerType.Buddy) as GameObject;
         cnBuddySystemManager BuddyMgr = managerBuddy.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
         for (int i = 0; i < (int)NumDef.Buddy_Number_Max; ++i)
         {
@@ -825,14 +825,14 @@ public class cnBuddySystemManager : MonoBehaviour
                 {
                     g_SENDPKT.iAcceptFlag = 0;
 
-                    cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)cnEvent.NetWork2Client.CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
+                    cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY)), (int)csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY, g_SENDPKT);
                     return;
                 }
                 
                 // The message box carries the prefilled packet. Its two button callbacks are found
                 // by method name, so renaming the accept or reject methods breaks this box without
                 // any compile error.
-                cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageNode.MSG_REQUEST_ADD_BUDDY, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_ONECANCELBTN, g_SENDPKT, "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY", "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT", avatarstat.szFirstName + " " + avatarstat.szLastName);
+                cnGUINanocom.SendMessageBox(gameObject, 0, (int)cnMessageCodeTable.Code.MSG_REQUEST_ADD_BUDDY, (int)cnNanoMessage.NanoComType.eBtn_Buddy, g_SENDPKT, "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY", "func_P_CL2FE_REQ_ACCEPT_MAKE_BUDDY_REJECT", avatarstat.szFirstName + " " + avatarstat.szLastName);
             }
         }
     }
@@ -850,25 +850,25 @@ public class cnBuddySystemManager : MonoBehaviour
 
             // Error codes without a specific mapping fall back to the generic request failure
             // message.
-            int message = (int)cnMessageNode.MSG_BUDDY_ERROR_REQUEST_FAIL;
+            int message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_REQUEST_FAIL;
             
             if (g_RECVPKT.iErrorCode == 3)
             {
-                message = (int)cnMessageNode.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
+                message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_ALREADY_EXISTANCE;
             }
             
             if( g_RECVPKT.iErrorCode == 4)
             {
-                message = (int)cnMessageNode.MSG_BUDDY_ERROR_WAITING;
+                message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_WAITING;
             }
 
             if (g_RECVPKT.iErrorCode == 5)
             {
-                message = (int)cnMessageNode.MSG_BUDDY_ERROR_INITVALUE_01;
+                message = (int)cnMessageCodeTable.Code.MSG_BUDDY_ERROR_INITVALUE_01;
             }
 
             Logger.Log("func_FE2CL_REQUEST_MAKE_BUDDY_FAIL ---- iErrorCode : " + g_RECVPKT.iErrorCode );
-            cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnGUINanocom.MSGBOX_TYPE.eMSGBOX_TYPE_OK, null, "", "", avatarstat.szFirstName);
+            cnGUINanocom.SendMessageBox(gameObject, 0, message, (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", avatarstat.szFirstName);
 
             SoundUtil.Playsound("Action_Failure01");
         }

@@ -61,7 +61,7 @@ public class cnCashmallMode : MonoBehaviour {
 	public void CloseDlg() {
 		if (bSend == false) {
 			
-			cnEvent Event = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+			cnEvent Event = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(Event);
 			inventoryTab.closeDialog -= CloseDlg;
 			
@@ -84,14 +84,14 @@ public class cnCashmallMode : MonoBehaviour {
 			GUI.enabled = true;
 
 		// The OpenGamble key closes the shop under the same conditions as Escape.
-		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape) ||
+		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) ||
 		   ConfigurableInput.GetKeyDown(ConfigurableInput.Key.OpenGamble))
 		{
-			cnEvent Event1 = new cnEvent((int)Servers.CN_GUIPART, (int)Func_GUIPart.GetVisibleWindowCount);
+			cnEvent Event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 			cnEvent.SendEvent(Event1);
 			if (bSend == false && Event1.iReturn == 1 && cnSystemMessageManager.IsSysPopUp() == false) {
 				Event1.Clear();
-				Event1 = new cnEvent((int)Servers.CN_STORE, (int)Func_Store.GetShopModeFlag);
+				Event1 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 				cnEvent.SendEvent(Event1);
 				if ((int)Event1[0] == 0) {
 					Exit();
@@ -106,7 +106,7 @@ public class cnCashmallMode : MonoBehaviour {
 			pDelScroll = null;
 		
 		if (GUI.enabled && pDelScroll != null) {
-			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollwheel), -1f, 1f) * 75f;
+			float fAxisY = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75f;
 			pDelScroll(fAxisY);
 		}
 		

@@ -213,14 +213,14 @@ public class cnGUINanocom : MonoBehaviour
 	}
 
     public static cnNanoMessage SendMessageBox(GameObject pMode, int iNpc, int iStrNum, int iButtonType,
-                                        object obj, string funcName1, string funcName2, params string[] strlist)
+                                        object obj = null, string funcName1 = "", string funcName2 = "", params string[] strlist)
     {
         MessageElement StringTableInfo = TableContainer.GetTableData(6, 0, iStrNum) as MessageElement;
         string OutString = StringTableInfo.m_szString;
         return pNanocom.SetMessageBox(pMode, iNpc, 0, AvatarUtil.PrintF( OutString, strlist ), iButtonType, obj, funcName1, funcName2, null, null);
     }
     public static cnNanoMessage SendMessageBox(GameObject pMode, int iNpc, string outstring, int iButtonType,
-                                      object obj, string funcName1, string funcName2, params string[] strlist)
+                                      object obj = null, string funcName1 = "", string funcName2 = "", params string[] strlist)
 	{
 		return pNanocom.SetMessageBox(pMode, iNpc, 0, AvatarUtil.PrintF(outstring, strlist), iButtonType, obj, funcName1, funcName2, null, null);
 	}
@@ -242,7 +242,7 @@ public class cnGUINanocom : MonoBehaviour
 		pNanoMessage.ButtonType = iButtonType;
 		// System messages and higher button types stay on screen for the full fNanoMessageTime.
 		// Lower types get half of it. When the timer runs out, Update calls the decline callback.
-		if(iButtonType >= UIButtonType.Systemmessage)
+		if(iButtonType >= (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 		{
 			pNanoMessage.fMaxTimer = fNanoMessageTime;
 		}
@@ -256,11 +256,11 @@ public class cnGUINanocom : MonoBehaviour
 		pNanoMessage.IconIndex = 0;
 		pNanoMessage.IconTexture = tex;
 		pNanoMessage.TitleString = Gtitle;
-		if(iButtonType < UIButtonType.Systemmessage)
+		if(iButtonType < (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 		{
 			// For NPC and nano notices, the title, icon and voice line come from the tables and
 			// replace the Gtitle and tex that were passed in.
-			if( iNpc > 0 && iButtonType == UIButtonType.Npc_Global )
+			if( iNpc > 0 && iButtonType == (int)cnNanoMessage.NanoComType.eBtn_Npc )
 			{
 				NpcTableElement pNpcInfo = TableContainer.GetTableData(10, 0, iNpc) as NpcTableElement;
 				IconElement pIcon = TableContainer.GetTableData(10, 3, pNpcInfo.m_iIcon1) as IconElement;
@@ -269,7 +269,7 @@ public class cnGUINanocom : MonoBehaviour
 				pNanoMessage.TitleString = StringTable.m_strName;
 				pNanoMessage.soundName = StringTable.m_strComment2;
 			}
-			else if( iNpc > 0 && iButtonType == UIButtonType.Nano_Global )
+			else if( iNpc > 0 && iButtonType == (int)cnNanoMessage.NanoComType.eBtn_Nano )
 			{
 				int iNano2 = iNano;
 				if(cntutorialscript.bTutorial)
@@ -287,30 +287,30 @@ public class cnGUINanocom : MonoBehaviour
 
 			switch(iButtonType)
 			{
-				case UIButtonType.Trade:
-				case UIButtonType.ClientMsgBox12:
+				case (int)cnNanoMessage.NanoComType.eBtn_TradeDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Trade:
 					pNanoMessage.TitleString = TextManager.GetStr("Trade Invitation");
 					pNanoMessage.IconIndex = 1;
 					break;
-				case UIButtonType.Buddy:
-				case UIButtonType.Buddy2Way:
-				case UIButtonType.ClientMsgBox13:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyAccept:
+				case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
 					pNanoMessage.TitleString = TextManager.GetStr("Buddy request");
 					pNanoMessage.IconIndex = 2;
 					break;
-				case UIButtonType.Group:
-				case UIButtonType.ClientMsgBox14:
+				case (int)cnNanoMessage.NanoComType.eBtn_GroupDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Group:
 					pNanoMessage.TitleString = TextManager.GetStr("Group Invitation");
 					pNanoMessage.IconIndex = 3;
 					break;
-				case UIButtonType.Guild:
-				case UIButtonType.ClientMsgBox15:
+				case (int)cnNanoMessage.NanoComType.eBtn_ClubDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Club:
 					pNanoMessage.TitleString = TextManager.GetStr("Club request");
 					break;
-				case UIButtonType.ClientMsgBox16:
+				case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 					pNanoMessage.TitleString = TextManager.GetStr("Skill Message");
 					break;
-				case UIButtonType.RecallPoint:
+				case (int)cnNanoMessage.NanoComType.eBtn_RecallPoint:
 					pNanoMessage.TitleString = TextManager.GetStr("Recall Point");
 					break;
 			}
@@ -324,36 +324,36 @@ public class cnGUINanocom : MonoBehaviour
 			
 			MsgboxList.Add(pNanoMessage);
 			
-			CnGuiChat.AddEventString((int)ChatState.ChatType_NanoComMessage, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
+			CnGuiChat.AddEventString((int)CnGuiChat.eChatType.NPC, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
 		}
 		else
 		{
 			switch(iButtonType)
 			{
-				case UIButtonType.Trade:
-				case UIButtonType.ClientMsgBox12:
+				case (int)cnNanoMessage.NanoComType.eBtn_TradeDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Trade:
 					pNanoMessage.TitleString = TextManager.GetStr("Trade Invitation");
 					pNanoMessage.IconIndex = 1;
 					break;
-				case UIButtonType.Buddy:
-				case UIButtonType.Buddy2Way:
-				case UIButtonType.ClientMsgBox13:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_BuddyAccept:
+				case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
 					pNanoMessage.TitleString = TextManager.GetStr("Buddy request");
 					pNanoMessage.IconIndex = 2;
 					break;
-				case UIButtonType.Group:
-				case UIButtonType.ClientMsgBox14:
+				case (int)cnNanoMessage.NanoComType.eBtn_GroupDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Group:
 					pNanoMessage.TitleString = TextManager.GetStr("Group Invitation");
 					pNanoMessage.IconIndex = 3;
 					break;
-				case UIButtonType.Guild:
-				case UIButtonType.ClientMsgBox15:
+				case (int)cnNanoMessage.NanoComType.eBtn_ClubDecline:
+				case (int)cnNanoMessage.NanoComType.eBtn_Club:
 					pNanoMessage.TitleString = TextManager.GetStr("Club request");
 					break;
-				case UIButtonType.ClientMsgBox16:
+				case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 					pNanoMessage.TitleString = TextManager.GetStr("Skill Message");
 					break;
-				case UIButtonType.RecallPoint:
+				case (int)cnNanoMessage.NanoComType.eBtn_RecallPoint:
 					pNanoMessage.TitleString = TextManager.GetStr("Recall Point");
 					break;
 			}
@@ -375,7 +375,7 @@ public class cnGUINanocom : MonoBehaviour
 				for(int i=0; i < MsgboxList.Count; i++)
 				{
 					cnNanoMessage pMessageElement = (cnNanoMessage)MsgboxList[i];
-					if(pMessageElement.ButtonType < UIButtonType.Systemmessage)
+					if(pMessageElement.ButtonType < (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 					{
 						MsgboxList.Insert(i, pNanoMessage);
 						if(i == 0)
@@ -388,7 +388,7 @@ public class cnGUINanocom : MonoBehaviour
 					MsgboxList.Add(pNanoMessage);
 			}
 			
-			CnGuiChat.AddEventString((int)ChatState.ChatType_Warning, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
+			CnGuiChat.AddEventString((int)CnGuiChat.eChatType.SystemMessage, pNanoMessage.TitleString + ": " + pNanoMessage.OutString);
 		}
 
 		// The slide-in sound is requested only when this message is the only one queued. Update
@@ -478,7 +478,7 @@ public class cnGUINanocom : MonoBehaviour
 		if( FMBar == null )
 		{
 			// Normal Bar.
-			if( localized.expBartype == eExpBar.NormalExpBar )
+			if( localized.expBartype == eExpBar.eCircleType )
 			{
 				// Texture2Ds.
 				FMBar                = AssetLoader.Load("UIAssets/UI_fusionMeter/fusionmeter_regular.png", typeof(Texture)) as Texture;
@@ -645,7 +645,7 @@ public class cnGUINanocom : MonoBehaviour
 			}
 		}
 
-		if( localized.expBartype == eExpBar.NormalExpBar )
+		if( localized.expBartype == eExpBar.eCircleType )
 		{
 			FMFatigueColor = Color.white;
 			if( UserContainer.GetPlayerContainer().AreAllBoostsActive() )
@@ -753,34 +753,34 @@ public class cnGUINanocom : MonoBehaviour
             float fJoyY = ConfigurableInput.GetAxisOnly(ConfigurableInput.Axis.XBOX_DPAD_Y);
             // A D-pad push past 0.3 counts like the key. Right opens My Stuff, left opens the
             // Journal, and up opens E-Mail.
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MY_STUFF) || fJoyX > 0.3f)
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.INVENTORY) || fJoyX > 0.3f)
             {
 				OnStatus();
 			}
-			else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NANOBOOK) || fJoyX > 0.3f)
+			else if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.HELPWINDOW) || fJoyX > 0.3f)
 			{
 				OnNanoBook();
             }
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.JOURNAL) || fJoyX < -0.3f)
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.TASKLIST) || fJoyX < -0.3f)
             {
 				OnJournal();
 			}
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.EMAIL) || fJoyY > 0.3f)
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MAILBOX) || fJoyY > 0.3f)
             {
 				OnEMail();
 			}
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.OPTION))
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.INGAMEOPTION))
             {
 				OnOption();
 			}
-            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.WORLD_MAP))
+            else if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.MAPWINDOW))
             {
 				OnWorldMap();
 			}
             // The quit key first asks the menu handler. The quit menu opens only if it returns 1.
             if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.QUIT))
             {
-                cnEvent pQuitMenu = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Open_MenuAndTitle);
+                cnEvent pQuitMenu = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 
                 cnEvent.SendEvent(pQuitMenu);
 
@@ -916,7 +916,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			// The time machine button appears only for free accounts in the future zone, outside
 			// the tutorial, and while no message is queued.
-			if(CnCharSelectionMode.iPaymentFlag == eChargingType.ACCOUNT_FREE && bFutureZone && cntutorialscript.bTutorial == false)
+			if(CnCharSelectionMode.iPaymentFlag == 0 && bFutureZone && cntutorialscript.bTutorial == false)
 			{
 				{
 					timeRect = timeMachineRect;
@@ -950,7 +950,7 @@ public class cnGUINanocom : MonoBehaviour
 			cnNanoMessage aNanoMsg = (cnNanoMessage)MsgboxList[0];
 			// A NanoCom message with a button type above Systemmessage is modal. While it is at
 			// the head, the menu and ring are disabled so that only its dialog takes input.
-			if(aNanoMsg.ButtonType > UIButtonType.Systemmessage)
+			if(aNanoMsg.ButtonType > (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 			{
 				bNanoComMsg = true;
 			}
@@ -1069,25 +1069,25 @@ public class cnGUINanocom : MonoBehaviour
 			
 			switch( aNanoMsgInfo.ButtonType )
 			{
-				case UIButtonType.Npc_Global:
+				case (int)cnNanoMessage.NanoComType.eBtn_Npc:
 					GUI.Label(NanoComNpcBox, NanoComNPCBg);
 					GUI.Label(NanoTitleRect, aNanoMsgInfo.TitleString, MenuBigFont14);
 					GUI.Label(NanoTextRect, aNanoMsgInfo.OutString, MenuMessageText);
 					if(aNanoMsgInfo.IconTexture != null)
 						GUI.DrawTexture(NpcIconRect, (Texture)aNanoMsgInfo.IconTexture);
 					break;
-				case UIButtonType.Nano_Global:
+				case (int)cnNanoMessage.NanoComType.eBtn_Nano:
 					GUI.Label(NanoComNanoBox, NanoComNanoBg);
 					GUI.Label(NanoTitleRect, aNanoMsgInfo.TitleString, MenuBigFont14);
 					GUI.Label(NanoTextRect, aNanoMsgInfo.OutString, MenuMessageText);
 					if(aNanoMsgInfo.IconTexture != null)
 						GUI.DrawTexture(NanoIconRect, (Texture)aNanoMsgInfo.IconTexture);
 					break;
-				case UIButtonType.ClientMsgBox12:
-				case UIButtonType.ClientMsgBox13:
-				case UIButtonType.ClientMsgBox14:
-				case UIButtonType.ClientMsgBox15:
-				case UIButtonType.ClientMsgBox16:
+				case (int)cnNanoMessage.NanoComType.eBtn_Trade:
+				case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
+				case (int)cnNanoMessage.NanoComType.eBtn_Group:
+				case (int)cnNanoMessage.NanoComType.eBtn_Club:
+				case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 					Rect rtTitle = NanoTitleRect;
 				
 					GUI.Label(NanoComNpcBox, NanoComEtcBg);
@@ -1102,7 +1102,7 @@ public class cnGUINanocom : MonoBehaviour
 					rtTitle = NanoTextRect;
 					GUI.Label(rtTitle, strText, MenuMessageText);
 					break;
-				case UIButtonType.System_Close:
+				case (int)cnNanoMessage.NanoComType.eBtn_Etc:
 					GUI.Label(NanoComNpcBox, NanoComEtcBg);
 					GUI.Label(NanoTitleRect, aNanoMsgInfo.TitleString, MenuBigFont14);
 					GUI.Label(NanoTextRect, aNanoMsgInfo.OutString, MenuMessageText);
@@ -1132,7 +1132,7 @@ public class cnGUINanocom : MonoBehaviour
 			
 			
 			// The modal dialog stops auto-run and dims the whole screen behind it.
-			if(bViewMenu && aNanoMsgInfo.ButtonType > UIButtonType.Systemmessage)
+			if(bViewMenu && aNanoMsgInfo.ButtonType > (int)cnNanoMessage.NanoComType.eBtn_YesNo)
 			{
 				myATP.SetAutoRun(false);
 				Color color = Color.white;
@@ -1156,26 +1156,26 @@ public class cnGUINanocom : MonoBehaviour
 				}
 
 				string sztmp = aNanoMsgInfo.OutString;
-				if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox12)
+				if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Trade)
 				{
 					Rect rttmp=new Rect(100,-5,500,50);
 					GUI.Label(rttmp,TextManager.GetStr("TRADE INVITE RECEIVED"),"MessageTitle");	
 					sztmp+="\n"+TextManager.GetStr("Trade will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
-					else if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox13)
+					else if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Buddy)
 				{
 					Rect rttmp=new Rect(100,-5,500,50);
 					GUI.Label(rttmp,TextManager.GetStr("BUDDY INVITE RECEIVED"),"MessageTitle");	
 					sztmp+="\n"+TextManager.GetStr("Buddy will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
 
-				else if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox14)
+				else if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Group)
 				{
 					Rect rttmp=new Rect(100,-5,500,50);
 					GUI.Label(rttmp,TextManager.GetStr("GROUP INVITE RECEIVED"),"MessageTitle");	
 					sztmp+="\n"+TextManager.GetStr("Group will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
-				else if(aNanoMsgInfo.ButtonType==UIButtonType.ClientMsgBox16)
+				else if(aNanoMsgInfo.ButtonType==(int)cnNanoMessage.NanoComType.eBtn_Skill)
 				{
 					sztmp+="\n"+TextManager.GetStr("Skill will expire")+ " :" +(aNanoMsgInfo.fMaxTimer).ToString("0")+" "+TextManager.GetStr("seconds");
 				}
@@ -1201,19 +1201,19 @@ public class cnGUINanocom : MonoBehaviour
 				
 				switch( aNanoMsgInfo.ButtonType )
 				{
-					case UIButtonType.Buddy:
-					case UIButtonType.Buddy2Way:
-					case UIButtonType.Group:
-					case UIButtonType.Guild:
-					case UIButtonType.Trade:
-					case UIButtonType.RecallPoint:
+					case (int)cnNanoMessage.NanoComType.eBtn_BuddyDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_BuddyAccept:
+					case (int)cnNanoMessage.NanoComType.eBtn_GroupDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_ClubDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_TradeDecline:
+					case (int)cnNanoMessage.NanoComType.eBtn_RecallPoint:
 					break;
 
-					case UIButtonType.ClientMsgBox12:
-					case UIButtonType.ClientMsgBox13:
-					case UIButtonType.ClientMsgBox14:
-					case UIButtonType.ClientMsgBox15:
-					case UIButtonType.ClientMsgBox16:
+					case (int)cnNanoMessage.NanoComType.eBtn_Trade:
+					case (int)cnNanoMessage.NanoComType.eBtn_Buddy:
+					case (int)cnNanoMessage.NanoComType.eBtn_Group:
+					case (int)cnNanoMessage.NanoComType.eBtn_Club:
+					case (int)cnNanoMessage.NanoComType.eBtn_Skill:
 						SelectButton(TextManager.GetStr("Accept"), GUI.skin.button,
 						             TextManager.GetStr("Decline"),
 						             MenuRedButton, aNanoMsgInfo);
@@ -1230,11 +1230,12 @@ public class cnGUINanocom : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Asks the object container for the inventory item of this type. Returns null if it has none.
+	/// Asks the player's slots for the item in this equip slot (the boosters sit in slots 9 to 11).
+	/// Returns null if it has none.
 	/// </summary>
 	OCSlotEntity GetItem(uint type) {
-		cnEvent entityRequest = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.GET_PLAYERITEM, 0);
-		cnEvent.SendEvent(entityRequest, new object[] {(int)OCContainer.Inventory, 0, (int)type});
+		cnEvent entityRequest = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+		cnEvent.SendEvent(entityRequest, new object[] {(int)eItemLocation.eIL_Equip, 0, (int)type});
 		if (entityRequest[0] != null)
 			return (OCSlotEntity) entityRequest[0];
 		else
@@ -1254,7 +1255,7 @@ public class cnGUINanocom : MonoBehaviour
 		return 0;
 	}
 	public Texture GetBoostQuestTexture() {
-		int time = GetTimeRemaining(GetItem((uint)eItemCode.EICODE_BOOSTER_QUEST));
+		int time = GetTimeRemaining(GetItem(csDefines.EQUIP_SLOT_QUEST));
 		Texture result = boostQuestEmpty;
 		// More than a day left shows full, more than an hour shows the 1-day image, and anything
 		// less shows the 1-hour image. For example, 90000s is full, 7200s is 1-day and 1800s is
@@ -1271,7 +1272,7 @@ public class cnGUINanocom : MonoBehaviour
 		return result;
 	}
 	public Texture GetBoostRaceTexture() {
-		int time = GetTimeRemaining(GetItem((uint)eItemCode.EICODE_BOOSTER_RACE));
+		int time = GetTimeRemaining(GetItem(csDefines.EQUIP_SLOT_RACE));
 		Texture result = boostRaceEmpty;
 		if (0 < time) {
 			if (DAY < time) {
@@ -1285,7 +1286,7 @@ public class cnGUINanocom : MonoBehaviour
 		return result;
 	}
 	public Texture GetBoostCombatTexture() {
-		int time = GetTimeRemaining(GetItem((uint)eItemCode.EICODE_BOOSTER_HUNTER));
+		int time = GetTimeRemaining(GetItem(csDefines.EQUIP_SLOT_DROP));
 		Texture result = boostCombatEmpty;
 		if (0 < time) {
 			if (DAY < time) {
@@ -1673,7 +1674,7 @@ public class cnGUINanocom : MonoBehaviour
 				{
 					for(int i = 0 ; i < GroupManager.m_iGroupSize ; i++)
 					{
-						if(myStatus.iUniqueID == GroupManager.m_sGroupInfo[i].iPCUID )
+						if(myStatus.iUniqueID == (long)GroupManager.m_sGroupInfo[i].iPCUID )
 							continue;
 						float fComX = CoordUtil.Distance_SToC(GroupManager.m_sGroupInfo[i].iX);
 						float fComY = CoordUtil.Distance_SToC(GroupManager.m_sGroupInfo[i].iY);
@@ -1851,7 +1852,7 @@ public class cnGUINanocom : MonoBehaviour
 
 		bkRect = WindowRect;
 		
-		if( localized.expBartype == eExpBar.NormalExpBar )
+		if( localized.expBartype == eExpBar.eCircleType )
 		{
 			if(Event.current.type == UnityEngine.EventType.Repaint)
 			{
@@ -1942,7 +1943,7 @@ public class cnGUINanocom : MonoBehaviour
 			GUI.DrawTexture(WindowRect, rtNewBackImage);
 		}
 
-		if(localized.alarmtype == eAlarm.AlarmOn
+		if(localized.alarmtype == eAlarm.eMinimap
 		   && GameCondition.IsEventCondition(eCondition.eC_Combat)
 		   && cntutorialscript.IsEvent() == false)
 		{
@@ -2286,7 +2287,7 @@ public class cnGUINanocom : MonoBehaviour
 		if (MouseInRect(faceToFaceBooster))
 		{
 			// Grab info and display the time.
-			OCSlotEntity entity = GetItem((uint)eItemCode.EICODE_BOOSTER_RACE);
+			OCSlotEntity entity = GetItem(csDefines.EQUIP_SLOT_RACE);
 			int timeRemaining = GetTimeRemaining(entity);
 			if (0 < timeRemaining)
 			{
@@ -2311,7 +2312,7 @@ public class cnGUINanocom : MonoBehaviour
 		if (MouseInRect(combatBooster))
 		{
 			// Grab info and display the time.
-			OCSlotEntity entity = GetItem((uint)eItemCode.EICODE_BOOSTER_HUNTER);
+			OCSlotEntity entity = GetItem(csDefines.EQUIP_SLOT_DROP);
 			int timeRemaining = GetTimeRemaining(entity);
 			if (0 < timeRemaining)
 			{
@@ -2334,7 +2335,7 @@ public class cnGUINanocom : MonoBehaviour
 		if (MouseInRect(questBooster))
 		{
 			// Grab info and display the time.
-			OCSlotEntity entity = GetItem((uint)eItemCode.EICODE_BOOSTER_QUEST);
+			OCSlotEntity entity = GetItem(csDefines.EQUIP_SLOT_QUEST);
 			int timeRemaining = GetTimeRemaining(entity);
 			if (0 < timeRemaining)
 			{
@@ -2362,13 +2363,13 @@ public class cnGUINanocom : MonoBehaviour
 		}
 
 		// First use system
-		cnFirstUseSysManager.CheckCondition((int)CN_FIRST_USE_SYSTEM.eFUS_WORLD_MAP);
+		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Map);
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_WORLD_MAP;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.WorldMap;
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(pEvent);
 	}
 	
@@ -2379,7 +2380,7 @@ public class cnGUINanocom : MonoBehaviour
             return;
         }
 
-        cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_Tutorial);
+        cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GUIDE_PRESSED);
 		cnEvent.SendEvent(pEvent);
 	}
 	
@@ -2390,8 +2391,8 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.EventTitle;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.QuitMenu;
 		pEvent[1] = (bool)true;
 		cnEvent.SendEvent(pEvent);
 	}
@@ -2403,11 +2404,11 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_OPTION_WINDOW;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.Option;
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(pEvent);
 	}
 	
@@ -2418,10 +2419,10 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		cnEvent.SendEvent(pEvent, new object[] {(int)Windiw_Name.WN_My_EMAIL});
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eGameMode.Email});
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(pEvent);
 
 		// Opening the mail window clears the new-mail badge.
@@ -2435,13 +2436,13 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_Journal_WINDOW;
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.MissionSystem;
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_Journal, 0);
-		pEvent[0] = (int)eJournalList.eJournalList_Mission;
-		pEvent[1] = eJournalMode.eJM_ActiveMission;
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
+		pEvent[0] = eJournalMode.eJM_ActiveMission;
+		pEvent[1] = null;
 		pEvent[2] = null;
 		pEvent[3] = null;
 		cnEvent.SendEvent(pEvent);
@@ -2455,16 +2456,16 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		cnEvent.SendEvent(pEvent, new object[] {(int)Windiw_Name.WN_CHARACTER_WINDOW});
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eGameMode.UserEquip});
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
-		cnEvent.SendEvent(pEvent, new object[] {(int)eMyStuff.eMyStuff_Stat});
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eInvenMode.eInvenMode_Item});
 		
 		// First use system
-		cnFirstUseSysManager.CheckCondition((int)CN_FIRST_USE_SYSTEM.eFUS_MY_STUFF_WINDOW);
+		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.OpenInventory);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_Inventory, (int)InventoryEvent.Update_Inventory);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
 		cnEvent.SendEvent(pEvent);
 	}
 
@@ -2475,13 +2476,13 @@ public class cnGUINanocom : MonoBehaviour
 			return;
 		}
 
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		cnEvent.SendEvent(pEvent, new object[] {(int)Windiw_Name.WN_CHARACTER_WINDOW});
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eGameMode.UserEquip});
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 0);
-		cnEvent.SendEvent(pEvent, new object[] {(int)eMyStuff.eMyStuff_NanoBook});
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
+		cnEvent.SendEvent(pEvent, new object[] {(int)eInvenMode.eInvenMode_NanoBook});
 
-		cnFirstUseSysManager.CheckCondition((int)CN_FIRST_USE_SYSTEM.eFUS_NANAL_WINDOW);
+		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.NanoBook);
 	}
 	
 	// =====================================
@@ -2504,29 +2505,29 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Close_AllWindows);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(pEvent);
 		
 		// Garbage collect
@@ -2539,7 +2540,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			cnSystemMessageManager.SetFocusOUt(true);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect );
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
 			WorldDataContainer.SkipUpdate(true);
@@ -2556,17 +2557,17 @@ public class cnGUINanocom : MonoBehaviour
 			System.Threading.Thread.Sleep(2000);
 			
 			// Disconnect
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-			pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			pEvent[0] = (int)eGameMode.Login;
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(pEvent);
 
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 12);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 12);
 			cnEvent.SendEvent(pEvent);
 		}
 		
@@ -2586,29 +2587,29 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Close_AllWindows);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(pEvent);
 		
 		// Garbage collect
@@ -2619,7 +2620,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			cnSystemMessageManager.SetFocusOUt(true);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect );
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
 			WorldDataContainer.SkipUpdate(true);
@@ -2635,17 +2636,17 @@ public class cnGUINanocom : MonoBehaviour
 			System.Threading.Thread.Sleep(2000);
 			
 			// Disconnect
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-			pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			pEvent[0] = (int)eGameMode.Login;
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(pEvent);
 
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 12);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 12);
 			cnEvent.SendEvent(pEvent);
 		}
 		
@@ -2668,29 +2669,29 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Close_AllWindows);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(pEvent);
 		
 		// Garbage collect
@@ -2701,7 +2702,7 @@ public class cnGUINanocom : MonoBehaviour
 		{
 			cnSystemMessageManager.SetFocusOUt(true);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect );
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
 			WorldDataContainer.SkipUpdate(true);
@@ -2717,17 +2718,17 @@ public class cnGUINanocom : MonoBehaviour
 			System.Threading.Thread.Sleep(2000);
 			
 			// Disconnect
-			pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-			pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			pEvent[0] = (int)eGameMode.Login;
 			cnEvent.SendEvent(pEvent);
 			
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(pEvent);
 
-			pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 12);
+			pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 12);
 			cnEvent.SendEvent(pEvent);
 		}
 		
@@ -2750,26 +2751,26 @@ public class cnGUINanocom : MonoBehaviour
 		
 		
 		// stop
-		cnEvent pEvent = new cnEvent(GameObjectEvent.FROM_RoutineProc, (int)RoutineProcEvent.STOP_CHARACTERS);
+		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Char
-		pEvent = new cnEvent(GameObjectEvent.FROM_CharacterContainer, (int)CharacterContainerEvent.CLEAR_ALLCHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
-		pEvent = new cnEvent(GameObjectEvent.FROM_NpcContainer, (int)NpcContainerEvent.CLEAR_CHARACTERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
-		pEvent = new cnEvent(GameObjectEvent.FROM_ObjectContainer, (int)ObjectContainerEvent.CLEAR_CONTAINERS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All VFX
-		pEvent = new cnEvent(GameObjectEvent.FROM_AttackEffect, (int)AttackEffect.CLEAR_ATTACKEFFECT);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
 		
 		// m_pZNotifier->Clear_queue()
-		pEvent = new cnEvent(GameObjectEvent.FROM_ChatBalloonContainer, (int)ChatBalloon.CLEAR_ALLBALLOONS);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(pEvent);
 		
 		// Returning to character select always waits 2 seconds, then disconnects and shows the
@@ -2780,17 +2781,17 @@ public class cnGUINanocom : MonoBehaviour
 		Logger.Log("Character Select Gabage Collect");
 
 		// Disconnect
-		pEvent = new cnEvent(GameObjectEvent.FROM_LoginProc, (int)LoginProc.Change_StateToDisConnect);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Set_View);
-		pEvent[0] = (int)Windiw_Name.WN_LOGIN_WINDOW;
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		pEvent[0] = (int)eGameMode.Login;
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 8);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 		cnEvent.SendEvent(pEvent);
 
-		pEvent = new cnEvent(GameObjectEvent.FROM_GameHUD, (int)GameHUDEvent.Show_Menu, 9);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 9);
 		cnEvent.SendEvent(pEvent);
 		
 		Screen.lockCursor = false;

@@ -78,7 +78,7 @@ class cnLauncher : MonoBehaviour {
 				
 		// Charging starts only on the press frame; the gauge then keeps swinging until release.
 		if (!bPower )
-			if ( ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Fire) ) {
+			if ( ConfigurableInput.GetKeyDown(ConfigurableInput.Key.ATTACK) ) {
 				SoundUtil.Playsound("Launcher_StartPower");
 				SoundUtil.Playsound("Launcher_PowerPulse");
 				bPower = true;
@@ -118,7 +118,7 @@ class cnLauncher : MonoBehaviour {
 		
 		// Release fires only if a charge was started, so a release carried over from before the
 		// seat is ignored.
-		if (bPower && ConfigurableInput.GetKeyUp(ConfigurableInput.Key.Fire)) {
+		if (bPower && ConfigurableInput.GetKeyUp(ConfigurableInput.Key.ATTACK)) {
 			Component[] a = ((GameObject) trigger.gameObject).GetComponentsInChildren(typeof(Renderer));
 			
 			foreach (Renderer b in a) {
@@ -158,7 +158,7 @@ class cnLauncher : MonoBehaviour {
 			
 			
 			
-			cnEvent recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CurseStateClose);
+			cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 			cnEvent.SendEvent(recevent);
 			
 			PrintName Name = ((GameObject) tOwn.gameObject).GetComponent(typeof(PrintName)) as PrintName;
@@ -186,15 +186,15 @@ class cnLauncher : MonoBehaviour {
 				b.enabled = true;
 			}
 			
-			cnEvent recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CurseStateClose);
+			cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 			cnEvent.SendEvent(recevent);
 			PrintName Name = ((GameObject) tOwn.gameObject).GetComponent(typeof(PrintName)) as PrintName;
 			tOwn.position = OldPosition;
 			Name.enabled = true;
 			
 		} else {
-			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Cancel)) {
-				cnEvent recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CheckState);
+			if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL)) {
+				cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 				cnEvent.SendEvent(recevent);
 				
 				// The seat is left only when the UI state check answers 1.
@@ -218,7 +218,7 @@ class cnLauncher : MonoBehaviour {
 						b.enabled = true;
 					}
 					recevent.Clear();
-					recevent = new cnEvent((int) Manager.ManagerType.UIMEssageManager, (int) UIMessageManager.FuncType.CurseStateClose);
+					recevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 					cnEvent.SendEvent(recevent);
 					
 					PrintName Name = ((GameObject) tOwn.gameObject).GetComponent(typeof(PrintName)) as PrintName;
@@ -272,7 +272,7 @@ class cnLauncher : MonoBehaviour {
 		
 		
 		
-		cnEvent recevent = new cnEvent((int) Manager.ManagerType.PCManager, (int) PCManager.FuncType.OwnPCGet);
+		cnEvent recevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 		cnEvent.SendEvent(recevent);
 		
 		tOwn = (Transform) recevent[0];

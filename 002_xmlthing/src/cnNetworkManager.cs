@@ -22,7 +22,7 @@ public class cnNetworkManager : MonoBehaviour
     /// assigned in Awake.
     /// </summary>
     ManagerFunc[]    arrayCallFunc = new ManagerFunc[(int)FuncType.Max];
-    cnEvent          Event         = new cnEvent(2, (int)FuncType.Max);
+    cnEvent          Event         = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET);
 
     cnVirtualServer pVServer;
 
@@ -77,7 +77,7 @@ public class cnNetworkManager : MonoBehaviour
         {
             Event[0] = ReceivePacketHeader;
             // Data is decrypted in place before dispatch, so handlers see plain bytes.
-            csSocketManager.Decrypt_Data(ReceivePacketHeader.m_PacketData, ReceivePacketHeader.m_iPacketSize);
+            csSocketManager.Decrypt_Data(ReceivePacketHeader.m_PacketData, (int)ReceivePacketHeader.m_iPacketSize);
             cnEvent.SendEvent(Event);
 
             ReceivePacketHeader = csSocketManager.GetPacket();

@@ -93,6 +93,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         NanoCreate,
         NanoTune,
         CashBuffUpdate,
+        Hit,
         Max
     }
 
@@ -138,6 +139,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         arrayCallFunc[(int)FuncType.NanoTune] = ReceiveNanoTune;
         arrayCallFunc[(int)FuncType.NanoCreate] = ReceiveNanoCreate;
         arrayCallFunc[(int)FuncType.CashBuffUpdate] = ReceiveCashBuffUpdate;
+        arrayCallFunc[(int)FuncType.Hit] = ReceiveHit;
                    
     }
 
@@ -239,7 +241,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             pkt.iRingLID = trigger.serverId;
 
-            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_EP_GET_RING)), (int)P_CL2FE.REQ_EP_GET_RING, pkt);
+            cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_EP_GET_RING)), (int)csDefines.P_CL2FE_REQ_EP_GET_RING, pkt);
         }
     }
 
@@ -257,6 +259,14 @@ public class cnOwnAvatarStatus : MonoBehaviour
         status.UpdateCashSkillBuff( value );
     }
     
+    /// <summary>
+    /// A skill or a damage tick hit the own avatar (slot 0: its transform): it flinches.
+    /// </summary>
+    private void ReceiveHit(cnEvent myevent)
+    {
+        ani.DamageMotion();
+    }
+
     private void ReceiveEmote(cnEvent myevent)
     {
         sP_FE2CL_REP_PC_AVATAR_EMOTES_CHAT send = (sP_FE2CL_REP_PC_AVATAR_EMOTES_CHAT)myevent[0];
@@ -297,7 +307,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         }
         else if (healthRemaining == 3 && npcMoveController.iUseSkill > 0)//npc skill-based attack
         {
-            StringTableElement skill = (StringTableElement)TableContainer.GetTableData( (int)TableContainer.eTableType.SKILL, eSTRING.NPC_SKILL, npcMoveController.iUseSkill );
+            StringTableElement skill = (StringTableElement)TableContainer.GetTableData( (int)TableContainer.TableObject.SkillTable, eSTRING.NPC_SKILL, npcMoveController.iUseSkill );
             CnGuiChat.AddEventString(6, string.Format("The {0} attack you with {1}.", npcMoveController.pStringTable.m_strName, skill.m_strName));
         }
 
@@ -332,7 +342,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
                 send.bFlag = 0;//exit
                 send.iNPC_ID = tempStatus.iID;
-                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)P_CL2FE.REQ_NPC_INTERACTION, send );
+                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)csDefines.P_CL2FE_REQ_NPC_INTERACTION, send );
 
             }
             pContactNpc = null;
@@ -353,7 +363,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 send.bFlag = 1;
                 send.iNPC_ID = tempStatus.iID;
 
-                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)P_CL2FE.REQ_NPC_INTERACTION, send );
+                cnEvent.SendPacket( Marshal.SizeOf( typeof( sP_CL2FE_REQ_NPC_INTERACTION ) ), (int)csDefines.P_CL2FE_REQ_NPC_INTERACTION, send );
                 // The vendor is told to hold at its current position while the interaction is
                 // open.
                 npcMoveController.Goto( npcMoveController.transform.position,0 );
@@ -592,7 +602,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 				GameCondition.SetGameCondition( eCondition.eC_Combat, false );
 				sP_CL2FE_REQ_PC_COMBAT_END pkt = new sP_CL2FE_REQ_PC_COMBAT_END();
 				pkt.iPC_ID = status.iID;
-				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)),(int)P_CL2FE.REQ_PC_COMBAT_END, pkt );
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_COMBAT_END)),(int)csDefines.P_CL2FE_REQ_PC_COMBAT_END, pkt );
 			}
 
 		}
@@ -609,7 +619,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
             NanoElement nanoElement;
             if (iNanoSlot[i] > 0)
             {
-                nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.eTableType.NANO, 0, iNanoSlot[i]);//skip nanoid 0
+                nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, 0, iNanoSlot[i]);//skip nanoid 0
                 avatarstatus.CurAttrib.iPower += nanoElement.m_iPower;
                 avatarstatus.CurAttrib.iAccuracy += nanoElement.m_iAccuracy;
                 avatarstatus.CurAttrib.iProtection += nanoElement.m_iProtection;
@@ -621,18 +631,18 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 // 2.5.
                 if (iNanoSlot[i] < csDefines.SIZEOF_NANO_BANK_SLOT && iNanoSlot[i] >= 0)
                 {
-                    SkillElement skilltable = (SkillElement)TableContainer.GetTableData((int)TableContainer.eTableType.SKILL, 0, aNanoBank[iNanoSlot[i]].iSkillID);
+                    SkillElement skilltable = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, aNanoBank[iNanoSlot[i]].iSkillID);
                     if (i == 0)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon1, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_1, skilltable.m_iCoolTime * 0.1f);
                     }
                     if (i == 1)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon2, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_2, skilltable.m_iCoolTime * 0.1f);
                     }
                     if (i == 2)
                     {
-                        GameCondition.SetCoolTimeMax(eGameCoolTime.SPWeapon3, skilltable.m_iCoolTime * 0.1f);
+                        GameCondition.SetCoolTimeMax((int)eCoolTime.eCoolTime_NanoSpecial_3, skilltable.m_iCoolTime * 0.1f);
                     }
                 }
                 else
@@ -643,7 +653,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		}
 
         // The fusion matter cap follows the current level from the GROW table.
-        AvatarGrowElement ate = (AvatarGrowElement)TableContainer.GetTableData((int)TableContainer.eTableType.GROW, 1, status.iLevel);
+        AvatarGrowElement ate = (AvatarGrowElement)TableContainer.GetTableData((int)TableContainer.TableObject.AvatarTable, 1, status.iLevel);
         iMaxFusionMatter = ate.m_iReqBlob_NanoCreate;
 
 		cnAvatarAttack aa = (cnAvatarAttack)GetComponent( typeof( cnAvatarAttack ) );
@@ -819,7 +829,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         movecontroller.Jump(0);
 
         // The death fusion matter loss is applied only when the fmdrop penalty rule is active.
-        if (localized.deadPenalty == eDeathPenalty.FmDrop)
+        if (localized.deadPenalty == eDeathPenalty.eUse)
         {
             iFusionMatter = pkt.iFusionMatter;
         }
@@ -867,7 +877,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS pkt = new sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS();
 		pkt.iSwitchLID = trigger.serverId;
 
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS)),(int)P_CL2FE.REQ_IM_CHANGE_SWITCH_STATUS, pkt );
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS)),(int)csDefines.P_CL2FE_REQ_IM_CHANGE_SWITCH_STATUS, pkt );
 	}
 	
 	public void UseEp(EpTrigger trigger)
@@ -984,18 +994,18 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		// movement type is active, or when the tutorial locks nano activation. Slot hotkeys are
 		// numbered 1 to 3, and 0 means no request.
 		if( bInputEnable == true &&  cnSystemMessageManager.IsSysPopUp()== false && status.iCurHP > 0 && 
-			status.iTimeBuffCondition!= (int)eCharStatusTimeBuffID.eCSTB_BarrackDashNoInput &&
-			status.iTimeBuffCondition!= (int)eCharStatusTimeBuffID.eCSTB_NoInput && 
+			status.iTimeBuffCondition!= (int)eBuffCondition.Stun &&
+			status.iTimeBuffCondition!= (int)eBuffCondition.Sleep && 
             movecontroller.MoveTYPE == MOVETYPE.INACTIVE && 
             cntutorialscript.IsLock(cntutorialscript.eLock.NanoActive) == false)
         {	
         	// While the macro-chat key is held, the number keys belong to chat and are not read as
         	// nano hotkeys.
-        	bool bMacroChat = localized.MacroChat == eMacroChat.MacroYes && Input.GetKey( localized.MacroChatKey ) == true;
+        	bool bMacroChat = localized.MacroChat == eMacroChat.eUse && Input.GetKey( localized.MacroChatKey ) == true;
 
             if( bMacroChat == false )
             {
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction1) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO0) == true)
                 {
                     nanoID = 1;
                     if(ani.iVehicle > 0)
@@ -1006,7 +1016,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                 }
                 
                 
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction2) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO1) == true)
                 {
                     nanoID = 2;
                     if(ani.iVehicle > 0)
@@ -1016,7 +1026,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
                     }
                 }
                 
-                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.NanoAction3) == true)
+                if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.SUMNANO2) == true)
                 {
                     nanoID = 3;
                     if(ani.iVehicle > 0)
@@ -1058,7 +1068,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		
         // The shared ChangeNanoWeapon cooldown limits requests. It is restarted only when a packet
         // is actually sent, so a refused summon costs no cooldown.
-        if( nanoID > 0 && GameCondition.IsCoolTime( (int)eGameCoolTime.ChangeNanoWeapon ) == false )
+        if( nanoID > 0 && GameCondition.IsCoolTime( (int)eCoolTime.eCoolTime_NanoChange ) == false )
         {
         	bool bActive;
             sP_CL2FE_REQ_NANO_ACTIVE pkt = new sP_CL2FE_REQ_NANO_ACTIVE();
@@ -1079,7 +1089,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 					int iStamina = aNanoBank[iNanoID].iStamina;
 					
 					NanoElement nanoElement;
-		            nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.eTableType.NANO, 0, iNanoID);
+		            nanoElement = (NanoElement)TableContainer.GetTableData((int)TableContainer.TableObject.NanoTable, 0, iNanoID);
 		            iBattery = nanoElement.m_iNanoBattery1;
 					
 					
@@ -1109,9 +1119,9 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             if( bActive )
             {
-				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)),(int)P_CL2FE.REQ_NANO_ACTIVE, pkt );
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_ACTIVE)),(int)csDefines.P_CL2FE_REQ_NANO_ACTIVE, pkt );
 				
-				GameCondition.SetUpdateCoolTime( (int)eGameCoolTime.ChangeNanoWeapon );
+				GameCondition.SetUpdateCoolTime( (int)eCoolTime.eCoolTime_NanoChange );
 			}
 		}
 		
@@ -1160,7 +1170,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			else
                 pkt.iFlag = 0;
 			
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_DAMAGE_ONOFF)),(int)P_CL2FE.REQ_DOT_DAMAGE_ONOFF, pkt );
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_DAMAGE_ONOFF)),(int)csDefines.P_CL2FE_DOT_DAMAGE_ONOFF, pkt );
 		}
 	}
 	
@@ -1176,7 +1186,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			else
                 pkt.iFlag = 0;
 			
-			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_HEAL_ONOFF)),(int)P_CL2FE.REQ_DOT_HEAL_ONOFF, pkt );
+			cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_DOT_HEAL_ONOFF)),(int)csDefines.P_CL2FE_DOT_HEAL_ONOFF, pkt );
 		}
 	}
 	
@@ -1211,7 +1221,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		if( tr == null )
 			return;
 		
-		TransportationTableScript tts = (TransportationTableScript)TableContainer.GetTable( (int)TableContainer.eTableType.TRANSPORTATION );
+		TransportationTableScript tts = (TransportationTableScript)TableContainer.GetTable( (int)TableContainer.TableObject.TransportationTable );
 
 		// The event doubles as the return channel. Slot 0 is overwritten with an int result, and
 		// -1 stays when no table row matches this NPC.
@@ -1303,11 +1313,11 @@ public class cnOwnAvatarStatus : MonoBehaviour
         Status tempStatus = GetComponent(typeof(Status)) as Status;
         tempStatus.iLevel = pkt.iPC_Level;
 
-        if (localized.LevelExpansion == eLevelExpansion.Disable)
+        if (localized.LevelExpansion == eLevelExpansion.eNone)
         {
             cnEvent e = new cnEvent((int)cnEventHost.TYPE.HOST_LOADTABLE, (int)cnEventLoadTables.TYPE.GET_DETAIL_TABLE);
             e[0] = TableContainer.TableObject.AvatarTable;
-            e[1] = AvatarTableScript.Type.INFATUATION;
+            e[1] = AvatarTableScript.Type.Grow;
             // The level is clamped to 1 to 36, and the tutorial always uses level 1. The result
             // comes back through e[0] once SendEvent returns.
             e[2] = Mathf.Min(36, (tempStatus.iLevel == 0) ? tempStatus.iLevel + 1 : tempStatus.iLevel);
@@ -1334,7 +1344,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 			return;
 		}
 		aNanoBank[pkt.iNanoID].iSkillID = pkt.iSkillID;
-        SkillElement skillTable = (SkillElement)TableContainer.GetTableData((int)TableContainer.eTableType.SKILL, 0, pkt.iSkillID);
+        SkillElement skillTable = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, pkt.iSkillID);
 
         if (skillTable.m_iBatteryDrainType == (int)skillTypeOfNano.eST_W_ATTACK)
         {

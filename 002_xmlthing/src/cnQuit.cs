@@ -1,4 +1,3 @@
-using ClientCommon;
 
 using UnityEngine;
 using System.Collections;
@@ -17,7 +16,7 @@ internal partial class cnQuit : MonoBehaviour
 
     public delegate void ManagerFunc(cnEvent myevent);
 
-    private ManagerFunc[] arrayCallFunc;
+    private ManagerFunc[] arrayCallFunc = new ManagerFunc[(int)FuncType.Max];
 
     public GUISkin pSkin;
     Rect back;
@@ -31,8 +30,6 @@ internal partial class cnQuit : MonoBehaviour
 
     void Awake()
     {
-        // arrayCallFunc is never allocated here, so this line needs the array to be created before
-        // Awake runs.
         arrayCallFunc[(int)FuncType.Init] = new ManagerFunc(ReceiveInit);
     }
 
@@ -86,13 +83,13 @@ internal partial class cnQuit : MonoBehaviour
 
         if (bHasFocus)
         {
-            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.TopWindow))
+            if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
             {
                 cnEvent uiEvent;
-                uiEvent = new cnEvent((int)cnElement.FuncType.Manager, (int)cnElementManager.FuncType.HavingUIWindow);
+                uiEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
                 cnEvent.SendEvent(uiEvent);
 
-                // A return value of 1 from HavingUIWindow closes the menu when the top-window key
+                // A return value of 1 (no first-use tip took the key) closes the menu when the top-window key
                 // is pressed.
                 if (uiEvent.iReturn == 1)
                 {
@@ -181,40 +178,37 @@ internal partial class cnQuit : MonoBehaviour
         // each confirmation is OK/No.
         Exit();
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager,
-                                      (int)cnElementManager.FuncType.Window,
-                                      (int)cnWindow.FuncType.ChangeCharacterMessageBox);
-        myevent[0] = (int)cnMessageBox.MBType.OkNo;
-        cnEvent.SendEvent(myevent);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                      (int)cnGameModeEvent.SEND_TO_MODE,
+                                      (int)cnMainGame.FuncType.ToCharacter);
+        ConfirmBox(myevent, (string)ButtonName[0]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
     }
 
     void OnQuit()
     {
         Exit();
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager,
-                                      (int)cnElementManager.FuncType.Window,
-                                      (int)cnWindow.FuncType.QuitMessageBox);
-        myevent[0] = (int)cnMessageBox.MBType.OkNo;
-        cnEvent.SendEvent(myevent);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                      (int)cnGameModeEvent.SEND_TO_MODE,
+                                      (int)cnMainGame.FuncType.ToQuit);
+        ConfirmBox(myevent, (string)ButtonName[1]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
     }
 
     void OnQuitLogOut()
     {
         Exit();
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager,
-                                      (int)cnElementManager.FuncType.Window,
-                                      (int)cnWindow.FuncType.QuitLogOutMessageBox);
-        myevent[0] = (int)cnMessageBox.MBType.OkNo;
-        cnEvent.SendEvent(myevent);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
+                                      (int)cnGameModeEvent.SEND_TO_MODE,
+                                      (int)cnMainGame.FuncType.ToQuitLogOut);
+        ConfirmBox(myevent, (string)ButtonName[2]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
     }
 
     void Exit()
     {
         Screen.lockCursor = bOldLockCursor;
 
-        cnEvent myevent = new cnEvent((int)cnElement.FuncType.Manager, (int)cnElementManager.FuncType.RemoveUIWindow);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 
         cnEvent.SendEvent(myevent);
     }

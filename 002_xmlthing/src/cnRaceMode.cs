@@ -109,7 +109,7 @@ public class cnRaceMode : MonoBehaviour
 	{
 		// Cancel is ignored while a request is pending or a system popup is open. This keeps the
 		// mode from closing before the server answers.
-		if (!ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Cancel) || bSend || cnSystemMessageManager.IsSysPopUp())
+		if (!ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) || bSend || cnSystemMessageManager.IsSysPopUp())
 		{
 			return;
 		}
@@ -136,7 +136,7 @@ public class cnRaceMode : MonoBehaviour
 		{
 			return;
 		}
-		int packetType = csSocketData.GetPacketType();
+		int packetType = (int)csSocketData.GetPacketType();
 		// Each handled reply clears bSend and sets iReturn to 1 so the sender knows the packet was
 		// consumed.
 		if (packetType != 822083748 && packetType != 822083749)

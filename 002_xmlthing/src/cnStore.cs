@@ -127,8 +127,12 @@ internal class cnStore : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Leaves the screen for the game while the stall stays open.
+	/// </summary>
 	private void ReceiveGotoMain(cnEvent myevent)
 	{
+		this.Exit();
 	}
 
 	private void Update()
@@ -143,7 +147,7 @@ internal class cnStore : MonoBehaviour
 		{
 			GUI.enabled = true;
 		}
-		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.Escape))
+		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
 			cnEvent cnEvent = new cnEvent(2, 24);
 			cnEvent.SendEvent(cnEvent);
@@ -179,7 +183,7 @@ internal class cnStore : MonoBehaviour
 		{
 			// The wheel delta is clamped to ±1 and scaled to at most 75 units per frame, for
 			// example 0.4 becomes 30.
-			float fScroll = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.ScrollWheel), -1f, 1f) * 75f;
+			float fScroll = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1f, 1f) * 75f;
 			this.pDelScroll(fScroll);
 		}
 		if (this.inventoryTab)
@@ -659,6 +663,7 @@ internal class cnStore : MonoBehaviour
 	{
 		eMyStore,
 		eUserStore,
-		eReturnStore
+		eReturnStore,
+		eNONE_STORE = -1
 	}
 }

@@ -143,7 +143,7 @@ internal partial class cnTrans : MonoBehaviour {
             iSlotNum = 0;
         }
 
-        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetOwnAvatarMove);
+        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(tempEvent);
 
         Transform myAvt = (Transform)tempEvent[0];
@@ -171,7 +171,7 @@ internal partial class cnTrans : MonoBehaviour {
             }
         }
 
-        tempEvent = new cnEvent((int)MainManager.FuncType.GetTableData, (int)TableData.FuncType.GetTableData);
+        tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(tempEvent, TableContainer.TableObject.TransportationTable);
 
         tScript = (TransportationTableScript)tempEvent[0];
@@ -228,7 +228,7 @@ internal partial class cnTrans : MonoBehaviour {
     }
     private bool IsFuture()
     {
-        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetOwnAvatarMove);
+        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(tempEvent);
 
         Transform myAvt = (Transform)tempEvent[0];
@@ -269,12 +269,12 @@ internal partial class cnTrans : MonoBehaviour {
         {
             switch (data.GetPacketType())
             {
-                case (int)PACKETDEF.S2C_EVENT_NEW_COME_TIME:
+                case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC:
                     Exit();
                     myEvent.iReturn = 1;
                     SoundUtil.Playsound("Action_Sucess");
                     break;
-                case (int)PACKETDEF.S2C_EVENT_NEW_COME_TIME_FAIL:
+                case (int)csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL:
                     // Server error codes are mapped to messages; 5 reuses message 161, the same
                     // one shown for an unregistered destination, and 7 reuses 116, the one shown
                     // for too few Taros.
@@ -333,7 +333,7 @@ internal partial class cnTrans : MonoBehaviour {
                 Send(true);
                 bWarp = false;
 
-                cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetDirector, (int)Director.FuncType.FadeSet);
+                cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
                 tempEvent[0] = eFadeType.WIn;
                 cnEvent.SendEvent(tempEvent);
             }
@@ -342,7 +342,7 @@ internal partial class cnTrans : MonoBehaviour {
 
         if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.mode))
         {
-            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetCamera, (int)CameraControler.FuncType.IsMode);
+            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(tempEvent);
 
             if ((int)(tempEvent).iReturn == 1)
@@ -358,7 +358,18 @@ internal partial class cnTrans : MonoBehaviour {
 
         // Each wheel step is clamped to ±1 and scrolls 75 pixels, a little less than the 82-pixel
         // row height.
-        scrollPos.y -= Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.WHEELMOUSE), -1.0f, 1.0f) * 75.0f;
+        scrollPos.y -= Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel), -1.0f, 1.0f) * 75.0f;
+    }
+
+    /// <summary>
+    /// Selects row i of the destination list (-1 for none); the target is that destination, or the
+    /// start when nothing is selected, and the map shows the whole zone texture.
+    /// </summary>
+    void SelectTrans(int i)
+    {
+        iSelectTrans = i;
+        kTargetPos = (i >= 0 && i < TransportList.Count) ? ((TransportEl)TransportList[i]).vPos : kStartPos;
+        TargetWorldMapRect = new Rect(0, 0, 1, 1);
     }
 
     public void Trans()	// 이동 메세지를 전달한다
@@ -418,7 +429,7 @@ internal partial class cnTrans : MonoBehaviour {
         pkt.iTransporationID = iTransID;// select iTransportation_ID
         pkt.iSlotNum = iSlotNum;
         pkt.eIL = (eItemLocation)eIL;
-        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION)), (int)PACKETDEF.CS_REQ_WARP_USE_TRANSPORTATION, pkt);
+        cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION)), (int)csDefines.P_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION, pkt);
 
 
         cnAvatarThirdPersonMove ptrOwnCtrl;
@@ -434,8 +445,8 @@ internal partial class cnTrans : MonoBehaviour {
 
         if (!isItemUse)
         {
-            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetTableData, (int)TableData.FuncType.GetNpcTableElement);
-            cnEvent.SendEvent(tempEvent, TableContainer.TableObject.NpcTable, NpcTableScript.Type.Init, Npcstatus.iTableID);
+            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
+            cnEvent.SendEvent(tempEvent, TableContainer.TableObject.NpcTable, NpcTableScript.Type.Data, Npcstatus.iTableID);
 
             tNpc = (NpcTableElement)tempEvent[0];
 
@@ -484,7 +495,7 @@ internal partial class cnTrans : MonoBehaviour {
                     tEl.vPos.y = CoordUtil.Distance_SToC(tScript.m_pBroomstickLocation[ee.m_iEndLocation].m_iYpos);
 
                     {
-                        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetRegionName);
+                        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
                         tempEvent[0] = tEl.vPos;
                         cnEvent.SendEvent(tempEvent);
 
@@ -539,7 +550,7 @@ internal partial class cnTrans : MonoBehaviour {
                     {
                         temp = AvatarUtil.GetIconTexture(tScript.m_pTransIcon[ee.m_iIcon]);
                         {
-                            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetOwnAvatarMove);
+                            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 
                             cnEvent.SendEvent(tempEvent);
 
@@ -572,7 +583,7 @@ internal partial class cnTrans : MonoBehaviour {
                         tEl.vPos.y = CoordUtil.Distance_SToC(ee.m_iYpos);
 
                         {
-                            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetRegionName);
+                            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
                             tempEvent[0] = tEl.vPos;
                             cnEvent.SendEvent(tempEvent);
 
@@ -637,7 +648,7 @@ internal partial class cnTrans : MonoBehaviour {
                         tEl.vPos.y = CoordUtil.Distance_SToC(tScript.m_pTransportationWarpLocation[ee.m_iEndLocation].m_iYpos);
 
                         {
-                            cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetProtoManager, (int)ProtoManager.FuncType.GetRegionName);
+                            cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
                             tempEvent[0] = tEl.vPos;
                             cnEvent.SendEvent(tempEvent);
 
@@ -675,7 +686,7 @@ internal partial class cnTrans : MonoBehaviour {
         cnPlayerCamera tcam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
         tcam.EndSubTarget();
         Screen.lockCursor = bCursor;
-        cnEvent tempEvent = new cnEvent((int)MainManager.FuncType.GetMainManager, (int)MainManager.FuncType.EndMode);
+        cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(tempEvent);
         FreeAssets();
     }

@@ -107,7 +107,7 @@ class cnVendor : MonoBehaviour
             spc2cs.eIL = eItemLocation.eIL_Inven;
 
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)csDefines.PacketType.CS_REQ_ITEM_CHEST_OPEN, spc2cs);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_ITEM_CHEST_OPEN)), (uint)csDefines.P_CL2FE_REQ_ITEM_CHEST_OPEN, spc2cs);
 
             // Locks the UI until a chest-open reply or one of the bare numeric replies clears
             // bSend.
@@ -120,14 +120,14 @@ class cnVendor : MonoBehaviour
     private void Exit()
     {
         // Closes the NPC window before the cursor lock is restored and the panel assets are freed.
-        cnEvent npcopen_ev = new cnEvent(11, (int)cInterface.iNpcOpen);
-        cnEvent.SendEvent(npcopen_ev, (int)cInterface.NpcOpenFunc.Close);
+        cnEvent npcopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+        cnEvent.SendEvent(npcopen_ev, (int)GUIMode.eGui_Exit);
 
         // Restores the lock state saved in SetVendorNpc. Exit before SetVendorNpc would write the
         // default false.
         Screen.lockCursor = bOldLockCursor;
 
-        npcopen_ev = new cnEvent(2, (int)cInterface.InterfaceFunc.MouseCursorWindow);
+        npcopen_ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(npcopen_ev);
 
         SoundUtil.StopUIModeSound();
@@ -148,9 +148,9 @@ class cnVendor : MonoBehaviour
         else
             GUI.enabled = true;
 
-        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.eq_escape))
+        if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
-            cnEvent interfaceopen_ev = new cnEvent(2, (int)cInterface.InterfaceFunc.InterfaceOpend);
+            cnEvent interfaceopen_ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(interfaceopen_ev);
 
             // Escape only closes the shop when no reply is pending, the interface reports open and
@@ -159,7 +159,7 @@ class cnVendor : MonoBehaviour
             {
                 interfaceopen_ev.Clear();
 
-                cnEvent inventoryopen_ev = new cnEvent(11, (int)cInterface.iInventoryOpen);
+                cnEvent inventoryopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
                 cnEvent.SendEvent(inventoryopen_ev);
                 int bShow = (int)inventoryopen_ev[0];
 
@@ -179,7 +179,7 @@ class cnVendor : MonoBehaviour
         if (GUI.enabled == true && pDelScroll != null)
         {
             // Clamped to plus or minus 1 and then scaled. A full notch of 1 scrolls 75 units.
-            float wheel = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.uis_scroll),
+            float wheel = Mathf.Clamp(ConfigurableInput.GetAxis(ConfigurableInput.Axis.MouseScrollWheel),
                                         -1f, 1f) * 75f;
             pDelScroll(wheel);
         }
@@ -207,7 +207,7 @@ class cnVendor : MonoBehaviour
     {
         if (bSend == false)
         {
-            cnEvent inventoryopen_ev = new cnEvent(11, (int)cInterface.iInventoryOpen);
+            cnEvent inventoryopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
             cnEvent.SendEvent(inventoryopen_ev);
             // Handlers are detached before the exit check so they do not stack. SetVendorNpc
             // attaches them again on every opening.
@@ -232,7 +232,7 @@ class cnVendor : MonoBehaviour
 
     public void ReceivePacket(cnEvent myEvent)
     {
-        csSocketData packet = (csSocketData)myEvent[(int)EventArg.eObject];
+        csSocketData packet = (csSocketData)myEvent[0];
 
         if (packet != null)
         {
@@ -252,7 +252,7 @@ class cnVendor : MonoBehaviour
                         spc2cs.iVendorID = pRecBuf.iVendorID;
 
                         cnEvent.SendPacket(
-                            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_TABLE_UPDATE)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_TABLE_UPDATE, spc2cs);
+                            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_TABLE_UPDATE)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_TABLE_UPDATE, spc2cs);
 
                         myEvent.iReturn = 1;
                         // The start request sent from SetVendorNpc never set bSend. This only
@@ -269,8 +269,8 @@ class cnVendor : MonoBehaviour
                 case csDefines.P_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC:
                     {
                         sP_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC pRecBuf = packet.GetStructT<sP_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC>(0);
-                        cnEvent npcopen_ev = new cnEvent(11, (int)cInterface.iNpcOpen);
-                        cnEvent.SendEvent(npcopen_ev, (int)cInterface.NpcOpenFunc.SetVendorItem, pRecBuf);
+                        cnEvent npcopen_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
+                        cnEvent.SendEvent(npcopen_ev, (int)GUIMode.eGui_Vendor, pRecBuf);
 
                         myEvent.iReturn = 1;
                         Send(false);
@@ -451,8 +451,8 @@ class cnVendor : MonoBehaviour
         else
         {
             invenSlotEv = new cnEvent(1, 1);
-            cnEvent.SendEvent(invenSlotEv, (int)TableData.eTableAssets.GENERAL_TABLE,
-                                (int)GeneralItemTableScript.Type.ITEM_GENERAL, iItemID);
+            cnEvent.SendEvent(invenSlotEv, (int)TableContainer.TableObject.GeneralItemTable,
+                                (int)GeneralItemTableScript.Type.Data, iItemID);
             GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
 
             // General-table type 2 goes through the battery/general request instead of the
@@ -503,7 +503,7 @@ class cnVendor : MonoBehaviour
             Logger.Log("Buy iVendor " + iVendorID + " iID " + iItemID + " iType " + iItemType + " iOpt "+ iOpt);
 
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_BUY)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_ITEM_BUY, spc2cs);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_BUY)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_BUY, spc2cs);
 
             Send(true);
         }
@@ -536,7 +536,7 @@ class cnVendor : MonoBehaviour
 
         invenSlotEv = new cnEvent(1, 1);
         cnEvent.SendEvent(invenSlotEv, TableContainer.TableObject.GeneralItemTable,
-                            GeneralItemTableScript.Type.ITEM_GENERAL, iItemID);
+                            GeneralItemTableScript.Type.Data, iItemID);
         GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
         if (item != null)
         {
@@ -562,7 +562,7 @@ class cnVendor : MonoBehaviour
         if (spc2cs.Item.iOpt != -1)
         {
             cnEvent.SendPacket(
-                 Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_BATTERY_BUY)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_BATTERY_BUY, spc2cs);
+                 Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_BATTERY_BUY)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_BATTERY_BUY, spc2cs);
             Send(true);
         }
 
@@ -604,7 +604,7 @@ class cnVendor : MonoBehaviour
         if (spc2cs.iInvenSlotNum >= 0)
         {
             cnEvent.SendPacket(
-                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_ITEM_RESTORE_BUY, spc2cs);
+                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY, spc2cs);
             Send(true);
         }
 
@@ -660,7 +660,7 @@ class cnVendor : MonoBehaviour
             {
                 cnEvent tableInvenEv = new cnEvent(1, 1);
                 cnEvent.SendEvent(tableInvenEv, AvatarUtil.ItemTypeToTableType(iItemType),
-                                GeneralItemTableScript.Type.ITEM_GENERAL, iItemID);
+                                GeneralItemTableScript.Type.Data, iItemID);
                 GeneralItemElement item = (GeneralItemElement)tableInvenEv[0];
                 iSell = item.m_iSellAble;
             }
@@ -668,7 +668,7 @@ class cnVendor : MonoBehaviour
             {
                 cnEvent tableInvenEv = new cnEvent(1, 1);
                 cnEvent.SendEvent(tableInvenEv, AvatarUtil.ItemTypeToTableType(iItemType),
-                                EquipmentItemTableScript.Type.ITEM_EQUIP, iItemID);
+                                EquipmentItemTableScript.Type.Data, iItemID);
                 ItemElement item = (ItemElement)tableInvenEv[0];
                 iSell = item.m_iSellAble;
 
@@ -686,7 +686,7 @@ class cnVendor : MonoBehaviour
 
                 Logger.Log("Send Sell");
                 cnEvent.SendPacket(
-                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_SELL)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_ITEM_SELL, spc2cs);
+                    Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_ITEM_SELL)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_SELL, spc2cs);
 
                 Send(true);
             }
@@ -733,7 +733,7 @@ class cnVendor : MonoBehaviour
         // The start request is sent without setting bSend. The START_SUCC reply continues the
         // sequence.
         cnEvent.SendPacket(
-            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_START)), (uint)csDefines.PacketType.CS_REQ_PC_VENDOR_START, spc2cs);
+            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_VENDOR_START)), (uint)csDefines.P_CL2FE_REQ_PC_VENDOR_START, spc2cs);
 
         Panel_Vendor vendorPanel = GetComponent(typeof(Panel_Vendor)) as Panel_Vendor;
 
@@ -773,8 +773,8 @@ class cnVendor : MonoBehaviour
 
     void ClickHelp()
     {
-        cnEvent ev = new cnEvent(2, (int)cInterface.InterfaceFunc.Help);
-        cnEvent.SendEvent(ev, (int)cInterface.HelpFunc.MenuHelp);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
+        cnEvent.SendEvent(ev, 0);
     }
 
     int iDeleteItem;
@@ -804,7 +804,7 @@ class cnVendor : MonoBehaviour
         spc2cs.eIL = eItemLocation.eIL_Inven;
 
         cnEvent.SendPacket(
-            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)csDefines.PacketType.CS_REQ_PC_ITEM_DELETE, spc2cs);
+            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_DELETE)), (uint)csDefines.P_CL2FE_REQ_PC_ITEM_DELETE, spc2cs);
 
         Send(true);
     }
@@ -827,7 +827,7 @@ class cnVendor : MonoBehaviour
         spc2cs.iItemSlot = iHammerItem;
 
         cnEvent.SendPacket(
-            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)csDefines.PacketType.CS_REQ_PC_DISASSEMBLE_ITEM, spc2cs);
+            Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_DISASSEMBLE_ITEM)), (uint)csDefines.P_CL2FE_REQ_PC_DISASSEMBLE_ITEM, spc2cs);
 
         Send(true);
     }

@@ -298,7 +298,10 @@ public enum eCharStatusTimeBuffID
 	eCSTB_StimPakSlot3,
 	eCSTB_Heal,
 	eCSTB_ExtraBank,
-	eCSTB__End
+	eCSTB__End,
+	// Status's own effect slots, with no condition bit from the server.
+	eCSTB_UpGruState,
+	eCSTB_Bdrain_H
 }
 
 public enum eCharStatusType
@@ -380,6 +383,8 @@ public enum eCondition
 	eC_Race,
 	eC_Trade,
 	eC_LogOut,
+	eC_TaskWarPVP,
+	eC_Teleport,
 	eC_Max
 }
 
@@ -406,7 +411,9 @@ public enum eConditionMask
 	eC_Mask_Disconnect = 16384,
 	eC_Mask_Race = 32768,
 	eC_Mask_Trade = 65536,
-	eC_Mask_LogOut = 131072
+	eC_Mask_LogOut = 131072,
+	eC_Mask_TaskWarPVP = 262144,
+	eC_Mask_Teleport = 524288
 }
 
 public enum eConst
@@ -567,7 +574,15 @@ public enum eGameMode
 	UserStore,
 	Enchant,
 	Rule,
-	Max
+	Max,
+	// Screens that have no mode object of their own: GameFrame compares the current mode with
+	// them, and they lie past Max so that they index no mode slot.
+	Loading,
+	ReceiverReturn,
+	SeekerReturn,
+	GuideReturn,
+	Charge,
+	ChanceTime
 }
 
 enum eGuideType
@@ -613,7 +628,8 @@ public enum eItemLocation
 	eIL_Inven,
 	eIL_QInven,
 	eIL_Bank,
-	eIL__End
+	eIL__End,
+	eIL_Nano	// the nano bank, a client-side slot location only
 }
 
 public enum eItemType
@@ -1063,7 +1079,17 @@ public enum eSkillType
 	/// These values lie past eST__End, so a size based on eST__End leaves them out.
 	/// </summary>
 	eST_CorruptionAttackWin,
-	eST_CorruptionAttackLose
+	eST_CorruptionAttackLose,
+	eST_DirectDamage,
+	eST_IncreaseHP,
+	eST_NanoCurse,
+	eST_NanoCurse_BoundingAttack,
+	eST_NanoCurse_Carry,
+	eST_NanoCurse_Time,
+	eST_ShockAndAwe,
+	eST_NanoCurseEff_BoundingAttack,
+	eST_NanoCurseEff_Carry,
+	eST_NanoCurseEff_Time
 }
 
 public enum eSlotNums
