@@ -920,6 +920,7 @@ public class CnLoginMode : MonoBehaviour
 			{
 				cnEvent loginScreenEvent = new cnEvent( (int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.SetSkinFont);
 				cnEvent.SendEvent(loginScreenEvent);
+				cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.LoadAssets));
 				SendLogin(TEGid, authid);
 			}
 		}
@@ -927,6 +928,7 @@ public class CnLoginMode : MonoBehaviour
 		{
 			cnEvent loginScreenEvent = new cnEvent( (int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.SetSkinFont);
 			cnEvent.SendEvent(loginScreenEvent);
+			cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.LoadAssets));	// the tables the login reply reads (nothing else sends it)
 		}
 	}
 
