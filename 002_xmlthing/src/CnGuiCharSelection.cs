@@ -12,17 +12,17 @@ public class CnGuiCharSelection : MonoBehaviour
 
 	Rect	rectFullScreen;
 	public Rect 		rectCharRT, rectSelButton, rectEtcButton;
-	Rect[]	rectBGFirst;
+	Rect[]	rectBGFirst = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(new Rect(0, 0, 542, 350), 10));	// ten 542-wide strips from 418 to the foot of a 768-high screen
 	public Rect 		rectButton0, rectButton1, rectButton2, rectButton3;
 	public Rect 		rectLabel2;
 
 	Texture			texBGBG;
 	Texture[]		texBGFirst;
-	Texture[]		texBG0;
-	Texture[]		texBG1;
-	Texture[]		texBG2;
-	Texture[]		texBG3;
-	Texture[]		texBG4;
+	Texture[]		texBG0 = new Texture[10];	// each area's ten backdrop strips (LoadAssets)
+	Texture[]		texBG1 = new Texture[10];
+	Texture[]		texBG2 = new Texture[10];
+	Texture[]		texBG3 = new Texture[10];
+	Texture[]		texBG4 = new Texture[10];
 
 	public Texture	texDelBG;
 	public Texture	texDelWin;
@@ -38,10 +38,10 @@ public class CnGuiCharSelection : MonoBehaviour
 	public bool	bEnterButtonEnabled = false;
 	public bool	bDeleteButtonEnable = false;
 	
-	string[]	arrNames;
-	string[]	arrZoneNames;
-	string[]	arrJalvelorNames;
-	int[]		arrLevels;
+	string[]	arrNames = new string[4];	// the four character slots (SetCharNames)
+	string[]	arrZoneNames = new string[4];
+	string[]	arrJalvelorNames = new string[4];
+	int[]		arrLevels = new int[4];
 
 	public bool			bGUIEnabled = true;
 
@@ -107,6 +107,13 @@ public class CnGuiCharSelection : MonoBehaviour
 		
 		JalvelorLoader.GabageCollect();
 		Logger.Log("Lobby Gabage Collect");
+	}
+
+	// The selection mode on the same object, whose character list this screen draws (nothing else
+	// sets it).
+	void Awake()
+	{
+		charSelectionMode = GetComponent(typeof(CnCharSelectionMode)) as CnCharSelectionMode;
 	}
 
 	// Update is called once per frame

@@ -38,6 +38,7 @@ public class ModesTests : IDisposable
 			frame.LoginMode = Make("LoginMode", "CnLoginMode", "CnGuiLogin");
 			frame.MainGame = Make("MainGame", "cnMainGame", "cnDisplayMapName");
 			((cnMainGame)frame.MainGame.GetComponent(typeof(cnMainGame))).HUD = Make("HUD");
+			Make("AssetPreloader", "AssetPreloader");
 			if (modes != null)
 				modes(frame);
 
