@@ -341,6 +341,7 @@ public class CnCharSelectionMode : MonoBehaviour {
             iCurCharacterIndex = -2;
             guiSelection.SetCharNames();
             SetCharacter3D();
+            UpdateCreateDeleteEnterButtonStatus();   // as when the last CHAR_INFO is in: create on, enter/delete off
         }
 
         myEvent.iReturn = (int)eReturnValue.A_OK;

@@ -122,6 +122,28 @@ public class CnGuiCharSelection : MonoBehaviour
 		UpdateRotateBackground();
 	}
 
+	// Draws the screen (nothing else drew it): the backdrop and its scrolling strips, the chosen
+	// character's view (rectCharRT), the slots and buttons (rectSelButton), and the delete window
+	// over them while it is open. Clicks are off while bGUIEnabled is false or a message box is up.
+	void OnGUI()
+	{
+		GUI.depth = 10;
+		GUI.skin = skinCurSkin;
+		rectFullScreen = new Rect(0, 0, Screen.width, Screen.height);
+		if (texBGBG)
+			GUI.DrawTexture(rectFullScreen, texBGBG);
+		if (texBGFirst != null)
+			OnGUIRotateBackground();
+
+		GUI.enabled = bGUIEnabled && !bDeletePressed && !cnSystemMessageManager.IsSysPopUp();
+		DoAvatarWindow(rectCharRT);
+		DoSelWindow(rectSelButton);
+		GUI.enabled = true;
+
+		if (bDeletePressed)
+			GUI.Window(0, rectFullScreen, DoDelWindow, "", GUIStyle.none);
+	}
+
 	void DoSelWindow(Rect rectPos)
 	{
 		GUI.BeginGroup(rectPos);
