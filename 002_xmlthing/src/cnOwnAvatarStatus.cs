@@ -307,7 +307,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
         }
         else if (healthRemaining == 3 && npcMoveController.iUseSkill > 0)//npc skill-based attack
         {
-            StringTableElement skill = (StringTableElement)TableContainer.GetTableData( (int)TableContainer.TableObject.SkillTable, eSTRING.NPC_SKILL, npcMoveController.iUseSkill );
+            StringTableElement skill = (StringTableElement)TableContainer.GetTableData( (int)TableContainer.TableObject.SkillTable, (int)SkillTableScript.Type.String, npcMoveController.iUseSkill );
             CnGuiChat.AddEventString(6, string.Format("The {0} attack you with {1}.", npcMoveController.pStringTable.m_strName, skill.m_strName));
         }
 
@@ -574,18 +574,18 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
             cnFirstUseSysManager.CheckCondition(29);
 
-			cnEvent e = new cnEvent( (int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.GET_MODE );
+			cnEvent e = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE );
 			cnEvent.SendEvent( e );
 			// The mode before death is read first and passed to the dead mode, so it can be
 			// restored later.
 			int curMode = (int)e[0];
 
-            e = new cnEvent((int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.SET_MODE);
-            e[0] = (int)eMODE.DeadMode;
+            e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            e[0] = (int)eGameMode.Resurrect;
             cnEvent.SendEvent(e);
 			
-			e = new cnEvent( (int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.MODE_TO_PLAYER, 0 );
-			e[0] = (int)eMODE.DeadMode;
+			e = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0 );
+			e[0] = (int)eGameMode.Resurrect;
 			e[1] = curMode;
 			cnEvent.SendEvent( e );
 			
@@ -884,14 +884,14 @@ public class cnOwnAvatarStatus : MonoBehaviour
 	{
 		switch( trigger.triggerType )
 		{
-		case EpTrigger.TriggerType.SLAVE:
+		case EpTrigger.TriggerType.Zipline:
 			movecontroller.StartEP( trigger );
 		break;
-		case EpTrigger.TriggerType.LAUNCHER:
-			cnEvent gmEvent = new cnEvent((int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.SET_MODE);
-			cnEvent.SendEvent( gmEvent, (int)eMODE.LauncherMode );
+		case EpTrigger.TriggerType.Launcher:
+			cnEvent gmEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cnEvent.SendEvent( gmEvent, (int)eGameMode.Launcher );
 
-			gmEvent = new cnEvent((int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.APPLY_LAUNCHER_VALUE, 0);
+			gmEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnLauncher.FuncType.Init);
 			cnEvent.SendEvent( gmEvent, (EpLauncherTrigger)trigger );
 		break;
 		}
@@ -918,13 +918,13 @@ public class cnOwnAvatarStatus : MonoBehaviour
     	// from positive to 0, because the old values are compared before being overwritten below.
     	if( iFatigureLevel != data.iFatigue_Level && data.iFatigue_Level == 2 )
     	{
-    		cnGUINanocom.SendMessageBox( gameObject, 730, "Warning: your NanoCom is low on energy. You will begin to collect less Fusion Matter and fewer Taros. Take d break from playing to recharge your NanoCom.", eCB_UI_SIZE_TYPE.SIZE_3, null, "", "", null );
+    		cnGUINanocom.SendMessageBox( gameObject, 730, "Warning: your NanoCom is low on energy. You will begin to collect less Fusion Matter and fewer Taros. Take d break from playing to recharge your NanoCom.", (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", null );
  
     	}
     	
     	if( iFatigureValue > 0 && data.iFatigue == 0)
     	{
-    		cnGUINanocom.SendMessageBox( gameObject, 730, "Warning: your NanoCom is about to lose its charge. You will no longer be able to collect Fusion Matter and Taros. Take abreak from playing to recharge your NanoCom.", eCB_UI_SIZE_TYPE.SIZE_3, null, "", "", null );
+    		cnGUINanocom.SendMessageBox( gameObject, 730, "Warning: your NanoCom is about to lose its charge. You will no longer be able to collect Fusion Matter and Taros. Take abreak from playing to recharge your NanoCom.", (int)cnNanoMessage.NanoComType.eBtn_OK, null, "", "", null );
 
 		}
     	
@@ -996,7 +996,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		if( bInputEnable == true &&  cnSystemMessageManager.IsSysPopUp()== false && status.iCurHP > 0 && 
 			status.iTimeBuffCondition!= (int)eBuffCondition.Stun &&
 			status.iTimeBuffCondition!= (int)eBuffCondition.Sleep && 
-            movecontroller.MoveTYPE == MOVETYPE.INACTIVE && 
+            movecontroller.MoveTYPE == cnAvatarStatus.MoveType.None && 
             cntutorialscript.IsLock(cntutorialscript.eLock.NanoActive) == false)
         {	
         	// While the macro-chat key is held, the number keys belong to chat and are not read as
@@ -1129,23 +1129,23 @@ public class cnOwnAvatarStatus : MonoBehaviour
         // checked only while input is enabled.
         if (bRingRace && fRaceLimitTime < (Time.time - fStartTime) && bInputEnable)
         {
-        	cnEvent len = new cnEvent( (int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.GET_MODE );
+        	cnEvent len = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE );
         	cnEvent.SendEvent(len);
         	int curMode = (int)len[0];
 
             // The race is aborted only in MissionRacingMode, or when GET_MODE returned more than
             // one value.
-            if (curMode != (int)eMODE.MissionRacingMode && len.GetCount() <= 1)
+            if (curMode != (int)eGameMode.RaceMode && len.GetCount() <= 1)
             {
                 return;
             }
             
-			cnEvent e = new cnEvent( (int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.SET_MODE );
-			e[0] = (int)eMODE.RaceFailMode;
+			cnEvent e = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE );
+			e[0] = (int)eGameMode.RaceMode;
 			cnEvent.SendEvent( e );
 			
-			e = new cnEvent( (int)cnEventHost.TYPE.HOST_GAME, (int)cnEventGame.TYPE.MODE_TO_PLAYER, 0 );
-			e[0] = (int)eMODE.RaceFailMode;
+			e = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0 );
+			e[0] = (int)eGameMode.RaceMode;
 			e[1] = cnRaceMode.Type.FailEcom;
 			e[2] = null;
 			cnEvent.SendEvent( e );
@@ -1232,7 +1232,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
         // The NPC component is read without a null check, so the contact transform must carry a
         // NpcMoveController.
-        if (npcMoveController.pTable.m_iNpcType == (int)NpcType.BROOMSTICK)
+        if (npcMoveController.pTable.m_iNpcType == (int)ePCShapeType.Transport2)
         {
             foreach (TransportLocationElement tle in tts.m_pBroomstickLocation)
             {
@@ -1315,7 +1315,7 @@ public class cnOwnAvatarStatus : MonoBehaviour
 
         if (localized.LevelExpansion == eLevelExpansion.eNone)
         {
-            cnEvent e = new cnEvent((int)cnEventHost.TYPE.HOST_LOADTABLE, (int)cnEventLoadTables.TYPE.GET_DETAIL_TABLE);
+            cnEvent e = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             e[0] = TableContainer.TableObject.AvatarTable;
             e[1] = AvatarTableScript.Type.Grow;
             // The level is clamped to 1 to 36, and the tutorial always uses level 1. The result
@@ -1346,16 +1346,16 @@ public class cnOwnAvatarStatus : MonoBehaviour
 		aNanoBank[pkt.iNanoID].iSkillID = pkt.iSkillID;
         SkillElement skillTable = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, pkt.iSkillID);
 
-        if (skillTable.m_iBatteryDrainType == (int)skillTypeOfNano.eST_W_ATTACK)
+        if (skillTable.m_iBatteryDrainType == (int)eSkillBatteryDrainType.eSBDT_Tick)
         {
             cnFirstUseSysManager.CheckCondition(14);
         }
-        else if (skillTable.m_iBatteryDrainType == (int)skillTypeOfNano.eST_N_ATTACK)
+        else if (skillTable.m_iBatteryDrainType == (int)eSkillBatteryDrainType.eSBDT_Use)
         {
             cnFirstUseSysManager.CheckCondition(94);
         }
 
-		cnEvent e = new cnEvent((int)cnEventHost.TYPE.HOST_ITEM, (int)cnEventItem.TYPE.UPDATE_ITEM, 2);
+		cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SetEntity);
 		e[0] = 1;
 		e[1] = 0;
 		// Up to 10 consumed item slots are reported. A slot number of -1 means unused.
