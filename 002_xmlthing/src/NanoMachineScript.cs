@@ -150,7 +150,7 @@ public class NanoMachineScript : MonoBehaviour
 		InvenMode = mode;
 		
 		if(InvenMode == GUIMode.eGui_NanoMachine)
-			cnFirstUseSysManager.CheckCondition((int)FSYS_CONDITION_TYPE.SYC_NANO_RESEARCH);
+			cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.ChoosePower);
 		
 		int	i;
 		// Clears the previous nano's values so that slots not used for this nano draw as empty or
@@ -183,11 +183,11 @@ public class NanoMachineScript : MonoBehaviour
 		if (bNotYours)
 		{
 			currentEvent.Clear();
-			currentEvent.iManager = (int)CN_MANAGER_ID.AVATAR_GROW_MANAGER;
-			currentEvent.FuncNumber = (int)AvatarGrowManager.FuncType.GET_GROW;
+			currentEvent.iManager = (int)cnEvent.ManagerType.TableManager;
+			currentEvent.FuncNumber = (int)TableContainer.FuncType.GetTableData;
 			// The grow lookup uses the player's current level, so the creation cost shown changes
 			// with level. The result comes back in slot 0 of the same event.
-			currentEvent[0] = (object)((int)eAVAGROW_LIST.eAVAGROW_NanoTune);			// enum eAVAGROW_LIST
+			currentEvent[0] = (object)((int)TableContainer.TableObject.AvatarTable);
 			currentEvent[1] = (object)1;
 			currentEvent[2] = (object)basestatus.iLevel;
 			cnEvent.SendEvent(currentEvent);
@@ -231,11 +231,11 @@ public class NanoMachineScript : MonoBehaviour
 			int itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)0;
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
-			currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+			currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 			cnEvent.SendEvent(currentEvent);
 			int itemSlotNumber = (int)currentEvent[0];
 			
@@ -245,9 +245,9 @@ public class NanoMachineScript : MonoBehaviour
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)0;
 				currentEvent[2] = (object)itemSlotNumber;
 				cnEvent.SendEvent(currentEvent);
 				OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -256,11 +256,11 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					Logger.Log("item number :" + itemnum);
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+					currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+					currentEvent[1] = (object)0;
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[1].iTuneItem;
-					currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+					currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 					cnEvent.SendEvent(currentEvent);
 					itemSlotNumber = (int)currentEvent[0];
 				}
@@ -275,20 +275,20 @@ public class NanoMachineScript : MonoBehaviour
 			itemnum = 0;
 			
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)0;
 			currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
-			currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+			currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 			cnEvent.SendEvent(currentEvent);
 			itemSlotNumber = (int)currentEvent[0];
 			
 			while (itemSlotNumber > -1)
 			{
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)0;
 				currentEvent[2] = (object)itemSlotNumber;
 				cnEvent.SendEvent(currentEvent);
 				OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -297,11 +297,11 @@ public class NanoMachineScript : MonoBehaviour
 					itemnum += itemSlot.Item.iItemOpt;
 					
 					currentEvent.Clear();
-					currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-					currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-					currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+					currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+					currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+					currentEvent[1] = (object)0;
 					currentEvent[2] = (object)curNanoInfo.arrTuneInfo[2].iTuneItem;
-					currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+					currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 					cnEvent.SendEvent(currentEvent);
 					itemSlotNumber = (int)currentEvent[0];
 				}
@@ -349,7 +349,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(327,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -609,7 +609,7 @@ public class NanoMachineScript : MonoBehaviour
 		else
 		{
 			// Outside a station the popup is read-only. No equip or activate controls are drawn.
-			Rect DescRect = new Rect(37,565,280,33);
+			DescRect = new Rect(37,565,280,33);
 			GUI.Label(DescRect, TextManager.GetStr("To equip this Nano or change its current power, you must use a Nano Station."), "TransparentLightBlueSmall");
 		}
 		
@@ -629,7 +629,7 @@ public class NanoMachineScript : MonoBehaviour
 		Rect CloseButtonRect = new Rect(323,0,32,32);
 		if(GUI.Button(CloseButtonRect, "", "exitbutton"))
 		{
-			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupWindowOff);
+			cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(currentEvent);
 		}
 
@@ -771,7 +771,7 @@ public class NanoMachineScript : MonoBehaviour
 	/// </summary>
 	void EquipNano(int iSlotNum)
 	{
-		cnEvent currentEvent = new cnEvent((int)CN_MANAGER_ID.NANO_MANAGER, (int)NanoManagerScript.FuncType.FUNC_NANO_EQUIP);
+		cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		
 		if(iSlotNum == 0)
 		{
@@ -833,11 +833,11 @@ public class NanoMachineScript : MonoBehaviour
 		int needitems = 0;
 		int currentitem = 0;
 		
-		cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryFirstItemNumber, 7);
-		currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-		currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+		cnEvent currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItem);
+		currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+		currentEvent[1] = (object)0;
 		currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;
-		currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+		currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 		cnEvent.SendEvent(currentEvent);
 		int itemSlotNumber = (int)currentEvent[0];
 		
@@ -847,9 +847,9 @@ public class NanoMachineScript : MonoBehaviour
 		while (itemSlotNumber > -1)
 		{
 			currentEvent.Clear();
-			currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryItem, 0);
-			currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-			currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+			currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity);
+			currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+			currentEvent[1] = (object)0;
 			currentEvent[2] = (object)itemSlotNumber;
 			cnEvent.SendEvent(currentEvent);
 			OCSlotEntity itemSlot = (OCSlotEntity)currentEvent[0];
@@ -862,11 +862,11 @@ public class NanoMachineScript : MonoBehaviour
 					break;
 				
 				currentEvent.Clear();
-				currentEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetInventoryNextItemNumber, 8);
-				currentEvent[0] = (object)((int)ePanelNum.ePanel_Inven);
-				currentEvent[1] = (object)((int)eSlotNum.eSlot_Item);
+				currentEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.SearchItemNext);
+				currentEvent[0] = (object)((int)eItemLocation.eIL_Inven);
+				currentEvent[1] = (object)0;
 				currentEvent[2] = (object)curNanoInfo.arrTuneInfo[iWhichTune].iTuneItem;
-				currentEvent[3] = (object)((int)InventoryManagerScript.ItemInvenType.INVEN_TYPE_GENERAL);
+				currentEvent[3] = (object)((int)InventoryManagerScript.sItemType.eItemType_General);
 				cnEvent.SendEvent(currentEvent);
 				itemSlotNumber = (int)currentEvent[0];
 			}
@@ -876,7 +876,7 @@ public class NanoMachineScript : MonoBehaviour
 		
 		// The tune packet goes through the same nano manager equip function as equip and unequip.
 		// Only the packet type tells them apart.
-		currentEvent = new cnEvent((int)CN_MANAGER_ID.NANO_MANAGER, (int)NanoManagerScript.FuncType.FUNC_NANO_EQUIP);
+		currentEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		csSocketData tmpPacket = new csSocketData();
 		tmpPacket.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)), (int)csDefines.P_CL2FE_REQ_NANO_TUNE);
 		tmpPacket.SetStruct(pkt, 0);
