@@ -424,7 +424,7 @@ public class NanoAnimation : MonoBehaviour
 					// The skill-hit event is sent only after the special skill clip ends, so the
 					// hit lines up with the animation.
 					SetStandMotion();
-					cnEvent ev	= new cnEvent( (int)cnEvent.Event.NANOSKILL, (int)cnEvent.Command.COMMAND_SKILLHIT, 6 );
+					cnEvent ev	= new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)CnEquip.FuncType.NanoAniEnd );
 					cnEvent.SendEvent( ev );
 					break;
 				}

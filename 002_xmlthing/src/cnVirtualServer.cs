@@ -325,7 +325,7 @@ public class cnVirtualServer : MonoBehaviour {
 				// that type has no result branch below and gets only the tutorial event.
 				if ( iNanoSkillID > 0 )
 				{
-					SkillElement SkillInfo = (SkillElement) TableContainer .GetTableData( (int)TABLE.SKILL, 0, iNanoSkillID );
+					SkillElement SkillInfo = (SkillElement) TableContainer .GetTableData( (int)TableContainer.TableObject.SkillTable, 0, iNanoSkillID );
 					NanoSkillUseSucc .eST = (eSkillType) SkillInfo .m_iSkillType;
 				}
 				else
@@ -640,7 +640,7 @@ public class cnVirtualServer : MonoBehaviour {
                     // Each GET_ITEM query overwrites slot 0 of the event with the item in that
                     // place, or null when empty; a new event is made for the second lookup so the
                     // first answer is not reused.
-                    cnEvent myEvent2 = new cnEvent(5, (Int32)Inven.UI_COMMAND.GET_ITEM, 0 );
+                    cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity );
                     myEvent2[0] = _PC_ItemMoveSucc.eFrom;
                     myEvent2[1] = 0;
                     myEvent2[2] = _PC_ItemMoveSucc.iFromSlotNum;
@@ -652,7 +652,7 @@ public class cnVirtualServer : MonoBehaviour {
                         tempItemA = (OCSlotEntity)myEvent2[0];
                     }
 
-                    myEvent2 = new cnEvent(5, (Int32)Inven.UI_COMMAND.GET_ITEM, 0 );
+                    myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, (int)UserSlot.FuncType.GetEntity );
                     myEvent2[0] = _PC_ItemMoveSucc.eTo;
                     myEvent2[1] = 0;
                     myEvent2[2] = _PC_ItemMoveSucc.iToSlotNum;
@@ -929,7 +929,7 @@ public class cnVirtualServer : MonoBehaviour {
 							
 				// The warp destination comes from the warp table row for the requested ID; the
 				// taros count is returned unchanged, so warps cost nothing here.
-				WarpElement	WarpList = (WarpElement)TableContainer .GetTableData( (int)TABLE.WARP, 1, _PC_WarpUseNPC.iWarpID );
+				WarpElement	WarpList = (WarpElement)TableContainer .GetTableData( (int)TableContainer.TableObject.InstanceTable, (int)InstanceTableScript.Type.Warp, _PC_WarpUseNPC.iWarpID );
 				
 				
 

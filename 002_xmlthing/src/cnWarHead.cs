@@ -74,7 +74,7 @@ public class cnWarHead : MonoBehaviour {
 		// from the item table.
 		if(info.iSkillID == 0)
 		{
-			itemdata = (ItemElement)TableContainer.GetTableData(DataTable.Item, 0, info.iType);
+			itemdata = (ItemElement)TableContainer.GetTableData((int)TableContainer.TableObject.WeaponItemTable, 0, info.iType);
 			// The table stores tenths of a second, so a value of 25 gives 2.5 seconds.
 			fDurationTime = (float)itemdata.m_iDurationTime * 0.1f;
 			
@@ -95,7 +95,7 @@ public class cnWarHead : MonoBehaviour {
 		}
 		else
 		{
-			skilldata = (SkillElement)TableContainer.GetTableData(DataTable.Skill, 0, info.iSkillID);
+			skilldata = (SkillElement)TableContainer.GetTableData((int)TableContainer.TableObject.SkillTable, 0, info.iSkillID);
 			fDurationTime = 3.0f;//because we have no data
 			// When the effect type is neither 2 nor 3, iTargetMode and fSpeed keep whatever this
 			// instance held before.
@@ -247,7 +247,7 @@ public class cnWarHead : MonoBehaviour {
 				
 				if(skilldata.m_iTargetType == 1)
 				{
-					cnEvent coneevent = new cnEvent(EventCategory.TARGETSELECT, 8);
+					cnEvent coneevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.GetSkillConeList);
 					coneevent[0] = targets;
 					coneevent[1] = (float)skilldata.m_iEffectAngle;
 					coneevent[2] = CoordUtil.Distance_SToC(skilldata.m_iEffectRange);
@@ -269,7 +269,7 @@ public class cnWarHead : MonoBehaviour {
 				}
 				else if(skilldata.m_iTargetType == 2)
 				{
-					cnEvent spherevent = new cnEvent(EventCategory.NPCTARGET, 5);
+					cnEvent spherevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetSkillConeList);
 					spherevent[0] = targets;
 					spherevent[1] = (float)skilldata.m_iEffectAngle;
 					spherevent[2] = CoordUtil.Distance_SToC(skilldata.m_iEffectRange);
@@ -291,7 +291,7 @@ public class cnWarHead : MonoBehaviour {
 				}
 				else if(skilldata.m_iTargetType == 3)
 				{
-					cnEvent spherevent = new cnEvent(EventCategory.NPCTARGET, 5);
+					cnEvent spherevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetSkillConeList);
 					spherevent[0] = targets;
 					spherevent[1] = (float)skilldata.m_iEffectAngle;
 					spherevent[2] = CoordUtil.Distance_SToC(skilldata.m_iEffectRange);
@@ -322,7 +322,7 @@ public class cnWarHead : MonoBehaviour {
 				
 				if(skilldata.m_iTargetType == 1)
 				{
-					cnEvent cyliner = new cnEvent(EventCategory.TARGETSELECT, 4);
+					cnEvent cyliner = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.GetNearList);
 					cyliner[0] = transform.position;
 					cyliner[1] = targetrange;
 					
@@ -343,7 +343,7 @@ public class cnWarHead : MonoBehaviour {
 				}
 				else if(skilldata.m_iTargetType == 2)
 				{
-					cnEvent sphere = new cnEvent(EventCategory.NPCTARGET, 3);
+					cnEvent sphere = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetNearList);
 					sphere[0] = transform.position;
 					sphere[1] = targetrange;
 					
@@ -363,7 +363,7 @@ public class cnWarHead : MonoBehaviour {
 				}
 				else if(skilldata.m_iTargetType == 3)
 				{
-					cnEvent sphere = new cnEvent(EventCategory.NPCTARGET, 3);
+					cnEvent sphere = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetNearList);
 					sphere[0] = transform.position;
 					sphere[1] = targetrange;
 					
@@ -404,7 +404,7 @@ public class cnWarHead : MonoBehaviour {
 					int ielem = (int)targetlist[i];
 					niss.SetStruct(ielem, Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_SKILL_USE))+4*i);
 				}
-				cnEvent hitinfo = new cnEvent(EventCategory.CONNECTION, 2);
+				cnEvent hitinfo = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 				hitinfo[0] = niss;
 				
 				cnEvent.SendEvent(hitinfo);
@@ -424,7 +424,7 @@ public class cnWarHead : MonoBehaviour {
 			// case players in range are added after the monsters.
 			bool isPvp = false;
 			
-			cnEvent mpc = new cnEvent(EventCategory.NPCTARGET,10);
+			cnEvent mpc = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 			cnEvent.SendEvent(mpc);
 			
 			Transform mstr = (Transform)mpc[0];
@@ -440,7 +440,7 @@ public class cnWarHead : MonoBehaviour {
 			
 			csSocketData niss = new csSocketData();
 			
-			cnEvent msp = new cnEvent(EventCategory.TARGETSELECT, 5);
+			cnEvent msp = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.GetNearMob);
 			msp[0] = tempvec;
 			msp[1] = CoordUtil.Distance_SToC(itemdata.m_iEffectArea);
 			cnEvent.SendEvent(msp);
@@ -449,7 +449,7 @@ public class cnWarHead : MonoBehaviour {
 			
 			if(isPvp)
 			{
-				mpcs = new cnEvent(EventCategory.NPCTARGET, 3);
+				mpcs = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetNearList);
 				mpcs[0] = tempvec;
 				mpcs[1] = CoordUtil.Distance_SToC(itemdata.m_iEffectArea);
 				cnEvent.SendEvent(mpcs);
@@ -507,7 +507,7 @@ public class cnWarHead : MonoBehaviour {
 			
 			// Rocket-style hits are sent even with zero targets, so the server still gets the
 			// impact point.
-			cnEvent hitinfo = new cnEvent(EventCategory.CONNECTION, 2);
+			cnEvent hitinfo = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 			hitinfo[0] = niss;
 			cnEvent.SendEvent(hitinfo);
 			
@@ -581,7 +581,7 @@ public class cnWarHead : MonoBehaviour {
 				// NPCTARGET sphere query.
 				if(iCrashType == 0)
 				{
-					cnEvent ex = new cnEvent(EventCategory.TARGETSELECT, 5);
+					cnEvent ex = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.GetNearMob);
 					ex[0] = transform.position;
 					ex[1] = fheadradius;
 					cnEvent.SendEvent(ex);
@@ -593,7 +593,7 @@ public class cnWarHead : MonoBehaviour {
 				}
 				else if(iCrashType == 1)
 				{
-					cnEvent ex = new cnEvent(EventCategory.NPCTARGET, 3);
+					cnEvent ex = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetNearList);
 					ex[0] = transform.position;
 					ex[1] = fheadradius;
 					cnEvent.SendEvent(ex);
@@ -616,7 +616,7 @@ public class cnWarHead : MonoBehaviour {
 				// the first hit found.
 				if(iCrashType == 0)
 				{
-					cnEvent mex = new cnEvent(EventCategory.TARGETSELECT, 5);
+					cnEvent mex = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.GetNearMob);
 					mex[0] = transform.position;
 					mex[1] = fheadradius;
 					cnEvent.SendEvent(mex);
@@ -630,7 +630,7 @@ public class cnWarHead : MonoBehaviour {
 				//check pvp and pvp crash
 				bool isPvp = false;
 				
-				cnEvent mpc = new cnEvent(EventCategory.NPCTARGET,10);
+				cnEvent mpc = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 				cnEvent.SendEvent(mpc);
 				
 				Transform mstr = (Transform)mpc[0];
@@ -646,7 +646,7 @@ public class cnWarHead : MonoBehaviour {
 				
 				if(isPvp)
 				{
-					cnEvent mex = new cnEvent(EventCategory.NPCTARGET, 3);
+					cnEvent mex = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetNearList);
 					
 					mex[0] = transform.position;
 					mex[1] = fheadradius;
