@@ -1,23 +1,27 @@
 // Values the tutorial script (cntutorialscript) names.
 
-// The tutorial's event code in the cut-scene text table (TextManager.GetSceneText).
+// The tutorial's event code in the cut-scene text table (TextManager.GetSceneText); event 1 is
+// the ship scene's (cnDexterShipEventScene reads its lines 1 to 10).
 public enum eTutoScenario
 {
-	TUT = 1
+	TUT = 2
 }
 
 // NPC-table rows of the NPCs the tutorial places (AddNpc): its camera target and field objects.
+// The field objects are the numbers SkipEventScene and Chapter_07 place for the same NPC ids at the
+// same spots (1001 2674, 5000 2677, 4000 2678, 4001 2696, 5101 2800, 1004 2897, 3000 2902,
+// 1005 2675); the camera target has no such twin, so its number is chosen beside them.
 public enum eMobs
 {
-	CN_CAMERA = 9,
-	CNFIELD_OBJECT1,
-	CNFIELD_OBJECT2,
-	CNFIELD_OBJECT3,
-	CNFIELD_OBJECT4,
-	CNFIELD_OBJECT5,
-	CNFIELD_OBJECT6,
-	CNFIELD_OBJECT7,
-	CNFIELD_OBJECT8
+	CN_CAMERA = 2668,
+	CNFIELD_OBJECT1 = 2674,
+	CNFIELD_OBJECT2 = 2677,
+	CNFIELD_OBJECT3 = 2696,
+	CNFIELD_OBJECT4 = 2897,
+	CNFIELD_OBJECT5 = 2675,
+	CNFIELD_OBJECT6 = 2678,
+	CNFIELD_OBJECT7 = 2902,
+	CNFIELD_OBJECT8 = 2800
 }
 
 // A character's class (Status.iClass): the class-table rows the creation screen offers (2 to 4).
@@ -28,12 +32,13 @@ public enum ePCClass
 	EPC_SCIENCE = 4
 }
 
-// sP_CL2LS_REQ_SAVE_CHAR_TUTOR.iTutorialFlag: character selection starts the tutorial while it is 0.
+// sP_CL2LS_REQ_SAVE_CHAR_TUTOR.iTutorialFlag: character selection starts the tutorial while it is 0;
+// the creation screens' skip sends 1.
 public enum eTutorialFlag
 {
 	NOT_DONE = 0,
-	FINISHED = 1,
-	SKIPPED = 2
+	SKIPPED = 1,
+	FINISHED = 2
 }
 
 // The instance (EP) ids of the tutorial's maps (cnOwnAvatarStatus.iEp_ID).

@@ -48,6 +48,10 @@ public partial class cntutorialscript : MonoBehaviour {
 		else if (pFlag[(int)eFlagType.StepNum] == 2)
 		{
 			InitStep(3);
+			// InitStartChapter locked everything; walking, turning and jumping are free from here on
+			// (Chapter_05 pushes this state before it locks them for the talk).
+			for (int i = (int)eLock.Front; i <= (int)eLock.Jump; ++i)
+				LockInput(i, false);
 			StartCoroutine("BasicArrowKey");
 		}
 		else if (pFlag[(int)eFlagType.StepNum] == 3 && CheckEvent((int)eCheckEvent.MoveEvent, (int)AvatarUtil.DirNum.UP))

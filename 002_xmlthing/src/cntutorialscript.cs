@@ -672,7 +672,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		// Keeps all input locked until the live game load takes over.
 		bBackground = true;
-		cnEvent eve = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InputEnable);
+		cnEvent eve = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.VServerFlag);
 		eve[0] = false;
 		cnEvent.SendEvent(eve);
 		//Game End
@@ -811,7 +811,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				tempEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.VServerFlag);
 				cnEvent.SendEvent(tempEvent, false);		
 
-				tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
+				tempEvent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.RemoveAll);
 				cnEvent.SendEvent(tempEvent);
 				
 				Logger.Log ("P_FE2CL_REP_PC_ENTER_SUCC");
@@ -871,7 +871,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			cnAvatarStatus status = (cnAvatarStatus)myPlayer.GetComponent(typeof(cnAvatarStatus));		
 			bTutorial = true;
 			
-			cnEvent eve1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InputEnable);
+			cnEvent eve1 = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.VServerFlag);
 			eve1[0] = true;
 			cnEvent.SendEvent(eve1);
 					
@@ -2060,8 +2060,8 @@ public partial class cntutorialscript : MonoBehaviour {
 	
 	void ExitUI()
 	{
-		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.HideMainMenu);
-		cnEvent.SendEvent(tempEvent);
+		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		cnEvent.SendEvent(tempEvent, (int)eGameMode.MainGame);
 	}
 	
 	void LockUI()
@@ -2217,7 +2217,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				if(pMobInfo.enabled && null != pMobInfo.InfoAvatar)
 				{
 					NpcMoveController controller = (NpcMoveController) pMobInfo.InfoAvatar.GetComponent(typeof (NpcMoveController));
-					if(controller && controller.pTable.m_iTeam != (int) eRelationType.Friend)
+					if(controller && controller.pTable.m_iTeam == (int) eRelationType.Friend)
 					{
 						bCheck = true;
 					}
@@ -2232,7 +2232,7 @@ public partial class cntutorialscript : MonoBehaviour {
 					if(controller)
 					{
 						PrintName name = (PrintName) pMobInfo.InfoAvatar.GetComponent(typeof (PrintName));				
-						if(controller.pTable.m_iTeam == (int) eRelationType.Friend)
+						if(controller.pTable.m_iTeam != (int) eRelationType.Friend)
 						{
 							if(name.iRenderCombatIcon >=0) // 무서운놈일 때
 							{
@@ -3266,11 +3266,11 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		Transform tr3000 = AddNpc(562, 956+6, -132+6, (int) eMobs.CNFIELD_OBJECT7, 3000); // 달구 체력
 		NpcAnimation ani3000 = (NpcAnimation)tr3000.GetComponent(typeof(NpcAnimation));
-		tr3000.LookAt(tr4000);
+		tr3000.SendMessage("SetAngle", tr4000);
 		AnimationNpc("melee1event", 3000);
 		
 		NpcAnimation ani4000 = (NpcAnimation)tr4000.GetComponent(typeof(NpcAnimation));
-		tr4000.LookAt(tr3000);
+		tr4000.SendMessage("SetAngle", tr3000);
 		AnimationNpc("melee1", 4000);
 		myuser.transform.position = new Vector3(588, -133+6, 981+6);
 		
@@ -3675,7 +3675,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		cnEvent eve = new cnEvent( (int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SetShadow);
 		cnEvent.SendEvent(eve);
 		
-		AddNpc(907, 710, 11+1, (int) eMobs.CNFIELD_OBJECT8, 5000);//MY 캐릭터		
+		AddNpc(907, 710, 11+1, (int) eMobs.CNFIELD_OBJECT2, 5000);//MY 캐릭터		
 		AngleNpc(180, 5000);
 		yield return new WaitForSeconds(3.0f);
 		
