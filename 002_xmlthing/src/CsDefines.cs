@@ -3220,6 +3220,9 @@ public struct csDefines
 	// 공격 결과 iHitFlag 의 옵션 비트 (낮은 비트는 eHitFlag)
 	public enum AttackResOpt : byte
 	{
+		ATTACK_RESOPT_BLOCK = 0x04,
+		ATTACK_RESOPT_DODGE = 0x08,
+		ATTACK_RESOPT_PARRYING = 0x10,
 		ATTACK_RESOPT_BOMBSTYLE = 0x40,
 	}
 

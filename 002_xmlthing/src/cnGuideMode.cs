@@ -72,7 +72,7 @@ public class cnGuideMode : MonoBehaviour
 	{
 		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
-			cnEvent escEvent = new cnEvent((uint)EventType.UIEvent, (int)UIEventType.IsHelpOn);
+			cnEvent escEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 			cnEvent.SendEvent(escEvent);
 
 			if((int)escEvent.iReturn == 1 && !bSend && !cnSystemMessageManager.IsSysPopUp())
@@ -114,7 +114,7 @@ public class cnGuideMode : MonoBehaviour
 		}
 		else
 		{
-			cnEvent getevent = new cnEvent((uint)EventType.ItemMgr, (int)ItemManagerEventType.GetGuideChangeFM);
+			cnEvent getevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetGuideChangeFM);
 			getevent[0] = iGuide;
 			cnEvent.SendEvent(getevent);
 			// The item manager writes its answer back into slot 0 of the same event, overwriting
@@ -189,7 +189,7 @@ public class cnGuideMode : MonoBehaviour
 	{
 		CnCharSelectionMode.iPayzoneFlag = (int)enPayzoneFlags.NEW_MENTOR_ACADEMY_LIMIT_CLEARING_STEP_1;
 
-		cnFirstUseSysManager.CheckCondition((int)HelpType.HELP_ACTSTART);
+		cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.Welcome);
 	}
 	
 	/// <summary>
@@ -213,16 +213,16 @@ public class cnGuideMode : MonoBehaviour
 				// the mode.
 				if( recv.iMentorCnt == 1 ) 
 				{
-					cnEvent udevent = new cnEvent((uint)EventType.OwnAvatarStatus, (int)OwnAvatarStatusMessageType.Update);
+					cnEvent udevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, (int)cnOwnAvatarStatus.FuncType.UpdateAttrib);
 					cnEvent.SendEvent(udevent);
 
-					cnEvent msgevent = new cnEvent((uint)EventType.Message, (int)MessageHandlerType.QueueMessage);		                					
-					msgevent[0] = (int)MessageBlockType.UpdateNPCVendor;
+					cnEvent msgevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_ADD);		                					
+					msgevent[0] = (int)cnFirstUseSysManager.eConditon.Vendor;
 					cnEvent.SendEvent(msgevent);					
 
-					cnEvent effevent = new cnEvent((uint)EventType.PlayNonTargetEffect, 3, 2);
-					effevent[0] = (int)EffectsIndex.FX_PORTAL;
-					cnEvent.SendEvent(effevent);			
+					Transform effuser = GameObject.FindGameObjectWithTag("Player").transform;
+					int effect = (int)EffectsIndex.FX_PORTAL;
+					EffectController.InstantiateEffect(effect, effuser.position, effuser.rotation);			
 
 					// Sets the payzone flag and fires the act-start help check after the portal
 					// effect has been queued.
@@ -230,7 +230,7 @@ public class cnGuideMode : MonoBehaviour
 				}
 				else
 				{
-					cnEvent Bgevent = new cnEvent((uint)EventType.PlayBGM, (int)SoundMgr.BGM.LOBBY_GREEN);
+					cnEvent Bgevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.PlayLobbyMusic);
 					cnEvent.SendEvent(Bgevent);
 
 					Exit();
@@ -267,7 +267,7 @@ public class cnGuideMode : MonoBehaviour
 		Pcamera.EndSubTarget();
 
 		Screen.lockCursor = bCursor;
-		cnEvent destroyEvent = new cnEvent((uint)EventType.MFMgr, (int)ModeManagerMessageType.DestroyMode);
+		cnEvent destroyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(destroyEvent);
 		FreeAssets();
 	}
@@ -467,7 +467,7 @@ public class cnGuideMode : MonoBehaviour
 
 					OwnSelectGuide = i+1;
 					
-					cnEvent gevent = new cnEvent((int)EventType.ItemMgr, (int)ItemManagerEventType.GetGuideChangeFM);
+					cnEvent gevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.GetGuideChangeFM);
 					gevent[0] = GuideNumber[i];
 					cnEvent.SendEvent(gevent);
 
@@ -477,7 +477,7 @@ public class cnGuideMode : MonoBehaviour
 
 			// Table script index 4 is requested every frame for every slot. Slot 0 of the returned
 			// event holds the table.
-			cnEvent cevent = new cnEvent((int)EventType.DataMgr, (int)DataManagerEventType.GetTableScript);
+			cnEvent cevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 			cnEvent.SendEvent(cevent, 4);
 
 			GuideTableScript GuideTable = (GuideTableScript)cevent[0];
@@ -670,8 +670,8 @@ public class cnGuideMode : MonoBehaviour
 
 	private void ClickHelp()
 	{
-		cnEvent eventBase = new cnEvent ((uint)EventType.UIEvent, (int)UIEventType.HelpOn);
-		cnEvent.SendEvent (eventBase, (int)UIEventType.HELP_ID_GUIDEMODE);
+		cnEvent eventBase = new cnEvent ((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
+		cnEvent.SendEvent (eventBase, (int)cnFirstUseSysManager.eConditon.GuideChanger);
 	}
 	#endregion Draw
 }
