@@ -822,6 +822,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				sP_FE2CL_REP_PC_ENTER_SUCC kLowData = Packet.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 				
 				PlayerCamera.pCustomControll = null;
+				if (users.avatarai) users.avatarai.fMouseSensivity = users.fMouseSensivity;
 				
 				// Clearing bTutorial here disables this component on its next Update and releases
 				// every tutorial input lock.
@@ -2572,7 +2573,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		yield return new WaitForSeconds(2.0f);
 		users.avatar = myuser.transform;
 		users.avatarai = (cnPlayerCamera)Camera.main.GetComponent(typeof(cnPlayerCamera));
-		
+		users.fMouseSensivity = users.avatarai.fMouseSensivity;
 		users.avatarai.fMouseSensivity = 0;
 		
 		// 카메라 펜
