@@ -1,34 +1,199 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
 // The scene that the engine would load: its objects, with the game's own components and the fields a
-// scene would set. Components are found by name, so a class not in the build yet is skipped (and said).
+// scene would set (art as blank placeholders). Components are found by name, so a class not in the
+// build is skipped (and said). Every object exists before any Awake runs, as when the engine loads a scene.
 public static class Scene
 {
+    // GlobalManager's manager fields: the object's components (the first names the object, by its OwnName)
+    static readonly string[][] Managers =
+    {
+        new[] { "AssetLoaderManager", "AssetLoader", "CnGuiLoadingScreenTips" },
+        new[] { "GUIManager", "GUIManager" },
+        new[] { "JalvelorLoaderManager", "JalvelorLoader" },
+        new[] { "TableManager", "TableContainer" },
+        new[] { "NetworkManager", "cnNetworkManager", "cnVirtualServer" },
+        new[] { "WorldDataManager", "WorldDataContainer" },
+        new[] { "MusicManager", "MusicController" },
+        new[] { "SwordTrailManager", "SwordTrailManager" },
+        new[] { "NpcManager", "NpcContainer" },
+        new[] { "UserManager", "UserContainer" },
+        new[] { "BusManager", "cnBusContainer" },
+        new[] { "ShinyManager", "cnShinyContainer" },
+        new[] { "BulletManager", "BulletContainer" },
+        new[] { "SystemMessageManager", "cnSystemMessageManager" },
+        new[] { "InvManager", "InventoryManagerScript" },
+        new[] { "MissionManager", "cnMissionManager" },
+        new[] { "GroupManager", "cnGroupManager" },
+        new[] { "BuddyManager", "cnBuddySystemManager" },
+        new[] { "EmailManager", "cnEmailSystemManager" },
+        new[] { "FontLocalManager", "SkinFont" },
+    };
+
+    // GameFrame's mode fields: the mode's components (the mode first, then the screens it looks up on itself)
+    static readonly string[][] Modes =
+    {
+        new[] { "LoginMode", "CnLoginMode", "CnGuiLogin", "CnGuiEUALA" },
+        new[] { "ServerSelection", "CnServerSelectionMode", "CnGuiServerSelection" },
+        new[] { "CharacterSelection", "CnCharSelectionMode", "CnGuiCharSelection" },
+        new[] { "CharacterCreation", "CnCharCreationMode", "CnGuiCharCreation" },
+        new[] { "NameCreation", "CnCharNameCreationMode", "CnGuiNameCreation", "CnGuiSubmitName" },
+        new[] { "CombinedCharacterCreation", "CnCombinedCharCreationMode", "CnGuiCombinedCharCreation", "CnGuiSubmitName" },
+        new[] { "MainGame", "cnMainGame" },
+        new[] { "UserEquip", "CnEquip" },
+        new[] { "Mission", "cnMissionJournal" },
+        new[] { "Vendor", "cnVendor", "Panel_Vendor" },
+        new[] { "Pc2Pc", "cnTrade", "Panel_Trade" },
+        new[] { "NpcIcon", "NpcIconMode" },
+        new[] { "Bank", "cnBank", "Panel_BankScript" },
+        new[] { "Option", "cnOptionMode" },
+        new[] { "Launcher", "cnLauncher", "CnGuiLauncher" },
+        new[] { "Resurrect", "ResurrectMode" },
+        new[] { "WorldMap", "WorldMapMode" },
+        new[] { "RaceMode", "cnRaceMode" },
+        new[] { "RaceRankMode", "cnRaceRankMode" },
+        new[] { "Email", "EmailMode", "Panel_EmailList", "Panel_NewEmail" },
+        new[] { "Transportation", "cnTrans" },
+        new[] { "Guide", "cnGuideMode" },
+        new[] { "DexterScene", "cnDexterShipEventScene" },
+        new[] { "NanoFreeTuning", "NanoFreeTuningMode", "CnGuiNanoFreeTuning" },
+        new[] { "QuitMenu", "cnQuit" },
+        new[] { "Upsell", "cnUpsell" },
+        new[] { "Combi", "cnCombiMode", "cnGuiCombi" },
+        new[] { "Cashmall", "cnCashmallMode", "CashmallGUI", "ConfirmPasswordGUI" },
+        new[] { "UserStore", "cnStore", "Panel_UserStore" },
+        new[] { "Enchant", "cnEnchantMode", "cnGuiEnchant" },
+        new[] { "Rule", "cnRule" },
+        new[] { "FirstUse", "cnGuiFirstUse" },
+    };
+
+    // cnMainGame's HUD (found by name): the screens of the main game
+    static readonly string[] Hud = { "CnGuiChat", "MenuChatScript", "cnQuickSlot", "cnGUINanocom", "cnNanoWheel",
+        "CnGuiCharacter_info", "CnGuiWpnOverheat", "CnGuiMonster_info", "CnGuiSkillBuffIcon", "CnGuiGroup_info", "CnGuiNano_info" };
+
     public static void Build()
     {
+        EngineHost.LoadScene(delegate
+        {
+            GameObject camera = Make("Main Camera", "cnPlayerCamera", "MainCamera");
+            camera.AddComponent(typeof(Camera));
+
+            GameObject global = Make("GlobalManager", "GlobalManager", "GlobalManager");
+            Add(global, "SlangChecker");
+            foreach (string[] m in Managers)
+                Set(global, "GlobalManager", m[0], Make(m));
+
+            GameObject frame = Make("GameFrame", "GameFrame");
+            Add(frame, "cnHelpMode", "cnGuiHelp");
+            Set(global, "GlobalManager", "MainFrame", frame);
+            foreach (string[] m in Modes)
+            {
+                GameObject mode = Make(m);
+                mode.transform.parent = frame.transform;
+                Set(frame, "GameFrame", m[0], mode);
+            }
+            Set(frame, "GameFrame", "guiFirstUse", Get(Set(frame, "GameFrame", "FirstUse", null) as GameObject, "cnGuiFirstUse"));
+            Set(frame, "GameFrame", "helpMode", frame.GetComponent("cnHelpMode"));
+
+            GameObject hud = Make("HUD", null);
+            Add(hud, Hud);
+            Set(Find("MainGame"), "cnMainGame", "HUD", hud);
+
+            // every component's art, where the scene would have given it: blank placeholders
+            foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+                Placeholders(c);
+        });
     }
 
-    // an object with the named game component (null where the class is not in the build)
-    static GameObject Make(string name, string component, string tag = null)
+    // an object named by its first component's OwnName (or the field's name), with the components
+    static GameObject Make(params string[] names)
     {
+        string name = names[0];
+        if (names.Length > 1 && names[1] != null)
+        {
+            Type t = Type.GetType(names[1] + ", Client");
+            FieldInfo own = t != null ? t.GetField("OwnName", BindingFlags.Public | BindingFlags.Static) : null;
+            if (own != null && own.GetValue(null) is string) name = (string)own.GetValue(null);
+        }
         GameObject go = new GameObject(name);
-        if (tag != null) go.tag = tag;
-        if (component != null && go.AddComponent(component) == null)
-            Console.WriteLine("player: " + component + " is not in the build; " + name + " has no component");
+        for (int i = 1; i < names.Length; i++)
+            if (names[i] != null) Add(go, names[i]);
         return go;
     }
 
-    // sets a field or property that a scene would set on a component
-    static void Set(GameObject go, string component, string field, object value)
+    static GameObject Make(string name, string component, string tag)
     {
-        Component c = go.GetComponent(component);
-        if (c == null) return;
-        Type t = c.GetType();
-        FieldInfo f = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-        if (f != null) { f.SetValue(c, value); return; }
-        PropertyInfo p = t.GetProperty(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-        if (p != null) p.SetValue(c, value);
+        GameObject go = Make(name, component);
+        go.tag = tag;
+        return go;
+    }
+
+    static void Add(GameObject go, params string[] components)
+    {
+        foreach (string c in components)
+            if (go.GetComponent(c) == null && go.AddComponent(c) == null)
+                Console.WriteLine("player: " + c + " is not in the build; " + go.name + " goes without it");
+    }
+
+    static GameObject Find(string modeField)
+    {
+        GameObject frame = GameObject.Find("GameFrame");
+        return Set(frame, "GameFrame", modeField, null) as GameObject;
+    }
+
+    static Component Get(GameObject go, string component)
+    {
+        return go != null ? go.GetComponent(component) : null;
+    }
+
+    // sets a field a scene would set on a component (value null: only reads it); returns the field's value
+    static object Set(GameObject go, string component, string field, object value)
+    {
+        Component c = go != null ? go.GetComponent(component) : null;
+        if (c == null) return null;
+        FieldInfo f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        if (f == null) return null;
+        if (value != null) f.SetValue(c, value);
+        return f.GetValue(c);
+    }
+
+    // art fields left empty get blank placeholders; arrays of art get enough of them for the indexes used
+    static void Placeholders(Component c)
+    {
+        for (Type t = c.GetType(); t != null && t.Assembly.GetName().Name == "Client"; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic) continue;
+                if (f.FieldType.IsArray && IsArt(f.FieldType.GetElementType()))
+                {
+                    Array a = f.GetValue(c) as Array;
+                    if (a != null && a.Length > 0) continue;
+                    a = Array.CreateInstance(f.FieldType.GetElementType(), 64);
+                    for (int i = 0; i < a.Length; i++) a.SetValue(Blank(f.FieldType.GetElementType()), i);
+                    f.SetValue(c, a);
+                }
+                else if (IsArt(f.FieldType) && f.GetValue(c) == null)
+                    f.SetValue(c, Blank(f.FieldType));
+            }
+        }
+    }
+
+    static bool IsArt(Type t)
+    {
+        return typeof(Texture).IsAssignableFrom(t) || t == typeof(GUISkin) || t == typeof(GUIStyle) || t == typeof(Material)
+            || t == typeof(Font) || t == typeof(AudioClip) || t == typeof(Mesh) || t == typeof(Shader);
+    }
+
+    static object Blank(Type t)
+    {
+        if (t == typeof(Texture)) t = typeof(Texture2D);
+        if (t == typeof(Shader)) return Shader.Find("Diffuse");
+        if (t == typeof(Material)) return new Material(Shader.Find("Diffuse"));
+        if (typeof(Texture2D).IsAssignableFrom(t)) return new Texture2D(1, 1);
+        return Activator.CreateInstance(t);
     }
 }
