@@ -252,7 +252,36 @@ namespace UnityEngine
 					JsonNode n;
 					if (fields.TryGetPropertyValue(f.Name, out n)) f.SetValue(obj, n == null ? null : n.Deserialize(f.FieldType, Options));
 				}
+			foreach (FieldInfo f in Fields(t)) f.SetValue(obj, Serialized(f.GetValue(obj), f.FieldType, 0));
 			return obj;
+		}
+		// a value as the engine's serializer gives it back: no null string, array, list or serializable class
+		// (an empty one, or one with default fields, instead), down to the serializer's depth of seven
+		static object Serialized(object v, Type t, int depth)
+		{
+			if (depth > 7) return v;
+			if (t == typeof(string)) return v ?? "";
+			if (t.IsArray && t.GetArrayRank() == 1)
+			{
+				Type e = t.GetElementType();
+				Array a = (Array)v ?? Array.CreateInstance(e, 0);
+				if (e.IsPrimitive || e.IsEnum) return a;
+				for (int i = 0; i < a.Length; i++) a.SetValue(Serialized(a.GetValue(i), e, depth + 1), i);
+				return a;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList l = (IList)v ?? (IList)Activator.CreateInstance(t);
+				Type e = t.GetGenericArguments()[0];
+				for (int i = 0; i < l.Count; i++) l[i] = Serialized(l[i], e, depth + 1);
+				return l;
+			}
+			bool serializable = t.IsDefined(typeof(SerializableAttribute), false) && !t.IsPrimitive && !t.IsEnum && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t);
+			if (!serializable || (v == null && t.IsClass && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)) return v;
+			if (v == null) v = Activator.CreateInstance(t, true);
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(v, Serialized(f.GetValue(v), f.FieldType, depth + 1));
+			return v;
 		}
 		// a reference to another engine object is kept as its name; it comes back as a placeholder of that name
 		sealed class ObjectReferences : JsonConverterFactory

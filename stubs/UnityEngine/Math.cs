@@ -379,8 +379,10 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		public int value;
-		public static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water" };
-		public static int NameToLayer(string name) { return Array.IndexOf(layerNames, name); }
+		// the project's layers: the engine's own five, and the rest for the host to name (the scene's layer settings)
+		public static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "", "", "", "", "", "", "", "", "", "", "",
+			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
+		public static int NameToLayer(string name) { return string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(layerNames, name); }
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { LayerMask m; m.value = v; return m; }
 	}
