@@ -24,8 +24,10 @@ public class cnGuideMode : MonoBehaviour
 	public Rect GWRect;
 	public Rect CommentRect;
 
-	private string[] GuideName;
-	private int[] GuideNumber;
+	// Start fills the names and the rest reads both per display slot; neither was allocated, so
+	// Start threw. A slot's guide number is the guide-table row OnChange shows for that slot.
+	private string[] GuideName = new string[4];
+	private int[] GuideNumber = new int[4]{4,2,3,1};
 	public Vector2[] GuidePos;
 	
 	private Texture SelectBack;
