@@ -30,6 +30,7 @@ public class BulletContainer : MonoBehaviour
         Add,
         AddFloatingPt,
         LoadBulletParticle,
+        RemoveAll,
         Max
     };
 
@@ -55,6 +56,7 @@ public class BulletContainer : MonoBehaviour
         arrayCallFunc[(int)FuncType.Add] = new ManagerFunc(ReceiveAdd);
         arrayCallFunc[(int)FuncType.AddFloatingPt] = new ManagerFunc(ReceiveFloatingPoint);
         arrayCallFunc[(int)FuncType.LoadBulletParticle] = new ManagerFunc(LoadParticle);
+        arrayCallFunc[(int)FuncType.RemoveAll] = new ManagerFunc(RemoveAll);
     }
 
     void LoadParticle(cnEvent myevent)
@@ -69,6 +71,21 @@ public class BulletContainer : MonoBehaviour
 
     void Update()
     {
+    }
+
+    /// <summary>
+    /// Clears the attack effects (on log-out and quit): the live bullets are destroyed and the
+    /// floating numbers dropped.
+    /// </summary>
+    void RemoveAll(cnEvent myevent)
+    {
+        foreach (object bullet in BulletList)
+        {
+            if (bullet != null)
+                Destroy((GameObject)bullet);
+        }
+        BulletList.Clear();
+        FPointList.Clear();
     }
 
     public static BulletElement GetTableData(int index)
