@@ -35,6 +35,8 @@ public class cnEvent
 		Buddy,
 		Email,
 		FontLocal,
+		Asset,
+		GUI,
 		Max
 	}
 
@@ -124,5 +126,10 @@ public class cnEvent
 		// While GameFrame.bHack is set, the packet is built but never sent.
 		if(!GameFrame.bHack)
 			SendEvent(ev);
+	}
+	// The packet ids are csDefines.P_* (uint).
+	public static void SendPacket(int iSize, uint iPackID, object Packet)
+	{
+		SendPacket(iSize, (int)iPackID, Packet);
 	}
 };

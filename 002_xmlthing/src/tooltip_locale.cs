@@ -298,7 +298,10 @@ public enum eCharStatusTimeBuffID
 	eCSTB_StimPakSlot3,
 	eCSTB_Heal,
 	eCSTB_ExtraBank,
-	eCSTB__End
+	eCSTB__End,
+	// Status's own effect slots, with no condition bit from the server.
+	eCSTB_UpGruState,
+	eCSTB_Bdrain_H
 }
 
 public enum eCharStatusType
@@ -625,7 +628,8 @@ public enum eItemLocation
 	eIL_Inven,
 	eIL_QInven,
 	eIL_Bank,
-	eIL__End
+	eIL__End,
+	eIL_Nano	// the nano bank, a client-side slot location only
 }
 
 public enum eItemType
@@ -1075,7 +1079,17 @@ public enum eSkillType
 	/// These values lie past eST__End, so a size based on eST__End leaves them out.
 	/// </summary>
 	eST_CorruptionAttackWin,
-	eST_CorruptionAttackLose
+	eST_CorruptionAttackLose,
+	eST_DirectDamage,
+	eST_IncreaseHP,
+	eST_NanoCurse,
+	eST_NanoCurse_BoundingAttack,
+	eST_NanoCurse_Carry,
+	eST_NanoCurse_Time,
+	eST_ShockAndAwe,
+	eST_NanoCurseEff_BoundingAttack,
+	eST_NanoCurseEff_Carry,
+	eST_NanoCurseEff_Time
 }
 
 public enum eSlotNums
