@@ -1,5 +1,5 @@
 /// <summary>
-/// Kinds that the item tables' m_iEquipType column and the class id take, as cnAvatarStatus reads
+/// Kinds that the item tables' m_iEquipType column takes, as cnAvatarStatus reads
 /// them to dress the avatar. The numbers follow cnAvatarStatus's comments where it gives them;
 /// the hat and back kinds are numbered here in the order cnAvatarStatus tests them.
 /// </summary>
@@ -37,13 +37,4 @@ public enum HatEquipType
 public enum BackEquipType
 {
 	Normal = 0,
-}
-
-/// <summary>
-/// The character class (cnAvatarStatus.iClass): 0 is the classless street walker, and only the
-/// classes above it get the class table's bonuses (cnAvatarAttack also reads a class below 1 as none).
-/// </summary>
-public enum PC_CLASS
-{
-	STREETWALKER = 0,
 }

@@ -27,6 +27,7 @@ public enum eMobs
 // A character's class (Status.iClass): the class-table rows the creation screen offers (2 to 4).
 public enum ePCClass
 {
+	STREETWALKER = 0,
 	EPC_ADVENTURE = 2,
 	EPC_ARMS = 3,
 	EPC_SCIENCE = 4

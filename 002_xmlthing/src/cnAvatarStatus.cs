@@ -1621,7 +1621,7 @@ public class cnAvatarStatus : MonoBehaviour
         BaseCopy.iDefenseRat = TempTableData.m_iDodge + TempTableData.m_iProtection;
 
         // Only classes past STREETWALKER get class bonuses.
-        if (iClass > (int)PC_CLASS.STREETWALKER)
+        if (iClass > (int)ePCClass.STREETWALKER)
         {
             ClassTypeElement TempClassData = (ClassTypeElement)TableContainer.GetTableData((int)TableContainer.TableObject.ClassTable, (int)ClassTableScript.Type.ClassTypeData, iClass);
 
