@@ -38,6 +38,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         UseQuick,
         SlotClear,	
         CheckVehicleFirstuse,
+        GetGuideChangeFM,
 		Max
 	};
 
@@ -201,6 +202,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         arrayCallFunc[(int)FuncType.UseQuick] = ReceiveUseQuick;
         arrayCallFunc[(int)FuncType.SlotClear] = RecevieSlotClear;
         arrayCallFunc[(int)FuncType.CheckVehicleFirstuse] = ReceiveCheckVehicleFirstuse;
+        arrayCallFunc[(int)FuncType.GetGuideChangeFM] = ReceiveGetGuideChangeFM;
     }
 
 	/// <summary>
@@ -4344,6 +4346,13 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             cnFirstUseSysManager.CheckCondition(65);
         }
+    }
+
+    // The guide screen asks what a change to the guide in slot 0 costs; the answer (FM) goes back in
+    // slot 0. The server charges it and its reply carries the FM left.
+    private void ReceiveGetGuideChangeFM(cnEvent myevent)
+    {
+        myevent[0] = (int)csDefines.MENTOR_CHANGE_BASE_COST;
     }
 
     /// <summary>
