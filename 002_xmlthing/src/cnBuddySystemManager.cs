@@ -58,6 +58,7 @@ public class cnBuddySystemManager : MonoBehaviour
 
         OnBuddyWarpToGroup,
         SetRemoveBuddy,        
+        GetBlockInform,
 
         Max,
 	}
@@ -144,6 +145,7 @@ public class cnBuddySystemManager : MonoBehaviour
         arrayCallFunc[(int)FuncType.P_FE2CL_REP_PC_BUDDY_WARP_SAME_SHARD_SUCC] = new ManagerFunc(func_P_FE2CL_REP_PC_BUDDY_WARP_SAME_SHARD_SUCC);
         arrayCallFunc[(int)FuncType.SetRemoveBuddy] = new ManagerFunc(func_SetRemoveBuddy);
         arrayCallFunc[(int)FuncType.OnBuddyWarpToGroup] = new ManagerFunc(func_OnBuddyWarpToGroup);
+        arrayCallFunc[(int)FuncType.GetBlockInform] = new ManagerFunc(func_GetBlockInform);
 
         m_iBuddyListNum = 0;
 
@@ -764,6 +766,14 @@ public class cnBuddySystemManager : MonoBehaviour
                 SoundUtil.Playsound("Action_Failure01");
             }
         }
+    }
+
+    /// <summary>
+    /// Slot 0: a PC UID (long). Slot 1 answers true when that player is blocked, null otherwise.
+    /// </summary>
+    private void func_GetBlockInform(cnEvent myEvent)
+    {
+        myEvent[1] = IsBlockedU((long)myEvent[0]) ? (object)true : null;
     }
 
     private bool IsBlockedU(long iTargetUID)
