@@ -4,7 +4,9 @@ using UnityEngine;
 
 // The host's part of the program: the engine would load a scene and drive it; this makes the scene's
 // objects (Scene.cs), points the data folder at Client/Data and runs the frame loop over an input script:
-//   frames N | click X Y | type TEXT | key NAME | screen | quit   (# starts a comment)
+//   frames N | until TEXT | click X Y | type TEXT | key NAME | screen | quit   (# starts a comment)
+// Frames run at the engine's pace (FrameStep of real time each), so that the servers' replies come in as
+// they would; `until TEXT` runs frames until the screen shows TEXT (at most a minute's worth).
 public static class Player
 {
     public static int Main(string[] args)
@@ -16,6 +18,7 @@ public static class Player
         }
         string[] script = File.ReadAllLines(args[0]);
         EngineHost.DataPath = Path.GetFullPath(args.Length > 1 ? args[1] : FindData());
+        PlayerPrefs.SetInt("DebugLogging", 2);   // the game's Logger writes to the engine's log (standard output)
         Scene.Build();
         foreach (string raw in script)
         {
@@ -26,20 +29,29 @@ public static class Player
             switch (word[0])
             {
                 case "frames":
-                    for (int i = int.Parse(rest); i > 0; i--) EngineHost.Frame();
+                    for (int i = int.Parse(rest); i > 0; i--) Frame();
+                    break;
+                case "until":
+                    int n = 0;
+                    for (; n < 1800 && !EngineHost.Screen().Contains(rest); n++) Frame();
+                    if (n == 1800)
+                    {
+                        Console.Error.WriteLine("player: the screen never showed " + rest);
+                        return 1;
+                    }
                     break;
                 case "click":
                     string[] xy = rest.Split(' ');
                     EngineHost.Click(float.Parse(xy[0]), float.Parse(xy[1]));
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "type":
                     EngineHost.Type(rest);
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "key":
                     EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "screen":
                     Console.WriteLine("--- screen ---");
@@ -54,6 +66,17 @@ public static class Player
             }
         }
         return 0;
+    }
+
+    static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
+    // one frame, taking FrameStep of real time
+    static void Frame()
+    {
+        EngineHost.Frame();
+        int ms = (int)(EngineHost.FrameStep * 1000) - (int)clock.ElapsedMilliseconds;
+        if (ms > 0) System.Threading.Thread.Sleep(ms);
+        clock.Restart();
     }
 
     // Client/Data, found from the working folder or from where the player was built

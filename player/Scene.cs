@@ -78,17 +78,29 @@ public static class Scene
     {
         EngineHost.LoadScene(delegate
         {
+            // the objects wake in the order made: the managers, then GameFrame (it wires its modes), then
+            // GlobalManager (it registers them all, readies the GUI panels and opens the first mode), then the modes
             GameObject camera = Make("Main Camera", "cnPlayerCamera", "MainCamera");
             camera.AddComponent(typeof(Camera));
+            Make("SkyMask", "FusionStar").transform.parent = camera.transform;   // the sky mask the camera turns off and on
 
-            GameObject global = Make("GlobalManager", "GlobalManager", "GlobalManager");
-            Add(global, "SlangChecker");
+            List<GameObject> managers = new List<GameObject>();
             foreach (string[] m in Managers)
-                Set(global, "GlobalManager", m[0], Make(m));
-
+                managers.Add(Make(m));
             GameObject frame = Make("GameFrame", "GameFrame");
             Add(frame, "cnHelpMode", "cnGuiHelp");
+            GameObject global = Make("GlobalManager", "GlobalManager", "GlobalManager");
+            Add(global, "SlangChecker");
+            for (int i = 0; i < Managers.Length; i++)
+                Set(global, "GlobalManager", Managers[i][0], managers[i]);
             Set(global, "GlobalManager", "MainFrame", frame);
+            Set(Object(managers, "MusicController"), "MusicController", "musicDataStorage", ScriptableObject.CreateInstance(Type.GetType("MusicDataStorage, Client")));
+            // the inventory panels: prefabs kept inactive, drawn by the modes that ask GUIManager for them
+            GameObject[] panels = { Prefab("Panel_PCStuff", "Panel_PCStuffScript"), Prefab("Panel_Equip", "Panel_Equip"), Prefab("Panel_UserClothes", "Panel_UserClothes") };
+            foreach (GameObject panel in panels) panel.active = false;
+            Set(managers[1], "GUIManager", "GUIComponents", panels);
+            Set(Object(managers, "UserContainer"), "UserContainer", "userSlot", Make("UserSlot", "UserSlot"));
+
             foreach (string[] m in Modes)
             {
                 GameObject mode = Make(m);
@@ -100,12 +112,37 @@ public static class Scene
 
             GameObject hud = Make("HUD", null);
             Add(hud, Hud);
+            hud.transform.parent = Find("MainGame").transform;
             Set(Find("MainGame"), "cnMainGame", "HUD", hud);
+
+            // the login window's rects, inside the 400x200 window CnGuiLogin centres on the screen
+            GameObject login = Find("LoginMode");
+            Set(login, "CnGuiLogin", "labelRect2", new Rect(20, 40, 110, 24));
+            Set(login, "CnGuiLogin", "labelRect3", new Rect(20, 80, 110, 24));
+            Set(login, "CnGuiLogin", "textRect1", new Rect(140, 40, 220, 24));
+            Set(login, "CnGuiLogin", "textRect2", new Rect(140, 80, 220, 24));
+            Set(login, "CnGuiLogin", "toggleRect", new Rect(140, 115, 200, 20));
+            Set(login, "CnGuiLogin", "buttonRect", new Rect(140, 150, 120, 30));
 
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
         });
+    }
+
+    // the object of the list that carries the component
+    static GameObject Object(List<GameObject> objects, string component)
+    {
+        return objects.Find(delegate(GameObject go) { return go.GetComponent(component) != null; });
+    }
+
+    // a prefab (an asset, outside the scene: it wakes only when instantiated) with the components
+    static GameObject Prefab(string name, params string[] components)
+    {
+        GameObject go = (GameObject)Resources.Load(name, typeof(GameObject));
+        Add(go, components);
+        foreach (Component c in go.GetComponents(typeof(MonoBehaviour))) Placeholders(c);
+        return go;
     }
 
     // an object named by its first component's OwnName (or the field's name), with the components
@@ -178,8 +215,21 @@ public static class Scene
                 }
                 else if (IsArt(f.FieldType) && f.GetValue(c) == null)
                     f.SetValue(c, Blank(f.FieldType));
+                else if (f.FieldType == typeof(Camera) && f.GetValue(c) == null)
+                    f.SetValue(c, CharCamera(f.Name, false).camera);
+                else if (f.FieldType == typeof(GameObject) && f.Name.Contains("Camera") && f.GetValue(c) == null)
+                    f.SetValue(c, CharCamera(f.Name, true));
             }
         }
+    }
+
+    // a camera that renders a character into a panel (a scene object, or a prefab the panel instantiates)
+    static GameObject CharCamera(string name, bool prefab)
+    {
+        GameObject go = prefab ? (GameObject)Resources.Load(name, typeof(GameObject)) : new GameObject(name);
+        go.AddComponent(typeof(Camera));
+        Add(go, "cnSimpleCharRenderCamera");
+        return go;
     }
 
     static bool IsArt(Type t)
