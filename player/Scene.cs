@@ -86,6 +86,7 @@ public static class Scene
             sky.transform.parent = camera.transform;
             new GameObject("Stars", typeof(MeshRenderer)).transform.parent = sky.transform;
 
+            Make("SoundUtil", "SoundUtil");   // the sounds' player, found through its static instance
             List<GameObject> managers = new List<GameObject>();
             foreach (string[] m in Managers)
                 managers.Add(Make(m));
@@ -126,10 +127,33 @@ public static class Scene
             Set(login, "CnGuiLogin", "toggleRect", new Rect(140, 115, 200, 20));
             Set(login, "CnGuiLogin", "buttonRect", new Rect(140, 150, 120, 30));
 
+            // character selection: the chosen character's view on the left, the four slots and the buttons on the right
+            GameObject select = Find("CharacterSelection");
+            Set(select, "CnGuiCharSelection", "rectCharRT", new Rect(0, 100, 550, 583));
+            Set(select, "CnGuiCharSelection", "rectSelButton", new Rect(530, 80, 480, 610));
+            for (int i = 0; i < 4; i++)
+                Set(select, "CnGuiCharSelection", "rectButton" + i, new Rect(20, 28 + 97 * i, 440, 95));
+
+            // the combined creation screen: a 760x540 window centred, the avatar and the name wheel above, three panels of features below
+            Fields(Find("CombinedCharacterCreation"), "CnGuiCombinedCharCreation", "rectFullWindow", new Rect(0, 0, 1024, 768),
+                "rectBigWindow", new Rect(0, 0, 760, 540), "avatarWindow", new Rect(10, 50, 205, 230),
+                "randomNameButton", new Rect(540, 20, 150, 24), "randomFeaturesButton", new Rect(520, 286, 160, 24),
+                "exitButton", new Rect(0, 0, 120, 40), "continueButton", new Rect(0, 0, 200, 40), "toggleScreenButton", new Rect(0, 0, 40, 40),
+                "_nameWheelXpos", 200, "_nameWheelYpos", 40, "_sexXpos", 40, "_sexYpos", 330, "_hairStyleXpos", 40, "_hairStyleYpos", 360,
+                "_faceTypeXpos", 40, "_faceTypeYpos", 410, "_skinColorXpos", 270, "_skinColorYpos", 322, "_hairColorXpos", 270, "_hairColorYpos", 405,
+                "_eyeColorXpos", 496, "_eyeColorYpos", 330, "iListItemCount", 5, "iListItemHeight", 30, "fScrollSpeed", 300f);
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
         });
+    }
+
+    // sets several fields of a component: name, value, name, value...
+    static void Fields(GameObject go, string component, params object[] values)
+    {
+        for (int i = 0; i + 1 < values.Length; i += 2)
+            Set(go, component, (string)values[i], values[i + 1]);
     }
 
     // the object of the list that carries the component
@@ -217,8 +241,12 @@ public static class Scene
                 }
                 else if (IsArt(f.FieldType) && f.GetValue(c) == null)
                     f.SetValue(c, Blank(f.FieldType));
+                else if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && c.GetComponent(f.FieldType) != null)
+                    f.SetValue(c, c.GetComponent(f.FieldType));   // a script of its own object
                 else if (f.FieldType == typeof(Camera) && f.GetValue(c) == null)
                     f.SetValue(c, CharCamera(f.Name, false).camera);
+                else if (f.FieldType == typeof(Camera[]) && f.GetValue(c) == null)
+                    f.SetValue(c, Array.ConvertAll(new int[4], delegate(int i) { return CharCamera(f.Name + i, false).camera; }));
                 else if (f.FieldType == typeof(GameObject) && f.Name.Contains("Camera") && f.GetValue(c) == null)
                     f.SetValue(c, CharCamera(f.Name, true));
             }
