@@ -103,6 +103,21 @@ public static class Scene
             foreach (GameObject panel in panels) panel.active = false;
             Set(managers[1], "GUIManager", "GUIComponents", panels);
             Set(Object(managers, "UserContainer"), "UserContainer", "userSlot", Make("UserSlot", "UserSlot"));
+            Set(Object(managers, "InventoryManagerScript"), "InventoryManagerScript", "Nano", new GameObject[3]);
+
+            // the world's prefabs: the own avatar (tag Player, a shadow under it), other players, NPCs, bullets, shinies, buses
+            GameObject own = Prefab("OwnUser", "Status", "cnAvatarStatus", "cnOwnAvatarStatus", "cnAvatarAnimation", "cnAvatarThirdPersonMove",
+                "cnAvatarAttack", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect");
+            own.tag = "Player";
+            Prefab("shadow", "MeshFilter", "MeshRenderer", "ActorShadowCaster").transform.parent = own.transform;
+            string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
+            string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
+            Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", Prefab("OtherUser", avatar).transform);
+            Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
+                "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);
+            Set(Object(managers, "BulletContainer"), "BulletContainer", "pBulletPrefab", Prefab("Bullet", "BulletMoveScript").transform);
+            Set(Object(managers, "cnShinyContainer"), "cnShinyContainer", "pShinyPrefab", Prefab("Shiny", "cnShinyController").transform);
+            Set(Object(managers, "cnBusContainer"), "cnBusContainer", "pBusPrefab", Prefab("Bus", "cnBusMoveController").transform);
 
             foreach (string[] m in Modes)
             {
