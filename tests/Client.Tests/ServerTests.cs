@@ -19,11 +19,22 @@ public class ServerTests : IDisposable
 	public ServerTests()
 	{
 		EngineHost.Reset();
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
+			dir = Path.GetDirectoryName(dir);
+		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
 		int port = FreePort();
 		server = StartServer(port);
-		CnLoginMode.strLoginServerAddress = "127.0.0.1";
+		// the scene as the player builds it; once the login mode has read the login settings file and
+		// the tables are in, the address is pointed at this test's server
+		CnLoginMode.strLoginServerAddress = "";
+		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
+		Scene.Build();
+		for (int i = 0; i < 600 && (CnLoginMode.strLoginServerAddress != "127.0.0.1" || TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) == null); i++)
+			EngineHost.Frame();
+		Assert.Equal("127.0.0.1", CnLoginMode.strLoginServerAddress);
 		CnLoginMode.nLoginServerPort = port;
-		login = Scene();
+		login = (CnLoginMode)UnityEngine.Object.FindObjectOfType(typeof(CnLoginMode));
 	}
 
 	public void Dispose()
@@ -32,6 +43,7 @@ public class ServerTests : IDisposable
 		server.Kill();
 		server.WaitForExit();
 		EngineHost.Reset();
+		localized.bIsFontLoad = false;
 	}
 
 	static int FreePort()
@@ -53,49 +65,6 @@ public class ServerTests : IDisposable
 		Process p = Process.Start(start);
 		p.StandardOutput.ReadLine();	// "server: listening on 127.0.0.1:<port>"
 		return p;
-	}
-
-	static GameObject Manager(string name, string component)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent(component);
-		return go;
-	}
-
-	// the scene's GlobalManager with the managers it registers (as in FrameworkTests), and the login
-	// mode's object
-	static CnLoginMode Scene()
-	{
-		GameObject go = new GameObject("GlobalManager");
-		go.active = false;
-		go.tag = "GlobalManager";
-		go.AddComponent("SlangChecker");
-		GlobalManager gm = (GlobalManager)go.AddComponent(typeof(GlobalManager));
-		gm.AssetLoaderManager = Manager("AssetLoader", "AssetLoader");
-		gm.GUIManager = Manager("GUIManager", "GUIManager");
-		gm.JalvelorLoaderManager = Manager("JalvelorLoader", "JalvelorLoader");
-		gm.TableManager = Manager(TableContainer.OwnName, "TableContainer");
-		gm.NetworkManager = Manager(cnNetworkManager.OwnName, "cnNetworkManager");
-		gm.WorldDataManager = Manager(WorldDataContainer.OwnName, "WorldDataContainer");
-		gm.MusicManager = Manager("MusicManager", "MusicController");
-		gm.SwordTrailManager = Manager("SwordTrailManager", "SwordTrailManager");
-		gm.NpcManager = Manager(NpcContainer.OwnName, "NpcContainer");
-		gm.UserManager = Manager(UserContainer.OwnName, "UserContainer");
-		gm.BusManager = Manager(cnBusContainer.OwnName, "cnBusContainer");
-		gm.ShinyManager = Manager(cnShinyContainer.OwnName, "cnShinyContainer");
-		gm.BulletManager = Manager(BulletContainer.OwnName, "BulletContainer");
-		gm.SystemMessageManager = Manager(cnSystemMessageManager.OwnName, "cnSystemMessageManager");
-		gm.GroupManager = Manager(cnGroupManager.OwnName, "cnGroupManager");
-		gm.BuddyManager = Manager(cnBuddySystemManager.OwnName, "cnBuddySystemManager");
-		gm.InvManager = Manager(InventoryManagerScript.OwnName, "InventoryManagerScript");
-		gm.MissionManager = Manager(cnMissionManager.OwnName, "cnMissionManager");
-		gm.FontLocalManager = Manager(SkinFont.OwnName, "SkinFont");
-		gm.MainFrame = Manager(GameFrame.OwnName, "GameFrame");
-		gm.EmailManager = Manager(cnEmailSystemManager.OwnName, "cnEmailSystemManager");
-		go.active = true;
-		GameObject mode = new GameObject("LoginMode");
-		mode.AddComponent(typeof(CnGuiLogin));
-		return (CnLoginMode)mode.AddComponent(typeof(CnLoginMode));
 	}
 
 	static cnEvent Ev(int func)
