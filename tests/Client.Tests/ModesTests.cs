@@ -215,6 +215,7 @@ public class ModesTests : IDisposable
 			frame.Rule = Make("RuleMode", "cnRule");
 		});
 		GameObject avatar = Make("avatar", "Status", "PrintName", "cnAvatarThirdPersonMove", "cnAvatarAnimation", "cnOwnAvatarStatus");
+		((Status)avatar.GetComponent(typeof(Status))).iCurHP = 100;	// alive: at 0 the change opens the revival screen
 		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_AVATAR), avatar.transform);
 		Camera.main.SendMessage("SetAvatar", avatar.transform);
 
