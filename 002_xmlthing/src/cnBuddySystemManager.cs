@@ -809,7 +809,7 @@ public class cnBuddySystemManager : MonoBehaviour
         // a blocked sender are dropped without any reply being sent.
         if (g_RECVPKT.iBuddyID == tmpStatus.iID)
         {
-            cnEvent newevent = new cnEvent((int)cnEvent.EventType.NETWORK, (int)cnEvent.NetWork2Client.CL2FE_ADD_BUDDY_REQ_ANSWER);
+            cnEvent newevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
             newevent[0] = (int)g_RECVPKT.iRequestID;
             cnEvent.SendEvent(newevent);
 
