@@ -556,7 +556,7 @@ namespace UnityEngine
 		{
 			Console.WriteLine(e.GetType().Name + ": " + e.Message);
 			foreach (string line in (e.StackTrace ?? "").Split('\n'))
-				if (!line.Contains(" System.Reflection.") && !line.Contains(" UnityEngine.EngineCore.")) Console.WriteLine(line.TrimEnd());
+				if (!line.Contains(" System.Reflection.") && !line.Contains(" InvokeStub_") && !line.Contains(" UnityEngine.EngineCore.")) Console.WriteLine(line.TrimEnd());
 		}
 		public static void Break() { }
 	}
