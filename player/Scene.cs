@@ -74,8 +74,13 @@ public static class Scene
     static readonly string[] Hud = { "CnGuiChat", "MenuChatScript", "cnQuickSlot", "cnGUINanocom", "cnNanoWheel",
         "CnGuiCharacter_info", "CnGuiWpnOverheat", "CnGuiMonster_info", "CnGuiSkillBuffIcon", "CnGuiGroup_info", "CnGuiNano_info" };
 
+    // the project's own layers (its layer settings), from 8 on
+    static readonly string[] Layers = { "User", "Npc", "OwnUser", "Nano", "Terrain", "TinyStuff", "SmallStuff", "BigStuff", "EpElement" };
+
     public static void Build()
     {
+        for (int i = 0; i < Layers.Length; i++)
+            LayerMask.layerNames[8 + i] = Layers[i];
         EngineHost.LoadScene(delegate
         {
             // the objects wake in the order made: the managers, then GameFrame (it wires its modes), then
@@ -109,6 +114,7 @@ public static class Scene
             GameObject own = Prefab("OwnUser", "Status", "cnAvatarStatus", "cnOwnAvatarStatus", "cnAvatarAnimation", "cnAvatarThirdPersonMove",
                 "cnAvatarAttack", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect");
             own.tag = "Player";
+            own.layer = LayerMask.NameToLayer("OwnUser");
             Prefab("shadow", "MeshFilter", "MeshRenderer", "ActorShadowCaster").transform.parent = own.transform;
             string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
             string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
