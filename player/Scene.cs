@@ -92,6 +92,8 @@ public static class Scene
             new GameObject("Stars", typeof(MeshRenderer)).transform.parent = sky.transform;
 
             Make("SoundUtil", "SoundUtil");   // the sounds' player, found through its static instance
+            Make("AssetPreloader", "AssetPreloader");   // the character info and sponsor images, through its static instance
+            Make("CutSceneManager", "cnCutSceneManager");   // the cut scenes, through its static instance
             List<GameObject> managers = new List<GameObject>();
             foreach (string[] m in Managers)
                 managers.Add(Make(m));
@@ -265,7 +267,11 @@ public static class Scene
                 else if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && c.GetComponent(f.FieldType) != null)
                     f.SetValue(c, c.GetComponent(f.FieldType));   // a script of its own object
                 else if (f.FieldType == typeof(Camera) && f.GetValue(c) == null)
-                    f.SetValue(c, CharCamera(f.Name, false).camera);
+                {
+                    GameObject cam = CharCamera(f.Name, false);
+                    cam.transform.parent = c.transform;   // the screen's own camera, found among its children too
+                    f.SetValue(c, cam.camera);
+                }
                 else if (f.FieldType == typeof(Camera[]) && f.GetValue(c) == null)
                     f.SetValue(c, Array.ConvertAll(new int[4], delegate(int i) { return CharCamera(f.Name + i, false).camera; }));
                 else if (f.FieldType == typeof(GameObject) && f.Name.Contains("Camera") && f.GetValue(c) == null)
