@@ -660,7 +660,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         cpevent3[0] = (int)eGameMode.MainGame;
         cnEvent.SendEvent(cpevent3);
 
-        cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnMainGame.FuncType.InitTutorial);
+        cpevent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.InitTutorial);
         cpevent3[0] = (int)eGameMode.MainGame;
         // The tutorial mode receives the preview avatar object itself along with the character
         // UID.

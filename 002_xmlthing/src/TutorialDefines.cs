@@ -66,15 +66,15 @@ public static class ReportDefine
 	}
 }
 
-// Slots of the tutorial's start event (character selection's StartTutorial: the screen, the
-// avatar, the character's UID).
+// Slots of the tutorial's start event, as the main game gets it through SEND_TO_MODE (the mode's
+// number taken off): the avatar, the character's UID.
 public enum eMainUserEventData
 {
-	Avatar = 1
+	Avatar = 0
 }
 public enum eNetworkEventData
 {
-	UNIQUEID = 2
+	UNIQUEID = 1
 }
 
 // The kind of value CoordUtil.ClientToServer_Viit converts.
