@@ -42,7 +42,7 @@ public static class Scene
         new[] { "CharacterCreation", "CnCharCreationMode", "CnGuiCharCreation" },
         new[] { "NameCreation", "CnCharNameCreationMode", "CnGuiNameCreation", "CnGuiSubmitName" },
         new[] { "CombinedCharacterCreation", "CnCombinedCharCreationMode", "CnGuiCombinedCharCreation", "CnGuiSubmitName" },
-        new[] { "MainGame", "cnMainGame" },
+        new[] { "MainGame", "cnMainGame", "cnDisplayMapName", "cntutorialscript" },
         new[] { "UserEquip", "CnEquip" },
         new[] { "Mission", "cnMissionJournal" },
         new[] { "Vendor", "cnVendor", "Panel_Vendor" },
@@ -264,6 +264,10 @@ public static class Scene
                 }
                 else if (IsArt(f.FieldType) && f.GetValue(c) == null)
                     f.SetValue(c, Blank(f.FieldType));
+                else if (f.GetValue(c) == null && (f.FieldType == typeof(System.Collections.ArrayList) || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));   // a list the scene holds, empty
+                else if (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 && f.GetValue(c) == null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));   // as the engine's serializer gives an array left empty
                 else if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && c.GetComponent(f.FieldType) != null)
                     f.SetValue(c, c.GetComponent(f.FieldType));   // a script of its own object
                 else if (f.FieldType == typeof(Camera) && f.GetValue(c) == null)
