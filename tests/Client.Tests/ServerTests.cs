@@ -19,11 +19,13 @@ public class ServerTests : IDisposable
 	public ServerTests()
 	{
 		EngineHost.Reset();
+		localized.bIsFontLoad = false;	// a new start: the login mode loads the fonts and tables again
 		int port = FreePort();
 		server = StartServer(port);
+		login = Scene();
+		// after the login mode's start, which reads the login settings file
 		CnLoginMode.strLoginServerAddress = "127.0.0.1";
 		CnLoginMode.nLoginServerPort = port;
-		login = Scene();
 	}
 
 	public void Dispose()
@@ -32,6 +34,7 @@ public class ServerTests : IDisposable
 		server.Kill();
 		server.WaitForExit();
 		EngineHost.Reset();
+		localized.bIsFontLoad = false;
 	}
 
 	static int FreePort()
@@ -62,40 +65,63 @@ public class ServerTests : IDisposable
 		return go;
 	}
 
-	// the scene's GlobalManager with the managers it registers (as in FrameworkTests), and the login
-	// mode's object
+	// the scene's GlobalManager with the managers it registers (as in FrameworkTests), and the game
+	// frame's login mode
 	static CnLoginMode Scene()
 	{
-		GameObject go = new GameObject("GlobalManager");
-		go.active = false;
-		go.tag = "GlobalManager";
-		go.AddComponent("SlangChecker");
-		GlobalManager gm = (GlobalManager)go.AddComponent(typeof(GlobalManager));
-		gm.AssetLoaderManager = Manager("AssetLoader", "AssetLoader");
-		gm.GUIManager = Manager("GUIManager", "GUIManager");
-		gm.JalvelorLoaderManager = Manager("JalvelorLoader", "JalvelorLoader");
-		gm.TableManager = Manager(TableContainer.OwnName, "TableContainer");
-		gm.NetworkManager = Manager(cnNetworkManager.OwnName, "cnNetworkManager");
-		gm.WorldDataManager = Manager(WorldDataContainer.OwnName, "WorldDataContainer");
-		gm.MusicManager = Manager("MusicManager", "MusicController");
-		gm.SwordTrailManager = Manager("SwordTrailManager", "SwordTrailManager");
-		gm.NpcManager = Manager(NpcContainer.OwnName, "NpcContainer");
-		gm.UserManager = Manager(UserContainer.OwnName, "UserContainer");
-		gm.BusManager = Manager(cnBusContainer.OwnName, "cnBusContainer");
-		gm.ShinyManager = Manager(cnShinyContainer.OwnName, "cnShinyContainer");
-		gm.BulletManager = Manager(BulletContainer.OwnName, "BulletContainer");
-		gm.SystemMessageManager = Manager(cnSystemMessageManager.OwnName, "cnSystemMessageManager");
-		gm.GroupManager = Manager(cnGroupManager.OwnName, "cnGroupManager");
-		gm.BuddyManager = Manager(cnBuddySystemManager.OwnName, "cnBuddySystemManager");
-		gm.InvManager = Manager(InventoryManagerScript.OwnName, "InventoryManagerScript");
-		gm.MissionManager = Manager(cnMissionManager.OwnName, "cnMissionManager");
-		gm.FontLocalManager = Manager(SkinFont.OwnName, "SkinFont");
-		gm.MainFrame = Manager(GameFrame.OwnName, "GameFrame");
-		gm.EmailManager = Manager(cnEmailSystemManager.OwnName, "cnEmailSystemManager");
-		go.active = true;
-		GameObject mode = new GameObject("LoginMode");
-		mode.AddComponent(typeof(CnGuiLogin));
-		return (CnLoginMode)mode.AddComponent(typeof(CnLoginMode));
+		CnLoginMode login = null;
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
+			dir = Path.GetDirectoryName(dir);
+		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
+		// the scene loads first and wakes after: the fields that the managers' Awake reads are set
+		EngineHost.LoadScene(delegate
+		{
+			GameObject go = new GameObject("GlobalManager");
+			go.tag = "GlobalManager";
+			go.AddComponent("SlangChecker");
+			GlobalManager gm = (GlobalManager)go.AddComponent(typeof(GlobalManager));
+			gm.AssetLoaderManager = Manager("AssetLoader", "AssetLoader");
+			AssetLoader loader = (AssetLoader)gm.AssetLoaderManager.GetComponent(typeof(AssetLoader));
+			loader.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
+			loader.LoadTexture = loader.BackTexture = new Texture2D(1, 1);
+			gm.GUIManager = Manager("GUIManager", "GUIManager");
+			((GUIManager)gm.GUIManager.GetComponent(typeof(GUIManager))).GUIComponents = new GameObject[0];
+			gm.JalvelorLoaderManager = Manager("JalvelorLoader", "JalvelorLoader");
+			gm.TableManager = Manager(TableContainer.OwnName, "TableContainer");
+			gm.NetworkManager = Manager(cnNetworkManager.OwnName, "cnNetworkManager");
+			gm.WorldDataManager = Manager(WorldDataContainer.OwnName, "WorldDataContainer");
+			gm.MusicManager = Manager("MusicManager", "MusicController");
+			((MusicController)gm.MusicManager.GetComponent(typeof(MusicController))).musicDataStorage = ScriptableObject.CreateInstance<MusicDataStorage>();
+			gm.SwordTrailManager = Manager("SwordTrailManager", "SwordTrailManager");
+			gm.NpcManager = Manager(NpcContainer.OwnName, "NpcContainer");
+			gm.UserManager = Manager(UserContainer.OwnName, "UserContainer");
+			gm.BusManager = Manager(cnBusContainer.OwnName, "cnBusContainer");
+			gm.ShinyManager = Manager(cnShinyContainer.OwnName, "cnShinyContainer");
+			gm.BulletManager = Manager(BulletContainer.OwnName, "BulletContainer");
+			gm.SystemMessageManager = Manager(cnSystemMessageManager.OwnName, "cnSystemMessageManager");
+			gm.GroupManager = Manager(cnGroupManager.OwnName, "cnGroupManager");
+			gm.BuddyManager = Manager(cnBuddySystemManager.OwnName, "cnBuddySystemManager");
+			gm.InvManager = Manager(InventoryManagerScript.OwnName, "InventoryManagerScript");
+			gm.MissionManager = Manager(cnMissionManager.OwnName, "cnMissionManager");
+			gm.FontLocalManager = Manager(SkinFont.OwnName, "SkinFont");
+			gm.MainFrame = Manager(GameFrame.OwnName, "GameFrame");
+			gm.MainFrame.AddComponent("SoundUtil");
+			Manager("Main Camera", "Camera").tag = "MainCamera";	// where the message boxes' sounds play
+			// the login mode, the server selection it opens after the login reply, and the main game
+			GameFrame frame = (GameFrame)gm.MainFrame.GetComponent(typeof(GameFrame));
+			frame.LoginMode = Manager("LoginMode", "CnGuiLogin");
+			login = (CnLoginMode)frame.LoginMode.AddComponent(typeof(CnLoginMode));
+			frame.ServerSelection = Manager("ServerSelection", "CnGuiServerSelection");
+			frame.ServerSelection.AddComponent("CnServerSelectionMode");
+			frame.MainGame = Manager("MainGame", "cnMainGame");
+			frame.MainGame.AddComponent("cnDisplayMapName");
+			((cnMainGame)frame.MainGame.GetComponent(typeof(cnMainGame))).HUD = new GameObject("HUD");
+			gm.EmailManager = Manager(cnEmailSystemManager.OwnName, "cnEmailSystemManager");
+		});
+		for (int i = 0; i < 30; i++)	// the login screen's assets and tables load
+			EngineHost.Frame();
+		return login;
 	}
 
 	static cnEvent Ev(int func)
