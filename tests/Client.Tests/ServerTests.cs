@@ -19,13 +19,22 @@ public class ServerTests : IDisposable
 	public ServerTests()
 	{
 		EngineHost.Reset();
-		localized.bIsFontLoad = false;	// a new start: the login mode loads the fonts and tables again
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
+			dir = Path.GetDirectoryName(dir);
+		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
 		int port = FreePort();
 		server = StartServer(port);
-		login = Scene();
-		// after the login mode's start, which reads the login settings file
-		CnLoginMode.strLoginServerAddress = "127.0.0.1";
+		// the scene as the player builds it; once the login mode has read the login settings file and
+		// the tables are in, the address is pointed at this test's server
+		CnLoginMode.strLoginServerAddress = "";
+		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
+		Scene.Build();
+		for (int i = 0; i < 600 && (CnLoginMode.strLoginServerAddress != "127.0.0.1" || TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) == null); i++)
+			EngineHost.Frame();
+		Assert.Equal("127.0.0.1", CnLoginMode.strLoginServerAddress);
 		CnLoginMode.nLoginServerPort = port;
+		login = (CnLoginMode)UnityEngine.Object.FindObjectOfType(typeof(CnLoginMode));
 	}
 
 	public void Dispose()
@@ -56,72 +65,6 @@ public class ServerTests : IDisposable
 		Process p = Process.Start(start);
 		p.StandardOutput.ReadLine();	// "server: listening on 127.0.0.1:<port>"
 		return p;
-	}
-
-	static GameObject Manager(string name, string component)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent(component);
-		return go;
-	}
-
-	// the scene's GlobalManager with the managers it registers (as in FrameworkTests), and the game
-	// frame's login mode
-	static CnLoginMode Scene()
-	{
-		CnLoginMode login = null;
-		string dir = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
-			dir = Path.GetDirectoryName(dir);
-		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
-		// the scene loads first and wakes after: the fields that the managers' Awake reads are set
-		EngineHost.LoadScene(delegate
-		{
-			GameObject go = new GameObject("GlobalManager");
-			go.tag = "GlobalManager";
-			go.AddComponent("SlangChecker");
-			GlobalManager gm = (GlobalManager)go.AddComponent(typeof(GlobalManager));
-			gm.AssetLoaderManager = Manager("AssetLoader", "AssetLoader");
-			AssetLoader loader = (AssetLoader)gm.AssetLoaderManager.GetComponent(typeof(AssetLoader));
-			loader.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
-			loader.LoadTexture = loader.BackTexture = new Texture2D(1, 1);
-			gm.GUIManager = Manager("GUIManager", "GUIManager");
-			((GUIManager)gm.GUIManager.GetComponent(typeof(GUIManager))).GUIComponents = new GameObject[0];
-			gm.JalvelorLoaderManager = Manager("JalvelorLoader", "JalvelorLoader");
-			gm.TableManager = Manager(TableContainer.OwnName, "TableContainer");
-			gm.NetworkManager = Manager(cnNetworkManager.OwnName, "cnNetworkManager");
-			gm.WorldDataManager = Manager(WorldDataContainer.OwnName, "WorldDataContainer");
-			gm.MusicManager = Manager("MusicManager", "MusicController");
-			((MusicController)gm.MusicManager.GetComponent(typeof(MusicController))).musicDataStorage = ScriptableObject.CreateInstance<MusicDataStorage>();
-			gm.SwordTrailManager = Manager("SwordTrailManager", "SwordTrailManager");
-			gm.NpcManager = Manager(NpcContainer.OwnName, "NpcContainer");
-			gm.UserManager = Manager(UserContainer.OwnName, "UserContainer");
-			gm.BusManager = Manager(cnBusContainer.OwnName, "cnBusContainer");
-			gm.ShinyManager = Manager(cnShinyContainer.OwnName, "cnShinyContainer");
-			gm.BulletManager = Manager(BulletContainer.OwnName, "BulletContainer");
-			gm.SystemMessageManager = Manager(cnSystemMessageManager.OwnName, "cnSystemMessageManager");
-			gm.GroupManager = Manager(cnGroupManager.OwnName, "cnGroupManager");
-			gm.BuddyManager = Manager(cnBuddySystemManager.OwnName, "cnBuddySystemManager");
-			gm.InvManager = Manager(InventoryManagerScript.OwnName, "InventoryManagerScript");
-			gm.MissionManager = Manager(cnMissionManager.OwnName, "cnMissionManager");
-			gm.FontLocalManager = Manager(SkinFont.OwnName, "SkinFont");
-			gm.MainFrame = Manager(GameFrame.OwnName, "GameFrame");
-			gm.MainFrame.AddComponent("SoundUtil");
-			Manager("Main Camera", "Camera").tag = "MainCamera";	// where the message boxes' sounds play
-			// the login mode, the server selection it opens after the login reply, and the main game
-			GameFrame frame = (GameFrame)gm.MainFrame.GetComponent(typeof(GameFrame));
-			frame.LoginMode = Manager("LoginMode", "CnGuiLogin");
-			login = (CnLoginMode)frame.LoginMode.AddComponent(typeof(CnLoginMode));
-			frame.ServerSelection = Manager("ServerSelection", "CnGuiServerSelection");
-			frame.ServerSelection.AddComponent("CnServerSelectionMode");
-			frame.MainGame = Manager("MainGame", "cnMainGame");
-			frame.MainGame.AddComponent("cnDisplayMapName");
-			((cnMainGame)frame.MainGame.GetComponent(typeof(cnMainGame))).HUD = new GameObject("HUD");
-			gm.EmailManager = Manager(cnEmailSystemManager.OwnName, "cnEmailSystemManager");
-		});
-		for (int i = 0; i < 30; i++)	// the login screen's assets and tables load
-			EngineHost.Frame();
-		return login;
 	}
 
 	static cnEvent Ev(int func)
