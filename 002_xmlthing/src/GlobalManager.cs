@@ -268,6 +268,7 @@ public class GlobalManager : MonoBehaviour {
 		// them.
 		cnOption.RegisterDesktopResolution();
 		cnOption.Load();
+		ConfigurableInput.LoadMappings();
 		
 		// The opening frame comes from iStartGameMode, which can be set per scene in the
 		// inspector.

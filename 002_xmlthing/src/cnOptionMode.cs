@@ -211,6 +211,22 @@ public class cnOptionMode : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Wires the event handlers (FuncType) and the tab frames (eOptionFrame, each tab's style named
+    /// after its frame); the first tab is open and no key capture is pending.
+    /// </summary>
+    private void Awake()
+    {
+        this.arrayCallFunc = new cnOptionMode.ManagerFunc[(int)cnOptionMode.FuncType.Max];
+        this.arrayCallFunc[(int)cnOptionMode.FuncType.InitMode] = new cnOptionMode.ManagerFunc(this.InitMode);
+        this.arrayCallFunc[(int)cnOptionMode.FuncType.ReceivePacket] = new cnOptionMode.ManagerFunc(this.ReceivePacket);
+        this.arrayFrameFunc = new cnOptionMode.FrameFunc[] { this.OnGraphic, this.OnGameUI, this.OnSocial, this.OnKeyMapping };
+        this.Names = Enum.GetNames(typeof(cnOptionMode.eOptionFrame));
+        this.bTabEnable = new bool[(int)cnOptionMode.eOptionFrame.Max];
+        this.bTabEnable[(int)cnOptionMode.eOptionFrame.Graphics] = true;
+        this.config = -1;
+    }
+
     private void Start()
     {
         // The inventory manager supplies the skin for the close button, so it must exist before

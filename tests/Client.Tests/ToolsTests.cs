@@ -1,0 +1,189 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// The options screen and the engine-loaded tools: each built as a scene would hold it, run frame by
+// frame on the engine stand-in, and checked by what it leaves (saved settings, files, objects, sounds,
+// the screen).
+public class ToolsTests : IDisposable
+{
+	public ToolsTests()
+	{
+		EngineHost.Reset();
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
+			dir = Path.GetDirectoryName(dir);
+		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
+		localized.bIsFontLoad = false;
+	}
+
+	public void Dispose()
+	{
+		csSocketManager.Disconnect();
+		EngineHost.Reset();
+		localized.bIsFontLoad = false;
+		ConfigurableInput.ResetMappings();
+		cnOption.soundOption.CopyForm(new cnOption.cnSoundOption());
+	}
+
+	static GameObject Make(string name, params string[] components)
+	{
+		GameObject go = new GameObject(name);
+		foreach (string c in components)
+			go.AddComponent(c);
+		return go;
+	}
+
+	// GameFrame with its login and main-game modes, the managers and the GlobalManager (last, as it
+	// registers them); more adds the scene's other objects and sets GameFrame's fields for them.
+	static void GameScene(Action<GameFrame> more)
+	{
+		string[] layers = { "User", "Npc", "OwnUser", "Nano", "Terrain", "TinyStuff", "SmallStuff", "BigStuff", "EpElement" };
+		for (int i = 0; i < layers.Length; i++)
+			LayerMask.layerNames[8 + i] = layers[i];
+		EngineHost.LoadScene(delegate
+		{
+			Make("Main Camera", "Camera", "cnPlayerCamera").tag = "MainCamera";
+			GameObject frameObject = Make(GameFrame.OwnName, "GameFrame", "SoundUtil");
+			GameFrame frame = (GameFrame)frameObject.GetComponent(typeof(GameFrame));
+			frame.LoginMode = Make("LoginMode", "CnLoginMode", "CnGuiLogin");
+			frame.MainGame = Make("MainGame", "cnMainGame");
+			((cnMainGame)frame.MainGame.GetComponent(typeof(cnMainGame))).HUD = Make("HUD");
+			more(frame);
+
+			string[][] managers =
+			{
+				new[] { "AssetLoaderManager", "AssetLoader" }, new[] { "GUIManager", "GUIManager" },
+				new[] { "JalvelorLoaderManager", "JalvelorLoader" }, new[] { "TableManager", "TableContainer" },
+				new[] { "NetworkManager", "cnNetworkManager", "cnVirtualServer" }, new[] { "WorldDataManager", "WorldDataContainer" },
+				new[] { "MusicManager", "MusicController" }, new[] { "SwordTrailManager", "SwordTrailManager" },
+				new[] { "NpcManager", "NpcContainer" }, new[] { "UserManager", "UserContainer" }, new[] { "BusManager", "cnBusContainer" },
+				new[] { "ShinyManager", "cnShinyContainer" }, new[] { "BulletManager", "BulletContainer" },
+				new[] { "SystemMessageManager", "cnSystemMessageManager" }, new[] { "GroupManager", "cnGroupManager" },
+				new[] { "BuddyManager", "cnBuddySystemManager" }, new[] { "InvManager", "InventoryManagerScript" },
+				new[] { "MissionManager", "cnMissionManager" }, new[] { "FontLocalManager", "SkinFont" }, new[] { "EmailManager", "cnEmailSystemManager" },
+			};
+			GameObject[] objects = new GameObject[managers.Length];
+			for (int k = 0; k < managers.Length; k++)
+			{
+				// each manager object is named by the class's own name where it has one
+				FieldInfo own = Type.GetType(managers[k][1] + ", Client").GetField("OwnName", BindingFlags.Public | BindingFlags.Static);
+				objects[k] = Make(own != null ? (string)own.GetValue(null) : managers[k][0]);
+				for (int i = 1; i < managers[k].Length; i++)
+					objects[k].AddComponent(managers[k][i]);
+			}
+			GameObject go = Make("GlobalManager", "GlobalManager", "SlangChecker");
+			go.tag = "GlobalManager";
+			GlobalManager gm = (GlobalManager)go.GetComponent(typeof(GlobalManager));
+			gm.MainFrame = frameObject;
+			for (int k = 0; k < managers.Length; k++)
+				typeof(GlobalManager).GetField(managers[k][0]).SetValue(gm, objects[k]);
+			AssetLoader loader = (AssetLoader)gm.AssetLoaderManager.GetComponent(typeof(AssetLoader));
+			loader.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
+			loader.LoadTexture = loader.BackTexture = new Texture2D(1, 1);
+			((GUIManager)gm.GUIManager.GetComponent(typeof(GUIManager))).GUIComponents = new GameObject[0];
+			((MusicController)gm.MusicManager.GetComponent(typeof(MusicController))).musicDataStorage = ScriptableObject.CreateInstance<MusicDataStorage>();
+			((InventoryManagerScript)gm.InvManager.GetComponent(typeof(InventoryManagerScript))).FFGuiSkin = ScriptableObject.CreateInstance<GUISkin>();
+			((UserContainer)gm.UserManager.GetComponent(typeof(UserContainer))).userSlot = Make("UserSlot", "UserSlot");
+		});
+	}
+
+	static void Frames(int max, Func<bool> until)
+	{
+		for (int i = 0; i < max && !until(); i++)
+			EngineHost.Frame();
+		Assert.True(until());
+	}
+
+	// the centre of the last frame's control of that kind and text
+	static Vector2 Find(string kind, string text)
+	{
+		Match m = Regex.Match(EngineHost.Screen(), "^" + Regex.Escape(kind) + " \"" + Regex.Escape(text) + "\" (-?\\d+),(-?\\d+),(\\d+),(\\d+)$", RegexOptions.Multiline);
+		Assert.True(m.Success, kind + " \"" + text + "\" is not on the screen");
+		return new Vector2(float.Parse(m.Groups[1].Value) + float.Parse(m.Groups[3].Value) / 2, float.Parse(m.Groups[2].Value) + float.Parse(m.Groups[4].Value) / 2);
+	}
+
+	static void Click(Vector2 p)
+	{
+		EngineHost.Click(p.x, p.y);
+		EngineHost.Frame();
+		EngineHost.Frame();
+	}
+
+	// Job 23. The keys saved before are loaded when the game starts. The options screen opens over
+	// the game as the nanocom opens it; master volume off and a key remapped on the controls tab are
+	// applied (to the listener) and saved; a second remap, not applied, is dropped on closing, which
+	// loads the saved keys back.
+	[Fact]
+	public void OptionsRemapAKeySaveAndLoadItAndTurnTheSoundOff()
+	{
+		PlayerPrefs.SetInt("Key_JUMP", (int)KeyCode.Alpha4);
+		GameObject option = null;
+		GameScene(delegate(GameFrame frame)
+		{
+			frame.Option = option = Make(cnOptionMode.OwnName, "cnOptionMode");
+			cnOptionMode mode = (cnOptionMode)option.GetComponent(typeof(cnOptionMode));
+			// the layout a scene sets: every box its own small square, the windows and buttons apart
+			int row = 0;
+			foreach (FieldInfo f in typeof(cnOptionMode).GetFields())
+				if (f.FieldType == typeof(Rect[]))
+				{
+					Rect[] rects = new Rect[40];
+					for (int i = 0; i < rects.Length; i++)
+						rects[i] = new Rect(300 + 8 * i, 8 * row, 6, 6);
+					f.SetValue(mode, rects);
+					row++;
+				}
+			mode.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
+			mode.WindowRect = new Rect(0, 0, 1000, 700);
+			mode.FrameRect = new Rect(0, 40, 1000, 640);
+			mode.NameRect = new[] { new Rect(10, 5, 60, 20), new Rect(80, 5, 60, 20), new Rect(150, 5, 60, 20), new Rect(220, 5, 60, 20) };
+			mode.tabName = new[] { "GRAPHICS", "GAME UI", "SOCIAL", "CONTROLS" };
+			mode.KeyMapBox[1] = new Rect(0, 300, 900, 300);
+			mode.ExitButton = new Rect(960, 5, 30, 20);
+			mode.ApplyRect = new Rect(700, 682, 100, 16);
+			mode.SaveRect = new Rect(850, 682, 100, 16);
+			mode.PadBox = new Rect(700, 5, 100, 20);
+			mode.LPDownFlag = new bool[4];
+			mode.KeyWrapTitleStr = new string[4];
+		});
+		Frames(60, () => TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null);
+		Assert.Equal("Alpha4", ConfigurableInput.GetKeyName(ConfigurableInput.Key.JUMP));
+
+		// in the world, as the nanocom's option key opens it
+		GameObject avatar = Make("avatar", "Status", "PrintName", "cnAvatarThirdPersonMove", "cnAvatarAnimation", "cnOwnAvatarStatus");
+		((Status)avatar.GetComponent(typeof(Status))).iCurHP = 100;
+		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_AVATAR), avatar.transform);
+		Camera.main.SendMessage("SetAvatar", avatar.transform);
+		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE), (int)eGameMode.MainGame);
+		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE), (int)eGameMode.Option);
+		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0));
+		EngineHost.Frame();
+		cnOptionMode mode = (cnOptionMode)option.GetComponent(typeof(cnOptionMode));
+		Rect off = mode.RRadioBox[1];	// master volume's "Off", inside the frame's group (22, 84 on the screen)
+		Click(new Vector2(22 + off.x + 3, 84 + off.y + 3));
+		Click(Find("Toggle[ ]", "CONTROLS"));
+		Click(Find("Toggle[ ]", "W"));
+		EngineHost.Key(KeyCode.UpArrow);
+		EngineHost.Frame();
+		Click(Find("Button", "APPLY CHANGE"));
+		Assert.Equal((int)KeyCode.UpArrow, PlayerPrefs.GetInt("Key_FORWARD"));
+		Assert.Equal("false", PlayerPrefs.GetString("Master Volume Flag"));
+		Assert.Equal(0f, AudioListener.volume);
+
+		// remapped again but not applied: closing the screen loads the saved keys back
+		Click(Find("Toggle[ ]", "UpArrow"));
+		EngineHost.Key(KeyCode.DownArrow);
+		EngineHost.Frame();
+		Assert.Equal("DownArrow", ConfigurableInput.GetKeyName(ConfigurableInput.Key.FORWARD));
+		Click(new Vector2(mode.ExitButton.x + 12 + 5, mode.ExitButton.y + 34 + 5));
+		Assert.Equal("UpArrow", ConfigurableInput.GetKeyName(ConfigurableInput.Key.FORWARD));
+		Assert.DoesNotContain("CONTROLS", EngineHost.Screen());
+		cnEvent current = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
+		cnEvent.SendEvent(current);
+		Assert.Equal((int)eGameMode.MainGame, (int)current[0]);
+	}
+}
