@@ -13,6 +13,39 @@ public class HUDFPS : MonoBehaviour
 	private string SoundOut;
 
     /// <summary>
+    /// Keeps the frame rate of the last 100 frames, the oldest overwritten, and the sound count.
+    /// </summary>
+    private void Update()
+    {
+        float fNow = Time.realtimeSinceStartup;
+        float fDelta = fNow - m_LastTime;
+        m_LastTime = fNow;
+        if (fDelta > 0.0f)
+        {
+            m_FPSHistory[m_Counter] = 1.0f / fDelta;
+            m_Counter = (m_Counter + 1) % m_FPSHistory.Length;
+        }
+        if (m_SoundShow)
+            SoundOut = "Sound Count : " + SoundUtil.GetSndCount();
+    }
+
+    /// <summary>
+    /// The box at the top left: the worst frame rate of the kept frames, and the sound count.
+    /// </summary>
+    private void OnGUI()
+    {
+        if (!m_Show && !m_SoundShow)
+            return;
+        GUILayout.BeginArea(new Rect(10, 10, 200, 60), GUI.skin.box);
+        if (m_Show)
+            Show(0, m_FPSHistory.Length);
+        GUI.color = Color.white;
+        if (m_SoundShow)
+            GUILayout.Label(SoundOut);
+        GUILayout.EndArea();
+    }
+
+    /// <summary>
     /// Reads m_FPSHistory[i] to [i+batch-1], so i+batch must not exceed 100, and batch must be
     /// above 0 or the average divides by zero.
     /// </summary>

@@ -20,13 +20,41 @@ public class ToolsTests : IDisposable
 		localized.bIsFontLoad = false;
 	}
 
+	string m_temp;
+
 	public void Dispose()
 	{
+		if (m_temp != null)
+		{
+			// the links go, not what they point at
+			foreach (string f in Directory.GetFileSystemEntries(m_temp, "*", SearchOption.AllDirectories))
+				if (new FileInfo(f).LinkTarget != null)
+					File.Delete(f);
+			Directory.Delete(m_temp, true);
+		}
 		csSocketManager.Disconnect();
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
 		ConfigurableInput.ResetMappings();
 		cnOption.soundOption.CopyForm(new cnOption.cnSoundOption());
+	}
+
+	// a data folder of its own: Client/Data's files linked in, but for those named
+	string DataFolderWithout(params string[] without)
+	{
+		string data = EngineHost.DataPath;
+		m_temp = Path.Combine(Path.GetTempPath(), "tools-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(m_temp);
+		foreach (string f in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
+		{
+			string rel = Path.GetRelativePath(data, f);
+			if (Array.IndexOf(without, rel.Replace('\\', '/')) >= 0)
+				continue;
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(m_temp, rel)));
+			File.CreateSymbolicLink(Path.Combine(m_temp, rel), f);
+		}
+		EngineHost.DataPath = m_temp;
+		return m_temp;
 	}
 
 	static GameObject Make(string name, params string[] components)
@@ -88,6 +116,23 @@ public class ToolsTests : IDisposable
 			((MusicController)gm.MusicManager.GetComponent(typeof(MusicController))).musicDataStorage = ScriptableObject.CreateInstance<MusicDataStorage>();
 			((InventoryManagerScript)gm.InvManager.GetComponent(typeof(InventoryManagerScript))).FFGuiSkin = ScriptableObject.CreateInstance<GUISkin>();
 			((UserContainer)gm.UserManager.GetComponent(typeof(UserContainer))).userSlot = Make("UserSlot", "UserSlot");
+		});
+	}
+
+	// the asset loader and the world loader, as the scene holds them (the loader's skin and textures
+	// set before it wakes), a camera, and the test's own objects made by more
+	static void AssetScene(Action more)
+	{
+		EngineHost.LoadScene(delegate
+		{
+			Make("Main Camera", "Camera").tag = "MainCamera";
+			GameObject go = Make("AssetLoaderManager", "AssetLoader");
+			AssetLoader loader = (AssetLoader)go.GetComponent(typeof(AssetLoader));
+			loader.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
+			loader.LoadTexture = loader.BackTexture = new Texture2D(1, 1);
+			Make("JalvelorLoaderManager", "JalvelorLoader");
+			Make("SoundUtil", "SoundUtil");
+			more();
 		});
 	}
 
@@ -185,5 +230,58 @@ public class ToolsTests : IDisposable
 		cnEvent current = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
 		cnEvent.SendEvent(current);
 		Assert.Equal((int)eGameMode.MainGame, (int)current[0]);
+	}
+
+	// Job 33, world loading. The test screen starts the asset lookup, waits for the free zone's
+	// assets, loads the world at its own position and, once the world is ready to play, moves on.
+	[Fact]
+	public void TestJalvelorLoaderLoadsTheFreeZoneAndMovesOn()
+	{
+		GameObject tester = null;
+		AssetScene(delegate
+		{
+			Make("Player").tag = "Player";
+			tester = Make("TestJalvelorLoader", "TestJalvelorLoader");
+			tester.transform.position = new Vector3(256, 0, 768);	// tile 0,1 of the free zone
+		});
+		Frames(600, JalvelorLoader.IsReadyForPlay);
+		Assert.True(AssetLoader.IsReadyFor(AssetLoader.Mode.FreeZoneComplete));
+		Assert.True(AssetLoader.IsWWWLoaded("Map_00_01.unity3d"));
+		float z = tester.transform.position.z;
+		EngineHost.Frame();
+		Assert.Equal(z + 30f * EngineHost.FrameStep, tester.transform.position.z, 3);
+	}
+
+	// Job 33, frame rate. The frame-rate box shows the worst rate of the last hundred frames (the
+	// engine here steps 30 frames a second) and the count of sounds playing.
+	[Fact]
+	public void HUDFPSShowsTheFrameRateBox()
+	{
+		EngineHost.LoadScene(delegate
+		{
+			HUDFPS hud = (HUDFPS)Make("HUDFPS", "HUDFPS").GetComponent(typeof(HUDFPS));
+			hud.m_Show = hud.m_SoundShow = true;
+		});
+		Frames(120, () => EngineHost.Screen().Contains("Label \"30.00 min FPS\""));
+		Assert.Contains("Label \"Sound Count : 0\"", EngineHost.Screen());
+	}
+
+	// Job 29. Where the table asset is missing, the asset loader builds it from the table files when
+	// it wakes; the loaders then fetch its bundle, and the tables load from it as their users load
+	// them, rows found through the table scripts.
+	[Fact]
+	public void TheTableAssetIsBuiltFromTheTableFilesAndItsRowsLookedUp()
+	{
+		string data = DataFolderWithout("TableData.resourceFile/xdtdatas.asset");
+		AssetScene(delegate { });
+		Assert.True(File.Exists(Path.Combine(data, "TableData.resourceFile", "xdtdatas.asset")));
+		AssetLoader loader = (AssetLoader)GameObject.Find("AssetLoaderManager").GetComponent(typeof(AssetLoader));
+		loader.StartCoroutine(AssetLoader.DoBaseUrlLookup());
+		Frames(300, () => AssetLoader.IsWWWLoaded("TableData.resourceFile"));
+
+		XdtTableScript tables = (XdtTableScript)AssetLoader.Load("xdtdatas.asset", typeof(XdtTableScript));
+		NpcTableElement npc = (NpcTableElement)tables.m_pNpcTable.GetAt((int)NpcTableScript.Type.Data, 1);
+		Assert.Equal("Vendor Vicky", ((StringTableElement)tables.m_pNpcTable.GetAt((int)NpcTableScript.Type.String, npc.m_iNpcName)).m_strName);
+		Assert.Equal(300, ((ItemElement)tables.m_pWeaponItemTable.GetAt((int)EquipmentItemTableScript.Type.Data, 2)).m_iItemPrice);
 	}
 }
