@@ -18,6 +18,9 @@ public class ToolsTests : IDisposable
 			dir = Path.GetDirectoryName(dir);
 		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
 		localized.bIsFontLoad = false;
+		// as when the program starts: no bundle loaded, no loading stage done
+		AssetLoader.m_LoadWWWClasses.Clear();
+		Array.Clear(AssetLoader.m_CurrentStreamCompleted, 0, AssetLoader.m_CurrentStreamCompleted.Length);
 	}
 
 	string m_temp;
@@ -31,6 +34,9 @@ public class ToolsTests : IDisposable
 				if (new FileInfo(f).LinkTarget != null)
 					File.Delete(f);
 			Directory.Delete(m_temp, true);
+			// the bundles read from it are gone with it
+			AssetLoader.m_LoadWWWClasses.Clear();
+			Array.Clear(AssetLoader.m_CurrentStreamCompleted, 0, AssetLoader.m_CurrentStreamCompleted.Length);
 		}
 		csSocketManager.Disconnect();
 		EngineHost.Reset();
