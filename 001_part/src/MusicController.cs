@@ -321,7 +321,7 @@ public class MusicController : MonoBehaviour
 				{
 					if(musicDataStorage.musicDatas[i].fileName.Contains(songName))
 					{
-						musicPlayTimes[musicDataStorage.ambientDatas[i].index] = musicPlayTimes[index];
+						musicPlayTimes[musicDataStorage.musicDatas[i].index] = musicPlayTimes[index];
 					}
 				}
 			}

@@ -18,7 +18,8 @@ public class ToolsTests : IDisposable
 			dir = Path.GetDirectoryName(dir);
 		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
 		localized.bIsFontLoad = false;
-		// as when the program starts: no bundle loaded, no loading stage done
+		// as when the program starts: no bundle loaded, no loading stage done, no sound counted
+		SoundUtil.StopAllSound();
 		AssetLoader.m_LoadWWWClasses.Clear();
 		Array.Clear(AssetLoader.m_CurrentStreamCompleted, 0, AssetLoader.m_CurrentStreamCompleted.Length);
 	}
@@ -289,5 +290,45 @@ public class ToolsTests : IDisposable
 		NpcTableElement npc = (NpcTableElement)tables.m_pNpcTable.GetAt((int)NpcTableScript.Type.Data, 1);
 		Assert.Equal("Vendor Vicky", ((StringTableElement)tables.m_pNpcTable.GetAt((int)NpcTableScript.Type.String, npc.m_iNpcName)).m_strName);
 		Assert.Equal(300, ((ItemElement)tables.m_pWeaponItemTable.GetAt((int)EquipmentItemTableScript.Type.Data, 2)).m_iItemPrice);
+	}
+
+	// Job 32. The music tester plays the music and the ambient sound of the zone under the mouse
+	// (scaled to map coordinates), with the music zones of the data folder, faded in to the volumes
+	// of the options; sounds at points play and stop by their distance from the listener.
+	[Fact]
+	public void MusicAndSoundPlayByZoneAndDistance()
+	{
+		AssetScene(delegate
+		{
+			GameObject music = Make("MusicManager");
+			((MusicController)music.AddComponent(typeof(MusicController))).musicDataStorage =
+				(MusicDataStorage)ScriptableObject.LoadAsset(typeof(MusicDataStorage), Path.Combine(EngineHost.DataPath, "Freearea_shared.resourceFile", "MusicDataStorage.asset"));
+			Make("MusicTester", "MusicTester");
+		});
+		AssetLoader loader = (AssetLoader)GameObject.Find("AssetLoaderManager").GetComponent(typeof(AssetLoader));
+		loader.StartCoroutine(AssetLoader.DoBaseUrlLookup());
+		Frames(300, () => AssetLoader.bLoadMainMusic);
+
+		AudioSource musicSource = GameObject.Find("MusicSource").audio, ambientSource = GameObject.Find("AmbientSource").audio;
+		EngineHost.Click(22, 768 - 87);	// (253, 1000) on the map: the free zone
+		Frames(200, () => musicSource.isPlaying && ambientSource.isPlaying);
+		Assert.Equal("freezone", musicSource.clip.name);
+		Assert.Equal("wind", ambientSource.clip.name);
+		// faded in to the options' volumes
+		Frames(100, () => musicSource.volume == cnOption.soundOption.GetMusicVolume() && ambientSource.volume == cnOption.soundOption.GetAmbientVolume());
+
+		// a sound at a point near the listener plays; a looping one near enough starts; both stop
+		// (the one-shot gone) once the listener is far
+		GameObject listener = Make("listener");
+		SoundUtil.SetPlayer(listener.transform);
+		SoundUtil.PlaySoundAtPoint("Sound/SFX_Landing_Water.wav", new Vector3(5, 0, 0), "SFXSound", false, 1f);
+		SoundUtil.PlaySoundAtPoint(Make("ambient").transform, "Enviro Sound/wind.wav", new Vector3(0, 0, 20), "EnviroSound", true, 1f);
+		Frames(100, () => SoundUtil.GetSndCount() == 2);
+		AudioSource shot = GameObject.FindWithTag("SFXSound").audio, loop = GameObject.FindWithTag("EnviroSound").audio;
+		Assert.Equal("SFX_Landing_Water", shot.clip.name);
+		Assert.True(shot.isPlaying && loop.isPlaying);
+		listener.transform.position = new Vector3(0, 0, -100);
+		Frames(100, () => SoundUtil.GetSndCount() == 0 && !loop.isPlaying);
+		Assert.Null(GameObject.FindWithTag("SFXSound"));
 	}
 }
