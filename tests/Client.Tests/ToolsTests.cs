@@ -331,4 +331,59 @@ public class ToolsTests : IDisposable
 		Frames(100, () => SoundUtil.GetSndCount() == 0 && !loop.isPlaying);
 		Assert.Null(GameObject.FindWithTag("SFXSound"));
 	}
+
+	// a picture file as the image server keeps it: a PNG of the given size, padded to length bytes
+	static void Picture(string path, int width, int height, int length)
+	{
+		byte[] b = new byte[length];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(b, 0);
+		b[19] = (byte)width;
+		b[23] = (byte)height;
+		for (int i = 24; i < length; i++)
+			b[i] = (byte)(i * 7);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllBytes(path, b);
+	}
+
+	// Job 30. The manifest of a folder of picture files holds each file's hash; the preloader's file
+	// list downloads the files its list names (file:// addresses in the data folder), whose bytes
+	// hash as the manifest says; a zone picture streams in through a RemoteFile into the preloader's
+	// cache, and is served from there when asked for again.
+	[Fact]
+	public void FilesDownloadByTheirListIntoTheCacheWithTheManifestsHashes()
+	{
+		string images = Path.Combine(DataFolderWithout(), "images");
+		Picture(Path.Combine(images, "sponsor.png"), 8, 4, 400);
+		Picture(Path.Combine(images, "zoneInfo_00_01.png"), 4, 2, 500);
+		File.WriteAllText(Path.Combine(m_temp, "sponsor.txt"), "file://" + Path.Combine(images, "sponsor.png") + "\n");
+
+		Manifest built = new Manifest();
+		built.Populate(images, new[] { "*.png" });
+		built.Serialize(Path.Combine(m_temp, "manifest.txt"));
+		Manifest manifest = new Manifest();
+		manifest.Deserialize(Path.Combine(m_temp, "manifest.txt"));
+		Assert.Equal(2, manifest.content.Count);
+
+		AssetPreloader.loadedTextures.Clear();
+		EngineHost.LoadScene(delegate { Make("AssetPreloader", "AssetPreloader"); });
+		Frames(300, () => AssetPreloader.levelImage != null);	// its own image server is not reached here
+		AssetPreloader preloader = AssetPreloader.instance;
+
+		DownloadFileList list = AssetPreloader.sponsorImageList;
+		preloader.StartCoroutine(list.Download("file://" + Path.Combine(m_temp, "sponsor.txt")));
+		Frames(100, () => list.completed);
+		Assert.True(list.success);
+		Assert.Equal(manifest.content[Path.Combine(images, "sponsor.png")].hash, HashBuilder.GetChecksum(list.ToByteArray()[0]));
+		Assert.Equal(8, list.ToTextureArray()[0].width);
+
+		// the image server's answer: the address the zone pictures are under
+		typeof(AssetPreloader).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(preloader, "file://" + images + "/");
+		preloader.GetCharInfo(0, 1, 0);
+		Frames(100, () => AssetPreloader.levelImage[0] != null);
+		Assert.Equal(4, AssetPreloader.levelImage[0].width);
+		Assert.True(AssetPreloader.loadedTextures.ContainsKey("zoneInfo_00_01.png"));
+		preloader.GetCharInfo(0, 1, 1);
+		Assert.Same(AssetPreloader.levelImage[0], AssetPreloader.levelImage[1]);
+		Assert.Single(preloader.GetComponents(typeof(RemoteFile)));
+	}
 }
