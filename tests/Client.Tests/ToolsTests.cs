@@ -364,7 +364,8 @@ public class ToolsTests : IDisposable
 		manifest.Deserialize(Path.Combine(m_temp, "manifest.txt"));
 		Assert.Equal(2, manifest.content.Count);
 
-		AssetPreloader.loadedTextures.Clear();
+		AssetPreloader.loadedTextures.Clear();	// as when the program starts
+		AssetPreloader.levelImage = null;
 		EngineHost.LoadScene(delegate { Make("AssetPreloader", "AssetPreloader"); });
 		Frames(300, () => AssetPreloader.levelImage != null);	// its own image server is not reached here
 		AssetPreloader preloader = AssetPreloader.instance;
