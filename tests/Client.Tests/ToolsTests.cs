@@ -43,6 +43,7 @@ public class ToolsTests : IDisposable
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
 		ConfigurableInput.ResetMappings();
+		ConfigurableInput.ResetPadMap();
 		cnOption.soundOption.CopyForm(new cnOption.cnSoundOption());
 	}
 
@@ -386,5 +387,41 @@ public class ToolsTests : IDisposable
 		preloader.GetCharInfo(0, 1, 1);
 		Assert.Same(AssetPreloader.levelImage[0], AssetPreloader.levelImage[1]);
 		Assert.Single(preloader.GetComponents(typeof(RemoteFile)));
+	}
+
+	// Job 33, error report. The hosting page gives the report's address and starts the tracking
+	// (its messages to the reporter the asset loader made); each file of the loading stages is then
+	// reported there, up to the last one of the last stage.
+	[Fact]
+	public void ReporterReportsEachDownloadedFileOnceTheTrackingStarts()
+	{
+		AssetScene(delegate { });
+		GameObject loaderObject = GameObject.Find("AssetLoaderManager");
+		loaderObject.SendMessage("setWebAddress", "file://" + Path.Combine(EngineHost.DataPath, "WWW", "track"));
+		loaderObject.SendMessage("startDownloadTracking", "TEG1");
+		Reporter reporter = Reporter.Instance();
+		Assert.True(reporter.isTracking);
+		Assert.Equal("TEG1", reporter.tegid);
+
+		loaderObject.GetComponent<AssetLoader>().StartCoroutine(AssetLoader.DoBaseUrlLookup());
+		Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection));
+		EngineHost.Frame();
+		Assert.Equal("Character_Texture_npc3.resourceFile", typeof(Reporter).GetField("lastManifestName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reporter));
+	}
+
+	// Job 33, key configuration. The test screen lists each command's pad button; the command picked
+	// in the list takes the next key pressed.
+	[Fact]
+	public void ConfigurableInputTestRemapsThePickedCommandsPadButton()
+	{
+		EngineHost.LoadScene(delegate { Make("ConfigurableInputTest", "ConfigurableInputTest"); });
+		EngineHost.Frame();
+		Click(Find("SelectionGrid[ ]", "JoystickButton0"));	// the jump command's
+		Assert.Contains("SelectionGrid[x] \"JoystickButton0\"", EngineHost.Screen());
+		EngineHost.Key(KeyCode.UpArrow);
+		EngineHost.Frame();
+		Assert.Equal("UpArrow", ConfigurableInput.GetPadKeyName(ConfigurableInput.Key.JUMP));
+		Assert.Contains("SelectionGrid[ ] \"UpArrow\"", EngineHost.Screen());
+		Assert.DoesNotContain("SelectionGrid[x]", EngineHost.Screen());
 	}
 }
