@@ -18,6 +18,10 @@ public class ToolsTests : IDisposable
 			dir = Path.GetDirectoryName(dir);
 		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
 		localized.bIsFontLoad = false;
+		// as when the program starts: no bundle loaded, no loading stage done, no sound counted
+		SoundUtil.StopAllSound();
+		AssetLoader.m_LoadWWWClasses.Clear();
+		Array.Clear(AssetLoader.m_CurrentStreamCompleted, 0, AssetLoader.m_CurrentStreamCompleted.Length);
 	}
 
 	string m_temp;
@@ -31,11 +35,15 @@ public class ToolsTests : IDisposable
 				if (new FileInfo(f).LinkTarget != null)
 					File.Delete(f);
 			Directory.Delete(m_temp, true);
+			// the bundles read from it are gone with it
+			AssetLoader.m_LoadWWWClasses.Clear();
+			Array.Clear(AssetLoader.m_CurrentStreamCompleted, 0, AssetLoader.m_CurrentStreamCompleted.Length);
 		}
 		csSocketManager.Disconnect();
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
 		ConfigurableInput.ResetMappings();
+		ConfigurableInput.ResetPadMap();
 		cnOption.soundOption.CopyForm(new cnOption.cnSoundOption());
 	}
 
@@ -287,5 +295,137 @@ public class ToolsTests : IDisposable
 		NpcTableElement npc = (NpcTableElement)tables.m_pNpcTable.GetAt((int)NpcTableScript.Type.Data, 1);
 		Assert.Equal("Vendor Vicky", ((StringTableElement)tables.m_pNpcTable.GetAt((int)NpcTableScript.Type.String, npc.m_iNpcName)).m_strName);
 		Assert.Equal(300, ((ItemElement)tables.m_pWeaponItemTable.GetAt((int)EquipmentItemTableScript.Type.Data, 2)).m_iItemPrice);
+	}
+
+	// Job 32. The music tester plays the music and the ambient sound of the zone under the mouse
+	// (scaled to map coordinates), with the music zones of the data folder, faded in to the volumes
+	// of the options; sounds at points play and stop by their distance from the listener.
+	[Fact]
+	public void MusicAndSoundPlayByZoneAndDistance()
+	{
+		AssetScene(delegate
+		{
+			GameObject music = Make("MusicManager");
+			((MusicController)music.AddComponent(typeof(MusicController))).musicDataStorage =
+				(MusicDataStorage)ScriptableObject.LoadAsset(typeof(MusicDataStorage), Path.Combine(EngineHost.DataPath, "Freearea_shared.resourceFile", "MusicDataStorage.asset"));
+			Make("MusicTester", "MusicTester");
+		});
+		AssetLoader loader = (AssetLoader)GameObject.Find("AssetLoaderManager").GetComponent(typeof(AssetLoader));
+		loader.StartCoroutine(AssetLoader.DoBaseUrlLookup());
+		Frames(300, () => AssetLoader.bLoadMainMusic);
+
+		AudioSource musicSource = GameObject.Find("MusicSource").audio, ambientSource = GameObject.Find("AmbientSource").audio;
+		EngineHost.Click(22, 768 - 87);	// (253, 1000) on the map: the free zone
+		Frames(200, () => musicSource.isPlaying && ambientSource.isPlaying);
+		Assert.Equal("freezone", musicSource.clip.name);
+		Assert.Equal("wind", ambientSource.clip.name);
+		// faded in to the options' volumes
+		Frames(100, () => musicSource.volume == cnOption.soundOption.GetMusicVolume() && ambientSource.volume == cnOption.soundOption.GetAmbientVolume());
+
+		// a sound at a point near the listener plays; a looping one near enough starts; both stop
+		// (the one-shot gone) once the listener is far
+		GameObject listener = Make("listener");
+		SoundUtil.SetPlayer(listener.transform);
+		SoundUtil.PlaySoundAtPoint("Sound/SFX_Landing_Water.wav", new Vector3(5, 0, 0), "SFXSound", false, 1f);
+		SoundUtil.PlaySoundAtPoint(Make("ambient").transform, "Enviro Sound/wind.wav", new Vector3(0, 0, 20), "EnviroSound", true, 1f);
+		Frames(100, () => SoundUtil.GetSndCount() == 2);
+		AudioSource shot = GameObject.FindWithTag("SFXSound").audio, loop = GameObject.FindWithTag("EnviroSound").audio;
+		Assert.Equal("SFX_Landing_Water", shot.clip.name);
+		Assert.True(shot.isPlaying && loop.isPlaying);
+		listener.transform.position = new Vector3(0, 0, -100);
+		Frames(100, () => SoundUtil.GetSndCount() == 0 && !loop.isPlaying);
+		Assert.Null(GameObject.FindWithTag("SFXSound"));
+	}
+
+	// a picture file as the image server keeps it: a PNG of the given size, padded to length bytes
+	static void Picture(string path, int width, int height, int length)
+	{
+		byte[] b = new byte[length];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(b, 0);
+		b[19] = (byte)width;
+		b[23] = (byte)height;
+		for (int i = 24; i < length; i++)
+			b[i] = (byte)(i * 7);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllBytes(path, b);
+	}
+
+	// Job 30. The manifest of a folder of picture files holds each file's hash; the preloader's file
+	// list downloads the files its list names (file:// addresses in the data folder), whose bytes
+	// hash as the manifest says; a zone picture streams in through a RemoteFile into the preloader's
+	// cache, and is served from there when asked for again.
+	[Fact]
+	public void FilesDownloadByTheirListIntoTheCacheWithTheManifestsHashes()
+	{
+		string images = Path.Combine(DataFolderWithout(), "images");
+		Picture(Path.Combine(images, "sponsor.png"), 8, 4, 400);
+		Picture(Path.Combine(images, "zoneInfo_00_01.png"), 4, 2, 500);
+		File.WriteAllText(Path.Combine(m_temp, "sponsor.txt"), "file://" + Path.Combine(images, "sponsor.png") + "\n");
+
+		Manifest built = new Manifest();
+		built.Populate(images, new[] { "*.png" });
+		built.Serialize(Path.Combine(m_temp, "manifest.txt"));
+		Manifest manifest = new Manifest();
+		manifest.Deserialize(Path.Combine(m_temp, "manifest.txt"));
+		Assert.Equal(2, manifest.content.Count);
+
+		AssetPreloader.loadedTextures.Clear();	// as when the program starts
+		AssetPreloader.levelImage = null;
+		EngineHost.LoadScene(delegate { Make("AssetPreloader", "AssetPreloader"); });
+		Frames(300, () => AssetPreloader.levelImage != null);	// its own image server is not reached here
+		AssetPreloader preloader = AssetPreloader.instance;
+
+		DownloadFileList list = AssetPreloader.sponsorImageList;
+		preloader.StartCoroutine(list.Download("file://" + Path.Combine(m_temp, "sponsor.txt")));
+		Frames(100, () => list.completed);
+		Assert.True(list.success);
+		Assert.Equal(manifest.content[Path.Combine(images, "sponsor.png")].hash, HashBuilder.GetChecksum(list.ToByteArray()[0]));
+		Assert.Equal(8, list.ToTextureArray()[0].width);
+
+		// the image server's answer: the address the zone pictures are under
+		typeof(AssetPreloader).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(preloader, "file://" + images + "/");
+		preloader.GetCharInfo(0, 1, 0);
+		Frames(100, () => AssetPreloader.levelImage[0] != null);
+		Assert.Equal(4, AssetPreloader.levelImage[0].width);
+		Assert.True(AssetPreloader.loadedTextures.ContainsKey("zoneInfo_00_01.png"));
+		preloader.GetCharInfo(0, 1, 1);
+		Assert.Same(AssetPreloader.levelImage[0], AssetPreloader.levelImage[1]);
+		Assert.Single(preloader.GetComponents(typeof(RemoteFile)));
+	}
+
+	// Job 33, error report. The hosting page gives the report's address and starts the tracking
+	// (its messages to the reporter the asset loader made); each file of the loading stages is then
+	// reported there, up to the last one of the last stage.
+	[Fact]
+	public void ReporterReportsEachDownloadedFileOnceTheTrackingStarts()
+	{
+		AssetScene(delegate { });
+		GameObject loaderObject = GameObject.Find("AssetLoaderManager");
+		loaderObject.SendMessage("setWebAddress", "file://" + Path.Combine(EngineHost.DataPath, "WWW", "track"));
+		loaderObject.SendMessage("startDownloadTracking", "TEG1");
+		Reporter reporter = Reporter.Instance();
+		Assert.True(reporter.isTracking);
+		Assert.Equal("TEG1", reporter.tegid);
+
+		loaderObject.GetComponent<AssetLoader>().StartCoroutine(AssetLoader.DoBaseUrlLookup());
+		Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection));
+		EngineHost.Frame();
+		Assert.Equal("Character_Texture_npc3.resourceFile", typeof(Reporter).GetField("lastManifestName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reporter));
+	}
+
+	// Job 33, key configuration. The test screen lists each command's pad button; the command picked
+	// in the list takes the next key pressed.
+	[Fact]
+	public void ConfigurableInputTestRemapsThePickedCommandsPadButton()
+	{
+		EngineHost.LoadScene(delegate { Make("ConfigurableInputTest", "ConfigurableInputTest"); });
+		EngineHost.Frame();
+		Click(Find("SelectionGrid[ ]", "JoystickButton0"));	// the jump command's
+		Assert.Contains("SelectionGrid[x] \"JoystickButton0\"", EngineHost.Screen());
+		EngineHost.Key(KeyCode.UpArrow);
+		EngineHost.Frame();
+		Assert.Equal("UpArrow", ConfigurableInput.GetPadKeyName(ConfigurableInput.Key.JUMP));
+		Assert.Contains("SelectionGrid[ ] \"UpArrow\"", EngineHost.Screen());
+		Assert.DoesNotContain("SelectionGrid[x]", EngineHost.Screen());
 	}
 }
