@@ -18,10 +18,19 @@ public class ToolsTests : IDisposable
 			dir = Path.GetDirectoryName(dir);
 		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
 		localized.bIsFontLoad = false;
-		// as when the program starts: no bundle loaded, no loading stage done, no sound counted
+		// as when the program starts: no bundle loaded, no loading stage done, the world not ready
+		// and no load or unload of it under way, no sound counted, no system message or help up
+		foreach (string name in new[] { "m_IsReadyForPlay", "m_IsUnloading", "ms_IsLoading" })
+		{
+			FieldInfo f = typeof(JalvelorLoader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+			f.SetValue(null, Activator.CreateInstance(f.FieldType));
+		}
 		SoundUtil.StopAllSound();
+		cnSystemMessageManager.SetSysPopUp(false);
+		GameFrame.bHelp = false;
 		AssetLoader.m_LoadWWWClasses.Clear();
 		Array.Clear(AssetLoader.m_CurrentStreamCompleted, 0, AssetLoader.m_CurrentStreamCompleted.Length);
+		AssetLoader.bLoadMainMusic = AssetLoader.bLoadBGM = false;
 	}
 
 	string m_temp;
@@ -155,7 +164,7 @@ public class ToolsTests : IDisposable
 	static Vector2 Find(string kind, string text)
 	{
 		Match m = Regex.Match(EngineHost.Screen(), "^" + Regex.Escape(kind) + " \"" + Regex.Escape(text) + "\" (-?\\d+),(-?\\d+),(\\d+),(\\d+)$", RegexOptions.Multiline);
-		Assert.True(m.Success, kind + " \"" + text + "\" is not on the screen");
+		Assert.True(m.Success, kind + " \"" + text + "\" is not on the screen:\n" + EngineHost.Screen());
 		return new Vector2(float.Parse(m.Groups[1].Value) + float.Parse(m.Groups[3].Value) / 2, float.Parse(m.Groups[2].Value) + float.Parse(m.Groups[4].Value) / 2);
 	}
 
@@ -203,7 +212,7 @@ public class ToolsTests : IDisposable
 			mode.LPDownFlag = new bool[4];
 			mode.KeyWrapTitleStr = new string[4];
 		});
-		Frames(60, () => TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null);
+		Frames(100, () => AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null);
 		Assert.Equal("Alpha4", ConfigurableInput.GetKeyName(ConfigurableInput.Key.JUMP));
 
 		// in the world, as the nanocom's option key opens it
