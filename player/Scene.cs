@@ -93,7 +93,16 @@ public static class Scene
 
             Make("SoundUtil", "SoundUtil");   // the sounds' player, found through its static instance
             Make("AssetPreloader", "AssetPreloader");   // the character info and sponsor images, through its static instance
-            Make("CutSceneManager", "cnCutSceneManager");   // the cut scenes, through its static instance
+            GameObject cutScenes = Make("CutSceneManager", "cnCutSceneManager");   // the cut scenes, through its static instance
+            // its scenes (serialized private fields): the ship's opening (Scene.DexterShip), one frame of blank art
+            cnCutSceneManager.FrameInfo frame0 = new cnCutSceneManager.FrameInfo();
+            frame0.tBackgroundImage = new Texture2D(1, 1);
+            frame0.tFocusImage = new Texture2D(1, 1);
+            frame0.tTextBackgroundImage = new Texture2D(1, 1);
+            cnCutSceneManager.CutScene ship = new cnCutSceneManager.CutScene();
+            ship.SceneFrames = new cnCutSceneManager.FrameInfo[] { frame0 };
+            ship.BackgroundMusic = new AudioClip();
+            Fields(cutScenes, "cnCutSceneManager", "Scenes", new cnCutSceneManager.CutScene[] { ship }, "tFadeTexture", new Texture2D(1, 1));
             List<GameObject> managers = new List<GameObject>();
             foreach (string[] m in Managers)
                 managers.Add(Make(m));
@@ -164,7 +173,7 @@ public static class Scene
                 "exitButton", new Rect(0, 0, 120, 40), "continueButton", new Rect(0, 0, 200, 40), "toggleScreenButton", new Rect(0, 0, 40, 40),
                 "_nameWheelXpos", 200, "_nameWheelYpos", 40, "_sexXpos", 40, "_sexYpos", 330, "_hairStyleXpos", 40, "_hairStyleYpos", 360,
                 "_faceTypeXpos", 40, "_faceTypeYpos", 410, "_skinColorXpos", 270, "_skinColorYpos", 322, "_hairColorXpos", 270, "_hairColorYpos", 405,
-                "_eyeColorXpos", 496, "_eyeColorYpos", 330, "iListItemCount", 5, "iListItemHeight", 30, "fScrollSpeed", 300f);
+                "_eyeColorXpos", 496, "_eyeColorYpos", 330, "iListItemCount", 5, "iListItemHeight", 30, "fScrollSpeed", 300f, "fMaxScrollSpeed", 3f);
 
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))

@@ -98,6 +98,22 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
     }
 
     // LifeCycle Functions
+	void Start ()
+	{
+		// the name wheel: the names of the name table, and three wheels of iListItemCount + 2 slots set at their current names
+		InitNameList();
+		arrButtonItem		= new int[3, iListItemCount + 2];
+		iListOffset			= new int[3];
+		fScrollAmount		= new float[3];
+		bButtonUp			= new bool[3];
+		bButtonDown			= new bool[3];
+		bAnimScrollDown		= new bool[3];
+		bAnimScrollUp		= new bool[3];
+		iReplaceIndex		= new int[3];
+		iFlipped			= new int[3];
+		RandomNameSucc();
+	}
+
 	void Update ()
 	{
 	}

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
@@ -145,6 +146,11 @@ namespace UnityEngine
 			name = Path.GetFileNameWithoutExtension(name ?? "");
 			if (file != null)
 			{
+				if ((type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && AssetFile.IsPrefabFile(file))
+				{
+					GameObject go = AssetFile.LoadPrefab(file);
+					return type == typeof(Object) || type == typeof(GameObject) ? go : (Object)go.GetComponent(type);
+				}
 				if (type == typeof(TextAsset) || (type == typeof(Object) && !AssetFile.IsAssetFile(file)))
 				{
 					TextAsset t = new TextAsset();
@@ -174,7 +180,10 @@ namespace UnityEngine
 		}
 	}
 
-	// The file of a ScriptableObject asset: its type and its public fields, as JSON.
+	// The file of a ScriptableObject asset: its type and its public fields, as JSON. A prefab (a model) is
+	// a file of the same kind whose type is GameObject: {"type": "GameObject", "components": [...], "children": [...]},
+	// a component being its class name or {"type": name, "fields": {...}} (an Animation's: "clips": [names]), a child {"name": name, "position":
+	// [x, y, z], "components": [...], "children": [...]}; its art is blank placeholders.
 	internal static class AssetFile
 	{
 		static JsonSerializerOptions s_options;
@@ -218,6 +227,53 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < n; i++) if (!char.IsWhiteSpace(head[i])) sb.Append(head[i]);
 			return sb.ToString().StartsWith("{\"type\"");
+		}
+		internal static bool IsPrefabFile(string path)
+		{
+			if (!IsAssetFile(path)) return false;
+			JsonObject root = JsonNode.Parse(File.ReadAllText(path)) as JsonObject;
+			return root != null && root["type"] != null && (string)root["type"] == "GameObject";
+		}
+		// the prefab as an asset object (outside the scene, it wakes when instantiated)
+		internal static GameObject LoadPrefab(string path)
+		{
+			GameObject go = GameObject.CreateAsset(Path.GetFileNameWithoutExtension(path));
+			Build(go, (JsonObject)JsonNode.Parse(File.ReadAllText(path)));
+			return go;
+		}
+		static void Build(GameObject go, JsonObject node)
+		{
+			JsonArray p = node["position"] as JsonArray;
+			if (p != null) go.transform.m_localPosition = new Vector3((float)p[0], (float)p[1], (float)p[2]);
+			JsonArray components = node["components"] as JsonArray;
+			if (components != null)
+				foreach (JsonNode c in components)
+				{
+					JsonObject spec = c as JsonObject;
+					string name = spec != null ? (string)spec["type"] : (string)c;
+					Type t = EngineCore.FindType(name);
+					Component component = t == null ? null : go.GetComponent(t) ?? go.AddComponent(t);
+					if (component == null) { Debug.LogError("prefab " + go.name + ": no component " + name); continue; }
+					JsonObject fields = spec != null ? spec["fields"] as JsonObject : null;
+					bool script = t.Assembly != typeof(Object).Assembly;
+					foreach (FieldInfo f in Fields(t))
+					{
+						JsonNode n;
+						if (fields != null && fields.TryGetPropertyValue(f.Name, out n)) f.SetValue(component, n == null ? null : n.Deserialize(f.FieldType, Options));
+						if (script) f.SetValue(component, Serialized(f.GetValue(component), f.FieldType, 0));
+					}
+					JsonArray clips = spec != null ? spec["clips"] as JsonArray : null;
+					if (clips != null && component is Animation) ((Animation)component).SetClips(clips.Select(n => (string)n).ToArray());
+				}
+			JsonArray children = node["children"] as JsonArray;
+			if (children != null)
+				foreach (JsonNode c in children)
+				{
+					GameObject child = GameObject.CreateAsset((string)c["name"]);
+					child.transform.m_parent = go.transform;
+					go.transform.m_children.Add(child.transform);
+					Build(child, (JsonObject)c);
+				}
 		}
 		internal static void Save(ScriptableObject obj, string path)
 		{

@@ -478,7 +478,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in scripts)
 			{
-				if (!mb.m_live || mb.m_destroyed || !HasMethod(mb, "OnGUI")) continue;
+				if (!mb.m_live || !mb.m_started || mb.m_destroyed || !HasMethod(mb, "OnGUI")) continue;   // as Update: from its Start on
 				GUIState.BeginScript(mb);
 				Call(mb, "OnGUI");
 				GUIState.EndScript(mb);

@@ -240,28 +240,39 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		List<AnimationState> m_states = new List<AnimationState>();
+		// the clips a model's file names (a prefab's "clips"): it has those and no others; null: none named
+		internal string[] m_clips;
 		public WrapMode wrapMode;
 		public bool playAutomatically = true;
-		// a state asked for by name stands for a clip whose art is not here: it is made blank on first use
+		// a model's clip, or null; where no clips are named, a state asked for by name stands for a clip whose
+		// art is not here: it is made blank on first use
 		public AnimationState this[string name]
 		{
 			get
 			{
 				foreach (AnimationState s in m_states) if (s.name == name) return s;
-				AnimationState n = new AnimationState(); n.name = name; n.wrapMode = wrapMode;
-				m_states.Add(n);
-				return n;
+				if (m_clips != null) return null;
+				return NewState(name);
 			}
 		}
-		internal override void Cloned() { m_states = new List<AnimationState>(); }
+		AnimationState NewState(string name)
+		{
+			AnimationState n = new AnimationState(); n.name = name; n.wrapMode = wrapMode;
+			m_states.Add(n);
+			return n;
+		}
+		internal void SetClips(string[] clips) { m_clips = clips; Cloned(); }
+		internal override void Cloned() { m_states = new List<AnimationState>(); if (m_clips != null) foreach (string c in m_clips) NewState(c); }
 		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
 		public bool isPlaying { get { foreach (AnimationState s in m_states) if (s.enabled) return true; return false; } }
 		public bool IsPlaying(string name) { foreach (AnimationState s in m_states) if (s.name == name) return s.enabled; return false; }
 		public bool Play() { return m_states.Count > 0 && Play(m_states[0].name); }
 		public bool Play(string name)
 		{
-			foreach (AnimationState s in m_states) if (s.name != name && s.layer == this[name].layer) s.enabled = false;
-			AnimationState st = this[name]; st.enabled = true; st.time = 0; st.weight = 1;
+			AnimationState st = this[name];
+			if (st == null) { Debug.Log("Default clip could not be found in attached animations list: " + name); return false; }
+			foreach (AnimationState s in m_states) if (s != st && s.layer == st.layer) s.enabled = false;
+			st.enabled = true; st.time = 0; st.weight = 1;
 			return true;
 		}
 		public int GetClipCount() { return m_states.Count; }
@@ -269,11 +280,11 @@ namespace UnityEngine
 		public void CrossFade(string name) { Play(name); }
 		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return PlayQueued(name, queue); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void Blend(string name) { this[name].enabled = true; }
-		public void Blend(string name, float targetWeight) { AnimationState s = this[name]; s.enabled = true; s.weight = targetWeight; }
+		public void Blend(string name) { Blend(name, 1f); }
+		public void Blend(string name, float targetWeight) { AnimationState s = this[name]; if (s != null) { s.enabled = true; s.weight = targetWeight; } }
 		public AnimationState PlayQueued(string name, QueueMode queue) { Play(name); return this[name]; }
 		public void Stop() { foreach (AnimationState s in m_states) s.enabled = false; }
-		public void Stop(string name) { this[name].enabled = false; }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.enabled = false; }
 	}
 	public sealed class AnimationState
 	{
