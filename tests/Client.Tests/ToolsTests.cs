@@ -312,7 +312,7 @@ public class ToolsTests : IDisposable
 		{
 			GameObject music = Make("MusicManager");
 			((MusicController)music.AddComponent(typeof(MusicController))).musicDataStorage =
-				(MusicDataStorage)ScriptableObject.LoadAsset(typeof(MusicDataStorage), Path.Combine(EngineHost.DataPath, "Freearea_shared.resourceFile", "MusicDataStorage.asset"));
+				(MusicDataStorage)ScriptableObject.LoadAsset(typeof(MusicDataStorage), Path.Combine(EngineHost.DataPath, "Freearea_shared", "MusicDataStorage.asset"));
 			Make("MusicTester", "MusicTester");
 		});
 		AssetLoader loader = (AssetLoader)GameObject.Find("AssetLoaderManager").GetComponent(typeof(AssetLoader));
@@ -432,5 +432,32 @@ public class ToolsTests : IDisposable
 		Assert.Equal("UpArrow", ConfigurableInput.GetPadKeyName(ConfigurableInput.Key.JUMP));
 		Assert.Contains("SelectionGrid[ ] \"UpArrow\"", EngineHost.Screen());
 		Assert.DoesNotContain("SelectionGrid[x]", EngineHost.Screen());
+	}
+
+	// Job 31. The actor test screen builds its actors from the tables (the generator's parts: face,
+	// head, shirt, pants and shoes rows 2) and dresses them; "Face +" builds the last one again with
+	// the next face.
+	[Fact]
+	public void ActorTestGUIBuildsAndDressesActorsFromTheTables()
+	{
+		AssetScene(delegate { });
+		GameObject.Find("AssetLoaderManager").GetComponent<AssetLoader>().StartCoroutine(AssetLoader.DoBaseUrlLookup());
+		Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection));
+		GameObject test = new GameObject("ActorTest");
+		test.AddComponent(typeof(ActorGenerator));	// its tables load as it wakes
+		test.AddComponent(typeof(ActorTestGUI));
+		EngineHost.Frame();
+
+		ActorSkinCombiner[] actors = (ActorSkinCombiner[])UnityEngine.Object.FindObjectsOfType(typeof(ActorSkinCombiner));
+		Assert.Equal(20, actors.Length);
+		ActorSkinCombiner last = actors[actors.Length - 1];
+		Assert.Equal(new[] { "face_02", "head_02", "shirt_02", "pants_02", "shoes_02" }, Array.ConvertAll(last.clothes, c => c.name));
+		Assert.NotNull(last.transform.Find("shadow").GetComponent(typeof(ActorShadowCaster)));
+		Assert.NotNull(((SkinnedMeshRenderer)last.renderer).sharedMesh);
+
+		Click(Find("Button", "Face +"));
+		actors = (ActorSkinCombiner[])UnityEngine.Object.FindObjectsOfType(typeof(ActorSkinCombiner));
+		Assert.Equal(20, actors.Length);
+		Assert.Equal("face_03", actors[actors.Length - 1].clothes[0].name);
 	}
 }
