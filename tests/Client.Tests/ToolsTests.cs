@@ -246,10 +246,6 @@ public class ToolsTests : IDisposable
 	public void TestJalvelorLoaderLoadsTheFreeZoneAndMovesOn()
 	{
 		GameObject tester = null;
-		// a fresh start: the asset loader's bundles and finished stages are per process (static) and an
-		// earlier test's scene left them behind
-		AssetLoader.m_LoadWWWClasses.Clear();
-		AssetLoader.m_CurrentStreamCompleted = new bool[(int)AssetLoader.Mode.NumberOfModes];
 		AssetScene(delegate
 		{
 			Make("Player").tag = "Player";
