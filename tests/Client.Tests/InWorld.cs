@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The in-world fixture of the job tests: the player's scene with the server stand-in (its own process on
+// a free 127.0.0.1 port, as in ServerTests: its csSocketManager keys are not the client's), logged in
+// through the login screen with a character the server holds, selected on the character selection
+// screen and taken into the world, until GameFrame's mode is the main game.
+//   using (InWorld w = InWorld.Enter()) { w.Until(() => ...); ... }
+public sealed class InWorld : IDisposable
+{
+	public readonly int Port;
+	readonly Process server;
+	readonly List<string> serverLog = new List<string>();
+
+	InWorld()
+	{
+		EngineHost.Reset();
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
+			dir = Path.GetDirectoryName(dir);
+		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
+		Port = FreePort();
+		server = StartServer(Port);
+	}
+
+	// the game in the world with account `id`'s character (made on the server through the login session)
+	public static InWorld Enter(string id = "ann", string first = "Ann", string last = "Tester")
+	{
+		InWorld w = new InWorld();
+		try { w.LogInAndEnter(id, first, last); }
+		catch { w.Dispose(); throw; }
+		return w;
+	}
+
+	void LogInAndEnter(string id, string first, string last)
+	{
+		// a first session makes the character the server will hold: named, dressed, past the tutorial
+		// (the first one a fresh server makes has UID 1); character selection lists what the login reply counts
+		LogIn(id);
+		sP_CL2LS_REQ_CHAR_CREATE create = new sP_CL2LS_REQ_CHAR_CREATE();
+		create.PCStyle.iNameCheck = 1;
+		create.PCStyle.szFirstName = first;
+		create.PCStyle.szLastName = last;
+		create.PCStyle.iGender = 1;
+		create.PCStyle.iFaceStyle = create.PCStyle.iHairStyle = create.PCStyle.iHairColor = 1;
+		create.PCStyle.iSkinColor = create.PCStyle.iEyeColor = create.PCStyle.iHeight = create.PCStyle.iBody = 1;
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE, create);
+		sP_CL2LS_REQ_SAVE_CHAR_TUTOR tutor = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
+		tutor.iPC_UID = 1;
+		tutor.iTutorialFlag = 1;
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR, tutor);
+		UntilServer("P_CL2LS_REQ_SAVE_CHAR_TUTOR");
+		csSocketManager.Disconnect();
+
+		// the program started again: log in, server 1, channel 1, Connect; the character's slot;
+		// ENTER THE GAME (as player/enter.txt)
+		LogIn(id);
+		Click(750, 288);
+		Click(700, 309);
+		Click(765, 528);
+		Until(() => EngineHost.Screen().Contains("ENTER THE GAME"), 900, "the character selection");
+		Click(660, 160);
+		Click(775, 613);
+		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null, 1800, "the main game");
+	}
+
+	// the scene built, the login screen: name, password, Log In (as player/login.txt), until the server selection
+	void LogIn(string id)
+	{
+		EngineHost.Reset();
+		CnLoginMode.strLoginServerAddress = "";
+		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
+		Scene.Build();
+		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
+			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
+		CnLoginMode.nLoginServerPort = Port;
+		Click(560, 336); EngineHost.Type(id); Frame();
+		Click(560, 376); EngineHost.Type("secret"); Frame();
+		Click(512, 449);
+		Until(() => EngineHost.Screen().Contains("Connect"), 900, "the server selection");
+	}
+
+	public void Dispose()
+	{
+		csSocketManager.Disconnect();
+		try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
+		EngineHost.Reset();
+		localized.bIsFontLoad = false;
+	}
+
+	// the own avatar (tagged Player)
+	public GameObject Player { get { return GameObject.FindWithTag("Player"); } }
+
+	// one frame, with the time for the server's replies to come in
+	public void Frame()
+	{
+		EngineHost.Frame();
+		Thread.Sleep(2);
+	}
+
+	public void Frames(int n)
+	{
+		for (; n > 0; n--) Frame();
+	}
+
+	// frames until the condition holds (at most max of them)
+	public void Until(Func<bool> condition, int max = 600, string what = "the condition")
+	{
+		for (int i = 0; i < max; i++)
+		{
+			if (condition()) return;
+			Frame();
+		}
+		Assert.True(condition(), "the game never reached " + what + "\n" + EngineHost.Screen() + string.Join("\n", ServerLog));
+	}
+
+	public void Click(float x, float y)
+	{
+		EngineHost.Click(x, y);
+		Frame();
+	}
+
+	// a key held down for n frames (the engine's device sees it down in each of them)
+	public void Hold(KeyCode key, int n)
+	{
+		for (; n > 0; n--)
+		{
+			EngineHost.Key(key);
+			Frame();
+		}
+	}
+
+	// what the server logged so far ("server: <- P_CL2FE_REQ_PC_MOVE (ann)", "server: -> ...")
+	public string[] ServerLog
+	{
+		get { lock (serverLog) return serverLog.ToArray(); }
+	}
+
+	public bool ServerSaw(string text)
+	{
+		lock (serverLog) return serverLog.Exists(l => l.Contains(text));
+	}
+
+	// frames until the server's log shows the text
+	public void UntilServer(string text, int max = 600)
+	{
+		Until(() => ServerSaw(text), max, "the server's " + text);
+	}
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	Process StartServer(int port)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" " + port);
+		start.RedirectStandardOutput = true;
+		start.UseShellExecute = false;
+		Process p = Process.Start(start);
+		ManualResetEvent listening = new ManualResetEvent(false);
+		p.OutputDataReceived += (s, e) =>
+		{
+			if (e.Data == null) return;
+			lock (serverLog) serverLog.Add(e.Data);
+			if (e.Data.Contains("listening")) listening.Set();
+		};
+		p.BeginOutputReadLine();
+		listening.WaitOne(30000);
+		return p;
+	}
+}
