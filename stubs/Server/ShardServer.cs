@@ -4,7 +4,7 @@
 // account.
 using System;
 
-public class ShardServer
+public partial class ShardServer
 {
 	readonly Server server;
 	World World { get { return server.World; } }
@@ -75,8 +75,29 @@ public class ShardServer
 				c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_FAIL, fail);
 				break;
 			}
+			default:
+			{
+				// the requests of the in-world jobs, each group in its own Shard<Group>.cs
+				bool handled = false;
+				HandleA(c, ch, type, p, ref handled);
+				HandleB(c, ch, type, p, ref handled);
+				HandleC(c, ch, type, p, ref handled);
+				HandleD(c, ch, type, p, ref handled);
+				HandleE(c, ch, type, p, ref handled);
+				HandleF(c, ch, type, p, ref handled);
+				HandleG(c, ch, type, p, ref handled);
+				break;
+			}
 		}
 	}
+
+	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleB(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleC(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleD(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleE(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleG(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 
 	// ENTER_FAIL 1: the key was not handed out to this account
 	void Enter(Connection c, sP_CL2FE_REQ_PC_ENTER req)

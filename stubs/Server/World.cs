@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 
-public class Account
+public partial class Account
 {
 	public string Id;
 	public string Password;
@@ -26,7 +26,7 @@ public class Account
 	}
 }
 
-public class Character
+public partial class Character
 {
 	public int PcId;				// its id while in the shard
 	public sbyte Slot;
@@ -63,7 +63,7 @@ public class Character
 	}
 }
 
-public class World
+public partial class World
 {
 	readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
 	readonly Dictionary<long, Account> entries = new Dictionary<long, Account>();	// shard entry keys handed out
