@@ -233,6 +233,7 @@ public class LoginServer
 			ch.Style.szFirstName = first;
 			ch.Style.szLastName = last;
 		}
+		ch.Style2.iAppearanceFlag = 1;		// looks chosen: character selection enters with it
 		ch.Wear(req.sOn_Item);
 		sP_LS2CL_REP_CHAR_CREATE_SUCC succ = new sP_LS2CL_REP_CHAR_CREATE_SUCC();
 		succ.iLevel = ch.Level;
@@ -276,7 +277,16 @@ public class LoginServer
 	void Tutorial(Account a, sP_CL2LS_REQ_SAVE_CHAR_TUTOR req)
 	{
 		Character ch = a.Find(req.iPC_UID);
-		if (ch != null) ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		if (ch == null) return;
+		ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		// past the tutorial (its own map at jalvelor 0,0, which the free zone's maps do not hold),
+		// the character starts in the free zone
+		if (req.iTutorialFlag != 0 && ch.X < World.JalvelorSize && ch.Y < World.JalvelorSize)
+		{
+			ch.X = World.StartX;
+			ch.Y = World.StartY;
+			ch.Z = 0;
+		}
 	}
 
 	// the shard to enter: this stand-in's own address and port, with a key that lets the selected

@@ -69,6 +69,10 @@ public partial class World
 	readonly Dictionary<long, Account> entries = new Dictionary<long, Account>();	// shard entry keys handed out
 	readonly List<Character> inWorld = new List<Character>();
 	readonly Random random = new Random();
+	// a jalvelor (map tile) is 512 m, 51200 server units (cm); the start point past the tutorial is
+	// the middle of jalvelor 0,2, a tile of the free zone
+	public const int JalvelorSize = 51200;
+	public const int StartX = JalvelorSize / 2, StartY = JalvelorSize * 2 + JalvelorSize / 2;
 	long nextUid = 1;
 	int nextPcId = 1;
 

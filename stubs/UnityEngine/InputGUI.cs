@@ -74,7 +74,14 @@ namespace UnityEngine
 	public sealed class Event
 	{
 		internal Vector2 m_mouse;
-		public EventType type;
+		EventType m_type;
+		// a click over a window is the window's: the engine gives it to the windows first, so the
+		// scripts' own GUI outside them sees it used
+		public EventType type
+		{
+			get { return (m_type == EventType.MouseDown || m_type == EventType.MouseUp) && GUIState.UnderWindow(m_mouse) ? EventType.Used : m_type; }
+			set { m_type = value; }
+		}
 		public KeyCode keyCode;
 		public char character;
 		public int button;
@@ -247,7 +254,13 @@ namespace UnityEngine
 		internal static Stack<Group> s_layout = new Stack<Group>();
 		static List<Window> s_windows = new List<Window>();
 		static List<Rect> s_windowRects = new List<Rect>(), s_lastWindowRects = new List<Rect>();
-		static bool s_inWindow, s_repaint;
+		static bool s_inWindow, s_repaint, s_outsideWindows;
+		internal static bool UnderWindow(Vector2 p)
+		{
+			if (!s_outsideWindows || s_inWindow) return false;
+			foreach (Rect w in s_lastWindowRects) if (w.Contains(p)) return true;
+			return false;
+		}
 		static List<Control> s_controls = new List<Control>();
 		internal static List<Control> s_lastScreen = new List<Control>();
 		static Dictionary<MonoBehaviour, int> s_depth = new Dictionary<MonoBehaviour, int>();
@@ -289,7 +302,9 @@ namespace UnityEngine
 			for (int i = 0; i < order.Count; i++) { int d; s_depth.TryGetValue(order[i], out d); keyed.Add(new KeyValuePair<int, MonoBehaviour>(d, order[i])); }
 			order.Clear();
 			foreach (KeyValuePair<int, MonoBehaviour> k in StableSort(keyed, sign)) order.Add(k.Value);
-			EngineCore.CallOnGUI(order);
+			s_outsideWindows = true;
+			try { EngineCore.CallOnGUI(order); }
+			finally { s_outsideWindows = false; }
 			s_windowRects = new List<Rect>();
 			foreach (Window w in s_windows.ToArray())
 			{
