@@ -95,6 +95,7 @@ public class CnGuiCharCreation : MonoBehaviour {
 	/// </summary>
 	public void LoadAssets()
 	{
+		creationMode = GetComponent(typeof(CnCharCreationMode)) as CnCharCreationMode;
 		// The asset is loaded only once; later calls keep the existing reference.
 		if (bsd == null)
 			bsd = (bsddata)AssetLoader.Load("male.bsd.asset", typeof(bsddata));
