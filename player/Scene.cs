@@ -166,6 +166,13 @@ public static class Scene
             for (int i = 0; i < 4; i++)
                 Set(select, "CnGuiCharSelection", "rectButton" + i, new Rect(20, 28 + 97 * i, 440, 95));
 
+            // the first creation screen (a character named but not yet made up): a 1020x638 window centred,
+            // the avatar's turn and zoom buttons under it, CONTINUE at the bottom right
+            Fields(Find("CharacterCreation"), "CnGuiCharCreation", "rectBG", new Rect(0, 0, 1020, 638),
+                "rectButton1", new Rect(10, 450, 40, 40), "rectButton2", new Rect(257, 450, 40, 40),
+                "rectButton3", new Rect(60, 450, 40, 40), "rectButton4", new Rect(207, 450, 40, 40),
+                "rectButton6", new Rect(800, 590, 200, 40));
+
             // the combined creation screen: a 760x540 window centred, the avatar and the name wheel above, three panels of features below
             Fields(Find("CombinedCharacterCreation"), "CnGuiCombinedCharCreation", "rectFullWindow", new Rect(0, 0, 1024, 768),
                 "rectBigWindow", new Rect(0, 0, 760, 540), "avatarWindow", new Rect(10, 50, 205, 230),

@@ -230,4 +230,29 @@ public class AccountTests : IDisposable
 		Assert.Equal(0, Count("<- P_CL2LS_REQ_SAVE_CHAR_NAME"));
 		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.CombinedCharacterCreation));
 	}
+
+	// job 5's first creation screen: a character whose name was saved but not its looks is made up there
+	// when it is entered; CONTINUE saves its looks and clothes and the game goes on to select it
+	[Fact]
+	public void ANamedCharacterIsMadeUpOnTheFirstCreationScreen()
+	{
+		LogIn("ann");
+		sP_CL2LS_REQ_SAVE_CHAR_NAME name = new sP_CL2LS_REQ_SAVE_CHAR_NAME();
+		name.iSlotNum = 1;
+		name.iGender = 1;
+		name.szFirstName = "Ann";
+		name.szLastName = "Tester";
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_NAME)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_NAME, name);
+		Until(() => Count("-> P_LS2CL_REP_SAVE_CHAR_NAME_SUCC") > 0, "the saved name");
+		LogIn("ann");
+		ChooseServer();
+		UntilScreen("ENTER THE GAME");
+		Assert.Contains("Label \"CHARACTER CREATION  \"", EngineHost.Screen());
+		Click(660, 160);
+		Click(775, 613);
+		UntilScreen("CONTINUE");
+		Click(900, 675);
+		Until(() => Count("<- P_CL2LS_REQ_CHAR_SELECT") > 0, "the made-up character selected");
+		Assert.Equal(1, Count("-> P_LS2CL_REP_CHAR_CREATE_SUCC"));
+	}
 }
