@@ -115,6 +115,11 @@ public class CnGuiCharacter_info : MonoBehaviour
 	
 	void Start()
 	{
+		buffIcon = GetComponent(typeof(CnGuiSkillBuffIcon)) as CnGuiSkillBuffIcon;
+		nanoInfo = GetComponent(typeof(CnGuiNano_info)) as CnGuiNano_info;
+		mobInfo = GetComponent(typeof(CnGuiMonster_info)) as CnGuiMonster_info;
+		groupInfo = GetComponent(typeof(CnGuiGroup_info)) as CnGuiGroup_info;
+		overheat = GetComponent(typeof(CnGuiWpnOverheat)) as CnGuiWpnOverheat;
 	}	
 	
 	void Destroy()

@@ -31,19 +31,19 @@ public Texture[] SkillIcon;
 Transform myuser = null;
 cnOwnAvatarStatus ownstatus;
 cnAvatarStatus status;
-int[] nanoids;
-int[] nanoskillids;
-int[] nanostyle;
+int[] nanoids = new int[3];
+int[] nanoskillids = new int[3];
+int[] nanostyle = new int[3];
 
 bool bActive = false;
-float[] nanoMaxStamina;
-bool[] ActiveSkill;
+float[] nanoMaxStamina = new float[3];
+bool[] ActiveSkill = new bool[3];
 
-float[] nanoStaminaRemain;
+float[] nanoStaminaRemain = new float[3];
 
 public Texture[] ABCGumBall;
-bool[] GumBallEnabled;
-int[] GumBallType;
+bool[] GumBallEnabled = new bool[3];
+int[] GumBallType = new int[3];
 public Rect[] GumBallRect;
 
 bool bcheck;

@@ -576,6 +576,10 @@ public class cnGUINanocom : MonoBehaviour
 		myOwnStatus = myUser.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus;
 		myStatus = myUser.GetComponent(typeof(Status)) as Status;
 		myATP  = myUser.GetComponent(typeof(cnAvatarThirdPersonMove)) as cnAvatarThirdPersonMove;
+		missionManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission).GetComponent(typeof(cnMissionManager)) as cnMissionManager;
+		GroupManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Group).GetComponent(typeof(cnGroupManager)) as cnGroupManager;
+		pNpcContainer = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc).GetComponent(typeof(NpcContainer)) as NpcContainer;
+		pShinyContainer = GlobalManager.GetManager((int)cnEvent.ManagerType.Shiny).GetComponent(typeof(cnShinyContainer)) as cnShinyContainer;
 
 		
 		MsgboxList.Clear();
