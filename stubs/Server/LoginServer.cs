@@ -233,7 +233,6 @@ public class LoginServer
 			ch.Style.szFirstName = first;
 			ch.Style.szLastName = last;
 		}
-		ch.Style2.iAppearanceFlag = 1;		// its looks are made: selection enters with it
 		ch.Wear(req.sOn_Item);
 		sP_LS2CL_REP_CHAR_CREATE_SUCC succ = new sP_LS2CL_REP_CHAR_CREATE_SUCC();
 		succ.iLevel = ch.Level;
@@ -277,10 +276,7 @@ public class LoginServer
 	void Tutorial(Account a, sP_CL2LS_REQ_SAVE_CHAR_TUTOR req)
 	{
 		Character ch = a.Find(req.iPC_UID);
-		if (ch == null) return;
-		ch.Style2.iTutorialFlag = req.iTutorialFlag;
-		// past the tutorial (the start tile, 0 x 0) the character stands in the free zone, tile 1 x 1
-		if (req.iTutorialFlag != 0 && ch.X < 51200 && ch.Y < 51200) { ch.X = 76800; ch.Y = 76800; }
+		if (ch != null) ch.Style2.iTutorialFlag = req.iTutorialFlag;
 	}
 
 	// the shard to enter: this stand-in's own address and port, with a key that lets the selected
