@@ -104,6 +104,9 @@ public partial class World
 		c.Slot = (sbyte)slot;
 		c.PcId = nextPcId++;
 		c.Style.iPC_UID = nextUid++;
+		// it starts in the training grounds (the free zone's map tile 00_02)
+		c.X = 40000;
+		c.Y = 120000;
 		a.Characters.Add(c);
 		return c;
 	}

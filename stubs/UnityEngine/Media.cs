@@ -336,12 +336,24 @@ namespace UnityEngine
 		public Vector3 center;
 		public float height = 2f, radius = 0.5f, slopeLimit = 45f;
 		public CollisionFlags collisionFlags { get; private set; }
-		// nothing is collided: the transform moves by the whole motion
+		// the transform moves by the whole motion; only a loaded terrain's ground under it is collided (it stops on it)
 		public CollisionFlags Move(Vector3 motion)
 		{
-			transform.position += motion;
+			Vector3 p = transform.position + motion;
 			collisionFlags = CollisionFlags.None;
-			return CollisionFlags.None;
+			foreach (Terrain t in Object.FindObjectsOfType(typeof(Terrain)))
+			{
+				Vector3 o = t.transform.position, size = t.terrainData != null ? t.terrainData.size : Vector3.zero;
+				if (!t.enabled || p.x < o.x || p.z < o.z || p.x > o.x + size.x || p.z > o.z + size.z) continue;
+				float ground = t.SampleHeight(p);
+				if (p.y <= ground && motion.y <= 0f)
+				{
+					p.y = ground;
+					collisionFlags = CollisionFlags.CollidedBelow;
+				}
+			}
+			transform.position = p;
+			return collisionFlags;
 		}
 	}
 	public sealed class ControllerColliderHit

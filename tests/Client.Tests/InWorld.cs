@@ -12,7 +12,7 @@ using Xunit;
 // The in-world fixture of the job tests: the player's scene with the server stand-in (its own process on
 // a free 127.0.0.1 port, as in ServerTests: its csSocketManager keys are not the client's), logged in
 // through the login screen with a character the server holds, selected on the character selection
-// screen and taken into the world, until GameFrame's mode is the main game.
+// screen and taken into the world, until GameFrame's mode is the main game, ready for play (its map loaded).
 //   using (InWorld w = InWorld.Enter()) { w.Until(() => ...); ... }
 public sealed class InWorld : IDisposable
 {
@@ -69,7 +69,7 @@ public sealed class InWorld : IDisposable
 		Until(() => EngineHost.Screen().Contains("ENTER THE GAME"), 900, "the character selection");
 		Click(660, 160);
 		Click(775, 613);
-		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null, 1800, "the main game");
+		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
 	}
 
 	// the scene built, the login screen: name, password, Log In (as player/login.txt), until the server selection
