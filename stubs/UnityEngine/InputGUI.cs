@@ -22,16 +22,17 @@ namespace UnityEngine
 	{
 		internal static List<Event> s_pending = new List<Event>();
 		internal static List<Event> s_events = new List<Event>();
-		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
+		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>(), s_lastKeys = new HashSet<KeyCode>();
 		static bool s_clicked;
 		internal static Vector2 s_mouse;
 
 		internal static void Queue(Event e) { s_pending.Add(e); }
-		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_clicked = false; s_mouse = Vector2.zero; }
+		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_lastKeys.Clear(); s_clicked = false; s_mouse = Vector2.zero; }
 		internal static void BeginFrame()
 		{
 			s_events = s_pending;
 			s_pending = new List<Event>();
+			s_lastKeys = new HashSet<KeyCode>(s_keys);
 			s_keys.Clear();
 			s_keysUp.Clear();
 			s_clicked = false;
@@ -46,11 +47,12 @@ namespace UnityEngine
 		// the engine's mouse position counts from the bottom of the screen
 		public static Vector3 mousePosition { get { return new Vector3(s_mouse.x, Screen.height - s_mouse.y, 0); } }
 		public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
+		// a key pressed in this frame and the one before is held: it went down only once
+		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key) && !s_lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
 		// no axis moves: the device has no mouse motion or joystick
 		public static float GetAxis(string axisName) { return 0f; }
-		public static bool GetKeyDown(string name) { return s_keys.Contains(KeyOf(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
 		// the engine's key names for those the game asks for by name
 		static KeyCode KeyOf(string name)
 		{

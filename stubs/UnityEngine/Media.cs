@@ -372,16 +372,37 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// there is nothing to hit
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+		// the only thing to hit is a loaded terrain's ground (its flat placeholder, as CharacterController stops on)
+		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, float.PositiveInfinity, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			Vector3 d = direction.normalized;
+			if (d.y >= 0f) return false;
+			foreach (Terrain t in Object.FindObjectsOfType(typeof(Terrain)))
+			{
+				if (!t.enabled || t.terrainData == null || (layerMask & (1 << t.gameObject.layer)) == 0) continue;
+				Vector3 o = t.transform.position, size = t.terrainData.size;
+				float along = (t.SampleHeight(origin) - origin.y) / d.y;
+				Vector3 p = origin + d * along;
+				if (along < 0f || along > distance || p.x < o.x || p.z < o.z || p.x > o.x + size.x || p.z > o.z + size.z) continue;
+				hitInfo.point = p;
+				hitInfo.normal = Vector3.up;
+				hitInfo.distance = along;
+				TerrainCollider ground = (TerrainCollider)(t.GetComponent(typeof(TerrainCollider)) ?? t.gameObject.AddComponent(typeof(TerrainCollider)));
+				ground.terrainData = t.terrainData;
+				hitInfo.collider = ground;
+				return true;
+			}
+			return false;
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
