@@ -104,6 +104,7 @@ public partial class World
 		c.Slot = (sbyte)slot;
 		c.PcId = nextPcId++;
 		c.Style.iPC_UID = nextUid++;
+		c.X = 25600; c.Y = 76800;	// starts in the free zone's tile 0,1 (client 256, 0, 768), whose map the data folder has
 		a.Characters.Add(c);
 		return c;
 	}
