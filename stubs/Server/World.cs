@@ -104,7 +104,9 @@ public partial class World
 		c.Slot = (sbyte)slot;
 		c.PcId = nextPcId++;
 		c.Style.iPC_UID = nextUid++;
-		c.X = 25600; c.Y = 76800;	// starts in the free zone's tile 0,1 (client 256, 0, 768), whose map the data folder has
+		// it starts in the training grounds (the free zone's map tile 00_02)
+		c.X = 40000;
+		c.Y = 120000;
 		a.Characters.Add(c);
 		return c;
 	}
