@@ -277,7 +277,10 @@ public class LoginServer
 	void Tutorial(Account a, sP_CL2LS_REQ_SAVE_CHAR_TUTOR req)
 	{
 		Character ch = a.Find(req.iPC_UID);
-		if (ch != null) ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		if (ch == null) return;
+		ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		// past the tutorial (its tile 0,0) the character starts in the free zone: tile 0,1 (client 256, 0, 768)
+		if (req.iTutorialFlag != 0 && ch.X < 51200 && ch.Y < 51200) { ch.X = 25600; ch.Y = 76800; }
 	}
 
 	// the shard to enter: this stand-in's own address and port, with a key that lets the selected
