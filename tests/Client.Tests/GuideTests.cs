@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,40 @@ public class GuideTests
 			w.Hold(KeyCode.F1, 1);
 			w.Frame();
 			Assert.Contains("Press W to walk forward.", EngineHost.Screen());
+		}
+	}
+
+	// Job 25. A character made on the creation screen plays the ship's cut scene (input off, Skip
+	// offered, nothing sent yet); Space skips it, and its end starts the ship's event scene, which saves
+	// the tutorial as done, selects the character and takes it into the world.
+	[Fact]
+	public void NewCharacterPlaysTheShipCutSceneThenEntersTheWorld()
+	{
+		// the fixture up to the server selection (its login without the character it makes first)
+		InWorld w = (InWorld)typeof(InWorld).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(null);
+		using (w)
+		{
+			typeof(InWorld).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, new object[] { "bob" });
+			w.Click(750, 288);
+			w.Click(700, 309);
+			w.Click(765, 528);
+			w.Until(() => EngineHost.Screen().Contains("CREATE CHARACTER"));
+			Click(w, "CREATE CHARACTER");
+			w.Until(() => EngineHost.Screen().Contains("CONTINUE"));
+			Click(w, "CONTINUE");
+			w.UntilServer("-> P_LS2CL_REP_CHAR_CREATE_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("Button \"Skip\""));
+			Assert.False(cnCutSceneManager.Instance.IsComplete);
+			Assert.True(ConfigurableInput.InputDisbaled);
+			w.Frames(30);
+			Assert.False(w.ServerSaw("P_CL2LS_REQ_SAVE_CHAR_TUTOR"));
+
+			w.Hold(KeyCode.Space, 1);
+			Assert.True(cnCutSceneManager.Instance.IsComplete);
+			Assert.False(ConfigurableInput.InputDisbaled);
+			Assert.DoesNotContain("Button \"Skip\"", EngineHost.Screen());
+			w.UntilServer("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR");
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && w.Player != null && GameFrame.IsReadyForPlay(), 1800, "the world");
 		}
 	}
 }
