@@ -202,6 +202,7 @@ namespace UnityEngine
 					TypeInfoResolver = resolver,
 				};
 				s_options.Converters.Add(new ObjectReferences());
+				s_options.Converters.Add(new Rects());
 				return s_options;
 			}
 		}
@@ -338,6 +339,32 @@ namespace UnityEngine
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
 				if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(v, Serialized(f.GetValue(v), f.FieldType, depth + 1));
 			return v;
+		}
+		// a Rect (its fields are the engine's own) is kept as {"x", "y", "width", "height"}
+		sealed class Rects : JsonConverter<Rect>
+		{
+			public override Rect Read(ref Utf8JsonReader reader, Type t, JsonSerializerOptions o)
+			{
+				Rect r = new Rect();
+				using (JsonDocument d = JsonDocument.ParseValue(ref reader))
+					foreach (JsonProperty p in d.RootElement.EnumerateObject())
+					{
+						if (p.Name == "x") r.x = p.Value.GetSingle();
+						else if (p.Name == "y") r.y = p.Value.GetSingle();
+						else if (p.Name == "width") r.width = p.Value.GetSingle();
+						else if (p.Name == "height") r.height = p.Value.GetSingle();
+					}
+				return r;
+			}
+			public override void Write(Utf8JsonWriter writer, Rect r, JsonSerializerOptions o)
+			{
+				writer.WriteStartObject();
+				writer.WriteNumber("x", r.x);
+				writer.WriteNumber("y", r.y);
+				writer.WriteNumber("width", r.width);
+				writer.WriteNumber("height", r.height);
+				writer.WriteEndObject();
+			}
 		}
 		// a reference to another engine object is kept as its name; it comes back as a placeholder of that name
 		sealed class ObjectReferences : JsonConverterFactory

@@ -176,6 +176,7 @@ public class AccountTests : IDisposable
 		ChooseServer();
 		UntilScreen("ENTER THE GAME");
 		Assert.Contains("Label \"Bob Tester\"", EngineHost.Screen());
+		Assert.Contains("Label \"NULL VOID - TRAINING GROUNDS\"", EngineHost.Screen());	// where the first one is
 
 		Click(660, 257);	// the second slot
 		Click(670, 541);	// DELETE CHARACTER
