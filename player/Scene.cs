@@ -88,6 +88,7 @@ public static class Scene
             GameObject camera = Make("Main Camera", "cnPlayerCamera", "MainCamera");
             camera.AddComponent(typeof(Camera));
             camera.AddComponent(typeof(Skybox));   // the sky the camera tints by zone
+            camera.AddComponent(typeof(EchoMessaging.GlowEffect));   // and the glow it colours by zone
             GameObject sky = Make("SkyMask", "FusionStar");   // the sky mask the camera turns off and on: the stars it shows
             sky.transform.parent = camera.transform;
             new GameObject("Stars", typeof(MeshRenderer)).transform.parent = sky.transform;
@@ -129,7 +130,7 @@ public static class Scene
             own.layer = LayerMask.NameToLayer("OwnUser");
             Prefab("shadow", "MeshFilter", "MeshRenderer", "ActorShadowCaster").transform.parent = own.transform;
             string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
-            string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
+            string[] npc = { "Status", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
             Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", Prefab("OtherUser", avatar).transform);
             Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
                 "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);

@@ -89,7 +89,11 @@ public partial class ShardServer
 				break;
 			}
 		}
+		// who and what the character sees around it, after its loading and its moves (ShardA.cs)
+		Seen(c, ch, type, p);
 	}
+
+	partial void Seen(Connection c, Character ch, uint type, csSocketData p);
 
 	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleB(Connection c, Character ch, uint type, csSocketData p, ref bool handled);

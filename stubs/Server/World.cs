@@ -105,8 +105,8 @@ public partial class World
 		c.PcId = nextPcId++;
 		c.Style.iPC_UID = nextUid++;
 		// it starts in the training grounds (the free zone's map tile 00_02)
-		c.X = 40000;
-		c.Y = 120000;
+		c.X = StartX;
+		c.Y = StartY;
 		a.Characters.Add(c);
 		return c;
 	}
@@ -129,5 +129,6 @@ public partial class World
 
 	public int PlayersIn { get { return inWorld.Count; } }
 	public void Join(Character c) { if (!inWorld.Contains(c)) inWorld.Add(c); }
-	public void Leave(Character c) { inWorld.Remove(c); }
+	public void Leave(Character c) { inWorld.Remove(c); Left(c); }
+	partial void Left(Character c);		// the others who saw it are told (ShardA.cs)
 }

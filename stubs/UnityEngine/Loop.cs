@@ -538,18 +538,21 @@ namespace UnityEngine
 		// there is no hosting web page
 		public static void ExternalCall(string functionName, params object[] args) { }
 		// engine scenes are not here: loading one adds nothing, but a map tile's scene (Map_XX_YY) comes as its
-		// blank placeholder, the tile's object with a flat terrain (Terrain_XX_YY) at height 0 over its 512 m square
+		// blank placeholder, the tile's object with a flat terrain (Terrain_XX_YY, with its collider, on the Terrain
+		// layer when the project names one) at height 0 over its 512 m square
 		public static void LoadLevelAdditive(string name)
 		{
 			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(name ?? "", @"^Map(.*_(\d+)_(\d+))$");
 			if (!m.Success) return;
 			GameObject tile = new GameObject(name);
-			GameObject ground = new GameObject("Terrain" + m.Groups[1].Value, typeof(Terrain));
+			GameObject ground = new GameObject("Terrain" + m.Groups[1].Value, typeof(Terrain), typeof(TerrainCollider));
+			if (LayerMask.NameToLayer("Terrain") >= 0) ground.layer = LayerMask.NameToLayer("Terrain");
 			ground.transform.parent = tile.transform;
 			ground.transform.position = new Vector3(int.Parse(m.Groups[2].Value) * 512f, 0f, int.Parse(m.Groups[3].Value) * 512f);
 			Terrain terrain = (Terrain)ground.GetComponent(typeof(Terrain));
 			terrain.terrainData = new TerrainData();
 			terrain.terrainData.size = new Vector3(512f, 0f, 512f);
+			((TerrainCollider)ground.GetComponent(typeof(TerrainCollider))).terrainData = terrain.terrainData;
 		}
 		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { LoadLevelAdditive(name); return new AsynchronousOperation(); }
 		public static void PreloadAndGarbageCollect() { }

@@ -372,16 +372,36 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// there is nothing to hit
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+		// there is nothing to hit but a loaded map tile's flat ground (its TerrainCollider)
+		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, float.PositiveInfinity, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			direction = direction.normalized;
+			if (direction.y == 0f) return false;
+			foreach (TerrainCollider c in Object.FindObjectsOfType(typeof(TerrainCollider)))
+			{
+				Terrain t = (Terrain)c.GetComponent(typeof(Terrain));
+				if (!c.enabled || t == null || c.terrainData == null || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Vector3 o = t.transform.position;
+				float along = (t.SampleHeight(origin) - origin.y) / direction.y;
+				Vector3 p = origin + direction * along;
+				if (along < 0f || along > distance || p.x < o.x || p.z < o.z || p.x > o.x + c.terrainData.size.x || p.z > o.z + c.terrainData.size.z) continue;
+				if (hitInfo.collider != null && hitInfo.distance <= along) continue;
+				hitInfo.point = p;
+				hitInfo.normal = Vector3.up;
+				hitInfo.distance = along;
+				hitInfo.collider = c;
+			}
+			return hitInfo.collider != null;
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }

@@ -27,4 +27,21 @@ public class MoveTests
 			w.UntilServer("P_CL2FE_REQ_PC_JUMP");
 		}
 	}
+
+	// Job 7: the NPCs the server stands near the start come into sight with their names over them, and
+	// go (fade out and are removed) once the avatar has walked out of the server's sight range.
+	[Fact]
+	public void NpcsComeIntoSightAndGo()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.Until(() => NpcContainer.SearchNpc(1001) != null && EngineHost.Screen().Contains("Spiky Slime"), 300, "the NPCs");
+			w.Until(() => NpcContainer.SearchNpc(1001).position.y == 0f, 100, "the NPC on the ground");
+
+			w.Hold(KeyCode.W, 300);
+			w.UntilServer("P_FE2CL_NPC_EXIT");
+			w.Until(() => NpcContainer.SearchNpc(1001) == null, 300, "the NPC gone");
+			Assert.DoesNotContain("Spiky Slime", EngineHost.Screen());
+		}
+	}
 }
