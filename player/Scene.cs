@@ -125,13 +125,18 @@ public static class Scene
 
             // the world's prefabs: the own avatar (tag Player, a shadow under it), other players, NPCs, bullets, shinies, buses
             GameObject own = Prefab("OwnUser", "Status", "cnAvatarStatus", "cnOwnAvatarStatus", "cnAvatarAnimation", "cnAvatarThirdPersonMove",
-                "cnAvatarAttack", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect");
+                "cnAvatarAttack", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect", "cnWarHeadContainer");
             own.tag = "Player";
             own.layer = LayerMask.NameToLayer("OwnUser");
             Prefab("shadow", "MeshFilter", "MeshRenderer", "ActorShadowCaster").transform.parent = own.transform;
-            string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
+            string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect", "cnWarHeadContainer" };
             string[] npc = { "Status", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
-            Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", Prefab("OtherUser", avatar).transform);
+            GameObject other = Prefab("OtherUser", avatar);
+            Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", other.transform);
+            // the avatars' shots in flight (their warheads)
+            GameObject warhead = Prefab("WarHead", "cnWarHead");
+            Set(own, "cnWarHeadContainer", "pWarHeadPrefab", warhead);
+            Set(other, "cnWarHeadContainer", "pWarHeadPrefab", warhead);
             Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
                 "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);
             Set(Object(managers, "BulletContainer"), "BulletContainer", "pBulletPrefab", Prefab("Bullet", "BulletMoveScript").transform);

@@ -1,8 +1,10 @@
 // Stands in for the game's shard server, group A (jobs 6, 7 and 26): what a character in the world
-// sees around it. The NPCs stand where World places them (the NPC table's first row of each name, in a ring around the
+// sees around it, and the shinies it picks up. The NPCs stand where World places them (the NPC table's first row of each name, in a ring around the
 // training grounds' start); other players and NPCs within SightRange of a character are sent to it as
 // they come into sight (PC_NEW, NPC_ENTER) and taken away as they go out of it or leave (PC_EXIT,
-// NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it.
+// NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it. The
+// shinies (the shiny table's rows, beside the start) come and go the same way (SHINY_ENTER, SHINY_EXIT);
+// one picked up within PickupReach is gone for everyone until its regen time has passed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,11 +14,20 @@ public class Npc
 	public int Id, Type, Name, HP, X, Y, Z, Angle;
 }
 
+// a shiny lying in the world: gone from when it is picked up until its regen time has passed
+public class Shiny
+{
+	public int Id, Type, Skill, RegenSeconds, X, Y, Z;
+	public DateTime BackAt = DateTime.MinValue;
+	public bool Here { get { return DateTime.UtcNow >= BackAt; } }
+}
+
 public partial class Character
 {
 	public Connection Shard;								// its shard session, once its loading is complete
 	public readonly HashSet<int> SeenPcs = new HashSet<int>();		// the players it was sent
 	public readonly HashSet<int> SeenNpcs = new HashSet<int>();		// the NPCs it was sent
+	public readonly HashSet<int> SeenShinies = new HashSet<int>();	// the shinies it was sent
 }
 
 public partial class World
@@ -24,6 +35,7 @@ public partial class World
 	public const int SightRange = 3000;		// 30 m, in the server's centimetres (a chosen value)
 	public const int StartX = 40000, StartY = 120000;	// where a new character starts (NewCharacter)
 	List<Npc> npcs;
+	List<Shiny> shinies;
 
 	public IEnumerable<Character> InWorld { get { return inWorld; } }
 	public bool Has(Character c) { return inWorld.Contains(c); }
@@ -54,6 +66,21 @@ public partial class World
 		}
 	}
 
+	// the shiny table's rows (ShinyTable.xdt), 3 m to the right of a new character at the start
+	public List<Shiny> Shinies
+	{
+		get
+		{
+			if (shinies != null) return shinies;
+			shinies = new List<Shiny>();
+			AssetData.Reader table = new AssetData.Reader();
+			table.LoadFile((XDT)null, Path.Combine(DataPath(), "_ExternalAssets", "Tables", "1us_client_table", "ShinyTable.xdt"));
+			for (int i = 0; i < table.m_iTableSize; i++)
+				shinies.Add(new Shiny { Id = 2001 + i, Type = (int)table[i][0], Skill = (int)table[i][4], RegenSeconds = (int)table[i][2], X = StartX - 300 - 200 * i, Y = StartY });
+			return shinies;
+		}
+	}
+
 	static string DataPath()
 	{
 		for (string dir = AppContext.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
@@ -62,10 +89,10 @@ public partial class World
 		return Path.Combine("Client", "Data");
 	}
 
-	public static bool InSight(int x1, int y1, int x2, int y2)
+	public static bool InSight(int x1, int y1, int x2, int y2, int range = SightRange)
 	{
 		long dx = x1 - x2, dy = y1 - y2;
-		return dx * dx + dy * dy <= (long)SightRange * SightRange;
+		return dx * dx + dy * dy <= (long)range * range;
 	}
 
 	// the ones who saw the character that left are told it is gone
@@ -76,12 +103,34 @@ public partial class World
 				o.Shard.Reply(csDefines.P_FE2CL_PC_EXIT, new sP_FE2CL_PC_EXIT { iID = c.PcId });
 		c.SeenPcs.Clear();
 		c.SeenNpcs.Clear();
+		c.SeenShinies.Clear();
 		c.Shard = null;
 	}
 }
 
 public partial class ShardServer
 {
+	public const int PickupReach = 300;		// 3 m: how far from the shiny the server last knew the picker (a chosen value)
+
+	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	{
+		if (type != csDefines.P_CL2FE_REQ_SHINY_PICKUP) return;
+		handled = true;
+		int id = p.GetStructT<sP_CL2FE_REQ_SHINY_PICKUP>(0).iShinyID;
+		Shiny s = World.Shinies.Find(x => x.Id == id);
+		if (s == null || !s.Here || !ch.SeenShinies.Contains(id) || !World.InSight(ch.X, ch.Y, s.X, s.Y, PickupReach))
+		{
+			c.Reply(csDefines.P_FE2CL_REP_SHINY_PICKUP_FAIL, new sP_FE2CL_REP_SHINY_PICKUP_FAIL());
+			return;
+		}
+		s.BackAt = DateTime.UtcNow.AddSeconds(s.RegenSeconds);
+		ch.SeenShinies.Remove(id);		// the picker took it away itself
+		c.Reply(csDefines.P_FE2CL_REP_SHINY_PICKUP_SUCC, new sP_FE2CL_REP_SHINY_PICKUP_SUCC { iSkillID = (short)s.Skill });	// its skill (the table's), no timed buff
+		foreach (Character o in World.InWorld)
+			if (o.Shard != null && o.SeenShinies.Remove(id))
+				o.Shard.Reply(csDefines.P_FE2CL_SHINY_EXIT, new sP_FE2CL_SHINY_EXIT { iShinyID = id });
+	}
+
 	partial void Seen(Connection c, Character ch, uint type, csSocketData p)
 	{
 		if (c.Character != ch || !World.Has(ch)) return;	// gone (its exit)
@@ -146,6 +195,17 @@ public partial class ShardServer
 			}
 			else if (!near && ch.SeenNpcs.Remove(n.Id))
 				ch.Shard.Reply(csDefines.P_FE2CL_NPC_EXIT, new sP_FE2CL_NPC_EXIT { iNPC_ID = n.Id });
+		}
+		foreach (Shiny s in World.Shinies)
+		{
+			bool near = s.Here && World.InSight(ch.X, ch.Y, s.X, s.Y);
+			if (near && ch.SeenShinies.Add(s.Id))
+			{
+				sShinyAppearanceData a = new sShinyAppearanceData { iShiny_ID = s.Id, iShinyType = s.Type, iX = s.X, iY = s.Y, iZ = s.Z };
+				ch.Shard.Reply(csDefines.P_FE2CL_SHINY_ENTER, new sP_FE2CL_SHINY_ENTER { ShinyAppearanceData = a });
+			}
+			else if (!near && ch.SeenShinies.Remove(s.Id))
+				ch.Shard.Reply(csDefines.P_FE2CL_SHINY_EXIT, new sP_FE2CL_SHINY_EXIT { iShinyID = s.Id });
 		}
 	}
 

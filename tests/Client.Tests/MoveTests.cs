@@ -44,4 +44,22 @@ public class MoveTests
 			Assert.DoesNotContain("Spiky Slime", EngineHost.Screen());
 		}
 	}
+
+	// Job 26: the shiny the server lays beside the start shows; stepping right onto it picks it up: the
+	// server takes it away and answers with its reward, which the main game shows.
+	[Fact]
+	public void StepOnAShinyToPickItUp()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			cnShinyContainer shinies = (cnShinyContainer)Object.FindObjectOfType(typeof(cnShinyContainer));
+			w.Until(() => shinies.Search(2001) != null, 100, "the shiny");
+
+			w.Hold(KeyCode.D, 20);
+
+			Assert.Null(shinies.Search(2001));
+			w.UntilServer("P_FE2CL_REP_SHINY_PICKUP_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("Shiny:"), 100, "the shiny's reward shown");
+		}
+	}
 }
