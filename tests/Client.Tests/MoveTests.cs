@@ -1,3 +1,8 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -52,7 +57,7 @@ public class MoveTests
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			cnShinyContainer shinies = (cnShinyContainer)Object.FindObjectOfType(typeof(cnShinyContainer));
+			cnShinyContainer shinies = (cnShinyContainer)UnityEngine.Object.FindObjectOfType(typeof(cnShinyContainer));
 			w.Until(() => shinies.Search(2001) != null, 100, "the shiny");
 
 			w.Hold(KeyCode.D, 20);
@@ -60,6 +65,133 @@ public class MoveTests
 			Assert.Null(shinies.Search(2001));
 			w.UntilServer("P_FE2CL_REP_SHINY_PICKUP_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Shiny:"), 100, "the shiny's reward shown");
+		}
+	}
+
+	// Job 7: another player (a second connection) who enters the world beside the avatar comes into
+	// sight with its name over it, is seen moving where it moved, and goes once it leaves the world.
+	[Fact]
+	public void AnotherPlayerComesMovesAndGoes()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			int bobId;
+			using (Visitor bob = Visitor.Enter(w.Port, "bob", "Bob", "Visitor", out bobId))
+			{
+				w.Until(() => UserContainer.SearchPlayer(bobId) != null && EngineHost.Screen().Contains("Bob Visitor"), 300, "the other player");
+				Transform other = UserContainer.SearchPlayer(bobId);
+
+				bob.Move(World.StartX - 500, World.StartY);		// 5 m to the avatar's right
+
+				w.Until(() => Mathf.Abs(other.position.x - (World.StartX - 500) * 0.01f) < 0.1f, 300, "the other player at the place it moved to");
+			}
+			w.UntilServer("P_FE2CL_PC_EXIT");
+			w.Until(() => UserContainer.SearchPlayer(bobId) == null, 300, "the other player gone");
+		}
+	}
+
+	// a second player's connection, as a client speaks to the server stand-in: logged in, a character made
+	// and selected, entered into the shard and its loading complete
+	sealed class Visitor : IDisposable
+	{
+		TcpClient tcp;
+		ulong key = csSocketManager.Get_DefaultKey();
+
+		public static Visitor Enter(int port, string id, string first, string last, out int pcId)
+		{
+			Visitor v = new Visitor();
+			v.tcp = new TcpClient("127.0.0.1", port);
+			sP_CL2LS_REQ_LOGIN login = new sP_CL2LS_REQ_LOGIN { szID = id, szPassword = "secret", iClientVerC = 1,
+				szCookie_TEGid = new byte[64], szCookie_authid = new byte[64] };
+			v.Send(csDefines.P_CL2LS_REQ_LOGIN, login);
+			ulong shardKey = csSocketManager.Creat_64Bit_Key(csSocketManager.Get_DefaultKey(), 1, 1);
+			sP_LS2CL_REP_LOGIN_SUCC logged = v.Receive<sP_LS2CL_REP_LOGIN_SUCC>(csDefines.P_LS2CL_REP_LOGIN_SUCC);
+			v.key = csSocketManager.Creat_64Bit_Key(logged.uiSvrTime, logged.iCharCount + 1, logged.iSlotNum + 1);
+			sP_CL2LS_REQ_CHAR_CREATE create = new sP_CL2LS_REQ_CHAR_CREATE();
+			create.PCStyle.iNameCheck = 1;
+			create.PCStyle.szFirstName = first;
+			create.PCStyle.szLastName = last;
+			create.PCStyle.iGender = 1;
+			v.Send(csDefines.P_CL2LS_REQ_CHAR_CREATE, create);
+			long uid = v.Receive<sP_LS2CL_REP_CHAR_CREATE_SUCC>(csDefines.P_LS2CL_REP_CHAR_CREATE_SUCC).sPC_Style.iPC_UID;
+			v.Send(csDefines.P_CL2LS_REQ_CHAR_SELECT, new sP_CL2LS_REQ_CHAR_SELECT { iPC_UID = uid });
+			v.Receive<sP_LS2CL_REP_CHAR_SELECT_SUCC>(csDefines.P_LS2CL_REP_CHAR_SELECT_SUCC);
+			v.Send(csDefines.P_CL2LS_REQ_SHARD_SELECT, new sP_CL2LS_REQ_SHARD_SELECT { ShardNum = 1 });
+			long serial = v.Receive<sP_LS2CL_REP_SHARD_SELECT_SUCC>(csDefines.P_LS2CL_REP_SHARD_SELECT_SUCC).iEnterSerialKey;
+			v.tcp.Close();
+
+			v.tcp = new TcpClient("127.0.0.1", port);
+			v.key = csSocketManager.Get_DefaultKey();
+			v.Send(csDefines.P_CL2FE_REQ_PC_ENTER, new sP_CL2FE_REQ_PC_ENTER { szID = id, iEnterSerialKey = serial });
+			v.key = shardKey;
+			sP_FE2CL_REP_PC_ENTER_SUCC entered = v.Receive<sP_FE2CL_REP_PC_ENTER_SUCC>(csDefines.P_FE2CL_REP_PC_ENTER_SUCC);
+			pcId = entered.iID;
+			v.key = csSocketManager.Creat_64Bit_Key(entered.uiSvrTime, entered.iID + 1, entered.PCLoadData2CL.iFusionMatter + 1);
+			v.Send(csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE, new sP_CL2FE_REQ_PC_LOADING_COMPLETE());
+			return v;
+		}
+
+		public void Move(int x, int y)
+		{
+			Send(csDefines.P_CL2FE_REQ_PC_MOVE, new sP_CL2FE_REQ_PC_MOVE { iX = x, iY = y, iSpeed = 600 });
+		}
+
+		// the encryption's keys are the game's statics: each use sets them and puts the game's back
+		static readonly FieldInfo gameSvn = typeof(csSocketManager).GetField("bGameSvn", BindingFlags.NonPublic | BindingFlags.Static);
+
+		void Crypt(csSocketData p, bool encrypt)
+		{
+			ulong e = csSocketManager.EKey, fe = csSocketManager.FEKey;
+			object svn = gameSvn.GetValue(null);
+			csSocketManager.EKey = csSocketManager.FEKey = key;
+			if (encrypt) csSocketManager.Encrypt_Data(p.m_PacketData, (int)p.m_iPacketSize);
+			else csSocketManager.Decrypt_Data(p.m_PacketData, (int)p.m_iPacketSize);
+			csSocketManager.EKey = e;
+			csSocketManager.FEKey = fe;
+			gameSvn.SetValue(null, svn);
+		}
+
+		void Send<T>(uint type, T body) where T : struct
+		{
+			csSocketData p = new csSocketData();
+			p.InitPacket(Marshal.SizeOf(typeof(T)), type);
+			p.SetStruct(body, 0);
+			Crypt(p, true);
+			NetworkStream s = tcp.GetStream();
+			s.Write(BitConverter.GetBytes(p.m_iPacketSize), 0, 4);
+			s.Write(p.m_PacketData, 0, (int)p.m_iPacketSize);
+		}
+
+		// the next packet of the type (others before it are skipped)
+		T Receive<T>(uint type) where T : struct
+		{
+			NetworkStream s = tcp.GetStream();
+			s.ReadTimeout = 10000;
+			while (true)
+			{
+				csSocketData p = new csSocketData();
+				p.m_iPacketSize = BitConverter.ToUInt32(Read(s, 4), 0);
+				Array.Copy(Read(s, (int)p.m_iPacketSize), p.m_PacketData, (int)p.m_iPacketSize);
+				Crypt(p, false);
+				if (p.GetPacketType() == type) return p.GetStructT<T>(0);
+			}
+		}
+
+		static byte[] Read(NetworkStream s, int n)
+		{
+			byte[] b = new byte[n];
+			for (int got = 0; got < n; )
+			{
+				int r = s.Read(b, got, n - got);
+				if (r <= 0) throw new IOException("the server closed the connection");
+				got += r;
+			}
+			return b;
+		}
+
+		public void Dispose()
+		{
+			tcp.Close();
 		}
 	}
 }
