@@ -66,7 +66,7 @@ public sealed class InWorld : IDisposable
 		Click(750, 288);
 		Click(700, 309);
 		Click(765, 528);
-		Until(() => EngineHost.Screen().Contains("ENTER THE GAME"), 900, "the character selection");
+		Until(() => EngineHost.Screen().Contains("ENTER THE GAME") && EngineHost.Screen().Contains(first + " " + last), 900, "the character selection");
 		Click(660, 160);
 		Click(775, 613);
 		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
