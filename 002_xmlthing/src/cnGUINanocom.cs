@@ -459,6 +459,10 @@ public class cnGUINanocom : MonoBehaviour
 	{
 		if(npcTables == null)
 			npcTables = TableContainer.GetTable(10) as NpcTableScript;
+		if(missionManager == null)
+			missionManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission).GetComponent(typeof(cnMissionManager)) as cnMissionManager;
+		if(pNpcContainer == null)
+			pNpcContainer = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc).GetComponent(typeof(NpcContainer)) as NpcContainer;
 
  		if(questitemTables == null)
 			questitemTables = TableContainer.GetTable(29) as QuestItemTableScript;
