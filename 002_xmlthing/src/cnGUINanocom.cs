@@ -463,6 +463,8 @@ public class cnGUINanocom : MonoBehaviour
 			missionManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission).GetComponent(typeof(cnMissionManager)) as cnMissionManager;
 		if(pNpcContainer == null)
 			pNpcContainer = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc).GetComponent(typeof(NpcContainer)) as NpcContainer;
+		if(GroupManager == null)
+			GroupManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Group).GetComponent(typeof(cnGroupManager)) as cnGroupManager;
 
  		if(questitemTables == null)
 			questitemTables = TableContainer.GetTable(29) as QuestItemTableScript;

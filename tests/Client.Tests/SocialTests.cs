@@ -20,4 +20,47 @@ public class SocialTests
 			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hello all"), 100, "the chat line");
 		}
 	}
+
+	// Job 28: the quit key opens the quit menu; QUIT GAME and OK on its question send the exit
+	// request, and the server's answer ends the session.
+	[Fact]
+	public void QuitGameSendsTheExitAndEndsTheSession()
+	{
+		bool saveResolution = GameFrame.bSaveResolution;
+		try
+		{
+			using (InWorld w = InWorld.Enter())
+			{
+				w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
+				EngineHost.Key(KeyCode.F10); w.Frame();
+				ClickOn(w, "QUIT GAME");
+				ClickOn(w, "OKAY");
+				w.UntilServer("P_FE2CL_REP_PC_EXIT_SUCC");
+				// the HUD's quit: the world emptied, the connection closed and the screen's input held (the
+				// page would go on to its home page)
+				w.Until(() => csSocketManager.bConnetOut && cnSystemMessageManager.IsSysPopUp(), 300, "the end of the session");
+			}
+		}
+		finally
+		{
+			// the program would end here: what it left in statics goes back for the next test
+			cnSystemMessageManager.SetFocusOUt(false);
+			GameFrame.bSaveResolution = saveResolution;
+		}
+	}
+
+	// a click in the middle of the control that shows the text (as the screen lists it: Kind "text" x,y,w,h)
+	static void ClickOn(InWorld w, string text)
+	{
+		w.Until(() => Control(text) != null, 300, "a control \"" + text + "\"");
+		string[] r = Control(text).Substring(Control(text).LastIndexOf(' ') + 1).Split(',');
+		w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+	}
+
+	static string Control(string text)
+	{
+		foreach (string line in EngineHost.Screen().Split('\n'))
+			if (line.Contains("\"" + text + "\"") && !line.StartsWith("Label")) return line.Trim();
+		return null;
+	}
 }
