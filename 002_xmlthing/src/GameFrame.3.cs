@@ -2598,28 +2598,28 @@ public partial class GameFrame : MonoBehaviour
 			// buddy system
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDYLIST_INFO_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 0);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_PC_BUDDYLIST_INFO_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 1);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REQUEST_MAKE_BUDDY_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_GET_BUDDY_STYLE_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 2);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_GET_BUDDY_STYLE_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_SEND_BUDDY_MENUCHAT_MESSAGE_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 3);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_BUDDY_MENUCHAT_MESSAGE_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
@@ -2633,49 +2633,49 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_REMOVE_BUDDY_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 5);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REMOVE_BUDDY_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_REMOVE_BUDDY_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 6);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REMOVE_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_GET_BUDDY_STATE_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 7);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_GET_BUDDY_STATE_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_SET_BUDDY_BLOCK_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 8);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SET_BUDDY_BLOCK_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_ACCEPT_MAKE_BUDDY_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 9);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_ACCEPT_MAKE_BUDDY_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 10);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_BUDDY_FREECHAT_MESSAGE_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 11);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_BUDDY_FREECHAT_MESSAGE_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
@@ -2689,7 +2689,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_ACCEPT_MAKE_BUDDY_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 13);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_ACCEPT_MAKE_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
@@ -2717,7 +2717,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_WARP_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 17);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_PC_BUDDY_WARP_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				
@@ -2729,21 +2729,21 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 18);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 19);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent(14, 20);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;

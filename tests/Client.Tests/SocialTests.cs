@@ -21,6 +21,35 @@ public class SocialTests
 		}
 	}
 
+	// Job 11: in the chat's buddy tab, ADD with a name asks that player (Bob Buddy, whom the server
+	// holds in the world, says yes); the buddy shows in the list, WARP takes the player to him and
+	// DELETE takes him off the list.
+	[Fact]
+	public void BuddyAddedByNameWarpedToAndRemoved()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "Buddy");
+			ClickOn(w, "ADD");
+			EngineHost.Type("Bob Buddy"); w.Frame();
+			ClickOn(w, "ADD");
+			ClickOn(w, "    Bob Buddy");
+			ClickOn(w, "WARP");
+			w.Until(() => EngineHost.Screen().Contains("Warp to Bob Buddy?"), 100, "the question");
+			ClickOn(w, "WARP");
+			w.UntilServer("P_FE2CL_REP_PC_GOTO_SUCC");
+			w.Until(() => Vector3.Distance(w.Player.transform.position, new Vector3(260, w.Player.transform.position.y, 770)) < 1, 100, "Bob's place");
+			ClickOn(w, "    Bob Buddy");
+			ClickOn(w, "DELETE");
+			w.Until(() => EngineHost.Screen().Contains("Remove Bob from your buddy list?"), 100, "the question");
+			ClickOn(w, "DELETE");
+			w.UntilServer("P_FE2CL_REP_REMOVE_BUDDY_SUCC");
+			w.Until(() => Control("    Bob Buddy") == null, 100, "the list without Bob");
+		}
+	}
+
 	// Job 28: the quit key opens the quit menu; QUIT GAME and OK on its question send the exit
 	// request, and the server's answer ends the session.
 	[Fact]
@@ -57,10 +86,12 @@ public class SocialTests
 		w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
 	}
 
+	// (the last one drawn: a window or a box over the others)
 	static string Control(string text)
 	{
+		string found = null;
 		foreach (string line in EngineHost.Screen().Split('\n'))
-			if (line.Contains("\"" + text + "\"") && !line.StartsWith("Label")) return line.Trim();
-		return null;
+			if (line.Contains("\"" + text + "\"") && !line.StartsWith("Label")) found = line.Trim();
+		return found;
 	}
 }
