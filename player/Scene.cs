@@ -155,10 +155,14 @@ public static class Scene
                 "TabRect", new Rect[] { new Rect(0, 0, 60, 20), new Rect(60, 0, 60, 20), new Rect(120, 0, 60, 20) },
                 "WindowRect", new Rect(0, 568, 400, 200), "MessageRect", new Rect(0, 668, 400, 100), "BoxRect", new Rect(0, 20, 400, 180),
                 "chat_listRect", new Rect(0, 20, 400, 145), "chat_bar_editRect", new Rect(5, 170, 315, 24), "send_butRect", new Rect(325, 170, 70, 24),
-                "chat_filerRect", new Rect(0, 0, 400, 20), "menu_chat_butRect", new Rect(0, 0, 100, 24), "EmoteBoxRect", new Rect(0, 0, 172, 40),
+                "chat_filerRect", new Rect(0, 0, 400, 20), "menu_chat_butRect", new Rect(0, 0, 100, 24),
                 "BuddyRect", new Rect(0, 0, 200, 200), "BuddyContentRect", new Rect(0, 20, 200, 140),
                 "Remove_butRect", new Rect(5, 165, 60, 24), "Warp_butRect", new Rect(70, 165, 60, 24), "Add_butRect", new Rect(135, 165, 60, 24),
-                "iFreeChat", new Rect(0, 0, 16, 16));
+                "iFreeChat", new Rect(0, 0, 16, 16), "EmoteBoxRect", new Rect(0, 0, 172, 160));
+            // the buttons above the chat window, a column in its 172x160 box: warp away, leave group, the vehicle, menu chat, emotes
+            Fields(hud, "MenuChatScript", "EmoteBoxRect", new Rect(0, 0, 172, 160), "AwayButtonRect", new Rect(10, 5, 150, 26),
+                "RGroupButtonRect", new Rect(10, 35, 150, 26), "VehicleButtonRect", new Rect(10, 65, 150, 26),
+                "MChatButtonRect", new Rect(10, 95, 150, 26), "EmoteButtonRect", new Rect(10, 125, 150, 26));
 
             // the login window's rects, inside the 400x200 window CnGuiLogin centres on the screen
             GameObject login = Find("LoginMode");

@@ -47,6 +47,35 @@ public partial class ShardServer
 				break;
 			}
 
+			// to a buddy: the speaker reads it back and the buddy, unless it blocks the speaker, reads it
+			// (BUDDY_FREECHAT_MESSAGE_FAIL 1: not a buddy)
+			case csDefines.P_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE:
+			{
+				sP_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE req = p.GetStructT<sP_CL2FE_REQ_SEND_BUDDY_FREECHAT_MESSAGE>(0);
+				if (ch.BuddySlot(req.iBuddyPCUID) < 0)
+				{
+					sP_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_FAIL fail = new sP_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_FAIL();
+					fail.iErrorCode = 1;
+					fail.szFreeChat = req.szFreeChat;
+					c.Reply(csDefines.P_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_FAIL, fail);
+				}
+				else
+				{
+					sP_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_SUCC succ = new sP_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_SUCC();
+					succ.iFromPCUID = ch.Style.iPC_UID;
+					succ.iToPCUID = req.iBuddyPCUID;
+					succ.szFreeChat = req.szFreeChat;
+					succ.iEmoteCode = req.iEmoteCode;
+					c.Reply(csDefines.P_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_SUCC, succ);
+					Character b = World.InWorldByUid(req.iBuddyPCUID);
+					Connection to = b != null ? World.SessionOf(b) : null;
+					int back = b != null ? b.BuddySlot(ch.Style.iPC_UID) : -1;
+					if (to != null && (back < 0 || !b.Blocked[back]))
+						to.Reply(csDefines.P_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_SUCC, succ);
+				}
+				handled = true;
+				break;
+			}
 			// a buddy asked by name: the named character in the world is asked (its session gets the
 			// request; the resident takes it at once). FIND_NAME_MAKE_BUDDY_FAIL codes as the client
 			// reads them: 1 not in the world, 2 oneself, 3 already a buddy

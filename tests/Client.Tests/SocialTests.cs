@@ -21,9 +21,10 @@ public class SocialTests
 		}
 	}
 
-	// Job 11: in the chat's buddy tab, ADD with a name asks that player (Bob Buddy, whom the server
-	// holds in the world, says yes); the buddy shows in the list, WARP takes the player to him and
-	// DELETE takes him off the list.
+	// Job 11 (and job 10's chat to a buddy): in the chat's buddy tab, ADD with a name asks that
+	// player (Bob Buddy, whom the server holds in the world, says yes); the buddy shows in the list,
+	// a line typed with him chosen goes to him, WARP takes the player to him and DELETE takes him off
+	// the list.
 	[Fact]
 	public void BuddyAddedByNameWarpedToAndRemoved()
 	{
@@ -36,6 +37,11 @@ public class SocialTests
 			EngineHost.Type("Bob Buddy"); w.Frame();
 			ClickOn(w, "ADD");
 			ClickOn(w, "    Bob Buddy");
+			EngineHost.Type("hi Bob"); w.Frame();
+			EngineHost.Key(KeyCode.Return); w.Frame();
+			w.UntilServer("P_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hi Bob"), 100, "the buddy chat line");
+			EngineHost.Key(KeyCode.Return); w.Frames(40);		// the chat again (sending closed it)
 			ClickOn(w, "WARP");
 			w.Until(() => EngineHost.Screen().Contains("Warp to Bob Buddy?"), 100, "the question");
 			ClickOn(w, "WARP");
