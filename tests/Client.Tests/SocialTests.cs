@@ -84,6 +84,26 @@ public class SocialTests
 		}
 	}
 
+	// Job 27: a question box (the quit menu's CHANGE CHARACTER?) holds the game's input while it is
+	// up; its CANCEL takes it down and nothing is sent.
+	[Fact]
+	public void CancelledQuestionBoxClosesAndSendsNothing()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
+			EngineHost.Key(KeyCode.F10); w.Frame();
+			ClickOn(w, "CHANGE CHARACTER");
+			w.Until(() => EngineHost.Screen().Contains("CHANGE CHARACTER?"), 100, "the question");
+			Assert.True(cnSystemMessageManager.IsSysPopUp());
+			ClickOn(w, "CANCEL");
+			w.Until(() => !EngineHost.Screen().Contains("CHANGE CHARACTER?") && !cnSystemMessageManager.IsSysPopUp(), 100, "the box gone");
+			w.Frames(20);
+			Assert.False(w.ServerSaw("P_CL2FE_REQ_PC_EXIT"));
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+		}
+	}
+
 	// a click in the middle of the control that shows the text (as the screen lists it: Kind "text" x,y,w,h)
 	static void ClickOn(InWorld w, string text)
 	{
