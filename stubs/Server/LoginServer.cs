@@ -234,7 +234,7 @@ public class LoginServer
 			ch.Style.szLastName = last;
 		}
 		ch.Wear(req.sOn_Item);
-		ch.Style2.iAppearanceFlag = 1;	// its looks are made
+		ch.Style2.iAppearanceFlag = 1;		// its looks are made: character selection enters the world
 		sP_LS2CL_REP_CHAR_CREATE_SUCC succ = new sP_LS2CL_REP_CHAR_CREATE_SUCC();
 		succ.iLevel = ch.Level;
 		succ.sPC_Style = ch.Style;
@@ -277,7 +277,11 @@ public class LoginServer
 	void Tutorial(Account a, sP_CL2LS_REQ_SAVE_CHAR_TUTOR req)
 	{
 		Character ch = a.Find(req.iPC_UID);
-		if (ch != null) ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		if (ch == null) return;
+		ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		// past the tutorial, the character starts in the free zone: the middle of its first map tile
+		// (0, 1), 512 m to a side, in server units of 1/100 m with Z the height
+		if (ch.X == 0 && ch.Y == 0) { ch.X = 25600; ch.Y = 76800; }
 	}
 
 	// the shard to enter: this stand-in's own address and port, with a key that lets the selected
