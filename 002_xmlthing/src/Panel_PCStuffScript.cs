@@ -64,6 +64,8 @@ public partial class Panel_PCStuffScript : MonoBehaviour
         // Restarts the slide-in animation timing that ScrollWindow reads.
         fWindowScroll = 0;
         fScrollStart = Time.time;
+        mInventoryManager = GlobalManager.GetManager(11);
+        mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
         Logger.Log("pcstuff showwindow");
         // The points refresh runs as a coroutine on this component, so it stops if this object is
         // disabled or destroyed.

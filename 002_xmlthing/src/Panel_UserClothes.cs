@@ -219,6 +219,8 @@ public class Panel_UserClothes : MonoBehaviour {
 
 	public void ShowWindow()
 	{
+		mInventoryManager = GlobalManager.GetManager(11);
+		mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 		if( mInventoryManagerScript != null )
 		{
 			ownStatus = mInventoryManagerScript.ownstatus;
