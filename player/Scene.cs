@@ -175,6 +175,9 @@ public static class Scene
                 "_faceTypeXpos", 40, "_faceTypeYpos", 410, "_skinColorXpos", 270, "_skinColorYpos", 322, "_hairColorXpos", 270, "_hairColorYpos", 405,
                 "_eyeColorXpos", 496, "_eyeColorYpos", 330, "iListItemCount", 5, "iListItemHeight", 30, "fScrollSpeed", 300f, "fMaxScrollSpeed", 3f);
 
+            // the own store's buttons, at the foot of its 580x652 panel
+            Fields(Find("UserStore"), "Panel_UserStore", "rectStoreStart", new Rect(45, 590, 200, 40), "rectGame", new Rect(330, 590, 200, 40));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

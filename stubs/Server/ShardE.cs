@@ -8,10 +8,23 @@ using System.Runtime.InteropServices;
 
 public partial class Character
 {
-	// the inventory slots (what LoadData hands the client as aInven)
-	public sItemBase[] CarriedItems = new sItemBase[csDefines.SIZEOF_INVEN_SLOT];
+	// the inventory slots (what LoadData hands the client as aInven); a new character carries a
+	// street stall kit (general item 4) and a training blaster (weapon 1)
+	public sItemBase[] CarriedItems = StarterItems();
 	public TradeSession Trade;		// the trade it is offered, or in
 	public StreetStall Stall;		// its own stall, while it is set up or open
+
+	static sItemBase[] StarterItems()
+	{
+		sItemBase[] items = new sItemBase[csDefines.SIZEOF_INVEN_SLOT];
+		items[0].iType = 7;
+		items[0].iID = 4;
+		items[0].iOpt = 1;
+		items[1].iType = 0;
+		items[1].iID = 1;
+		items[1].iOpt = 1;
+		return items;
+	}
 
 	// the first empty inventory slot, -1 when all are taken
 	public int FreeCarriedSlot(ICollection<int> taken)
