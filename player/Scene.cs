@@ -87,6 +87,7 @@ public static class Scene
             // GlobalManager (it registers them all, readies the GUI panels and opens the first mode), then the modes
             GameObject camera = Make("Main Camera", "cnPlayerCamera", "MainCamera");
             camera.AddComponent(typeof(Camera));
+            camera.AddComponent(typeof(Skybox));   // the sky the camera tints by zone
             GameObject sky = Make("SkyMask", "FusionStar");   // the sky mask the camera turns off and on: the stars it shows
             sky.transform.parent = camera.transform;
             new GameObject("Stars", typeof(MeshRenderer)).transform.parent = sky.transform;
@@ -177,6 +178,11 @@ public static class Scene
 
             // the own store's buttons, at the foot of its 580x652 panel
             Fields(Find("UserStore"), "Panel_UserStore", "rectStoreStart", new Rect(45, 590, 200, 40), "rectGame", new Rect(330, 590, 200, 40));
+
+            // the game guide's rects, inside its 1036x654 panel: the topic list on the left, a topic's
+            // sub-topics under its title, and the page's content below them
+            Fields(frame, "cnGuiHelp", "rectBigTitleButton", new Rect(12, 72, 140, 25),
+                "rectSmallTitleButton", new Rect(195, 75, 260, 20), "rectContent", new Rect(205, 205, 780, 22));
 
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
