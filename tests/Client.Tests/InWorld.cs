@@ -94,6 +94,7 @@ public sealed class InWorld : IDisposable
 		try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
+		cnSystemMessageManager.SetSysPopUp(false);	// a message box the game left open went with its objects
 	}
 
 	// the own avatar (tagged Player)
