@@ -43,18 +43,10 @@ public partial class Character
 
 public partial class World
 {
-	// the character in the world with this shard id, and its live shard connection
-	public Character InWorld(int pcId)
+	// the character in the world with this shard id (its live shard connection: SessionOf, ShardC.cs)
+	public Character InWorldById(int pcId)
 	{
 		return inWorld.Find(c => c.PcId == pcId);
-	}
-
-	public Connection SessionOf(Character ch)
-	{
-		foreach (Account a in accounts.Values)
-			if (a.Characters.Contains(ch) && a.Session != null && a.Session.Character == ch)
-				return a.Session;
-		return null;
 	}
 }
 
@@ -159,7 +151,7 @@ public partial class ShardServer
 	// otherwise the offerer hears it refused
 	void TradeOffer(Character ch, sP_CL2FE_REQ_PC_TRADE_OFFER req)
 	{
-		Character to = World.InWorld(req.iID_To);
+		Character to = World.InWorldById(req.iID_To);
 		Connection toSession = to != null ? World.SessionOf(to) : null;
 		if (to == null || to == ch || toSession == null || to.Trade != null || ch.Trade != null)
 		{
@@ -551,7 +543,7 @@ public partial class ShardServer
 	// stall there
 	void StallItems(Connection c, int ownerId)
 	{
-		Character owner = World.InWorld(ownerId);
+		Character owner = World.InWorldById(ownerId);
 		if (owner == null || owner.Stall == null || !owner.Stall.Open)
 		{
 			sP_FE2CL_PC_STREETSTALL_REP_ITEM_LIST_FAIL fail = new sP_FE2CL_PC_STREETSTALL_REP_ITEM_LIST_FAIL();
@@ -579,7 +571,7 @@ public partial class ShardServer
 	// ITEM_BUY_FAIL 1: no open stall or no such item, 2: not enough taros, 3: no such empty slot
 	void StallBuy(Connection c, Character buyer, sP_CL2FE_PC_STREETSTALL_REQ_ITEM_BUY req)
 	{
-		Character owner = World.InWorld(req.iStreetStallPC_ID);
+		Character owner = World.InWorldById(req.iStreetStallPC_ID);
 		sCNStreetStall_ItemInfo_for_Client listed = new sCNStreetStall_ItemInfo_for_Client();
 		int error = 0;
 		if (owner == null || owner == buyer || owner.Stall == null || !owner.Stall.Open || !owner.Stall.Listed.TryGetValue(req.iItemListNum, out listed)) error = 1;
