@@ -234,6 +234,7 @@ public class LoginServer
 			ch.Style.szLastName = last;
 		}
 		ch.Wear(req.sOn_Item);
+		ch.Style2.iAppearanceFlag = 1;	// its look is made
 		sP_LS2CL_REP_CHAR_CREATE_SUCC succ = new sP_LS2CL_REP_CHAR_CREATE_SUCC();
 		succ.iLevel = ch.Level;
 		succ.sPC_Style = ch.Style;
