@@ -277,7 +277,15 @@ public class LoginServer
 	void Tutorial(Account a, sP_CL2LS_REQ_SAVE_CHAR_TUTOR req)
 	{
 		Character ch = a.Find(req.iPC_UID);
-		if (ch != null) ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		if (ch == null) return;
+		ch.Style2.iTutorialFlag = req.iTutorialFlag;
+		// past the tutorial the character leaves its start tile (0,0) for the world: the middle of the
+		// manifest's free zone (tiles x 0-1, y 1-4 of 512 m), in server centimetres
+		if (req.iTutorialFlag != 0 && ch.X < 51200 && ch.Y < 51200)
+		{
+			ch.X = 51200;
+			ch.Y = 153600;
+		}
 	}
 
 	// the shard to enter: this stand-in's own address and port, with a key that lets the selected
