@@ -175,6 +175,22 @@ public static class Scene
                 "_faceTypeXpos", 40, "_faceTypeYpos", 410, "_skinColorXpos", 270, "_skinColorYpos", 322, "_hairColorXpos", 270, "_hairColorYpos", 405,
                 "_eyeColorXpos", 496, "_eyeColorYpos", 330, "iListItemCount", 5, "iListItemHeight", 30, "fScrollSpeed", 300f, "fMaxScrollSpeed", 3f);
 
+            // the new mail panel: a 585x653 window where the mail list stands, its fields from the top, the buddy list over its left side
+            Fields(Find("Email"), "Panel_NewEmail", "rectEmail", new Rect(0, 0, 585, 653), "rectEmailRect", new Rect(9, 127, 555, 517), "fScrollFos", 4f,
+                "rectMailTitle", new Rect(10, 5, 200, 20), "rectCloseBut", new Rect(520, 5, 25, 25), "rectTo", new Rect(10, 40, 80, 20),
+                "rectToName", new Rect(95, 40, 220, 20), "rectBuddyBut", new Rect(330, 38, 150, 24), "rectSubjectNew", new Rect(10, 70, 80, 20),
+                "rectSubjectNameNew", new Rect(95, 70, 440, 20), "rectSubjectDataNew", new Rect(10, 100, 535, 190), "rectSubjectDataNewBack", new Rect(10, 100, 535, 190),
+                "rectClipBoxNew", new Rect(10, 300, 20, 20), "rectAttStr", new Rect(35, 300, 120, 20), "rectItemBoxNew", new Rect(10, 325, 63, 63),
+                "rectAddTarosBut", new Rect(10, 400, 150, 24), "rectTarosNew", new Rect(170, 402, 100, 20), "rectPostage", new Rect(300, 402, 200, 20),
+                "rectCancelBut", new Rect(300, 460, 110, 30), "rectSendBut", new Rect(425, 460, 110, 30), "rectBuddyBox", new Rect(0, 127, 250, 400),
+                "rectBuddyTitle", new Rect(10, 5, 200, 20), "rectBuddyClose", new Rect(220, 5, 25, 25), "rectBuddyListBox", new Rect(10, 35, 230, 350),
+                "rectBuddyListBut", new Rect(0, 0, 230, 24));
+
+            // the mail list: its window, and the list's rows (from, subject, day, clip) in its left pane
+            Fields(Find("Email"), "Panel_EmailList", "rectEmail", new Rect(0, 0, 585, 653), "rectClick", new Rect(0, 55, 240, 22),
+                "rectFromBox", new Rect(5, 55, 100, 22), "rectSubjectBox", new Rect(105, 55, 100, 22), "rectDateBox", new Rect(150, 55, 80, 22),
+                "rectClipBox", new Rect(231, 55, 25, 22));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
@@ -277,6 +293,9 @@ public static class Scene
                     f.SetValue(c, Activator.CreateInstance(f.FieldType));   // a list the scene holds, empty
                 else if (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 && f.GetValue(c) == null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));   // as the engine's serializer gives an array left empty
+                else if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.Assembly == t.Assembly && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    && !f.FieldType.IsArray && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));   // a plain class of the game's, as the engine's serializer makes it
                 else if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && c.GetComponent(f.FieldType) != null)
                     f.SetValue(c, c.GetComponent(f.FieldType));   // a script of its own object
                 else if (f.FieldType == typeof(Camera) && f.GetValue(c) == null)

@@ -66,7 +66,7 @@ public class Panel_NewEmail : MonoBehaviour {
     public bool bInArea;
 	private bool inText;
 
-	private List<sBuddyBaseInfo> buddyList;
+	private List<sBuddyBaseInfo> buddyList = new List<sBuddyBaseInfo>();
 	//scroll animation
 	private float fWindowScroll;
 	public float fScrollFos;
@@ -442,6 +442,8 @@ public class Panel_NewEmail : MonoBehaviour {
 	
 	public void Init()
 	{
+		mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
+		mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 		iPostage = 0;
 		username = "";
 		subdata  = "";

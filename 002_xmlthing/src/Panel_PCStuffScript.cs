@@ -65,6 +65,8 @@ public partial class Panel_PCStuffScript : MonoBehaviour
         fWindowScroll = 0;
         fScrollStart = Time.time;
         Logger.Log("pcstuff showwindow");
+        mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
+        mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
         // The points refresh runs as a coroutine on this component, so it stops if this object is
         // disabled or destroyed.
         StartCoroutine(mInventoryManagerScript.ownstatus.UpdateCNPoints());

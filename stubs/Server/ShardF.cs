@@ -1,0 +1,264 @@
+// Stands in for the shard server's part of the jobs of group F: email (a mailbox per character, kept
+// while the stand-in runs), missions and travel. Each request is answered from that state.
+using System;
+using System.Collections.Generic;
+
+// one mail in a character's mailbox
+public class Mail
+{
+	public long Index;
+	public Character From;
+	public string Subject;
+	public string Content;
+	public sItemBase[] Items = new sItemBase[4];
+	public int Cash;
+	public bool Read;
+	public DateTime Sent;
+}
+
+public partial class Character
+{
+	public readonly List<Mail> Mailbox = new List<Mail>();
+}
+
+public partial class World
+{
+	long nextMailIndex = 1;
+
+	public long NextMailIndex() { return nextMailIndex++; }
+
+	// the account and character a mail goes to, by the character's UID (null when there is none)
+	public Account AccountForMail(long uid, out Character ch)
+	{
+		foreach (Account a in accounts.Values)
+		{
+			ch = a.Find(uid);
+			if (ch != null) return a;
+		}
+		ch = null;
+		return null;
+	}
+}
+
+public partial class ShardServer
+{
+	const int MailsPerPage = 5;
+	const int MailPostage = 50, MailPostagePerItem = 20;	// as the new mail panel reckons it
+
+	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	{
+		switch (type)
+		{
+			case csDefines.P_CL2FE_REQ_PC_SEND_EMAIL: SendMail(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_SEND_EMAIL>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST: MailPage(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST>(0).iPageNum); break;
+			case csDefines.P_CL2FE_REQ_PC_READ_EMAIL: ReadMail(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_READ_EMAIL>(0).iEmailIndex); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM: MailItem(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL: MailItems(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL>(0).iEmailIndex); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_CANDY: MailCandy(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY>(0).iEmailIndex); break;
+			case csDefines.P_CL2FE_REQ_PC_DELETE_EMAIL: DeleteMail(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_DELETE_EMAIL>(0).iEmailIndexArray); break;
+			case csDefines.P_CL2FE_REQ_PC_EMAIL_UPDATE_CHECK: NewMail(c, ch); break;
+			default: return;
+		}
+		handled = true;
+	}
+
+	Mail FindMail(Character ch, long index)
+	{
+		return ch.Mailbox.Find(m => m.Index == index);
+	}
+
+	// unread mails, as the new mail badge counts them
+	static void NewMail(Connection c, Character ch)
+	{
+		sP_FE2CL_REP_PC_NEW_EMAIL rep = new sP_FE2CL_REP_PC_NEW_EMAIL();
+		rep.iNewEmailCnt = ch.Mailbox.FindAll(m => !m.Read).Count;
+		c.Reply(csDefines.P_FE2CL_REP_PC_NEW_EMAIL, rep);
+	}
+
+	// SEND_EMAIL_FAIL 2: no such character, 5: not taros enough for the postage and the taros sent
+	void SendMail(Connection c, Character ch, sP_CL2FE_REQ_PC_SEND_EMAIL req)
+	{
+		Character to;
+		Account toAccount = World.AccountForMail(req.iTo_PCUID, out to);
+		sEmailItemInfoFromCL[] items = req.aItem ?? new sEmailItemInfoFromCL[4];
+		int itemCount = Array.FindAll(items, i => i.ItemInven.iID != 0).Length;
+		int cost = MailPostage + MailPostagePerItem * itemCount + Math.Max(req.iCash, 0);
+		int error = toAccount == null ? 2 : req.iCash < 0 || ch.Candy < cost ? 5 : 0;
+		if (error != 0)
+		{
+			sP_FE2CL_REP_PC_SEND_EMAIL_FAIL fail = new sP_FE2CL_REP_PC_SEND_EMAIL_FAIL();
+			fail.iTo_PCUID = req.iTo_PCUID;
+			fail.iErrorCode = error;
+			c.Reply(csDefines.P_FE2CL_REP_PC_SEND_EMAIL_FAIL, fail);
+			return;
+		}
+		ch.Candy -= cost;
+		Mail mail = new Mail();
+		mail.Index = World.NextMailIndex();
+		mail.From = ch;
+		mail.Subject = req.szSubject ?? "";
+		mail.Content = req.szContent ?? "";
+		mail.Cash = req.iCash;
+		mail.Sent = DateTime.Now;
+		for (int i = 0; i < 4; i++)
+			mail.Items[i] = items[i].ItemInven;
+		to.Mailbox.Add(mail);
+
+		sP_FE2CL_REP_PC_SEND_EMAIL_SUCC succ = new sP_FE2CL_REP_PC_SEND_EMAIL_SUCC();
+		succ.iTo_PCUID = req.iTo_PCUID;
+		succ.iCandy = ch.Candy;
+		succ.aItem = items;
+		c.Reply(csDefines.P_FE2CL_REP_PC_SEND_EMAIL_SUCC, succ);
+		// the one it went to hears of it when in the world
+		if (toAccount.Session != null && toAccount.Session.InWorld && toAccount.Session.Character == to)
+			NewMail(toAccount.Session, to);
+	}
+
+	// pages count from 1, newest mail first; a page past the mails comes back empty
+	void MailPage(Connection c, Character ch, sbyte page)
+	{
+		if (page < 1)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL();
+			fail.iPageNum = page;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL, fail);
+			return;
+		}
+		sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC();
+		succ.iPageNum = page;
+		succ.aEmailInfo = new sEmailInfo[MailsPerPage];
+		List<Mail> newest = new List<Mail>(ch.Mailbox);
+		newest.Reverse();
+		for (int i = 0; i < MailsPerPage; i++)
+		{
+			int n = (page - 1) * MailsPerPage + i;
+			if (n >= newest.Count) break;
+			Mail m = newest[n];
+			sEmailInfo info = new sEmailInfo();
+			info.iEmailIndex = m.Index;
+			info.iFromPCUID = m.From.Style.iPC_UID;
+			info.szFirstName = m.From.Style.szFirstName;
+			info.szLastName = m.From.Style.szLastName;
+			info.szSubject = m.Subject;
+			info.iReadFlag = m.Read ? 1 : 0;
+			info.SendTime = Time(m.Sent);
+			info.DeleteTime = Time(m.Sent.AddDays(30));
+			info.iItemCandyFlag = m.Cash > 0 || Array.Exists(m.Items, it => it.iID != 0) ? 1 : 0;
+			succ.aEmailInfo[i] = info;
+		}
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC, succ);
+	}
+
+	static sSYSTEMTIME Time(DateTime t)
+	{
+		sSYSTEMTIME s = new sSYSTEMTIME();
+		s.wYear = (uint)t.Year;
+		s.wMonth = (uint)t.Month;
+		s.wDayOfWeek = (uint)t.DayOfWeek;
+		s.wDay = (uint)t.Day;
+		s.wHour = (uint)t.Hour;
+		s.wMinute = (uint)t.Minute;
+		s.wSecond = (uint)t.Second;
+		s.wMilliseconds = (uint)t.Millisecond;
+		return s;
+	}
+
+	// READ_EMAIL_FAIL 1: no such mail in this mailbox
+	void ReadMail(Connection c, Character ch, long index)
+	{
+		Mail m = FindMail(ch, index);
+		if (m == null)
+		{
+			sP_FE2CL_REP_PC_READ_EMAIL_FAIL fail = new sP_FE2CL_REP_PC_READ_EMAIL_FAIL();
+			fail.iEmailIndex = index;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_READ_EMAIL_FAIL, fail);
+			return;
+		}
+		m.Read = true;
+		sP_FE2CL_REP_PC_READ_EMAIL_SUCC succ = new sP_FE2CL_REP_PC_READ_EMAIL_SUCC();
+		succ.iEmailIndex = m.Index;
+		succ.szContent = m.Content;
+		succ.aItem = (sItemBase[])m.Items.Clone();
+		succ.iCash = m.Cash;
+		c.Reply(csDefines.P_FE2CL_REP_PC_READ_EMAIL_SUCC, succ);
+	}
+
+	// an attachment (slots 1-4) taken into an inventory slot; RECV_EMAIL_ITEM_FAIL 2: nothing there
+	void MailItem(Connection c, Character ch, sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM req)
+	{
+		Mail m = FindMail(ch, req.iEmailIndex);
+		if (m == null || req.iEmailItemSlot < 1 || req.iEmailItemSlot > 4 || m.Items[req.iEmailItemSlot - 1].iID == 0)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL();
+			fail.iEmailIndex = req.iEmailIndex;
+			fail.iSlotNum = req.iSlotNum;
+			fail.iEmailItemSlot = req.iEmailItemSlot;
+			fail.iErrorCode = 2;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL, fail);
+			return;
+		}
+		m.Items[req.iEmailItemSlot - 1] = new sItemBase();
+		sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC();
+		succ.iEmailIndex = req.iEmailIndex;
+		succ.iSlotNum = req.iSlotNum;
+		succ.iEmailItemSlot = req.iEmailItemSlot;
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC, succ);
+	}
+
+	void MailItems(Connection c, Character ch, long index)
+	{
+		Mail m = FindMail(ch, index);
+		if (m == null)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL();
+			fail.iEmailIndex = index;
+			fail.iErrorCode = 2;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL, fail);
+			return;
+		}
+		m.Items = new sItemBase[4];
+		sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC();
+		succ.iEmailIndex = index;
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC, succ);
+	}
+
+	// the mail's taros to the character; RECV_EMAIL_CANDY_FAIL 2: none there
+	void MailCandy(Connection c, Character ch, long index)
+	{
+		Mail m = FindMail(ch, index);
+		if (m == null || m.Cash <= 0)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL();
+			fail.iEmailIndex = index;
+			fail.iErrorCode = 2;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL, fail);
+			return;
+		}
+		ch.Candy += m.Cash;
+		m.Cash = 0;
+		sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC();
+		succ.iEmailIndex = index;
+		succ.iCandy = ch.Candy;
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC, succ);
+	}
+
+	// the listed mails of this mailbox go (index 0: an unused entry); DELETE_EMAIL_FAIL 1: one is not here
+	void DeleteMail(Connection c, Character ch, long[] indexes)
+	{
+		indexes = indexes ?? new long[5];
+		if (Array.Exists(indexes, i => i != 0 && FindMail(ch, i) == null) || Array.TrueForAll(indexes, i => i == 0))
+		{
+			sP_FE2CL_REP_PC_DELETE_EMAIL_FAIL fail = new sP_FE2CL_REP_PC_DELETE_EMAIL_FAIL();
+			fail.iEmailIndexArray = indexes;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_FAIL, fail);
+			return;
+		}
+		ch.Mailbox.RemoveAll(m => Array.IndexOf(indexes, m.Index) >= 0);
+		sP_FE2CL_REP_PC_DELETE_EMAIL_SUCC succ = new sP_FE2CL_REP_PC_DELETE_EMAIL_SUCC();
+		succ.iEmailIndexArray = indexes;
+		c.Reply(csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_SUCC, succ);
+	}
+}
