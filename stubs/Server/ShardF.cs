@@ -21,9 +21,25 @@ public partial class Character
 	public readonly List<Mail> Mailbox = new List<Mail>();
 }
 
+// an NPC that stands in the world for group F's jobs: its id in the shard, its kind (the NPC table's
+// row) and where it stands, in server centimetres
+public class ServiceNpc
+{
+	public int Id, Kind, X, Y, Z, Angle;
+}
+
 public partial class World
 {
 	long nextMailIndex = 1;
+
+	// the mission giver (NPC 2), the warp keeper (NPC 3) and the broomstick keeper (NPC 4) of the
+	// table, around the start of the free zone (where a character past the tutorial begins)
+	public readonly List<ServiceNpc> ServiceNpcs = new List<ServiceNpc>
+	{
+		new ServiceNpc { Id = 6002, Kind = 2, X = 51200, Y = 153400 },
+		new ServiceNpc { Id = 6003, Kind = 3, X = 51500, Y = 153600 },
+		new ServiceNpc { Id = 6004, Kind = 4, X = 50900, Y = 153600 },
+	};
 
 	public long NextMailIndex() { return nextMailIndex++; }
 
@@ -44,6 +60,26 @@ public partial class ShardServer
 {
 	const int MailsPerPage = 5;
 	const int MailPostage = 50, MailPostagePerItem = 20;	// as the new mail panel reckons it
+
+	const int NpcSight = 10000;	// how near (cm) an NPC is shown to a character
+
+	// the NPCs near the character come into its view
+	partial void LoadedF(Connection c, Character ch)
+	{
+		foreach (ServiceNpc n in World.ServiceNpcs)
+		{
+			if (Math.Abs(n.X - ch.X) > NpcSight || Math.Abs(n.Y - ch.Y) > NpcSight) continue;
+			sP_FE2CL_NPC_ENTER enter = new sP_FE2CL_NPC_ENTER();
+			enter.NPCAppearanceData.iNPC_ID = n.Id;
+			enter.NPCAppearanceData.iNPCType = n.Kind;
+			enter.NPCAppearanceData.iHP = 1000;
+			enter.NPCAppearanceData.iX = n.X;
+			enter.NPCAppearanceData.iY = n.Y;
+			enter.NPCAppearanceData.iZ = n.Z;
+			enter.NPCAppearanceData.iAngle = n.Angle;
+			c.Reply(csDefines.P_FE2CL_NPC_ENTER, enter);
+		}
+	}
 
 	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
