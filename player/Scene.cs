@@ -191,6 +191,17 @@ public static class Scene
                 "rectFromBox", new Rect(5, 55, 100, 22), "rectSubjectBox", new Rect(105, 55, 100, 22), "rectDateBox", new Rect(150, 55, 80, 22),
                 "rectClipBox", new Rect(231, 55, 25, 22));
 
+            // the mission journal: a 1020x650 window, the mission (or the offer) on its left, the lists on its right
+            Fields(Find("Mission"), "cnMissionJournal", "WindowRect", new Rect(0, 0, 1020, 650), "LeftBox", new Rect(0, 0, 600, 650),
+                "RightBox", new Rect(600, 0, 420, 650), "rectofferdlg", new Rect(0, 0, 600, 650), "rectactivedlg", new Rect(0, 0, 600, 650),
+                "rectofferbarrer", new Rect(30, 20, 540, 60), "rectactivebarrer", new Rect(30, 20, 540, 60), "rectmissionname", new Rect(40, 30, 500, 30),
+                "rectmissionlavel", new Rect(40, 60, 300, 20), "rectNpcBox", new Rect(30, 90, 540, 50), "rectNpcName", new Rect(100, 95, 300, 20),
+                "rectNpcPos", new Rect(100, 115, 300, 20), "rectmissionDet", new Rect(40, 150, 500, 20), "rectmissionsub", new Rect(40, 175, 520, 150),
+                "rectrewards", new Rect(40, 335, 500, 20), "rectrewardswin", new Rect(40, 360, 520, 180), "rectoffrewarwin", new Rect(0, 0, 520, 180),
+                "rectendreward", new Rect(40, 335, 500, 20), "rectendrewardwin", new Rect(40, 360, 520, 180), "rectmynote", new Rect(40, 150, 500, 20),
+                "rectnotesub", new Rect(40, 175, 520, 150), "rectdelMissionBut", new Rect(16, 578, 190, 25), "rectMakeCurBut", new Rect(220, 578, 190, 25),
+                "rectStatusLabel", new Rect(620, 20, 380, 20));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

@@ -240,14 +240,22 @@ public class cnMissionManager : MonoBehaviour
 			SelectMissionTask = node;
 	}
 
+	/// <summary>
+	/// Slot 0: a task id; answers with the task's running node, or, for a task not running (one an
+	/// NPC offers), its node in a fresh node of its mission, or null for a task the table lacks.
+	/// </summary>
 	void ReceiveGetNode(cnEvent myevent)
 	{
-		myevent[0] = ActiveTask((int)myevent[0]);
+		int iTaskID = (int)myevent[0];
+		cnMissionNode node = ActiveTask(iTaskID);
+		MissionElement me = node == null ? FindTask(iTaskID) : null;
+		myevent[0] = node != null ? node : me != null ? MakeMission(me.m_iHMissionID).GetChildByTaskID(iTaskID) : null;
 	}
 
 	/// <summary>
 	/// Slot 0: a mission id; answers with the mission's running task, or the last task of the
-	/// mission when it is done, or null.
+	/// mission when it is done, or, for a mission not taken (one an NPC offers), a fresh node of it
+	/// from the table, or null when the table has no such mission.
 	/// </summary>
 	void ReceiveGetCompleteTask(cnEvent myevent)
 	{
@@ -260,6 +268,12 @@ public class cnMissionManager : MonoBehaviour
 				if (done.GetMissionID() == iMissionID)
 					node = done;
 			}
+		}
+		if (node == null && missionscript != null)
+		{
+			cnMissionNode mission = MakeMission(iMissionID);
+			if (mission.GetChildSize() > 0)
+				node = mission;
 		}
 		myevent[0] = node;
 	}
