@@ -253,9 +253,10 @@ public class cnMissionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Slot 0: a mission id; answers with the mission's running task, or the last task of the
-	/// mission when it is done, or, for a mission not taken (one an NPC offers), a fresh node of it
-	/// from the table, or null when the table has no such mission.
+	/// Slot 0: a mission id; answers with the mission's node, its tasks as children (as the journal
+	/// reads it: the first task, the final task): the node of the running task when the mission is
+	/// taken, of its last task when it is done, or, for a mission not taken (one an NPC offers), a
+	/// fresh node of it from the table; null when the table has no such mission.
 	/// </summary>
 	void ReceiveGetCompleteTask(cnEvent myevent)
 	{
@@ -269,6 +270,8 @@ public class cnMissionManager : MonoBehaviour
 					node = done;
 			}
 		}
+		if (node != null && node.GetParents() != null)
+			node = node.GetParents();
 		if (node == null && missionscript != null)
 		{
 			cnMissionNode mission = MakeMission(iMissionID);

@@ -2,6 +2,7 @@
 // while the stand-in runs), missions and travel. Each request is answered from that state.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 // one mail in a character's mailbox
 public class Mail
@@ -19,6 +20,8 @@ public class Mail
 public partial class Character
 {
 	public readonly List<Mail> Mailbox = new List<Mail>();
+	public readonly List<int> RunningTasks = new List<int>();	// the running task of each mission taken
+	public readonly List<int> DoneMissions = new List<int>();
 }
 
 // an NPC that stands in the world for group F's jobs: its id in the shard, its kind (the NPC table's
@@ -42,6 +45,34 @@ public partial class World
 	};
 
 	public long NextMailIndex() { return nextMailIndex++; }
+
+	XdtTableScript missionAndTravelTables;
+
+	// the game's design tables (missions, rewards, transport), read from the client's own table
+	// files in its data folder, once
+	public XdtTableScript MissionAndTravelTables
+	{
+		get
+		{
+			if (missionAndTravelTables == null)
+			{
+				string dir = AppContext.BaseDirectory;
+				while (dir != null && !Directory.Exists(Path.Combine(dir, "Client", "Data")))
+					dir = Path.GetDirectoryName(dir);
+				UnityEngine.EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
+				missionAndTravelTables = XDT.LoadData();
+			}
+			return missionAndTravelTables;
+		}
+	}
+
+	public MissionElement Task(int iTaskID)
+	{
+		foreach (MissionElement me in MissionAndTravelTables.m_pMissionTable.m_pMissionData)
+			if (me != null && me.m_iHTaskID > 0 && me.m_iHTaskID == iTaskID)
+				return me;
+		return null;
+	}
 
 	// the account and character a mail goes to, by the character's UID (null when there is none)
 	public Account AccountForMail(long uid, out Character ch)
@@ -93,6 +124,9 @@ public partial class ShardServer
 			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_CANDY: MailCandy(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY>(0).iEmailIndex); break;
 			case csDefines.P_CL2FE_REQ_PC_DELETE_EMAIL: DeleteMail(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_DELETE_EMAIL>(0).iEmailIndexArray); break;
 			case csDefines.P_CL2FE_REQ_PC_EMAIL_UPDATE_CHECK: NewMail(c, ch); break;
+			case csDefines.P_CL2FE_REQ_PC_TASK_START: StartTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_START>(0).iTaskNum); break;
+			case csDefines.P_CL2FE_REQ_PC_TASK_END: EndTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_END>(0).iTaskNum); break;
+			case csDefines.P_CL2FE_REQ_PC_TASK_STOP: StopTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_STOP>(0).iTaskNum); break;
 			default: return;
 		}
 		handled = true;
@@ -296,5 +330,78 @@ public partial class ShardServer
 		sP_FE2CL_REP_PC_DELETE_EMAIL_SUCC succ = new sP_FE2CL_REP_PC_DELETE_EMAIL_SUCC();
 		succ.iEmailIndexArray = indexes;
 		c.Reply(csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_SUCC, succ);
+	}
+
+	// TASK_START_FAIL 1: no such task; 2: its mission is taken already, or done and not to be repeated
+	void StartTask(Connection c, Character ch, int iTaskNum)
+	{
+		MissionElement me = World.Task(iTaskNum);
+		int error = me == null ? 1
+			: ch.RunningTasks.Exists(t => World.Task(t).m_iHMissionID == me.m_iHMissionID)
+				|| ch.DoneMissions.Contains(me.m_iHMissionID) && me.m_iRepeatflag == 0 ? 2 : 0;
+		if (error != 0)
+		{
+			sP_FE2CL_REP_PC_TASK_START_FAIL fail = new sP_FE2CL_REP_PC_TASK_START_FAIL();
+			fail.iTaskNum = iTaskNum;
+			fail.iErrorCode = error;
+			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_FAIL, fail);
+			return;
+		}
+		ch.RunningTasks.Add(iTaskNum);
+		sP_FE2CL_REP_PC_TASK_START_SUCC succ = new sP_FE2CL_REP_PC_TASK_START_SUCC();
+		succ.iTaskNum = iTaskNum;
+		succ.iRemainTime = me.m_iSTGrantTimer;
+		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_SUCC, succ);
+	}
+
+	// a running task ends: its mission goes on to the task that follows it, or is done and pays its
+	// reward (taros and fusion matter); TASK_END_FAIL 1: the task is not running
+	void EndTask(Connection c, Character ch, int iTaskNum)
+	{
+		if (!ch.RunningTasks.Contains(iTaskNum))
+		{
+			sP_FE2CL_REP_PC_TASK_END_FAIL fail = new sP_FE2CL_REP_PC_TASK_END_FAIL();
+			fail.iTaskNum = iTaskNum;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_FAIL, fail);
+			return;
+		}
+		MissionElement me = World.Task(iTaskNum);
+		ch.RunningTasks.Remove(iTaskNum);
+		if (me.m_iSUOutgoingTask > 0)
+			ch.RunningTasks.Add(me.m_iSUOutgoingTask);
+		else
+			ch.DoneMissions.Add(me.m_iHMissionID);
+		sP_FE2CL_REP_PC_TASK_END_SUCC succ = new sP_FE2CL_REP_PC_TASK_END_SUCC();
+		succ.iTaskNum = iTaskNum;
+		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_SUCC, succ);
+
+		RewardElement[] rewards = World.MissionAndTravelTables.m_pMissionTable.m_pRewardData;
+		if (me.m_iSUReward <= 0 || rewards == null || me.m_iSUReward >= rewards.Length || rewards[me.m_iSUReward] == null)
+			return;
+		ch.Candy += rewards[me.m_iSUReward].m_iCash;
+		ch.FusionMatter += rewards[me.m_iSUReward].m_iFusionMatter;
+		sP_FE2CL_REP_REWARD_ITEM reward = new sP_FE2CL_REP_REWARD_ITEM();
+		reward.m_iCandy = ch.Candy;
+		reward.m_iFusionMatter = ch.FusionMatter;
+		reward.m_iBatteryN = ch.BatteryN;
+		reward.m_iBatteryW = ch.BatteryW;
+		reward.iTaskID = iTaskNum;
+		c.Reply(csDefines.P_FE2CL_REP_REWARD_ITEM, reward);
+	}
+
+	// the player gives a mission up; TASK_STOP_FAIL 1: the task is not running
+	void StopTask(Connection c, Character ch, int iTaskNum)
+	{
+		if (!ch.RunningTasks.Remove(iTaskNum))
+		{
+			sP_FE2CL_REP_PC_TASK_STOP_FAIL fail = new sP_FE2CL_REP_PC_TASK_STOP_FAIL();
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_FAIL, fail);
+			return;
+		}
+		sP_FE2CL_REP_PC_TASK_STOP_SUCC succ = new sP_FE2CL_REP_PC_TASK_STOP_SUCC();
+		succ.iTaskNum = iTaskNum;
+		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_SUCC, succ);
 	}
 }

@@ -36,4 +36,36 @@ public class JourneyTests
 			Assert.False(w.ServerSaw("P_CL2FE_REQ_PC_SEND_EMAIL"));
 		}
 	}
+
+	// Job 17: Mission Mike, the mission giver in front of the character, offers his mission; the
+	// offer taken is started by the server, talking to him again ends its first task, and the
+	// journal follows the mission on to its second task.
+	[Fact]
+	public void MissionTakenFromTheGiverGoesOnInTheJournal()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.Until(() => w.ServerSaw("P_FE2CL_NPC_ENTER"), 100, "the NPCs");
+			w.Frames(3);
+			w.Click(512, 300);	// the action key on the NPC in front: talk
+			w.Until(() => EngineHost.Screen().Contains("Available missions:"), 100, "Mike's missions");
+			w.Click(700, 381);	// First Steps
+			w.Until(() => EngineHost.Screen().Contains("ACCEPT MISSION"), 100, "the offer");
+			w.Click(450, 652);
+			w.UntilServer("-> P_FE2CL_REP_PC_TASK_START_SUCC");
+
+			w.Frames(10);
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("Active missions:"), 100, "Mike's missions taken");
+			w.Click(700, 381);	// First Steps: its first task (talk to Mike) is done
+			w.UntilServer("-> P_FE2CL_REP_PC_TASK_END_SUCC");
+
+			w.Hold(KeyCode.Escape, 1);
+			w.Frames(10);
+			w.Hold(KeyCode.J, 1);	// the journal
+			w.Until(() => EngineHost.Screen().Contains("Mission Journal"), 100, "the journal");
+			Assert.Contains("Label \"Defeat 3 Spiky Slimes.\"", EngineHost.Screen());
+		}
+	}
 }
