@@ -202,6 +202,10 @@ public static class Scene
                 "rectnotesub", new Rect(40, 175, 520, 150), "rectdelMissionBut", new Rect(16, 578, 190, 25), "rectMakeCurBut", new Rect(220, 578, 190, 25),
                 "rectStatusLabel", new Rect(620, 20, 380, 20));
 
+            // the transport window: 1037x652, the routes on its left (a list, GO NOW under it), the map on its right
+            Fields(Find("Transportation"), "cnTrans", "WindowRect", new Rect(0, 0, 1037, 652), "SelectRect", new Rect(27, 140, 323, 420),
+                "gotoRect", new Rect(100, 580, 180, 40), "map_picRect", new Rect(400, 20, 620, 610), "close_butRect", new Rect(1000, 5, 30, 30));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

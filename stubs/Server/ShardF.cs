@@ -22,6 +22,8 @@ public partial class Character
 	public readonly List<Mail> Mailbox = new List<Mail>();
 	public readonly List<int> RunningTasks = new List<int>();	// the running task of each mission taken
 	public readonly List<int> DoneMissions = new List<int>();
+	public int WarpLocationFlag;							// the warp places registered, bit n-1 for place n
+	public readonly long[] WyvernLocationFlag = new long[2];	// and the broomstick places, 64 a word
 }
 
 // an NPC that stands in the world for group F's jobs: its id in the shard, its kind (the NPC table's
@@ -40,7 +42,7 @@ public partial class World
 	public readonly List<ServiceNpc> ServiceNpcs = new List<ServiceNpc>
 	{
 		new ServiceNpc { Id = 6002, Kind = 2, X = 51200, Y = 153400 },
-		new ServiceNpc { Id = 6003, Kind = 3, X = 51500, Y = 153600 },
+		new ServiceNpc { Id = 6003, Kind = 3, X = 51200, Y = 152600 },
 		new ServiceNpc { Id = 6004, Kind = 4, X = 50900, Y = 153600 },
 	};
 
@@ -127,6 +129,8 @@ public partial class ShardServer
 			case csDefines.P_CL2FE_REQ_PC_TASK_START: StartTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_START>(0).iTaskNum); break;
 			case csDefines.P_CL2FE_REQ_PC_TASK_END: EndTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_END>(0).iTaskNum); break;
 			case csDefines.P_CL2FE_REQ_PC_TASK_STOP: StopTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_STOP>(0).iTaskNum); break;
+			case csDefines.P_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION: RegisterPlace(c, ch, p.GetStructT<sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION: Transport(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION>(0)); break;
 			default: return;
 		}
 		handled = true;
@@ -403,5 +407,75 @@ public partial class ShardServer
 		sP_FE2CL_REP_PC_TASK_STOP_SUCC succ = new sP_FE2CL_REP_PC_TASK_STOP_SUCC();
 		succ.iTaskNum = iTaskNum;
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_SUCC, succ);
+	}
+
+	static bool Registered(Character ch, eTransportationType type, int place)
+	{
+		if (place <= 0) return false;
+		if (type == eTransportationType.eTT_Warp) return place <= 32 && (ch.WarpLocationFlag & (1 << (place - 1))) != 0;
+		return place <= 128 && (ch.WyvernLocationFlag[(place - 1) / 64] & (1L << ((place - 1) % 64))) != 0;
+	}
+
+	// the place of a transport NPC is registered for the character; REGIST_TRANSPORTATION_LOCATION_FAIL 1:
+	// the place is not that NPC's
+	void RegisterPlace(Connection c, Character ch, sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION req)
+	{
+		TransportationTableScript t = World.MissionAndTravelTables.m_pTransportationTable;
+		TransportLocationElement[] places = req.eTT == eTransportationType.eTT_Warp ? t.m_pTransportationWarpLocation : t.m_pBroomstickLocation;
+		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		TransportLocationElement place = Array.Find(places ?? new TransportLocationElement[0], l => l != null && l.m_iLocationID == req.iLocationID && l.m_iLocationID > 0);
+		if (npc == null || place == null || place.m_iNPCID != npc.Kind || (req.eTT == eTransportationType.eTT_Warp && place.m_iLocationID > 32))
+		{
+			sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL fail = new sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL();
+			fail.eTT = req.eTT;
+			fail.iLocationID = req.iLocationID;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL, fail);
+			return;
+		}
+		if (req.eTT == eTransportationType.eTT_Warp)
+			ch.WarpLocationFlag |= 1 << (place.m_iLocationID - 1);
+		else
+			ch.WyvernLocationFlag[(place.m_iLocationID - 1) / 64] |= 1L << ((place.m_iLocationID - 1) % 64);
+		sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC succ = new sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC();
+		succ.eTT = req.eTT;
+		succ.iLocationID = place.m_iLocationID;
+		succ.iWarpLocationFlag = ch.WarpLocationFlag;
+		succ.aWyvernLocationFlag = (long[])ch.WyvernLocationFlag.Clone();
+		c.Reply(csDefines.P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC, succ);
+	}
+
+	// a warp route of the NPC (the transportation table's row) takes the character to its end place for
+	// its cost; WARP_USE_TRANSPORTATION_FAIL 1: no such route at that NPC, 5: the end place is not
+	// registered, 7: not taros enough
+	void Transport(Connection c, Character ch, sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION req)
+	{
+		TransportationTableScript t = World.MissionAndTravelTables.m_pTransportationTable;
+		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		TransportationElement route = Array.Find(t.m_pTransportationData ?? new TransportationElement[0],
+			r => r != null && r.m_iVehicleID > 0 && r.m_iVehicleID == req.iTransporationID);
+		eTransportationType type = route != null && route.m_iMoveType == 1 ? eTransportationType.eTT_Warp : eTransportationType.eTT_Wyvern;
+		TransportLocationElement[] places = type == eTransportationType.eTT_Warp ? t.m_pTransportationWarpLocation : t.m_pBroomstickLocation;
+		TransportLocationElement end = route == null ? null : Array.Find(places ?? new TransportLocationElement[0], l => l != null && l.m_iLocationID == route.m_iEndLocation);
+		int error = npc == null || route == null || route.m_iNPCID != npc.Kind || end == null ? 1
+			: !Registered(ch, type, end.m_iLocationID) ? 5
+			: ch.Candy < route.m_iCost ? 7 : 0;
+		if (error != 0)
+		{
+			sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL fail = new sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL();
+			fail.iTransportationID = req.iTransporationID;
+			fail.iErrorCode = error;
+			c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL, fail);
+			return;
+		}
+		ch.Candy -= route.m_iCost;
+		MoveTo(ch, end.m_iXpos, end.m_iYpos, end.m_iZpos, ch.Angle);
+		sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC succ = new sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC();
+		succ.eTT = type;
+		succ.iX = ch.X;
+		succ.iY = ch.Y;
+		succ.iZ = ch.Z;
+		succ.iCandy = ch.Candy;
+		c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC, succ);
 	}
 }

@@ -68,4 +68,28 @@ public class JourneyTests
 			Assert.Contains("Label \"Defeat 3 Spiky Slimes.\"", EngineHost.Screen());
 		}
 	}
+
+	// Job 18: Warp Wendy, the transport keeper ahead past Mike, registers her place for the character
+	// when talked to; her warp window then offers the route to that place, and going takes the
+	// character there, as the server moves it.
+	[Fact]
+	public void WarpKeeperTakesTheCharacterToARegisteredPlace()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.Until(() => w.ServerSaw("P_FE2CL_NPC_ENTER"), 100, "the NPCs");
+			w.Hold(KeyCode.W, 20);	// forward, past Mike, up to Wendy
+			w.Click(512, 300);	// talk
+			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("Warp Wendy"), 100, "Wendy's menu");
+			w.Click(760, 400);	// WARP
+			w.Until(() => EngineHost.Screen().Contains("Label \"Harbor\""), 100, "the routes");
+			w.Click(177, 240);	// Harbor
+			w.Frames(3);
+			w.Click(184, 658);	// GO NOW!
+			w.UntilServer("-> P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC", 300);
+			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(800, 0, 2048)).magnitude < 5, 900, "the Harbor");
+		}
+	}
 }
