@@ -1,0 +1,481 @@
+// Stands in for the shard server's part of the jobs of group F: email (a mailbox per character, kept
+// while the stand-in runs), missions and travel. Each request is answered from that state.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+// one mail in a character's mailbox
+public class Mail
+{
+	public long Index;
+	public Character From;
+	public string Subject;
+	public string Content;
+	public sItemBase[] Items = new sItemBase[4];
+	public int Cash;
+	public bool Read;
+	public DateTime Sent;
+}
+
+public partial class Character
+{
+	public readonly List<Mail> Mailbox = new List<Mail>();
+	public readonly List<int> RunningTasks = new List<int>();	// the running task of each mission taken
+	public readonly List<int> DoneMissions = new List<int>();
+	public int WarpLocationFlag;							// the warp places registered, bit n-1 for place n
+	public readonly long[] WyvernLocationFlag = new long[2];	// and the broomstick places, 64 a word
+}
+
+// an NPC that stands in the world for group F's jobs: its id in the shard, its kind (the NPC table's
+// row) and where it stands, in server centimetres
+public class ServiceNpc
+{
+	public int Id, Kind, X, Y, Z, Angle;
+}
+
+public partial class World
+{
+	long nextMailIndex = 1;
+
+	// the mission giver (NPC 2), the warp keeper (NPC 3) and the broomstick keeper (NPC 4) of the
+	// table, around the start of the free zone (where a character past the tutorial begins)
+	public readonly List<ServiceNpc> ServiceNpcs = new List<ServiceNpc>
+	{
+		new ServiceNpc { Id = 6002, Kind = 2, X = 51200, Y = 153400 },
+		new ServiceNpc { Id = 6003, Kind = 3, X = 51200, Y = 152600 },
+		new ServiceNpc { Id = 6004, Kind = 4, X = 50900, Y = 153600 },
+	};
+
+	public long NextMailIndex() { return nextMailIndex++; }
+
+	XdtTableScript missionAndTravelTables;
+
+	// the game's design tables (missions, rewards, transport), read from the client's own table
+	// files in its data folder, once
+	public XdtTableScript MissionAndTravelTables
+	{
+		get
+		{
+			if (missionAndTravelTables == null)
+			{
+				string dir = AppContext.BaseDirectory;
+				while (dir != null && !Directory.Exists(Path.Combine(dir, "Client", "Data")))
+					dir = Path.GetDirectoryName(dir);
+				UnityEngine.EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
+				missionAndTravelTables = XDT.LoadData();
+			}
+			return missionAndTravelTables;
+		}
+	}
+
+	public MissionElement Task(int iTaskID)
+	{
+		foreach (MissionElement me in MissionAndTravelTables.m_pMissionTable.m_pMissionData)
+			if (me != null && me.m_iHTaskID > 0 && me.m_iHTaskID == iTaskID)
+				return me;
+		return null;
+	}
+
+	// the account and character a mail goes to, by the character's UID (null when there is none)
+	public Account AccountForMail(long uid, out Character ch)
+	{
+		foreach (Account a in accounts.Values)
+		{
+			ch = a.Find(uid);
+			if (ch != null) return a;
+		}
+		ch = null;
+		return null;
+	}
+}
+
+public partial class ShardServer
+{
+	const int MailsPerPage = 5;
+	const int MailPostage = 50, MailPostagePerItem = 20;	// as the new mail panel reckons it
+
+	const int NpcSight = 10000;	// how near (cm) an NPC is shown to a character
+
+	// the NPCs near the character come into its view
+	partial void LoadedF(Connection c, Character ch)
+	{
+		foreach (ServiceNpc n in World.ServiceNpcs)
+		{
+			if (Math.Abs(n.X - ch.X) > NpcSight || Math.Abs(n.Y - ch.Y) > NpcSight) continue;
+			sP_FE2CL_NPC_ENTER enter = new sP_FE2CL_NPC_ENTER();
+			enter.NPCAppearanceData.iNPC_ID = n.Id;
+			enter.NPCAppearanceData.iNPCType = n.Kind;
+			enter.NPCAppearanceData.iHP = 1000;
+			enter.NPCAppearanceData.iX = n.X;
+			enter.NPCAppearanceData.iY = n.Y;
+			enter.NPCAppearanceData.iZ = n.Z;
+			enter.NPCAppearanceData.iAngle = n.Angle;
+			c.Reply(csDefines.P_FE2CL_NPC_ENTER, enter);
+		}
+	}
+
+	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	{
+		switch (type)
+		{
+			case csDefines.P_CL2FE_REQ_PC_SEND_EMAIL: SendMail(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_SEND_EMAIL>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST: MailPage(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_PAGE_LIST>(0).iPageNum); break;
+			case csDefines.P_CL2FE_REQ_PC_READ_EMAIL: ReadMail(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_READ_EMAIL>(0).iEmailIndex); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM: MailItem(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL: MailItems(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM_ALL>(0).iEmailIndex); break;
+			case csDefines.P_CL2FE_REQ_PC_RECV_EMAIL_CANDY: MailCandy(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_RECV_EMAIL_CANDY>(0).iEmailIndex); break;
+			case csDefines.P_CL2FE_REQ_PC_DELETE_EMAIL: DeleteMail(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_DELETE_EMAIL>(0).iEmailIndexArray); break;
+			case csDefines.P_CL2FE_REQ_PC_EMAIL_UPDATE_CHECK: NewMail(c, ch); break;
+			case csDefines.P_CL2FE_REQ_PC_TASK_START: StartTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_START>(0).iTaskNum); break;
+			case csDefines.P_CL2FE_REQ_PC_TASK_END: EndTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_END>(0).iTaskNum); break;
+			case csDefines.P_CL2FE_REQ_PC_TASK_STOP: StopTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_STOP>(0).iTaskNum); break;
+			case csDefines.P_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION: RegisterPlace(c, ch, p.GetStructT<sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION: Transport(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION>(0)); break;
+			default: return;
+		}
+		handled = true;
+	}
+
+	Mail FindMail(Character ch, long index)
+	{
+		return ch.Mailbox.Find(m => m.Index == index);
+	}
+
+	// unread mails, as the new mail badge counts them
+	static void NewMail(Connection c, Character ch)
+	{
+		sP_FE2CL_REP_PC_NEW_EMAIL rep = new sP_FE2CL_REP_PC_NEW_EMAIL();
+		rep.iNewEmailCnt = ch.Mailbox.FindAll(m => !m.Read).Count;
+		c.Reply(csDefines.P_FE2CL_REP_PC_NEW_EMAIL, rep);
+	}
+
+	// SEND_EMAIL_FAIL 2: no such character, 5: not taros enough for the postage and the taros sent
+	void SendMail(Connection c, Character ch, sP_CL2FE_REQ_PC_SEND_EMAIL req)
+	{
+		Character to;
+		Account toAccount = World.AccountForMail(req.iTo_PCUID, out to);
+		sEmailItemInfoFromCL[] items = req.aItem ?? new sEmailItemInfoFromCL[4];
+		int itemCount = Array.FindAll(items, i => i.ItemInven.iID != 0).Length;
+		int cost = MailPostage + MailPostagePerItem * itemCount + Math.Max(req.iCash, 0);
+		int error = toAccount == null ? 2 : req.iCash < 0 || ch.Candy < cost ? 5 : 0;
+		if (error != 0)
+		{
+			sP_FE2CL_REP_PC_SEND_EMAIL_FAIL fail = new sP_FE2CL_REP_PC_SEND_EMAIL_FAIL();
+			fail.iTo_PCUID = req.iTo_PCUID;
+			fail.iErrorCode = error;
+			c.Reply(csDefines.P_FE2CL_REP_PC_SEND_EMAIL_FAIL, fail);
+			return;
+		}
+		ch.Candy -= cost;
+		Mail mail = new Mail();
+		mail.Index = World.NextMailIndex();
+		mail.From = ch;
+		mail.Subject = req.szSubject ?? "";
+		mail.Content = req.szContent ?? "";
+		mail.Cash = req.iCash;
+		mail.Sent = DateTime.Now;
+		for (int i = 0; i < 4; i++)
+			mail.Items[i] = items[i].ItemInven;
+		to.Mailbox.Add(mail);
+
+		sP_FE2CL_REP_PC_SEND_EMAIL_SUCC succ = new sP_FE2CL_REP_PC_SEND_EMAIL_SUCC();
+		succ.iTo_PCUID = req.iTo_PCUID;
+		succ.iCandy = ch.Candy;
+		succ.aItem = items;
+		c.Reply(csDefines.P_FE2CL_REP_PC_SEND_EMAIL_SUCC, succ);
+		// the one it went to hears of it when in the world
+		if (toAccount.Session != null && toAccount.Session.InWorld && toAccount.Session.Character == to)
+			NewMail(toAccount.Session, to);
+	}
+
+	// pages count from 1, newest mail first; a page past the mails comes back empty
+	void MailPage(Connection c, Character ch, sbyte page)
+	{
+		if (page < 1)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL();
+			fail.iPageNum = page;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_FAIL, fail);
+			return;
+		}
+		sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC();
+		succ.iPageNum = page;
+		succ.aEmailInfo = new sEmailInfo[MailsPerPage];
+		List<Mail> newest = new List<Mail>(ch.Mailbox);
+		newest.Reverse();
+		for (int i = 0; i < MailsPerPage; i++)
+		{
+			int n = (page - 1) * MailsPerPage + i;
+			if (n >= newest.Count) break;
+			Mail m = newest[n];
+			sEmailInfo info = new sEmailInfo();
+			info.iEmailIndex = m.Index;
+			info.iFromPCUID = m.From.Style.iPC_UID;
+			info.szFirstName = m.From.Style.szFirstName;
+			info.szLastName = m.From.Style.szLastName;
+			info.szSubject = m.Subject;
+			info.iReadFlag = m.Read ? 1 : 0;
+			info.SendTime = Time(m.Sent);
+			info.DeleteTime = Time(m.Sent.AddDays(30));
+			info.iItemCandyFlag = m.Cash > 0 || Array.Exists(m.Items, it => it.iID != 0) ? 1 : 0;
+			succ.aEmailInfo[i] = info;
+		}
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC, succ);
+	}
+
+	static sSYSTEMTIME Time(DateTime t)
+	{
+		sSYSTEMTIME s = new sSYSTEMTIME();
+		s.wYear = (uint)t.Year;
+		s.wMonth = (uint)t.Month;
+		s.wDayOfWeek = (uint)t.DayOfWeek;
+		s.wDay = (uint)t.Day;
+		s.wHour = (uint)t.Hour;
+		s.wMinute = (uint)t.Minute;
+		s.wSecond = (uint)t.Second;
+		s.wMilliseconds = (uint)t.Millisecond;
+		return s;
+	}
+
+	// READ_EMAIL_FAIL 1: no such mail in this mailbox
+	void ReadMail(Connection c, Character ch, long index)
+	{
+		Mail m = FindMail(ch, index);
+		if (m == null)
+		{
+			sP_FE2CL_REP_PC_READ_EMAIL_FAIL fail = new sP_FE2CL_REP_PC_READ_EMAIL_FAIL();
+			fail.iEmailIndex = index;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_READ_EMAIL_FAIL, fail);
+			return;
+		}
+		m.Read = true;
+		sP_FE2CL_REP_PC_READ_EMAIL_SUCC succ = new sP_FE2CL_REP_PC_READ_EMAIL_SUCC();
+		succ.iEmailIndex = m.Index;
+		succ.szContent = m.Content;
+		succ.aItem = (sItemBase[])m.Items.Clone();
+		succ.iCash = m.Cash;
+		c.Reply(csDefines.P_FE2CL_REP_PC_READ_EMAIL_SUCC, succ);
+	}
+
+	// an attachment (slots 1-4) taken into an inventory slot; RECV_EMAIL_ITEM_FAIL 2: nothing there
+	void MailItem(Connection c, Character ch, sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM req)
+	{
+		Mail m = FindMail(ch, req.iEmailIndex);
+		if (m == null || req.iEmailItemSlot < 1 || req.iEmailItemSlot > 4 || m.Items[req.iEmailItemSlot - 1].iID == 0)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL();
+			fail.iEmailIndex = req.iEmailIndex;
+			fail.iSlotNum = req.iSlotNum;
+			fail.iEmailItemSlot = req.iEmailItemSlot;
+			fail.iErrorCode = 2;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL, fail);
+			return;
+		}
+		m.Items[req.iEmailItemSlot - 1] = new sItemBase();
+		sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC();
+		succ.iEmailIndex = req.iEmailIndex;
+		succ.iSlotNum = req.iSlotNum;
+		succ.iEmailItemSlot = req.iEmailItemSlot;
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC, succ);
+	}
+
+	void MailItems(Connection c, Character ch, long index)
+	{
+		Mail m = FindMail(ch, index);
+		if (m == null)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL();
+			fail.iEmailIndex = index;
+			fail.iErrorCode = 2;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL, fail);
+			return;
+		}
+		m.Items = new sItemBase[4];
+		sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC();
+		succ.iEmailIndex = index;
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC, succ);
+	}
+
+	// the mail's taros to the character; RECV_EMAIL_CANDY_FAIL 2: none there
+	void MailCandy(Connection c, Character ch, long index)
+	{
+		Mail m = FindMail(ch, index);
+		if (m == null || m.Cash <= 0)
+		{
+			sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL();
+			fail.iEmailIndex = index;
+			fail.iErrorCode = 2;
+			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_FAIL, fail);
+			return;
+		}
+		ch.Candy += m.Cash;
+		m.Cash = 0;
+		sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC();
+		succ.iEmailIndex = index;
+		succ.iCandy = ch.Candy;
+		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC, succ);
+	}
+
+	// the listed mails of this mailbox go (index 0: an unused entry); DELETE_EMAIL_FAIL 1: one is not here
+	void DeleteMail(Connection c, Character ch, long[] indexes)
+	{
+		indexes = indexes ?? new long[5];
+		if (Array.Exists(indexes, i => i != 0 && FindMail(ch, i) == null) || Array.TrueForAll(indexes, i => i == 0))
+		{
+			sP_FE2CL_REP_PC_DELETE_EMAIL_FAIL fail = new sP_FE2CL_REP_PC_DELETE_EMAIL_FAIL();
+			fail.iEmailIndexArray = indexes;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_FAIL, fail);
+			return;
+		}
+		ch.Mailbox.RemoveAll(m => Array.IndexOf(indexes, m.Index) >= 0);
+		sP_FE2CL_REP_PC_DELETE_EMAIL_SUCC succ = new sP_FE2CL_REP_PC_DELETE_EMAIL_SUCC();
+		succ.iEmailIndexArray = indexes;
+		c.Reply(csDefines.P_FE2CL_REP_PC_DELETE_EMAIL_SUCC, succ);
+	}
+
+	// TASK_START_FAIL 1: no such task; 2: its mission is taken already, or done and not to be repeated
+	void StartTask(Connection c, Character ch, int iTaskNum)
+	{
+		MissionElement me = World.Task(iTaskNum);
+		int error = me == null ? 1
+			: ch.RunningTasks.Exists(t => World.Task(t).m_iHMissionID == me.m_iHMissionID)
+				|| ch.DoneMissions.Contains(me.m_iHMissionID) && me.m_iRepeatflag == 0 ? 2 : 0;
+		if (error != 0)
+		{
+			sP_FE2CL_REP_PC_TASK_START_FAIL fail = new sP_FE2CL_REP_PC_TASK_START_FAIL();
+			fail.iTaskNum = iTaskNum;
+			fail.iErrorCode = error;
+			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_FAIL, fail);
+			return;
+		}
+		ch.RunningTasks.Add(iTaskNum);
+		sP_FE2CL_REP_PC_TASK_START_SUCC succ = new sP_FE2CL_REP_PC_TASK_START_SUCC();
+		succ.iTaskNum = iTaskNum;
+		succ.iRemainTime = me.m_iSTGrantTimer;
+		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_SUCC, succ);
+	}
+
+	// a running task ends: its mission goes on to the task that follows it, or is done and pays its
+	// reward (taros and fusion matter); TASK_END_FAIL 1: the task is not running
+	void EndTask(Connection c, Character ch, int iTaskNum)
+	{
+		if (!ch.RunningTasks.Contains(iTaskNum))
+		{
+			sP_FE2CL_REP_PC_TASK_END_FAIL fail = new sP_FE2CL_REP_PC_TASK_END_FAIL();
+			fail.iTaskNum = iTaskNum;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_FAIL, fail);
+			return;
+		}
+		MissionElement me = World.Task(iTaskNum);
+		ch.RunningTasks.Remove(iTaskNum);
+		if (me.m_iSUOutgoingTask > 0)
+			ch.RunningTasks.Add(me.m_iSUOutgoingTask);
+		else
+			ch.DoneMissions.Add(me.m_iHMissionID);
+		sP_FE2CL_REP_PC_TASK_END_SUCC succ = new sP_FE2CL_REP_PC_TASK_END_SUCC();
+		succ.iTaskNum = iTaskNum;
+		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_SUCC, succ);
+
+		RewardElement[] rewards = World.MissionAndTravelTables.m_pMissionTable.m_pRewardData;
+		if (me.m_iSUReward <= 0 || rewards == null || me.m_iSUReward >= rewards.Length || rewards[me.m_iSUReward] == null)
+			return;
+		ch.Candy += rewards[me.m_iSUReward].m_iCash;
+		ch.FusionMatter += rewards[me.m_iSUReward].m_iFusionMatter;
+		sP_FE2CL_REP_REWARD_ITEM reward = new sP_FE2CL_REP_REWARD_ITEM();
+		reward.m_iCandy = ch.Candy;
+		reward.m_iFusionMatter = ch.FusionMatter;
+		reward.m_iBatteryN = ch.BatteryN;
+		reward.m_iBatteryW = ch.BatteryW;
+		reward.iTaskID = iTaskNum;
+		c.Reply(csDefines.P_FE2CL_REP_REWARD_ITEM, reward);
+	}
+
+	// the player gives a mission up; TASK_STOP_FAIL 1: the task is not running
+	void StopTask(Connection c, Character ch, int iTaskNum)
+	{
+		if (!ch.RunningTasks.Remove(iTaskNum))
+		{
+			sP_FE2CL_REP_PC_TASK_STOP_FAIL fail = new sP_FE2CL_REP_PC_TASK_STOP_FAIL();
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_FAIL, fail);
+			return;
+		}
+		sP_FE2CL_REP_PC_TASK_STOP_SUCC succ = new sP_FE2CL_REP_PC_TASK_STOP_SUCC();
+		succ.iTaskNum = iTaskNum;
+		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_SUCC, succ);
+	}
+
+	static bool Registered(Character ch, eTransportationType type, int place)
+	{
+		if (place <= 0) return false;
+		if (type == eTransportationType.eTT_Warp) return place <= 32 && (ch.WarpLocationFlag & (1 << (place - 1))) != 0;
+		return place <= 128 && (ch.WyvernLocationFlag[(place - 1) / 64] & (1L << ((place - 1) % 64))) != 0;
+	}
+
+	// the place of a transport NPC is registered for the character; REGIST_TRANSPORTATION_LOCATION_FAIL 1:
+	// the place is not that NPC's
+	void RegisterPlace(Connection c, Character ch, sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION req)
+	{
+		TransportationTableScript t = World.MissionAndTravelTables.m_pTransportationTable;
+		TransportLocationElement[] places = req.eTT == eTransportationType.eTT_Warp ? t.m_pTransportationWarpLocation : t.m_pBroomstickLocation;
+		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		TransportLocationElement place = Array.Find(places ?? new TransportLocationElement[0], l => l != null && l.m_iLocationID == req.iLocationID && l.m_iLocationID > 0);
+		if (npc == null || place == null || place.m_iNPCID != npc.Kind || (req.eTT == eTransportationType.eTT_Warp && place.m_iLocationID > 32))
+		{
+			sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL fail = new sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL();
+			fail.eTT = req.eTT;
+			fail.iLocationID = req.iLocationID;
+			fail.iErrorCode = 1;
+			c.Reply(csDefines.P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL, fail);
+			return;
+		}
+		if (req.eTT == eTransportationType.eTT_Warp)
+			ch.WarpLocationFlag |= 1 << (place.m_iLocationID - 1);
+		else
+			ch.WyvernLocationFlag[(place.m_iLocationID - 1) / 64] |= 1L << ((place.m_iLocationID - 1) % 64);
+		sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC succ = new sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC();
+		succ.eTT = req.eTT;
+		succ.iLocationID = place.m_iLocationID;
+		succ.iWarpLocationFlag = ch.WarpLocationFlag;
+		succ.aWyvernLocationFlag = (long[])ch.WyvernLocationFlag.Clone();
+		c.Reply(csDefines.P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC, succ);
+	}
+
+	// a warp route of the NPC (the transportation table's row) takes the character to its end place for
+	// its cost; WARP_USE_TRANSPORTATION_FAIL 1: no such route at that NPC, 5: the end place is not
+	// registered, 7: not taros enough
+	void Transport(Connection c, Character ch, sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION req)
+	{
+		TransportationTableScript t = World.MissionAndTravelTables.m_pTransportationTable;
+		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		TransportationElement route = Array.Find(t.m_pTransportationData ?? new TransportationElement[0],
+			r => r != null && r.m_iVehicleID > 0 && r.m_iVehicleID == req.iTransporationID);
+		eTransportationType type = route != null && route.m_iMoveType == 1 ? eTransportationType.eTT_Warp : eTransportationType.eTT_Wyvern;
+		TransportLocationElement[] places = type == eTransportationType.eTT_Warp ? t.m_pTransportationWarpLocation : t.m_pBroomstickLocation;
+		TransportLocationElement end = route == null ? null : Array.Find(places ?? new TransportLocationElement[0], l => l != null && l.m_iLocationID == route.m_iEndLocation);
+		int error = npc == null || route == null || route.m_iNPCID != npc.Kind || end == null ? 1
+			: !Registered(ch, type, end.m_iLocationID) ? 5
+			: ch.Candy < route.m_iCost ? 7 : 0;
+		if (error != 0)
+		{
+			sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL fail = new sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL();
+			fail.iTransportationID = req.iTransporationID;
+			fail.iErrorCode = error;
+			c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_FAIL, fail);
+			return;
+		}
+		ch.Candy -= route.m_iCost;
+		MoveTo(ch, end.m_iXpos, end.m_iYpos, end.m_iZpos, ch.Angle);
+		sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC succ = new sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC();
+		succ.eTT = type;
+		succ.iX = ch.X;
+		succ.iY = ch.Y;
+		succ.iZ = ch.Z;
+		succ.iCandy = ch.Candy;
+		c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC, succ);
+	}
+}
