@@ -88,6 +88,7 @@ public static class Scene
             GameObject camera = Make("Main Camera", "cnPlayerCamera", "MainCamera");
             camera.AddComponent(typeof(Camera));
             camera.AddComponent(typeof(Skybox));   // the sky the camera tints by zone
+            camera.AddComponent(typeof(EchoMessaging.GlowEffect));   // and the glow it colours by zone
             GameObject sky = Make("SkyMask", "FusionStar");   // the sky mask the camera turns off and on: the stars it shows
             sky.transform.parent = camera.transform;
             new GameObject("Stars", typeof(MeshRenderer)).transform.parent = sky.transform;
@@ -124,13 +125,18 @@ public static class Scene
 
             // the world's prefabs: the own avatar (tag Player, a shadow under it), other players, NPCs, bullets, shinies, buses
             GameObject own = Prefab("OwnUser", "Status", "cnAvatarStatus", "cnOwnAvatarStatus", "cnAvatarAnimation", "cnAvatarThirdPersonMove",
-                "cnAvatarAttack", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect");
+                "cnAvatarAttack", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect", "cnWarHeadContainer");
             own.tag = "Player";
             own.layer = LayerMask.NameToLayer("OwnUser");
             Prefab("shadow", "MeshFilter", "MeshRenderer", "ActorShadowCaster").transform.parent = own.transform;
-            string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
-            string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
-            Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", Prefab("OtherUser", avatar).transform);
+            string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect", "cnWarHeadContainer" };
+            string[] npc = { "Status", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
+            GameObject other = Prefab("OtherUser", avatar);
+            Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", other.transform);
+            // the avatars' shots in flight (their warheads)
+            GameObject warhead = Prefab("WarHead", "cnWarHead");
+            Set(own, "cnWarHeadContainer", "pWarHeadPrefab", warhead);
+            Set(other, "cnWarHeadContainer", "pWarHeadPrefab", warhead);
             Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
                 "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);
             Set(Object(managers, "BulletContainer"), "BulletContainer", "pBulletPrefab", Prefab("Bullet", "BulletMoveScript").transform);
@@ -150,6 +156,20 @@ public static class Scene
             Add(hud, Hud);
             hud.transform.parent = Find("MainGame").transform;
             Set(Find("MainGame"), "cnMainGame", "HUD", hud);
+            // the chat window at the bottom left (its y follows the screen's bottom): the tabs on top, the lines, the
+            // bar and SEND under them; the buddy list beside it with its buttons at the bottom
+            Fields(hud, "CnGuiChat", "TabName", new string[] { "All", "Group", "Buddy" },
+                "TabRect", new Rect[] { new Rect(0, 0, 60, 20), new Rect(60, 0, 60, 20), new Rect(120, 0, 60, 20) },
+                "WindowRect", new Rect(0, 568, 400, 200), "MessageRect", new Rect(0, 668, 400, 100), "BoxRect", new Rect(0, 20, 400, 180),
+                "chat_listRect", new Rect(0, 20, 400, 145), "chat_bar_editRect", new Rect(5, 170, 315, 24), "send_butRect", new Rect(325, 170, 70, 24),
+                "chat_filerRect", new Rect(0, 0, 400, 20), "menu_chat_butRect", new Rect(0, 0, 100, 24),
+                "BuddyRect", new Rect(0, 0, 200, 200), "BuddyContentRect", new Rect(0, 20, 200, 140),
+                "Remove_butRect", new Rect(5, 165, 60, 24), "Warp_butRect", new Rect(70, 165, 60, 24), "Add_butRect", new Rect(135, 165, 60, 24),
+                "iFreeChat", new Rect(0, 0, 16, 16), "EmoteBoxRect", new Rect(0, 0, 172, 160));
+            // the buttons above the chat window, a column in its 172x160 box: warp away, leave group, the vehicle, menu chat, emotes
+            Fields(hud, "MenuChatScript", "EmoteBoxRect", new Rect(0, 0, 172, 160), "AwayButtonRect", new Rect(10, 5, 150, 26),
+                "RGroupButtonRect", new Rect(10, 35, 150, 26), "VehicleButtonRect", new Rect(10, 65, 150, 26),
+                "MChatButtonRect", new Rect(10, 95, 150, 26), "EmoteButtonRect", new Rect(10, 125, 150, 26));
 
             // the login window's rects, inside the 400x200 window CnGuiLogin centres on the screen
             GameObject login = Find("LoginMode");
@@ -183,10 +203,44 @@ public static class Scene
                 "_faceTypeXpos", 40, "_faceTypeYpos", 410, "_skinColorXpos", 270, "_skinColorYpos", 322, "_hairColorXpos", 270, "_hairColorYpos", 405,
                 "_eyeColorXpos", 496, "_eyeColorYpos", 330, "iListItemCount", 5, "iListItemHeight", 30, "fScrollSpeed", 300f, "fMaxScrollSpeed", 3f);
 
+            // the own store's buttons, at the foot of its 580x652 panel
+            Fields(Find("UserStore"), "Panel_UserStore", "rectStoreStart", new Rect(45, 590, 200, 40), "rectGame", new Rect(330, 590, 200, 40));
+
             // the game guide's rects, inside its 1036x654 panel: the topic list on the left, a topic's
             // sub-topics under its title, and the page's content below them
             Fields(frame, "cnGuiHelp", "rectBigTitleButton", new Rect(12, 72, 140, 25),
                 "rectSmallTitleButton", new Rect(195, 75, 260, 20), "rectContent", new Rect(205, 205, 780, 22));
+
+            // the new mail panel: a 585x653 window where the mail list stands, its fields from the top, the buddy list over its left side
+            Fields(Find("Email"), "Panel_NewEmail", "rectEmail", new Rect(0, 0, 585, 653), "rectEmailRect", new Rect(9, 127, 555, 517), "fScrollFos", 4f,
+                "rectMailTitle", new Rect(10, 5, 200, 20), "rectCloseBut", new Rect(520, 5, 25, 25), "rectTo", new Rect(10, 40, 80, 20),
+                "rectToName", new Rect(95, 40, 220, 20), "rectBuddyBut", new Rect(330, 38, 150, 24), "rectSubjectNew", new Rect(10, 70, 80, 20),
+                "rectSubjectNameNew", new Rect(95, 70, 440, 20), "rectSubjectDataNew", new Rect(10, 100, 535, 190), "rectSubjectDataNewBack", new Rect(10, 100, 535, 190),
+                "rectClipBoxNew", new Rect(10, 300, 20, 20), "rectAttStr", new Rect(35, 300, 120, 20), "rectItemBoxNew", new Rect(10, 325, 63, 63),
+                "rectAddTarosBut", new Rect(10, 400, 150, 24), "rectTarosNew", new Rect(170, 402, 100, 20), "rectPostage", new Rect(300, 402, 200, 20),
+                "rectCancelBut", new Rect(300, 460, 110, 30), "rectSendBut", new Rect(425, 460, 110, 30), "rectBuddyBox", new Rect(0, 127, 250, 400),
+                "rectBuddyTitle", new Rect(10, 5, 200, 20), "rectBuddyClose", new Rect(220, 5, 25, 25), "rectBuddyListBox", new Rect(10, 35, 230, 350),
+                "rectBuddyListBut", new Rect(0, 0, 230, 24));
+
+            // the mail list: its window, and the list's rows (from, subject, day, clip) in its left pane
+            Fields(Find("Email"), "Panel_EmailList", "rectEmail", new Rect(0, 0, 585, 653), "rectClick", new Rect(0, 55, 240, 22),
+                "rectFromBox", new Rect(5, 55, 100, 22), "rectSubjectBox", new Rect(105, 55, 100, 22), "rectDateBox", new Rect(150, 55, 80, 22),
+                "rectClipBox", new Rect(231, 55, 25, 22));
+
+            // the mission journal: a 1020x650 window, the mission (or the offer) on its left, the lists on its right
+            Fields(Find("Mission"), "cnMissionJournal", "WindowRect", new Rect(0, 0, 1020, 650), "LeftBox", new Rect(0, 0, 600, 650),
+                "RightBox", new Rect(600, 0, 420, 650), "rectofferdlg", new Rect(0, 0, 600, 650), "rectactivedlg", new Rect(0, 0, 600, 650),
+                "rectofferbarrer", new Rect(30, 20, 540, 60), "rectactivebarrer", new Rect(30, 20, 540, 60), "rectmissionname", new Rect(40, 30, 500, 30),
+                "rectmissionlavel", new Rect(40, 60, 300, 20), "rectNpcBox", new Rect(30, 90, 540, 50), "rectNpcName", new Rect(100, 95, 300, 20),
+                "rectNpcPos", new Rect(100, 115, 300, 20), "rectmissionDet", new Rect(40, 150, 500, 20), "rectmissionsub", new Rect(40, 175, 520, 150),
+                "rectrewards", new Rect(40, 335, 500, 20), "rectrewardswin", new Rect(40, 360, 520, 180), "rectoffrewarwin", new Rect(0, 0, 520, 180),
+                "rectendreward", new Rect(40, 335, 500, 20), "rectendrewardwin", new Rect(40, 360, 520, 180), "rectmynote", new Rect(40, 150, 500, 20),
+                "rectnotesub", new Rect(40, 175, 520, 150), "rectdelMissionBut", new Rect(16, 578, 190, 25), "rectMakeCurBut", new Rect(220, 578, 190, 25),
+                "rectStatusLabel", new Rect(620, 20, 380, 20));
+
+            // the transport window: 1037x652, the routes on its left (a list, GO NOW under it), the map on its right
+            Fields(Find("Transportation"), "cnTrans", "WindowRect", new Rect(0, 0, 1037, 652), "SelectRect", new Rect(27, 140, 323, 420),
+                "gotoRect", new Rect(100, 580, 180, 40), "map_picRect", new Rect(400, 20, 620, 610), "close_butRect", new Rect(1000, 5, 30, 30));
 
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
@@ -290,6 +344,9 @@ public static class Scene
                     f.SetValue(c, Activator.CreateInstance(f.FieldType));   // a list the scene holds, empty
                 else if (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 && f.GetValue(c) == null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));   // as the engine's serializer gives an array left empty
+                else if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.Assembly == t.Assembly && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    && !f.FieldType.IsArray && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));   // a plain class of the game's, as the engine's serializer makes it
                 else if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && c.GetComponent(f.FieldType) != null)
                     f.SetValue(c, c.GetComponent(f.FieldType));   // a script of its own object
                 else if (f.FieldType == typeof(Camera) && f.GetValue(c) == null)

@@ -23,6 +23,7 @@ public sealed class InWorld : IDisposable
 	InWorld()
 	{
 		EngineHost.Reset();
+		cnSystemMessageManager.SetSysPopUp(false);	// as when the program starts: no message box up (another test's may be)
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
 			dir = Path.GetDirectoryName(dir);
@@ -66,7 +67,7 @@ public sealed class InWorld : IDisposable
 		Click(750, 288);
 		Click(700, 309);
 		Click(765, 528);
-		Until(() => EngineHost.Screen().Contains("ENTER THE GAME"), 900, "the character selection");
+		Until(() => EngineHost.Screen().Contains("ENTER THE GAME") && EngineHost.Screen().Contains(first + " " + last), 900, "the character selection");
 		Click(660, 160);
 		Click(775, 613);
 		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
@@ -78,7 +79,7 @@ public sealed class InWorld : IDisposable
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
-		GameFrame.bHelp = false;	// and no guide or message box up (their flags are static)
+		GameFrame.bHelp = false;	// and no guide or message box is up (their flags are static)
 		cnSystemMessageManager.SetSysPopUp(false);
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
@@ -96,6 +97,7 @@ public sealed class InWorld : IDisposable
 		try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
+		cnSystemMessageManager.SetSysPopUp(false);	// a message box the game left open went with its objects
 	}
 
 	// the own avatar (tagged Player)
