@@ -2,7 +2,8 @@
 // sees around it, and the shinies it picks up. The NPCs stand where World places them (the NPC table's first row of each name, in a ring around the
 // training grounds' start); other players and NPCs within SightRange of a character are sent to it as
 // they come into sight (PC_NEW, NPC_ENTER) and taken away as they go out of it or leave (PC_EXIT,
-// NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it. The
+// NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it, and the
+// mobs it sees wander (NPC_MOVE) as it moves. The
 // shinies (the shiny table's rows, beside the start) come and go the same way (SHINY_ENTER, SHINY_EXIT);
 // one picked up within PickupReach is gone for everyone until its regen time has passed.
 using System;
@@ -11,7 +12,9 @@ using System.IO;
 
 public class Npc
 {
-	public int Id, Type, Name, HP, X, Y, Z, Angle;
+	public int Id, Type, Name, Team, HP, X, Y, Z, Angle;
+	public int HomeX, HomeY;						// where it stands; a mob (team 2) wanders off it and back
+	public DateTime NextStep = DateTime.MinValue;
 }
 
 // a shiny lying in the world: gone from when it is picked up until its regen time has passed
@@ -53,7 +56,7 @@ public partial class World
 			{
 				int name = (int)table[i][2];
 				if (name == 0 || npcs.Exists(n => n.Name == name)) continue;	// a row with no name, or a later row of a name
-				npcs.Add(new Npc { Id = 1001 + npcs.Count, Type = (int)table[i][0], Name = name, HP = (int)table[i][12] });
+				npcs.Add(new Npc { Id = 1001 + npcs.Count, Type = (int)table[i][0], Name = name, Team = (int)table[i][4], HP = (int)table[i][12] });
 			}
 			for (int i = 0; i < npcs.Count; i++)
 			{
@@ -61,6 +64,8 @@ public partial class World
 				npcs[i].X = StartX + (int)(800 * Math.Sin(a));
 				npcs[i].Y = StartY + (int)(800 * Math.Cos(a));
 				npcs[i].Angle = ((int)(a * 180 / Math.PI) + 180) % 360;
+				npcs[i].HomeX = npcs[i].X;
+				npcs[i].HomeY = npcs[i].Y;
 			}
 			return npcs;
 		}
@@ -164,6 +169,26 @@ public partial class ShardServer
 				return;
 		}
 		Look(ch);
+		if (type != csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE) Wander(ch);
+	}
+
+	public const int WanderStep = 300, WanderSpeed = 200;	// a mob's 3 m away from its place and back, at 2 m/s (chosen values)
+	public static readonly TimeSpan WanderPause = TimeSpan.FromSeconds(2);
+
+	// the mobs in the moving character's sight take their next step (at most one a WanderPause), and
+	// the players who see them are told where to (NPC_MOVE)
+	void Wander(Character ch)
+	{
+		foreach (Npc n in World.Npcs)
+		{
+			if (n.Team != 2 || n.HP <= 0 || !ch.SeenNpcs.Contains(n.Id) || DateTime.UtcNow < n.NextStep) continue;
+			n.NextStep = DateTime.UtcNow + WanderPause;
+			n.X = n.X == n.HomeX ? n.HomeX + WanderStep : n.HomeX;
+			sP_FE2CL_NPC_MOVE move = new sP_FE2CL_NPC_MOVE { iNPC_ID = n.Id, iToX = n.X, iToY = n.Y, iToZ = n.Z, iSpeed = WanderSpeed };
+			foreach (Character o in World.InWorld)
+				if (o.Shard != null && o.SeenNpcs.Contains(n.Id))
+					o.Shard.Reply(csDefines.P_FE2CL_NPC_MOVE, move);
+		}
 	}
 
 	// the move goes to the players who see the character

@@ -33,8 +33,9 @@ public class MoveTests
 		}
 	}
 
-	// Job 7: the NPCs the server stands near the start come into sight with their names over them, and
-	// go (fade out and are removed) once the avatar has walked out of the server's sight range.
+	// Job 7: the NPCs the server stands near the start come into sight with their names over them, the
+	// mob wanders off its place as the avatar moves, and they go (fade out and are removed) once the
+	// avatar has walked out of the server's sight range.
 	[Fact]
 	public void NpcsComeIntoSightAndGo()
 	{
@@ -42,6 +43,10 @@ public class MoveTests
 		{
 			w.Until(() => NpcContainer.SearchNpc(1001) != null && EngineHost.Screen().Contains("Spiky Slime"), 300, "the NPCs");
 			w.Until(() => NpcContainer.SearchNpc(1001).position.y == 0f, 100, "the NPC on the ground");
+			Transform slime = NpcContainer.SearchNpc(1005);		// the table's mob
+			float home = slime.position.x;
+			w.Hold(KeyCode.W, 10);
+			w.Until(() => slime.position.x > home + 2.9f, 300, "the mob wandering off its place");
 
 			w.Hold(KeyCode.W, 300);
 			w.UntilServer("P_FE2CL_NPC_EXIT");
