@@ -5,10 +5,12 @@
 // NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it, and the
 // mobs it sees wander (NPC_MOVE) as it moves. The
 // shinies (the shiny table's rows, beside the start) come and go the same way (SHINY_ENTER, SHINY_EXIT);
-// one picked up within PickupReach is gone for everyone until its regen time has passed.
+// one picked up within PickupReach is gone for everyone until its regen time has passed. A character
+// gets on and off the vehicle it wears (VEHICLE_ON, VEHICLE_OFF), and the others see it ride.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 
 public class Npc
 {
@@ -25,8 +27,17 @@ public class Shiny
 	public bool Here { get { return DateTime.UtcNow >= BackAt; } }
 }
 
+// the vehicle replies, whose body the client reads nothing of (it has no struct for them): the error
+// code of the one it has (VEHICLE_OFF_FAIL), 0 on success
+[StructLayout(LayoutKind.Sequential, Pack = 4, Size = 4)]
+public struct VehicleReply
+{
+	public int iErrorCode;
+}
+
 public partial class Character
 {
+	public bool Riding;								// on the vehicle it wears (EQUIP_SLOT_VEHICLE)
 	public Connection Shard;								// its shard session, once its loading is complete
 	public readonly HashSet<int> SeenPcs = new HashSet<int>();		// the players it was sent
 	public readonly HashSet<int> SeenNpcs = new HashSet<int>();		// the NPCs it was sent
@@ -119,6 +130,12 @@ public partial class ShardServer
 
 	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
+		if (type == csDefines.P_CL2FE_REQ_PC_VEHICLE_ON || type == csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF)
+		{
+			handled = true;
+			Ride(c, ch, type == csDefines.P_CL2FE_REQ_PC_VEHICLE_ON);
+			return;
+		}
 		if (type != csDefines.P_CL2FE_REQ_SHINY_PICKUP) return;
 		handled = true;
 		int id = p.GetStructT<sP_CL2FE_REQ_SHINY_PICKUP>(0).iShinyID;
@@ -191,6 +208,22 @@ public partial class ShardServer
 		}
 	}
 
+	// getting on the vehicle the character wears, or off it (FAIL 1: no vehicle worn, or not on one); the
+	// players who see it are told its state
+	void Ride(Connection c, Character ch, bool on)
+	{
+		bool can = on ? !ch.Riding && ch.Equip[csDefines.EQUIP_SLOT_VEHICLE].iID != 0 : ch.Riding;
+		if (!can)
+		{
+			c.Reply(on ? csDefines.P_FE2CL_PC_VEHICLE_ON_FAIL : csDefines.P_FE2CL_PC_VEHICLE_OFF_FAIL, new VehicleReply { iErrorCode = 1 });
+			return;
+		}
+		ch.Riding = on;
+		c.Reply(on ? csDefines.P_FE2CL_PC_VEHICLE_ON_SUCC : csDefines.P_FE2CL_PC_VEHICLE_OFF_SUCC, new VehicleReply());
+		Tell(ch, csDefines.P_FE2CL_PC_STATE_CHANGE, new sP_FE2CL_PC_STATE_CHANGE { iPC_ID = ch.PcId,
+			iState = (sbyte)(on ? ePCState.eAVATAR_RIDING : ePCState.ePC_NORMAL) });
+	}
+
 	// the move goes to the players who see the character
 	void Tell<T>(Character ch, uint type, T body) where T : struct
 	{
@@ -248,7 +281,7 @@ public partial class ShardServer
 		sPCAppearanceData a = new sPCAppearanceData();
 		a.iID = ch.PcId;
 		a.PCStyle = ch.Style;
-		a.iPCState = (sbyte)ePCState.ePC_NORMAL;
+		a.iPCState = (sbyte)(ch.Riding ? ePCState.eAVATAR_RIDING : ePCState.ePC_NORMAL);
 		a.iLv = ch.Level;
 		a.iHP = ch.HP;
 		a.iMapNum = ch.MapNum;

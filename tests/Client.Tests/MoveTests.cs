@@ -9,7 +9,8 @@ using Xunit;
 public class MoveTests
 {
 	// Job 6: W walks the own avatar forward with the camera keeping its place behind it, and the server
-	// hears the moves; Space jumps it off the ground and it lands back, the server hearing the jump.
+	// hears the moves; Space jumps it off the ground and it lands back, the server hearing the jump; V
+	// asks to ride, which the server refuses while no vehicle is worn.
 	[Fact]
 	public void WalkAndJumpWithTheCameraFollowing()
 	{
@@ -30,6 +31,11 @@ public class MoveTests
 			Assert.True(top > ground + 0.3f, "jumped to " + top);
 			w.Until(() => me.position.y == ground, 300, "the landing");
 			w.UntilServer("P_CL2FE_REQ_PC_JUMP");
+
+			w.Hold(KeyCode.V, 1);		// no vehicle worn: the server refuses the ride
+			w.UntilServer("P_FE2CL_PC_VEHICLE_ON_FAIL");
+			w.Frames(5);
+			Assert.Equal(0, ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).iVehicle);
 		}
 	}
 
