@@ -156,6 +156,20 @@ public static class Scene
             Add(hud, Hud);
             hud.transform.parent = Find("MainGame").transform;
             Set(Find("MainGame"), "cnMainGame", "HUD", hud);
+            // the chat window at the bottom left (its y follows the screen's bottom): the tabs on top, the lines, the
+            // bar and SEND under them; the buddy list beside it with its buttons at the bottom
+            Fields(hud, "CnGuiChat", "TabName", new string[] { "All", "Group", "Buddy" },
+                "TabRect", new Rect[] { new Rect(0, 0, 60, 20), new Rect(60, 0, 60, 20), new Rect(120, 0, 60, 20) },
+                "WindowRect", new Rect(0, 568, 400, 200), "MessageRect", new Rect(0, 668, 400, 100), "BoxRect", new Rect(0, 20, 400, 180),
+                "chat_listRect", new Rect(0, 20, 400, 145), "chat_bar_editRect", new Rect(5, 170, 315, 24), "send_butRect", new Rect(325, 170, 70, 24),
+                "chat_filerRect", new Rect(0, 0, 400, 20), "menu_chat_butRect", new Rect(0, 0, 100, 24),
+                "BuddyRect", new Rect(0, 0, 200, 200), "BuddyContentRect", new Rect(0, 20, 200, 140),
+                "Remove_butRect", new Rect(5, 165, 60, 24), "Warp_butRect", new Rect(70, 165, 60, 24), "Add_butRect", new Rect(135, 165, 60, 24),
+                "iFreeChat", new Rect(0, 0, 16, 16), "EmoteBoxRect", new Rect(0, 0, 172, 160));
+            // the buttons above the chat window, a column in its 172x160 box: warp away, leave group, the vehicle, menu chat, emotes
+            Fields(hud, "MenuChatScript", "EmoteBoxRect", new Rect(0, 0, 172, 160), "AwayButtonRect", new Rect(10, 5, 150, 26),
+                "RGroupButtonRect", new Rect(10, 35, 150, 26), "VehicleButtonRect", new Rect(10, 65, 150, 26),
+                "MChatButtonRect", new Rect(10, 95, 150, 26), "EmoteButtonRect", new Rect(10, 125, 150, 26));
 
             // the login window's rects, inside the 400x200 window CnGuiLogin centres on the screen
             GameObject login = Find("LoginMode");
@@ -173,6 +187,13 @@ public static class Scene
             for (int i = 0; i < 4; i++)
                 Set(select, "CnGuiCharSelection", "rectButton" + i, new Rect(20, 28 + 97 * i, 440, 95));
 
+            // the first creation screen (a character named but not yet made up): a 1020x638 window centred,
+            // the avatar's turn and zoom buttons under it, CONTINUE at the bottom right
+            Fields(Find("CharacterCreation"), "CnGuiCharCreation", "rectBG", new Rect(0, 0, 1020, 638),
+                "rectButton1", new Rect(10, 450, 40, 40), "rectButton2", new Rect(257, 450, 40, 40),
+                "rectButton3", new Rect(60, 450, 40, 40), "rectButton4", new Rect(207, 450, 40, 40),
+                "rectButton6", new Rect(800, 590, 200, 40));
+
             // the combined creation screen: a 760x540 window centred, the avatar and the name wheel above, three panels of features below
             Fields(Find("CombinedCharacterCreation"), "CnGuiCombinedCharCreation", "rectFullWindow", new Rect(0, 0, 1024, 768),
                 "rectBigWindow", new Rect(0, 0, 760, 540), "avatarWindow", new Rect(10, 50, 205, 230),
@@ -181,6 +202,9 @@ public static class Scene
                 "_nameWheelXpos", 200, "_nameWheelYpos", 40, "_sexXpos", 40, "_sexYpos", 330, "_hairStyleXpos", 40, "_hairStyleYpos", 360,
                 "_faceTypeXpos", 40, "_faceTypeYpos", 410, "_skinColorXpos", 270, "_skinColorYpos", 322, "_hairColorXpos", 270, "_hairColorYpos", 405,
                 "_eyeColorXpos", 496, "_eyeColorYpos", 330, "iListItemCount", 5, "iListItemHeight", 30, "fScrollSpeed", 300f, "fMaxScrollSpeed", 3f);
+
+            // the own store's buttons, at the foot of its 580x652 panel
+            Fields(Find("UserStore"), "Panel_UserStore", "rectStoreStart", new Rect(45, 590, 200, 40), "rectGame", new Rect(330, 590, 200, 40));
 
             // the game guide's rects, inside its 1036x654 panel: the topic list on the left, a topic's
             // sub-topics under its title, and the page's content below them

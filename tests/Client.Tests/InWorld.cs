@@ -23,6 +23,7 @@ public sealed class InWorld : IDisposable
 	InWorld()
 	{
 		EngineHost.Reset();
+		cnSystemMessageManager.SetSysPopUp(false);	// as when the program starts: no message box up (another test's may be)
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
 			dir = Path.GetDirectoryName(dir);
@@ -94,6 +95,7 @@ public sealed class InWorld : IDisposable
 		try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
+		cnSystemMessageManager.SetSysPopUp(false);	// a message box the game left open went with its objects
 	}
 
 	// the own avatar (tagged Player)
