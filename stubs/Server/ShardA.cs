@@ -47,7 +47,6 @@ public partial class Character
 public partial class World
 {
 	public const int SightRange = 3000;		// 30 m, in the server's centimetres (a chosen value)
-	public const int StartX = 40000, StartY = 120000;	// where a new character starts (NewCharacter)
 	List<Npc> npcs;
 	List<Shiny> shinies;
 
