@@ -109,6 +109,7 @@ public static class Scene
                 managers.Add(Make(m));
             GameObject frame = Make("GameFrame", "GameFrame");
             Add(frame, "cnHelpMode", "cnGuiHelp");
+            Add(frame, "GameFrameEpContainer");   // the EP courses' synchronizers register with it (rings, platforms, doors)
             GameObject global = Make("GlobalManager", "GlobalManager", "GlobalManager");
             Add(global, "SlangChecker");
             for (int i = 0; i < Managers.Length; i++)
@@ -180,6 +181,17 @@ public static class Scene
             // sub-topics under its title, and the page's content below them
             Fields(frame, "cnGuiHelp", "rectBigTitleButton", new Rect(12, 72, 140, 25),
                 "rectSmallTitleButton", new Rect(195, 75, 260, 20), "rectContent", new Rect(205, 205, 780, 22));
+
+            // the race's windows: the start and fail windows centred, the result window at the right
+            // (its stars, time, pods and score, the best race, the rewards and ACCEPT)
+            Fields(Find("RaceMode"), "cnRaceMode", "StartWindowRect", new Rect(0, 0, 500, 300), "RankingRect", new Rect(20, 60, 460, 150),
+                "StartButton", new Rect(175, 240, 150, 30), "ResultRect", new Rect(20, 60, 460, 100), "OkButton", new Rect(175, 240, 150, 30),
+                "EndWindowRect", new Rect(0, 0, 420, 560), "starRect", new Rect(300, 20, 20, 20), "perfectRect", new Rect(40, 50, 340, 30),
+                "timeRect", new Rect(40, 100, 100, 20), "timeDataRect", new Rect(150, 100, 200, 20), "timePoosRect", new Rect(150, 120, 200, 20),
+                "timeScoreRect", new Rect(150, 150, 200, 20), "mybestRect", new Rect(40, 190, 340, 20), "timebestRect", new Rect(40, 220, 100, 20),
+                "timebestDataRect", new Rect(150, 220, 200, 20), "timebestPoosRect", new Rect(150, 240, 200, 20),
+                "timebestScoreRect", new Rect(150, 270, 200, 20), "rewardRect", new Rect(40, 310, 340, 20),
+                "itemBarRect", new Rect(30, 340, 360, 80), "itemRect", new Rect(40, 345, 70, 70), "ependButRect", new Rect(140, 510, 140, 30));
 
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))

@@ -87,4 +87,63 @@ public class GuideTests
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && w.Player != null && GameFrame.IsReadyForPlay(), 1800, "the world");
 		}
 	}
+
+	// the race mode opened for an E-com, as its menu does (NpcIconMode.StartSECom and StartEECom)
+	static void OpenRace(cnRaceMode.Type type, GameObject ecom)
+	{
+		cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+		e[0] = (int)eGameMode.RaceMode;
+		cnEvent.SendEvent(e);
+		e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+		e[0] = (int)eGameMode.RaceMode;
+		e[1] = type;
+		e[2] = ecom.transform;
+		cnEvent.SendEvent(e);
+	}
+
+	// Job 19. A race from the start E-com: the shard starts it with its time limit, each ring the avatar
+	// runs into counts once (a used ring hides), and at the end E-com the shard's result (time, rings,
+	// score and the fusion matter won) shows until ACCEPT. The E-coms (NPCs the shard would place) and the
+	// two rings (as the instance's ring numbering leaves them) stand in the loaded map tile.
+	[Fact]
+	public void RaceRunsFromTheStartEcomThroughTheRingsToTheResult()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			GameObject start = new GameObject("StartEcom"), end = new GameObject("EndEcom");
+			((Status)start.AddComponent(typeof(Status))).iID = 11;
+			((Status)end.AddComponent(typeof(Status))).iID = 12;
+			EpRingTrigger[] rings = new EpRingTrigger[2];
+			for (int i = 0; i < rings.Length; i++)
+			{
+				rings[i] = (EpRingTrigger)new GameObject("Ring" + i).AddComponent(typeof(EpRingTrigger));
+				rings[i].triggerType = EpTrigger.TriggerType.Ring;
+				rings[i].serverId = i + 1;
+			}
+			cnOwnAvatarStatus me = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			Collider body = (Collider)w.Player.GetComponent(typeof(Collider));
+
+			OpenRace(cnRaceMode.Type.StartEcom, start);
+			w.Until(() => me.bRingRace);
+			Assert.Equal(300f, me.fRaceLimitTime);
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+			rings[0].SendMessage("OnTriggerEnter", body);
+			rings[1].SendMessage("OnTriggerEnter", body);
+			rings[0].SendMessage("OnTriggerEnter", body);
+			w.Until(() => me.iRingNum == 2);
+			w.Frames(10);
+			Assert.Equal(2, me.iRingNum);
+			Assert.False(w.ServerSaw("P_FE2CL_REP_EP_GET_RING_FAIL"));
+
+			OpenRace(cnRaceMode.Type.EndEcom, end);
+			w.Until(() => !me.bRingRace);
+			w.Frame();
+			Assert.Contains("Label \"20.00\\nFUSION MATTER\"", EngineHost.Screen());	// 10 a ring
+			Assert.Contains("Label \"3,", EngineHost.Screen());	// 100 a ring and 10 a second left of 300
+			Assert.Contains("Label \"Genius!\"", EngineHost.Screen());	// rank 1, from 1000
+			Click(w, "ACCEPT");
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+			Assert.DoesNotContain("ACCEPT", EngineHost.Screen());
+		}
+	}
 }
