@@ -101,10 +101,12 @@ public class GuideTests
 		cnEvent.SendEvent(e);
 	}
 
-	// Job 19. A race from the start E-com: the shard starts it with its time limit, each ring the avatar
-	// runs into counts once (a used ring hides), and at the end E-com the shard's result (time, rings,
-	// score and the fusion matter won) shows until ACCEPT. The E-coms (NPCs the shard would place) and the
-	// two rings (as the instance's ring numbering leaves them) stand in the loaded map tile.
+	// Job 19. A race from the start E-com: the shard starts it with its time limit and the course's rings
+	// come out, each ring the avatar runs into counts once (a used ring hides; the avatar passes the third by), and at the end E-com the
+	// shard's result (time, rings, score, rank and the fusion matter won) shows until ACCEPT, the rings
+	// hidden again. The E-coms (NPCs the shard would place) and the course in the loaded map tile (its
+	// synchronizer with three rings, numbered and hidden as the instance's ring numbering leaves them) are
+	// made here: the placeholder map tile has none.
 	[Fact]
 	public void RaceRunsFromTheStartEcomThroughTheRingsToTheResult()
 	{
@@ -113,12 +115,17 @@ public class GuideTests
 			GameObject start = new GameObject("StartEcom"), end = new GameObject("EndEcom");
 			((Status)start.AddComponent(typeof(Status))).iID = 11;
 			((Status)end.AddComponent(typeof(Status))).iID = 12;
-			EpRingTrigger[] rings = new EpRingTrigger[2];
+			Vector3 at = w.Player.transform.position;
+			GameObject course = new GameObject("EP", typeof(EpSynchronizer));
+			course.transform.parent = GameObject.Find(JalvelorLoader.GetPrefix((int)at.x / 512, (int)at.z / 512)).transform;
+			EpRingTrigger[] rings = new EpRingTrigger[3];
 			for (int i = 0; i < rings.Length; i++)
 			{
 				rings[i] = (EpRingTrigger)new GameObject("Ring" + i).AddComponent(typeof(EpRingTrigger));
+				rings[i].transform.parent = course.transform;
 				rings[i].triggerType = EpTrigger.TriggerType.Ring;
 				rings[i].serverId = i + 1;
+				rings[i].Deactive();
 			}
 			cnOwnAvatarStatus me = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 			Collider body = (Collider)w.Player.GetComponent(typeof(Collider));
@@ -126,6 +133,8 @@ public class GuideTests
 			OpenRace(cnRaceMode.Type.StartEcom, start);
 			w.Until(() => me.bRingRace);
 			Assert.Equal(300f, me.fRaceLimitTime);
+			w.Frames(3);
+			Assert.True(rings[0].gameObject.active && rings[2].gameObject.active);
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 			rings[0].SendMessage("OnTriggerEnter", body);
 			rings[1].SendMessage("OnTriggerEnter", body);
@@ -137,7 +146,8 @@ public class GuideTests
 
 			OpenRace(cnRaceMode.Type.EndEcom, end);
 			w.Until(() => !me.bRingRace);
-			w.Frame();
+			w.Frames(3);
+			Assert.False(rings[2].gameObject.active);
 			Assert.Contains("Label \"20.00\\nFUSION MATTER\"", EngineHost.Screen());	// 10 a ring
 			Assert.Contains("Label \"3,", EngineHost.Screen());	// 100 a ring and 10 a second left of 300
 			Assert.Contains("Label \"Genius!\"", EngineHost.Screen());	// rank 1, from 1000
