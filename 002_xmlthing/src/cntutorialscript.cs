@@ -967,7 +967,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	{
 		if (AssetLoader.UseWWW())
 		{
-			while (false == AssetLoader.IsWWWLoaded("Tutorial.resourceFile"))
+			while (false == AssetLoader.IsWWWLoaded("TrainingGrounds.resourceFile"))
 				yield return 0; // 바로 loading이 되지 않을 수도 있으므로 기다림
 		}
 
@@ -982,7 +982,9 @@ public partial class cntutorialscript : MonoBehaviour {
 		MusicAudio = (AudioSource)gomu.AddComponent("AudioSource");
         MusicAudio.loop = true;
 		
-		// ClearFlag and ClearVar need pFlag and pEventFlag allocated and myuser set.
+		// ClearFlag and ClearVar need myuser set.
+		pFlag = new int[1024];
+		pEventFlag = new int[(int)eCheckEvent.Max];
 		ClearFlag();
 		ClearVar();
 
