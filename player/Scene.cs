@@ -182,6 +182,9 @@ public static class Scene
             Fields(frame, "cnGuiHelp", "rectBigTitleButton", new Rect(12, 72, 140, 25),
                 "rectSmallTitleButton", new Rect(195, 75, 260, 20), "rectContent", new Rect(205, 205, 780, 22));
 
+            // the chat window's tabs (their names go through the string table)
+            Set(hud, "CnGuiChat", "TabName", new string[] { "All", "Group", "Buddy" });
+
             // the race's windows: the start and fail windows centred, the result window at the right
             // (its stars, time, pods and score, the best race, the rewards and ACCEPT)
             Fields(Find("RaceMode"), "cnRaceMode", "StartWindowRect", new Rect(0, 0, 500, 300), "RankingRect", new Rect(20, 60, 460, 150),

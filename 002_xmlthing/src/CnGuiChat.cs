@@ -244,6 +244,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	void Start ()
 	{
+		ms_Chat = this;
 		pMenuSkin = Instantiate(pMenuSkin) as GUISkin;
 		
 		int i;
@@ -1209,7 +1210,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	/// <summary>
 	/// Event lines can be turned off by options. NPC and Receive depend on one flag, and Damage and
-	/// Attack depend on another. ms_Chat has to be assigned before this is called.
+	/// Attack depend on another. ms_Chat is the chat window, from its Start on.
 	/// </summary>
 	public static void AddEventString ( int type, string str )
 	{		

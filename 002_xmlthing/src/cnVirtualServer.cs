@@ -302,6 +302,7 @@ public class cnVirtualServer : MonoBehaviour {
 				SendTutorialEvent( 1 );
 				break;
 			case csDefines.P_CL2FE_REQ_PC_NEW_COM_RUN:
+			case csDefines.P_CL2FE_REQ_PC_MOVE:	// the avatar's run
 				SendTutorialEvent( 1 );
 				break;
 			case csDefines.P_CL2FE_REQ_PC_NEW_COM_ATTACK_WEAPON:	// 이동 혹은 기본 사격

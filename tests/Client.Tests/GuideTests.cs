@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -54,17 +55,64 @@ public class GuideTests
 		}
 	}
 
+	// the fixture up to the server selection: its login, without the character it makes first
+	static InWorld LoggedIn(string id)
+	{
+		InWorld w = (InWorld)typeof(InWorld).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(null);
+		typeof(InWorld).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, new object[] { id });
+		return w;
+	}
+
+	// Job 24, the tutorial. A character that has not done it (made as the fixture makes its own, without
+	// the tutorial saved) starts it from character selection: the training grounds load, the opening
+	// scene greets the player and then the tutorial's first step asks for the W key.
+	[Fact]
+	public void CharacterWithoutTheTutorialStartsIt()
+	{
+		try
+		{
+			using (InWorld w = LoggedIn("cid"))
+			{
+				sP_CL2LS_REQ_CHAR_CREATE create = new sP_CL2LS_REQ_CHAR_CREATE();
+				create.PCStyle.iNameCheck = 1;
+				create.PCStyle.szFirstName = "Cid";
+				create.PCStyle.szLastName = "Tester";
+				create.PCStyle.iGender = create.PCStyle.iFaceStyle = create.PCStyle.iHairStyle = create.PCStyle.iHairColor = 1;
+				create.PCStyle.iSkinColor = create.PCStyle.iEyeColor = create.PCStyle.iHeight = create.PCStyle.iBody = 1;
+				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE, create);
+				w.UntilServer("-> P_LS2CL_REP_CHAR_CREATE_SUCC");
+				csSocketManager.Disconnect();
+				typeof(InWorld).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, new object[] { "cid" });
+				w.Click(750, 288);
+				w.Click(700, 309);
+				w.Click(765, 528);
+				w.Until(() => EngineHost.Screen().Contains("ENTER THE GAME"));
+				w.Click(660, 160);
+				Click(w, "ENTER THE GAME");
+
+				w.Until(() => cntutorialscript.bTutorial && GameFrame.IsReadyForPlay(), 900, "the training grounds");
+				w.Until(() => EngineHost.Screen().Contains("Welcome to Charon Space!"), 600, "the opening scene");
+				w.Until(() => EngineHost.Screen().Contains("Press and hold the \\\"W\\\" key to move forward."), 1500, "the first step");
+				Assert.False(w.ServerSaw("P_CL2LS_REQ_CHAR_SELECT"));	// the tutorial runs on the client's own server
+			}
+		}
+		finally
+		{
+			// the tutorial's own state is the game's statics (EngineHost.Reset leaves them): as after it ends
+			cntutorialscript.bTutorial = false;
+			System.Array.Clear(cntutorialscript.bInputLock, 0, cntutorialscript.bInputLock.Length);
+			System.Array.Clear(cntutorialscript.bInputLockTemp, 0, cntutorialscript.bInputLockTemp.Length);
+		}
+	}
+
 	// Job 25. A character made on the creation screen plays the ship's cut scene (input off, Skip
 	// offered, nothing sent yet); Space skips it, and its end starts the ship's event scene, which saves
 	// the tutorial as done, selects the character and takes it into the world.
 	[Fact]
 	public void NewCharacterPlaysTheShipCutSceneThenEntersTheWorld()
 	{
-		// the fixture up to the server selection (its login without the character it makes first)
-		InWorld w = (InWorld)typeof(InWorld).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(null);
-		using (w)
+		using (InWorld w = LoggedIn("bob"))
 		{
-			typeof(InWorld).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, new object[] { "bob" });
 			w.Click(750, 288);
 			w.Click(700, 309);
 			w.Click(765, 528);
