@@ -1210,7 +1210,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	/// <summary>
 	/// Event lines can be turned off by options. NPC and Receive depend on one flag, and Damage and
-	/// Attack depend on another. ms_Chat is the chat window, from its Start on.
+	/// Attack depend on another. ms_Chat has to be assigned before this is called.
 	/// </summary>
 	public static void AddEventString ( int type, string str )
 	{		
