@@ -68,6 +68,16 @@ public partial class World
 		}
 	}
 
+	// the shard sessions of the other characters in the world (who see a character travel)
+	public List<Connection> TravelWatchers(Character ch)
+	{
+		List<Connection> sessions = new List<Connection>();
+		foreach (Account a in accounts.Values)
+			if (a.Session != null && a.Session.InWorld && a.Session.Character != ch && inWorld.Contains(a.Session.Character))
+				sessions.Add(a.Session);
+		return sessions;
+	}
+
 	public MissionElement Task(int iTaskID)
 	{
 		foreach (MissionElement me in MissionAndTravelTables.m_pMissionTable.m_pMissionData)
@@ -131,6 +141,8 @@ public partial class ShardServer
 			case csDefines.P_CL2FE_REQ_PC_TASK_STOP: StopTask(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_TASK_STOP>(0).iTaskNum); break;
 			case csDefines.P_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION: RegisterPlace(c, ch, p.GetStructT<sP_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION>(0)); break;
 			case csDefines.P_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION: Transport(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_WARP_USE_NPC: WarpByNpc(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_WARP_USE_NPC>(0)); break;
+			case csDefines.P_CL2FE_REQ_PC_ZIPLINE: Zipline(ch, p.GetStructT<sP_CL2FE_REQ_PC_ZIPLINE>(0)); break;
 			default: return;
 		}
 		handled = true;
@@ -477,5 +489,53 @@ public partial class ShardServer
 		succ.iZ = ch.Z;
 		succ.iCandy = ch.Candy;
 		c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC, succ);
+	}
+
+	// a warp of the NPC's (the warp table's row) takes the character to its end for its cost;
+	// WARP_USE_NPC_FAIL 1: no such warp at that NPC, 2: the character's level is too low, 3: not taros enough
+	void WarpByNpc(Connection c, Character ch, sP_CL2FE_REQ_PC_WARP_USE_NPC req)
+	{
+		WarpElement[] warps = World.MissionAndTravelTables.m_pInstanceTable.m_pWarpData;
+		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		WarpElement warp = Array.Find(warps ?? new WarpElement[0], x => x != null && x.m_iWarpNumber > 0 && x.m_iWarpNumber == req.iWarpID);
+		int error = npc == null || warp == null || warp.m_iNpcNumber != npc.Kind ? 1
+			: ch.Level < warp.m_iLimit_Level ? 2
+			: ch.Candy < warp.m_iCost ? 3 : 0;
+		if (error != 0)
+		{
+			sP_FE2CL_REP_PC_WARP_USE_NPC_FAIL fail = new sP_FE2CL_REP_PC_WARP_USE_NPC_FAIL();
+			fail.iErrorCode = error;
+			c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_FAIL, fail);
+			return;
+		}
+		ch.Candy -= warp.m_iCost;
+		MoveTo(ch, warp.m_iToX, warp.m_iToY, warp.m_iToZ, ch.Angle);
+		sP_FE2CL_REP_PC_WARP_USE_NPC_SUCC succ = new sP_FE2CL_REP_PC_WARP_USE_NPC_SUCC();
+		succ.iX = ch.X;
+		succ.iY = ch.Y;
+		succ.iZ = ch.Z;
+		succ.iCandy = ch.Candy;
+		c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_NPC_SUCC, succ);
+	}
+
+	// a character on a zipline: it is where the line has taken it, and the others see it ride
+	void Zipline(Character ch, sP_CL2FE_REQ_PC_ZIPLINE req)
+	{
+		MoveTo(ch, req.iX, req.iY, req.iZ, req.iAngle);
+		sP_FE2CL_PC_ZIPLINE ride = new sP_FE2CL_PC_ZIPLINE();
+		ride.iPC_ID = ch.PcId;
+		ride.iSvrTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+		ride.iStX = req.iStX; ride.iStY = req.iStY; ride.iStZ = req.iStZ;
+		ride.iX = req.iX; ride.iY = req.iY; ride.iZ = req.iZ;
+		ride.fVX = req.fVX; ride.fVY = req.fVY; ride.fVZ = req.fVZ;
+		ride.fMovDistance = req.fMovDistance;
+		ride.fMaxDistance = req.fMaxDistance;
+		ride.iAngle = req.iAngle;
+		ride.iRoll = req.iRoll;
+		ride.iRollMax = req.iRollMax;
+		ride.iSpeed = req.iSpeed;
+		ride.bDown = req.bDown;
+		foreach (Connection other in World.TravelWatchers(ch))
+			other.Reply(csDefines.P_FE2CL_PC_ZIPLINE, ride);
 	}
 }
