@@ -233,8 +233,8 @@ public class LoginServer
 			ch.Style.szFirstName = first;
 			ch.Style.szLastName = last;
 		}
+		ch.Style2.iAppearanceFlag = 1;		// looks chosen: character selection enters with it
 		ch.Wear(req.sOn_Item);
-		ch.Style2.iAppearanceFlag = 1;	// its look is made
 		sP_LS2CL_REP_CHAR_CREATE_SUCC succ = new sP_LS2CL_REP_CHAR_CREATE_SUCC();
 		succ.iLevel = ch.Level;
 		succ.sPC_Style = ch.Style;
@@ -279,12 +279,13 @@ public class LoginServer
 		Character ch = a.Find(req.iPC_UID);
 		if (ch == null) return;
 		ch.Style2.iTutorialFlag = req.iTutorialFlag;
-		// past the tutorial the character leaves its start tile (0,0) for the world: the middle of the
-		// manifest's free zone (tiles x 0-1, y 1-4 of 512 m), in server centimetres
-		if (req.iTutorialFlag != 0 && ch.X < 51200 && ch.Y < 51200)
+		// past the tutorial (its own map at jalvelor 0,0, which the free zone's maps do not hold),
+		// the character starts in the free zone
+		if (req.iTutorialFlag != 0 && ch.X < World.JalvelorSize && ch.Y < World.JalvelorSize)
 		{
-			ch.X = 51200;
-			ch.Y = 153600;
+			ch.X = World.StartX;
+			ch.Y = World.StartY;
+			ch.Z = 0;
 		}
 	}
 

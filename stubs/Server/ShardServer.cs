@@ -27,7 +27,7 @@ public partial class ShardServer
 				succ.iPC_ID = ch.PcId;
 				c.Reply(csDefines.P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC, succ);
 				LoadedF(c, ch);
-				break;
+				goto default;	// and what the in-world jobs put around the character once its world is loaded
 			}
 			case csDefines.P_CL2FE_REQ_PC_MOVE:
 			{
@@ -90,7 +90,11 @@ public partial class ShardServer
 				break;
 			}
 		}
+		// who and what the character sees around it, after its loading and its moves (ShardA.cs)
+		Seen(c, ch, type, p);
 	}
+
+	partial void Seen(Connection c, Character ch, uint type, csSocketData p);
 
 	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleB(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
@@ -149,6 +153,7 @@ public partial class ShardServer
 		d.iZ = ch.Z;
 		d.iAngle = ch.Angle;
 		d.aEquip = (sItemBase[])ch.Equip.Clone();
+		d.aInven = (sItemBase[])ch.CarriedItems.Clone();
 		d.aNanoSlots = new short[csDefines.SIZEOF_NANO_CARRY_SLOT];
 		d.iActiveNanoSlotNum = -1;
 		return d;

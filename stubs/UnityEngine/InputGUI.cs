@@ -22,16 +22,17 @@ namespace UnityEngine
 	{
 		internal static List<Event> s_pending = new List<Event>();
 		internal static List<Event> s_events = new List<Event>();
-		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
+		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>(), s_lastKeys = new HashSet<KeyCode>();
 		static bool s_clicked;
 		internal static Vector2 s_mouse;
 
 		internal static void Queue(Event e) { s_pending.Add(e); }
-		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_clicked = false; s_mouse = Vector2.zero; }
+		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_lastKeys.Clear(); s_clicked = false; s_mouse = Vector2.zero; }
 		internal static void BeginFrame()
 		{
 			s_events = s_pending;
 			s_pending = new List<Event>();
+			s_lastKeys = new HashSet<KeyCode>(s_keys);
 			s_keys.Clear();
 			s_keysUp.Clear();
 			s_clicked = false;
@@ -46,11 +47,12 @@ namespace UnityEngine
 		// the engine's mouse position counts from the bottom of the screen
 		public static Vector3 mousePosition { get { return new Vector3(s_mouse.x, Screen.height - s_mouse.y, 0); } }
 		public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
+		// a key pressed in this frame and the one before is held: it went down only once
+		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key) && !s_lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
 		// no axis moves: the device has no mouse motion or joystick
 		public static float GetAxis(string axisName) { return 0f; }
-		public static bool GetKeyDown(string name) { return s_keys.Contains(KeyOf(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
 		// the engine's key names for those the game asks for by name
 		static KeyCode KeyOf(string name)
 		{
@@ -74,7 +76,14 @@ namespace UnityEngine
 	public sealed class Event
 	{
 		internal Vector2 m_mouse;
-		public EventType type;
+		EventType m_type;
+		// a click over a window is the window's: the engine gives it to the windows first, so the
+		// scripts' own GUI outside them sees it used
+		public EventType type
+		{
+			get { return (m_type == EventType.MouseDown || m_type == EventType.MouseUp) && GUIState.UnderWindow(m_mouse) ? EventType.Used : m_type; }
+			set { m_type = value; }
+		}
 		public KeyCode keyCode;
 		public char character;
 		public int button;
@@ -247,7 +256,13 @@ namespace UnityEngine
 		internal static Stack<Group> s_layout = new Stack<Group>();
 		static List<Window> s_windows = new List<Window>();
 		static List<Rect> s_windowRects = new List<Rect>(), s_lastWindowRects = new List<Rect>();
-		static bool s_inWindow, s_repaint;
+		static bool s_inWindow, s_repaint, s_outsideWindows;
+		internal static bool UnderWindow(Vector2 p)
+		{
+			if (!s_outsideWindows || s_inWindow) return false;
+			foreach (Rect w in s_lastWindowRects) if (w.Contains(p)) return true;
+			return false;
+		}
 		static List<Control> s_controls = new List<Control>();
 		internal static List<Control> s_lastScreen = new List<Control>();
 		static Dictionary<MonoBehaviour, int> s_depth = new Dictionary<MonoBehaviour, int>();
@@ -289,7 +304,9 @@ namespace UnityEngine
 			for (int i = 0; i < order.Count; i++) { int d; s_depth.TryGetValue(order[i], out d); keyed.Add(new KeyValuePair<int, MonoBehaviour>(d, order[i])); }
 			order.Clear();
 			foreach (KeyValuePair<int, MonoBehaviour> k in StableSort(keyed, sign)) order.Add(k.Value);
-			EngineCore.CallOnGUI(order);
+			s_outsideWindows = true;
+			try { EngineCore.CallOnGUI(order); }
+			finally { s_outsideWindows = false; }
 			s_windowRects = new List<Rect>();
 			foreach (Window w in s_windows.ToArray())
 			{
