@@ -50,6 +50,7 @@ public class AccountTests : IDisposable
 		try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
+		cnSystemMessageManager.SetSysPopUp(false);	// the message box a test leaves up (its flag is static)
 	}
 
 	void Frame()
@@ -92,6 +93,8 @@ public class AccountTests : IDisposable
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;
+		GameFrame.bHelp = false;	// as when the program starts: no guide up (its flag is static)
+		cnSystemMessageManager.SetSysPopUp(false);
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, "the login screen");
@@ -149,7 +152,6 @@ public class AccountTests : IDisposable
 		Until(cnSystemMessageManager.IsSysPopUp, "the message that no channel is chosen");
 		Frames(30);
 		Assert.Equal(0, Count("<- P_CL2LS_REQ_SERVER_SELECT"));
-		cnSystemMessageManager.SetSysPopUp(false);
 
 		Click(750, 288);
 		string screen = EngineHost.Screen();
@@ -174,6 +176,7 @@ public class AccountTests : IDisposable
 		ChooseServer();
 		UntilScreen("ENTER THE GAME");
 		Assert.Contains("Label \"Bob Tester\"", EngineHost.Screen());
+		Assert.Contains("Label \"NULL VOID - TRAINING GROUNDS\"", EngineHost.Screen());	// where the first one is
 
 		Click(660, 257);	// the second slot
 		Click(670, 541);	// DELETE CHARACTER

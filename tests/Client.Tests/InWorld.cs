@@ -23,7 +23,6 @@ public sealed class InWorld : IDisposable
 	InWorld()
 	{
 		EngineHost.Reset();
-		cnSystemMessageManager.SetSysPopUp(false);	// as when the program starts: no message box up (another test's may be)
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
 			dir = Path.GetDirectoryName(dir);
@@ -79,7 +78,8 @@ public sealed class InWorld : IDisposable
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
-		cnSystemMessageManager.SetSysPopUp(false);	// and no message box is up
+		GameFrame.bHelp = false;	// and no guide or message box up (their flags are static)
+		cnSystemMessageManager.SetSysPopUp(false);
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
