@@ -133,7 +133,10 @@ public static class Scene
             Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", Prefab("OtherUser", avatar).transform);
             Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
                 "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);
-            Set(Object(managers, "BulletContainer"), "BulletContainer", "pBulletPrefab", Prefab("Bullet", "BulletMoveScript").transform);
+            // the bullet: its flight (a straight one or an oni's), and the damage and style data it carries, off until a shot uses them
+            GameObject bullet = Prefab("Bullet", "BulletMoveScript", "OniMoveScript", "BulletDamageData", "BulletRPSData");
+            ((Behaviour)bullet.GetComponent("BulletDamageData")).enabled = ((Behaviour)bullet.GetComponent("BulletRPSData")).enabled = false;
+            Set(Object(managers, "BulletContainer"), "BulletContainer", "pBulletPrefab", bullet.transform);
             Set(Object(managers, "cnShinyContainer"), "cnShinyContainer", "pShinyPrefab", Prefab("Shiny", "cnShinyController").transform);
             Set(Object(managers, "cnBusContainer"), "cnBusContainer", "pBusPrefab", Prefab("Bus", "cnBusMoveController").transform);
 
