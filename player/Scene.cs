@@ -87,6 +87,8 @@ public static class Scene
             // GlobalManager (it registers them all, readies the GUI panels and opens the first mode), then the modes
             GameObject camera = Make("Main Camera", "cnPlayerCamera", "MainCamera");
             camera.AddComponent(typeof(Camera));
+            Add(camera, "GrayscaleEffect");   // the defeat screen's grey picture, off until the player falls
+            ((Behaviour)camera.GetComponent("GrayscaleEffect")).enabled = false;
             camera.AddComponent(typeof(Skybox));   // the sky the camera tints by zone
             GameObject sky = Make("SkyMask", "FusionStar");   // the sky mask the camera turns off and on: the stars it shows
             sky.transform.parent = camera.transform;
