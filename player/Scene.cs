@@ -172,6 +172,11 @@ public static class Scene
             for (int i = 0; i < 4; i++)
                 Set(select, "CnGuiCharSelection", "rectButton" + i, new Rect(20, 28 + 97 * i, 440, 95));
 
+            // the defeat screen: a 400x300 window centred, its text, the reaper, GO and REVIVE; it goes by itself after 30 s
+            Fields(Find("Resurrect"), "ResurrectMode", "WindowRect", new Rect(0, 0, 400, 300), "TextLabel", new Rect(20, 20, 360, 140),
+                "GrimPos", new Rect(20, 170, 100, 100), "ResurectButton", new Rect(150, 240, 100, 30), "PhoenixButton", new Rect(270, 240, 100, 30),
+                "PhoenixSkillBack", new Rect(290, 170, 60, 60), "PhoenixSkill", new Rect(295, 175, 50, 50), "fResurrectTime", 30f);
+
             // the combined creation screen: a 760x540 window centred, the avatar and the name wheel above, three panels of features below
             Fields(Find("CombinedCharacterCreation"), "CnGuiCombinedCharCreation", "rectFullWindow", new Rect(0, 0, 1024, 768),
                 "rectBigWindow", new Rect(0, 0, 760, 540), "avatarWindow", new Rect(10, 50, 205, 230),
