@@ -131,7 +131,7 @@ public static class Scene
             own.layer = LayerMask.NameToLayer("OwnUser");
             Prefab("shadow", "MeshFilter", "MeshRenderer", "ActorShadowCaster").transform.parent = own.transform;
             string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
-            string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
+            string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "DeadMotion", "AppearEffect" };
             Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", Prefab("OtherUser", avatar).transform);
             Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
                 "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);
