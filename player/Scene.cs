@@ -133,6 +133,10 @@ public static class Scene
             string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
             string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "DeadMotion", "AppearEffect" };
             Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", Prefab("OtherUser", avatar).transform);
+            // the nano a player summons, beside its owner
+            Transform nano = Prefab("Nano", "Status", "NanoMoveController", "NanoAnimation", "PrintName").transform;
+            Set(own, "NanoContainer", "m_pNanoPrefab", nano);
+            Set(((Transform)Set(Object(managers, "UserContainer"), "UserContainer", "pOtherUserPrefab", null)).gameObject, "NanoContainer", "m_pNanoPrefab", nano);
             Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
                 "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);
             // the bullet: its flight (a straight one or an oni's), and the damage and style data it carries, off until a shot uses them
