@@ -177,13 +177,30 @@ public partial class ShardServer
 	}
 
 	public const short SkillStamina = 30;
+	public const int SkillDamage = 100;
 
-	// the nano out uses its skill: it costs SkillStamina; with the stamina gone the nano goes back
+	// the nano out uses its skill on the mobs it names: each loses SkillDamage (the stand-in's nano
+	// skills all strike); it costs SkillStamina, and with the stamina gone the nano goes back
 	void NanoSkillUse(Connection c, Character ch, csSocketData p)
 	{
 		if (ch.ActiveNanoSlot < 0) return;
 		short id = ch.NanoSlots[ch.ActiveNanoSlot];
 		sP_CL2FE_REQ_NANO_SKILL_USE req = p.GetStructT<sP_CL2FE_REQ_NANO_SKILL_USE>(0);
+		int head = Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_SKILL_USE));
+		List<sSkillResult_Damage> results = new List<sSkillResult_Damage>();
+		for (int i = 0; i < req.iTargetCnt; i++)
+		{
+			int target = p.GetStructT<int>(head + 4 * i);
+			Mob m = World.Mobs.Find(x => x.Id == target);
+			if (m == null) continue;
+			sSkillResult_Damage r = new sSkillResult_Damage();
+			r.eCT = (int)eCharType.eCT_MOB;
+			r.iID = m.Id;
+			r.iDamage = Math.Min(SkillDamage, m.HP);
+			m.HP -= r.iDamage;
+			r.iHP = m.HP;
+			results.Add(r);
+		}
 		ch.NanoBank[id].iStamina = (short)Math.Max(0, ch.NanoBank[id].iStamina - SkillStamina);
 		sP_FE2CL_NANO_SKILL_USE_SUCC succ = new sP_FE2CL_NANO_SKILL_USE_SUCC();
 		succ.iPC_ID = ch.PcId;
@@ -197,8 +214,8 @@ public partial class ShardServer
 		succ.bNanoDeactive = succ.iNanoStamina == 0 ? 1 : 0;
 		if (succ.bNanoDeactive != 0) ch.ActiveNanoSlot = -1;
 		succ.eST = eSkillType.eST_Damage;
-		succ.iTargetCnt = 0;
-		c.Reply(csDefines.P_FE2CL_NANO_SKILL_USE_SUCC, succ);
+		succ.iTargetCnt = results.Count;
+		ReplyList(c, csDefines.P_FE2CL_NANO_SKILL_USE_SUCC, succ, results);
 	}
 
 	static sNPCAppearanceData Appearance(Mob m)

@@ -52,4 +52,30 @@ public class FightTests
 			Assert.Equal(100, me.iCurHP);
 		}
 	}
+
+	// Job 9: the server's nano book gives the character its first nano, carried in slot 1; key 1
+	// summons it beside the character, and the nano skill key (N) fires its skill at the mob the
+	// character faces, which loses the skill's 100.
+	[Fact]
+	public void SummonANanoAndStrikeWithItsSkill()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			NanoContainer nanos = (NanoContainer)w.Player.GetComponent(typeof(NanoContainer));
+			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null && own.aNanoBank[1].iID == 1, 600, "the mob and the nano book");
+			Assert.Equal(1, own.iNanoSlot[0]);
+
+			w.Hold(KeyCode.Alpha1, 1);
+			w.Until(() => nanos.m_pCurNano != null, 300, "the summoned nano");
+			Assert.Equal(1, nanos.m_iNanoID);
+
+			for (int i = 0; i < 20 && Mob().iCurHP == 300; i++)
+			{
+				w.Hold(KeyCode.N, 1);
+				w.Frames(30);
+			}
+			Assert.Equal(200, Mob().iCurHP);
+		}
+	}
 }
