@@ -79,6 +79,7 @@ public sealed class InWorld : IDisposable
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
+		GameFrame.bHelp = false;		// and no game guide open (another test's may be)
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
