@@ -6,7 +6,8 @@ using Xunit;
 public class SocialTests
 {
 	// Job 10: Return opens the chat bar, the typed line goes out on Return as free chat to all, and
-	// the server's answer comes back into the chat window under the speaker's name.
+	// the server's answer comes back into the chat window under the speaker's name; an emote picked
+	// from the chat's emote list comes back and plays.
 	[Fact]
 	public void FreeChatToAllComesBackUnderTheSpeakersName()
 	{
@@ -18,6 +19,18 @@ public class SocialTests
 			EngineHost.Key(KeyCode.Return); w.Frame();
 			w.UntilServer("P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hello all"), 100, "the chat line");
+
+			// an emote: EMOTE, closing the first-use tip that its first use brings (the chat closed, the
+			// quit key), EMOTE again and Hello; the server's answer plays it on the avatar
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "EMOTE"); w.Frames(5);
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			EngineHost.Key(KeyCode.F10); w.Frames(5);
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "EMOTE"); w.Frames(40);		// its list slid out
+			ClickOn(w, "Hello");
+			w.UntilServer("P_FE2CL_REP_PC_AVATAR_EMOTES_CHAT");
+			w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).bEmote, 100, "the emote");
 		}
 	}
 
