@@ -277,16 +277,7 @@ public class LoginServer
 	void Tutorial(Account a, sP_CL2LS_REQ_SAVE_CHAR_TUTOR req)
 	{
 		Character ch = a.Find(req.iPC_UID);
-		if (ch == null) return;
-		ch.Style2.iTutorialFlag = req.iTutorialFlag;
-		// past the tutorial (its own map at jalvelor 0,0, which the free zone's maps do not hold),
-		// the character starts in the free zone
-		if (req.iTutorialFlag != 0 && ch.X < World.JalvelorSize && ch.Y < World.JalvelorSize)
-		{
-			ch.X = World.StartX;
-			ch.Y = World.StartY;
-			ch.Z = 0;
-		}
+		if (ch != null) ch.Style2.iTutorialFlag = req.iTutorialFlag;
 	}
 
 	// the shard to enter: this stand-in's own address and port, with a key that lets the selected

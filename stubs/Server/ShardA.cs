@@ -2,16 +2,21 @@
 // sees around it, and the shinies it picks up. The NPCs stand where World places them (the NPC table's first row of each name, in a ring around the
 // training grounds' start); other players and NPCs within SightRange of a character are sent to it as
 // they come into sight (PC_NEW, NPC_ENTER) and taken away as they go out of it or leave (PC_EXIT,
-// NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it. The
+// NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it, and the
+// mobs it sees wander (NPC_MOVE) as it moves. The
 // shinies (the shiny table's rows, beside the start) come and go the same way (SHINY_ENTER, SHINY_EXIT);
-// one picked up within PickupReach is gone for everyone until its regen time has passed.
+// one picked up within PickupReach is gone for everyone until its regen time has passed. A character
+// gets on and off the vehicle it wears (VEHICLE_ON, VEHICLE_OFF), and the others see it ride.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 
 public class Npc
 {
-	public int Id, Type, Name, HP, X, Y, Z, Angle;
+	public int Id, Type, Name, Team, HP, X, Y, Z, Angle;
+	public int HomeX, HomeY;						// where it stands; a mob (team 2) wanders off it and back
+	public DateTime NextStep = DateTime.MinValue;
 }
 
 // a shiny lying in the world: gone from when it is picked up until its regen time has passed
@@ -22,8 +27,17 @@ public class Shiny
 	public bool Here { get { return DateTime.UtcNow >= BackAt; } }
 }
 
+// the vehicle replies, whose body the client reads nothing of (it has no struct for them): the error
+// code of the one it has (VEHICLE_OFF_FAIL), 0 on success
+[StructLayout(LayoutKind.Sequential, Pack = 4, Size = 4)]
+public struct VehicleReply
+{
+	public int iErrorCode;
+}
+
 public partial class Character
 {
+	public bool Riding;								// on the vehicle it wears (EQUIP_SLOT_VEHICLE)
 	public Connection Shard;								// its shard session, once its loading is complete
 	public readonly HashSet<int> SeenPcs = new HashSet<int>();		// the players it was sent
 	public readonly HashSet<int> SeenNpcs = new HashSet<int>();		// the NPCs it was sent
@@ -52,7 +66,7 @@ public partial class World
 			{
 				int name = (int)table[i][2];
 				if (name == 0 || npcs.Exists(n => n.Name == name)) continue;	// a row with no name, or a later row of a name
-				npcs.Add(new Npc { Id = 1001 + npcs.Count, Type = (int)table[i][0], Name = name, HP = (int)table[i][12] });
+				npcs.Add(new Npc { Id = 1001 + npcs.Count, Type = (int)table[i][0], Name = name, Team = (int)table[i][4], HP = (int)table[i][12] });
 			}
 			for (int i = 0; i < npcs.Count; i++)
 			{
@@ -60,6 +74,8 @@ public partial class World
 				npcs[i].X = StartX + (int)(800 * Math.Sin(a));
 				npcs[i].Y = StartY + (int)(800 * Math.Cos(a));
 				npcs[i].Angle = ((int)(a * 180 / Math.PI) + 180) % 360;
+				npcs[i].HomeX = npcs[i].X;
+				npcs[i].HomeY = npcs[i].Y;
 			}
 			return npcs;
 		}
@@ -113,6 +129,12 @@ public partial class ShardServer
 
 	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
+		if (type == csDefines.P_CL2FE_REQ_PC_VEHICLE_ON || type == csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF)
+		{
+			handled = true;
+			Ride(c, ch, type == csDefines.P_CL2FE_REQ_PC_VEHICLE_ON);
+			return;
+		}
 		if (type != csDefines.P_CL2FE_REQ_SHINY_PICKUP) return;
 		handled = true;
 		int id = p.GetStructT<sP_CL2FE_REQ_SHINY_PICKUP>(0).iShinyID;
@@ -163,6 +185,42 @@ public partial class ShardServer
 				return;
 		}
 		Look(ch);
+		if (type != csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE) Wander(ch);
+	}
+
+	public const int WanderStep = 300, WanderSpeed = 200;	// a mob's 3 m away from its place and back, at 2 m/s (chosen values)
+	public static readonly TimeSpan WanderPause = TimeSpan.FromSeconds(2);
+
+	// the mobs in the moving character's sight take their next step (at most one a WanderPause), and
+	// the players who see them are told where to (NPC_MOVE)
+	void Wander(Character ch)
+	{
+		foreach (Npc n in World.Npcs)
+		{
+			if (n.Team != 2 || n.HP <= 0 || !ch.SeenNpcs.Contains(n.Id) || DateTime.UtcNow < n.NextStep) continue;
+			n.NextStep = DateTime.UtcNow + WanderPause;
+			n.X = n.X == n.HomeX ? n.HomeX + WanderStep : n.HomeX;
+			sP_FE2CL_NPC_MOVE move = new sP_FE2CL_NPC_MOVE { iNPC_ID = n.Id, iToX = n.X, iToY = n.Y, iToZ = n.Z, iSpeed = WanderSpeed };
+			foreach (Character o in World.InWorld)
+				if (o.Shard != null && o.SeenNpcs.Contains(n.Id))
+					o.Shard.Reply(csDefines.P_FE2CL_NPC_MOVE, move);
+		}
+	}
+
+	// getting on the vehicle the character wears, or off it (FAIL 1: no vehicle worn, or not on one); the
+	// players who see it are told its state
+	void Ride(Connection c, Character ch, bool on)
+	{
+		bool can = on ? !ch.Riding && ch.Equip[csDefines.EQUIP_SLOT_VEHICLE].iID != 0 : ch.Riding;
+		if (!can)
+		{
+			c.Reply(on ? csDefines.P_FE2CL_PC_VEHICLE_ON_FAIL : csDefines.P_FE2CL_PC_VEHICLE_OFF_FAIL, new VehicleReply { iErrorCode = 1 });
+			return;
+		}
+		ch.Riding = on;
+		c.Reply(on ? csDefines.P_FE2CL_PC_VEHICLE_ON_SUCC : csDefines.P_FE2CL_PC_VEHICLE_OFF_SUCC, new VehicleReply());
+		Tell(ch, csDefines.P_FE2CL_PC_STATE_CHANGE, new sP_FE2CL_PC_STATE_CHANGE { iPC_ID = ch.PcId,
+			iState = (sbyte)(on ? ePCState.eAVATAR_RIDING : ePCState.ePC_NORMAL) });
 	}
 
 	// the move goes to the players who see the character
@@ -222,7 +280,7 @@ public partial class ShardServer
 		sPCAppearanceData a = new sPCAppearanceData();
 		a.iID = ch.PcId;
 		a.PCStyle = ch.Style;
-		a.iPCState = (sbyte)ePCState.ePC_NORMAL;
+		a.iPCState = (sbyte)(ch.Riding ? ePCState.eAVATAR_RIDING : ePCState.ePC_NORMAL);
 		a.iLv = ch.Level;
 		a.iHP = ch.HP;
 		a.iMapNum = ch.MapNum;

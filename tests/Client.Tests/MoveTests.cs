@@ -9,7 +9,8 @@ using Xunit;
 public class MoveTests
 {
 	// Job 6: W walks the own avatar forward with the camera keeping its place behind it, and the server
-	// hears the moves; Space jumps it off the ground and it lands back, the server hearing the jump.
+	// hears the moves; Space jumps it off the ground and it lands back, the server hearing the jump; V
+	// asks to ride, which the server refuses while no vehicle is worn.
 	[Fact]
 	public void WalkAndJumpWithTheCameraFollowing()
 	{
@@ -30,11 +31,17 @@ public class MoveTests
 			Assert.True(top > ground + 0.3f, "jumped to " + top);
 			w.Until(() => me.position.y == ground, 300, "the landing");
 			w.UntilServer("P_CL2FE_REQ_PC_JUMP");
+
+			w.Hold(KeyCode.V, 1);		// no vehicle worn: the server refuses the ride
+			w.UntilServer("P_FE2CL_PC_VEHICLE_ON_FAIL");
+			w.Frames(5);
+			Assert.Equal(0, ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).iVehicle);
 		}
 	}
 
-	// Job 7: the NPCs the server stands near the start come into sight with their names over them, and
-	// go (fade out and are removed) once the avatar has walked out of the server's sight range.
+	// Job 7: the NPCs the server stands near the start come into sight with their names over them, the
+	// mob wanders off its place as the avatar moves, and they go (fade out and are removed) once the
+	// avatar has walked out of the server's sight range.
 	[Fact]
 	public void NpcsComeIntoSightAndGo()
 	{
@@ -42,6 +49,10 @@ public class MoveTests
 		{
 			w.Until(() => NpcContainer.SearchNpc(1001) != null && EngineHost.Screen().Contains("Spiky Slime"), 300, "the NPCs");
 			w.Until(() => NpcContainer.SearchNpc(1001).position.y == 0f, 100, "the NPC on the ground");
+			Transform slime = NpcContainer.SearchNpc(1005);		// the table's mob
+			float home = slime.position.x;
+			w.Hold(KeyCode.W, 10);
+			w.Until(() => slime.position.x > home + 2.9f, 300, "the mob wandering off its place");
 
 			w.Hold(KeyCode.W, 300);
 			w.UntilServer("P_FE2CL_NPC_EXIT");
