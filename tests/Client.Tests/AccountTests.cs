@@ -93,8 +93,9 @@ public class AccountTests : IDisposable
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;
-		GameFrame.bHelp = false;	// as when the program starts: no guide up (its flag is static)
+		GameFrame.bHelp = false;	// as when the program starts: no guide, message box or chat's hold on the input (static flags)
 		cnSystemMessageManager.SetSysPopUp(false);
+		cnSystemMessageManager.SetFocusOUt(false);
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, "the login screen");

@@ -81,6 +81,7 @@ public sealed class InWorld : IDisposable
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
 		GameFrame.bHelp = false;	// and no guide or message box up (their flags are static)
 		cnSystemMessageManager.SetSysPopUp(false);
+		cnSystemMessageManager.SetFocusOUt(false);	// nor the chat's hold on the input (a test may end typing)
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
