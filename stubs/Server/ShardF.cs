@@ -26,25 +26,9 @@ public partial class Character
 	public readonly long[] WyvernLocationFlag = new long[2];	// and the broomstick places, 64 a word
 }
 
-// an NPC that stands in the world for group F's jobs: its id in the shard, its kind (the NPC table's
-// row) and where it stands, in server centimetres
-public class ServiceNpc
-{
-	public int Id, Kind, X, Y, Z, Angle;
-}
-
 public partial class World
 {
 	long nextMailIndex = 1;
-
-	// the mission giver (NPC 2), the warp keeper (NPC 3) and the broomstick keeper (NPC 4) of the
-	// table, around the start of the free zone (where a character past the tutorial begins)
-	public readonly List<ServiceNpc> ServiceNpcs = new List<ServiceNpc>
-	{
-		new ServiceNpc { Id = 6002, Kind = 2, X = 51200, Y = 153400 },
-		new ServiceNpc { Id = 6003, Kind = 3, X = 51200, Y = 152600 },
-		new ServiceNpc { Id = 6004, Kind = 4, X = 50900, Y = 153600 },
-	};
 
 	public long NextMailIndex() { return nextMailIndex++; }
 
@@ -103,26 +87,6 @@ public partial class ShardServer
 {
 	const int MailsPerPage = 5;
 	const int MailPostage = 50, MailPostagePerItem = 20;	// as the new mail panel reckons it
-
-	const int NpcSight = 10000;	// how near (cm) an NPC is shown to a character
-
-	// the NPCs near the character come into its view
-	partial void LoadedF(Connection c, Character ch)
-	{
-		foreach (ServiceNpc n in World.ServiceNpcs)
-		{
-			if (Math.Abs(n.X - ch.X) > NpcSight || Math.Abs(n.Y - ch.Y) > NpcSight) continue;
-			sP_FE2CL_NPC_ENTER enter = new sP_FE2CL_NPC_ENTER();
-			enter.NPCAppearanceData.iNPC_ID = n.Id;
-			enter.NPCAppearanceData.iNPCType = n.Kind;
-			enter.NPCAppearanceData.iHP = 1000;
-			enter.NPCAppearanceData.iX = n.X;
-			enter.NPCAppearanceData.iY = n.Y;
-			enter.NPCAppearanceData.iZ = n.Z;
-			enter.NPCAppearanceData.iAngle = n.Angle;
-			c.Reply(csDefines.P_FE2CL_NPC_ENTER, enter);
-		}
-	}
 
 	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
@@ -370,8 +334,9 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_SUCC, succ);
 	}
 
-	// a running task ends: its mission goes on to the task that follows it, or is done and pays its
-	// reward (taros and fusion matter); TASK_END_FAIL 1: the task is not running
+	// a running task ends: its mission goes on to the task that follows it (started as the client
+	// hears), or is complete and pays its reward (taros and fusion matter); TASK_END_FAIL 1: the task
+	// is not running
 	void EndTask(Connection c, Character ch, int iTaskNum)
 	{
 		if (!ch.RunningTasks.Contains(iTaskNum))
@@ -391,6 +356,21 @@ public partial class ShardServer
 		sP_FE2CL_REP_PC_TASK_END_SUCC succ = new sP_FE2CL_REP_PC_TASK_END_SUCC();
 		succ.iTaskNum = iTaskNum;
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_SUCC, succ);
+		// the task that follows is started, or the mission is complete
+		if (me.m_iSUOutgoingTask > 0)
+		{
+			sP_FE2CL_REP_PC_TASK_START_SUCC next = new sP_FE2CL_REP_PC_TASK_START_SUCC();
+			next.iTaskNum = me.m_iSUOutgoingTask;
+			MissionElement following = World.Task(me.m_iSUOutgoingTask);
+			next.iRemainTime = following != null ? following.m_iSTGrantTimer : 0;
+			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_SUCC, next);
+		}
+		else
+		{
+			sP_FE2CL_REP_PC_MISSION_COMPLETE_SUCC complete = new sP_FE2CL_REP_PC_MISSION_COMPLETE_SUCC();
+			complete.iMissionNum = me.m_iHMissionID;
+			c.Reply(csDefines.P_FE2CL_REP_PC_MISSION_COMPLETE_SUCC, complete);
+		}
 
 		RewardElement[] rewards = World.MissionAndTravelTables.m_pMissionTable.m_pRewardData;
 		if (me.m_iSUReward <= 0 || rewards == null || me.m_iSUReward >= rewards.Length || rewards[me.m_iSUReward] == null)
@@ -434,9 +414,9 @@ public partial class ShardServer
 	{
 		TransportationTableScript t = World.MissionAndTravelTables.m_pTransportationTable;
 		TransportLocationElement[] places = req.eTT == eTransportationType.eTT_Warp ? t.m_pTransportationWarpLocation : t.m_pBroomstickLocation;
-		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		Npc npc = World.Npcs.Find(n => n.Id == req.iNPC_ID);
 		TransportLocationElement place = Array.Find(places ?? new TransportLocationElement[0], l => l != null && l.m_iLocationID == req.iLocationID && l.m_iLocationID > 0);
-		if (npc == null || place == null || place.m_iNPCID != npc.Kind || (req.eTT == eTransportationType.eTT_Warp && place.m_iLocationID > 32))
+		if (npc == null || place == null || place.m_iNPCID != npc.Type || (req.eTT == eTransportationType.eTT_Warp && place.m_iLocationID > 32))
 		{
 			sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL fail = new sP_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_FAIL();
 			fail.eTT = req.eTT;
@@ -463,13 +443,13 @@ public partial class ShardServer
 	void Transport(Connection c, Character ch, sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION req)
 	{
 		TransportationTableScript t = World.MissionAndTravelTables.m_pTransportationTable;
-		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		Npc npc = World.Npcs.Find(n => n.Id == req.iNPC_ID);
 		TransportationElement route = Array.Find(t.m_pTransportationData ?? new TransportationElement[0],
 			r => r != null && r.m_iVehicleID > 0 && r.m_iVehicleID == req.iTransporationID);
 		eTransportationType type = route != null && route.m_iMoveType == 1 ? eTransportationType.eTT_Warp : eTransportationType.eTT_Wyvern;
 		TransportLocationElement[] places = type == eTransportationType.eTT_Warp ? t.m_pTransportationWarpLocation : t.m_pBroomstickLocation;
 		TransportLocationElement end = route == null ? null : Array.Find(places ?? new TransportLocationElement[0], l => l != null && l.m_iLocationID == route.m_iEndLocation);
-		int error = npc == null || route == null || route.m_iNPCID != npc.Kind || end == null ? 1
+		int error = npc == null || route == null || route.m_iNPCID != npc.Type || end == null ? 1
 			: !Registered(ch, type, end.m_iLocationID) ? 5
 			: ch.Candy < route.m_iCost ? 7 : 0;
 		if (error != 0)
@@ -496,9 +476,9 @@ public partial class ShardServer
 	void WarpByNpc(Connection c, Character ch, sP_CL2FE_REQ_PC_WARP_USE_NPC req)
 	{
 		WarpElement[] warps = World.MissionAndTravelTables.m_pInstanceTable.m_pWarpData;
-		ServiceNpc npc = World.ServiceNpcs.Find(n => n.Id == req.iNPC_ID);
+		Npc npc = World.Npcs.Find(n => n.Id == req.iNPC_ID);
 		WarpElement warp = Array.Find(warps ?? new WarpElement[0], x => x != null && x.m_iWarpNumber > 0 && x.m_iWarpNumber == req.iWarpID);
-		int error = npc == null || warp == null || warp.m_iNpcNumber != npc.Kind ? 1
+		int error = npc == null || warp == null || warp.m_iNpcNumber != npc.Type ? 1
 			: ch.Level < warp.m_iLimit_Level ? 2
 			: ch.Candy < warp.m_iCost ? 3 : 0;
 		if (error != 0)

@@ -5,6 +5,21 @@ using Xunit;
 // missions (job 17) and travel (job 18).
 public class JourneyTests
 {
+	// a click on the middle of the last frame's control of that kind and text (as EngineHost.Screen
+	// prints it: Kind "text" x,y,w,h)
+	static void ClickOn(InWorld w, string kind, string text)
+	{
+		string head = kind + " \"" + text + "\" ";
+		foreach (string line in EngineHost.Screen().Split('\n'))
+		{
+			if (!line.StartsWith(head)) continue;
+			string[] r = line.Substring(head.Length).Split(',');
+			w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+			return;
+		}
+		Assert.Fail("no " + head + "on the screen\n" + EngineHost.Screen());
+	}
+
 	static void Loaded(InWorld w)
 	{
 		w.Until(() => JalvelorLoader.IsReadyForPlay() && w.ServerSaw("P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC"), 900, "the world loaded");
@@ -20,24 +35,24 @@ public class JourneyTests
 			Loaded(w);
 			w.Hold(KeyCode.L, 1);
 			w.Until(() => EngineHost.Screen().Contains("SEND MAIL"), 100, "the mail screen");
-			w.Click(90, 391);	// PLAYER EMAIL
+			ClickOn(w, "Button", "PLAYER EMAIL");
 			w.UntilServer("-> P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC");
-			w.Frames(2);
+			w.Frames(10);	// the reply read, the screen takes input again
 			Assert.Contains("There are no messages in this folder.", EngineHost.Screen());
 
-			w.Click(465, 156);	// SEND MAIL
+			ClickOn(w, "Button", "SEND MAIL");
 			w.Until(() => EngineHost.Screen().Contains("NEW EMAIL"), 100, "the new mail");
-			w.Click(300, 272);
+			ClickOn(w, "TextField", "");	// the subject
 			EngineHost.Type("Hello");
 			w.Frame();
-			w.Click(491, 667);	// SEND: the postage of 50 taros is more than the character's 0
+			ClickOn(w, "Button", "SEND");	// the postage of 50 taros is more than the character's 0
 			w.Frames(5);
 			Assert.True(cnSystemMessageManager.IsSysPopUp());
 			Assert.False(w.ServerSaw("P_CL2FE_REQ_PC_SEND_EMAIL"));
 		}
 	}
 
-	// Job 17: Mission Mike, the mission giver in front of the character, offers his mission; the
+	// Job 17: Mission Mike, the mission giver among the NPCs around the start, offers his mission; the
 	// offer taken is started by the server, talking to him again ends its first task, and the
 	// journal follows the mission on to its second task.
 	[Fact]
@@ -46,22 +61,23 @@ public class JourneyTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.Until(() => w.ServerSaw("P_FE2CL_NPC_ENTER"), 100, "the NPCs");
-			w.Frames(3);
+			w.Hold(KeyCode.A, 28);	// up to Mike, of the NPCs around the start: to the left
+			w.Hold(KeyCode.S, 77);	// and back, till he stands ahead
 			w.Click(512, 300);	// the action key on the NPC in front: talk
 			w.Until(() => EngineHost.Screen().Contains("Available missions:"), 100, "Mike's missions");
-			w.Click(700, 381);	// First Steps
+			ClickOn(w, "Button", " First Steps");
 			w.Until(() => EngineHost.Screen().Contains("ACCEPT MISSION"), 100, "the offer");
-			w.Click(450, 652);
+			ClickOn(w, "Button", "ACCEPT MISSION");
 			w.UntilServer("-> P_FE2CL_REP_PC_TASK_START_SUCC");
 
 			w.Frames(10);
 			w.Click(512, 300);
 			w.Until(() => EngineHost.Screen().Contains("Active missions:"), 100, "Mike's missions taken");
-			w.Click(700, 381);	// First Steps: its first task (talk to Mike) is done
+			ClickOn(w, "Button", " First Steps");	// its first task (talk to Mike) is done
 			w.UntilServer("-> P_FE2CL_REP_PC_TASK_END_SUCC");
 
-			w.Hold(KeyCode.Escape, 1);
+			w.Frames(5);
+			ClickOn(w, "Button", " CLOSE");
 			w.Frames(10);
 			w.Hold(KeyCode.J, 1);	// the journal
 			w.Until(() => EngineHost.Screen().Contains("Mission Journal"), 100, "the journal");
@@ -69,7 +85,7 @@ public class JourneyTests
 		}
 	}
 
-	// Job 18: Warp Wendy, the transport keeper ahead past Mike, registers her place for the character
+	// Job 18: Warp Wendy, the transport keeper among the NPCs around the start, registers her place for the character
 	// when talked to; her warp window then offers the route to that place, and going takes the
 	// character there, as the server moves it.
 	[Fact]
@@ -78,16 +94,16 @@ public class JourneyTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.Until(() => w.ServerSaw("P_FE2CL_NPC_ENTER"), 100, "the NPCs");
-			w.Hold(KeyCode.W, 20);	// forward, past Mike, up to Wendy
+			w.Hold(KeyCode.A, 40);	// up to Wendy, of the NPCs around the start: to the left
+			w.Hold(KeyCode.S, 20);	// and back, till she stands ahead
 			w.Click(512, 300);	// talk
 			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Warp Wendy"), 100, "Wendy's menu");
-			w.Click(760, 400);	// WARP
+			ClickOn(w, "Button", " WARP");
 			w.Until(() => EngineHost.Screen().Contains("Label \"Harbor\""), 100, "the routes");
-			w.Click(177, 240);	// Harbor
+			ClickOn(w, "Label", "Harbor");	// on its route
 			w.Frames(3);
-			w.Click(184, 658);	// GO NOW!
+			ClickOn(w, "Button", "GO NOW!");
 			w.UntilServer("-> P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC", 300);
 			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(800, 0, 2048)).magnitude < 5, 900, "the Harbor");
 		}
