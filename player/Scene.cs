@@ -117,6 +117,17 @@ public static class Scene
             Set(Object(managers, "MusicController"), "MusicController", "musicDataStorage", ScriptableObject.CreateInstance(Type.GetType("MusicDataStorage, Client")));
             // the inventory panels: prefabs kept inactive, drawn by the modes that ask GUIManager for them
             GameObject[] panels = { Prefab("Panel_PCStuff", "Panel_PCStuffScript"), Prefab("Panel_Equip", "Panel_Equip"), Prefab("Panel_UserClothes", "Panel_UserClothes") };
+            // the inventory on the right (its back at 579,57, 451x653): the tabs, the grid of 5 x 10 slots and the counters inside
+            // it, its buttons on the screen; the worn slots in a column left of it
+            Elements(panels[0], "Panel_PCStuffScript", "PCStuffPanel", new Rect(579, 57, 451, 653), "itemTab", new Rect(20, 12, 130, 30),
+                "nanoTab", new Rect(160, 12, 130, 30), "closeBut", new Rect(1000, 62, 24, 24), "helpBut", new Rect(970, 62, 24, 24),
+                "trashBut", new Rect(960, 640, 48, 48), "hammerBut", new Rect(900, 640, 48, 48), "addPoints", new Rect(330, 540, 100, 24), "shop", new Rect(330, 570, 100, 24));
+            Fields(panels[0], "Panel_PCStuffScript", "EquipmentContentRect", new Rect(40, 60, 362, 420), "EquipmentContentShadowRect", new Rect(40, 60, 362, 420),
+                "NanoContentRect", new Rect(40, 60, 362, 420), "NanoContentShadowRect", new Rect(40, 60, 362, 420),
+                "rectTaros", new Rect(40, 500, 112, 28), "rectFusionMatter", new Rect(40, 540, 112, 28), "rectCNPoints", new Rect(200, 500, 112, 28));
+            Fields(panels[1], "Panel_Equip", "EquippedPanelRect", new Rect(490, 57, 80, 653), "EquippedPanelRectNew", new Rect(490, 57, 80, 653),
+                "QuickPanelRect", new Rect(490, 57, 80, 653), "EquippedContentRect", new Rect(8, 30, 64, 620), "rectEquipTitle", new Rect(0, 0, 80, 24),
+                "QuickToggleRect", new Rect(56, 0, 24, 24));
             foreach (GameObject panel in panels) panel.active = false;
             Set(managers[1], "GUIManager", "GUIComponents", panels);
             Set(Object(managers, "UserContainer"), "UserContainer", "userSlot", Make("UserSlot", "UserSlot"));
@@ -187,6 +198,16 @@ public static class Scene
     {
         for (int i = 0; i + 1 < values.Length; i += 2)
             Set(go, component, (string)values[i], values[i + 1]);
+    }
+
+    // sets the positions of a component's layout elements (CashmallGUI.GUIelement): name, rect, name, rect...
+    static void Elements(GameObject go, string component, params object[] values)
+    {
+        for (int i = 0; i + 1 < values.Length; i += 2)
+        {
+            object element = Set(go, component, (string)values[i], null);
+            if (element != null) element.GetType().GetField("pos").SetValue(element, values[i + 1]);
+        }
     }
 
     // the object of the list that carries the component
@@ -278,6 +299,9 @@ public static class Scene
                     f.SetValue(c, Activator.CreateInstance(f.FieldType));   // a list the scene holds, empty
                 else if (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 && f.GetValue(c) == null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));   // as the engine's serializer gives an array left empty
+                else if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.Assembly == t.Assembly && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    && !f.FieldType.IsArray && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));   // a plain class of the game's, as the engine's serializer makes it
                 else if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && c.GetComponent(f.FieldType) != null)
                     f.SetValue(c, c.GetComponent(f.FieldType));   // a script of its own object
                 else if (f.FieldType == typeof(Camera) && f.GetValue(c) == null)

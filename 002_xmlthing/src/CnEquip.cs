@@ -422,6 +422,14 @@ class CnEquip : MonoBehaviour
                         Send(false);
                         break;
                     }
+                // The delete and disassemble confirmations set bSend; their replies release it,
+                // as in the vendor and bank screens.
+                case csDefines.P_FE2CL_REP_PC_ITEM_DELETE_SUCC:
+                case csDefines.P_FE2CL_REP_PC_ITEM_DELETE_FAIL:
+                case csDefines.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_SUCC:
+                case csDefines.P_FE2CL_REP_PC_DISASSEMBLE_ITEM_FAIL:
+                    Send(false);
+                    break;
 				default:
 					break;				
 			}			

@@ -706,15 +706,15 @@ public class cnSystemMessageManager : MonoBehaviour
 
 	private bool bAdminMessage;
 
-	public static Rect WidowRect;
+	public static Rect WidowRect = new Rect( 0f, 0f, 526f, 164f );
 
-	public static Rect OKRect;
+	public static Rect OKRect = new Rect( 335f, 125f, 152f, 27f );
 
-	public static Rect CancelRect;
+	public static Rect CancelRect = new Rect( 40f, 125f, 152f, 27f );
 
-	public static Rect ExitCCRect;
+	public static Rect ExitCCRect = new Rect( 300f, 125f, 187f, 27f );
 
-	public static Rect CustomRect;
+	public static Rect CustomRect = new Rect( 40f, 125f, 0f, 27f );
 
 	/// <summary>
 	/// Indexed by IconIndex; slot 0 is also used for the admin announcement icon.

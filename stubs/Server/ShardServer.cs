@@ -146,6 +146,8 @@ public partial class ShardServer
 		d.iZ = ch.Z;
 		d.iAngle = ch.Angle;
 		d.aEquip = (sItemBase[])ch.Equip.Clone();
+		d.aInven = (sItemBase[])ch.CarriedItems.Clone();
+		d.iMentor = ch.Mentor;
 		d.aNanoSlots = new short[csDefines.SIZEOF_NANO_CARRY_SLOT];
 		d.iActiveNanoSlotNum = -1;
 		return d;
