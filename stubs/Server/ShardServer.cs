@@ -26,7 +26,7 @@ public partial class ShardServer
 				sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC succ = new sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC();
 				succ.iPC_ID = ch.PcId;
 				c.Reply(csDefines.P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC, succ);
-				break;
+				goto default;	// and what the in-world jobs put around the character once its world is loaded
 			}
 			case csDefines.P_CL2FE_REQ_PC_MOVE:
 			{
@@ -89,7 +89,11 @@ public partial class ShardServer
 				break;
 			}
 		}
+		// who and what the character sees around it, after its loading and its moves (ShardA.cs)
+		Seen(c, ch, type, p);
 	}
+
+	partial void Seen(Connection c, Character ch, uint type, csSocketData p);
 
 	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleB(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
