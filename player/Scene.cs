@@ -207,6 +207,12 @@ public static class Scene
             Fields(frame, "cnGuiHelp", "rectBigTitleButton", new Rect(12, 72, 140, 25),
                 "rectSmallTitleButton", new Rect(195, 75, 260, 20), "rectContent", new Rect(205, 205, 780, 22));
 
+            // the vendor's panel over the whole screen: the shopkeeper's name at the top, the list of wares in its window (-6,57),
+            // the way to My Stuff below it
+            Fields(Find("Vendor"), "Panel_Vendor", "UserVenvorRect", new Rect(0, 0, 1024, 768), "rectvendorinfo", new Rect(0, 0, 560, 55),
+                "rectVendorTitle", new Rect(10, 5, 540, 20), "rectNpcService", new Rect(10, 28, 540, 20), "tableRect", new Rect(0, 40, 585, 480),
+                "rectStuff", new Rect(40, 720, 200, 30), "fScrollFos", 4f);
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

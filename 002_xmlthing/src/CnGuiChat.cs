@@ -244,6 +244,7 @@ public partial class CnGuiChat : MonoBehaviour{
 	
 	void Start ()
 	{
+		ms_Chat = this;
 		pMenuSkin = Instantiate(pMenuSkin) as GUISkin;
 		
 		int i;

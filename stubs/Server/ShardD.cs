@@ -58,9 +58,32 @@ public partial class ShardServer
 			case csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_SELL: VendorSell(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_VENDOR_ITEM_SELL>(0)); break;
 			case csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY: VendorBuyBack(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY>(0)); break;
 			case csDefines.P_CL2FE_REQ_PC_BANK_OPEN: BankOpen(c, ch); break;
+			case csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE: Shopkeepers(c, ch); return;
 			default: return;
 		}
 		handled = true;
+	}
+
+	// the vendor (NPC table row 1, Vendor Vicky) and the banker (row 6, Banker Ben) at a character
+	// whose world has loaded: the vendor 2.5 m ahead of where it starts facing (-Y) and 1 m aside,
+	// the banker 2 m behind it
+	public const int VendorNpcId = 4001, BankerNpcId = 4002;
+	void Shopkeepers(Connection c, Character ch)
+	{
+		int[,] keepers = { { VendorNpcId, 1, 100, -250 }, { BankerNpcId, 6, 0, 200 } };
+		for (int i = 0; i < keepers.GetLength(0); i++)
+		{
+			sNPCAppearanceData a = new sNPCAppearanceData();
+			a.iNPC_ID = keepers[i, 0];
+			a.iNPCType = keepers[i, 1];
+			a.iHP = 1000;
+			a.iX = ch.X + keepers[i, 2];
+			a.iY = ch.Y + keepers[i, 3];
+			a.iZ = ch.Z;
+			sP_FE2CL_NPC_ENTER enter = new sP_FE2CL_NPC_ENTER();
+			enter.NPCAppearanceData = a;
+			c.Reply(csDefines.P_FE2CL_NPC_ENTER, enter);
+		}
 	}
 
 	// GIVE_ITEM_FAIL 1: no such place or slot, or an empty item

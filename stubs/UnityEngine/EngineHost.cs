@@ -27,6 +27,13 @@ namespace UnityEngine
 			Input.Queue(new Event { type = EventType.MouseDown, m_mouse = p, button = 0, clickCount = 1 });
 			Input.Queue(new Event { type = EventType.MouseUp, m_mouse = p, button = 0, clickCount = 1 });
 		}
+		// input for the next frame: a click of the right mouse button at a point
+		public static void RightClick(float x, float y)
+		{
+			Vector2 p = new Vector2(x, y);
+			Input.Queue(new Event { type = EventType.MouseDown, m_mouse = p, button = 1, clickCount = 1 });
+			Input.Queue(new Event { type = EventType.MouseUp, m_mouse = p, button = 1, clickCount = 1 });
+		}
 		// input for the next frame: a drag (mouse down at one point, up at another), in screen coordinates from the top left
 		public static void Drag(float x0, float y0, float x1, float y1)
 		{

@@ -38,8 +38,9 @@ namespace UnityEngine
 			s_clicked = false;
 			foreach (Event e in s_events)
 			{
-				if (e.type == EventType.MouseDown) { s_clicked = true; s_mouse = e.m_mouse; s_keys.Add(KeyCode.Mouse0); }
-				if (e.type == EventType.MouseUp) s_keysUp.Add(KeyCode.Mouse0);
+				if (e.type == EventType.MouseDown && e.button == 1) { s_mouse = e.m_mouse; s_keys.Add(KeyCode.Mouse1); }
+				else if (e.type == EventType.MouseDown) { s_clicked = true; s_mouse = e.m_mouse; s_keys.Add(KeyCode.Mouse0); }
+				if (e.type == EventType.MouseUp) s_keysUp.Add(e.button == 1 ? KeyCode.Mouse1 : KeyCode.Mouse0);
 				if (e.type == EventType.KeyDown && e.keyCode != KeyCode.None) s_keys.Add(e.keyCode);
 				if (e.type == EventType.KeyUp && e.keyCode != KeyCode.None) s_keysUp.Add(e.keyCode);
 			}
@@ -66,7 +67,7 @@ namespace UnityEngine
 				default: return name.Length == 1 ? (KeyCode)char.ToLowerInvariant(name[0]) : KeyCode.None;
 			}
 		}
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_clicked; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 ? s_clicked : button == 1 && s_keysUp.Contains(KeyCode.Mouse1); }
 		public static bool anyKey { get { return s_keys.Count > 0 || s_clicked; } }
 		public static bool anyKeyDown { get { return s_keys.Count > 0 || s_clicked; } }
 	}

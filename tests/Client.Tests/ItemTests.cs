@@ -18,6 +18,29 @@ public class ItemTests
 		w.Until(() => Slots.GetInventory()[slot] != null, 300, "the given item");
 	}
 
+	// a click on the middle of the last frame's button that shows the text
+	static void ClickOn(InWorld w, string text)
+	{
+		foreach (string line in EngineHost.Screen().Split('\n'))
+			if (line.StartsWith("Button") && line.Contains(text))
+			{
+				string[] r = line.Substring(line.LastIndexOf(' ') + 1).Split(',');
+				w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+				return;
+			}
+		Assert.Fail("no button " + text + "\n" + EngineHost.Screen());
+	}
+
+	// the NPC the server stands at the character (ShardD), talked to with a click, and the button of
+	// its menu
+	static void Talk(InWorld w, int npc, string button)
+	{
+		w.Until(() => NpcContainer.SearchNpc(npc) != null, 300, "the NPC");
+		w.Click(512, 384);
+		w.Until(() => EngineHost.Screen().Contains(button), 60, "the NPC's menu");
+		ClickOn(w, button);
+	}
+
 	static UserSlot Slots { get { return (UserSlot)UnityEngine.Object.FindObjectOfType(typeof(UserSlot)); } }
 
 	// Job 12. I opens My Stuff with the shirt the server holds in the first slot; a click wears it, a
@@ -44,6 +67,29 @@ public class ItemTests
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 			Assert.True(w.ServerSaw("P_FE2CL_REP_PC_ITEM_DELETE_SUCC"));
+		}
+	}
+
+	// Job 13. The vendor standing before the character opens her store; a click on the Spark Pistol
+	// in My Stuff sells it for its table's 150 taros, and on the BUY tab a right click on her first
+	// ware buys the Training Blaster for 100 (each as the server counts the taros).
+	[Fact]
+	public void VendorBuysAndSells()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Give(w, 0, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
+			Talk(w, ShardServer.VendorNpcId, "ENTER STORE");
+			w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 60, "the store");
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+
+			w.Click(652, 150);
+			w.Until(() => own.iTaros == 150 && Slots.GetInventory()[0] == null, 60, "the pistol sold");
+			ClickOn(w, "\"BUY\"");
+			w.Until(() => EngineHost.Screen().Contains("Training Blaster"), 60, "the wares");
+			EngineHost.RightClick(280, 145);
+			w.Until(() => own.iTaros == 50 && Slots.GetInventory()[0] != null, 60, "the blaster bought");
+			Assert.Equal(1, Slots.GetInventory()[0].Item.iItemTableID);
 		}
 	}
 }
