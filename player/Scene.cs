@@ -213,6 +213,12 @@ public static class Scene
                 "rectVendorTitle", new Rect(10, 5, 540, 20), "rectNpcService", new Rect(10, 28, 540, 20), "tableRect", new Rect(0, 40, 585, 480),
                 "rectStuff", new Rect(40, 720, 200, 30), "fScrollFos", 4f);
 
+            // the bank's panel in the left window (-6,57): the title at the top, the vault's slots (six a row) below it
+            Fields(Find("Bank"), "Panel_BankScript", "BankPanelRect", new Rect(-6, 57, 585, 653), "rectBankInfo", new Rect(0, 0, 560, 55),
+                "rectBankTitle", new Rect(10, 5, 540, 20), "bankDlgRect", new Rect(20, 60, 440, 560), "rectBankTab", new Rect(10, 5, 200, 24),
+                "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
+                "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

@@ -41,6 +41,8 @@ public class ItemTests
 		ClickOn(w, button);
 	}
 
+	static InventoryManagerScript Inventory { get { return (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript)); } }
+
 	static UserSlot Slots { get { return (UserSlot)UnityEngine.Object.FindObjectOfType(typeof(UserSlot)); } }
 
 	// Job 12. I opens My Stuff with the shirt the server holds in the first slot; a click wears it, a
@@ -80,7 +82,7 @@ public class ItemTests
 		{
 			Give(w, 0, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
 			Talk(w, ShardServer.VendorNpcId, "ENTER STORE");
-			w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 60, "the store");
+			w.Until(() => Inventory.InvenMode == GUIMode.eGui_Vendor && EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 
 			w.Click(652, 150);
@@ -90,6 +92,28 @@ public class ItemTests
 			EngineHost.RightClick(280, 145);
 			w.Until(() => own.iTaros == 50 && Slots.GetInventory()[0] != null, 60, "the blaster bought");
 			Assert.Equal(1, Slots.GetInventory()[0].Item.iItemTableID);
+		}
+	}
+
+	// Job 14. Stepping back to the banker behind the character and choosing BANK opens the vault;
+	// the pistol dragged from My Stuff to the vault's first slot goes in, and dragged back it comes
+	// out (each as the server moves it).
+	[Fact]
+	public void BankTakesInAndGivesBack()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Give(w, 0, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
+			w.Until(() => NpcContainer.SearchNpc(ShardServer.BankerNpcId) != null, 300, "the banker");
+			Transform me = w.Player.transform, banker = NpcContainer.SearchNpc(ShardServer.BankerNpcId);
+			w.Until(() => { EngineHost.Key(KeyCode.S); return (banker.position - me.position).magnitude < 0.3f; }, 100, "the banker reached");
+			Talk(w, ShardServer.BankerNpcId, "BANK");
+			w.Until(() => Inventory.InvenMode == GUIMode.eGui_Bank && EngineHost.Screen().Contains("MY VAULT"), 300, "the vault");
+
+			EngineHost.Drag(652, 150, 57, 185);
+			w.Until(() => Slots.GetBankInventory()[0] != null && Slots.GetInventory()[0] == null, 60, "the pistol in the vault");
+			EngineHost.Drag(57, 185, 652, 150);
+			w.Until(() => Slots.GetBankInventory()[0] == null && Slots.GetInventory()[0] != null, 60, "the pistol back");
 		}
 	}
 }
