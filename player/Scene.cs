@@ -87,6 +87,8 @@ public static class Scene
             // GlobalManager (it registers them all, readies the GUI panels and opens the first mode), then the modes
             GameObject camera = Make("Main Camera", "cnPlayerCamera", "MainCamera");
             camera.AddComponent(typeof(Camera));
+            Add(camera, "GrayscaleEffect");   // the defeat screen's grey picture, off until the player falls
+            ((Behaviour)camera.GetComponent("GrayscaleEffect")).enabled = false;
             camera.AddComponent(typeof(Skybox));   // the sky the camera tints by zone
             camera.AddComponent(typeof(EchoMessaging.GlowEffect));   // and the glow it colours by zone
             GameObject sky = Make("SkyMask", "FusionStar");   // the sky mask the camera turns off and on: the stars it shows
@@ -142,16 +144,23 @@ public static class Scene
             own.layer = LayerMask.NameToLayer("OwnUser");
             Prefab("shadow", "MeshFilter", "MeshRenderer", "ActorShadowCaster").transform.parent = own.transform;
             string[] avatar = { "Status", "cnAvatarStatus", "cnAvatarAnimation", "UserMoveController", "NanoContainer", "PrintName", "CharacterController", "DamageMotion", "AppearEffect", "cnWarHeadContainer" };
-            string[] npc = { "Status", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "AppearEffect" };
+            string[] npc = { "Status", "cnAvatarStatus", "NpcMoveController", "NpcAnimation", "PrintName", "CharacterController", "DamageMotion", "DeadMotion", "AppearEffect" };
             GameObject other = Prefab("OtherUser", avatar);
             Fields(Object(managers, "UserContainer"), "UserContainer", "pOwnUserPrefab", own.transform, "pOtherUserPrefab", other.transform);
             // the avatars' shots in flight (their warheads)
             GameObject warhead = Prefab("WarHead", "cnWarHead");
             Set(own, "cnWarHeadContainer", "pWarHeadPrefab", warhead);
             Set(other, "cnWarHeadContainer", "pWarHeadPrefab", warhead);
+            // the nano a player summons, beside its owner
+            Transform nano = Prefab("Nano", "Status", "NanoMoveController", "NanoAnimation", "PrintName").transform;
+            Set(own, "NanoContainer", "m_pNanoPrefab", nano);
+            Set(other, "NanoContainer", "m_pNanoPrefab", nano);
             Fields(Object(managers, "NpcContainer"), "NpcContainer", "pNpcPrefab", Prefab("Npc", npc).transform,
                 "pHNpcPrefab", Prefab("HNpc", npc).transform, "pUnkownNpcPrefab", Prefab("UnknownNpc", npc).transform);
-            Set(Object(managers, "BulletContainer"), "BulletContainer", "pBulletPrefab", Prefab("Bullet", "BulletMoveScript").transform);
+            // the bullet: its flight (a straight one or an oni's), and the damage and style data it carries, off until a shot uses them
+            GameObject bullet = Prefab("Bullet", "BulletMoveScript", "OniMoveScript", "BulletDamageData", "BulletRPSData");
+            ((Behaviour)bullet.GetComponent("BulletDamageData")).enabled = ((Behaviour)bullet.GetComponent("BulletRPSData")).enabled = false;
+            Set(Object(managers, "BulletContainer"), "BulletContainer", "pBulletPrefab", bullet.transform);
             Set(Object(managers, "cnShinyContainer"), "cnShinyContainer", "pShinyPrefab", Prefab("Shiny", "cnShinyController").transform);
             Set(Object(managers, "cnBusContainer"), "cnBusContainer", "pBusPrefab", Prefab("Bus", "cnBusMoveController").transform);
 
@@ -205,6 +214,11 @@ public static class Scene
                 "rectButton1", new Rect(10, 450, 40, 40), "rectButton2", new Rect(257, 450, 40, 40),
                 "rectButton3", new Rect(60, 450, 40, 40), "rectButton4", new Rect(207, 450, 40, 40),
                 "rectButton6", new Rect(800, 590, 200, 40));
+
+            // the defeat screen: a 400x300 window centred, its text, the reaper, GO and REVIVE; it goes by itself after 30 s
+            Fields(Find("Resurrect"), "ResurrectMode", "WindowRect", new Rect(0, 0, 400, 300), "TextLabel", new Rect(20, 20, 360, 140),
+                "GrimPos", new Rect(20, 170, 100, 100), "ResurectButton", new Rect(150, 240, 100, 30), "PhoenixButton", new Rect(270, 240, 100, 30),
+                "PhoenixSkillBack", new Rect(290, 170, 60, 60), "PhoenixSkill", new Rect(295, 175, 50, 50), "fResurrectTime", 30f);
 
             // the combined creation screen: a 760x540 window centred, the avatar and the name wheel above, three panels of features below
             Fields(Find("CombinedCharacterCreation"), "CnGuiCombinedCharCreation", "rectFullWindow", new Rect(0, 0, 1024, 768),

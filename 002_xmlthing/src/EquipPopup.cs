@@ -837,7 +837,7 @@ public partial class EquipPopup : BagicPopup
 
                     if (found == null)
                     {
-                        cnEvent charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.SetItem);
+                        cnEvent charInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnStore.FuncType.SetItemTaros);
                         cnEvent.SendEvent(charInfo, new object[]{nowCnt, mClickItem});
                     }
 

@@ -459,12 +459,6 @@ public class cnGUINanocom : MonoBehaviour
 	{
 		if(npcTables == null)
 			npcTables = TableContainer.GetTable(10) as NpcTableScript;
-		if(missionManager == null)
-			missionManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Mission).GetComponent(typeof(cnMissionManager)) as cnMissionManager;
-		if(pNpcContainer == null)
-			pNpcContainer = GlobalManager.GetManager((int)cnEvent.ManagerType.Npc).GetComponent(typeof(NpcContainer)) as NpcContainer;
-		if(GroupManager == null)
-			GroupManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Group).GetComponent(typeof(cnGroupManager)) as cnGroupManager;
 
  		if(questitemTables == null)
 			questitemTables = TableContainer.GetTable(29) as QuestItemTableScript;

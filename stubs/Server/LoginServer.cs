@@ -233,6 +233,7 @@ public class LoginServer
 			ch.Style.szFirstName = first;
 			ch.Style.szLastName = last;
 		}
+		ch.Style2.iAppearanceFlag = 1;		// looks chosen: character selection enters with it
 		ch.Wear(req.sOn_Item);
 		sP_LS2CL_REP_CHAR_CREATE_SUCC succ = new sP_LS2CL_REP_CHAR_CREATE_SUCC();
 		succ.iLevel = ch.Level;

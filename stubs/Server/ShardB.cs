@@ -1,7 +1,9 @@
-// Stands in for the shard's fights: the mobs it keeps about a character that has loaded its world
-// (shown to it on entering), the player's attacks on them and on other players, each mob's strike
-// back, the character's death and its revival. Damage and health are the stand-in's own numbers
-// (the design tables are the client's): a shot takes PlayerDamage, a mob's strike MobDamage.
+// Stands in for the shard's fights and nanos: the mobs it keeps about a character that has loaded
+// its world (shown to it on entering), the player's attacks on them and on other players, each mob's
+// strike back, the character's death and its revival; the character's nanos (its bank, the three
+// slots it carries them in, the one out), equipping, summoning, tuning them and their skills. Damage,
+// health and stamina are the stand-in's own numbers (the design tables are the client's): a shot
+// takes PlayerDamage, a mob's strike MobDamage, a nano skill SkillStamina of its nano's stamina.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -14,6 +16,23 @@ public class Mob
 public partial class Character
 {
 	public int MaxHP = 100;
+	// the nano bank by nano number; the first nano (the tutorial's) is in it and in the first slot
+	public sNano[] NanoBank = FirstNanos();
+	public short[] NanoSlots = { 1, 0, 0 };
+	public short ActiveNanoSlot = -1;
+
+	public const short NanoStamina = 150;
+
+	static sNano[] FirstNanos()
+	{
+		sNano[] bank = new sNano[csDefines.SIZEOF_NANO_BANK_SLOT];
+		bank[1].iID = 1;
+		bank[1].iSkillID = 1;
+		bank[1].iStamina = NanoStamina;
+		return bank;
+	}
+
+	public bool HasNano(int id) { return id > 0 && id < NanoBank.Length && NanoBank[id].iID == id; }
 }
 
 public partial class World
@@ -51,6 +70,7 @@ public partial class ShardServer
 				sP_FE2CL_NPC_ENTER enter = new sP_FE2CL_NPC_ENTER();
 				enter.NPCAppearanceData = Appearance(m);
 				c.Reply(csDefines.P_FE2CL_NPC_ENTER, enter);
+				NanoBook(c, ch);
 				break;		// not handled: the other groups show theirs too
 			}
 			case csDefines.P_CL2FE_REQ_PC_ATTACK_NPCs:
@@ -65,7 +85,137 @@ public partial class ShardServer
 				Regen(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_REGEN>(0));
 				handled = true;
 				break;
+			case csDefines.P_CL2FE_REQ_NANO_EQUIP:
+				NanoEquip(c, ch, p.GetStructT<sP_CL2FE_REQ_NANO_EQUIP>(0));
+				handled = true;
+				break;
+			case csDefines.P_CL2FE_REQ_NANO_UNEQUIP:
+				NanoUnequip(c, ch, p.GetStructT<sP_CL2FE_REQ_NANO_UNEQUIP>(0));
+				handled = true;
+				break;
+			case csDefines.P_CL2FE_REQ_NANO_ACTIVE:
+				NanoActive(c, ch, p.GetStructT<sP_CL2FE_REQ_NANO_ACTIVE>(0));
+				handled = true;
+				break;
+			case csDefines.P_CL2FE_REQ_NANO_TUNE:
+				NanoTune(c, ch, p.GetStructT<sP_CL2FE_REQ_NANO_TUNE>(0));
+				handled = true;
+				break;
+			case csDefines.P_CL2FE_REQ_NANO_SKILL_USE:
+				NanoSkillUse(c, ch, p);
+				handled = true;
+				break;
 		}
+	}
+
+	// the nano bank, ten nanos a packet, each at its place in the book
+	static void NanoBook(Connection c, Character ch)
+	{
+		for (int offset = 0; offset < ch.NanoBank.Length; offset += 10)
+		{
+			sP_FE2CL_REP_NANO_BOOK_SUBSET book = new sP_FE2CL_REP_NANO_BOOK_SUBSET();
+			book.bookSize = (uint)ch.NanoBank.Length;
+			book.elementOffset = (uint)offset;
+			book.element = new sNano[10];
+			for (int i = 0; i < 10 && offset + i < ch.NanoBank.Length; i++)
+				book.element[i] = ch.NanoBank[offset + i];
+			c.Reply(csDefines.P_FE2CL_REP_NANO_BOOK_SUBSET, book);
+		}
+	}
+
+	// a nano the character owns into a slot (0..2); the slot's nano, if out, goes back
+	void NanoEquip(Connection c, Character ch, sP_CL2FE_REQ_NANO_EQUIP req)
+	{
+		if (!ch.HasNano(req.iNanoID) || req.iNanoSlotNum < 0 || req.iNanoSlotNum >= ch.NanoSlots.Length) return;
+		sP_FE2CL_REP_NANO_EQUIP_SUCC succ = new sP_FE2CL_REP_NANO_EQUIP_SUCC();
+		succ.iNanoID = req.iNanoID;
+		succ.iNanoSlotNum = req.iNanoSlotNum;
+		succ.bNanoDeactive = (sbyte)(ch.ActiveNanoSlot == req.iNanoSlotNum ? 1 : 0);
+		for (int i = 0; i < ch.NanoSlots.Length; i++)
+			if (ch.NanoSlots[i] == req.iNanoID) ch.NanoSlots[i] = 0;
+		ch.NanoSlots[req.iNanoSlotNum] = req.iNanoID;
+		if (succ.bNanoDeactive != 0) ch.ActiveNanoSlot = -1;
+		c.Reply(csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC, succ);
+	}
+
+	void NanoUnequip(Connection c, Character ch, sP_CL2FE_REQ_NANO_UNEQUIP req)
+	{
+		if (req.iNanoSlotNum < 0 || req.iNanoSlotNum >= ch.NanoSlots.Length) return;
+		sP_FE2CL_REP_NANO_UNEQUIP_SUCC succ = new sP_FE2CL_REP_NANO_UNEQUIP_SUCC();
+		succ.iNanoSlotNum = req.iNanoSlotNum;
+		succ.bNanoDeactive = (sbyte)(ch.ActiveNanoSlot == req.iNanoSlotNum ? 1 : 0);
+		ch.NanoSlots[req.iNanoSlotNum] = 0;
+		if (succ.bNanoDeactive != 0) ch.ActiveNanoSlot = -1;
+		c.Reply(csDefines.P_FE2CL_REP_NANO_UNEQUIP_SUCC, succ);
+	}
+
+	// the slot's nano comes out (slot -1: the nano out goes back); an empty slot is refused
+	void NanoActive(Connection c, Character ch, sP_CL2FE_REQ_NANO_ACTIVE req)
+	{
+		bool ok = req.iNanoSlotNum == -1 || (req.iNanoSlotNum >= 0 && req.iNanoSlotNum < ch.NanoSlots.Length && ch.NanoSlots[req.iNanoSlotNum] > 0);
+		if (!ok) return;
+		ch.ActiveNanoSlot = req.iNanoSlotNum;
+		sP_FE2CL_REP_NANO_ACTIVE_SUCC succ = new sP_FE2CL_REP_NANO_ACTIVE_SUCC();
+		succ.iActiveNanoSlotNum = req.iNanoSlotNum;
+		succ.eCSTB___Add = eCharStatusTimeBuffID.eCSTB_None;
+		c.Reply(csDefines.P_FE2CL_REP_NANO_ACTIVE_SUCC, succ);
+	}
+
+	// a nano the character owns takes the skill it is tuned to
+	void NanoTune(Connection c, Character ch, sP_CL2FE_REQ_NANO_TUNE req)
+	{
+		if (!ch.HasNano(req.iNanoID)) return;
+		ch.NanoBank[req.iNanoID].iSkillID = req.iTuneID;
+		sP_FE2CL_REP_NANO_TUNE_SUCC succ = new sP_FE2CL_REP_NANO_TUNE_SUCC();
+		succ.iNanoID = req.iNanoID;
+		succ.iSkillID = req.iTuneID;
+		succ.iPC_FusionMatter = ch.FusionMatter;
+		succ.aiItemSlotNum = new int[10];
+		for (int i = 0; i < succ.aiItemSlotNum.Length; i++) succ.aiItemSlotNum[i] = -1;
+		succ.aItem = new sItemBase[10];
+		c.Reply(csDefines.P_FE2CL_REP_NANO_TUNE_SUCC, succ);
+	}
+
+	public const short SkillStamina = 30;
+	public const int SkillDamage = 100;
+
+	// the nano out uses its skill on the mobs it names: each loses SkillDamage (the stand-in's nano
+	// skills all strike); it costs SkillStamina, and with the stamina gone the nano goes back
+	void NanoSkillUse(Connection c, Character ch, csSocketData p)
+	{
+		if (ch.ActiveNanoSlot < 0) return;
+		short id = ch.NanoSlots[ch.ActiveNanoSlot];
+		sP_CL2FE_REQ_NANO_SKILL_USE req = p.GetStructT<sP_CL2FE_REQ_NANO_SKILL_USE>(0);
+		int head = Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_SKILL_USE));
+		List<sSkillResult_Damage> results = new List<sSkillResult_Damage>();
+		for (int i = 0; i < req.iTargetCnt; i++)
+		{
+			int target = p.GetStructT<int>(head + 4 * i);
+			Mob m = World.Mobs.Find(x => x.Id == target);
+			if (m == null) continue;
+			sSkillResult_Damage r = new sSkillResult_Damage();
+			r.eCT = (int)eCharType.eCT_MOB;
+			r.iID = m.Id;
+			r.iDamage = Math.Min(SkillDamage, m.HP);
+			m.HP -= r.iDamage;
+			r.iHP = m.HP;
+			results.Add(r);
+		}
+		ch.NanoBank[id].iStamina = (short)Math.Max(0, ch.NanoBank[id].iStamina - SkillStamina);
+		sP_FE2CL_NANO_SKILL_USE_SUCC succ = new sP_FE2CL_NANO_SKILL_USE_SUCC();
+		succ.iPC_ID = ch.PcId;
+		succ.iBulletID = req.iBulletID;
+		succ.iSkillID = ch.NanoBank[id].iSkillID;
+		succ.iArg1 = req.iArg1;
+		succ.iArg2 = req.iArg2;
+		succ.iArg3 = req.iArg3;
+		succ.iNanoID = id;
+		succ.iNanoStamina = ch.NanoBank[id].iStamina;
+		succ.bNanoDeactive = succ.iNanoStamina == 0 ? 1 : 0;
+		if (succ.bNanoDeactive != 0) ch.ActiveNanoSlot = -1;
+		succ.eST = eSkillType.eST_Damage;
+		succ.iTargetCnt = results.Count;
+		ReplyList(c, csDefines.P_FE2CL_NANO_SKILL_USE_SUCC, succ, results);
 	}
 
 	static sNPCAppearanceData Appearance(Mob m)

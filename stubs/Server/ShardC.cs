@@ -246,10 +246,11 @@ public partial class Character
 
 public partial class World
 {
+	public const int ResidentOffset = 500;	// Bob stands 5 m from the start each way (a chosen value)
 	Character resident;
 
 	// the second player of the social jobs: Bob Buddy (account "bob"), whom the stand-in holds in the
-	// world beside the start point; with no session of its own it says yes to buddies and groups
+	// world beside the start; with no session of its own it says yes to buddies and groups
 	public Character Resident()
 	{
 		if (resident != null) return resident;
@@ -260,8 +261,8 @@ public partial class World
 		resident.Style.iNameCheck = 1;
 		resident.Style2.iAppearanceFlag = 1;
 		resident.Style2.iTutorialFlag = 1;
-		resident.X = 26000;
-		resident.Y = 77000;
+		resident.X = StartX + ResidentOffset;
+		resident.Y = StartY + ResidentOffset;
 		Join(resident);
 		return resident;
 	}

@@ -9,8 +9,7 @@ using System.Runtime.InteropServices;
 
 public partial class Character
 {
-	// the inventory slots (what LoadData hands the client as aInven; the same field as ShardE's)
-	public sItemBase[] CarriedItems = new sItemBase[csDefines.SIZEOF_INVEN_SLOT];
+	// (the inventory is ShardE's CarriedItems)
 	public sItemBase[] Bank = new sItemBase[csDefines.SIZEOF_BANK_SLOT];
 	public short Mentor = 5;	// the guide a character has once past the tutorial (cntutorialscript gives 5)
 	public List<sItemBase> SoldItems = new List<sItemBase>();	// what it sold, to buy back
@@ -65,12 +64,12 @@ public partial class ShardServer
 	}
 
 	// the vendor (NPC table row 1, Vendor Vicky) and the banker (row 6, Banker Ben) at a character
-	// whose world has loaded: the vendor 2.5 m ahead of where it starts facing (-Y) and 1 m aside,
-	// the banker 2 m behind it
+	// whose world has loaded: 2 and 4 m behind where it starts facing (-Y), out of its view until it
+	// steps back onto them
 	public const int VendorNpcId = 4001, BankerNpcId = 4002;
 	void Shopkeepers(Connection c, Character ch)
 	{
-		int[,] keepers = { { VendorNpcId, 1, 100, -250 }, { BankerNpcId, 6, 0, 200 } };
+		int[,] keepers = { { VendorNpcId, 1, 0, 200 }, { BankerNpcId, 6, 0, 400 } };
 		for (int i = 0; i < keepers.GetLength(0); i++)
 		{
 			sNPCAppearanceData a = new sNPCAppearanceData();

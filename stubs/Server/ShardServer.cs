@@ -155,8 +155,9 @@ public partial class ShardServer
 		d.aEquip = (sItemBase[])ch.Equip.Clone();
 		d.aInven = (sItemBase[])ch.CarriedItems.Clone();
 		d.iMentor = ch.Mentor;
-		d.aNanoSlots = new short[csDefines.SIZEOF_NANO_CARRY_SLOT];
-		d.iActiveNanoSlotNum = -1;
+		d.aNanoBank = (sNano[])ch.NanoBank.Clone();
+		d.aNanoSlots = (short[])ch.NanoSlots.Clone();
+		d.iActiveNanoSlotNum = ch.ActiveNanoSlot;
 		return d;
 	}
 
@@ -173,8 +174,8 @@ public partial class ShardServer
 			rep.aEquip[i].iID = ch.Equip[i].iID;
 			rep.aEquip[i].iOpt = ch.Equip[i].iOpt;
 		}
-		rep.aNanoSlots = new short[csDefines.SIZEOF_NANO_CARRY_SLOT];
-		rep.iActiveNanoSlotNum = -1;
+		rep.aNanoSlots = (short[])ch.NanoSlots.Clone();
+		rep.iActiveNanoSlotNum = ch.ActiveNanoSlot;
 		c.Reply(csDefines.P_FE2CL_REP_RELOAD_CHAR, rep);
 	}
 

@@ -69,6 +69,10 @@ public partial class World
 	readonly Dictionary<long, Account> entries = new Dictionary<long, Account>();	// shard entry keys handed out
 	readonly List<Character> inWorld = new List<Character>();
 	readonly Random random = new Random();
+	// a jalvelor (map tile) is 512 m, 51200 server units (cm); a new character starts in the middle of
+	// jalvelor 0,2, a tile of the free zone
+	public const int JalvelorSize = 51200;
+	public const int StartX = JalvelorSize / 2, StartY = JalvelorSize * 2 + JalvelorSize / 2;
 	long nextUid = 1;
 	int nextPcId = 1;
 
@@ -104,7 +108,6 @@ public partial class World
 		c.Slot = (sbyte)slot;
 		c.PcId = nextPcId++;
 		c.Style.iPC_UID = nextUid++;
-		// it starts in the training grounds (the free zone's map tile 00_02)
 		c.X = StartX;
 		c.Y = StartY;
 		a.Characters.Add(c);

@@ -24,4 +24,36 @@ public class ExchangeTests
 			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
 		}
 	}
+
+	// A player's own store: the street stall kit a new character carries in its first slot sets the
+	// store up (opened as using the kit does), the training blaster is listed at 500 taros (as the
+	// price pad sends it), OPEN STORE opens it for buyers and uses the kit up, CLOSE STORE takes it
+	// down and the game goes on.
+	[Fact]
+	public void OwnStoreIsSetUpOpenedAndClosed()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.UntilServer("LOADING_COMPLETE");
+			cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			e[0] = (int)eGameMode.UserStore;
+			cnEvent.SendEvent(e);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);	// cnStore InitMode
+			cnEvent.SendEvent(e, 0, 0);	// own store, the kit's slot
+			w.Until(() => EngineHost.Screen().Contains("OPEN STORE"), 300, "the store set up");
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);	// cnStore SetItem
+			cnEvent.SendEvent(e, 1, 1, 0, 1, 0, 500);	// slot 1: weapon 1, one of it, list place 0, 500 taros
+			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_REGIST_ITEM_SUCC");
+			w.Frames(2);
+			w.Click(145, 610);
+			w.Until(() => EngineHost.Screen().Contains("CLOSE STORE"), 300, "the open store");
+			Assert.True(w.ServerSaw("P_FE2CL_PC_STREETSTALL_REP_SALE_START_SUCC"));
+			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
+			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 0 && i.iID != 0));
+
+			w.Click(145, 610);
+			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_CANCEL_SUCC");
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 300, "the game again");
+		}
+	}
 }

@@ -23,6 +23,7 @@ public sealed class InWorld : IDisposable
 	InWorld()
 	{
 		EngineHost.Reset();
+		cnSystemMessageManager.SetSysPopUp(false);	// as when the program starts: no message box up
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
 			dir = Path.GetDirectoryName(dir);

@@ -31,11 +31,13 @@ public class ItemTests
 		Assert.Fail("no button " + text + "\n" + EngineHost.Screen());
 	}
 
-	// the NPC the server stands at the character (ShardD), talked to with a click, and the button of
-	// its menu
+	// the NPC the server stands behind the character (ShardD), stepped back onto (S) and talked to
+	// with a click, and the button of its menu
 	static void Talk(InWorld w, int npc, string button)
 	{
 		w.Until(() => NpcContainer.SearchNpc(npc) != null, 300, "the NPC");
+		Transform me = w.Player.transform, there = NpcContainer.SearchNpc(npc);
+		w.Until(() => { EngineHost.Key(KeyCode.S); return (there.position - me.position).magnitude < 0.3f; }, 100, "the NPC reached");
 		w.Click(512, 384);
 		w.Until(() => EngineHost.Screen().Contains(button), 60, "the NPC's menu");
 		ClickOn(w, button);
@@ -45,7 +47,7 @@ public class ItemTests
 
 	static UserSlot Slots { get { return (UserSlot)UnityEngine.Object.FindObjectOfType(typeof(UserSlot)); } }
 
-	// Job 12. I opens My Stuff with the shirt the server holds in the first slot; a click wears it, a
+	// Job 12. I opens My Stuff with the shirt the server holds in its third slot (after the starter items); a click wears it, a
 	// drag from its worn slot takes it off, a drag onto the trash can and DELETE throw it away (each
 	// as the server answers), and the close button goes back to the game.
 	[Fact]
@@ -53,18 +55,18 @@ public class ItemTests
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			Give(w, 0, (short)InventoryManagerScript.sItemType.eItemType_UpperBody, 1, 1);
+			Give(w, 2, (short)InventoryManagerScript.sItemType.eItemType_UpperBody, 1, 1);
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
 
-			w.Click(652, 150);
-			w.Until(() => Slots.GetEquipSlots()[1] != null && Slots.GetInventory()[0] == null, 60, "the shirt worn");
-			EngineHost.Drag(530, 306, 721, 150);
-			w.Until(() => Slots.GetEquipSlots()[1] == null && Slots.GetInventory()[0] != null, 60, "the shirt taken off");
-			EngineHost.Drag(652, 150, 984, 664);
+			w.Click(790, 150);
+			w.Until(() => Slots.GetEquipSlots()[1] != null && Slots.GetInventory()[2] == null, 60, "the shirt worn");
+			EngineHost.Drag(530, 306, 859, 150);
+			w.Until(() => Slots.GetEquipSlots()[1] == null && Slots.GetInventory()[2] != null, 60, "the shirt taken off");
+			EngineHost.Drag(790, 150, 984, 664);
 			w.Until(() => EngineHost.Screen().Contains("Button \"DELETE\""), 60, "the delete question");
 			w.Click(670, 450);
-			w.Until(() => Slots.GetInventory()[0] == null, 60, "the shirt deleted");
+			w.Until(() => Slots.GetInventory()[2] == null, 60, "the shirt deleted");
 
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
@@ -72,7 +74,7 @@ public class ItemTests
 		}
 	}
 
-	// Job 13. The vendor standing before the character opens her store; a click on the Spark Pistol
+	// Job 13. The vendor standing behind the character opens her store; a click on the Spark Pistol
 	// in My Stuff sells it for its table's 150 taros, and on the BUY tab a right click on her first
 	// ware buys the Training Blaster for 100 (each as the server counts the taros).
 	[Fact]
@@ -80,22 +82,22 @@ public class ItemTests
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			Give(w, 0, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
+			Give(w, 2, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
 			Talk(w, ShardServer.VendorNpcId, "ENTER STORE");
 			w.Until(() => Inventory.InvenMode == GUIMode.eGui_Vendor && EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 
-			w.Click(652, 150);
-			w.Until(() => own.iTaros == 150 && Slots.GetInventory()[0] == null, 60, "the pistol sold");
+			w.Click(790, 150);
+			w.Until(() => own.iTaros == 150 && Slots.GetInventory()[2] == null, 60, "the pistol sold");
 			ClickOn(w, "\"BUY\"");
 			w.Until(() => EngineHost.Screen().Contains("Training Blaster"), 60, "the wares");
 			EngineHost.RightClick(280, 145);
-			w.Until(() => own.iTaros == 50 && Slots.GetInventory()[0] != null, 60, "the blaster bought");
-			Assert.Equal(1, Slots.GetInventory()[0].Item.iItemTableID);
+			w.Until(() => own.iTaros == 50 && Slots.GetInventory()[2] != null, 60, "the blaster bought");
+			Assert.Equal(1, Slots.GetInventory()[2].Item.iItemTableID);
 		}
 	}
 
-	// Job 14. Stepping back to the banker behind the character and choosing BANK opens the vault;
+	// Job 14. Stepping back past the vendor to the banker and choosing BANK opens the vault;
 	// the pistol dragged from My Stuff to the vault's first slot goes in, and dragged back it comes
 	// out (each as the server moves it).
 	[Fact]
@@ -103,17 +105,14 @@ public class ItemTests
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			Give(w, 0, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
-			w.Until(() => NpcContainer.SearchNpc(ShardServer.BankerNpcId) != null, 300, "the banker");
-			Transform me = w.Player.transform, banker = NpcContainer.SearchNpc(ShardServer.BankerNpcId);
-			w.Until(() => { EngineHost.Key(KeyCode.S); return (banker.position - me.position).magnitude < 0.3f; }, 100, "the banker reached");
+			Give(w, 2, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
 			Talk(w, ShardServer.BankerNpcId, "BANK");
 			w.Until(() => Inventory.InvenMode == GUIMode.eGui_Bank && EngineHost.Screen().Contains("MY VAULT"), 300, "the vault");
 
-			EngineHost.Drag(652, 150, 57, 185);
-			w.Until(() => Slots.GetBankInventory()[0] != null && Slots.GetInventory()[0] == null, 60, "the pistol in the vault");
-			EngineHost.Drag(57, 185, 652, 150);
-			w.Until(() => Slots.GetBankInventory()[0] == null && Slots.GetInventory()[0] != null, 60, "the pistol back");
+			EngineHost.Drag(790, 150, 57, 185);
+			w.Until(() => Slots.GetBankInventory()[0] != null && Slots.GetInventory()[2] == null, 60, "the pistol in the vault");
+			EngineHost.Drag(57, 185, 790, 150);
+			w.Until(() => Slots.GetBankInventory()[0] == null && Slots.GetInventory()[2] != null, 60, "the pistol back");
 		}
 	}
 }

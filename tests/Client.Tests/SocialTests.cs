@@ -6,7 +6,8 @@ using Xunit;
 public class SocialTests
 {
 	// Job 10: Return opens the chat bar, the typed line goes out on Return as free chat to all, and
-	// the server's answer comes back into the chat window under the speaker's name.
+	// the server's answer comes back into the chat window under the speaker's name; an emote picked
+	// from the chat's emote list comes back and plays.
 	[Fact]
 	public void FreeChatToAllComesBackUnderTheSpeakersName()
 	{
@@ -18,6 +19,18 @@ public class SocialTests
 			EngineHost.Key(KeyCode.Return); w.Frame();
 			w.UntilServer("P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hello all"), 100, "the chat line");
+
+			// an emote: EMOTE, closing the first-use tip that its first use brings (the chat closed, the
+			// quit key), EMOTE again and Hello; the server's answer plays it on the avatar
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "EMOTE"); w.Frames(5);
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			EngineHost.Key(KeyCode.F10); w.Frames(5);
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "EMOTE"); w.Frames(40);		// its list slid out
+			ClickOn(w, "Hello");
+			w.UntilServer("P_FE2CL_REP_PC_AVATAR_EMOTES_CHAT");
+			w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).bEmote, 100, "the emote");
 		}
 	}
 
@@ -41,12 +54,16 @@ public class SocialTests
 			EngineHost.Key(KeyCode.Return); w.Frame();
 			w.UntilServer("P_FE2CL_REP_SEND_BUDDY_FREECHAT_MESSAGE_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hi Bob"), 100, "the buddy chat line");
+			// no warping out of the training grounds (map tiles 0,2 to 0,4): W walks out of them into tile 0,1
+			for (int i = 0; i < 4000 && w.Player.transform.position.z >= 1020; i++)
+				w.Hold(KeyCode.W, 1);
 			EngineHost.Key(KeyCode.Return); w.Frames(40);		// the chat again (sending closed it)
 			ClickOn(w, "WARP");
 			w.Until(() => EngineHost.Screen().Contains("Warp to Bob Buddy?"), 100, "the question");
 			ClickOn(w, "WARP");
 			w.UntilServer("P_FE2CL_REP_PC_GOTO_SUCC");
-			w.Until(() => Vector3.Distance(w.Player.transform.position, new Vector3(260, w.Player.transform.position.y, 770)) < 1, 100, "Bob's place");
+			Vector3 bob = new Vector3(World.StartX + World.ResidentOffset, 0, World.StartY + World.ResidentOffset) / 100;
+			w.Until(() => Vector3.Distance(w.Player.transform.position, new Vector3(bob.x, w.Player.transform.position.y, bob.z)) < 1, 100, "Bob's place");
 			ClickOn(w, "    Bob Buddy");
 			ClickOn(w, "DELETE");
 			w.Until(() => EngineHost.Screen().Contains("Remove Bob from your buddy list?"), 100, "the question");
@@ -67,7 +84,7 @@ public class SocialTests
 			using (InWorld w = InWorld.Enter())
 			{
 				w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
-				EngineHost.Key(KeyCode.F10); w.Frame();
+				QuitMenu(w);
 				ClickOn(w, "QUIT GAME");
 				ClickOn(w, "OKAY");
 				w.UntilServer("P_FE2CL_REP_PC_EXIT_SUCC");
@@ -92,7 +109,7 @@ public class SocialTests
 		using (InWorld w = InWorld.Enter())
 		{
 			w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
-			EngineHost.Key(KeyCode.F10); w.Frame();
+			QuitMenu(w);
 			ClickOn(w, "CHANGE CHARACTER");
 			w.Until(() => EngineHost.Screen().Contains("CHANGE CHARACTER?"), 100, "the question");
 			Assert.True(cnSystemMessageManager.IsSysPopUp());
@@ -101,6 +118,16 @@ public class SocialTests
 			w.Frames(20);
 			Assert.False(w.ServerSaw("P_CL2FE_REQ_PC_EXIT"));
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+		}
+	}
+
+	// the quit key, pressed again while it only closes a first-use tip, until the quit menu is up
+	static void QuitMenu(InWorld w)
+	{
+		for (int i = 0; i < 5 && Control("QUIT GAME") == null; i++)
+		{
+			EngineHost.Key(KeyCode.F10);
+			w.Frames(3);
 		}
 	}
 
