@@ -121,6 +121,17 @@ public static class Scene
             Set(Object(managers, "MusicController"), "MusicController", "musicDataStorage", ScriptableObject.CreateInstance(Type.GetType("MusicDataStorage, Client")));
             // the inventory panels: prefabs kept inactive, drawn by the modes that ask GUIManager for them
             GameObject[] panels = { Prefab("Panel_PCStuff", "Panel_PCStuffScript"), Prefab("Panel_Equip", "Panel_Equip"), Prefab("Panel_UserClothes", "Panel_UserClothes") };
+            // the inventory on the right (its back at 579,57, 451x653): the tabs, the grid of 5 x 10 slots and the counters inside
+            // it, its buttons on the screen; the worn slots in a column left of it
+            Elements(panels[0], "Panel_PCStuffScript", "PCStuffPanel", new Rect(579, 57, 451, 653), "itemTab", new Rect(20, 12, 130, 30),
+                "nanoTab", new Rect(160, 12, 130, 30), "closeBut", new Rect(1000, 62, 24, 24), "helpBut", new Rect(970, 62, 24, 24),
+                "trashBut", new Rect(960, 640, 48, 48), "hammerBut", new Rect(900, 640, 48, 48), "addPoints", new Rect(330, 540, 100, 24), "shop", new Rect(330, 570, 100, 24));
+            Fields(panels[0], "Panel_PCStuffScript", "EquipmentContentRect", new Rect(40, 60, 362, 420), "EquipmentContentShadowRect", new Rect(40, 60, 362, 420),
+                "NanoContentRect", new Rect(40, 60, 362, 420), "NanoContentShadowRect", new Rect(40, 60, 362, 420),
+                "rectTaros", new Rect(40, 500, 112, 28), "rectFusionMatter", new Rect(40, 540, 112, 28), "rectCNPoints", new Rect(200, 500, 112, 28));
+            Fields(panels[1], "Panel_Equip", "EquippedPanelRect", new Rect(490, 57, 80, 653), "EquippedPanelRectNew", new Rect(490, 57, 80, 653),
+                "QuickPanelRect", new Rect(490, 57, 80, 653), "EquippedContentRect", new Rect(8, 30, 64, 620), "rectEquipTitle", new Rect(0, 0, 80, 24),
+                "QuickToggleRect", new Rect(56, 0, 24, 24));
             foreach (GameObject panel in panels) panel.active = false;
             Set(managers[1], "GUIManager", "GUIComponents", panels);
             Set(Object(managers, "UserContainer"), "UserContainer", "userSlot", Make("UserSlot", "UserSlot"));
@@ -268,6 +279,18 @@ public static class Scene
             Fields(Find("Transportation"), "cnTrans", "WindowRect", new Rect(0, 0, 1037, 652), "SelectRect", new Rect(27, 140, 323, 420),
                 "gotoRect", new Rect(100, 580, 180, 40), "map_picRect", new Rect(400, 20, 620, 610), "close_butRect", new Rect(1000, 5, 30, 30));
 
+            // the vendor's panel over the whole screen: the shopkeeper's name at the top, the list of wares in its window (-6,57),
+            // the way to My Stuff below it
+            Fields(Find("Vendor"), "Panel_Vendor", "UserVenvorRect", new Rect(0, 0, 1024, 768), "rectvendorinfo", new Rect(0, 0, 560, 55),
+                "rectVendorTitle", new Rect(10, 5, 540, 20), "rectNpcService", new Rect(10, 28, 540, 20), "tableRect", new Rect(0, 40, 585, 480),
+                "rectStuff", new Rect(40, 720, 200, 30), "fScrollFos", 4f);
+
+            // the bank's panel in the left window (-6,57): the title at the top, the vault's slots (six a row) below it
+            Fields(Find("Bank"), "Panel_BankScript", "BankPanelRect", new Rect(-6, 57, 585, 653), "rectBankInfo", new Rect(0, 0, 560, 55),
+                "rectBankTitle", new Rect(10, 5, 540, 20), "bankDlgRect", new Rect(20, 60, 440, 560), "rectBankTab", new Rect(10, 5, 200, 24),
+                "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
+                "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
@@ -279,6 +302,16 @@ public static class Scene
     {
         for (int i = 0; i + 1 < values.Length; i += 2)
             Set(go, component, (string)values[i], values[i + 1]);
+    }
+
+    // sets the positions of a component's layout elements (CashmallGUI.GUIelement): name, rect, name, rect...
+    static void Elements(GameObject go, string component, params object[] values)
+    {
+        for (int i = 0; i + 1 < values.Length; i += 2)
+        {
+            object element = Set(go, component, (string)values[i], null);
+            if (element != null) element.GetType().GetField("pos").SetValue(element, values[i + 1]);
+        }
     }
 
     // the object of the list that carries the component
