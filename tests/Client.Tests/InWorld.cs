@@ -68,8 +68,14 @@ public sealed class InWorld : IDisposable
 		Click(700, 309);
 		Click(765, 528);
 		Until(() => EngineHost.Screen().Contains("ENTER THE GAME") && EngineHost.Screen().Contains(first + " " + last), 900, "the character selection");
-		Click(660, 160);
-		Click(775, 613);
+		// (again while the screen has not taken them: a busy machine's first frames of it may not)
+		CnGuiCharSelection selection = (CnGuiCharSelection)UnityEngine.Object.FindObjectOfType(typeof(CnGuiCharSelection));
+		for (int i = 0; i < 30 && selection != null && selection.bGUIEnabled && GameFrame.myGameFrame.IsGameMode(eGameMode.CharacterSelection); i++)
+		{
+			Click(660, 160);
+			Click(775, 613);
+			Frames(5);
+		}
 		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
 	}
 
