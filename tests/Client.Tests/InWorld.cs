@@ -87,6 +87,7 @@ public sealed class InWorld : IDisposable
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
 		GameFrame.bHelp = false;	// and no guide or message box up (their flags are static)
 		cnSystemMessageManager.SetSysPopUp(false);
+		cnSystemMessageManager.SetFocusOUt(false);	// nor the input held for a typed line or a request on its way
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
