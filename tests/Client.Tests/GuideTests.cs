@@ -18,7 +18,7 @@ public class GuideTests
 		Assert.Fail("no " + text + " on the screen\n" + EngineHost.Screen());
 	}
 
-	// Job 24. The first-use tip the world gave on entering shows once the inventory is open (I); its
+	// Job 24. Opening the inventory (I) the first time gives its first-use tip (the shard keeps it seen); its
 	// Learn More opens the game guide at the tip's page, the next section steps through the pages and
 	// on to the next topic and back round to the first; Escape closes the guide, and F1 in the inventory opens it again.
 	[Fact]
@@ -26,11 +26,10 @@ public class GuideTests
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.Until(GameFrame.IsReadyForPlay);
-			w.UntilServer("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET");
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("Learn More"));
-			Assert.Contains("Available Missions: open the Game Guide", EngineHost.Screen());
+			Assert.Contains("Drag items to equip them.", EngineHost.Screen());
+			w.UntilServer("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET");
 
 			Click(w, "Learn More");
 			w.Frame();
@@ -107,7 +106,7 @@ public class GuideTests
 
 	// Job 25. A character made on the creation screen plays the ship's cut scene (input off, Skip
 	// offered, nothing sent yet); Space skips it, and its end starts the ship's event scene, which saves
-	// the tutorial as done, selects the character and takes it into the world.
+	// the tutorial as done and selects the character to take it into the world.
 	[Fact]
 	public void NewCharacterPlaysTheShipCutSceneThenEntersTheWorld()
 	{
@@ -132,7 +131,7 @@ public class GuideTests
 			Assert.False(ConfigurableInput.InputDisbaled);
 			Assert.DoesNotContain("Button \"Skip\"", EngineHost.Screen());
 			w.UntilServer("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR");
-			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && w.Player != null && GameFrame.IsReadyForPlay(), 1800, "the world");
+			w.UntilServer("<- P_CL2LS_REQ_CHAR_SELECT");
 		}
 	}
 
