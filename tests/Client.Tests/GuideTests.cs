@@ -51,7 +51,20 @@ public class GuideTests
 			w.Hold(KeyCode.F1, 1);
 			w.Frame();
 			Assert.Contains("Press W to walk forward.", EngineHost.Screen());
+			w.Hold(KeyCode.Escape, 1);
+			Assert.False(GameFrame.bHelp);
 		}
+	}
+
+	// the tutorial's and the cut scene's state is the game's statics (EngineHost.Reset leaves them): as
+	// after the tutorial, once the world is entered
+	static void AsAfterTheTutorial()
+	{
+		cntutorialscript.bTutorial = false;
+		System.Array.Clear(cntutorialscript.bInputLock, 0, cntutorialscript.bInputLock.Length);
+		System.Array.Clear(cntutorialscript.bInputLockTemp, 0, cntutorialscript.bInputLockTemp.Length);
+		ConfigurableInput.InputDisbaled = false;
+		cnSystemMessageManager.SetFocusOUt(false);
 	}
 
 	// the fixture up to the server selection: its login, without the character it makes first
@@ -97,10 +110,7 @@ public class GuideTests
 		}
 		finally
 		{
-			// the tutorial's own state is the game's statics (EngineHost.Reset leaves them): as after it ends
-			cntutorialscript.bTutorial = false;
-			System.Array.Clear(cntutorialscript.bInputLock, 0, cntutorialscript.bInputLock.Length);
-			System.Array.Clear(cntutorialscript.bInputLockTemp, 0, cntutorialscript.bInputLockTemp.Length);
+			AsAfterTheTutorial();
 		}
 	}
 
@@ -110,28 +120,35 @@ public class GuideTests
 	[Fact]
 	public void NewCharacterPlaysTheShipCutSceneThenEntersTheWorld()
 	{
-		using (InWorld w = LoggedIn("bob"))
+		try
 		{
-			w.Click(750, 288);
-			w.Click(700, 309);
-			w.Click(765, 528);
-			w.Until(() => EngineHost.Screen().Contains("CREATE CHARACTER"));
-			Click(w, "CREATE CHARACTER");
-			w.Until(() => EngineHost.Screen().Contains("CONTINUE"));
-			Click(w, "CONTINUE");
-			w.UntilServer("-> P_LS2CL_REP_CHAR_CREATE_SUCC");
-			w.Until(() => EngineHost.Screen().Contains("Button \"Skip\""));
-			Assert.False(cnCutSceneManager.Instance.IsComplete);
-			Assert.True(ConfigurableInput.InputDisbaled);
-			w.Frames(30);
-			Assert.False(w.ServerSaw("P_CL2LS_REQ_SAVE_CHAR_TUTOR"));
+			using (InWorld w = LoggedIn("bob"))
+			{
+				w.Click(750, 288);
+				w.Click(700, 309);
+				w.Click(765, 528);
+				w.Until(() => EngineHost.Screen().Contains("CREATE CHARACTER"));
+				Click(w, "CREATE CHARACTER");
+				w.Until(() => EngineHost.Screen().Contains("CONTINUE"));
+				Click(w, "CONTINUE");
+				w.UntilServer("-> P_LS2CL_REP_CHAR_CREATE_SUCC");
+				w.Until(() => EngineHost.Screen().Contains("Button \"Skip\""));
+				Assert.False(cnCutSceneManager.Instance.IsComplete);
+				Assert.True(ConfigurableInput.InputDisbaled);
+				w.Frames(30);
+				Assert.False(w.ServerSaw("P_CL2LS_REQ_SAVE_CHAR_TUTOR"));
 
-			w.Hold(KeyCode.Space, 1);
-			Assert.True(cnCutSceneManager.Instance.IsComplete);
-			Assert.False(ConfigurableInput.InputDisbaled);
-			Assert.DoesNotContain("Button \"Skip\"", EngineHost.Screen());
-			w.UntilServer("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR");
-			w.UntilServer("<- P_CL2LS_REQ_CHAR_SELECT");
+				w.Hold(KeyCode.Space, 1);
+				Assert.True(cnCutSceneManager.Instance.IsComplete);
+				Assert.False(ConfigurableInput.InputDisbaled);
+				Assert.DoesNotContain("Button \"Skip\"", EngineHost.Screen());
+				w.UntilServer("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR");
+				w.UntilServer("<- P_CL2LS_REQ_CHAR_SELECT");
+			}
+		}
+		finally
+		{
+			AsAfterTheTutorial();
 		}
 	}
 
