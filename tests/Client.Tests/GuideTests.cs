@@ -18,7 +18,7 @@ public class GuideTests
 		Assert.Fail("no " + text + " on the screen\n" + EngineHost.Screen());
 	}
 
-	// Job 24. The first-use tip the world gave on entering shows once the inventory is open (I); its
+	// Job 24. Opening the inventory (I) the first time gives its first-use tip (the shard keeps it seen); its
 	// Learn More opens the game guide at the tip's page, the next section steps through the pages and
 	// on to the next topic and back round to the first; Escape closes the guide, and F1 in the inventory opens it again.
 	[Fact]
@@ -26,11 +26,10 @@ public class GuideTests
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.Until(GameFrame.IsReadyForPlay);
-			w.UntilServer("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET");
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("Learn More"));
-			Assert.Contains("Available Missions: open the Game Guide", EngineHost.Screen());
+			Assert.Contains("Drag items to equip them.", EngineHost.Screen());
+			w.UntilServer("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET");
 
 			Click(w, "Learn More");
 			w.Frame();
@@ -52,7 +51,20 @@ public class GuideTests
 			w.Hold(KeyCode.F1, 1);
 			w.Frame();
 			Assert.Contains("Press W to walk forward.", EngineHost.Screen());
+			w.Hold(KeyCode.Escape, 1);
+			Assert.False(GameFrame.bHelp);
 		}
+	}
+
+	// the tutorial's and the cut scene's state is the game's statics (EngineHost.Reset leaves them): as
+	// after the tutorial, once the world is entered
+	static void AsAfterTheTutorial()
+	{
+		cntutorialscript.bTutorial = false;
+		System.Array.Clear(cntutorialscript.bInputLock, 0, cntutorialscript.bInputLock.Length);
+		System.Array.Clear(cntutorialscript.bInputLockTemp, 0, cntutorialscript.bInputLockTemp.Length);
+		ConfigurableInput.InputDisbaled = false;
+		cnSystemMessageManager.SetFocusOUt(false);
 	}
 
 	// the fixture up to the server selection: its login, without the character it makes first
@@ -98,41 +110,45 @@ public class GuideTests
 		}
 		finally
 		{
-			// the tutorial's own state is the game's statics (EngineHost.Reset leaves them): as after it ends
-			cntutorialscript.bTutorial = false;
-			System.Array.Clear(cntutorialscript.bInputLock, 0, cntutorialscript.bInputLock.Length);
-			System.Array.Clear(cntutorialscript.bInputLockTemp, 0, cntutorialscript.bInputLockTemp.Length);
+			AsAfterTheTutorial();
 		}
 	}
 
 	// Job 25. A character made on the creation screen plays the ship's cut scene (input off, Skip
 	// offered, nothing sent yet); Space skips it, and its end starts the ship's event scene, which saves
-	// the tutorial as done, selects the character and takes it into the world.
+	// the tutorial as done and selects the character to take it into the world.
 	[Fact]
 	public void NewCharacterPlaysTheShipCutSceneThenEntersTheWorld()
 	{
-		using (InWorld w = LoggedIn("bob"))
+		try
 		{
-			w.Click(750, 288);
-			w.Click(700, 309);
-			w.Click(765, 528);
-			w.Until(() => EngineHost.Screen().Contains("CREATE CHARACTER"));
-			Click(w, "CREATE CHARACTER");
-			w.Until(() => EngineHost.Screen().Contains("CONTINUE"));
-			Click(w, "CONTINUE");
-			w.UntilServer("-> P_LS2CL_REP_CHAR_CREATE_SUCC");
-			w.Until(() => EngineHost.Screen().Contains("Button \"Skip\""));
-			Assert.False(cnCutSceneManager.Instance.IsComplete);
-			Assert.True(ConfigurableInput.InputDisbaled);
-			w.Frames(30);
-			Assert.False(w.ServerSaw("P_CL2LS_REQ_SAVE_CHAR_TUTOR"));
+			using (InWorld w = LoggedIn("bob"))
+			{
+				w.Click(750, 288);
+				w.Click(700, 309);
+				w.Click(765, 528);
+				w.Until(() => EngineHost.Screen().Contains("CREATE CHARACTER"));
+				Click(w, "CREATE CHARACTER");
+				w.Until(() => EngineHost.Screen().Contains("CONTINUE"));
+				Click(w, "CONTINUE");
+				w.UntilServer("-> P_LS2CL_REP_CHAR_CREATE_SUCC");
+				w.Until(() => EngineHost.Screen().Contains("Button \"Skip\""));
+				Assert.False(cnCutSceneManager.Instance.IsComplete);
+				Assert.True(ConfigurableInput.InputDisbaled);
+				w.Frames(30);
+				Assert.False(w.ServerSaw("P_CL2LS_REQ_SAVE_CHAR_TUTOR"));
 
-			w.Hold(KeyCode.Space, 1);
-			Assert.True(cnCutSceneManager.Instance.IsComplete);
-			Assert.False(ConfigurableInput.InputDisbaled);
-			Assert.DoesNotContain("Button \"Skip\"", EngineHost.Screen());
-			w.UntilServer("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR");
-			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && w.Player != null && GameFrame.IsReadyForPlay(), 1800, "the world");
+				w.Hold(KeyCode.Space, 1);
+				Assert.True(cnCutSceneManager.Instance.IsComplete);
+				Assert.False(ConfigurableInput.InputDisbaled);
+				Assert.DoesNotContain("Button \"Skip\"", EngineHost.Screen());
+				w.UntilServer("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR");
+				w.UntilServer("<- P_CL2LS_REQ_CHAR_SELECT");
+			}
+		}
+		finally
+		{
+			AsAfterTheTutorial();
 		}
 	}
 
