@@ -7,9 +7,9 @@ public class SocialTests
 {
 	// Job 10: Return opens the chat bar, the typed line goes out on Return as free chat to all, and
 	// the server's answer comes back into the chat window under the speaker's name; an emote picked
-	// from the chat's emote list comes back and plays.
+	// from the chat's emote list comes back and plays, and a menu chat phrase comes back as a line.
 	[Fact]
-	public void FreeChatToAllComesBackUnderTheSpeakersName()
+	public void FreeChatMenuChatAndEmotesToAllComeBack()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
@@ -20,17 +20,18 @@ public class SocialTests
 			w.UntilServer("P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hello all"), 100, "the chat line");
 
-			// an emote: EMOTE, closing the first-use tip that its first use brings (the chat closed, the
-			// quit key), EMOTE again and Hello; the server's answer plays it on the avatar
-			EngineHost.Key(KeyCode.Return); w.Frames(40);
-			ClickOn(w, "EMOTE"); w.Frames(5);
-			EngineHost.Key(KeyCode.Return); w.Frames(40);
-			EngineHost.Key(KeyCode.F10); w.Frames(5);
-			EngineHost.Key(KeyCode.Return); w.Frames(40);
-			ClickOn(w, "EMOTE"); w.Frames(40);		// its list slid out
+			// an emote from the emote list: the server's answer plays it on the avatar
+			ChatMenu(w, "EMOTE");
 			ClickOn(w, "Hello");
 			w.UntilServer("P_FE2CL_REP_PC_AVATAR_EMOTES_CHAT");
 			w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).bEmote, 100, "the emote");
+
+			// a phrase from the menu chat's list and its sublist comes back as a chat line
+			ChatMenu(w, "MENU CHAT");
+			ClickOn(w, "Hello!"); w.Frames(40);
+			ClickOn(w, "How are you?");
+			w.UntilServer("P_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("Ann Tester: How are you?"), 100, "the menu chat line");
 		}
 	}
 
@@ -119,6 +120,22 @@ public class SocialTests
 			Assert.False(w.ServerSaw("P_CL2FE_REQ_PC_EXIT"));
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 		}
+	}
+
+	// the chat opened and one of its menus (EMOTE, MENU CHAT) slid out; a first use brings a first-use
+	// tip that hides the menus until the quit key closes it (the chat closed), and the menu is opened again
+	static void ChatMenu(InWorld w, string menu)
+	{
+		EngineHost.Key(KeyCode.Return); w.Frames(40);
+		ClickOn(w, menu); w.Frames(5);
+		if (GameFrame.myGameFrame.guiFirstUse.bDrawHint)
+		{
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			EngineHost.Key(KeyCode.F10); w.Frames(5);
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, menu);
+		}
+		w.Frames(40);
 	}
 
 	// the quit key, pressed again while it only closes a first-use tip, until the quit menu is up
