@@ -122,20 +122,25 @@ public class SocialTests
 		}
 	}
 
-	// the chat opened and one of its menus (EMOTE, MENU CHAT) slid out; a first use brings a first-use
-	// tip that hides the menus until the quit key closes it (the chat closed), and the menu is opened again
+	// the chat opened (from closed) and one of its menus (EMOTE, MENU CHAT) slid out; a first-use tip
+	// (a first use brings one) hides the menus until the quit key, with the chat closed, closes it
 	static void ChatMenu(InWorld w, string menu)
 	{
-		EngineHost.Key(KeyCode.Return); w.Frames(40);
-		ClickOn(w, menu); w.Frames(5);
-		if (GameFrame.myGameFrame.guiFirstUse.bDrawHint)
+		for (int i = 0; i < 3; i++)
 		{
+			if (GameFrame.myGameFrame.guiFirstUse.bDrawHint)
+			{
+				EngineHost.Key(KeyCode.F10); w.Frames(5);
+			}
 			EngineHost.Key(KeyCode.Return); w.Frames(40);
-			EngineHost.Key(KeyCode.F10); w.Frames(5);
+			ClickOn(w, menu); w.Frames(5);
+			if (!GameFrame.myGameFrame.guiFirstUse.bDrawHint)
+			{
+				w.Frames(40);
+				return;
+			}
 			EngineHost.Key(KeyCode.Return); w.Frames(40);
-			ClickOn(w, menu);
 		}
-		w.Frames(40);
 	}
 
 	// the quit key, pressed again while it only closes a first-use tip, until the quit menu is up
