@@ -154,6 +154,7 @@ public partial class ShardServer
 		d.iAngle = ch.Angle;
 		d.aEquip = (sItemBase[])ch.Equip.Clone();
 		d.aInven = (sItemBase[])ch.CarriedItems.Clone();
+		d.iMentor = ch.Mentor;
 		d.aNanoBank = (sNano[])ch.NanoBank.Clone();
 		d.aNanoSlots = (short[])ch.NanoSlots.Clone();
 		d.iActiveNanoSlotNum = ch.ActiveNanoSlot;

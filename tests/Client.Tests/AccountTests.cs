@@ -53,10 +53,12 @@ public class AccountTests : IDisposable
 		cnSystemMessageManager.SetSysPopUp(false);	// the message box a test leaves up (its flag is static)
 	}
 
+	int pace = 2;	// ms of real time a frame takes (the player: EngineHost.FrameStep)
+
 	void Frame()
 	{
 		EngineHost.Frame();
-		Thread.Sleep(2);
+		Thread.Sleep(pace);
 	}
 
 	void Click(float x, float y)
@@ -202,6 +204,10 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void ANewCharacterIsMadeOnTheCreationScreenAndEntersTheWorld()
 	{
+		// at the player's pace: at 2 ms a frame the avatar's placeholder start tile (0,0) loads before the
+		// login server's answer to the character select comes in, and the loading's end, sent on the login
+		// connection, switches the client to the shard's key for that answer
+		pace = (int)(EngineHost.FrameStep * 1000);
 		LogIn("ann");
 		ChooseServer();
 		UntilScreen("CREATE CHARACTER");
