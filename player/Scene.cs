@@ -46,7 +46,7 @@ public static class Scene
         new[] { "UserEquip", "CnEquip" },
         new[] { "Mission", "cnMissionJournal" },
         new[] { "Vendor", "cnVendor", "Panel_Vendor" },
-        new[] { "Pc2Pc", "cnTrade", "Panel_Trade" },
+        new[] { "Pc2Pc", "cnTrade", "Panel_Trade", "MenuChatScript" },
         new[] { "NpcIcon", "NpcIconMode" },
         new[] { "Bank", "cnBank", "Panel_BankScript" },
         new[] { "Option", "cnOptionMode" },

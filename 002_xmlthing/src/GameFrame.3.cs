@@ -2575,7 +2575,7 @@ public partial class GameFrame : MonoBehaviour
 
 					Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_SUCC");
 					getin = new cnEvent(2, 3, 1);
-					cnEvent.SendEvent(getin, (uint)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, tsucc);
+					cnEvent.SendEvent(getin, (int)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, tsucc);
 				}
 				else if (iCurMode == (int)eGameMode.Pc2pc)
 				{

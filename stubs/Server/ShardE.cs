@@ -43,6 +43,37 @@ public partial class Character
 
 public partial class World
 {
+	Character trader;
+
+	// the trader the stand-in plays: a character of no account, with taros to trade, that stands
+	// before whichever character's world has just loaded
+	public Character TraderBeside(Character ch)
+	{
+		if (trader == null)
+		{
+			trader = new Character();
+			trader.PcId = nextPcId++;
+			trader.Style.iPC_UID = nextUid++;
+			trader.Style.szFirstName = "Tess";
+			trader.Style.szLastName = "Trader";
+			trader.Style.iNameCheck = 1;
+			trader.Style.iGender = 2;
+			trader.Style.iFaceStyle = trader.Style.iHairStyle = trader.Style.iHairColor = 1;
+			trader.Style.iSkinColor = trader.Style.iEyeColor = trader.Style.iHeight = trader.Style.iBody = 1;
+			trader.Candy = 100;
+			trader.CarriedItems = new sItemBase[csDefines.SIZEOF_INVEN_SLOT];
+		}
+		trader.MapNum = ch.MapNum;
+		trader.X = ch.X;
+		trader.Y = ch.Y - 150;		// 1.5 m before it
+		trader.Z = ch.Z;
+		trader.Angle = ch.Angle;
+		Join(trader);
+		return trader;
+	}
+
+	public bool IsTrader(Character ch) { return ch != null && ch == trader; }
+
 	// the character in the world with this shard id, and its live shard connection
 	public Character InWorld(int pcId)
 	{
@@ -107,6 +138,25 @@ public partial class ShardServer
 	{
 		switch (type)
 		{
+			// the trader comes to stand beside the character whose world is loaded (not handled: the
+			// other groups put theirs around it too)
+			case csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE:
+			{
+				Character t = World.TraderBeside(ch);
+				sP_FE2CL_PC_NEW seen = new sP_FE2CL_PC_NEW();
+				seen.PCAppearanceData.iID = t.PcId;
+				seen.PCAppearanceData.PCStyle = t.Style;
+				seen.PCAppearanceData.iLv = t.Level;
+				seen.PCAppearanceData.iHP = t.HP;
+				seen.PCAppearanceData.iMapNum = t.MapNum;
+				seen.PCAppearanceData.iX = t.X;
+				seen.PCAppearanceData.iY = t.Y;
+				seen.PCAppearanceData.iZ = t.Z;
+				seen.PCAppearanceData.iAngle = t.Angle;
+				seen.PCAppearanceData.ItemEquip = (sItemBase[])t.Equip.Clone();
+				c.Reply(csDefines.P_FE2CL_PC_NEW, seen);
+				return;
+			}
 			case csDefines.P_CL2FE_REQ_PC_TRADE_OFFER: TradeOffer(ch, p.GetStructT<sP_CL2FE_REQ_PC_TRADE_OFFER>(0)); break;
 			case csDefines.P_CL2FE_REQ_PC_TRADE_OFFER_ACCEPT: TradeAccept(ch, p.GetStructT<sP_CL2FE_REQ_PC_TRADE_OFFER_ACCEPT>(0)); break;
 			case csDefines.P_CL2FE_REQ_PC_TRADE_OFFER_REFUSAL: TradeEnd(ch, csDefines.P_FE2CL_REP_PC_TRADE_OFFER_REFUSAL, Ids<sP_FE2CL_REP_PC_TRADE_OFFER_REFUSAL>(ch)); break;
@@ -161,6 +211,11 @@ public partial class ShardServer
 	{
 		Character to = World.InWorld(req.iID_To);
 		Connection toSession = to != null ? World.SessionOf(to) : null;
+		if (World.IsTrader(to) && to.Trade == null && ch.Trade == null)
+		{
+			TraderAccepts(ch, to);
+			return;
+		}
 		if (to == null || to == ch || toSession == null || to.Trade != null || ch.Trade != null)
 		{
 			sP_FE2CL_REP_PC_TRADE_OFFER_REFUSAL no = new sP_FE2CL_REP_PC_TRADE_OFFER_REFUSAL();
@@ -176,6 +231,18 @@ public partial class ShardServer
 		offer.iID_From = ch.PcId;
 		offer.iID_To = to.PcId;
 		toSession.Reply(csDefines.P_FE2CL_REP_PC_TRADE_OFFER, offer);
+	}
+
+	// the stand-in's trader takes every offer it is free for, and puts up all its taros
+	void TraderAccepts(Character ch, Character trader)
+	{
+		TradeSession t = ch.Trade = trader.Trade = new TradeSession(ch, trader);
+		t.Accepted = true;
+		TradeTell(trader, csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, Ids<sP_FE2CL_REP_PC_TRADE_OFFER_SUCC>(trader));
+		t.Taros[trader] = trader.Candy;
+		sP_FE2CL_REP_PC_TRADE_CASH_REGISTER_SUCC put = Ids<sP_FE2CL_REP_PC_TRADE_CASH_REGISTER_SUCC>(trader);
+		put.iCandy = trader.Candy;
+		TradeTell(trader, csDefines.P_FE2CL_REP_PC_TRADE_CASH_REGISTER_SUCC, put);
 	}
 
 	// the character offered accepts: both open the trade
@@ -282,6 +349,13 @@ public partial class ShardServer
 		if (t == null || !t.Accepted) return;
 		t.Confirmed.Add(ch);
 		TradeTell(ch, csDefines.P_FE2CL_REP_PC_TRADE_CONFIRM, Ids<sP_FE2CL_REP_PC_TRADE_CONFIRM>(ch));
+		Character partner = t.Other(ch);
+		if (World.IsTrader(partner) && !t.Confirmed.Contains(partner))
+		{
+			// the trader is ready as soon as the other side is
+			t.Confirmed.Add(partner);
+			TradeTell(partner, csDefines.P_FE2CL_REP_PC_TRADE_CONFIRM, Ids<sP_FE2CL_REP_PC_TRADE_CONFIRM>(partner));
+		}
 		if (t.Confirmed.Count < 2) return;
 
 		Dictionary<Character, List<sItemTrade>> received = new Dictionary<Character, List<sItemTrade>>();

@@ -56,4 +56,33 @@ public class ExchangeTests
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 300, "the game again");
 		}
 	}
+
+	// A trade with another player: the trader the server stand-in plays comes to stand before the
+	// character once its world is loaded; the action key on it opens the player menu, INVITE TO
+	// TRADE offers the trade, the trader takes it and puts up its 100 taros, and once the player
+	// submits (as the trade panel's SUBMIT button does) and the trader is ready, the taros are the
+	// player's.
+	[Fact]
+	public void TradeWithAnotherPlayerHandsOverItsTaros()
+	{
+		KeyCode[] keys = (KeyCode[])typeof(ConfigurableInput).GetField("DefaultKeys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		using (InWorld w = InWorld.Enter())
+		{
+			w.UntilServer("P_FE2CL_PC_NEW");
+			w.Until(() => EngineHost.Screen().Contains("Tess Trader"), 300, "the trader in view");
+			w.Frames(10);
+			w.Hold(keys[(int)ConfigurableInput.Key.ATTACK], 1);
+			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 300, "the player menu");
+			w.Click(768, 289);
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.Pc2pc), 300, "the trade");
+			Panel_Trade panel = (Panel_Trade)UnityEngine.Object.FindObjectOfType(typeof(Panel_Trade));
+			w.Until(() => panel.iOtherMoney == 100, 300, "the trader's offer");
+
+			cnEvent submit = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);	// cnTrade Confirm
+			cnEvent.SendEvent(submit);
+			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			w.Until(() => own.iTaros == 100, 300, "the taros handed over");
+		}
+	}
 }
