@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 public partial class Character
 {
 	// the inventory slots (what LoadData hands the client as aInven); a new character carries a
-	// street stall kit (general item 4) and a training blaster (weapon 1)
+	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2)
 	public sItemBase[] CarriedItems = StarterItems();
 	public TradeSession Trade;		// the trade it is offered, or in
 	public StreetStall Stall;		// its own stall, while it is set up or open
@@ -23,6 +23,9 @@ public partial class Character
 		items[1].iType = 0;
 		items[1].iID = 1;
 		items[1].iOpt = 1;
+		items[2].iType = 0;
+		items[2].iID = 2;
+		items[2].iOpt = 1;
 		return items;
 	}
 

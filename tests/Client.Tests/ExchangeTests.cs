@@ -85,4 +85,41 @@ public class ExchangeTests
 			w.Until(() => own.iTaros == 100, 300, "the taros handed over");
 		}
 	}
+
+	// Combining items: at the combining screen (opened as the NPC menu's combine button does) the
+	// training blaster goes to the STYLE slot and the spark pistol to the STATS slot (as the item
+	// popup's buttons do); COMBINE, then the confirmation's yes (CombiWaiting), and after the NPC's
+	// four seconds the combination is asked for: the pistol comes back in the blaster's slot with the
+	// blaster's look (its id in the option's upper half), and the pistol's slot is empty.
+	[Fact]
+	public void CombiningTwoWeaponsGivesTheStatsItemTheStyleItemsLook()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.UntilServer("LOADING_COMPLETE");
+			cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+			cnEvent.SendEvent(e, (int)eGameMode.Combi);
+			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
+			e[0] = (int)eGameMode.Combi;
+			cnEvent.SendEvent(e);
+			w.Frames(2);
+			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
+			Predicate<InventoryManagerScript.PlayerInventoryItem> slot1 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1;
+			Predicate<InventoryManagerScript.PlayerInventoryItem> slot2 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 2;
+			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot1), (int)eSlotType.eSlotType_CombiLook);
+			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot2), (int)eSlotType.eSlotType_CombiStat);
+
+			w.Until(() => EngineHost.Screen().Contains("COMBINE"), 300, "the combining screen");
+			w.Click(386, 645);
+			w.Until(() => cnSystemMessageManager.IsSysPopUp(), 60, "the confirmation");
+			((cnCombiMode)UnityEngine.Object.FindObjectOfType(typeof(cnCombiMode))).gameObject.SendMessage("CombiWaiting");
+			w.UntilServer("P_FE2CL_REP_PC_ITEM_COMBINATION_SUCC", 300);
+			w.Until(() => EngineHost.Screen().Contains("COMBINE MORE ITEMS"), 60, "the combined item");
+
+			InventoryManagerScript.PlayerInventoryItem made = inventory.PlayerInventoryList.Find(slot1);
+			Assert.Equal(2, made.iID);
+			Assert.Equal(1, made.iOpt >> 16);
+			Assert.Null(inventory.PlayerInventoryList.Find(slot2));
+		}
+	}
 }

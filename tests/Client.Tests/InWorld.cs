@@ -24,6 +24,7 @@ public sealed class InWorld : IDisposable
 	{
 		EngineHost.Reset();
 		cnSystemMessageManager.SetSysPopUp(false);	// as when the program starts: no message box up
+		GameFrame.bHelp = false;					// and no help shown
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
 			dir = Path.GetDirectoryName(dir);
