@@ -26,6 +26,7 @@ public partial class ShardServer
 				sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC succ = new sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC();
 				succ.iPC_ID = ch.PcId;
 				c.Reply(csDefines.P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC, succ);
+				LoadedF(c, ch);
 				goto default;	// and what the in-world jobs put around the character once its world is loaded
 			}
 			case csDefines.P_CL2FE_REQ_PC_MOVE:
@@ -89,7 +90,11 @@ public partial class ShardServer
 				break;
 			}
 		}
+		// who and what the character sees around it, after its loading and its moves (ShardA.cs)
+		Seen(c, ch, type, p);
 	}
+
+	partial void Seen(Connection c, Character ch, uint type, csSocketData p);
 
 	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleB(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
@@ -98,6 +103,8 @@ public partial class ShardServer
 	partial void HandleE(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleG(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	// the character's world loaded (its client sent LOADING_COMPLETE): what group F shows it then
+	partial void LoadedF(Connection c, Character ch);
 
 	// ENTER_FAIL 1: the key was not handed out to this account
 	void Enter(Connection c, sP_CL2FE_REQ_PC_ENTER req)
@@ -147,8 +154,9 @@ public partial class ShardServer
 		d.iAngle = ch.Angle;
 		d.aEquip = (sItemBase[])ch.Equip.Clone();
 		d.aInven = (sItemBase[])ch.CarriedItems.Clone();
-		d.aNanoSlots = new short[csDefines.SIZEOF_NANO_CARRY_SLOT];
-		d.iActiveNanoSlotNum = -1;
+		d.aNanoBank = (sNano[])ch.NanoBank.Clone();
+		d.aNanoSlots = (short[])ch.NanoSlots.Clone();
+		d.iActiveNanoSlotNum = ch.ActiveNanoSlot;
 		return d;
 	}
 
@@ -165,8 +173,8 @@ public partial class ShardServer
 			rep.aEquip[i].iID = ch.Equip[i].iID;
 			rep.aEquip[i].iOpt = ch.Equip[i].iOpt;
 		}
-		rep.aNanoSlots = new short[csDefines.SIZEOF_NANO_CARRY_SLOT];
-		rep.iActiveNanoSlotNum = -1;
+		rep.aNanoSlots = (short[])ch.NanoSlots.Clone();
+		rep.iActiveNanoSlotNum = ch.ActiveNanoSlot;
 		c.Reply(csDefines.P_FE2CL_REP_RELOAD_CHAR, rep);
 	}
 

@@ -68,7 +68,7 @@ public sealed class InWorld : IDisposable
 		Click(750, 288);
 		Click(700, 309);
 		Click(765, 528);
-		Until(() => EngineHost.Screen().Contains("ENTER THE GAME"), 900, "the character selection");
+		Until(() => EngineHost.Screen().Contains("ENTER THE GAME") && EngineHost.Screen().Contains(first + " " + last), 900, "the character selection");
 		Click(660, 160);
 		Click(775, 613);
 		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
@@ -80,6 +80,8 @@ public sealed class InWorld : IDisposable
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
+		GameFrame.bHelp = false;	// and no guide or message box up (their flags are static)
+		cnSystemMessageManager.SetSysPopUp(false);
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
