@@ -134,11 +134,6 @@ public static class Scene
                 "QuickToggleRect", new Rect(56, 0, 24, 24));
             foreach (GameObject panel in panels) panel.active = false;
             Set(managers[1], "GUIManager", "GUIComponents", panels);
-            // the stuff panel's parts, in its 451x653 panel right of the screen's middle: its tabs and buttons on top, the item grid below
-            Fields(panels[0], "Panel_PCStuffScript", "PCStuffPanel", Element(579, 57, 451, 653), "itemTab", Element(20, 10, 130, 30),
-                "nanoTab", Element(160, 10, 130, 30), "closeBut", Element(410, 10, 32, 32), "helpBut", Element(370, 10, 32, 32),
-                "trashBut", Element(20, 600, 40, 40), "hammerBut", Element(70, 600, 40, 40), "addPoints", Element(300, 560, 130, 30),
-                "shop", Element(300, 600, 130, 30), "EquipmentContentRect", new Rect(15, 60, 420, 480), "NanoContentRect", new Rect(15, 60, 420, 480));
             Set(Object(managers, "UserContainer"), "UserContainer", "userSlot", Make("UserSlot", "UserSlot"));
             Set(Object(managers, "InventoryManagerScript"), "InventoryManagerScript", "Nano", new GameObject[3]);
 
@@ -425,16 +420,6 @@ public static class Scene
                     f.SetValue(c, CharCamera(f.Name, true));
             }
         }
-    }
-
-    // a panel part the scene places: its rect, with a plain style
-    static CashmallGUI.GUIelement Element(float x, float y, float w, float h)
-    {
-        CashmallGUI.GUIelement e = new CashmallGUI.GUIelement();
-        e.pos = new Rect(x, y, w, h);
-        e.styleName = "";
-        e.style = new GUIStyle();
-        return e;
     }
 
     // a camera that renders a character into a panel (a scene object, or a prefab the panel instantiates)

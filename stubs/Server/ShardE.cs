@@ -23,9 +23,9 @@ public partial class Character
 		items[1].iType = 0;
 		items[1].iID = 1;
 		items[1].iOpt = 1;
-		items[2].iType = 0;
-		items[2].iID = 2;
-		items[2].iOpt = 1;
+		items[3].iType = 0;		// (slot 2 left free)
+		items[3].iID = 2;
+		items[3].iOpt = 1;
 		return items;
 	}
 

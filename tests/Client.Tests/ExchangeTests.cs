@@ -105,9 +105,9 @@ public class ExchangeTests
 			w.Frames(2);
 			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
 			Predicate<InventoryManagerScript.PlayerInventoryItem> slot1 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1;
-			Predicate<InventoryManagerScript.PlayerInventoryItem> slot2 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 2;
+			Predicate<InventoryManagerScript.PlayerInventoryItem> slot3 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 3;
 			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot1), (int)eSlotType.eSlotType_CombiLook);
-			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot2), (int)eSlotType.eSlotType_CombiStat);
+			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot3), (int)eSlotType.eSlotType_CombiStat);
 
 			w.Until(() => EngineHost.Screen().Contains("COMBINE"), 300, "the combining screen");
 			w.Click(386, 645);
@@ -119,7 +119,7 @@ public class ExchangeTests
 			InventoryManagerScript.PlayerInventoryItem made = inventory.PlayerInventoryList.Find(slot1);
 			Assert.Equal(2, made.iID);
 			Assert.Equal(1, made.iOpt >> 16);
-			Assert.Null(inventory.PlayerInventoryList.Find(slot2));
+			Assert.Null(inventory.PlayerInventoryList.Find(slot3));
 		}
 	}
 }
