@@ -70,6 +70,9 @@ public class FightTests
 			w.Until(() => nanos.m_pCurNano != null, 300, "the summoned nano");
 			Assert.Equal(1, nanos.m_iNanoID);
 
+			// up to the mob, past the trader who stands between (ShardE)
+			for (int i = 0; i < 300 && Vector3.Distance(w.Player.transform.position, Mob().transform.position) > 3f; i++)
+				w.Hold(KeyCode.W, 1);
 			for (int i = 0; i < 20 && Mob().iCurHP == 300; i++)
 			{
 				w.Hold(KeyCode.N, 1);
