@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using UnityEngine;
@@ -81,6 +82,14 @@ public sealed class InWorld : IDisposable
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
 		GameFrame.bHelp = false;	// and no guide or message box up (their flags are static)
 		cnSystemMessageManager.SetSysPopUp(false);
+		Static(typeof(JalvelorLoader), "m_IsReadyForPlay", 0);	// no map loaded yet (else the new map counts as ready at once)
+		Static(typeof(GameFrame), "bJalvelorReadySucc", false);	// not ready for play before the shard says so
+		ConfigurableInput.InputDisbaled = false;	// no cut scene playing
+		cntutorialscript.bTutorial = false;	// and no tutorial running, none of its input locks on
+		Array.Clear(cntutorialscript.bInputLock, 0, cntutorialscript.bInputLock.Length);
+		Array.Clear(cntutorialscript.bInputLockTemp, 0, cntutorialscript.bInputLockTemp.Length);
+		Static(typeof(cntutorialscript), "bEventScene", false);
+		Static(typeof(cntutorialscript), "bBackground", false);
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
@@ -89,6 +98,12 @@ public sealed class InWorld : IDisposable
 		Click(560, 376); EngineHost.Type("secret"); Frame();
 		Click(512, 449);
 		Until(() => EngineHost.Screen().Contains("Connect"), 900, "the server selection");
+	}
+
+	// a game static its class keeps private, put back as the program starts with it
+	static void Static(Type type, string name, object value)
+	{
+		type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
 	}
 
 	public void Dispose()
@@ -107,8 +122,14 @@ public sealed class InWorld : IDisposable
 	public void Frame()
 	{
 		EngineHost.Frame();
+		// the game's requests go out as it sends them (no Nagle wait for the server's delayed ACK,
+		// 40 ms, which is many of these quick frames: a placeholder map is loaded before a reply comes)
+		TcpClient socket = (TcpClient)gameSocket.GetValue(null);
+		if (socket != null && socket.Client != null && !socket.NoDelay) socket.NoDelay = true;
 		Thread.Sleep(2);
 	}
+
+	static readonly FieldInfo gameSocket = typeof(csSocketManager).GetField("m_Socket", BindingFlags.Static | BindingFlags.NonPublic);
 
 	public void Frames(int n)
 	{
@@ -118,7 +139,9 @@ public sealed class InWorld : IDisposable
 	// frames until the condition holds (at most max of them)
 	public void Until(Func<bool> condition, int max = 600, string what = "the condition")
 	{
-		for (int i = 0; i < max; i++)
+		// at least max frames, and on a loaded machine at least max * 5 ms (the server's replies come in real time)
+		Stopwatch time = Stopwatch.StartNew();
+		for (int i = 0; i < max || time.ElapsedMilliseconds < max * 5L; i++)
 		{
 			if (condition()) return;
 			Frame();
