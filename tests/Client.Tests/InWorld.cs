@@ -69,8 +69,14 @@ public sealed class InWorld : IDisposable
 		Click(700, 309);
 		Click(765, 528);
 		Until(() => EngineHost.Screen().Contains("ENTER THE GAME") && EngineHost.Screen().Contains(first + " " + last), 900, "the character selection");
-		Click(660, 160);
-		Click(775, 613);
+		// (again while the screen has not taken them: a busy machine's first frames of it may not)
+		CnGuiCharSelection selection = (CnGuiCharSelection)UnityEngine.Object.FindObjectOfType(typeof(CnGuiCharSelection));
+		for (int i = 0; i < 30 && selection != null && selection.bGUIEnabled && GameFrame.myGameFrame.IsGameMode(eGameMode.CharacterSelection); i++)
+		{
+			Click(660, 160);
+			Click(775, 613);
+			Frames(5);
+		}
 		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
 	}
 
@@ -82,6 +88,7 @@ public sealed class InWorld : IDisposable
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
 		GameFrame.bHelp = false;	// and no guide or message box up (their flags are static)
 		cnSystemMessageManager.SetSysPopUp(false);
+		cnSystemMessageManager.SetFocusOUt(false);	// nor the input held for a typed line or a request on its way
 		Static(typeof(JalvelorLoader), "m_IsReadyForPlay", 0);	// no map loaded yet (else the new map counts as ready at once)
 		Static(typeof(GameFrame), "bJalvelorReadySucc", false);	// not ready for play before the shard says so
 		ConfigurableInput.InputDisbaled = false;	// no cut scene playing
@@ -136,10 +143,10 @@ public sealed class InWorld : IDisposable
 		for (; n > 0; n--) Frame();
 	}
 
-	// frames until the condition holds (at most max of them)
+	// frames until the condition holds (at most max of them, or more while max * 5 ms have not passed)
 	public void Until(Func<bool> condition, int max = 600, string what = "the condition")
 	{
-		// at least max frames, and on a loaded machine at least max * 5 ms (the server's replies come in real time)
+		// a loaded machine slows the server (its replies come in real time) more than these frames
 		Stopwatch time = Stopwatch.StartNew();
 		for (int i = 0; i < max || time.ElapsedMilliseconds < max * 5L; i++)
 		{
