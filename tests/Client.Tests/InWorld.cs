@@ -90,6 +90,9 @@ public sealed class InWorld : IDisposable
 		cnSystemMessageManager.SetSysPopUp(false);
 		cnSystemMessageManager.SetFocusOUt(false);	// nor the input held for a typed line or a request on its way
 		Static(typeof(JalvelorLoader), "m_IsReadyForPlay", 0);	// no map loaded yet (else the new map counts as ready at once)
+		Static(typeof(JalvelorLoader), "m_IsUnloading", 0);	// nor one being loaded or unloaded (a test that ended mid-load
+		Static(typeof(JalvelorLoader), "ms_IsLoading", false);	// leaves the count up, and the next map never gets ready)
+		AssetLoader.bLoadingFromGameframe = false;
 		Static(typeof(GameFrame), "bJalvelorReadySucc", false);	// not ready for play before the shard says so
 		ConfigurableInput.InputDisbaled = false;	// no cut scene playing
 		cntutorialscript.bTutorial = false;	// and no tutorial running, none of its input locks on
