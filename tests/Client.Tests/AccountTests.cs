@@ -53,10 +53,12 @@ public class AccountTests : IDisposable
 		cnSystemMessageManager.SetSysPopUp(false);	// the message box a test leaves up (its flag is static)
 	}
 
+	int pace = 2;	// ms of real time a frame takes (the player: EngineHost.FrameStep)
+
 	void Frame()
 	{
 		EngineHost.Frame();
-		Thread.Sleep(2);
+		Thread.Sleep(pace);
 	}
 
 	void Click(float x, float y)
@@ -93,8 +95,9 @@ public class AccountTests : IDisposable
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;
-		GameFrame.bHelp = false;	// as when the program starts: no guide up (its flag is static)
+		GameFrame.bHelp = false;	// as when the program starts: no guide, message box or chat's hold on the input (static flags)
 		cnSystemMessageManager.SetSysPopUp(false);
+		cnSystemMessageManager.SetFocusOUt(false);
 		Scene.Build();
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, "the login screen");
@@ -201,6 +204,10 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void ANewCharacterIsMadeOnTheCreationScreenAndEntersTheWorld()
 	{
+		// at the player's pace: at 2 ms a frame the avatar's placeholder start tile (0,0) loads before the
+		// login server's answer to the character select comes in, and the loading's end, sent on the login
+		// connection, switches the client to the shard's key for that answer
+		pace = (int)(EngineHost.FrameStep * 1000);
 		LogIn("ann");
 		ChooseServer();
 		UntilScreen("CREATE CHARACTER");
