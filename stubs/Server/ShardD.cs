@@ -1,4 +1,4 @@
-// The shard stand-in's part for the items: the character's inventory, equipment and bank as its own
+// Stands in for the game's shard server, its part for the items: the character's inventory, equipment and bank as its own
 // state, moving items between them (equip, unequip, bank), deleting and using them, the items a GM
 // request gives, and the vendors' stock, buying and selling for taros at the prices of the design
 // tables (read from the data folder's table files).
