@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
@@ -70,8 +69,8 @@ public class GuideTests
 	// the fixture up to the server selection: its login, without the character it makes first
 	static InWorld LoggedIn(string id)
 	{
-		InWorld w = (InWorld)typeof(InWorld).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new System.Type[0], null).Invoke(null);
-		typeof(InWorld).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, new object[] { id });
+		InWorld w = InWorld.Start();
+		w.LogIn(id);
 		return w;
 	}
 
@@ -93,11 +92,8 @@ public class GuideTests
 				create.PCStyle.iSkinColor = create.PCStyle.iEyeColor = create.PCStyle.iHeight = create.PCStyle.iBody = 1;
 				cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE, create);
 				w.UntilServer("-> P_LS2CL_REP_CHAR_CREATE_SUCC");
-				csSocketManager.Disconnect();
-				typeof(InWorld).GetMethod("LogIn", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, new object[] { "cid" });
-				w.Click(750, 288);
-				w.Click(700, 309);
-				w.Click(765, 528);
+				w.LogIn("cid");
+				w.ChooseServer();
 				w.Until(() => EngineHost.Screen().Contains("ENTER THE GAME"));
 				w.Click(660, 160);
 				Click(w, "ENTER THE GAME");
@@ -124,9 +120,7 @@ public class GuideTests
 		{
 			using (InWorld w = LoggedIn("bob"))
 			{
-				w.Click(750, 288);
-				w.Click(700, 309);
-				w.Click(765, 528);
+				w.ChooseServer();
 				w.Until(() => EngineHost.Screen().Contains("CREATE CHARACTER"));
 				Click(w, "CREATE CHARACTER");
 				w.Until(() => EngineHost.Screen().Contains("CONTINUE"));

@@ -34,6 +34,12 @@ public sealed class InWorld : IDisposable
 		server = StartServer(Port);
 	}
 
+	// the server up and the data folder set, nothing logged in yet
+	public static InWorld Start()
+	{
+		return new InWorld();
+	}
+
 	// the game in the world with account `id`'s character (made on the server through the login session)
 	public static InWorld Enter(string id = "ann", string first = "Ann", string last = "Tester")
 	{
@@ -45,30 +51,13 @@ public sealed class InWorld : IDisposable
 
 	void LogInAndEnter(string id, string first, string last)
 	{
-		// a first session makes the character the server will hold: named, dressed, past the tutorial
-		// (the first one a fresh server makes has UID 1); character selection lists what the login reply counts
-		LogIn(id);
-		sP_CL2LS_REQ_CHAR_CREATE create = new sP_CL2LS_REQ_CHAR_CREATE();
-		create.PCStyle.iNameCheck = 1;
-		create.PCStyle.szFirstName = first;
-		create.PCStyle.szLastName = last;
-		create.PCStyle.iGender = 1;
-		create.PCStyle.iFaceStyle = create.PCStyle.iHairStyle = create.PCStyle.iHairColor = 1;
-		create.PCStyle.iSkinColor = create.PCStyle.iEyeColor = create.PCStyle.iHeight = create.PCStyle.iBody = 1;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE, create);
-		sP_CL2LS_REQ_SAVE_CHAR_TUTOR tutor = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
-		tutor.iPC_UID = 1;
-		tutor.iTutorialFlag = 1;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR, tutor);
-		UntilServer("P_CL2LS_REQ_SAVE_CHAR_TUTOR");
-		csSocketManager.Disconnect();
+		// character selection lists what the login reply counts: the first character a fresh server makes has UID 1
+		MakeCharacter(id, first, last, 1);
 
 		// the program started again: log in, server 1, channel 1, Connect; the character's slot;
 		// ENTER THE GAME (as player/enter.txt)
 		LogIn(id);
-		Click(750, 288);
-		Click(700, 309);
-		Click(765, 528);
+		ChooseServer();
 		Until(() => EngineHost.Screen().Contains("ENTER THE GAME") && EngineHost.Screen().Contains(first + " " + last), 900, "the character selection");
 		// (again while the screen has not taken them: a busy machine's first frames of it may not)
 		CnGuiCharSelection selection = (CnGuiCharSelection)UnityEngine.Object.FindObjectOfType(typeof(CnGuiCharSelection));
@@ -81,9 +70,38 @@ public sealed class InWorld : IDisposable
 		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
 	}
 
-	// the scene built, the login screen: name, password, Log In (as player/login.txt), until the server selection
-	void LogIn(string id)
+	// a character the server holds, made in a session of its own: named, dressed, past the tutorial
+	public void MakeCharacter(string id, string first, string last, long uid)
 	{
+		LogIn(id);
+		sP_CL2LS_REQ_CHAR_CREATE create = new sP_CL2LS_REQ_CHAR_CREATE();
+		create.PCStyle.iNameCheck = 1;
+		create.PCStyle.szFirstName = first;
+		create.PCStyle.szLastName = last;
+		create.PCStyle.iGender = 1;
+		create.PCStyle.iFaceStyle = create.PCStyle.iHairStyle = create.PCStyle.iHairColor = 1;
+		create.PCStyle.iSkinColor = create.PCStyle.iEyeColor = create.PCStyle.iHeight = create.PCStyle.iBody = 1;
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_CREATE)), (int)csDefines.P_CL2LS_REQ_CHAR_CREATE, create);
+		sP_CL2LS_REQ_SAVE_CHAR_TUTOR tutor = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
+		tutor.iPC_UID = uid;
+		tutor.iTutorialFlag = 1;
+		int saved = ServerCount("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR");
+		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SAVE_CHAR_TUTOR)), (int)csDefines.P_CL2LS_REQ_SAVE_CHAR_TUTOR, tutor);
+		Until(() => ServerCount("<- P_CL2LS_REQ_SAVE_CHAR_TUTOR") > saved, 600, "the server's tutorial flag");
+	}
+
+	// server 1, channel 1, Connect
+	public void ChooseServer()
+	{
+		Click(750, 288);
+		Click(700, 309);
+		Click(765, 528);
+	}
+
+	// the scene built, the login screen: name, password, Log In (as player/login.txt), until the server selection
+	public void LogIn(string id)
+	{
+		csSocketManager.Disconnect();	// the session before, if any, ended
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
 		localized.bIsFontLoad = false;	// as when the program starts: the login screen loads the fonts and the tables
@@ -137,8 +155,10 @@ public sealed class InWorld : IDisposable
 		// 40 ms, which is many of these quick frames: a placeholder map is loaded before a reply comes)
 		TcpClient socket = (TcpClient)gameSocket.GetValue(null);
 		if (socket != null && socket.Client != null && !socket.NoDelay) socket.NoDelay = true;
-		Thread.Sleep(2);
+		Thread.Sleep(Pace);
 	}
+
+	public int Pace = 2;	// ms of real time a frame takes (the player's: EngineHost.FrameStep)
 
 	static readonly FieldInfo gameSocket = typeof(csSocketManager).GetField("m_Socket", BindingFlags.Static | BindingFlags.NonPublic);
 
@@ -185,6 +205,11 @@ public sealed class InWorld : IDisposable
 	public bool ServerSaw(string text)
 	{
 		lock (serverLog) return serverLog.Exists(l => l.Contains(text));
+	}
+
+	public int ServerCount(string text)
+	{
+		lock (serverLog) return serverLog.FindAll(l => l.Contains(text)).Count;
 	}
 
 	// frames until the server's log shows the text

@@ -1,30 +1,19 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The server stand-in (stubs/Server), started in its own process, answers the client's own login
+// The server stand-in (stubs/Server), started in its own process (InWorld.Start), answers the client's own login
 // code: CnLoginMode sends the login through cnNetworkManager and csSocketManager and reads the reply,
 // and the character list comes back over the session it keyed.
 public class ServerTests : IDisposable
 {
-	readonly Process server;
+	readonly InWorld server = InWorld.Start();	// its own process on a free port: its csSocketManager keys are not the client's
 	readonly CnLoginMode login;
 
 	public ServerTests()
 	{
-		EngineHost.Reset();
-		string dir = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(dir, "Client", "Data")))
-			dir = Path.GetDirectoryName(dir);
-		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
-		int port = FreePort();
-		server = StartServer(port);
 		// the scene as the player builds it; once the login mode has read the login settings file and
 		// the tables are in, the address is pointed at this test's server
 		CnLoginMode.strLoginServerAddress = "";
@@ -33,38 +22,13 @@ public class ServerTests : IDisposable
 		for (int i = 0; i < 600 && (CnLoginMode.strLoginServerAddress != "127.0.0.1" || TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) == null); i++)
 			EngineHost.Frame();
 		Assert.Equal("127.0.0.1", CnLoginMode.strLoginServerAddress);
-		CnLoginMode.nLoginServerPort = port;
+		CnLoginMode.nLoginServerPort = server.Port;
 		login = (CnLoginMode)UnityEngine.Object.FindObjectOfType(typeof(CnLoginMode));
 	}
 
 	public void Dispose()
 	{
-		csSocketManager.Disconnect();
-		server.Kill();
-		server.WaitForExit();
-		EngineHost.Reset();
-		localized.bIsFontLoad = false;
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	// Server.dll next to the tests (the test project references stubs/Server), run as its own process
-	// so that its csSocketManager keys are not the client's
-	static Process StartServer(int port)
-	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" " + port);
-		start.RedirectStandardOutput = true;
-		start.UseShellExecute = false;
-		Process p = Process.Start(start);
-		p.StandardOutput.ReadLine();	// "server: listening on 127.0.0.1:<port>"
-		return p;
+		server.Dispose();
 	}
 
 	static cnEvent Ev(int func)
