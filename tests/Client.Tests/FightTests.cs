@@ -28,7 +28,7 @@ public class FightTests
 	{
 		Match m = Regex.Match(EngineHost.Screen(), "^Button \"" + Regex.Escape(text) + "\" (-?\\d+),(-?\\d+),(\\d+),(\\d+)$", RegexOptions.Multiline);
 		Assert.True(m.Success, "no button " + text + "\n" + EngineHost.Screen());
-		w.Click(int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) / 2, int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2);
+		w.ClickMiddle(m.Value);
 	}
 
 	// Job 8: the held attack key shoots the mob in front of the character (300 HP, 100 a shot); it

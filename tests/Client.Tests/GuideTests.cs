@@ -10,8 +10,7 @@ public class GuideTests
 		foreach (string line in EngineHost.Screen().Split('\n'))
 			if (line.Contains("\"" + text + "\""))
 			{
-				string[] r = line.Substring(line.LastIndexOf(' ') + 1).Split(',');
-				w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+				w.ClickMiddle(line);
 				return;
 			}
 		Assert.Fail("no " + text + " on the screen\n" + EngineHost.Screen());

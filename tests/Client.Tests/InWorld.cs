@@ -186,6 +186,13 @@ public sealed class InWorld : IDisposable
 		Frame();
 	}
 
+	// a click in the middle of a control of the last frame (a line of EngineHost.Screen: Kind "text" x,y,w,h)
+	public void ClickMiddle(string control)
+	{
+		string[] r = control.Substring(control.LastIndexOf(' ') + 1).Split(',');
+		Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+	}
+
 	// a key held down for n frames (the engine's device sees it down in each of them)
 	public void Hold(KeyCode key, int n)
 	{

@@ -24,8 +24,7 @@ public class ItemTests
 		foreach (string line in EngineHost.Screen().Split('\n'))
 			if (line.StartsWith("Button") && line.Contains(text))
 			{
-				string[] r = line.Substring(line.LastIndexOf(' ') + 1).Split(',');
-				w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+				w.ClickMiddle(line);
 				return;
 			}
 		Assert.Fail("no button " + text + "\n" + EngineHost.Screen());

@@ -13,8 +13,7 @@ public class JourneyTests
 		foreach (string line in EngineHost.Screen().Split('\n'))
 		{
 			if (!line.StartsWith(head)) continue;
-			string[] r = line.Substring(head.Length).Split(',');
-			w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+			w.ClickMiddle(line);
 			return;
 		}
 		Assert.Fail("no " + head + "on the screen\n" + EngineHost.Screen());

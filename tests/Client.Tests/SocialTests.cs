@@ -157,8 +157,7 @@ public class SocialTests
 	static void ClickOn(InWorld w, string text)
 	{
 		w.Until(() => Control(text) != null, 300, "a control \"" + text + "\"");
-		string[] r = Control(text).Substring(Control(text).LastIndexOf(' ') + 1).Split(',');
-		w.Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+		w.ClickMiddle(Control(text));
 	}
 
 	// (the last one drawn: a window or a box over the others)
