@@ -138,18 +138,7 @@ public partial class ShardServer
 			case csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE:
 			{
 				Character t = World.TraderBeside(ch);
-				sP_FE2CL_PC_NEW seen = new sP_FE2CL_PC_NEW();
-				seen.PCAppearanceData.iID = t.PcId;
-				seen.PCAppearanceData.PCStyle = t.Style;
-				seen.PCAppearanceData.iLv = t.Level;
-				seen.PCAppearanceData.iHP = t.HP;
-				seen.PCAppearanceData.iMapNum = t.MapNum;
-				seen.PCAppearanceData.iX = t.X;
-				seen.PCAppearanceData.iY = t.Y;
-				seen.PCAppearanceData.iZ = t.Z;
-				seen.PCAppearanceData.iAngle = t.Angle;
-				seen.PCAppearanceData.ItemEquip = (sItemBase[])t.Equip.Clone();
-				c.Reply(csDefines.P_FE2CL_PC_NEW, seen);
+				c.Reply(csDefines.P_FE2CL_PC_NEW, new sP_FE2CL_PC_NEW { PCAppearanceData = Appearance(t) });
 				return;
 			}
 			case csDefines.P_CL2FE_REQ_PC_TRADE_OFFER: TradeOffer(ch, p.GetStructT<sP_CL2FE_REQ_PC_TRADE_OFFER>(0)); break;

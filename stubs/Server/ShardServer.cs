@@ -26,7 +26,6 @@ public partial class ShardServer
 				sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC succ = new sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC();
 				succ.iPC_ID = ch.PcId;
 				c.Reply(csDefines.P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC, succ);
-				LoadedF(c, ch);
 				goto default;	// and what the in-world jobs put around the character once its world is loaded
 			}
 			case csDefines.P_CL2FE_REQ_PC_MOVE:
@@ -103,8 +102,6 @@ public partial class ShardServer
 	partial void HandleE(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 	partial void HandleG(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
-	// the character's world loaded (its client sent LOADING_COMPLETE): what group F shows it then
-	partial void LoadedF(Connection c, Character ch);
 
 	// ENTER_FAIL 1: the key was not handed out to this account
 	void Enter(Connection c, sP_CL2FE_REQ_PC_ENTER req)
