@@ -67,8 +67,6 @@ public partial class Panel_PCStuffScript : MonoBehaviour
         mInventoryManager = GlobalManager.GetManager(11);
         mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
         Logger.Log("pcstuff showwindow");
-        mInventoryManager = GlobalManager.GetManager((int)cnEvent.ManagerType.Inventory);
-        mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
         // The points refresh runs as a coroutine on this component, so it stops if this object is
         // disabled or destroyed.
         StartCoroutine(mInventoryManagerScript.ownstatus.UpdateCNPoints());
