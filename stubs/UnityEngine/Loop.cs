@@ -129,6 +129,7 @@ namespace UnityEngine
 			Call(mb, "Awake");
 			UpdateLive(mb);
 		}
+		static HashSet<MonoBehaviour> s_enabledInUpdate;
 		// a script is live when it is awake, enabled and on an active object: OnEnable and OnDisable mark the changes
 		internal static void UpdateLive(MonoBehaviour mb)
 		{
@@ -136,6 +137,7 @@ namespace UnityEngine
 			bool live = mb.m_awoken && mb.m_enabled && !mb.m_destroyed && go != null && go.m_active && !go.m_isAsset;
 			if (live == mb.m_live) return;
 			mb.m_live = live;
+			if (live && s_enabledInUpdate != null) s_enabledInUpdate.Add(mb);
 			Call(mb, live ? "OnEnable" : "OnDisable");
 		}
 		internal static void ActiveChanged(GameObject go)
@@ -464,7 +466,10 @@ namespace UnityEngine
 				if (!any) break;
 				scripts = Scripts();
 			}
-			foreach (MonoBehaviour mb in scripts) if (mb.m_live && mb.m_started) Call(mb, "Update");
+			// a script enabled while the scripts update (even one disabled and enabled again) joins them in the next frame
+			s_enabledInUpdate = new HashSet<MonoBehaviour>();
+			foreach (MonoBehaviour mb in scripts) if (mb.m_live && mb.m_started && !s_enabledInUpdate.Contains(mb)) Call(mb, "Update");
+			s_enabledInUpdate = null;
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (MonoBehaviour mb in Scripts()) if (mb.m_live && mb.m_started) Call(mb, "LateUpdate");
