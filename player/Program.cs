@@ -6,7 +6,8 @@ using UnityEngine;
 // objects (Scene.cs), points the data folder at Client/Data and runs the frame loop over an input script:
 //   frames N | until TEXT | click X Y | type TEXT | key NAME | screen | quit   (# starts a comment)
 // Frames run at the engine's pace (FrameStep of real time each), so that the servers' replies come in as
-// they would; `until TEXT` runs frames until the screen shows TEXT (at most a minute's worth).
+// they would; `until TEXT` runs frames until the screen shows TEXT (at most a minute's worth). At `quit` (or the
+// script's end) the application quits: the game's PlayerPrefs are written to <data folder>.prefs, read at the next start.
 public static class Player
 {
     public static int Main(string[] args)
@@ -18,6 +19,7 @@ public static class Player
         }
         string[] script = File.ReadAllLines(args[0]);
         EngineHost.DataPath = Path.GetFullPath(args.Length > 1 ? args[1] : FindData());
+        EngineHost.PrefsPath = Path.TrimEndingDirectorySeparator(EngineHost.DataPath) + ".prefs";   // the player's settings, beside the data folder
         PlayerPrefs.SetInt("DebugLogging", 2);   // the game's Logger writes to the engine's log (standard output)
         Scene.Build();
         foreach (string raw in script)
@@ -59,12 +61,14 @@ public static class Player
                     Console.WriteLine("--------------");
                     break;
                 case "quit":
+                    EngineHost.Quit();
                     return 0;
                 default:
                     Console.Error.WriteLine("player: unknown script line: " + line);
                     return 2;
             }
         }
+        EngineHost.Quit();
         return 0;
     }
 

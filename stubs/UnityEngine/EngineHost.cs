@@ -12,6 +12,13 @@ namespace UnityEngine
 		// the data folder: Application.dataPath
 		public static string DataPath { get { return s_dataPath; } set { s_dataPath = value; } }
 
+		// the file PlayerPrefs are kept in from one run to the next, as the engine keeps them: read when set and at each
+		// Reset (a fresh start), written by PlayerPrefs.Save and when the application quits; null (the default): in memory only
+		public static string PrefsPath { get { return PlayerPrefs.s_path; } set { PlayerPrefs.s_path = value; PlayerPrefs.Load(); } }
+
+		// the application quits (its window closed): the scripts' OnApplicationQuit, then PlayerPrefs written
+		public static void Quit() { EngineCore.ApplicationQuit(); }
+
 		// loads a scene: the objects made in build (with their components and fields set there) get their Awake and
 		// OnEnable when build returns, all of them, in the order they were made; Start comes with the first frame
 		public static void LoadScene(Action build) { EngineCore.LoadScene(build); }
@@ -59,13 +66,13 @@ namespace UnityEngine
 		// the GUI controls of the last frame's repaint, one a line: Kind "text" x,y,w,h
 		public static string Screen() { return GUIState.ScreenText(); }
 
-		// every object destroyed; time, input, PlayerPrefs and the engine's static state cleared
+		// every object destroyed; time, input and the engine's static state cleared; PlayerPrefs as their file holds them
 		public static void Reset()
 		{
 			EngineCore.Reset();
 			Input.Reset();
 			GUIState.Reset();
-			PlayerPrefs.s_values.Clear();
+			PlayerPrefs.Load();
 			Shader.Reset();
 			UnityEngine.Screen.s_width = 1024;
 			UnityEngine.Screen.s_height = 768;

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
@@ -492,6 +493,7 @@ namespace UnityEngine
 		internal static void ApplicationQuit()
 		{
 			foreach (MonoBehaviour mb in Scripts()) if (mb.m_live) Call(mb, "OnApplicationQuit");
+			PlayerPrefs.Save();
 		}
 	}
 
@@ -591,9 +593,34 @@ namespace UnityEngine
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
 	}
 
+	// kept in a file from one run to the next (EngineHost.PrefsPath): read at the start, written by Save and when the
+	// application quits; the file holds a JSON object of the ints, the floats and the strings, each by key
 	public static class PlayerPrefs
 	{
 		internal static Dictionary<string, object> s_values = new Dictionary<string, object>();
+		internal static string s_path;
+		internal static void Load()
+		{
+			s_values.Clear();
+			if (s_path == null || !System.IO.File.Exists(s_path)) return;
+			JsonObject all = JsonNode.Parse(System.IO.File.ReadAllText(s_path)).AsObject();
+			foreach (KeyValuePair<string, JsonNode> p in all["int"].AsObject()) s_values[p.Key] = p.Value.GetValue<int>();
+			foreach (KeyValuePair<string, JsonNode> p in all["float"].AsObject()) s_values[p.Key] = p.Value.GetValue<float>();
+			foreach (KeyValuePair<string, JsonNode> p in all["string"].AsObject()) s_values[p.Key] = p.Value.GetValue<string>();
+		}
+		public static void Save()
+		{
+			if (s_path == null) return;
+			JsonObject ints = new JsonObject(), floats = new JsonObject(), strings = new JsonObject();
+			foreach (KeyValuePair<string, object> p in s_values)
+			{
+				if (p.Value is int) ints[p.Key] = (int)p.Value;
+				else if (p.Value is float) floats[p.Key] = (float)p.Value;
+				else strings[p.Key] = (string)p.Value;
+			}
+			JsonObject all = new JsonObject { ["int"] = ints, ["float"] = floats, ["string"] = strings };
+			System.IO.File.WriteAllText(s_path, all.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
+		}
 		static T Get<T>(string key, T defaultValue) { object v; return s_values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
