@@ -291,6 +291,79 @@ public static class Scene
                 "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
                 "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
 
+            // the options window, 1000x700 in the middle of the screen: the four tabs along its top, the open tab's page in the frame
+            // under them (960x590 inside it), APPLY CHANGE and SAVE AND EXIT at its foot. Each page has two panels with a title strip
+            // over each: graphics on the left and sound on the right; the names shown (two columns) over the chat colours (three
+            // grids); the requests over the blocked players; the input controls over the key list (the chat colours' panel raised
+            // by iDiff, the key list in it scrolling by sections of movement, interface, camera and action keys)
+            Rect[] box = new Rect[34], lRadio = new Rect[10], rRadio = new Rect[10], rPro = new Rect[20], displayName = new Rect[12], displayRadio = new Rect[24];
+            box[12] = new Rect(20, 6, 200, 24); box[14] = new Rect(285, 6, 180, 24); box[5] = new Rect(0, 40, 475, 80); box[4] = new Rect(0, 120, 475, 4);
+            box[3] = new Rect(0, 124, 475, 466); box[1] = new Rect(10, 150, 455, 430); box[2] = new Rect(10, 150, 6, 430);
+            box[16] = new Rect(20, 50, 220, 24); box[17] = new Rect(20, 84, 220, 24); box[32] = new Rect(20, 128, 250, 20);
+            box[18] = new Rect(30, 160, 220, 20); box[19] = new Rect(30, 215, 250, 20); box[25] = new Rect(30, 435, 220, 20); box[26] = new Rect(30, 470, 220, 20);
+            box[13] = new Rect(505, 6, 200, 24); box[15] = new Rect(770, 6, 180, 24); box[11] = new Rect(485, 40, 475, 60); box[10] = new Rect(485, 100, 475, 4);
+            box[9] = new Rect(485, 104, 475, 486); box[7] = new Rect(495, 140, 455, 440); box[8] = new Rect(495, 140, 6, 440);
+            box[27] = new Rect(505, 50, 200, 24); box[33] = new Rect(505, 112, 250, 20);
+            for (int i = 0; i < 5; i++)
+            {
+                box[20 + i] = new Rect(30, 275 + 30 * i, 240, 20);   // toon shading .. object fading, On and Off beside each
+                lRadio[2 * i] = new Rect(280, 275 + 30 * i, 20, 20);
+                lRadio[2 * i + 1] = new Rect(360, 275 + 30 * i, 20, 20);
+                float y = i == 0 ? 50 : 80 + 65 * i;   // master volume, then sound effect, voice, ambient and music: On and Off, a slider under
+                if (i > 0) box[27 + i] = new Rect(515, y, 200, 24);
+                rRadio[2 * i] = new Rect(720, y + 2, 20, 20);
+                rRadio[2 * i + 1] = new Rect(800, y + 2, 20, 20);
+                int[] at = i == 0 ? new[] { 1, 0, 2, 3 } : new[] { 0, 1, 2, 3 };   // the master's Low label comes first, the others' bar
+                rPro[4 * i + at[0]] = new Rect(550, y + 32, 300, 8);
+                rPro[4 * i + at[1]] = new Rect(505, y + 26, 40, 20);
+                rPro[4 * i + at[2]] = new Rect(550, y + 26, 300, 20);
+                rPro[4 * i + at[3]] = new Rect(860, y + 26, 50, 20);
+            }
+            for (int i = 0; i < 12; i++)
+            {
+                float x = 485 * (i / 6), y = 50 + 40 * (i % 6);
+                displayName[i] = new Rect(20 + x, y, 250, 20);
+                displayRadio[2 * i] = new Rect(290 + x, y, 20, 20);
+                displayRadio[2 * i + 1] = new Rect(370 + x, y, 20, 20);
+            }
+            Rect[] keyWrap = new Rect[12], keyWrapTitle = new Rect[4];
+            int[] header = { 15, 326, 579, 832 }, rows = { 8, 6, 6, 8 };   // each section's header row and key rows in the list
+            for (int i = 0; i < 4; i++)
+            {
+                keyWrapTitle[i] = new Rect(10, header[i], 160, 20);
+                keyWrap[4 + i] = new Rect(0, header[i] + 30, 900, rows[i] * 29 + 10);
+                keyWrap[8 + i] = new Rect(0, header[i] + 30, 6, rows[i] * 29 + 10);
+            }
+            Fields(Find("Option"), "cnOptionMode", "WindowRect", new Rect(0, 0, 1000, 700), "FrameRect", new Rect(10, 42, 980, 610),
+                "NameRect", new Rect[] { new Rect(20, 8, 150, 30), new Rect(175, 8, 150, 30), new Rect(330, 8, 150, 30), new Rect(485, 8, 150, 30) },
+                "SelRect", new Rect[] { new Rect(20, 8, 150, 30), new Rect(175, 8, 150, 30), new Rect(330, 8, 150, 30), new Rect(485, 8, 150, 30) },
+                "tabName", new string[] { "GRAPHICS", "GAME UI", "SOCIAL", "CONTROLS" }, "ExitButton", new Rect(962, 8, 30, 30),
+                "ApplyRect", new Rect(620, 660, 170, 30), "SaveRect", new Rect(800, 660, 170, 30), "LPDownFlag", new bool[4],
+                "LeftSky", new Rect(0, 0, 475, 36), "RightSky", new Rect(485, 0, 475, 36), "Box", box, "LRadioBox", lRadio, "RRadioBox", rRadio, "RProBox", rPro,
+                "LProBox", new Rect[] { new Rect(30, 185, 40, 20), new Rect(80, 191, 300, 8), new Rect(80, 185, 300, 20), new Rect(390, 185, 50, 20),
+                    new Rect(30, 240, 40, 20), new Rect(80, 246, 300, 8), new Rect(80, 240, 300, 20), new Rect(390, 240, 50, 20) },
+                "LPDownBox", new Rect[] { new Rect(250, 50, 200, 24), new Rect(250, 84, 200, 24), new Rect(250, 432, 200, 24), new Rect(250, 467, 200, 24) },
+                "DisplayBox", new Rect[] { new Rect(0, 0, 960, 36), new Rect(485, 40, 475, 250), new Rect(475, 40, 10, 250), new Rect(0, 40, 475, 250), new Rect(),
+                    new Rect(10, 45, 455, 240), new Rect(495, 45, 455, 240), new Rect(740, 6, 210, 24), new Rect(250, 10, 200, 20) },
+                "DisplayName", displayName, "DisplayRadioBox", displayRadio,
+                "ChatBox", new Rect[] { new Rect(0, 300, 960, 36), new Rect(0, 340, 100, 250), new Rect(100, 340, 10, 250), new Rect(110, 340, 850, 250),
+                    new Rect(20, 306, 200, 24), new Rect(740, 306, 210, 24), new Rect(130, 390, 190, 100), new Rect(410, 390, 190, 100), new Rect(690, 390, 190, 100),
+                    new Rect(140, 360, 200, 20), new Rect(420, 360, 200, 20), new Rect(700, 360, 200, 20) },
+                "ColorBox", new Rect(140, 400, 24, 24), "offset_x2", 6, "offset_y2", 6, "offset_dist", 280, "CBoxSel", new Rect[3],
+                "SocialBox", new Rect[] { new Rect(0, 0, 960, 36), new Rect(485, 40, 475, 150), new Rect(475, 40, 10, 150), new Rect(0, 40, 475, 150),
+                    new Rect(10, 50, 940, 36), new Rect(10, 95, 940, 36), new Rect(10, 140, 940, 36), new Rect(20, 58, 250, 20), new Rect(20, 103, 250, 20),
+                    new Rect(20, 148, 250, 20), new Rect(20, 6, 200, 24), new Rect(740, 6, 210, 24) },
+                "SocialRRadioBox", new Rect[] { new Rect(290, 58, 20, 20), new Rect(370, 58, 20, 20), new Rect(290, 103, 20, 20), new Rect(370, 103, 20, 20),
+                    new Rect(290, 148, 20, 20), new Rect(370, 148, 20, 20) },
+                "BlockBox", new Rect[] { new Rect(0, 210, 960, 36), new Rect(0, 250, 960, 340), new Rect(20, 216, 200, 24), new Rect(20, 256, 920, 40),
+                    new Rect(20, 300, 600, 270), new Rect(640, 300, 150, 30) }, "fBuddyListHeight", 20f,
+                "iDiff", 150, "InputBox", new Rect[] { new Rect(20, 50, 230, 20), new Rect(20, 100, 230, 20), new Rect(260, 50, 20, 20), new Rect(340, 50, 20, 20),
+                    new Rect(300, 106, 300, 8), new Rect(260, 100, 40, 20), new Rect(300, 100, 300, 20), new Rect(610, 100, 50, 20) },
+                "InputBox2", new Rect[] { new Rect(505, 50, 300, 20), new Rect(815, 50, 20, 20), new Rect(885, 50, 20, 20) },
+                "KeyMapBox", new Rect[] { new Rect(20, 195, 500, 20), new Rect(10, 222, 940, 360) }, "KeyMapStr", "Press the new key for",
+                "PadTitle", new Rect(540, 195, 180, 22), "PadBox", new Rect(730, 193, 200, 24), "iDiff2", 243, "iDiff3", 157,
+                "KeyWrapBox", keyWrap, "KeyWrapTitle", keyWrapTitle, "KeyWrapTitleStr", new string[] { "MOVEMENT", "INTERFACE", "CAMERA", "ACTIONS" });
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

@@ -49,6 +49,7 @@ public class ToolsTests : IDisposable
 			Array.Clear(AssetLoader.m_CurrentStreamCompleted, 0, AssetLoader.m_CurrentStreamCompleted.Length);
 		}
 		csSocketManager.Disconnect();
+		EngineHost.PrefsPath = null;
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
 		ConfigurableInput.ResetMappings();
@@ -80,60 +81,6 @@ public class ToolsTests : IDisposable
 		foreach (string c in components)
 			go.AddComponent(c);
 		return go;
-	}
-
-	// GameFrame with its login and main-game modes, the managers and the GlobalManager (last, as it
-	// registers them); more adds the scene's other objects and sets GameFrame's fields for them.
-	static void GameScene(Action<GameFrame> more)
-	{
-		string[] layers = { "User", "Npc", "OwnUser", "Nano", "Terrain", "TinyStuff", "SmallStuff", "BigStuff", "EpElement" };
-		for (int i = 0; i < layers.Length; i++)
-			LayerMask.layerNames[8 + i] = layers[i];
-		EngineHost.LoadScene(delegate
-		{
-			Make("Main Camera", "Camera", "cnPlayerCamera").tag = "MainCamera";
-			GameObject frameObject = Make(GameFrame.OwnName, "GameFrame", "SoundUtil");
-			GameFrame frame = (GameFrame)frameObject.GetComponent(typeof(GameFrame));
-			frame.LoginMode = Make("LoginMode", "CnLoginMode", "CnGuiLogin");
-			frame.MainGame = Make("MainGame", "cnMainGame");
-			((cnMainGame)frame.MainGame.GetComponent(typeof(cnMainGame))).HUD = Make("HUD");
-			more(frame);
-
-			string[][] managers =
-			{
-				new[] { "AssetLoaderManager", "AssetLoader" }, new[] { "GUIManager", "GUIManager" },
-				new[] { "JalvelorLoaderManager", "JalvelorLoader" }, new[] { "TableManager", "TableContainer" },
-				new[] { "NetworkManager", "cnNetworkManager", "cnVirtualServer" }, new[] { "WorldDataManager", "WorldDataContainer" },
-				new[] { "MusicManager", "MusicController" }, new[] { "SwordTrailManager", "SwordTrailManager" },
-				new[] { "NpcManager", "NpcContainer" }, new[] { "UserManager", "UserContainer" }, new[] { "BusManager", "cnBusContainer" },
-				new[] { "ShinyManager", "cnShinyContainer" }, new[] { "BulletManager", "BulletContainer" },
-				new[] { "SystemMessageManager", "cnSystemMessageManager" }, new[] { "GroupManager", "cnGroupManager" },
-				new[] { "BuddyManager", "cnBuddySystemManager" }, new[] { "InvManager", "InventoryManagerScript" },
-				new[] { "MissionManager", "cnMissionManager" }, new[] { "FontLocalManager", "SkinFont" }, new[] { "EmailManager", "cnEmailSystemManager" },
-			};
-			GameObject[] objects = new GameObject[managers.Length];
-			for (int k = 0; k < managers.Length; k++)
-			{
-				// each manager object is named by the class's own name where it has one
-				FieldInfo own = Type.GetType(managers[k][1] + ", Client").GetField("OwnName", BindingFlags.Public | BindingFlags.Static);
-				objects[k] = Make(own != null ? (string)own.GetValue(null) : managers[k][0]);
-				for (int i = 1; i < managers[k].Length; i++)
-					objects[k].AddComponent(managers[k][i]);
-			}
-			GameObject go = Make("GlobalManager", "GlobalManager", "SlangChecker");
-			go.tag = "GlobalManager";
-			GlobalManager gm = (GlobalManager)go.GetComponent(typeof(GlobalManager));
-			gm.MainFrame = frameObject;
-			for (int k = 0; k < managers.Length; k++)
-				typeof(GlobalManager).GetField(managers[k][0]).SetValue(gm, objects[k]);
-			AssetLoader loader = (AssetLoader)gm.AssetLoaderManager.GetComponent(typeof(AssetLoader));
-			loader.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
-			loader.LoadTexture = loader.BackTexture = new Texture2D(1, 1);
-			((GUIManager)gm.GUIManager.GetComponent(typeof(GUIManager))).GUIComponents = new GameObject[0];
-			((MusicController)gm.MusicManager.GetComponent(typeof(MusicController))).musicDataStorage = ScriptableObject.CreateInstance<MusicDataStorage>();
-			((InventoryManagerScript)gm.InvManager.GetComponent(typeof(InventoryManagerScript))).FFGuiSkin = ScriptableObject.CreateInstance<GUISkin>();
-			((UserContainer)gm.UserManager.GetComponent(typeof(UserContainer))).userSlot = Make("UserSlot", "UserSlot");
-		});
 	}
 
 	// the asset loader and the world loader, as the scene holds them (the loader's skin and textures
@@ -175,78 +122,50 @@ public class ToolsTests : IDisposable
 		EngineHost.Frame();
 	}
 
-	// Job 23. The keys saved before are loaded when the game starts. The options screen opens over
-	// the game as the nanocom opens it; master volume off and a key remapped on the controls tab are
-	// applied (to the listener) and saved; a second remap, not applied, is dropped on closing, which
-	// loads the saved keys back.
+	// Job 23. In the world O opens the options as the scene lays them out: master volume off on the graphics
+	// tab; on the controls tab Jump's key, first one in use (refused with a message), then 4; applied. O closes
+	// them (and they stay closed), 4 jumps; quit, the next start loads the keys and the sound as saved.
 	[Fact]
-	public void OptionsRemapAKeySaveAndLoadItAndTurnTheSoundOff()
+	public void OptionsRemapAKeyAndTurnTheSoundOffSavedForTheNextStart()
 	{
-		PlayerPrefs.SetInt("Key_JUMP", (int)KeyCode.Alpha4);
-		GameObject option = null;
-		GameScene(delegate(GameFrame frame)
+		Directory.CreateDirectory(m_temp = Path.Combine(Path.GetTempPath(), "tools-" + Guid.NewGuid().ToString("N")));
+		EngineHost.PrefsPath = Path.Combine(m_temp, "prefs");	// the test's own, empty
+		using (InWorld w = InWorld.Enter())
 		{
-			frame.Option = option = Make(cnOptionMode.OwnName, "cnOptionMode");
-			cnOptionMode mode = (cnOptionMode)option.GetComponent(typeof(cnOptionMode));
-			// the layout a scene sets: every box its own small square, the windows and buttons apart
-			int row = 0;
-			foreach (FieldInfo f in typeof(cnOptionMode).GetFields())
-				if (f.FieldType == typeof(Rect[]))
-				{
-					Rect[] rects = new Rect[40];
-					for (int i = 0; i < rects.Length; i++)
-						rects[i] = new Rect(300 + 8 * i, 8 * row, 6, 6);
-					f.SetValue(mode, rects);
-					row++;
-				}
-			mode.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
-			mode.WindowRect = new Rect(0, 0, 1000, 700);
-			mode.FrameRect = new Rect(0, 40, 1000, 640);
-			mode.NameRect = new[] { new Rect(10, 5, 60, 20), new Rect(80, 5, 60, 20), new Rect(150, 5, 60, 20), new Rect(220, 5, 60, 20) };
-			mode.tabName = new[] { "GRAPHICS", "GAME UI", "SOCIAL", "CONTROLS" };
-			mode.KeyMapBox[1] = new Rect(0, 300, 900, 300);
-			mode.ExitButton = new Rect(960, 5, 30, 20);
-			mode.ApplyRect = new Rect(700, 682, 100, 16);
-			mode.SaveRect = new Rect(850, 682, 100, 16);
-			mode.PadBox = new Rect(700, 5, 100, 20);
-			mode.LPDownFlag = new bool[4];
-			mode.KeyWrapTitleStr = new string[4];
-		});
-		Frames(100, () => AssetLoader.IsReadyFor(AssetLoader.Mode.UILoad) && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null);
-		Assert.Equal("Alpha4", ConfigurableInput.GetKeyName(ConfigurableInput.Key.JUMP));
+			EngineHost.Key(KeyCode.O);
+			w.Until(() => EngineHost.Screen().Contains("APPLY CHANGE"));
+			cnOptionMode mode = (cnOptionMode)UnityEngine.Object.FindObjectOfType(typeof(cnOptionMode));
+			Vector2 page = Find("Label", "GRAPHICS") - mode.Box[12].center;	// the tab's page on the screen
+			w.Click(page.x + mode.RRadioBox[1].center.x, page.y + mode.RRadioBox[1].center.y);	// master volume: Off
+			Tap(w, Find("Toggle[ ]", "CONTROLS"));
+			Tap(w, Find("Toggle[ ]", "Space"));
+			EngineHost.Key(KeyCode.W);
+			w.Until(() => EngineHost.Screen().Contains("That key is already used for another command."));
+			Tap(w, Find("Button", "OKAY"));
+			Tap(w, Find("Toggle[ ]", "Space"));
+			EngineHost.Key(KeyCode.Alpha4);
+			w.Frame();
+			Tap(w, Find("Button", "APPLY CHANGE"));
+			EngineHost.Key(KeyCode.O);
+			w.Frames(3);
+			Assert.DoesNotContain("APPLY CHANGE", EngineHost.Screen());
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+			Assert.Equal(0f, AudioListener.volume);
+			EngineHost.Key(KeyCode.Alpha4);
+			w.UntilServer("<- P_CL2FE_REQ_PC_JUMP");
 
-		// in the world, as the nanocom's option key opens it
-		GameObject avatar = Make("avatar", "Status", "PrintName", "cnAvatarThirdPersonMove", "cnAvatarAnimation", "cnOwnAvatarStatus");
-		((Status)avatar.GetComponent(typeof(Status))).iCurHP = 100;
-		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_AVATAR), avatar.transform);
-		Camera.main.SendMessage("SetAvatar", avatar.transform);
-		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE), (int)eGameMode.MainGame);
-		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE), (int)eGameMode.Option);
-		cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0));
-		EngineHost.Frame();
-		cnOptionMode mode = (cnOptionMode)option.GetComponent(typeof(cnOptionMode));
-		Rect off = mode.RRadioBox[1];	// master volume's "Off", inside the frame's group (22, 84 on the screen)
-		Click(new Vector2(22 + off.x + 3, 84 + off.y + 3));
-		Click(Find("Toggle[ ]", "CONTROLS"));
-		Click(Find("Toggle[ ]", "W"));
-		EngineHost.Key(KeyCode.UpArrow);
-		EngineHost.Frame();
-		Click(Find("Button", "APPLY CHANGE"));
-		Assert.Equal((int)KeyCode.UpArrow, PlayerPrefs.GetInt("Key_FORWARD"));
-		Assert.Equal("false", PlayerPrefs.GetString("Master Volume Flag"));
-		Assert.Equal(0f, AudioListener.volume);
+			EngineHost.Quit();
+			ConfigurableInput.ResetMappings();	// a fresh start's keys and sound
+			cnOption.soundOption.CopyForm(new cnOption.cnSoundOption());
+			w.LogIn("ann");
+			Assert.Equal("Alpha4", ConfigurableInput.GetKeyName(ConfigurableInput.Key.JUMP));
+			Assert.False(cnOption.soundOption.bMasterVolume);
+		}
+	}
 
-		// remapped again but not applied: closing the screen loads the saved keys back
-		Click(Find("Toggle[ ]", "UpArrow"));
-		EngineHost.Key(KeyCode.DownArrow);
-		EngineHost.Frame();
-		Assert.Equal("DownArrow", ConfigurableInput.GetKeyName(ConfigurableInput.Key.FORWARD));
-		Click(new Vector2(mode.ExitButton.x + 12 + 5, mode.ExitButton.y + 34 + 5));
-		Assert.Equal("UpArrow", ConfigurableInput.GetKeyName(ConfigurableInput.Key.FORWARD));
-		Assert.DoesNotContain("CONTROLS", EngineHost.Screen());
-		cnEvent current = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
-		cnEvent.SendEvent(current);
-		Assert.Equal((int)eGameMode.MainGame, (int)current[0]);
+	static void Tap(InWorld w, Vector2 p)
+	{
+		w.Click(p.x, p.y);
 	}
 
 	// Job 33, world loading. The test screen starts the asset lookup, waits for the free zone's
