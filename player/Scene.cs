@@ -363,6 +363,14 @@ public static class Scene
                 "KeyMapBox", new Rect[] { new Rect(20, 195, 500, 20), new Rect(10, 222, 940, 360) }, "KeyMapStr", "Press the new key for",
                 "PadTitle", new Rect(540, 195, 180, 22), "PadBox", new Rect(730, 193, 200, 24), "iDiff2", 243, "iDiff3", 157,
                 "KeyWrapBox", keyWrap, "KeyWrapTitle", keyWrapTitle, "KeyWrapTitleStr", new string[] { "MOVEMENT", "INTERFACE", "CAMERA", "ACTIONS" });
+            // the render cameras the code reads as cnCharRenderCamera (the trade's two faces and the target panel's player,
+            // prefabs they instantiate; the vendor's NPC, a child of the inventory manager); the other render cameras are simple ones
+            Fields(Find("Pc2Pc"), "Panel_Trade", "ownCamera", CharCamera("ownCamera", true, "cnCharRenderCamera"),
+                "userCamera", CharCamera("userCamera", true, "cnCharRenderCamera"));
+            Set(hud, "CnGuiMonster_info", "UserCamera", CharCamera("UserCamera", true, "cnCharRenderCamera"));
+            GameObject npcCamera = CharCamera("cmNpc", false, "cnCharRenderCamera");
+            npcCamera.transform.parent = Object(managers, "InventoryManagerScript").transform;
+            Set(Object(managers, "InventoryManagerScript"), "InventoryManagerScript", "cmNpc", npcCamera.camera);
 
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
@@ -495,12 +503,14 @@ public static class Scene
         }
     }
 
-    // a camera that renders a character into a panel (a scene object, or a prefab the panel instantiates)
-    static GameObject CharCamera(string name, bool prefab)
+    // a camera that renders a character into a panel (a scene object, or a prefab the panel instantiates), with the
+    // render component given; a cnCharRenderCamera aims at the bone of the avatar's model it names (its head)
+    static GameObject CharCamera(string name, bool prefab, string component = "cnSimpleCharRenderCamera")
     {
         GameObject go = prefab ? (GameObject)Resources.Load(name, typeof(GameObject)) : new GameObject(name);
         go.AddComponent(typeof(Camera));
-        Add(go, "cnSimpleCharRenderCamera");
+        Add(go, component);
+        Set(go, "cnCharRenderCamera", "TargetName", "Bip01/Bip01 NonAccum/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 Head");
         return go;
     }
 
