@@ -22,7 +22,12 @@ namespace UnityEngine
 		public string url { get; private set; }
 
 		public WWW(string url) { Open(url); }
-		public WWW(string url, WWWForm form) { Open(url); }
+		// a form: the log says which fields go where (not their values), and that an address off the machine is not reached
+		public WWW(string url, WWWForm form)
+		{
+			Open(url);
+			Debug.Log("WWW: a form (" + string.Join(", ", form.m_fields.Keys) + ") for " + this.url + (m_error != null ? " is not sent: " + m_error : ""));
+		}
 		public WWW(string url, byte[] postData) { Open(url); }
 		public WWW(string url, byte[] postData, Hashtable headers) { Open(url); }
 		void Open(string url)

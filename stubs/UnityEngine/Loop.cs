@@ -172,6 +172,9 @@ namespace UnityEngine
 			if (go != null)
 			{
 				foreach (Transform child in go.transform.m_children.ToArray()) DestroyNow(child.gameObject);
+				// its scripts are disabled while the object still has all its components, as the engine does
+				foreach (Component c in go.m_components.ToArray())
+					if (c is MonoBehaviour && ((MonoBehaviour)c).m_live) { ((MonoBehaviour)c).m_live = false; Call((MonoBehaviour)c, "OnDisable"); }
 				foreach (Component c in go.m_components.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				Transform tr = go.transform;
 				if (tr.m_parent != null) tr.m_parent.m_children.Remove(tr);

@@ -316,9 +316,20 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop, playOnAwake = true;
 		public float volume = 1f, maxVolume = 1f, rolloffFactor = 1f, time;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; time = 0; }
-		public void Stop() { isPlaying = false; }
+		bool m_playing;
+		float m_end;
+		// a clip plays for its length (a blank placeholder's is 0: it plays in the frame it starts) and then stops, unless it loops
+		public bool isPlaying { get { return m_playing && clip != null && (loop || Time.time <= m_end); } }
+		// what a speaker would give out: the log says which clip starts where
+		public void Play()
+		{
+			m_playing = clip != null;
+			time = 0;
+			if (clip == null) return;
+			m_end = Time.time + clip.length;
+			Debug.Log("AudioSource: " + gameObject.name + " plays " + clip.name + (loop ? " (looping)" : ""));
+		}
+		public void Stop() { m_playing = false; }
 	}
 	public sealed class AudioListener : Behaviour
 	{
