@@ -50,10 +50,10 @@ public class XDB : AssetData
 		foreach (string name in xdb.Table)
 		{
 			Reader reader = new Reader();
-			if (reader.LoadFile(xdb, name))
-				xdtlist[name] = reader;
-			else
+			// a refused table is passed on as the check leaves it: without rows
+			if (!reader.LoadFile(xdb, name))
 				Logger.LogWarning("Table refused: " + name);
+			xdtlist[name] = reader;
 		}
 
 		return LoadData(xdtlist);

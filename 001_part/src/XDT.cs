@@ -17,10 +17,10 @@ public class XDT : AssetData
 		foreach (string name in xdt.FileName)
 		{
 			Reader reader = new Reader();
-			if (reader.LoadFile(xdt, BuildTimeOptions.XdtTablesPath + name + Extension))
-				xdtlist[name] = reader;
-			else
+			// a refused table is passed on as the check leaves it: without rows
+			if (!reader.LoadFile(xdt, BuildTimeOptions.XdtTablesPath + name + Extension))
 				Logger.LogWarning("Table file refused: " + name);
+			xdtlist[name] = reader;
 		}
 
 		return LoadData(xdtlist);

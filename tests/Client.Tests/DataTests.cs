@@ -64,6 +64,36 @@ public class DataTests
 		Assert.Equal(3000, ts.m_pInstanceTable.m_pWarpData[2].m_iToX);
 	}
 
+	// A table file the header check refuses is passed on without rows; the tables of the other files
+	// are built whole.
+	[Fact]
+	public void ARefusedTableFileIsPassedOnWithoutRows()
+	{
+		UseClientData();
+		string tables = Path.Combine("_ExternalAssets", "Tables", "1us_client_table");
+		string data = Path.Combine(Path.GetTempPath(), "refused-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(data, tables));
+		foreach (string f in Directory.GetFiles(Path.Combine(EngineHost.DataPath, tables)))
+			File.Copy(f, Path.Combine(data, tables, Path.GetFileName(f)));
+		string npcString = Path.Combine(data, tables, "NpcString.xdt");
+		byte[] b = File.ReadAllBytes(npcString);
+		BitConverter.GetBytes(2).CopyTo(b, 32);	// its header size
+		File.WriteAllBytes(npcString, b);
+		EngineHost.DataPath = data;
+		try
+		{
+			XdtTableScript ts = XDT.LoadData();
+
+			Assert.Null(Assert.Single(ts.m_pNpcTable.m_pNpcStringData));
+			Assert.Equal(1.0f, ts.m_pNpcTable.m_pNpcData[5].m_fScale);
+			Assert.Equal(300, ts.m_pWeaponItemTable.m_pItemData[2].m_iItemPrice);
+		}
+		finally
+		{
+			Directory.Delete(data, true);
+		}
+	}
+
 	[Fact]
 	public void AHeaderSizeOfTwoOrLessIsRefused()
 	{
