@@ -5,6 +5,8 @@ using UnityEngine;
 // The host's part of the program: the engine would load a scene and drive it; this makes the scene's
 // objects (Scene.cs), points the data folder at Client/Data and runs the frame loop over an input script:
 //   frames N | until TEXT | click X Y | type TEXT | key NAME | screen | quit   (# starts a comment)
+//   scene NAME: loads a tool's scene (ToolScenes.cs), or the game's ("game"), in place of the one running; as a
+//   script's first line, instead of the game's.  send OBJECT METHOD [ARG]: the hosting web page's message to an object
 // Frames run at the engine's pace (FrameStep of real time each), so that the servers' replies come in as
 // they would; `until TEXT` runs frames until the screen shows TEXT (at most a minute's worth).
 public static class Player
@@ -19,7 +21,9 @@ public static class Player
         string[] script = File.ReadAllLines(args[0]);
         EngineHost.DataPath = Path.GetFullPath(args.Length > 1 ? args[1] : FindData());
         PlayerPrefs.SetInt("DebugLogging", 2);   // the game's Logger writes to the engine's log (standard output)
-        Scene.Build();
+        string first = Array.Find(script, delegate(string l) { return l.Trim().Length > 0 && !l.Trim().StartsWith("#"); });
+        if (first == null || !first.Trim().StartsWith("scene "))
+            Scene.Build();
         foreach (string raw in script)
         {
             string line = raw.Trim();
@@ -57,6 +61,23 @@ public static class Player
                     Console.WriteLine("--- screen ---");
                     Console.Write(EngineHost.Screen());
                     Console.WriteLine("--------------");
+                    break;
+                case "scene":
+                    if (!Scene.Load(rest))
+                    {
+                        Console.Error.WriteLine("player: no scene named " + rest + " (game, " + string.Join(", ", Scene.Tools) + ")");
+                        return 2;
+                    }
+                    break;
+                case "send":
+                    string[] message = rest.Split(new char[] { ' ' }, 3);
+                    GameObject target = GameObject.Find(message[0]);
+                    if (target == null)
+                    {
+                        Console.Error.WriteLine("player: no object named " + message[0]);
+                        return 1;
+                    }
+                    target.SendMessage(message[1], message.Length > 2 ? message[2] : null);
                     break;
                 case "quit":
                     return 0;

@@ -6,7 +6,7 @@ using UnityEngine;
 // The scene that the engine would load: its objects, with the game's own components and the fields a
 // scene would set (art as blank placeholders). Components are found by name, so a class not in the
 // build is skipped (and said). Every object exists before any Awake runs, as when the engine loads a scene.
-public static class Scene
+public static partial class Scene
 {
     // GlobalManager's manager fields: the object's components (the first names the object, by its OwnName)
     static readonly string[][] Managers =
@@ -118,7 +118,8 @@ public static class Scene
             for (int i = 0; i < Managers.Length; i++)
                 Set(global, "GlobalManager", Managers[i][0], managers[i]);
             Set(global, "GlobalManager", "MainFrame", frame);
-            Set(Object(managers, "MusicController"), "MusicController", "musicDataStorage", ScriptableObject.CreateInstance(Type.GetType("MusicDataStorage, Client")));
+            // the music zones (the project's asset, in the free zone's shared folder)
+            Set(Object(managers, "MusicController"), "MusicController", "musicDataStorage", MusicZones());
             // the inventory panels: prefabs kept inactive, drawn by the modes that ask GUIManager for them
             GameObject[] panels = { Prefab("Panel_PCStuff", "Panel_PCStuffScript"), Prefab("Panel_Equip", "Panel_Equip"), Prefab("Panel_UserClothes", "Panel_UserClothes") };
             // the inventory on the right (its back at 579,57, 451x653): the tabs, the grid of 5 x 10 slots and the counters inside
@@ -295,6 +296,11 @@ public static class Scene
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
         });
+    }
+
+    static ScriptableObject MusicZones()
+    {
+        return ScriptableObject.LoadAsset(Type.GetType("MusicDataStorage, Client"), System.IO.Path.Combine(EngineHost.DataPath, "Freearea_shared", "MusicDataStorage.asset"));
     }
 
     // sets several fields of a component: name, value, name, value...

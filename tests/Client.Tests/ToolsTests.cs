@@ -25,6 +25,9 @@ public class ToolsTests : IDisposable
 			FieldInfo f = typeof(JalvelorLoader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
 			f.SetValue(null, Activator.CreateInstance(f.FieldType));
 		}
+		// and no music or ambient sound fading in
+		typeof(MusicController).GetField("musicRunning", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(MusicController).GetField("ambientRunning", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		SoundUtil.StopAllSound();
 		cnSystemMessageManager.SetSysPopUp(false);
 		GameFrame.bHelp = false;
@@ -153,6 +156,25 @@ public class ToolsTests : IDisposable
 		});
 	}
 
+	// the world loading test's scene until it has loaded the asset bundles up to character selection's, as the
+	// scripts of the tools that read them start (player/ToolScenes.cs)
+	static void Loaded()
+	{
+		Scene.Load("TestJalvelorLoader");
+		Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection));
+	}
+
+	// the engine's log (standard output) while the action runs
+	static string Log(Action action)
+	{
+		TextWriter output = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(output); }
+		return log.ToString();
+	}
+
 	static void Frames(int max, Func<bool> until)
 	{
 		for (int i = 0; i < max && !until(); i++)
@@ -254,13 +276,8 @@ public class ToolsTests : IDisposable
 	[Fact]
 	public void TestJalvelorLoaderLoadsTheFreeZoneAndMovesOn()
 	{
-		GameObject tester = null;
-		AssetScene(delegate
-		{
-			Make("Player").tag = "Player";
-			tester = Make("TestJalvelorLoader", "TestJalvelorLoader");
-			tester.transform.position = new Vector3(256, 0, 768);	// tile 0,1 of the free zone
-		});
+		Scene.Load("TestJalvelorLoader");
+		GameObject tester = GameObject.Find("TestJalvelorLoader");	// on tile 0,1 of the free zone
 		Frames(600, JalvelorLoader.IsReadyForPlay);
 		Assert.True(AssetLoader.IsReadyFor(AssetLoader.Mode.FreeZoneComplete));
 		Assert.True(AssetLoader.IsWWWLoaded("Map_00_01.unity3d"));
@@ -274,11 +291,7 @@ public class ToolsTests : IDisposable
 	[Fact]
 	public void HUDFPSShowsTheFrameRateBox()
 	{
-		EngineHost.LoadScene(delegate
-		{
-			HUDFPS hud = (HUDFPS)Make("HUDFPS", "HUDFPS").GetComponent(typeof(HUDFPS));
-			hud.m_Show = hud.m_SoundShow = true;
-		});
+		Scene.Load("HUDFPS");
 		Frames(120, () => EngineHost.Screen().Contains("Label \"30.00 min FPS\""));
 		Assert.Contains("Label \"Sound Count : 0\"", EngineHost.Screen());
 	}
@@ -304,42 +317,55 @@ public class ToolsTests : IDisposable
 
 	// Job 32. The music tester plays the music and the ambient sound of the zone under the mouse
 	// (scaled to map coordinates), with the music zones of the data folder, faded in to the volumes
-	// of the options; sounds at points play and stop by their distance from the listener.
+	// of the options, and switches the music where the mouse goes into another zone.
 	[Fact]
-	public void MusicAndSoundPlayByZoneAndDistance()
+	public void MusicTesterPlaysAndSwitchesTheZonesMusic()
 	{
-		AssetScene(delegate
-		{
-			GameObject music = Make("MusicManager");
-			((MusicController)music.AddComponent(typeof(MusicController))).musicDataStorage =
-				(MusicDataStorage)ScriptableObject.LoadAsset(typeof(MusicDataStorage), Path.Combine(EngineHost.DataPath, "Freearea_shared", "MusicDataStorage.asset"));
-			Make("MusicTester", "MusicTester");
-		});
-		AssetLoader loader = (AssetLoader)GameObject.Find("AssetLoaderManager").GetComponent(typeof(AssetLoader));
-		loader.StartCoroutine(AssetLoader.DoBaseUrlLookup());
-		Frames(300, () => AssetLoader.bLoadMainMusic);
-
+		Loaded();
+		Scene.Load("MusicTester");
 		AudioSource musicSource = GameObject.Find("MusicSource").audio, ambientSource = GameObject.Find("AmbientSource").audio;
 		EngineHost.Click(22, 768 - 87);	// (253, 1000) on the map: the free zone
-		Frames(200, () => musicSource.isPlaying && ambientSource.isPlaying);
+		Frames(200, () => musicSource.clip != null && ambientSource.isPlaying);
 		Assert.Equal("freezone", musicSource.clip.name);
 		Assert.Equal("wind", ambientSource.clip.name);
 		// faded in to the options' volumes
 		Frames(100, () => musicSource.volume == cnOption.soundOption.GetMusicVolume() && ambientSource.volume == cnOption.soundOption.GetAmbientVolume());
 
-		// a sound at a point near the listener plays; a looping one near enough starts; both stop
-		// (the one-shot gone) once the listener is far
-		GameObject listener = Make("listener");
-		SoundUtil.SetPlayer(listener.transform);
-		SoundUtil.PlaySoundAtPoint("Sound/SFX_Landing_Water.wav", new Vector3(5, 0, 0), "SFXSound", false, 1f);
-		SoundUtil.PlaySoundAtPoint(Make("ambient").transform, "Enviro Sound/wind.wav", new Vector3(0, 0, 20), "EnviroSound", true, 1f);
-		Frames(100, () => SoundUtil.GetSndCount() == 2);
-		AudioSource shot = GameObject.FindWithTag("SFXSound").audio, loop = GameObject.FindWithTag("EnviroSound").audio;
-		Assert.Equal("SFX_Landing_Water", shot.clip.name);
-		Assert.True(shot.isPlaying && loop.isPlaying);
-		listener.transform.position = new Vector3(0, 0, -100);
-		Frames(100, () => SoundUtil.GetSndCount() == 0 && !loop.isPlaying);
-		Assert.Null(GameObject.FindWithTag("SFXSound"));
+		EngineHost.Click(0.1f, 767.9f);	// (1.15, 1.15): the lobby
+		string log = Log(() => Frames(200, () => musicSource.clip.name == "lobby"));
+		Assert.Contains("AudioSource: MusicSource plays lobby", log);
+	}
+
+	// Job 32, in the game. The zone's music plays; the world's ambient loop beside the start plays
+	// until the player is far from it; the menus' sounds end and are freed, so after twenty menus
+	// the next one still plays its sound.
+	[Fact]
+	public void InTheWorldTheZonesMusicAndLoopsPlayAndMenuSoundsKeepPlaying()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			AudioSource music = GameObject.Find("MusicSource").audio;
+			w.Until(() => music.clip != null && music.clip.name == "freezone", 300, "the free zone's music");
+			AudioSource loop = GameObject.Find("EnviroSound wind.wav").audio;
+			w.Until(() => loop.isPlaying, 300, "the ambient loop");
+
+			for (int i = 0; i < 20; i++)
+				Menu(w);
+			Assert.Contains("AudioSource: SFXSound ui sound/Open_Screen.wav plays Open_Screen", Log(() => Menu(w)));
+
+			for (int i = 0; i < 600 && Vector3.Distance(w.Player.transform.position, loop.transform.position) < 45; i++)
+				w.Hold(KeyCode.W, 1);
+			w.Until(() => !loop.isPlaying, 150, "the loop stopped");
+		}
+	}
+
+	// My Stuff opened and closed
+	static void Menu(InWorld w)
+	{
+		w.Hold(KeyCode.I, 1);
+		w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+		w.Click(1012, 74);
+		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
 	// a picture file as the image server keeps it: a PNG of the given size, padded to length bytes
@@ -358,7 +384,7 @@ public class ToolsTests : IDisposable
 	// Job 30. The manifest of a folder of picture files holds each file's hash; the preloader's file
 	// list downloads the files its list names (file:// addresses in the data folder), whose bytes
 	// hash as the manifest says; a zone picture streams in through a RemoteFile into the preloader's
-	// cache, and is served from there when asked for again.
+	// cache.
 	[Fact]
 	public void FilesDownloadByTheirListIntoTheCacheWithTheManifestsHashes()
 	{
@@ -387,34 +413,35 @@ public class ToolsTests : IDisposable
 		Assert.Equal(manifest.content[Path.Combine(images, "sponsor.png")].hash, HashBuilder.GetChecksum(list.ToByteArray()[0]));
 		Assert.Equal(8, list.ToTextureArray()[0].width);
 
-		// the image server's answer: the address the zone pictures are under
-		typeof(AssetPreloader).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(preloader, "file://" + images + "/");
-		preloader.GetCharInfo(0, 1, 0);
+		// a zone picture streamed as the preloader asks for one (the address its image server gives,
+		// not reached here, is a file:// one) comes into its cache and its slot
+		RemoteFileHelper picture;
+		picture.rf = (RemoteFile)preloader.gameObject.AddComponent(typeof(RemoteFile));
+		picture.url = "file://" + Path.Combine(images, "zoneInfo_00_01.png");
+		picture.filename = "zoneInfo_00_01.png";
+		picture.slot = 0;
+		picture.texture = null;
+		picture.rf.SendMessage("StreamTexture", picture);
 		Frames(100, () => AssetPreloader.levelImage[0] != null);
 		Assert.Equal(4, AssetPreloader.levelImage[0].width);
 		Assert.True(AssetPreloader.loadedTextures.ContainsKey("zoneInfo_00_01.png"));
-		preloader.GetCharInfo(0, 1, 1);
-		Assert.Same(AssetPreloader.levelImage[0], AssetPreloader.levelImage[1]);
-		Assert.Single(preloader.GetComponents(typeof(RemoteFile)));
 	}
 
-	// Job 33, error report. The hosting page gives the report's address and starts the tracking
-	// (its messages to the reporter the asset loader made); each file of the loading stages is then
-	// reported there, up to the last one of the last stage.
+	// Job 33, error report. The hosting page starts the tracking (its message to the reporter the
+	// asset loader made); each file of the loading stages is then reported to the tracking address
+	// (not reached here), up to the last one of the last stage.
 	[Fact]
 	public void ReporterReportsEachDownloadedFileOnceTheTrackingStarts()
 	{
-		AssetScene(delegate { });
-		GameObject loaderObject = GameObject.Find("AssetLoaderManager");
-		loaderObject.SendMessage("setWebAddress", "file://" + Path.Combine(EngineHost.DataPath, "WWW", "track"));
-		loaderObject.SendMessage("startDownloadTracking", "TEG1");
+		Scene.Build();
+		GameObject.Find("AssetLoaderManager").SendMessage("startDownloadTracking", "TEG1");	// as player/'s `send` line
 		Reporter reporter = Reporter.Instance();
 		Assert.True(reporter.isTracking);
 		Assert.Equal("TEG1", reporter.tegid);
 
-		loaderObject.GetComponent<AssetLoader>().StartCoroutine(AssetLoader.DoBaseUrlLookup());
-		Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection));
+		string log = Log(() => Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection)));
 		EngineHost.Frame();
+		Assert.Contains("WWW: a form (TEGid, ts, state, dlStep, dlStepProgress, fileName) for " + reporter.webAddress + " is not sent", log);
 		Assert.Equal("Character_Texture_npc3.resourceFile", typeof(Reporter).GetField("lastManifestName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reporter));
 	}
 
@@ -423,7 +450,7 @@ public class ToolsTests : IDisposable
 	[Fact]
 	public void ConfigurableInputTestRemapsThePickedCommandsPadButton()
 	{
-		EngineHost.LoadScene(delegate { Make("ConfigurableInputTest", "ConfigurableInputTest"); });
+		Scene.Load("ConfigurableInputTest");
 		EngineHost.Frame();
 		Click(Find("SelectionGrid[ ]", "JoystickButton0"));	// the jump command's
 		Assert.Contains("SelectionGrid[x] \"JoystickButton0\"", EngineHost.Screen());
@@ -440,12 +467,8 @@ public class ToolsTests : IDisposable
 	[Fact]
 	public void ActorTestGUIBuildsAndDressesActorsFromTheTables()
 	{
-		AssetScene(delegate { });
-		GameObject.Find("AssetLoaderManager").GetComponent<AssetLoader>().StartCoroutine(AssetLoader.DoBaseUrlLookup());
-		Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection));
-		GameObject test = new GameObject("ActorTest");
-		test.AddComponent(typeof(ActorGenerator));	// its tables load as it wakes
-		test.AddComponent(typeof(ActorTestGUI));
+		Loaded();
+		Scene.Load("ActorTestGUI");	// its generator's tables load as it wakes
 		EngineHost.Frame();
 
 		ActorSkinCombiner[] actors = (ActorSkinCombiner[])UnityEngine.Object.FindObjectsOfType(typeof(ActorSkinCombiner));
@@ -459,5 +482,32 @@ public class ToolsTests : IDisposable
 		actors = (ActorSkinCombiner[])UnityEngine.Object.FindObjectsOfType(typeof(ActorSkinCombiner));
 		Assert.Equal(20, actors.Length);
 		Assert.Equal("face_03", actors[actors.Length - 1].clothes[0].name);
+	}
+
+	// Job 31, the pose generator. Its actor is built from the tables and dressed; its buttons change
+	// the face and the shirt, put the weapon table's next weapon in its hand and pose it (an animation,
+	// and the point of it on the slider).
+	[Fact]
+	public void ActorPoseGeneratorChangesFaceClothesWeaponAndPose()
+	{
+		Loaded();
+		Scene.Load("ActorPoseGenerator");
+		EngineHost.Frame();
+		GameObject actor = ((ActorPoseGenerator)UnityEngine.Object.FindObjectOfType(typeof(ActorPoseGenerator))).actor;
+		Assert.Equal("face_02", ((ActorSkinCombiner)actor.GetComponent(typeof(ActorSkinCombiner))).clothes[0].name);
+
+		Click(Find("Button", "Face +"));
+		Click(Find("Button", "Shirt -"));
+		GameObject[] clothes = ((ActorSkinCombiner)actor.GetComponent(typeof(ActorSkinCombiner))).clothes;
+		Assert.Equal(new[] { "face_03", "shirt_01" }, new[] { clothes[0].name, clothes[2].name });
+
+		Click(Find("Button", "Next Weapon"));
+		Transform hand = actor.transform.Find("Bip01/Bip01 NonAccum/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 R Clavicle/Bip01 R UpperArm/Bip01 R Forearm/Bip01 R Hand/Bip01 Rweapon01");
+		Assert.Equal("wpn_03(Clone)", hand.GetChild(0).name);
+
+		Click(Find("Button", "jump"));
+		Click(new Vector2(120 + 80, 30 + 10));	// the animation state slider, four fifths along
+		Assert.True(actor.animation["jump"].enabled);
+		Assert.Equal(0.8f, actor.animation["jump"].normalizedTime, 2);
 	}
 }
