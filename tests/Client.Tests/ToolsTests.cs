@@ -139,23 +139,6 @@ public class ToolsTests : IDisposable
 		});
 	}
 
-	// the asset loader and the world loader, as the scene holds them (the loader's skin and textures
-	// set before it wakes), a camera, and the test's own objects made by more
-	static void AssetScene(Action more)
-	{
-		EngineHost.LoadScene(delegate
-		{
-			Make("Main Camera", "Camera").tag = "MainCamera";
-			GameObject go = Make("AssetLoaderManager", "AssetLoader");
-			AssetLoader loader = (AssetLoader)go.GetComponent(typeof(AssetLoader));
-			loader.pMenuSkin = ScriptableObject.CreateInstance<GUISkin>();
-			loader.LoadTexture = loader.BackTexture = new Texture2D(1, 1);
-			Make("JalvelorLoaderManager", "JalvelorLoader");
-			Make("SoundUtil", "SoundUtil");
-			more();
-		});
-	}
-
 	// the world loading test's scene until it has loaded the asset bundles up to character selection's, as the
 	// scripts of the tools that read them start (player/ToolScenes.cs)
 	static void Loaded()
@@ -303,10 +286,8 @@ public class ToolsTests : IDisposable
 	public void TheTableAssetIsBuiltFromTheTableFilesAndItsRowsLookedUp()
 	{
 		string data = DataFolderWithout("TableData.resourceFile/xdtdatas.asset");
-		AssetScene(delegate { });
+		Scene.Build();
 		Assert.True(File.Exists(Path.Combine(data, "TableData.resourceFile", "xdtdatas.asset")));
-		AssetLoader loader = (AssetLoader)GameObject.Find("AssetLoaderManager").GetComponent(typeof(AssetLoader));
-		loader.StartCoroutine(AssetLoader.DoBaseUrlLookup());
 		Frames(300, () => AssetLoader.IsWWWLoaded("TableData.resourceFile"));
 
 		XdtTableScript tables = (XdtTableScript)AssetLoader.Load("xdtdatas.asset", typeof(XdtTableScript));
