@@ -6,6 +6,8 @@ using UnityEngine;
 // objects (Scene.cs), points the data folder at Client/Data and runs the frame loop over an input script:
 //   frames N | until TEXT | click X Y | rclick X Y | drag X1 Y1 X2 Y2 | rdrag X1 Y1 X2 Y2 | type TEXT
 //   | key NAME | hold NAME N | screen | quit   (# starts a comment)
+//   scene NAME: loads a tool's scene (ToolScenes.cs), or the game's ("game"), in place of the one running; as a
+//   script's first line, instead of the game's.  send OBJECT METHOD [ARG]: the hosting web page's message to an object
 // Frames run at the engine's pace (FrameStep of real time each), so that the servers' replies come in as
 // they would; `until TEXT` runs frames until the screen shows TEXT (at most a minute's worth). At `quit` (or the
 // script's end) the application quits: the game's PlayerPrefs are written to <data folder>.prefs, read at the next start.
@@ -22,7 +24,9 @@ public static class Player
         EngineHost.DataPath = Path.GetFullPath(args.Length > 1 ? args[1] : FindData());
         EngineHost.PrefsPath = Path.TrimEndingDirectorySeparator(EngineHost.DataPath) + ".prefs";   // the player's settings, beside the data folder
         PlayerPrefs.SetInt("DebugLogging", 2);   // the game's Logger writes to the engine's log (standard output)
-        Scene.Build();
+        string first = Array.Find(script, delegate(string l) { return l.Trim().Length > 0 && !l.Trim().StartsWith("#"); });
+        if (first == null || !first.Trim().StartsWith("scene "))
+            Scene.Build();
         foreach (string raw in script)
         {
             string line = raw.Trim();
@@ -79,6 +83,23 @@ public static class Player
                     Console.WriteLine("--- screen ---");
                     Console.Write(EngineHost.Screen());
                     Console.WriteLine("--------------");
+                    break;
+                case "scene":
+                    if (!Scene.Load(rest))
+                    {
+                        Console.Error.WriteLine("player: no scene named " + rest + " (game, " + string.Join(", ", Scene.Tools) + ")");
+                        return 2;
+                    }
+                    break;
+                case "send":
+                    string[] message = rest.Split(new char[] { ' ' }, 3);
+                    GameObject target = GameObject.Find(message[0]);
+                    if (target == null)
+                    {
+                        Console.Error.WriteLine("player: no object named " + message[0]);
+                        return 1;
+                    }
+                    target.SendMessage(message[1], message.Length > 2 ? message[2] : null);
                     break;
                 case "quit":
                     EngineHost.Quit();
