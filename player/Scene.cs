@@ -291,6 +291,32 @@ public static class Scene
                 "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
                 "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
 
+            // the HUD's fight panels: the own name, level and health at the top left, the nano out under it, the target's
+            // panel at the top centre (a mob's, or a player's with its nano); the nano wheel's three slots at the bottom
+            // right (each slot's nano, its style and its skill above it); the nano com's ring at the top right (its size
+            // and place from the fusion meter it loads, FMBar left empty) with the menu's buttons under it
+            Fields(hud, "CnGuiCharacter_info", "WindowRect", new Rect(0, 0, 256, 80), "user_characterRect", new Rect(4, 4, 64, 64),
+                "character_nameRect", new Rect(76, 8, 170, 20), "character_level_textRect", new Rect(76, 30, 30, 20),
+                "character_hpRect", new Rect(76, 56, 160, 10), "FreeChatRect", new Rect(230, 30, 16, 16));
+            Fields(hud, "CnGuiNano_info", "RenderRect", new Rect(0, 84, 256, 60), "WindowRect", new Rect(0, 0, 256, 60),
+                "nano_info_picRect", new Rect(4, 4, 52, 52), "nano_namo_textRect", new Rect(64, 8, 180, 20), "nano_hpRect", new Rect(64, 36, 160, 8));
+            Fields(hud, "CnGuiMonster_info", "WindowMobRect", new Rect(0, 0, 256, 80), "WindowUserRect", new Rect(0, 0, 256, 80),
+                "iconRect", new Rect(4, 4, 64, 64), "name_Rect", new Rect(76, 8, 170, 20), "level_textRect", new Rect(76, 30, 30, 20),
+                "mob_hpRect", new Rect(76, 56, 160, 10), "hpRect", new Rect(76, 56, 160, 10), "FreeChatRect", new Rect(230, 30, 16, 16),
+                "ABCEffect_Rect", new Rect(222, 26, 28, 28), "ABCIcon_Rect", new Rect(226, 30, 20, 20), "mop_SkillRect", new Rect(190, 28, 24, 24),
+                "NanoRect", new Rect(0, 80, 256, 40), "nano_SkillRect", new Rect(4, 84, 32, 32), "nanoname_Rect", new Rect(76, 84, 170, 18),
+                "nano_hpRect", new Rect(76, 106, 160, 8));
+            Fields(hud, "cnNanoWheel", "bRender", true, "WindowRect", new Rect(0, 0, 240, 80),
+                "NanoRect", new Rect[] { new Rect(8, 72, 64, 64), new Rect(88, 72, 64, 64), new Rect(168, 72, 64, 64) },
+                "SlotIconRect", new Rect[] { new Rect(4, 68, 20, 20), new Rect(84, 68, 20, 20), new Rect(164, 68, 20, 20) },
+                "ABCBackRect", new Rect[] { new Rect(52, 116, 24, 24), new Rect(132, 116, 24, 24), new Rect(212, 116, 24, 24) },
+                "ABCIconRect", new Rect[] { new Rect(54, 118, 20, 20), new Rect(134, 118, 20, 20), new Rect(214, 118, 20, 20) },
+                "GumBallRect", new Rect[] { new Rect(0, 64, 80, 80), new Rect(80, 64, 80, 80), new Rect(160, 64, 80, 80) },
+                "SkillRect", new Rect[] { new Rect(24, 20, 32, 32), new Rect(104, 20, 32, 32), new Rect(184, 20, 32, 32) });
+            Fields(hud, "cnGUINanocom", "MenuRect", new Rect(0, 0, 187, 330), "edRect", new Rect(10, 5, 0, 30));
+            // the nano tuner's popup (a nano's powers, equip and tune), beside the inventory manager that shows it
+            Add(Object(managers, "InventoryManagerScript"), "NanoMachineScript");
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
@@ -381,6 +407,9 @@ public static class Scene
         return f.GetValue(c);
     }
 
+    // art a component loads itself when the scene leaves it empty (the nano com's fusion meter, in its LoadAssets)
+    static readonly string[] LoadedArt = { "cnGUINanocom.FMBar" };
+
     // art fields left empty get blank placeholders; arrays of art get enough of them for the indexes used
     static void Placeholders(Component c)
     {
@@ -388,7 +417,7 @@ public static class Scene
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
-                if (!f.IsPublic) continue;
+                if (!f.IsPublic || Array.IndexOf(LoadedArt, t.Name + "." + f.Name) >= 0) continue;
                 if (f.FieldType.IsArray && IsArt(f.FieldType.GetElementType()))
                 {
                     Array a = f.GetValue(c) as Array;
@@ -427,7 +456,8 @@ public static class Scene
     {
         GameObject go = prefab ? (GameObject)Resources.Load(name, typeof(GameObject)) : new GameObject(name);
         go.AddComponent(typeof(Camera));
-        Add(go, "cnSimpleCharRenderCamera");
+        Add(go, "cnSimpleCharRenderCamera", "cnCharRenderCamera");   // (the second: the target panel's and the nano station's NPC camera)
+        Set(go, "cnCharRenderCamera", "TargetName", "");
         return go;
     }
 

@@ -2022,6 +2022,8 @@ public class cnGUINanocom : MonoBehaviour
 	
 
 			GUI.BeginGroup(bkRect);
+			// The scene's button row (edRect), as wide as the menu less its margin on each side.
+			RenderEDRect = edRect;
 			RenderEDRect.width = bkRect.width - (int)edRect.x*2;
 
 			GUIStyle os = GUI.skin.button;
