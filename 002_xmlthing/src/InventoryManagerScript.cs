@@ -2860,6 +2860,13 @@ public partial class InventoryManagerScript : MonoBehaviour
         if (mClickItem.iQuickSlot > 0)
         {
         }
+        else if (mClickItem.iSlotType == (int)eSlotType.eSlotType_NanoInven)
+        {
+            // A nano of the nano tab opens its popup: the owned nano's (its powers, and at a nano
+            // station its equip and tune buttons), or the locked one's for a nano not owned (iOpt -1).
+            nanoMachine.OnNanoIconClicked(mClickItem, InvenMode);
+            PopupWindow(mClickItem.iOpt == -1 ? sWindowType.eWindowType_NextNano : sWindowType.eWindowType_Nano);
+        }
         else if (InvenMode == GUIMode.eGui_Vendor)
         {
             // In vendor mode, clicking an inventory item sells one unit right away.

@@ -1035,7 +1035,7 @@ public class NpcIconMode : MonoBehaviour
     void StartNanoMachine(int iType)
     {        
         cnEvent sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-        cnEvent.SendEvent(sendevent, (int)eGameMode.NanoFreeTuning);
+        cnEvent.SendEvent(sendevent, (int)eGameMode.UserEquip);
 
         sendevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
         cnEvent.SendEvent(sendevent, 0, pTarget);
