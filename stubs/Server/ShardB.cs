@@ -2,8 +2,9 @@
 // its world (shown to it on entering), the player's attacks on them and on other players, each mob's
 // strike back, the character's death and its revival; the character's nanos (its bank, the three
 // slots it carries them in, the one out), equipping, summoning, tuning them and their skills. Damage,
-// health and stamina are the stand-in's own numbers (the design tables are the client's): a shot
-// takes PlayerDamage, a mob's strike MobDamage, a nano skill SkillStamina of its nano's stamina.
+// health and stamina are the stand-in's own numbers: a shot takes PlayerDamage, a mob's strike
+// MobDamage, a nano skill SkillStamina of its nano's stamina; the client's tables give the same full
+// health and stamina (a level-1 character's, the mob's, a nano's battery). A tune's cost is the tables'.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -11,6 +12,13 @@ using System.Runtime.InteropServices;
 public class Mob
 {
 	public int Id, NpcType, HP, X, Y, Z;
+}
+
+// the tune refusal, whose body the client reads nothing of (it has no struct for it): an error code
+[StructLayout(LayoutKind.Sequential, Pack = 4, Size = 4)]
+public struct NanoTuneFail
+{
+	public int iErrorCode;
 }
 
 public partial class Character
@@ -21,7 +29,8 @@ public partial class Character
 	public short[] NanoSlots = { 1, 0, 0 };
 	public short ActiveNanoSlot = -1;
 
-	public const short NanoStamina = 150;
+	public const short NanoStamina = 100;		// the nano table's battery
+	public const int FirstFusionMatter = 50;	// a new character's: one nano tune's at level 1 (a chosen value)
 
 	static sNano[] FirstNanos()
 	{
@@ -123,7 +132,8 @@ public partial class ShardServer
 		}
 	}
 
-	// a nano the character owns into a slot (0..2); the slot's nano, if out, goes back
+	// a nano the character owns into a slot (0..2); the slot's nano, if out, goes back. The reply
+	// names only that slot, so no other slot changes (the client reads it so)
 	void NanoEquip(Connection c, Character ch, sP_CL2FE_REQ_NANO_EQUIP req)
 	{
 		if (!ch.HasNano(req.iNanoID) || req.iNanoSlotNum < 0 || req.iNanoSlotNum >= ch.NanoSlots.Length) return;
@@ -131,8 +141,6 @@ public partial class ShardServer
 		succ.iNanoID = req.iNanoID;
 		succ.iNanoSlotNum = req.iNanoSlotNum;
 		succ.bNanoDeactive = (sbyte)(ch.ActiveNanoSlot == req.iNanoSlotNum ? 1 : 0);
-		for (int i = 0; i < ch.NanoSlots.Length; i++)
-			if (ch.NanoSlots[i] == req.iNanoID) ch.NanoSlots[i] = 0;
 		ch.NanoSlots[req.iNanoSlotNum] = req.iNanoID;
 		if (succ.bNanoDeactive != 0) ch.ActiveNanoSlot = -1;
 		c.Reply(csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC, succ);
@@ -161,18 +169,53 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_NANO_ACTIVE_SUCC, succ);
 	}
 
-	// a nano the character owns takes the skill it is tuned to
+	// NanoTable's columns (a nano's number, its three tunes), NanoTuneTable's (a tune's number, the item
+	// and count it takes, the skill it gives) and AvatarGrowTable's (the level, a tune's fusion matter)
+	const int NanoNumber = 0, NanoTune1 = 16, TuneNumber = 0, TuneItem = 4, TuneItemCount = 5, TuneSkill = 6, GrowLevel = 0, GrowTuneFM = 8;
+
+	// a nano the character owns takes one of its three tunes: for the fusion matter the character's
+	// level asks and the tune's items, taken from the carried general items in the slots the request
+	// names (in order, until the count is met); the reply gives those slots as they are left. Without
+	// them, or for a tune not the nano's, the tune is refused
 	void NanoTune(Connection c, Character ch, sP_CL2FE_REQ_NANO_TUNE req)
 	{
-		if (!ch.HasNano(req.iNanoID)) return;
-		ch.NanoBank[req.iNanoID].iSkillID = req.iTuneID;
+		int[] nano = ch.HasNano(req.iNanoID) ? ItemTables.Table("NanoTable").Find(r => r[NanoNumber] == req.iNanoID) : null;
+		int[] tune = ItemTables.Table("NanoTuneTable").Find(r => r[TuneNumber] == req.iTuneID);
+		int[] grow = ItemTables.Table("AvatarGrowTable").Find(r => r[GrowLevel] == ch.Level);
+		List<int> slots = new List<int>();
+		int have = 0;
+		for (int i = 0; tune != null && i < req.aiNeedItemSlotNum.Length && have < tune[TuneItemCount]; i++)
+		{
+			int slot = req.aiNeedItemSlotNum[i];
+			if (!ch.HoldsSlot(slot) || slots.Contains(slot) || ch.CarriedItems[slot].iType != 7 || ch.CarriedItems[slot].iID != tune[TuneItem]) continue;
+			slots.Add(slot);
+			have += ch.CarriedItems[slot].iOpt;
+		}
+		if (nano == null || tune == null || grow == null || Array.IndexOf(nano, (int)req.iTuneID, NanoTune1, 3) < 0
+			|| ch.FusionMatter < grow[GrowTuneFM] || have < tune[TuneItemCount])
+		{
+			c.Reply(csDefines.P_FE2CL_REP_NANO_TUNE_FAIL, new NanoTuneFail { iErrorCode = 1 });
+			return;
+		}
+		ch.FusionMatter -= grow[GrowTuneFM];
+		ch.NanoBank[req.iNanoID].iSkillID = (short)tune[TuneSkill];
 		sP_FE2CL_REP_NANO_TUNE_SUCC succ = new sP_FE2CL_REP_NANO_TUNE_SUCC();
 		succ.iNanoID = req.iNanoID;
-		succ.iSkillID = req.iTuneID;
+		succ.iSkillID = (short)tune[TuneSkill];
 		succ.iPC_FusionMatter = ch.FusionMatter;
 		succ.aiItemSlotNum = new int[10];
-		for (int i = 0; i < succ.aiItemSlotNum.Length; i++) succ.aiItemSlotNum[i] = -1;
 		succ.aItem = new sItemBase[10];
+		int need = tune[TuneItemCount];
+		for (int i = 0; i < succ.aiItemSlotNum.Length; i++)
+		{
+			succ.aiItemSlotNum[i] = i < slots.Count ? slots[i] : -1;
+			if (i >= slots.Count) continue;
+			int take = Math.Min(need, ch.CarriedItems[slots[i]].iOpt);
+			need -= take;
+			ch.CarriedItems[slots[i]].iOpt -= take;
+			if (ch.CarriedItems[slots[i]].iOpt <= 0) ch.CarriedItems[slots[i]] = new sItemBase();
+			succ.aItem[i] = ch.CarriedItems[slots[i]];
+		}
 		c.Reply(csDefines.P_FE2CL_REP_NANO_TUNE_SUCC, succ);
 	}
 

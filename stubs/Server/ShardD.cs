@@ -332,7 +332,8 @@ public partial class ShardServer
 }
 
 // the design tables the item requests rest on, read once from the data folder's table files (the
-// layout AssetData.Reader reads): the vendors' stock and each item type's table
+// layout AssetData.Reader reads): the vendors' stock and each item type's table (and, by name, the
+// nano tables a tune reads, ShardB.cs)
 public static class ItemTables
 {
 	// VendorTable's columns
@@ -360,7 +361,7 @@ public static class ItemTables
 	}
 
 	// a table's rows, its int columns as they are (others 0)
-	static List<int[]> Table(string name)
+	public static List<int[]> Table(string name)
 	{
 		lock (tables)
 		{

@@ -9,7 +9,8 @@ using System.Runtime.InteropServices;
 public partial class Character
 {
 	// the inventory slots (what LoadData hands the client as aInven); a new character carries a
-	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2)
+	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2) and
+	// a battery (general item 2, what a nano tune takes)
 	public sItemBase[] CarriedItems = StarterItems();
 	public TradeSession Trade;		// the trade it is offered, or in
 	public StreetStall Stall;		// its own stall, while it is set up or open
@@ -26,6 +27,9 @@ public partial class Character
 		items[3].iType = 0;		// (slot 2 left free)
 		items[3].iID = 2;
 		items[3].iOpt = 1;
+		items[4].iType = 7;
+		items[4].iID = 2;
+		items[4].iOpt = 1;
 		return items;
 	}
 
@@ -49,7 +53,7 @@ public partial class World
 	Character trader;
 
 	// the trader the stand-in plays: a character of no account, with taros to trade, that stands
-	// before whichever character's world has just loaded
+	// beside whichever character's world has just loaded
 	public Character TraderBeside(Character ch)
 	{
 		if (trader == null)
@@ -67,8 +71,8 @@ public partial class World
 			trader.CarriedItems = new sItemBase[csDefines.SIZEOF_INVEN_SLOT];
 		}
 		trader.MapNum = ch.MapNum;
-		trader.X = ch.X;
-		trader.Y = ch.Y - 150;		// 1.5 m before it
+		trader.X = ch.X + 300;		// 3 m to its left and 1 m ahead (it faces -Y): as it starts, the mob 6 m
+		trader.Y = ch.Y - 100;		// ahead is its target; turned to her and walked up to, she is
 		trader.Z = ch.Z;
 		trader.Angle = ch.Angle;
 		Join(trader);

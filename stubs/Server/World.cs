@@ -34,7 +34,7 @@ public partial class Character
 	public sPCStyle Style;
 	public sPCStyle2 Style2;
 	public sOnItem OnItem;
-	public int HP = 100, BatteryW, BatteryN, Candy, FusionMatter;
+	public int HP = 100, BatteryW, BatteryN, Candy, FusionMatter = FirstFusionMatter;
 	public int MapNum, X, Y, Z, Angle;
 	public sItemBase[] Equip = new sItemBase[csDefines.SIZEOF_EQUIP_SLOT];
 
