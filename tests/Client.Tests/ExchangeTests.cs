@@ -57,19 +57,32 @@ public class ExchangeTests
 		}
 	}
 
-	// A trade with another player: the trader the server stand-in plays comes to stand before the
-	// character once its world is loaded; the action key on it opens the player menu, INVITE TO
-	// TRADE offers the trade, the trader takes it and puts up its 100 taros, and once the player
-	// submits (as the trade panel's SUBMIT button does) and the trader is ready, the taros are the
-	// player's.
+	// the trader's avatar, once the server has shown her
+	static Transform Trader()
+	{
+		foreach (cnAvatarStatus a in UnityEngine.Object.FindObjectsOfType(typeof(cnAvatarStatus)))
+			if (a.szFirstName == "Tess") return a.transform;
+		return null;
+	}
+
+	// A trade with another player: the trader the server stand-in plays comes to stand at the
+	// character's left once its world is loaded; turned to her (A) and walked up to (W), the action
+	// key on her opens the player menu, INVITE TO TRADE offers the trade, the trader takes it and
+	// puts up its 100 taros, and once the player submits (as the trade panel's SUBMIT button does)
+	// and the trader is ready, the taros are the player's.
 	[Fact]
 	public void TradeWithAnotherPlayerHandsOverItsTaros()
 	{
 		KeyCode[] keys = (KeyCode[])typeof(ConfigurableInput).GetField("DefaultKeys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		using (InWorld w = InWorld.Enter())
 		{
-			w.UntilServer("P_FE2CL_PC_NEW");
-			w.Until(() => EngineHost.Screen().Contains("Tess Trader"), 300, "the trader in view");
+			Transform tess = null;
+			w.Until(() => GameFrame.IsReadyForPlay() && (tess = Trader()) != null, 300, "the trader");
+			Func<Vector3> toHer = () => { Vector3 d = tess.position - w.Player.transform.position; d.y = 0; return d; };
+			for (int i = 0; i < 300 && Vector3.Dot((Camera.main.transform.forward - Vector3.up * Camera.main.transform.forward.y).normalized, toHer().normalized) < 0.996f; i++)
+				w.Hold(KeyCode.A, 1);
+			for (int i = 0; i < 300 && toHer().magnitude > 1.2f; i++)
+				w.Hold(KeyCode.W, 1);
 			w.Frames(10);
 			w.Hold(keys[(int)ConfigurableInput.Key.ATTACK], 1);
 			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 300, "the player menu");

@@ -23,24 +23,41 @@ public class FightTests
 		w.Until(done, 1, what);
 	}
 
-	// a click in the middle of the last frame's button
-	static void ClickButton(InWorld w, string text)
+	// a click in the middle of the last frame's control of that kind and text
+	static void ClickButton(InWorld w, string text, string kind = "Button")
 	{
-		Match m = Regex.Match(EngineHost.Screen(), "^Button \"" + Regex.Escape(text) + "\" (-?\\d+),(-?\\d+),(\\d+),(\\d+)$", RegexOptions.Multiline);
-		Assert.True(m.Success, "no button " + text + "\n" + EngineHost.Screen());
+		Match m = Regex.Match(EngineHost.Screen(), "^" + kind + " \"" + Regex.Escape(text) + "\" (-?\\d+),(-?\\d+),(\\d+),(\\d+)$", RegexOptions.Multiline);
+		Assert.True(m.Success, "no " + kind + " " + text + "\n" + EngineHost.Screen());
 		w.ClickMiddle(m.Value);
 	}
 
-	// Job 8: the held attack key shoots the mob in front of the character (300 HP, 100 a shot); it
-	// strikes back (50 a strike) until the character falls at its second shot and the defeat screen
-	// comes; its GO revives the character at full health, and the next shot kills the mob.
+	// the width of the health bar drawn at that place (the own panel's at 76,56, the target panel's at 460,56; 160 full)
+	static int Bar(int x, int y)
+	{
+		Match m = Regex.Match(EngineHost.Screen(), "^Texture \"\" " + x + "," + y + ",(\\d+),10$", RegexOptions.Multiline);
+		return m.Success ? int.Parse(m.Groups[1].Value) : -1;
+	}
+
+	// Job 8: the own panel shows the character's name and health, the target panel the mob in front
+	// (300 HP, 100 a shot); the attack key held from the start shoots the mob, whose health falls on
+	// the target panel, and it strikes back (50 a strike): the own health falls; the character falls
+	// at its second shot and the defeat screen comes; its GO revives the character at full health,
+	// and the next shot kills the mob.
 	[Fact]
 	public void ShootAMobFallRiseAndKillIt()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null, 600, "the mob");
+			w.Until(() => Mob() != null && EngineHost.Screen().Contains("Label \"Spiky Slime\" 460,8,"), 600, "the mob on the target panel");
 			Status me = (Status)w.Player.GetComponent(typeof(Status));
+			cnAvatarStatus avatar = (cnAvatarStatus)w.Player.GetComponent(typeof(cnAvatarStatus));
+			Assert.Contains("Label \"" + avatar.szFirstName + " " + avatar.szLastName + "\" 76,8,", EngineHost.Screen());
+			Assert.Equal(160, Bar(76, 56));
+			Assert.Equal(160, Bar(460, 56));
+
+			AttackUntil(w, () => Mob().iCurHP == 200, "the first shot");
+			w.Until(() => Bar(460, 56) == 107 && Bar(76, 56) == 80, 300, "the panels' health after a shot and a strike");
+			Assert.DoesNotContain("INVITE TO TRADE", EngineHost.Screen());
 
 			AttackUntil(w, () => me.iCurHP <= 0, "the character's fall");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.Resurrect) && EngineHost.Screen().Contains("Button \"GO\""), 300, "the defeat screen");
@@ -53,24 +70,49 @@ public class FightTests
 		}
 	}
 
-	// Job 9: the server's nano book gives the character its first nano, carried in slot 1; key 1
-	// summons it beside the character, and the nano skill key (N) fires its skill at the mob the
-	// character faces, which loses the skill's 100.
+	// Job 9: the server's nano book gives the character its first nano, carried in slot 1. At Vendor
+	// Vicky's NANO STATION the nano tuner shows it: UNEQUIP takes it out of slot 1, NANO 2 puts it in
+	// slot 2, and ACTIVATE tunes it to its next power (skill 2), for the character's fusion matter and
+	// battery; back in the game the nano wheel shows it in slot 2, key 2 summons it, and the nano skill
+	// key (N) fires its skill at the mob the character faces, which loses the skill's 100.
 	[Fact]
-	public void SummonANanoAndStrikeWithItsSkill()
+	public void NanoStationEquipsAndTunesANanoThatThenStrikes()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 			NanoContainer nanos = (NanoContainer)w.Player.GetComponent(typeof(NanoContainer));
 			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null && own.aNanoBank[1].iID == 1, 600, "the mob and the nano book");
-			Assert.Equal(1, own.iNanoSlot[0]);
+			Assert.Equal(new int[] { 1, 0, 0 }, own.iNanoSlot);
 
-			w.Hold(KeyCode.Alpha1, 1);
-			w.Until(() => nanos.m_pCurNano != null, 300, "the summoned nano");
+			ItemTests.Talk(w, ShardServer.VendorNpcId, "NANO STATION");
+			w.Until(() => EngineHost.Screen().Contains("Box \"<nanoicon_01>\""), 300, "the nano tuner");
+			ClickButton(w, "<nanoicon_01>", "Box");
+			w.Until(() => EngineHost.Screen().Contains("Button \"UNEQUIP\""), 60, "the nano's popup");
+			ClickButton(w, "UNEQUIP");
+			w.UntilServer("-> P_FE2CL_REP_NANO_UNEQUIP_SUCC");
+			w.Frames(5);
+			ClickButton(w, "<nanoicon_01>", "Box");
+			w.Until(() => EngineHost.Screen().Contains("Button \"NANO 2\""), 60, "the equip buttons");
+			ClickButton(w, "NANO 2");
+			w.UntilServer("-> P_FE2CL_REP_NANO_EQUIP_SUCC");
+			w.Until(() => own.iNanoSlot[1] == 1, 60, "the nano in slot 2");
+			w.Frames(5);
+			ClickButton(w, "<nanoicon_01>", "Box");
+			w.Until(() => EngineHost.Screen().Contains("Button \"ACTIVATE\""), 60, "the powers");
+			ClickButton(w, "ACTIVATE");
+			w.UntilServer("-> P_FE2CL_REP_NANO_TUNE_SUCC");
+			w.Until(() => own.aNanoBank[1].iSkillID == 2 && own.iFusionMatter == 0, 60, "the tuned power");
+			w.Frames(5);
+			w.Click(1012, 74);	// My Stuff's close button
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 120, "the game again");
+			Assert.Equal(new int[] { 0, 1, 0 }, own.iNanoSlot);
+
+			w.Hold(KeyCode.Alpha2, 1);
+			w.Until(() => nanos.m_pCurNano != null && EngineHost.Screen().Contains("Label \"<nanoicon_01>\" 852,686,"), 300, "the summoned nano, in the wheel's slot 2");
 			Assert.Equal(1, nanos.m_iNanoID);
 
-			// up to the mob, past the trader who stands between (ShardE)
+			// up to the mob
 			for (int i = 0; i < 300 && Vector3.Distance(w.Player.transform.position, Mob().transform.position) > 3f; i++)
 				w.Hold(KeyCode.W, 1);
 			for (int i = 0; i < 20 && Mob().iCurHP == 300; i++)

@@ -32,7 +32,7 @@ public class ItemTests
 
 	// the NPC the server stands behind the character (ShardD), stepped back onto (S) and talked to
 	// with a click, and the button of its menu
-	static void Talk(InWorld w, int npc, string button)
+	internal static void Talk(InWorld w, int npc, string button)
 	{
 		w.Until(() => NpcContainer.SearchNpc(npc) != null, 300, "the NPC");
 		Transform me = w.Player.transform, there = NpcContainer.SearchNpc(npc);
