@@ -256,11 +256,10 @@ public class csSocket : TcpClient
 		if ( !Active )
 			return;
 
-		NetworkStream	ns	= GetStream();
-
-
 		if ( csSocketManager.bConnetOut )
 			return;
+
+		NetworkStream	ns	= GetStream();
 
 
 		try
