@@ -711,7 +711,7 @@ namespace UnityEngine
 		static GUIContent C(Texture image) { return new GUIContent(image); }
 		static Rect Place(GUIContent content, GUIStyle style, bool stretch, GUILayoutOption[] options)
 		{
-			Vector2 size = style.CalcSize(content);
+			Vector2 size = (style ?? GUIStyle.none).CalcSize(content);	// as GUI draws a control given no style
 			return GUIState.GetRect(size.x, Math.Max(size.y, 20f), stretch, options);
 		}
 

@@ -171,6 +171,12 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go != null)
 			{
+				// the object's scripts are disabled before any of its components goes (OnDisable still finds them)
+				foreach (Component c in go.m_components.ToArray())
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (mb != null && mb.m_live) { mb.m_live = false; Call(mb, "OnDisable"); }
+				}
 				foreach (Transform child in go.transform.m_children.ToArray()) DestroyNow(child.gameObject);
 				foreach (Component c in go.m_components.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				Transform tr = go.transform;
