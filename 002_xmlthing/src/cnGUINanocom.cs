@@ -2515,6 +2515,8 @@ public class cnGUINanocom : MonoBehaviour
 		// Remove All Char
 		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemovePlayer);
+		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
 		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
@@ -2596,6 +2598,8 @@ public class cnGUINanocom : MonoBehaviour
 		
 		// Remove All Char
 		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
+		cnEvent.SendEvent(pEvent);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemovePlayer);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
@@ -2679,6 +2683,8 @@ public class cnGUINanocom : MonoBehaviour
 		// Remove All Char
 		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemovePlayer);
+		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
 		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
@@ -2760,6 +2766,8 @@ public class cnGUINanocom : MonoBehaviour
 		
 		// Remove All Char
 		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
+		cnEvent.SendEvent(pEvent);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemovePlayer);
 		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
