@@ -253,14 +253,13 @@ public partial class GameFrame : MonoBehaviour
 
 		if(guiFirstUse != null)
 		{
-			// The first-use overlay is kept off login, loading, option and free modes, before play
-			// is ready, and during the tutorial.
+			// The first-use overlay is kept off login, loading and option modes, before play is
+			// ready, and during the tutorial.
 			if(iCurMode != (int)eGameMode.Login  &&
 			   iCurMode != (int)eGameMode.Loading   &&
 			   iCurMode != (int)eGameMode.Option    &&
 			   iCurMode != (int)eGameMode.Loading  &&
 			   iCurMode != (int)eGameMode.Loading &&
-			   iCurMode != (int)eGameMode.MainGame   &&
 			   IsReadyForPlay()  && cntutorialscript.bTutorial == false )
 			{
 				guiFirstUse.OnFirstUseGUI();
