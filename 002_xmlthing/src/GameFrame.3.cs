@@ -2659,6 +2659,13 @@ public partial class GameFrame : MonoBehaviour
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
+			case (uint)csDefines.P_FE2CL_REP_SET_PC_BLOCK_SUCC:
+			{
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SET_PC_BLOCK_SUCC);
+				buddyEvent[0] = myEvent[0];
+				cnEvent.SendEvent(buddyEvent);
+				break;
+			}
 			case (uint)csDefines.P_FE2CL_REP_ACCEPT_MAKE_BUDDY_SUCC:
 			{
 				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_ACCEPT_MAKE_BUDDY_SUCC);
@@ -2829,6 +2836,34 @@ public partial class GameFrame : MonoBehaviour
 				cnEvent groupEvent = new cnEvent(13, 4 + iGroupPacket);
 				groupEvent[0] = myEvent[0];
 				cnEvent.SendEvent(groupEvent);
+				break;
+			}
+			case (uint)csDefines.P_FE2CL_REP_SEND_ALL_GROUP_FREECHAT_MESSAGE_SUCC:
+			{
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ALL_GROUP_FREECHAT_MESSAGE_SUCC);
+				buddyEvent[0] = myEvent[0];
+				cnEvent.SendEvent(buddyEvent);
+				break;
+			}
+			case (uint)csDefines.P_FE2CL_REP_SEND_ALL_GROUP_FREECHAT_MESSAGE_FAIL:
+			{
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ALL_GROUP_FREECHAT_MESSAGE_FAIL);
+				buddyEvent[0] = myEvent[0];
+				cnEvent.SendEvent(buddyEvent);
+				break;
+			}
+			case (uint)csDefines.P_FE2CL_REP_SEND_ALL_GROUP_MENUCHAT_MESSAGE_SUCC:
+			{
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ALL_GROUP_MENUCHAT_MESSAGE_SUCC);
+				buddyEvent[0] = myEvent[0];
+				cnEvent.SendEvent(buddyEvent);
+				break;
+			}
+			case (uint)csDefines.P_FE2CL_REP_SEND_ALL_GROUP_MENUCHAT_MESSAGE_FAIL:
+			{
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ALL_GROUP_MENUCHAT_MESSAGE_FAIL);
+				buddyEvent[0] = myEvent[0];
+				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_PC_GROUP_MEMBER_STATE:
