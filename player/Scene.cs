@@ -291,6 +291,18 @@ public static class Scene
                 "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
                 "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
 
+            // the nanocom's messages: a notice slides out at the top right for 15 s (NanoMessageRect, the box, icon,
+            // title and text inside it); a question (a buddy request, a group invitation) waits 30 s and, with the
+            // nano menu open, shows as a box in the middle (NanoPopupRect) with its text and Accept/Decline
+            Fields(hud, "cnGUINanocom", "fNanoMessageTime", 30f, "NanoMessageRect", new Rect(0, 200, 360, 110),
+                "NanoComNpcBox", new Rect(0, 0, 360, 110), "NanoComNanoBox", new Rect(0, 0, 360, 110), "NanoComUserBox", new Rect(0, 0, 360, 110),
+                "NpcIconRect", new Rect(10, 10, 62, 62), "NanoIconRect", new Rect(10, 10, 62, 62), "NanoTitleRect", new Rect(80, 8, 270, 20),
+                "NanoTextRect", new Rect(80, 30, 270, 76), "NanoPopupRect", new Rect(0, 0, 520, 230), "NanoPopupTextRect", new Rect(90, 30, 400, 130),
+                "NanoYesRect", new Rect(110, 185, 140, 30), "NanoNoRect", new Rect(270, 185, 140, 30));
+            // the group's other members, one 200x46 window each down the left (the panel stacks them from y 100)
+            Fields(hud, "CnGuiGroup_info", "WindowRect", new Rect(0, 0, 200, 46), "character_level_textRect", new Rect(6, 4, 40, 18),
+                "character_nameRect", new Rect(50, 4, 146, 18), "character_hpRect", new Rect(50, 28, 146, 8));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
