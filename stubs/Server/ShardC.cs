@@ -1,6 +1,8 @@
 // Stands in for the game's shard server, group C: chat (free, menu and emotes, to all, to the group
-// and to a buddy), buddies, groups, system messages and quitting. What a character says or does goes
-// to every character in the world that should see it, each through its own shard session.
+// and to a buddy), buddies, ignoring a player, groups, system messages and quitting. What a character
+// says or does goes to every character in the world that should see it, each through its own shard
+// session. A character whose world has loaded is sent its buddy list; groups are kept while their
+// members are in the world.
 using System;
 using System.Collections.Generic;
 
@@ -118,6 +120,8 @@ public partial class ShardServer
 					sP_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL fail = new sP_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL();
 					fail.szFirstName = ch.Style.szFirstName;
 					fail.szLastName = ch.Style.szLastName;
+					fail.iPCUID = ch.Style.iPC_UID;
+					fail.iNameCheckFlag = ch.Style.iNameCheck;
 					fail.iErrorCode = 3;
 					World.SessionOf(asker).Reply(csDefines.P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL, fail);
 				}
@@ -151,6 +155,34 @@ public partial class ShardServer
 					succ.iBuddyPCUID = req.iBuddyPCUID;
 					succ.iBuddySlot = (sbyte)slot;
 					c.Reply(csDefines.P_FE2CL_REP_SET_BUDDY_BLOCK_SUCC, succ);
+				}
+				handled = true;
+				break;
+			}
+			// a player ignored who is not a buddy takes a slot of the list, blocked (SET_PC_BLOCK_FAIL 1: no such
+			// player in the world, or no free slot)
+			case csDefines.P_CL2FE_REQ_SET_PC_BLOCK:
+			{
+				sP_CL2FE_REQ_SET_PC_BLOCK req = p.GetStructT<sP_CL2FE_REQ_SET_PC_BLOCK>(0);
+				Character b = World.InWorldByUid(req.iBlock_PCUID);
+				int slot = ch.BuddySlot(req.iBlock_PCUID) >= 0 ? ch.BuddySlot(req.iBlock_PCUID) : ch.FreeBuddySlot();
+				if (b == null || b == ch || slot < 0)
+				{
+					sP_FE2CL_REP_SET_PC_BLOCK_FAIL fail = new sP_FE2CL_REP_SET_PC_BLOCK_FAIL();
+					fail.iBlock_ID = req.iBlock_ID;
+					fail.iBlock_PCUID = req.iBlock_PCUID;
+					fail.iErrorCode = 1;
+					c.Reply(csDefines.P_FE2CL_REP_SET_PC_BLOCK_FAIL, fail);
+				}
+				else
+				{
+					ch.Buddies[slot] = req.iBlock_PCUID;
+					ch.Blocked[slot] = true;
+					sP_FE2CL_REP_SET_PC_BLOCK_SUCC succ = new sP_FE2CL_REP_SET_PC_BLOCK_SUCC();
+					succ.iBlock_ID = b.PcId;
+					succ.iBlock_PCUID = req.iBlock_PCUID;
+					succ.iBuddySlot = (sbyte)slot;
+					c.Reply(csDefines.P_FE2CL_REP_SET_PC_BLOCK_SUCC, succ);
 				}
 				handled = true;
 				break;
@@ -195,7 +227,137 @@ public partial class ShardServer
 				handled = true;
 				break;
 			}
+
+			// the buddy list, once a session's world has loaded: a packet for each run of filled slots (the
+			// client puts a packet's buddies in the slots from its iListNum on)
+			case csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE:
+			{
+				if (ch.ListedTo == c) break;
+				ch.ListedTo = c;
+				for (int first = 0; first < Character.BuddyMax; first++)
+				{
+					if (ch.Buddies[first] == 0) continue;
+					List<sBuddyBaseInfo> run = new List<sBuddyBaseInfo>();
+					for (; first < Character.BuddyMax && ch.Buddies[first] != 0; first++)
+						run.Add(BuddyInfo(World.Known(ch.Buddies[first]), ch.Blocked[first]));
+					sP_FE2CL_REP_PC_BUDDYLIST_INFO_SUCC head = new sP_FE2CL_REP_PC_BUDDYLIST_INFO_SUCC();
+					head.iID = ch.PcId;
+					head.iPCUID = ch.Style.iPC_UID;
+					head.iListNum = (sbyte)(first - run.Count);
+					head.iBuddyCnt = (sbyte)run.Count;
+					ReplyList(c, csDefines.P_FE2CL_REP_PC_BUDDYLIST_INFO_SUCC, head, run);
+				}
+				break;
+			}
+
+			// a group: the one invited (a player in the world) is asked, and its yes (JOIN, to the one who
+			// asked it) puts it in the asker's group, made on the first yes; every member hears the
+			// members. The resident says yes at once. INVITE_FAIL and JOIN_FAIL codes (chosen values; the
+			// client reads none of them): 1 no such player or not asked by it, 2 already in a group, 3 the
+			// group is full
+			case csDefines.P_CL2FE_REQ_PC_GROUP_INVITE:
+			{
+				Character to = World.InWorldById(p.GetStructT<sP_CL2FE_REQ_PC_GROUP_INVITE>(0).iID_To);
+				int error = to == null || to == ch || (World.SessionOf(to) == null && to != World.Resident()) ? 1
+					: to.Group != null ? 2 : ch.Group != null && ch.Group.Members.Count >= csDefines.CN_MAX_COUNT_PC_GROUP_MEMBER ? 3 : 0;
+				if (error != 0)
+					c.Reply(csDefines.P_FE2CL_PC_GROUP_INVITE_FAIL, new sP_FE2CL_PC_GROUP_INVITE_FAIL { iErrorCode = error });
+				else if (to == World.Resident())
+					World.JoinGroup(ch, to);
+				else
+				{
+					to.InvitedBy = ch.PcId;
+					World.SessionOf(to).Reply(csDefines.P_FE2CL_PC_GROUP_INVITE, new sP_FE2CL_PC_GROUP_INVITE { iHostID = ch.PcId });
+				}
+				handled = true;
+				break;
+			}
+			case csDefines.P_CL2FE_REQ_PC_GROUP_JOIN:
+			{
+				Character host = World.InWorldById(p.GetStructT<sP_CL2FE_REQ_PC_GROUP_JOIN>(0).iID_From);
+				int error = host == null || ch.InvitedBy != host.PcId ? 1 : ch.Group != null ? 2
+					: host.Group != null && host.Group.Members.Count >= csDefines.CN_MAX_COUNT_PC_GROUP_MEMBER ? 3 : 0;
+				if (error != 0)
+					c.Reply(csDefines.P_FE2CL_PC_GROUP_JOIN_FAIL, new sP_FE2CL_PC_GROUP_JOIN_FAIL { iID = ch.PcId, iErrorCode = error });
+				else
+					World.JoinGroup(host, ch);
+				handled = true;
+				break;
+			}
+			// the one who leaves is told (LEAVE_SUCC), the others hear who is left (LEAVE_FAIL 1: in no group)
+			case csDefines.P_CL2FE_REQ_PC_GROUP_LEAVE:
+			{
+				if (ch.Group == null)
+					c.Reply(csDefines.P_FE2CL_PC_GROUP_LEAVE_FAIL, new sP_FE2CL_PC_GROUP_LEAVE_FAIL { iID = ch.PcId, iErrorCode = 1 });
+				else
+				{
+					World.LeaveGroup(ch);
+					c.Reply(csDefines.P_FE2CL_PC_GROUP_LEAVE_SUCC, new sP_FE2CL_PC_GROUP_LEAVE_SUCC());
+				}
+				handled = true;
+				break;
+			}
+			// to the group: every member reads it as the speaker's (FAIL 1: in no group)
+			case csDefines.P_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE:
+			{
+				sP_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE req = p.GetStructT<sP_CL2FE_REQ_SEND_ALL_GROUP_FREECHAT_MESSAGE>(0);
+				if (ch.Group == null)
+					c.Reply(csDefines.P_FE2CL_REP_SEND_ALL_GROUP_FREECHAT_MESSAGE_FAIL, new sP_FE2CL_REP_SEND_ALL_GROUP_FREECHAT_MESSAGE_FAIL
+						{ iSendPCID = ch.PcId, szFreeChat = req.szFreeChat, iEmoteCode = req.iEmoteCode, iErrorCode = 1 });
+				else
+					foreach (Character m in ch.Group.Members)
+						if (World.SessionOf(m) != null)
+							World.SessionOf(m).Reply(csDefines.P_FE2CL_REP_SEND_ALL_GROUP_FREECHAT_MESSAGE_SUCC, new sP_FE2CL_REP_SEND_ALL_GROUP_FREECHAT_MESSAGE_SUCC
+								{ iSendPCID = ch.PcId, szFreeChat = req.szFreeChat, iEmoteCode = req.iEmoteCode });
+				handled = true;
+				break;
+			}
+			case csDefines.P_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE:
+			{
+				sP_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE req = p.GetStructT<sP_CL2FE_REQ_SEND_ALL_GROUP_MENUCHAT_MESSAGE>(0);
+				if (ch.Group == null)
+					c.Reply(csDefines.P_FE2CL_REP_SEND_ALL_GROUP_MENUCHAT_MESSAGE_FAIL, new sP_FE2CL_REP_SEND_ALL_GROUP_MENUCHAT_MESSAGE_FAIL
+						{ iSendPCID = ch.PcId, szFreeChat = req.szFreeChat, iEmoteCode = req.iEmoteCode, iErrorCode = 1 });
+				else
+					foreach (Character m in ch.Group.Members)
+						if (World.SessionOf(m) != null)
+							World.SessionOf(m).Reply(csDefines.P_FE2CL_REP_SEND_ALL_GROUP_MENUCHAT_MESSAGE_SUCC, new sP_FE2CL_REP_SEND_ALL_GROUP_MENUCHAT_MESSAGE_SUCC
+								{ iSendPCID = ch.PcId, szFreeChat = req.szFreeChat, iEmoteCode = req.iEmoteCode });
+				handled = true;
+				break;
+			}
 		}
+	}
+
+	// a buddy as the list shows it: its id and state while it is in the world
+	sBuddyBaseInfo BuddyInfo(Character buddy, bool blocked)
+	{
+		sBuddyBaseInfo info = new sBuddyBaseInfo();
+		bool inWorld = World.Has(buddy);
+		info.iID = inWorld ? buddy.PcId : 0;
+		info.iPCUID = buddy.Style.iPC_UID;
+		info.bBlocked = (sbyte)(blocked ? 1 : 0);
+		info.bFreeChat = 1;
+		info.iPCState = (sbyte)(inWorld ? 1 : 0);
+		info.szFirstName = buddy.Style.szFirstName;
+		info.szLastName = buddy.Style.szLastName;
+		info.iGender = buddy.Style.iGender;
+		info.iNameCheckFlag = buddy.Style.iNameCheck;
+		return info;
+	}
+
+	// a member's session reads the group's members after a head of `type` (JOIN, JOIN_SUCC and LEAVE have
+	// the member info's head: an id, the PC count and the NPC count)
+	public static void TellGroup(World world, Character to, Group group, uint type, int id)
+	{
+		Connection session = world.SessionOf(to);
+		if (session == null) return;
+		sP_FE2CL_PC_GROUP_MEMBER_INFO head = new sP_FE2CL_PC_GROUP_MEMBER_INFO();
+		head.iID = id;
+		head.iMemberPCCnt = group.Members.Count;
+		ReplyList(session, type, head, group.Members.ConvertAll(m => new sPCGroupMemberInfo { iPC_ID = m.PcId, iPCUID = (ulong)m.Style.iPC_UID,
+			iNameCheck = m.Style.iNameCheck, szFirstName = m.Style.szFirstName, szLastName = m.Style.szLastName, iLv = m.Level,
+			iHP = m.HP, iMaxHP = m.MaxHP, iMapNum = m.MapNum, iX = m.X, iY = m.Y, iZ = m.Z }));
 	}
 
 	// both take the other in their first free slot; each one in the world hears of it
@@ -229,6 +391,9 @@ public partial class ShardServer
 
 public partial class Character
 {
+	public Group Group;			// the group it is in, or null
+	public int InvitedBy;		// the shard id of the last one who asked it into a group
+	public Connection ListedTo;	// the session it was sent its buddy list in
 	public const int BuddyMax = 50;
 	public readonly long[] Buddies = new long[BuddyMax];	// the buddies' UIDs by slot, 0 an empty slot
 	public readonly bool[] Blocked = new bool[BuddyMax];
@@ -280,6 +445,48 @@ public partial class World
 		return inWorld.Find(c => c.Style.iPC_UID == uid);
 	}
 
+	// a character of any account, in the world or not
+	public Character Known(long uid)
+	{
+		foreach (Account a in accounts.Values)
+			if (a.Find(uid) != null) return a.Find(uid);
+		return null;
+	}
+
+	// the one asked joins the asker's group (made of the asker on the first yes): it reads the members
+	// (JOIN_SUCC), the others hear who came (JOIN)
+	public void JoinGroup(Character host, Character joiner)
+	{
+		joiner.InvitedBy = 0;
+		if (host.Group == null)
+		{
+			host.Group = new Group();
+			host.Group.Members.Add(host);
+		}
+		host.Group.Members.Add(joiner);
+		joiner.Group = host.Group;
+		foreach (Character m in joiner.Group.Members)
+			ShardServer.TellGroup(this, m, joiner.Group, m == joiner ? csDefines.P_FE2CL_PC_GROUP_JOIN_SUCC : csDefines.P_FE2CL_PC_GROUP_JOIN, joiner.PcId);
+	}
+
+	// the others hear who is left (LEAVE); a group of one is no group
+	public void LeaveGroup(Character c)
+	{
+		Group group = c.Group;
+		if (group == null) return;
+		group.Members.Remove(c);
+		c.Group = null;
+		foreach (Character m in group.Members)
+			ShardServer.TellGroup(this, m, group, csDefines.P_FE2CL_PC_GROUP_LEAVE, c.PcId);
+		if (group.Members.Count == 1)
+			group.Members[0].Group = null;
+	}
+
+	partial void LeftGroup(Character c)
+	{
+		LeaveGroup(c);
+	}
+
 	public Connection SessionOf(Character c)
 	{
 		return Sessions().Find(s => s.Character == c);
@@ -294,4 +501,10 @@ public partial class World
 				sessions.Add(a.Session);
 		return sessions;
 	}
+}
+
+// players in a group, at most CN_MAX_COUNT_PC_GROUP_MEMBER; the first is the one who asked the others
+public class Group
+{
+	public readonly List<Character> Members = new List<Character>();
 }
