@@ -49,13 +49,32 @@ public sealed class InWorld : IDisposable
 		return w;
 	}
 
+	// the game in the world with Ann Tester's character, and account `otherId`'s character made on the
+	// server before it, for another player to enter with (OtherPlayer)
+	public static InWorld EnterWithOther(string otherId, string otherFirst, string otherLast)
+	{
+		InWorld w = new InWorld();
+		try
+		{
+			w.MakeCharacter(otherId, otherFirst, otherLast, 1);
+			w.MakeCharacter("ann", "Ann", "Tester", 2);
+			w.EnterAgain("ann", "Ann", "Tester");
+		}
+		catch { w.Dispose(); throw; }
+		return w;
+	}
+
 	void LogInAndEnter(string id, string first, string last)
 	{
 		// character selection lists what the login reply counts: the first character a fresh server makes has UID 1
 		MakeCharacter(id, first, last, 1);
+		EnterAgain(id, first, last);
+	}
 
-		// the program started again: log in, server 1, channel 1, Connect; the character's slot;
-		// ENTER THE GAME (as player/enter.txt)
+	// the program started again: log in, server 1, channel 1, Connect; the character's slot;
+	// ENTER THE GAME (as player/enter.txt)
+	public void EnterAgain(string id, string first, string last)
+	{
 		LogIn(id);
 		ChooseServer();
 		Until(() => EngineHost.Screen().Contains("ENTER THE GAME") && EngineHost.Screen().Contains(first + " " + last), 900, "the character selection");
@@ -135,9 +154,54 @@ public sealed class InWorld : IDisposable
 		type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
 	}
 
+	// another player on this server: the player program in a process of its own, with a copy of the data
+	// folder that points at this server, running player/enter.txt (it logs in and enters the world with the
+	// account's character) as account `id` up to the script's last click, then `lines`. One at a time: the
+	// one before is waited for. What it prints is kept (OtherSaw); it ends with the fixture.
+	public void OtherPlayer(string id, params string[] lines)
+	{
+		if (other != null && !other.WaitForExit(60000)) other.Kill();
+		string dir = Path.Combine(Path.GetTempPath(), "other-player-" + Port);
+		if (!Directory.Exists(dir))
+		{
+			foreach (string d in Directory.GetDirectories(EngineHost.DataPath, "*", SearchOption.AllDirectories))
+				Directory.CreateDirectory(d.Replace(EngineHost.DataPath, dir));
+			foreach (string f in Directory.GetFiles(EngineHost.DataPath, "*", SearchOption.AllDirectories))
+				File.Copy(f, f.Replace(EngineHost.DataPath, dir));
+			File.WriteAllText(Path.Combine(dir, "WWW", "loginInfo.txt"), "127.0.0.1:" + Port);
+		}
+		List<string> all = new List<string>(File.ReadAllLines(Path.Combine(EngineHost.DataPath, "..", "..", "player", "enter.txt")));
+		int last = all.FindLastIndex(l => l.StartsWith("click"));
+		all.RemoveRange(last + 1, all.Count - last - 1);
+		all = all.ConvertAll(l => l.StartsWith("type ann") ? "type " + id : l);
+		all.AddRange(lines);
+		File.WriteAllLines(Path.Combine(dir, "script.txt"), all);
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "player.dll") + "\" \""
+			+ Path.Combine(dir, "script.txt") + "\" \"" + dir + "\"");
+		start.RedirectStandardOutput = start.RedirectStandardError = true;
+		start.UseShellExecute = false;
+		other = Process.Start(start);
+		DataReceivedEventHandler keep = (o, e) => { if (e.Data != null) lock (otherLog) otherLog.Add(e.Data); };
+		other.OutputDataReceived += keep;
+		other.ErrorDataReceived += keep;
+		other.BeginOutputReadLine();
+		other.BeginErrorReadLine();
+	}
+
+	Process other;
+	readonly List<string> otherLog = new List<string>();
+
+	// what the other player printed so far (its screens: Kind "text" x,y,w,h)
+	public bool OtherSaw(string text)
+	{
+		lock (otherLog) return otherLog.Exists(l => l.Contains(text));
+	}
+
 	public void Dispose()
 	{
 		csSocketManager.Disconnect();
+		if (other != null && !other.HasExited) { other.Kill(); other.WaitForExit(); }
+		try { Directory.Delete(Path.Combine(Path.GetTempPath(), "other-player-" + Port), true); } catch (IOException) { }
 		try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
@@ -177,7 +241,9 @@ public sealed class InWorld : IDisposable
 			if (condition()) return;
 			Frame();
 		}
-		Assert.True(condition(), "the game never reached " + what + "\n" + EngineHost.Screen() + string.Join("\n", ServerLog));
+		string others;
+		lock (otherLog) others = string.Join("\n", otherLog.GetRange(Math.Max(0, otherLog.Count - 60), Math.Min(60, otherLog.Count)));
+		Assert.True(condition(), "the game never reached " + what + "\n" + EngineHost.Screen() + string.Join("\n", ServerLog) + "\nthe other player:\n" + others);
 	}
 
 	public void Click(float x, float y)

@@ -1,42 +1,122 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 // The in-world jobs of group C (chat, buddies and groups, system messages, quitting), run from the
-// player's scene with the server stand-in through real keys, typing and clicks.
+// player's scene with the server stand-in through real keys, typing and clicks; in the job tests a second
+// player (the player program with an input script, InWorld.OtherPlayer) is in the world beside it.
 public class SocialTests
 {
-	// Job 10: Return opens the chat bar, the typed line goes out on Return as free chat to all, and
-	// the server's answer comes back into the chat window under the speaker's name; an emote picked
-	// from the chat's emote list comes back and plays, and a menu chat phrase comes back as a line.
+	const string Other = "Cal Pal";		// the other player's character (account "cat")
+
+	// Job 10: Return opens the chat bar, the typed line goes out on Return as free chat to all and the
+	// other player reads it under the speaker's name, as the speaker reads the other's answer; an emote
+	// picked from the chat's emote list and a menu chat phrase go out and come back, each a second time
+	// too (their first use brings a first-use tip over the menus, closed by its X).
 	[Fact]
-	public void FreeChatMenuChatAndEmotesToAllComeBack()
+	public void FreeChatReachesTheOtherPlayerAndEmotesAndMenuChatGoTwice()
 	{
-		using (InWorld w = InWorld.Enter())
+		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
 		{
-			w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
+			w.OtherPlayer("cat", "until Ann Tester: hello all", "key Return", "frames 20", "type hi Ann", "key Return", "frames 90");
+			w.Until(() => EngineHost.Screen().Contains(Other), 3000, "the other player");
 			EngineHost.Key(KeyCode.Return); w.Frames(40);
 			EngineHost.Type("hello all"); w.Frame();
 			EngineHost.Key(KeyCode.Return); w.Frame();
-			w.UntilServer("P_FE2CL_REP_SEND_FREECHAT_MESSAGE_SUCC");
-			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hello all"), 100, "the chat line");
+			w.Until(() => EngineHost.Screen().Contains(Other + ": hi Ann"), 3000, "the other player's answer");
 
-			// an emote from the emote list: the server's answer plays it on the avatar
-			ChatMenu(w, "EMOTE");
-			ClickOn(w, "Hello");
-			w.UntilServer("P_FE2CL_REP_PC_AVATAR_EMOTES_CHAT");
-			w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).bEmote, 100, "the emote");
-
-			// a phrase from the menu chat's list and its sublist comes back as a chat line
-			ChatMenu(w, "MENU CHAT");
-			ClickOn(w, "Hello!"); w.Frames(40);
-			ClickOn(w, "How are you?");
-			w.UntilServer("P_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC");
+			for (int i = 1; i <= 2; i++)
+			{
+				ChatMenu(w, "EMOTE");
+				ClickOn(w, "Hello");
+				w.Until(() => w.ServerCount("-> P_FE2CL_REP_PC_AVATAR_EMOTES_CHAT (ann)") == i, 300, "the emote back");
+				w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).bEmote, 100, "the emote");
+			}
+			for (int i = 1; i <= 2; i++)
+			{
+				ChatMenu(w, "MENU CHAT");
+				ClickOn(w, "Hello!"); w.Frames(40);
+				ClickOn(w, "How are you?");
+				w.Until(() => w.ServerCount("-> P_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC (ann)") == i, 300, "the menu chat back");
+			}
 			w.Until(() => EngineHost.Screen().Contains("Ann Tester: How are you?"), 100, "the menu chat line");
 		}
 	}
 
-	// Job 11 (and job 10's chat to a buddy): in the chat's buddy tab, ADD with a name asks that
-	// player (Bob Buddy, whom the server holds in the world, says yes); the buddy shows in the list,
+	// Jobs 11 and 27: in the chat's buddy tab, ADD with the other player's name asks it: its Accept/Decline
+	// box waits, its Decline tells the asker, whose notice names the one asked; asked again it accepts and
+	// each has the other in its buddy list, also after logging in again.
+	[Fact]
+	public void BuddyRequestRefusedThenAcceptedAndListedAfterLoggingInAgain()
+	{
+		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
+		{
+			w.OtherPlayer("cat", "until seconds remaining", "key Return", "until BUDDY INVITE RECEIVED", "click 592 469",
+				"frames 30", "until BUDDY INVITE RECEIVED", "click 432 469", "until is now your buddy");
+			w.Until(() => EngineHost.Screen().Contains(Other), 3000, "the other player");
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "Buddy");
+			for (int i = 0; i < 2; i++)
+			{
+				ClickOn(w, "ADD");
+				EngineHost.Type(Other); w.Frame();
+				ClickOn(w, "ADD");
+				if (i == 0) w.Until(() => EngineHost.Screen().Contains(Other + " is busy right now."), 3000, "the refusal");
+			}
+			w.Until(() => Control("    " + Other) != null, 3000, "the buddy in the list");
+
+			w.EnterAgain("ann", "Ann", "Tester");
+			w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "Buddy");
+			w.Until(() => Control("    " + Other) != null, 300, "the buddy listed again");
+			w.OtherPlayer("cat", "until Null Void", "key Return", "frames 40", "click 90 578", "until     Ann Tester", "screen");
+			w.Until(() => w.OtherSaw("\"    Ann Tester\""), 3000, "the other player's list");
+		}
+	}
+
+	// Job 11: INVITE TO GROUP in the player menu of the other player asks it; its Accept joins it to the
+	// group, which both see (the group tab, the member's window), and what each types in the group tab
+	// the other reads; the other leaves, and the group is gone. IGNORE PLAYER then has the server's
+	// answer: the menu offers UNIGNORE PLAYER.
+	[Fact]
+	public void GroupInvitedJoinedChattedAndLeftAndPlayerIgnored()
+	{
+		KeyCode attack = ((KeyCode[])typeof(ConfigurableInput).GetField("DefaultKeys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))[(int)ConfigurableInput.Key.ATTACK];
+		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
+		{
+			w.OtherPlayer("cat", "until seconds remaining", "key Return", "until GROUP INVITE RECEIVED", "click 432 469", "frames 30", "click 90 578",
+				"type hi group", "key Return", "until Ann Tester: hello group", "key Return", "frames 40", "click 85 456",
+				"until Do you want to leave your group?", "click 670 450", "frames 600");
+			// a few steps back, to have the other before the player
+			w.Until(() => EngineHost.Screen().Contains(Other), 3000, "the other player");
+			w.Hold(KeyCode.S, 15);
+			w.Frames(10);
+			w.Hold(attack, 1);
+			w.Until(() => EngineHost.Screen().Contains("Label \"" + Other + "\" 662,225"), 300, "the other's player menu");
+			ClickOn(w, " INVITE TO GROUP");
+			w.Until(() => EngineHost.Screen().Contains("Label \"" + Other + "\" 50,104"), 3000, "the member's window");
+			w.Until(() => EngineHost.Screen().Contains(Other + ": hi group"), 3000, "the other's line");
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "Group");
+			EngineHost.Type("hello group"); w.Frame();
+			EngineHost.Key(KeyCode.Return); w.Frame();
+			w.Until(() => EngineHost.Screen().Contains("Ann Tester: hello group"), 300, "the own line");
+			w.UntilServer("<- P_CL2FE_REQ_PC_GROUP_LEAVE (cat)", 3000);
+			w.Until(() => !EngineHost.Screen().Contains("Label \"" + Other + "\" 50,104"), 300, "the group gone");
+
+			w.Hold(attack, 1);
+			ClickOn(w, " IGNORE PLAYER");
+			w.UntilServer("-> P_FE2CL_REP_SET_PC_BLOCK_SUCC (ann)");
+			w.Frames(10);
+			w.Hold(attack, 1);
+			w.Until(() => Control(" UNIGNORE PLAYER") != null, 300, "the menu of an ignored player");
+		}
+	}
+
+	// Job 11's buddy chat and warp: in the chat's buddy tab, ADD with a name asks that player (Bob Buddy,
+	// whom the server holds in the world, says yes); the buddy shows in the list,
 	// a line typed with him chosen goes to him, WARP takes the player to him and DELETE takes him off
 	// the list.
 	[Fact]
@@ -74,24 +154,34 @@ public class SocialTests
 		}
 	}
 
-	// Job 28: the quit key opens the quit menu; QUIT GAME and OK on its question send the exit
-	// request, and the server's answer ends the session.
+	// Job 28: with another player beside, the quit key opens the quit menu; QUIT GAME and OK on its
+	// question send the exit request, the server's answer ends the session and the other player hears the
+	// player left; nothing of the world stays drawn (no name label) and nothing throws once the connection
+	// is closed.
 	[Fact]
-	public void QuitGameSendsTheExitAndEndsTheSession()
+	public void QuitGameEndsTheSessionAndLeavesNothingBehind()
 	{
 		bool saveResolution = GameFrame.bSaveResolution;
 		try
 		{
-			using (InWorld w = InWorld.Enter())
+			using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
 			{
-				w.Until(() => GameFrame.IsReadyForPlay(), 900, "play");
+				w.OtherPlayer("cat", "until Ann Tester", "frames 900");
+				w.Until(() => EngineHost.Screen().Contains(Other), 3000, "the other player");
 				QuitMenu(w);
 				ClickOn(w, "QUIT GAME");
-				ClickOn(w, "OKAY");
-				w.UntilServer("P_FE2CL_REP_PC_EXIT_SUCC");
-				// the HUD's quit: the world emptied, the connection closed and the screen's input held (the
-				// page would go on to its home page)
-				w.Until(() => csSocketManager.bConnetOut && cnSystemMessageManager.IsSysPopUp(), 300, "the end of the session");
+				string log = Logged(() =>
+				{
+					ClickOn(w, "OKAY");
+					w.UntilServer("P_FE2CL_REP_PC_EXIT_SUCC");
+					// the HUD's quit: the world emptied, the connection closed and the screen's input held (the
+					// page would go on to its home page)
+					w.Until(() => csSocketManager.bConnetOut && cnSystemMessageManager.IsSysPopUp(), 300, "the end of the session");
+					w.UntilServer("-> P_FE2CL_PC_EXIT (cat)");
+					w.Frames(30);
+				});
+				Assert.DoesNotContain("Exception", log);
+				Assert.DoesNotContain("Ann Tester", EngineHost.Screen());
 			}
 		}
 		finally
@@ -103,9 +193,10 @@ public class SocialTests
 	}
 
 	// Job 27: a question box (the quit menu's CHANGE CHARACTER?) holds the game's input while it is
-	// up; its CANCEL takes it down and nothing is sent.
+	// up; its CANCEL takes it down and nothing is sent; its OKAY leaves the world for the server list,
+	// where nothing of the world stays drawn (no name label) and nothing throws.
 	[Fact]
-	public void CancelledQuestionBoxClosesAndSendsNothing()
+	public void QuestionBoxCancelledSendsNothingAndChangeCharacterLeavesNothingBehind()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
@@ -119,28 +210,40 @@ public class SocialTests
 			w.Frames(20);
 			Assert.False(w.ServerSaw("P_CL2FE_REQ_PC_EXIT"));
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+
+			QuitMenu(w);
+			ClickOn(w, "CHANGE CHARACTER");
+			string log = Logged(() =>
+			{
+				ClickOn(w, "OKAY");
+				w.Until(() => EngineHost.Screen().Contains("Connect"), 900, "the server list");
+				w.Frames(30);
+			});
+			Assert.DoesNotContain("Exception", log);
+			Assert.DoesNotContain("Ann Tester", EngineHost.Screen());
 		}
 	}
 
-	// the chat opened (from closed) and one of its menus (EMOTE, MENU CHAT) slid out; a first-use tip
-	// (a first use brings one) hides the menus until the quit key, with the chat closed, closes it
+	// the chat opened (from closed) and one of its menus (EMOTE, MENU CHAT) slid out; its first use brings a
+	// first-use tip, which hides the menus until its X closes it
 	static void ChatMenu(InWorld w, string menu)
 	{
-		for (int i = 0; i < 3; i++)
-		{
-			if (GameFrame.myGameFrame.guiFirstUse.bDrawHint)
-			{
-				EngineHost.Key(KeyCode.F10); w.Frames(5);
-			}
-			EngineHost.Key(KeyCode.Return); w.Frames(40);
-			ClickOn(w, menu); w.Frames(5);
-			if (!GameFrame.myGameFrame.guiFirstUse.bDrawHint)
-			{
-				w.Frames(40);
-				return;
-			}
-			EngineHost.Key(KeyCode.Return); w.Frames(40);
-		}
+		EngineHost.Key(KeyCode.Return); w.Frames(40);
+		ClickOn(w, menu); w.Frames(5);
+		if (GameFrame.myGameFrame.guiFirstUse.bDrawHint)
+			w.Click(217, GameFrame.myGameFrame.guiFirstUse.MidPoint - 13);	// the tip's X (cnGuiFirstUse: 209, MidPoint - 21, 16x16)
+		w.Frames(40);
+	}
+
+	// what the game logs (its standard output) while `run` runs
+	static string Logged(Action run)
+	{
+		TextWriter was = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { run(); }
+		finally { Console.SetOut(was); }
+		return log.ToString();
 	}
 
 	// the quit key, pressed again while it only closes a first-use tip, until the quit menu is up
