@@ -2763,6 +2763,8 @@ public class cnGUINanocom : MonoBehaviour
 		// Remove All Char
 		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(pEvent);
+		pEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemovePlayer);
+		cnEvent.SendEvent(pEvent);
 		
 		// Remove All Npc
 		pEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);

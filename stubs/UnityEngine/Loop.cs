@@ -174,10 +174,13 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go != null)
 			{
-				foreach (Transform child in go.transform.m_children.ToArray()) DestroyNow(child.gameObject);
-				// its scripts are disabled while the object still has all its components, as the engine does
+				// the object's scripts are disabled before any of its components goes (OnDisable still finds them)
 				foreach (Component c in go.m_components.ToArray())
-					if (c is MonoBehaviour && ((MonoBehaviour)c).m_live) { ((MonoBehaviour)c).m_live = false; Call((MonoBehaviour)c, "OnDisable"); }
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (mb != null && mb.m_live) { mb.m_live = false; Call(mb, "OnDisable"); }
+				}
+				foreach (Transform child in go.transform.m_children.ToArray()) DestroyNow(child.gameObject);
 				foreach (Component c in go.m_components.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				Transform tr = go.transform;
 				if (tr.m_parent != null) tr.m_parent.m_children.Remove(tr);
