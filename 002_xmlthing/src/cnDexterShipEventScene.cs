@@ -985,7 +985,7 @@ public class cnDexterShipEventScene : MonoBehaviour
 
     /// <summary>
     /// Sends the switch events, releases the camera, stops all sound and then runs the same
-    /// save-and-select path as SkipTutorial.
+    /// save-and-select path as SkipTutorial, on GameFrame (this mode's object is no longer active).
     /// </summary>
     void StartTutorial()
     {
@@ -1008,22 +1008,32 @@ public class cnDexterShipEventScene : MonoBehaviour
 
         SoundUtil.StopAllSound();
 
-        SkipTutorial();
+        GameFrame.myGameFrame.StartCoroutine(SkipTutorial());
     }
 
     /// <summary>
     /// Saves the tutorial flag as 1 and requests the character select. The REP_CHAR_SELECT_SUCC
-    /// reply continues the chain in ReceivePacket.
+    /// reply continues the chain in ReceivePacket. With the input held (the tutorial's steps wait
+    /// meanwhile), it first waits until the tutorial's world (its start tile, which InitTutorial
+    /// began to load) is loaded and the client's own server has answered its loading-complete, as
+    /// the tutorial's own exit is offered only then: with that server turned off before, the
+    /// loading-complete went out on the login connection and turned the client's decryption to the
+    /// shard's key. Then the game is not ready for play again until the shard has answered, as
+    /// before character selection's select.
     /// </summary>
-    void SkipTutorial()
+    IEnumerator SkipTutorial()
     {
         Logger.Log("~~~ CnCombinedCharCreationMode - Skip Tutorial");
 
 		cnSystemMessageManager.SetFocusOUt(true);
+
+        while (!JalvelorLoader.IsReadyForPlay() || !GameFrame.IsReadyForPlay())
+            yield return 0;
         
         cnEvent specialselect = new cnEvent(3, 3);
         specialselect[0] = false;
         cnEvent.SendEvent(specialselect);
+        GameFrame.JalvelorReady();
 
 
         sP_CL2LS_REQ_SAVE_CHAR_TUTOR packet = new sP_CL2LS_REQ_SAVE_CHAR_TUTOR();
