@@ -110,12 +110,17 @@ public class CnServerSelectionMode : MonoBehaviour
 
 					// Shard slots 1 to 25 are copied and index 0 is skipped. Every status goes to
 					// entry 1 of arrServerList, so aShardConnectFlag and iShardStatus both need at
-					// least 26 elements.
+					// least 26 elements. The server's own status is the highest of its channels'
+					// (0 closed when none is open); the entry is a struct, so it is stored back.
+					CnGuiServerSelection.stServerInfo server = (CnGuiServerSelection.stServerInfo)guiSSelection.arrServerList[1];
+					server.iStatus = 0;
 					for(int i = 1; i < 26; i++)
 					{
 						Logger.Log(packet.aShardConnectFlag[i]);
-						((CnGuiServerSelection.stServerInfo)guiSSelection.arrServerList[1]).iShardStatus[i] = (int)packet.aShardConnectFlag[i];
+						server.iShardStatus[i] = (int)packet.aShardConnectFlag[i];
+						server.iStatus = Mathf.Max(server.iStatus, server.iShardStatus[i]);
 					}
+					guiSSelection.arrServerList[1] = server;
 				}
 				break;
 			}
