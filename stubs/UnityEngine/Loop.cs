@@ -171,6 +171,12 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go != null)
 			{
+				// as the engine: every script of the object and of its children has its OnDisable, and then its
+				// OnDestroy, before any of their components is gone
+				List<Component> scripts = new List<Component>();
+				go.Collect(typeof(MonoBehaviour), true, true, scripts);
+				foreach (MonoBehaviour mb in scripts) if (mb.m_live) { mb.m_live = false; Call(mb, "OnDisable"); }
+				foreach (MonoBehaviour mb in scripts) if (mb.m_awoken) { mb.m_awoken = false; Call(mb, "OnDestroy"); }
 				foreach (Transform child in go.transform.m_children.ToArray()) DestroyNow(child.gameObject);
 				foreach (Component c in go.m_components.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				Transform tr = go.transform;
