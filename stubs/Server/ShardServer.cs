@@ -135,7 +135,7 @@ public partial class ShardServer
 	static sPCLoadData2CL LoadData(Character ch)
 	{
 		sPCLoadData2CL d = new sPCLoadData2CL();
-		d.iUserLevel = ch.Level;
+		d.iUserLevel = (short)csDefines.CN_ACCOUNT_LEVEL__FREE_USER;	// its accounts are unpaid players' accounts
 		d.iLevel = ch.Level;
 		d.PCStyle = ch.Style;
 		d.PCStyle2 = ch.Style2;
