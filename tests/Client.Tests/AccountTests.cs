@@ -50,6 +50,7 @@ public class AccountTests : IDisposable
 		w.Click(700, 309);
 		w.Click(765, 528);
 		UntilScreen("SELECT A CHARACTER");
+		w.UntilServer("<- P_CL2LS_REQ_SERVER_SELECT");	// (the server's log comes in as it runs)
 		Assert.Equal(1, w.ServerCount("<- P_CL2LS_REQ_SERVER_SELECT"));
 	}
 
@@ -89,10 +90,6 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void ANewCharacterIsMadeOnTheCreationScreenAndEntersTheWorld()
 	{
-		// at the player's pace: at 2 ms a frame the avatar's placeholder start tile (0,0) loads before the
-		// login server's answer to the character select comes in, and the loading's end, sent on the login
-		// connection, switches the client to the shard's key for that answer
-		w.Pace = (int)(EngineHost.FrameStep * 1000);
 		w.LogIn("ann");
 		w.ChooseServer();
 		UntilScreen("CREATE CHARACTER");

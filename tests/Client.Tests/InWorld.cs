@@ -147,20 +147,11 @@ public sealed class InWorld : IDisposable
 	// the own avatar (tagged Player)
 	public GameObject Player { get { return GameObject.FindWithTag("Player"); } }
 
-	// one frame, with the time for the server's replies to come in
+	// one frame
 	public void Frame()
 	{
 		EngineHost.Frame();
-		// the game's requests go out as it sends them (no Nagle wait for the server's delayed ACK,
-		// 40 ms, which is many of these quick frames: a placeholder map is loaded before a reply comes)
-		TcpClient socket = (TcpClient)gameSocket.GetValue(null);
-		if (socket != null && socket.Client != null && !socket.NoDelay) socket.NoDelay = true;
-		Thread.Sleep(Pace);
 	}
-
-	public int Pace = 2;	// ms of real time a frame takes (the player's: EngineHost.FrameStep)
-
-	static readonly FieldInfo gameSocket = typeof(csSocketManager).GetField("m_Socket", BindingFlags.Static | BindingFlags.NonPublic);
 
 	public void Frames(int n)
 	{
