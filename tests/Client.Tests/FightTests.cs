@@ -12,15 +12,17 @@ public class FightTests
 		return mob != null ? (Status)mob.GetComponent(typeof(Status)) : null;
 	}
 
-	// the attack key held until the condition holds
+	// the attack key held until the condition holds (as long as Until waits: the server answers in its time)
 	static void AttackUntil(InWorld w, Func<bool> done, string what)
 	{
-		for (int i = 0; i < 900 && !done(); i++)
-		{
-			EngineHost.Key(KeyCode.Mouse0);
-			w.Frame();
-		}
-		w.Until(done, 1, what);
+		w.Until(() => { if (done()) return true; EngineHost.Key(KeyCode.Mouse0); return false; }, 900, what);
+	}
+
+	// up to the mob, past the trader who stands between (ShardE)
+	static void UpToTheMob(InWorld w)
+	{
+		for (int i = 0; i < 300 && Vector3.Distance(w.Player.transform.position, Mob().transform.position) > 3f; i++)
+			w.Hold(KeyCode.W, 1);
 	}
 
 	// a click in the middle of the last frame's button
@@ -41,6 +43,7 @@ public class FightTests
 		{
 			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null, 600, "the mob");
 			Status me = (Status)w.Player.GetComponent(typeof(Status));
+			UpToTheMob(w);
 
 			AttackUntil(w, () => me.iCurHP <= 0, "the character's fall");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.Resurrect) && EngineHost.Screen().Contains("Button \"GO\""), 300, "the defeat screen");
@@ -70,9 +73,7 @@ public class FightTests
 			w.Until(() => nanos.m_pCurNano != null, 300, "the summoned nano");
 			Assert.Equal(1, nanos.m_iNanoID);
 
-			// up to the mob, past the trader who stands between (ShardE)
-			for (int i = 0; i < 300 && Vector3.Distance(w.Player.transform.position, Mob().transform.position) > 3f; i++)
-				w.Hold(KeyCode.W, 1);
+			UpToTheMob(w);
 			for (int i = 0; i < 20 && Mob().iCurHP == 300; i++)
 			{
 				w.Hold(KeyCode.N, 1);

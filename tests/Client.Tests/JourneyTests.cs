@@ -36,7 +36,7 @@ public class JourneyTests
 			w.Until(() => EngineHost.Screen().Contains("SEND MAIL"), 100, "the mail screen");
 			ClickOn(w, "Button", "PLAYER EMAIL");
 			w.UntilServer("-> P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC");
-			w.Frames(10);	// the reply read, the screen takes input again
+			w.Until(() => !((Panel_EmailList)Object.FindObjectOfType(typeof(Panel_EmailList))).bSend, 100, "the reply read");	// the screen takes input again
 			Assert.Contains("There are no messages in this folder.", EngineHost.Screen());
 
 			ClickOn(w, "Button", "SEND MAIL");
@@ -75,7 +75,7 @@ public class JourneyTests
 			ClickOn(w, "Button", " First Steps");	// its first task (talk to Mike) is done
 			w.UntilServer("-> P_FE2CL_REP_PC_TASK_END_SUCC");
 
-			w.Frames(5);
+			w.Until(() => !EngineHost.Screen().Contains("Active missions:"), 100, "Mike's menu again");	// the answer in
 			ClickOn(w, "Button", " CLOSE");
 			w.Frames(10);
 			w.Hold(KeyCode.J, 1);	// the journal
