@@ -68,6 +68,13 @@ public class MapAttributeTable : MonoBehaviour
         return terrain.SampleHeight(pos) + transform.position.y;
     }
 
+	void OnEnable()
+	{
+		TerrainData data = ((Terrain) GetComponent(typeof(Terrain))).terrainData;
+		lookup = new JalvelorLookup( this, new Rect( transform.position.x, transform.position.z, data.size.x, data.size.z ) );
+		jalvelorLookups.Add( lookup );
+	}
+
 	void OnDisable()
 	{
 		jalvelorLookups.Remove( lookup );

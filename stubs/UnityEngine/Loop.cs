@@ -539,6 +539,7 @@ namespace UnityEngine
 		public static void ExternalCall(string functionName, params object[] args) { }
 		// engine scenes are not here: loading one adds nothing, but a map tile's scene (Map_XX_YY) comes as its
 		// blank placeholder, the tile's object with a flat terrain (Terrain_XX_YY) at height 0 over its 512 m square
+		// and the tile's map attributes on it (none set)
 		public static void LoadLevelAdditive(string name)
 		{
 			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(name ?? "", @"^Map(.*_(\d+)_(\d+))$");
@@ -550,6 +551,10 @@ namespace UnityEngine
 			Terrain terrain = (Terrain)ground.GetComponent(typeof(Terrain));
 			terrain.terrainData = new TerrainData();
 			terrain.terrainData.size = new Vector3(512f, 0f, 512f);
+			terrain.terrainData.heightmapWidth = terrain.terrainData.heightmapHeight = 2;	// its heightmap: the square's corners
+			// the game's map attributes of the tile (its MapAttributeTable script): one byte a heightmap point, none set
+			Component attributes = ground.AddComponent("MapAttributeTable");
+			if (attributes != null) attributes.GetType().GetField("attributes").SetValue(attributes, new byte[4]);
 		}
 		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { LoadLevelAdditive(name); return new AsynchronousOperation(); }
 		public static void PreloadAndGarbageCollect() { }
