@@ -3988,7 +3988,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				cnEvent.SendEvent(e, new object[]{29});
 				
 				e = new cnEvent( (int)cnEvent.ManagerType.MainFrame ,(int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
-				cnEvent.SendEvent(e, new object[]{0});
+				cnEvent.SendEvent(e, new object[]{0, 0});	// the own store, opened by the item in the first slot
 				return true;
 			}
 			
