@@ -100,11 +100,33 @@ public class CacuPopup : BagicPopup
 	{
 		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
 		script = Arg<InventoryManagerScript>(arrO, 2);
-		rectWindow = At(rectWindow, Pos);
 		if (mClickItem != null)
 			iCacuNums = iMaxNums = mClickItem.iOpt;
 		if (rectCacuBut == null) rectCacuBut = new Rect[12];
 		if (butstyle == null) butstyle = new GUIStyle[12];
+		// its look: the inventory's skin, and a 360x400 window in the middle of the screen (the title at its top, the
+		// keypad of three columns under it: 7 8 9, 4 5 6, 1 2 3, 0 C, the action at its foot)
+		skin = script != null ? script.FFGuiSkin : GUI.skin;
+		dlgBack = cacuTexture = skin.box;
+		close = skin.button;
+		centerLabel = new GUIStyle(skin.label);
+		centerLabel.alignment = TextAnchor.MiddleCenter;
+		rightLabel = new GUIStyle(skin.label);
+		rightLabel.alignment = TextAnchor.MiddleRight;
+		rectWindow = At(new Rect(332, 184, 360, 400), Pos);
+		rectTitle = new Rect(20, 15, 280, 24);
+		rectInfo = new Rect(20, 45, 320, 20);
+		rectTarosIcon = new Rect(300, 40, 32, 32);
+		rectClose = new Rect(328, 8, 24, 24);
+		rectCacuWindow = new Rect(80, 75, 200, 230);
+		rectCacuValRect = new Rect(10, 10, 180, 30);
+		int[] cell = { 9, 6, 7, 8, 3, 4, 5, 0, 1, 2, 10, 11 };	// the keys 0-9, C and the blank one, by their place
+		for (int i = 0; i < 12; i++)
+		{
+			rectCacuBut[i] = new Rect(10 + 62 * (cell[i] % 3), 50 + 44 * (cell[i] / 3), 56, 40);
+			butstyle[i] = skin.button;
+		}
+		rectCacuEnter = new Rect(100, 355, 160, 30);
 	}
 
 	public override void DrawPopup()

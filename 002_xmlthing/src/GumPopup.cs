@@ -770,7 +770,6 @@ public class GumPopup : BagicPopup
 		base.ShowPopup(iUiMode, iPopupType, inout, Pos, iDepth, arrO);
 		info = ItemInfo();
 		ownStatus = Arg<cnOwnAvatarStatus>(arrO, 1);
-		rectWindow = At(rectWindow, Pos);
 		bFirst = true;
 		if (mClickItem != null)
 			iCacuNums = iMaxNums = mClickItem.iOpt;
@@ -779,6 +778,39 @@ public class GumPopup : BagicPopup
 		if (rectNanoIcon == null) rectNanoIcon = new Rect[3];
 		if (rectNanoGumBut == null) rectNanoGumBut = new Rect[3];
 		if (nanoIcon == null) nanoIcon = new Texture[3];
+		// a nano gum in My Stuff gets the panel that gives it to a nano; any other item the amount keypad
+		bDrawStack = !(uiMode == (int)GUIMode.eGui_Equip && info.gie != null && info.gie.m_iItemType == 3);
+		// its look: the inventory's skin, and a 360x450 window in the middle of the screen (the item at its top, the
+		// keypad of three columns under it: 7 8 9, 4 5 6, 1 2 3, 0 C, the action at its foot)
+		InventoryManagerScript inventory = Arg<InventoryManagerScript>(arrO, 2);
+		skin = inventory != null ? inventory.FFGuiSkin : GUI.skin;
+		dlgBack = cacuTexture = nanoBoxStyle = skin.box;
+		close = Trash = skin.button;
+		centerLabel = new GUIStyle(skin.label);
+		centerLabel.alignment = TextAnchor.MiddleCenter;
+		rightLabel = new GUIStyle(skin.label);
+		rightLabel.alignment = TextAnchor.MiddleRight;
+		rectWindow = At(new Rect(332, 159, 360, 450), Pos);
+		rectIcon = new Rect(20, 20, 64, 64);
+		rectName = new Rect(100, 20, 240, 24);
+		rectLevel = new Rect(100, 48, 240, 20);
+		rectComment = new Rect(20, 90, 320, 40);
+		rectClose = new Rect(328, 8, 24, 24);
+		rectValueType = new Rect(20, 135, 320, 20);
+		rectCacuWindow = new Rect(80, 160, 200, 230);
+		rectCacuValRect = new Rect(10, 10, 180, 30);
+		int[] cell = { 9, 6, 7, 8, 3, 4, 5, 0, 1, 2, 10, 11 };	// the keys 0-9, C and the blank one, by their place
+		for (int i = 0; i < 12; i++)
+		{
+			rectCacuBut[i] = new Rect(10 + 62 * (cell[i] % 3), 50 + 44 * (cell[i] / 3), 56, 40);
+			butstyle[i] = skin.button;
+		}
+		rectCacuEnter = rectUnRegEnter = new Rect(100, 405, 160, 30);
+		for (int i = 0; i < 3; i++)
+		{
+			rectNanoIcon[i] = new Rect(38 + 105 * i, 160, 64, 64);
+			rectNanoGumBut[i] = new Rect(28 + 105 * i, 230, 84, 26);
+		}
 	}
 
 	public override void DrawPopup()

@@ -37,13 +37,14 @@ public partial class Panel_UserStore : MonoBehaviour
     public Rect listBackRect = new Rect(0, 88, 476, 161);
     public Rect tableShadowRect = new Rect(0, 0, 1000, 8);
     public bool bInArea = false;
-    Rect rectItemBox = new Rect(0, 0, 0, 0);
-    Vector2 vecItemPos = new Vector2(0, 0);
-    Rect rectItemName = new Rect(0, 0, 0, 0);
-    Vector2 vecItemNamePos = new Vector2(0, 0);
-    Vector2 vecItemLavelPos = new Vector2(0, 0);
-    Rect rectItemPrice = new Rect(0, 0, 0, 0);
-    Vector2 vecItemPrice = new Vector2(0, 0);
+    // a row of the list: the item's box, name, level and price, placed as the vendor's rows (Panel_Vendor)
+    Rect rectItemBox = new Rect(50, 15, 80, 80);
+    Vector2 vecItemPos = new Vector2(50, 15);
+    Rect rectItemName = new Rect(140, 7, 200, 30);
+    Vector2 vecItemNamePos = new Vector2(140, 7);
+    Vector2 vecItemLavelPos = new Vector2(140, 42);
+    Rect rectItemPrice = new Rect(350, 42, 60, 30);
+    Vector2 vecItemPrice = new Vector2(350, 42);
     public Transform npc;
     public Texture npcIcon;
     int mItemNums = 0;
