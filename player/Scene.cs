@@ -291,6 +291,14 @@ public static class Scene
                 "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
                 "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
 
+            // the cash mall in the left window (-6,57, 585x653; the window's x is given from the screen's middle, its y as the
+            // height left above and below): the tabs at its top, the chosen category and the list of wares under them, the way to My Stuff at its foot;
+            // the advertisement over it until a key
+            Elements(Find("Cashmall"), "CashmallGUI", "background", new Rect(518, 654, 585, 653), "hotSellersButton", new Rect(20, 15, 160, 30),
+                "viewAllButton", new Rect(190, 15, 160, 30), "CategoriesButton", new Rect(360, 15, 160, 30), "currentCategory", new Rect(20, 50, 540, 20),
+                "scrollViewBackground", new Rect(20, 75, 545, 500), "loading", new Rect(20, 75, 545, 30), "advertisment", new Rect(-6, 57, 585, 653));
+            Fields(Find("Cashmall"), "CashmallGUI", "gotoStuffButton", new Rect(40, 600, 200, 30), "itemRowHeight", 80);
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

@@ -43,6 +43,7 @@ public partial class Panel_PCStuffScript : MonoBehaviour
     private GUIStyle backSkin;
     public float fHeight = 500f;
     private bool bClose;
+    private bool bShop;
     public bool bInArea;
     public static int LastNanoSlot = -1;
 
@@ -56,6 +57,18 @@ public partial class Panel_PCStuffScript : MonoBehaviour
 
             if(closeDialog != null)
                 closeDialog();
+        }
+        // My Stuff's shop button: My Stuff closes and the cash mall opens in its place
+        if(bShop)
+        {
+            bShop = false;
+
+            if(closeDialog != null)
+                closeDialog();
+            cnEvent mall = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
+            cnEvent.SendEvent(mall, (int)eGameMode.Cashmall);
+            mall = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)cnCashmallMode.FuncType.Init);
+            cnEvent.SendEvent(mall);
         }
     }
 
@@ -217,6 +230,11 @@ public partial class Panel_PCStuffScript : MonoBehaviour
                 remaining -= digit * divisor;
                 divisor /= 10;
             }
+        }
+        if (mInventoryManagerScript.InvenMode == GUIMode.eGui_Equip && GUI.Button(shop.pos, TextManager.GetStr("SHOP"), shop.style))
+        {
+            SoundUtil.ButtonSound();
+            bShop = true;
         }
         // Closes the group opened by either tab branch above. The close, hammer, trash and help
         // buttons come after it, so their positions are in screen space, not panel space.
