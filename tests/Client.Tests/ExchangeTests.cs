@@ -25,35 +25,65 @@ public class ExchangeTests
 		}
 	}
 
-	// A player's own store: the street stall kit a new character carries in its first slot sets the
-	// store up (opened as using the kit does), the training blaster is listed at 500 taros (as the
-	// price pad sends it), OPEN STORE opens it for buyers and uses the kit up, CLOSE STORE takes it
-	// down and the game goes on.
+	// Job 22, a player's own store: out of the training grounds (Warp Wendy's warp to the Harbor),
+	// the street stall kit used in My Stuff sets the store up; the training blaster clicked in My
+	// Stuff is added and priced at 500 taros on the item popup's keypad, OPEN STORE opens the store
+	// for buyers (the kit is used up) and CLOSE STORE takes it down, back to the game.
 	[Fact]
-	public void OwnStoreIsSetUpOpenedAndClosed()
+	public void OwnStoreIsSetUpPricedOpenedAndClosed()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.UntilServer("LOADING_COMPLETE");
-			cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-			e[0] = (int)eGameMode.UserStore;
-			cnEvent.SendEvent(e);
-			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);	// cnStore InitMode
-			cnEvent.SendEvent(e, 0, 0);	// own store, the kit's slot
-			w.Until(() => EngineHost.Screen().Contains("OPEN STORE"), 300, "the store set up");
-			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);	// cnStore SetItem
-			cnEvent.SendEvent(e, 1, 1, 0, 1, 0, 500);	// slot 1: weapon 1, one of it, list place 0, 500 taros
+			Loaded(w);
+			Talk(w, KeyCode.A, 38, 45, "Warp Wendy");
+			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");	// her place, for the character
+			Press(w, " WARP");
+			w.Until(() => EngineHost.Screen().Contains("Label \"Harbor\""), 100, "the routes");
+			w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Label \"Harbor\"")));
+			w.Frames(3);
+			Press(w, "GO NOW!");
+			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(800, 0, 2048)).magnitude < 5, 900, "the Harbor");
+
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			w.Frames(10);	// (it slides in)
+			w.Click(652, 150);	// the kit
+			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_READY_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("OPEN STORE"), 60, "the store");
+			w.Frames(10);
+			w.Click(721, 150);	// the blaster
+			w.Until(() => EngineHost.Screen().Contains("Button \"ADD\""), 60, "the item's popup");
+			Press(w, "ADD");
+			foreach (string key in new[] { "5", "0", "0" })
+				Press(w, "Button \"" + key + "\"");
+			Press(w, "Taros");
 			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_REGIST_ITEM_SUCC");
-			w.Frames(2);
-			w.Click(145, 610);
+			w.Until(() => EngineHost.Screen().Contains("Label \"500 TAROS\""), 60, "the priced item");
+
+			Press(w, "OPEN STORE");
 			w.Until(() => EngineHost.Screen().Contains("CLOSE STORE"), 300, "the open store");
 			Assert.True(w.ServerSaw("P_FE2CL_PC_STREETSTALL_REP_SALE_START_SUCC"));
-			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
-			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 0 && i.iID != 0));
-
-			w.Click(145, 610);
+			Assert.DoesNotContain("generalitemicon_04", EngineHost.Screen());	// the kit used up
+			Press(w, "CLOSE STORE");
 			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_CANCEL_SUCC");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 300, "the game again");
+		}
+	}
+
+	// The kit opens no store in the training grounds, where a new character starts: the message
+	// says so and nothing is asked of the server.
+	[Fact]
+	public void StallKitOpensNoStoreInTheTrainingGrounds()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			w.Frames(10);
+			w.Click(652, 150);
+			w.Until(() => EngineHost.Screen().Contains("Can't open store area."), 60, "the refusal");
+			Assert.False(w.ServerSaw("P_CL2FE_PC_STREETSTALL_REQ_READY"));
 		}
 	}
 
@@ -86,40 +116,130 @@ public class ExchangeTests
 		}
 	}
 
-	// Combining items: at the combining screen (opened as the NPC menu's combine button does) the
-	// training blaster goes to the STYLE slot and the spark pistol to the STATS slot (as the item
-	// popup's buttons do); COMBINE, then the confirmation's yes (CombiWaiting), and after the NPC's
-	// four seconds the combination is asked for: the pistol comes back in the blaster's slot with the
-	// blaster's look (its id in the option's upper half), and the pistol's slot is empty.
+	// Job 20, combining: Combiner Carl (among the NPCs around the start) offers COMBINE ITEMS; the
+	// training blaster dragged to the STYLE place and the spark pistol to STATS, COMBINE and OKAY,
+	// and after the NPC's four seconds the server combines them: the new item shows the blaster's
+	// look, and My Stuff holds the pistol (its id) in the blaster's slot with the blaster's id in its
+	// option's upper half, and the pistol's slot is empty.
 	[Fact]
-	public void CombiningTwoWeaponsGivesTheStatsItemTheStyleItemsLook()
+	public void CombinerGivesTheStatsItemTheStyleItemsLook()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.UntilServer("LOADING_COMPLETE");
-			cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-			cnEvent.SendEvent(e, (int)eGameMode.Combi);
-			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
-			e[0] = (int)eGameMode.Combi;
-			cnEvent.SendEvent(e);
-			w.Frames(2);
-			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
-			Predicate<InventoryManagerScript.PlayerInventoryItem> slot1 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1;
-			Predicate<InventoryManagerScript.PlayerInventoryItem> slot3 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 3;
-			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot1), (int)eSlotType.eSlotType_CombiLook);
-			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot3), (int)eSlotType.eSlotType_CombiStat);
-
-			w.Until(() => EngineHost.Screen().Contains("COMBINE"), 300, "the combining screen");
-			w.Click(386, 645);
-			w.Until(() => cnSystemMessageManager.IsSysPopUp(), 60, "the confirmation");
-			((cnCombiMode)UnityEngine.Object.FindObjectOfType(typeof(cnCombiMode))).gameObject.SendMessage("CombiWaiting");
-			w.UntilServer("P_FE2CL_REP_PC_ITEM_COMBINATION_SUCC", 300);
+			Loaded(w);
+			Talk(w, KeyCode.D, 38, 45, "COMBINE ITEMS");
+			Press(w, "COMBINE ITEMS");
+			w.Until(() => EngineHost.Screen().Contains("Label \"STYLE\""), 60, "the combining screen");
+			w.Frames(10);
+			EngineHost.Drag(721, 150, 314, 290);
+			w.Frames(5);
+			EngineHost.Drag(859, 150, 314, 490);
+			w.Until(() => EngineHost.Screen().Contains("Box \"<wpnicon_02>\" 38,420"), 60, "both items placed");
+			Press(w, "\"COMBINE\"");
+			w.Until(() => EngineHost.Screen().Contains("Button \"OKAY\""), 60, "the question");
+			Press(w, "OKAY");
+			w.UntilServer("P_FE2CL_REP_PC_ITEM_COMBINATION_SUCC", 600);
 			w.Until(() => EngineHost.Screen().Contains("COMBINE MORE ITEMS"), 60, "the combined item");
+			Assert.Contains("Texture \"wpnicon_01\"", EngineHost.Screen());
 
-			InventoryManagerScript.PlayerInventoryItem made = inventory.PlayerInventoryList.Find(slot1);
+			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
+			InventoryManagerScript.PlayerInventoryItem made = inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1);
 			Assert.Equal(2, made.iID);
 			Assert.Equal(1, made.iOpt >> 16);
-			Assert.Null(inventory.PlayerInventoryList.Find(slot3));
+			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 3));
 		}
+	}
+
+	// Job 20, enchanting: the spark pistol and the kit sold to the vendor give the 200 taros the
+	// enchant costs; Enchanter Ella offers ENCHANT ITEMS, the training blaster clicked in My Stuff
+	// is the item to enchant and the three weapon stones dragged to the items needed, ENCHANT and
+	// OKAY, and after four seconds the server enchants it: the blaster goes a level up (+1 on
+	// screen, its option's lower half 2) for one of the stones.
+	[Fact]
+	public void EnchanterRaisesAnItemALevelForItsStones()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.Until(() => NpcContainer.SearchNpc(ShardServer.VendorNpcId) != null, 300, "the vendor");
+			Transform me = w.Player.transform, vendor = NpcContainer.SearchNpc(ShardServer.VendorNpcId);
+			w.Until(() => { EngineHost.Key(KeyCode.S); return (vendor.position - me.position).magnitude < 0.3f; }, 100, "the vendor reached");
+			w.Click(512, 384);
+			w.Until(() => EngineHost.Screen().Contains("ENTER STORE"), 60, "the vendor's menu");
+			Press(w, "ENTER STORE");
+			w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
+			w.Frames(10);
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			w.Click(859, 150);
+			w.Until(() => own.iTaros == 150, 60, "the pistol sold");
+			w.Click(652, 150);
+			w.Until(() => own.iTaros == 250, 60, "the kit sold");
+			w.Click(1012, 74);
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
+
+			Talk(w, KeyCode.D, 23, 65, "ENCHANT ITEMS");
+			Press(w, "ENCHANT ITEMS");
+			w.Until(() => EngineHost.Screen().Contains("ITEM ENCHANT"), 60, "the enchanting screen");
+			w.Frames(10);
+			w.Click(721, 150);
+			w.Until(() => EngineHost.Screen().Contains("Label \"Weapon Enchant Stone\""), 60, "the stones asked for");
+			EngineHost.Drag(721, 219, 54, 391);
+			w.Until(() => EngineHost.Screen().Contains("Box \"<generalitemicon_03>\" 22,359"), 60, "the stones placed");
+			Press(w, "\"ENCHANT\"");
+			w.Until(() => EngineHost.Screen().Contains("Button \"OKAY\""), 60, "the question");
+			Press(w, "OKAY");
+			w.UntilServer("P_FE2CL_REP_PC_ITEM_ENCHANT_SUCC", 600);
+			w.Until(() => EngineHost.Screen().Contains("ENCHANT MORE ITEMS"), 60, "the enchanted item");
+			Assert.Contains("Label \"+1\"", EngineHost.Screen());
+
+			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
+			Assert.Equal(2, inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1).iOpt & 0xffff);
+			Assert.Equal(2, inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 6).iOpt);
+		}
+	}
+
+	// Job 21, the cash mall: My Stuff's SHOP button opens it beside My Stuff, its tabs, list and
+	// way back laid out; its wares come from a web service at a fixed address, which is not reached,
+	// so nothing is listed and nothing bought; GO TO MY STUFF goes back, the account still unpaid.
+	[Fact]
+	public void ShopButtonOpensTheCashMallWithNothingBought()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("Button \"SHOP\""), 60, "My Stuff");
+			w.Frames(10);
+			w.Click(930, 639);
+			w.Until(() => EngineHost.Screen().Contains("HOT SELLERS"), 60, "the mall");
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.Cashmall));
+			Assert.Contains("Toggle[ ] \"VIEW ALL\"", EngineHost.Screen());
+			Press(w, "GO TO MY STUFF");
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.UserEquip), 60, "My Stuff again");
+			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
+		}
+	}
+
+	static void Loaded(InWorld w)
+	{
+		w.Until(() => JalvelorLoader.IsReadyForPlay() && w.ServerSaw("P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC"), 900, "the world loaded");
+	}
+
+	// one of the NPCs around the start talked to: the character steps aside (A or D) onto its line
+	// and back (S) till it stands 2 m ahead, clicks, and the NPC's menu shows the text
+	static void Talk(InWorld w, KeyCode aside, int asideFrames, int backFrames, string menu)
+	{
+		w.Hold(aside, asideFrames);
+		w.Hold(KeyCode.S, backFrames);
+		w.Click(512, 300);
+		w.Until(() => EngineHost.Screen().Contains(menu), 100, "the NPC's menu");
+	}
+
+	// a click in the middle of the last frame's button that shows the text
+	static void Press(InWorld w, string text)
+	{
+		string line = Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Button") && l.Contains(text));
+		Assert.True(line != null, "no button " + text + "\n" + EngineHost.Screen());
+		w.ClickMiddle(line);
 	}
 }

@@ -93,8 +93,8 @@ public class JourneyTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.Hold(KeyCode.A, 40);	// up to Wendy, of the NPCs around the start: to the left
-			w.Hold(KeyCode.S, 20);	// and back, till she stands ahead
+			w.Hold(KeyCode.A, 38);	// up to Wendy, of the NPCs around the start: to the left
+			w.Hold(KeyCode.S, 45);	// and back, till she stands ahead
 			w.Click(512, 300);	// talk
 			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Warp Wendy"), 100, "Wendy's menu");
