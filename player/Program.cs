@@ -4,7 +4,8 @@ using UnityEngine;
 
 // The host's part of the program: the engine would load a scene and drive it; this makes the scene's
 // objects (Scene.cs), points the data folder at Client/Data and runs the frame loop over an input script:
-//   frames N | until TEXT | click X Y | type TEXT | key NAME | screen | quit   (# starts a comment)
+//   frames N | until TEXT | click X Y | rclick X Y | drag X1 Y1 X2 Y2 | rdrag X1 Y1 X2 Y2 | type TEXT
+//   | key NAME | hold NAME N | screen | quit   (# starts a comment)
 // Frames run at the engine's pace (FrameStep of real time each), so that the servers' replies come in as
 // they would; `until TEXT` runs frames until the screen shows TEXT (at most a minute's worth).
 public static class Player
@@ -45,6 +46,17 @@ public static class Player
                     EngineHost.Click(float.Parse(xy[0]), float.Parse(xy[1]));
                     Frame();
                     break;
+                case "rclick":
+                    string[] rxy = rest.Split(' ');
+                    EngineHost.RightClick(float.Parse(rxy[0]), float.Parse(rxy[1]));
+                    Frame();
+                    break;
+                case "drag":
+                case "rdrag":   // (with the right mouse button)
+                    string[] d = rest.Split(' ');
+                    EngineHost.Drag(float.Parse(d[0]), float.Parse(d[1]), float.Parse(d[2]), float.Parse(d[3]), word[0] == "rdrag" ? 1 : 0);
+                    Frame();
+                    break;
                 case "type":
                     EngineHost.Type(rest);
                     Frame();
@@ -52,6 +64,14 @@ public static class Player
                 case "key":
                     EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                     Frame();
+                    break;
+                case "hold":   // the key held down over N frames
+                    string[] kn = rest.Split(' ');
+                    for (int i = int.Parse(kn[1]); i > 0; i--)
+                    {
+                        EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), kn[0], true));
+                        Frame();
+                    }
                     break;
                 case "screen":
                     Console.WriteLine("--- screen ---");

@@ -34,11 +34,12 @@ namespace UnityEngine
 			Input.Queue(new Event { type = EventType.MouseDown, m_mouse = p, button = 1, clickCount = 1 });
 			Input.Queue(new Event { type = EventType.MouseUp, m_mouse = p, button = 1, clickCount = 1 });
 		}
-		// input for the next frame: a drag (mouse down at one point, up at another), in screen coordinates from the top left
-		public static void Drag(float x0, float y0, float x1, float y1)
+		// input for the next frame: a drag (mouse down at one point, up at another), in screen coordinates from the top left,
+		// with the left mouse button (or the one given: 1 the right)
+		public static void Drag(float x0, float y0, float x1, float y1, int button = 0)
 		{
-			Input.Queue(new Event { type = EventType.MouseDown, m_mouse = new Vector2(x0, y0), button = 0, clickCount = 1 });
-			Input.Queue(new Event { type = EventType.MouseUp, m_mouse = new Vector2(x1, y1), button = 0, clickCount = 1 });
+			Input.Queue(new Event { type = EventType.MouseDown, m_mouse = new Vector2(x0, y0), button = button, clickCount = 1 });
+			Input.Queue(new Event { type = EventType.MouseUp, m_mouse = new Vector2(x1, y1), button = button, clickCount = 1 });
 		}
 		// typed text: a key-down event for each character
 		public static void Type(string text)

@@ -12,7 +12,7 @@ namespace UnityEngine
 		Backslash = 92, BackQuote = 96,
 		A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, I = 105, J = 106, L = 108, M = 109, N = 110, O = 111, Q = 113, R = 114, S = 115, V = 118, W = 119,
 		Delete = 127, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, KeypadMinus = 269, KeypadEquals = 272,
-		UpArrow = 273, DownArrow = 274, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
+		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
 		F1 = 282, F9 = 290, F10 = 291, F12 = 293, LeftShift = 304, Break = 318, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
 		JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333, JoystickButton4 = 334, JoystickButton5 = 335, JoystickButton6 = 336, JoystickButton7 = 337
 	}
@@ -25,9 +25,10 @@ namespace UnityEngine
 		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>(), s_lastKeys = new HashSet<KeyCode>();
 		static bool s_clicked;
 		internal static Vector2 s_mouse;
+		static Vector2 s_motion;	// how far the mouse moved in the frame while a button was held
 
 		internal static void Queue(Event e) { s_pending.Add(e); }
-		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_lastKeys.Clear(); s_clicked = false; s_mouse = Vector2.zero; }
+		internal static void Reset() { s_pending.Clear(); s_events.Clear(); s_keys.Clear(); s_keysUp.Clear(); s_lastKeys.Clear(); s_clicked = false; s_mouse = s_motion = Vector2.zero; }
 		internal static void BeginFrame()
 		{
 			s_events = s_pending;
@@ -36,8 +37,12 @@ namespace UnityEngine
 			s_keys.Clear();
 			s_keysUp.Clear();
 			s_clicked = false;
+			s_motion = Vector2.zero;
+			Vector2? held = null;
 			foreach (Event e in s_events)
 			{
+				if (e.type == EventType.MouseDown) held = e.m_mouse;
+				if (e.type == EventType.MouseUp && held != null) { s_motion += e.m_mouse - held.Value; held = null; }
 				if (e.type == EventType.MouseDown && e.button == 1) { s_mouse = e.m_mouse; s_keys.Add(KeyCode.Mouse1); }
 				else if (e.type == EventType.MouseDown) { s_clicked = true; s_mouse = e.m_mouse; s_keys.Add(KeyCode.Mouse0); }
 				if (e.type == EventType.MouseUp) s_keysUp.Add(e.button == 1 ? KeyCode.Mouse1 : KeyCode.Mouse0);
@@ -51,8 +56,19 @@ namespace UnityEngine
 		// a key pressed in this frame and the one before is held: it went down only once
 		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key) && !s_lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
-		// no axis moves: the device has no mouse motion or joystick
-		public static float GetAxis(string axisName) { return 0f; }
+		// the engine's default axes: Horizontal and Vertical from the arrow keys, Mouse X and Y from the mouse's
+		// motion while a button is held (0.1 a pixel, Y upwards); the device has no joystick or wheel
+		public static float GetAxis(string axisName)
+		{
+			switch (axisName)
+			{
+				case "Horizontal": return (GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+				case "Vertical": return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
+				case "Mouse X": return s_motion.x * 0.1f;
+				case "Mouse Y": return -s_motion.y * 0.1f;
+				default: return 0f;
+			}
+		}
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
 		// the engine's key names for those the game asks for by name
 		static KeyCode KeyOf(string name)
