@@ -291,6 +291,15 @@ public static class Scene
                 "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
                 "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
 
+            // the render cameras the code reads as cnCharRenderCamera (the trade's two faces and the target panel's player,
+            // prefabs they instantiate; the vendor's NPC, a child of the inventory manager); the other render cameras are simple ones
+            Fields(Find("Pc2Pc"), "Panel_Trade", "ownCamera", CharCamera("ownCamera", true, "cnCharRenderCamera"),
+                "userCamera", CharCamera("userCamera", true, "cnCharRenderCamera"));
+            Set(hud, "CnGuiMonster_info", "UserCamera", CharCamera("UserCamera", true, "cnCharRenderCamera"));
+            GameObject npcCamera = CharCamera("cmNpc", false, "cnCharRenderCamera");
+            npcCamera.transform.parent = Object(managers, "InventoryManagerScript").transform;
+            Set(Object(managers, "InventoryManagerScript"), "InventoryManagerScript", "cmNpc", npcCamera.camera);
+
             // the cash mall in the left window (-6,57, 585x653; the window's x is given from the screen's middle, its y as the
             // height left above and below): the tabs at its top, the chosen category and the list of wares under them, the way to My Stuff at its foot;
             // the advertisement over it until a key
@@ -430,12 +439,14 @@ public static class Scene
         }
     }
 
-    // a camera that renders a character into a panel (a scene object, or a prefab the panel instantiates)
-    static GameObject CharCamera(string name, bool prefab)
+    // a camera that renders a character into a panel (a scene object, or a prefab the panel instantiates), with the
+    // render component given; a cnCharRenderCamera aims at the bone of the avatar's model it names (its head)
+    static GameObject CharCamera(string name, bool prefab, string component = "cnSimpleCharRenderCamera")
     {
         GameObject go = prefab ? (GameObject)Resources.Load(name, typeof(GameObject)) : new GameObject(name);
         go.AddComponent(typeof(Camera));
-        Add(go, "cnSimpleCharRenderCamera");
+        Add(go, component);
+        Set(go, "cnCharRenderCamera", "TargetName", "Bip01/Bip01 NonAccum/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 Head");
         return go;
     }
 

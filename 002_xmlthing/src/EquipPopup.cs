@@ -1127,6 +1127,7 @@ public partial class EquipPopup : BagicPopup
 
         GUIStyle labelCenter = new GUIStyle(GUI.skin.GetStyle("label"));
         labelCenter.alignment = TextAnchor.MiddleCenter;
+        moneyLabel = labelCenter;   // the price, centred in rectMoney (the taros icon goes by it)
 
         GUI.BeginGroup(rectWindow);
 
