@@ -308,6 +308,18 @@ public static class Scene
                 "scrollViewBackground", new Rect(20, 75, 545, 500), "loading", new Rect(20, 75, 545, 30), "advertisment", new Rect(-6, 57, 585, 653));
             Fields(Find("Cashmall"), "CashmallGUI", "gotoStuffButton", new Rect(40, 600, 200, 30), "itemRowHeight", 80);
 
+            // the trade window in the left window (-6,57, 585x653): my offer at its top (five slots of 64, my taros, ADD TAROS,
+            // my face), the other's offer under it, SUBMIT (or ACCEPT) and who waits for whom, the chat at its foot
+            Fields(Find("Pc2Pc"), "Panel_Trade", "rectWindow", new Rect(-6, 57, 585, 653), "rectBack", new Rect(0, 0, 585, 653),
+                "rectStart", new Rect(0, 0, 64, 64), "rectOwnTradeBox", new Rect(20, 20, 545, 160), "vecOwnItemPos", new Vector2(20, 40),
+                "rectOwnName", new Rect(20, 5, 300, 24), "rectOwnFace", new Rect(445, 10, 90, 90), "rectOwnMoneyBox", new Rect(20, 115, 200, 32),
+                "rectOwnMoneyStr", new Rect(0, 0, 120, 32), "rectTarosBut", new Rect(240, 116, 140, 30),
+                "rectTradeBox", new Rect(20, 200, 545, 160), "vecItemPos", new Vector2(20, 40), "rectName", new Rect(20, 5, 300, 24),
+                "rectFace", new Rect(445, 10, 90, 90), "rectMoneyBox", new Rect(20, 115, 200, 32), "rectMoneyStr", new Rect(0, 0, 120, 32),
+                "rectBut", new Rect(200, 380, 180, 36), "rectAccName", new Rect(20, 425, 300, 24), "rectAccSubject", new Rect(20, 450, 540, 24),
+                "rectChatBox", new Rect(20, 490, 545, 140), "rectChatListBox", new Rect(0, 0, 545, 100), "rectChatList", new Rect(0, 0, 545, 100),
+                "rectChat", new Rect(0, 106, 440, 28), "rectChatSendBut", new Rect(450, 106, 90, 28));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

@@ -86,7 +86,7 @@ public partial class Panel_Trade : MonoBehaviour
 
 	Vector2		scrollpos;
 	
-	ArrayList	ChatStrings;
+	ArrayList	ChatStrings = new ArrayList();
 	int			ChatMax = 4;
 	
 	// messages
@@ -803,6 +803,8 @@ public partial class Panel_Trade : MonoBehaviour
 		fWindowScroll = 0.0f;
 		bownReady = false;
 		bUserReady = false;
+		mInventoryManager = GlobalManager.GetManager(11);
+		mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 		if(backFillImage == null)
 		{
 			backFillImage = AssetLoader.Load("UIAssets/UI_backgrounds/panelback.png", typeof(Texture)) as Texture;
