@@ -87,32 +87,45 @@ public class ExchangeTests
 		}
 	}
 
-	// A trade with another player: the trader the server stand-in plays comes to stand before the
-	// character once its world is loaded; the action key on it opens the player menu, INVITE TO
-	// TRADE offers the trade, the trader takes it and puts up its 100 taros, and once the player
-	// submits (as the trade panel's SUBMIT button does) and the trader is ready, the taros are the
-	// player's.
+	// Job 15, a trade: the spark pistol sold to the vendor behind gives 150 taros; back at the
+	// start, a click on Tess Trader, who stands before it, and INVITE TO TRADE open the trade window, where
+	// she puts up her 100 taros; the training blaster dragged from My Stuff to the first slot of my
+	// offer and 50 taros put up on the ADD TAROS keypad, SUBMIT, she accepts, and the trade is done:
+	// the blaster is hers and My Stuff shows 200 taros and no blaster.
 	[Fact]
-	public void TradeWithAnotherPlayerHandsOverItsTaros()
+	public void TradeThroughTheTradeWindowHandsOverTheOffers()
 	{
-		KeyCode[] keys = (KeyCode[])typeof(ConfigurableInput).GetField("DefaultKeys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		using (InWorld w = InWorld.Enter())
 		{
-			w.UntilServer("P_FE2CL_PC_NEW");
-			w.Until(() => EngineHost.Screen().Contains("Tess Trader"), 300, "the trader in view");
-			w.Frames(10);
-			w.Hold(keys[(int)ConfigurableInput.Key.ATTACK], 1);
-			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 300, "the player menu");
-			w.Click(768, 289);
-			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.Pc2pc), 300, "the trade");
-			Panel_Trade panel = (Panel_Trade)UnityEngine.Object.FindObjectOfType(typeof(Panel_Trade));
-			w.Until(() => panel.iOtherMoney == 100, 300, "the trader's offer");
-
-			cnEvent submit = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);	// cnTrade Confirm
-			cnEvent.SendEvent(submit);
-			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
+			Loaded(w);
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
-			w.Until(() => own.iTaros == 100, 300, "the taros handed over");
+			Sell(w, own, new[] { 859 }, 150);
+			w.Hold(KeyCode.W, 10);	// back to the start, the trader 1.5 m ahead
+			w.Until(() => EngineHost.Screen().Contains("Tess Trader"), 300, "the trader in view");
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 100, "the player menu");
+			Press(w, "INVITE TO TRADE");
+			w.Until(() => EngineHost.Screen().Contains("TESS TRADER's OFFER") && EngineHost.Screen().Contains("Label \"100\""), 300, "the trade window with her offer");
+			w.Frames(10);	// (it slides in)
+
+			EngineHost.Drag(721, 150, 66, 149);
+			w.UntilServer("P_FE2CL_REP_PC_TRADE_ITEM_REGISTER_SUCC");
+			Press(w, "ADD TAROS");	// its keypad shows all 150: cleared, then 50
+			Press(w, "Button \"c\"");
+			Press(w, "Button \"5\"");
+			Press(w, "Button \"0\"");
+			Press(w, "ADD TO TRADE");
+			w.UntilServer("P_FE2CL_REP_PC_TRADE_CASH_REGISTER_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("Label \"50\""), 60, "my taros put up");
+			Press(w, "SUBMIT");
+			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("The trade is complete."), 100, "the trade done");
+			Press(w, "OKAY");
+			w.Frames(5);
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			Assert.Equal(200, own.iTaros);
+			Assert.DoesNotContain("wpnicon_01", EngineHost.Screen());
 		}
 	}
 
@@ -161,21 +174,7 @@ public class ExchangeTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.Until(() => NpcContainer.SearchNpc(ShardServer.VendorNpcId) != null, 300, "the vendor");
-			Transform me = w.Player.transform, vendor = NpcContainer.SearchNpc(ShardServer.VendorNpcId);
-			w.Until(() => { EngineHost.Key(KeyCode.S); return (vendor.position - me.position).magnitude < 0.3f; }, 100, "the vendor reached");
-			w.Click(512, 384);
-			w.Until(() => EngineHost.Screen().Contains("ENTER STORE"), 60, "the vendor's menu");
-			Press(w, "ENTER STORE");
-			w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
-			w.Frames(10);
-			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
-			w.Click(859, 150);
-			w.Until(() => own.iTaros == 150, 60, "the pistol sold");
-			w.Click(652, 150);
-			w.Until(() => own.iTaros == 250, 60, "the kit sold");
-			w.Click(1012, 74);
-			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
+			Sell(w, (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus)), new[] { 859, 652 }, 250);
 
 			Talk(w, KeyCode.D, 23, 65, "ENCHANT ITEMS");
 			Press(w, "ENCHANT ITEMS");
@@ -223,6 +222,29 @@ public class ExchangeTests
 	static void Loaded(InWorld w)
 	{
 		w.Until(() => JalvelorLoader.IsReadyForPlay() && w.ServerSaw("P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC"), 900, "the world loaded");
+	}
+
+	// My Stuff's items in the first row at these x sold to the vendor, who stands behind (stepped
+	// back onto, S), till the character has the taros
+	static void Sell(InWorld w, cnOwnAvatarStatus own, int[] items, int taros)
+	{
+		w.Until(() => NpcContainer.SearchNpc(ShardServer.VendorNpcId) != null, 300, "the vendor");
+		Transform me = w.Player.transform, vendor = NpcContainer.SearchNpc(ShardServer.VendorNpcId);
+		w.Until(() => { EngineHost.Key(KeyCode.S); return (vendor.position - me.position).magnitude < 0.3f; }, 100, "the vendor reached");
+		w.Click(512, 384);
+		w.Until(() => EngineHost.Screen().Contains("ENTER STORE"), 60, "the vendor's menu");
+		Press(w, "ENTER STORE");
+		w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
+		w.Frames(10);	// (it slides in)
+		foreach (int x in items)
+		{
+			int before = own.iTaros;
+			w.Click(x, 150);
+			w.Until(() => own.iTaros > before, 60, "the item sold");
+		}
+		Assert.Equal(taros, own.iTaros);
+		w.Click(1012, 74);
+		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
 	// one of the NPCs around the start talked to: the character steps aside (A or D) onto its line
