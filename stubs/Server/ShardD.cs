@@ -339,6 +339,8 @@ public static class ItemTables
 	public const int VendorNpc = 0, VendorSort = 1, VendorItemType = 2, VendorItemId = 3, VendorCost = 4;
 	// the item tables' columns
 	public const int ItemNumber = 0, ItemPrice = 4, ItemSellPrice = 5, ItemSellable = 6;
+	// EnchantTable's columns (ShardE's enchanting)
+	public const int EnchantGrade = 0, EnchantCost = 1, EnchantWeaponStones = 3, EnchantCostumeStones = 4;
 
 	// each item type's table (InventoryManagerScript.sItemType: hand, upper body, lower body, foot,
 	// head, face, back, general, quest, chest, vehicle)
@@ -357,6 +359,12 @@ public static class ItemTables
 	{
 		if (type < 0 || type >= itemTableNames.Length) return null;
 		return Table(itemTableNames[type]).Find(r => r[ItemNumber] == id);
+	}
+
+	// the enchant table's row of an enchant level (grade), null past the last
+	public static int[] Enchant(int grade)
+	{
+		return Table("EnchantTable").Find(r => r[EnchantGrade] == grade);
 	}
 
 	// a table's rows, its int columns as they are (others 0)

@@ -447,16 +447,20 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_ITEM_COMBINATION_SUCC, succ);
 	}
 
-	// the enchanted item goes up one level (the lower half of its option); each material slot given
-	// gives up one of its stack. ITEM_ENCHANT_FAIL 1: no item to enchant, 2: no material, or a
-	// material slot without a stack
+	// the enchanted item goes up one level (the lower half of its option, 0 or 1 being level 1) for
+	// what the enchant table asks of that next level: its taros, and from each material slot given
+	// its weapon stones (the weapon material slot) or costume stones (the other).
+	// ITEM_ENCHANT_FAIL 1: no item to enchant, or no next level, 2: no material, or a material slot
+	// without a stack that big, 3: not the taros
 	void Enchant(Connection c, Character ch, sP_CL2FE_REQ_PC_ITEM_ENCHANT req)
 	{
 		int error = 0;
-		if (!ch.HoldsSlot(req.iEnchantItemSlot) || ch.CarriedItems[req.iEnchantItemSlot].iType == 7) error = 1;
+		int[] next = ch.HoldsSlot(req.iEnchantItemSlot) ? ItemTables.Enchant(Math.Max(1, ch.CarriedItems[req.iEnchantItemSlot].iOpt & 0xffff) + 1) : null;
+		if (next == null || ch.CarriedItems[req.iEnchantItemSlot].iType == 7) error = 1;
 		else if ((req.iWeaponMaterialItemSlot < 0 && req.iDefenceMaterialItemSlot < 0)
-			|| (req.iWeaponMaterialItemSlot >= 0 && !IsStack(ch, req.iWeaponMaterialItemSlot))
-			|| (req.iDefenceMaterialItemSlot >= 0 && !IsStack(ch, req.iDefenceMaterialItemSlot))) error = 2;
+			|| (req.iWeaponMaterialItemSlot >= 0 && !IsStack(ch, req.iWeaponMaterialItemSlot, next[ItemTables.EnchantWeaponStones]))
+			|| (req.iDefenceMaterialItemSlot >= 0 && !IsStack(ch, req.iDefenceMaterialItemSlot, next[ItemTables.EnchantCostumeStones]))) error = 2;
+		else if (ch.Candy < next[ItemTables.EnchantCost]) error = 3;
 		if (error != 0)
 		{
 			sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL fail = new sP_FE2CL_REP_PC_ITEM_ENCHANT_FAIL();
@@ -469,14 +473,15 @@ public partial class ShardServer
 			c.Reply(csDefines.P_FE2CL_REP_PC_ITEM_ENCHANT_FAIL, fail);
 			return;
 		}
-		ch.CarriedItems[req.iEnchantItemSlot].iOpt += 1;
+		ch.CarriedItems[req.iEnchantItemSlot].iOpt = (ch.CarriedItems[req.iEnchantItemSlot].iOpt & ~0xffff) | next[ItemTables.EnchantGrade];
+		ch.Candy -= next[ItemTables.EnchantCost];
 		sP_FE2CL_REP_PC_ITEM_ENCHANT_SUCC succ = new sP_FE2CL_REP_PC_ITEM_ENCHANT_SUCC();
 		succ.iEnchantItemSlot = req.iEnchantItemSlot;
 		succ.sEnchantItem = ch.CarriedItems[req.iEnchantItemSlot];
 		succ.iWeaponMaterialItemSlot = req.iWeaponMaterialItemSlot;
-		if (req.iWeaponMaterialItemSlot >= 0) succ.sWeaponMaterialItem = UseOne(ch, req.iWeaponMaterialItemSlot);
+		if (req.iWeaponMaterialItemSlot >= 0) succ.sWeaponMaterialItem = Use(ch, req.iWeaponMaterialItemSlot, next[ItemTables.EnchantWeaponStones]);
 		succ.iDefenceMaterialItemSlot = req.iDefenceMaterialItemSlot;
-		if (req.iDefenceMaterialItemSlot >= 0) succ.sDefenceMaterialItem = UseOne(ch, req.iDefenceMaterialItemSlot);
+		if (req.iDefenceMaterialItemSlot >= 0) succ.sDefenceMaterialItem = Use(ch, req.iDefenceMaterialItemSlot, next[ItemTables.EnchantCostumeStones]);
 		succ.iCashItemSlot1 = req.iCashItemSlot1;
 		succ.iCashItemSlot2 = req.iCashItemSlot2;
 		succ.iCandy = ch.Candy;
@@ -484,15 +489,15 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_ITEM_ENCHANT_SUCC, succ);
 	}
 
-	static bool IsStack(Character ch, int slot)
+	static bool IsStack(Character ch, int slot, int count)
 	{
-		return ch.HoldsSlot(slot) && ch.CarriedItems[slot].iType == 7 && ch.CarriedItems[slot].iOpt > 0;
+		return ch.HoldsSlot(slot) && ch.CarriedItems[slot].iType == 7 && ch.CarriedItems[slot].iOpt >= Math.Max(1, count);
 	}
 
-	// one of a stack used up: what the slot holds after
-	static sItemBase UseOne(Character ch, int slot)
+	// count of a stack used up: what the slot holds after
+	static sItemBase Use(Character ch, int slot, int count)
 	{
-		ch.CarriedItems[slot].iOpt -= 1;
+		ch.CarriedItems[slot].iOpt -= count;
 		if (ch.CarriedItems[slot].iOpt <= 0) ch.CarriedItems[slot] = new sItemBase();
 		return ch.CarriedItems[slot];
 	}

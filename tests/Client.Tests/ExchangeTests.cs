@@ -167,7 +167,7 @@ public class ExchangeTests
 	// enchant costs; Enchanter Ella offers ENCHANT ITEMS, the training blaster clicked in My Stuff
 	// is the item to enchant and the three weapon stones dragged to the items needed, ENCHANT and
 	// OKAY, and after four seconds the server enchants it: the blaster goes a level up (+1 on
-	// screen, its option's lower half 2) for one of the stones.
+	// screen, its option's lower half 2) for the three stones and 200 taros.
 	[Fact]
 	public void EnchanterRaisesAnItemALevelForItsStones()
 	{
@@ -193,7 +193,8 @@ public class ExchangeTests
 
 			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
 			Assert.Equal(2, inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1).iOpt & 0xffff);
-			Assert.Equal(2, inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 6).iOpt);
+			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 6));
+			Assert.Equal(50, ((cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus))).iTaros);
 		}
 	}
 
