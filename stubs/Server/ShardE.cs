@@ -9,8 +9,9 @@ using System.Runtime.InteropServices;
 public partial class Character
 {
 	// the inventory slots (what LoadData hands the client as aInven); a new character carries a
-	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2)
-	// and three weapon enchant stones (general item 139, for the enchanter)
+	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2),
+	// three health packs (general item 1), a hover board (vehicle 1) and three weapon enchant stones
+	// (general item 139, for the enchanter)
 	public sItemBase[] CarriedItems = StarterItems();
 	public TradeSession Trade;		// the trade it is offered, or in
 	public StreetStall Stall;		// its own stall, while it is set up or open
@@ -27,7 +28,13 @@ public partial class Character
 		items[3].iType = 0;		// (slot 2 left free)
 		items[3].iID = 2;
 		items[3].iOpt = 1;
-		items[6].iType = 7;		// (slots 4 and 5 left free)
+		items[4].iType = 7;
+		items[4].iID = 1;
+		items[4].iOpt = 3;
+		items[5].iType = 10;
+		items[5].iID = 1;
+		items[5].iOpt = 1;
+		items[6].iType = 7;
 		items[6].iID = 139;
 		items[6].iOpt = 3;
 		return items;
