@@ -23,6 +23,13 @@ public class FightTests
 		w.Until(done, 1, what);
 	}
 
+	// up to the mob, past the trader who stands between (ShardE): a click with her in front talks to her
+	static void ToTheMob(InWorld w)
+	{
+		for (int i = 0; i < 300 && Vector3.Distance(w.Player.transform.position, Mob().transform.position) > 3f; i++)
+			w.Hold(KeyCode.W, 1);
+	}
+
 	// a click in the middle of the last frame's button
 	static void ClickButton(InWorld w, string text)
 	{
@@ -31,7 +38,7 @@ public class FightTests
 		w.ClickMiddle(m.Value);
 	}
 
-	// Job 8: the held attack key shoots the mob in front of the character (300 HP, 100 a shot); it
+	// Job 8: walked up to the mob in front of the character, the held attack key shoots it (300 HP, 100 a shot); it
 	// strikes back (50 a strike) until the character falls at its second shot and the defeat screen
 	// comes; its GO revives the character at full health, and the next shot kills the mob.
 	[Fact]
@@ -41,6 +48,7 @@ public class FightTests
 		{
 			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null, 600, "the mob");
 			Status me = (Status)w.Player.GetComponent(typeof(Status));
+			ToTheMob(w);
 
 			AttackUntil(w, () => me.iCurHP <= 0, "the character's fall");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.Resurrect) && EngineHost.Screen().Contains("Button \"GO\""), 300, "the defeat screen");
@@ -70,9 +78,7 @@ public class FightTests
 			w.Until(() => nanos.m_pCurNano != null, 300, "the summoned nano");
 			Assert.Equal(1, nanos.m_iNanoID);
 
-			// up to the mob, past the trader who stands between (ShardE)
-			for (int i = 0; i < 300 && Vector3.Distance(w.Player.transform.position, Mob().transform.position) > 3f; i++)
-				w.Hold(KeyCode.W, 1);
+			ToTheMob(w);
 			for (int i = 0; i < 20 && Mob().iCurHP == 300; i++)
 			{
 				w.Hold(KeyCode.N, 1);

@@ -1,21 +1,20 @@
 using System;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
+// The item jobs from the screens, with a new character's items (the server's ShardE: a street stall kit in
+// inventory slot 0, a training blaster in 1, a spark pistol in 3, three health packs in 4, a hover board in 5)
 public class ItemTests
 {
-	// an item the server puts in an inventory slot (its GM request, as a chat command would send it)
-	static void Give(InWorld w, int slot, short type, short id, int opt)
+	// the middle of inventory slot s in My Stuff (five a row from 619,117, 69 apart)
+	static float X(int s) { return 652 + 69 * (s % 5); }
+	static float Y(int s) { return 150 + 69 * (s / 5); }
+
+	// the table number of the item in inventory slot s (0: none)
+	static int Carried(int s)
 	{
-		sP_CL2FE_REQ_PC_GIVE_ITEM give = new sP_CL2FE_REQ_PC_GIVE_ITEM();
-		give.eIL = eItemLocation.eIL_Inven;
-		give.iSlotNum = slot;
-		give.Item.iType = type;
-		give.Item.iID = id;
-		give.Item.iOpt = opt;
-		cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_GIVE_ITEM)), (int)csDefines.P_CL2FE_REQ_PC_GIVE_ITEM, give);
-		w.Until(() => Slots.GetInventory()[slot] != null, 300, "the given item");
+		OCSlotEntity e = Slots.GetInventory()[s];
+		return e == null ? 0 : e.Item.iItemTableID;
 	}
 
 	// a click on the middle of the last frame's button that shows the text
@@ -46,72 +45,91 @@ public class ItemTests
 
 	static UserSlot Slots { get { return (UserSlot)UnityEngine.Object.FindObjectOfType(typeof(UserSlot)); } }
 
-	// Job 12. I opens My Stuff with the shirt the server holds in its third slot (after the starter items); a click wears it, a
-	// drag from its worn slot takes it off, a drag onto the trash can and DELETE throw it away (each
-	// as the server answers), and the close button goes back to the game.
+	// Job 12. I opens My Stuff; a click wears the blaster, one on the pistol wears it instead (the blaster back
+	// in its slot), a drag from the worn slot takes it off, a drag moves the blaster to another slot, a drag onto
+	// the trash can asks (CANCEL keeps it, DELETE throws it away), and a click uses a health pack
+	// (each as the server answers); the close button goes back to the game.
 	[Fact]
-	public void InventoryWearsTakesOffAndDeletesAnItem()
+	public void InventoryWearsMovesDeletesAndUsesItems()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			Give(w, 2, (short)InventoryManagerScript.sItemType.eItemType_UpperBody, 1, 1);
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
 
-			w.Click(790, 150);
-			w.Until(() => Slots.GetEquipSlots()[1] != null && Slots.GetInventory()[2] == null, 60, "the shirt worn");
-			EngineHost.Drag(530, 306, 859, 150);
-			w.Until(() => Slots.GetEquipSlots()[1] == null && Slots.GetInventory()[2] != null, 60, "the shirt taken off");
-			EngineHost.Drag(790, 150, 984, 664);
+			w.Click(X(1), Y(1));
+			w.Until(() => Slots.GetEquipSlots()[0] != null && Carried(1) == 0, 60, "the blaster worn");
+			w.Click(X(3), Y(3));
+			w.Until(() => Slots.GetEquipSlots()[0].Item.iItemTableID == 2 && Carried(3) == 1, 60, "the pistol worn instead");
+			EngineHost.Drag(530, 491, X(2), Y(2));
+			w.Until(() => Slots.GetEquipSlots()[0] == null && Carried(1) == 2, 60, "the pistol taken off (to the first free slot)");
+			EngineHost.Drag(X(3), Y(3), X(2), Y(2));
+			w.Until(() => Carried(2) == 1 && Carried(3) == 0, 60, "the blaster moved");
+
+			EngineHost.Drag(X(2), Y(2), 984, 664);
 			w.Until(() => EngineHost.Screen().Contains("Button \"DELETE\""), 60, "the delete question");
-			w.Click(670, 450);
-			w.Until(() => Slots.GetInventory()[2] == null, 60, "the shirt deleted");
+			ClickOn(w, "CANCEL");
+			w.Frames(10);
+			Assert.Equal(1, Carried(2));
+			EngineHost.Drag(X(2), Y(2), 984, 664);
+			w.Until(() => EngineHost.Screen().Contains("Button \"DELETE\""), 60, "the delete question");
+			ClickOn(w, "DELETE");
+			w.Until(() => Carried(2) == 0, 60, "the blaster deleted");
+
+			w.Click(X(4), Y(4));
+			w.Until(() => Slots.GetInventory()[4].Item.iItemOpt == 2, 60, "a health pack used");
 
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
-			Assert.True(w.ServerSaw("P_FE2CL_REP_PC_ITEM_DELETE_SUCC"));
+			Assert.Equal(1, w.ServerCount("P_FE2CL_REP_PC_ITEM_DELETE_SUCC"));
+			Assert.True(w.ServerSaw("P_FE2CL_REP_PC_ITEM_USE_SUCC"));
 		}
 	}
 
 	// Job 13. The vendor standing behind the character opens her store; a click on the Spark Pistol
-	// in My Stuff sells it for its table's 150 taros, and on the BUY tab a right click on her first
-	// ware buys the Training Blaster for 100 (each as the server counts the taros).
+	// in My Stuff sells it for its table's 150 taros; on the BUY tab a right click on her first ware
+	// buys the Training Blaster for 100, and one on the Spark Pistol (300) is refused (each as the
+	// server counts the taros).
 	[Fact]
 	public void VendorBuysAndSells()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			Give(w, 2, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
 			Talk(w, ShardServer.VendorNpcId, "ENTER STORE");
 			w.Until(() => Inventory.InvenMode == GUIMode.eGui_Vendor && EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 
-			w.Click(790, 150);
-			w.Until(() => own.iTaros == 150 && Slots.GetInventory()[2] == null, 60, "the pistol sold");
+			w.Click(X(3), Y(3));
+			w.Until(() => own.iTaros == 150 && Carried(3) == 0, 60, "the pistol sold");
 			ClickOn(w, "\"BUY\"");
 			w.Until(() => EngineHost.Screen().Contains("Training Blaster"), 60, "the wares");
 			EngineHost.RightClick(280, 145);
-			w.Until(() => own.iTaros == 50 && Slots.GetInventory()[2] != null, 60, "the blaster bought");
-			Assert.Equal(1, Slots.GetInventory()[2].Item.iItemTableID);
+			w.Until(() => own.iTaros == 50 && Carried(2) == 1, 60, "the blaster bought");
+			EngineHost.RightClick(280, 225);
+			w.Until(() => EngineHost.Screen().Contains("could not be bought"), 60, "the pistol refused");
+			Assert.Equal(50, own.iTaros);
+			Assert.Equal(0, Carried(3));
 		}
 	}
 
-	// Job 14. Stepping back past the vendor to the banker and choosing BANK opens the vault;
-	// the pistol dragged from My Stuff to the vault's first slot goes in, and dragged back it comes
-	// out (each as the server moves it).
+	// Job 14. Stepping back past the vendor to the banker and choosing BANK opens the vault; the
+	// blaster and the stall kit dragged from My Stuff to the vault's first two slots go in, and the
+	// blaster dragged back comes out (each as the server moves it).
 	[Fact]
 	public void BankTakesInAndGivesBack()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			Give(w, 2, (short)InventoryManagerScript.sItemType.eItemType_Hand, 2, 1);
 			Talk(w, ShardServer.BankerNpcId, "BANK");
 			w.Until(() => Inventory.InvenMode == GUIMode.eGui_Bank && EngineHost.Screen().Contains("MY VAULT"), 300, "the vault");
 
-			EngineHost.Drag(790, 150, 57, 185);
-			w.Until(() => Slots.GetBankInventory()[0] != null && Slots.GetInventory()[2] == null, 60, "the pistol in the vault");
-			EngineHost.Drag(57, 185, 790, 150);
-			w.Until(() => Slots.GetBankInventory()[0] == null && Slots.GetInventory()[2] != null, 60, "the pistol back");
+			EngineHost.Drag(X(1), Y(1), 57, 185);
+			w.Until(() => Slots.GetBankInventory()[0] != null && Carried(1) == 0, 60, "the blaster in the vault");
+			EngineHost.Drag(X(0), Y(0), 126, 185);
+			w.Until(() => Slots.GetBankInventory()[1] != null && Carried(0) == 0, 60, "the kit in the vault");
+			EngineHost.Drag(57, 185, X(2), Y(2));
+			w.Until(() => Slots.GetBankInventory()[0] == null && Carried(2) == 1, 60, "the blaster back");
+			Assert.Equal(4, Slots.GetBankInventory()[1].Item.iItemTableID);
 		}
 	}
 }

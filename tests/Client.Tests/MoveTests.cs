@@ -8,9 +8,10 @@ using Xunit;
 
 public class MoveTests
 {
-	// Job 6: W walks the own avatar forward with the camera keeping its place behind it, and the server
-	// hears the moves; Space jumps it off the ground and it lands back, the server hearing the jump; V
-	// asks to ride, which the server refuses while no vehicle is worn.
+	// Job 6: the up arrow walks the own avatar forward with the camera keeping its place behind it, and the
+	// server hears the moves; the mouse moved with its right button held turns the camera; Space jumps it off
+	// the ground and it lands back, the server hearing the jump; V asks to ride, which the server refuses
+	// while no vehicle is worn.
 	[Fact]
 	public void WalkAndJumpWithTheCameraFollowing()
 	{
@@ -19,11 +20,16 @@ public class MoveTests
 			Transform me = w.Player.transform, camera = Camera.main.transform;
 			Vector3 start = me.position, behind = camera.position - me.position, forward = me.forward;
 
-			w.Hold(KeyCode.W, 30);
+			w.Hold(KeyCode.UpArrow, 30);
 
 			Assert.True(Vector3.Dot(me.position - start, forward) > 3f, "walked " + (me.position - start));
 			Assert.True((camera.position - me.position - behind).magnitude < 0.1f, "the camera stayed at " + camera.position);
 			w.UntilServer("P_CL2FE_REQ_PC_MOVE");
+
+			Vector3 look = camera.forward;
+			EngineHost.Drag(512, 600, 522, 600, 1);
+			w.Frames(2);
+			Assert.True(Vector3.Dot(look, camera.forward) < 0.95f, "the camera turned to " + camera.forward);
 
 			float ground = me.position.y, top = ground;
 			w.Hold(KeyCode.Space, 1);
@@ -36,6 +42,33 @@ public class MoveTests
 			w.UntilServer("P_FE2CL_PC_VEHICLE_ON_FAIL");
 			w.Frames(5);
 			Assert.Equal(0, ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).iVehicle);
+		}
+	}
+
+	// Job 6: the hover board a new character carries, worn from My Stuff, is ridden with V (as the server
+	// answers) and carries the avatar faster than it walks (its table's run speed, 1200, to the avatar's 600)
+	[Fact]
+	public void RideTheHoverBoardFaster()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			w.Click(652, 219);		// the board, in inventory slot 5
+			w.UntilServer("P_FE2CL_PC_ITEM_MOVE_SUCC");
+			w.Click(1012, 74);
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
+			Transform me = w.Player.transform;
+			Vector3 start = me.position;
+			w.Hold(KeyCode.UpArrow, 15);
+			float walked = (me.position - start).magnitude;
+
+			w.Hold(KeyCode.V, 1);
+			w.UntilServer("P_FE2CL_PC_VEHICLE_ON_SUCC");
+			w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).iVehicle > 0, 60, "the avatar on the board");
+			start = me.position;
+			w.Hold(KeyCode.UpArrow, 15);
+			Assert.True((me.position - start).magnitude > walked * 1.5f, "rode " + (me.position - start).magnitude + " m, walked " + walked);
 		}
 	}
 
