@@ -25,114 +25,244 @@ public class ExchangeTests
 		}
 	}
 
-	// A player's own store: the street stall kit a new character carries in its first slot sets the
-	// store up (opened as using the kit does), the training blaster is listed at 500 taros (as the
-	// price pad sends it), OPEN STORE opens it for buyers and uses the kit up, CLOSE STORE takes it
-	// down and the game goes on.
+	// Job 22, a player's own store: out of the training grounds (Warp Wendy's warp to the Harbor),
+	// the street stall kit used in My Stuff sets the store up; the training blaster clicked in My
+	// Stuff is added and priced at 500 taros on the item popup's keypad, OPEN STORE opens the store
+	// for buyers (the kit is used up) and CLOSE STORE takes it down, back to the game.
 	[Fact]
-	public void OwnStoreIsSetUpOpenedAndClosed()
+	public void OwnStoreIsSetUpPricedOpenedAndClosed()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.UntilServer("LOADING_COMPLETE");
-			cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-			e[0] = (int)eGameMode.UserStore;
-			cnEvent.SendEvent(e);
-			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);	// cnStore InitMode
-			cnEvent.SendEvent(e, 0, 0);	// own store, the kit's slot
-			w.Until(() => EngineHost.Screen().Contains("OPEN STORE"), 300, "the store set up");
-			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);	// cnStore SetItem
-			cnEvent.SendEvent(e, 1, 1, 0, 1, 0, 500);	// slot 1: weapon 1, one of it, list place 0, 500 taros
+			Loaded(w);
+			Talk(w, KeyCode.A, 38, 45, "Warp Wendy");
+			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");	// her place, for the character
+			Press(w, " WARP");
+			w.Until(() => EngineHost.Screen().Contains("Label \"Harbor\""), 100, "the routes");
+			w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Label \"Harbor\"")));
+			w.Frames(3);
+			Press(w, "GO NOW!");
+			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(800, 0, 2048)).magnitude < 5, 900, "the Harbor");
+
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			w.Frames(10);	// (it slides in)
+			w.Click(652, 150);	// the kit
+			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_READY_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("OPEN STORE"), 60, "the store");
+			w.Frames(10);
+			w.Click(721, 150);	// the blaster
+			w.Until(() => EngineHost.Screen().Contains("Button \"ADD\""), 60, "the item's popup");
+			Press(w, "ADD");
+			foreach (string key in new[] { "5", "0", "0" })
+				Press(w, "Button \"" + key + "\"");
+			Press(w, "Taros");
 			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_REGIST_ITEM_SUCC");
-			w.Frames(2);
-			w.Click(145, 610);
+			w.Until(() => EngineHost.Screen().Contains("Label \"500 TAROS\""), 60, "the priced item");
+
+			Press(w, "OPEN STORE");
 			w.Until(() => EngineHost.Screen().Contains("CLOSE STORE"), 300, "the open store");
 			Assert.True(w.ServerSaw("P_FE2CL_PC_STREETSTALL_REP_SALE_START_SUCC"));
-			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
-			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 0 && i.iID != 0));
-
-			w.Click(145, 610);
+			Assert.DoesNotContain("generalitemicon_04", EngineHost.Screen());	// the kit used up
+			Press(w, "CLOSE STORE");
 			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_CANCEL_SUCC");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 300, "the game again");
 		}
 	}
 
-	// the trader's avatar, once the server has shown her
-	static Transform Trader()
-	{
-		foreach (cnAvatarStatus a in UnityEngine.Object.FindObjectsOfType(typeof(cnAvatarStatus)))
-			if (a.szFirstName == "Tess") return a.transform;
-		return null;
-	}
-
-	// A trade with another player: the trader the server stand-in plays comes to stand at the
-	// character's left once its world is loaded; turned to her (A) and walked up to (W), the action
-	// key on her opens the player menu, INVITE TO TRADE offers the trade, the trader takes it and
-	// puts up its 100 taros, and once the player submits (as the trade panel's SUBMIT button does)
-	// and the trader is ready, the taros are the player's.
+	// The kit opens no store in the training grounds, where a new character starts: the message
+	// says so and nothing is asked of the server.
 	[Fact]
-	public void TradeWithAnotherPlayerHandsOverItsTaros()
+	public void StallKitOpensNoStoreInTheTrainingGrounds()
 	{
-		KeyCode[] keys = (KeyCode[])typeof(ConfigurableInput).GetField("DefaultKeys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		using (InWorld w = InWorld.Enter())
 		{
-			Transform tess = null;
-			w.Until(() => GameFrame.IsReadyForPlay() && (tess = Trader()) != null, 300, "the trader");
-			Func<Vector3> toHer = () => { Vector3 d = tess.position - w.Player.transform.position; d.y = 0; return d; };
-			for (int i = 0; i < 300 && Vector3.Dot((Camera.main.transform.forward - Vector3.up * Camera.main.transform.forward.y).normalized, toHer().normalized) < 0.996f; i++)
-				w.Hold(KeyCode.A, 1);
-			for (int i = 0; i < 300 && toHer().magnitude > 1.2f; i++)
-				w.Hold(KeyCode.W, 1);
+			Loaded(w);
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
 			w.Frames(10);
-			w.Hold(keys[(int)ConfigurableInput.Key.ATTACK], 1);
-			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 300, "the player menu");
-			w.Click(768, 289);
-			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.Pc2pc), 300, "the trade");
-			Panel_Trade panel = (Panel_Trade)UnityEngine.Object.FindObjectOfType(typeof(Panel_Trade));
-			w.Until(() => panel.iOtherMoney == 100, 300, "the trader's offer");
-
-			cnEvent submit = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);	// cnTrade Confirm
-			cnEvent.SendEvent(submit);
-			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
-			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
-			w.Until(() => own.iTaros == 100, 300, "the taros handed over");
+			w.Click(652, 150);
+			w.Until(() => EngineHost.Screen().Contains("Can't open store area."), 60, "the refusal");
+			Assert.False(w.ServerSaw("P_CL2FE_PC_STREETSTALL_REQ_READY"));
 		}
 	}
 
-	// Combining items: at the combining screen (opened as the NPC menu's combine button does) the
-	// training blaster goes to the STYLE slot and the spark pistol to the STATS slot (as the item
-	// popup's buttons do); COMBINE, then the confirmation's yes (CombiWaiting), and after the NPC's
-	// four seconds the combination is asked for: the pistol comes back in the blaster's slot with the
-	// blaster's look (its id in the option's upper half), and the pistol's slot is empty.
+	// Job 15, a trade: the spark pistol sold to the vendor behind gives 150 taros; back at the
+	// start, a click on Tess Trader, who stands before it, and INVITE TO TRADE open the trade window, where
+	// she puts up her 100 taros; the training blaster dragged from My Stuff to the first slot of my
+	// offer and 50 taros put up on the ADD TAROS keypad, SUBMIT, she accepts, and the trade is done:
+	// the blaster is hers and My Stuff shows 200 taros and no blaster.
 	[Fact]
-	public void CombiningTwoWeaponsGivesTheStatsItemTheStyleItemsLook()
+	public void TradeThroughTheTradeWindowHandsOverTheOffers()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.UntilServer("LOADING_COMPLETE");
-			cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-			cnEvent.SendEvent(e, (int)eGameMode.Combi);
-			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
-			e[0] = (int)eGameMode.Combi;
-			cnEvent.SendEvent(e);
-			w.Frames(2);
-			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
-			Predicate<InventoryManagerScript.PlayerInventoryItem> slot1 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1;
-			Predicate<InventoryManagerScript.PlayerInventoryItem> slot3 = i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 3;
-			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot1), (int)eSlotType.eSlotType_CombiLook);
-			inventory.AttachCombiItem(inventory.PlayerInventoryList.Find(slot3), (int)eSlotType.eSlotType_CombiStat);
+			Loaded(w);
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			Sell(w, own, new[] { 859 }, 150);
+			w.Hold(KeyCode.W, 10);	// back to the start, the trader 1.5 m ahead
+			w.Until(() => EngineHost.Screen().Contains("Tess Trader"), 300, "the trader in view");
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 100, "the player menu");
+			Press(w, "INVITE TO TRADE");
+			w.Until(() => EngineHost.Screen().Contains("TESS TRADER's OFFER") && EngineHost.Screen().Contains("Label \"100\""), 300, "the trade window with her offer");
+			w.Frames(10);	// (it slides in)
 
-			w.Until(() => EngineHost.Screen().Contains("COMBINE"), 300, "the combining screen");
-			w.Click(386, 645);
-			w.Until(() => cnSystemMessageManager.IsSysPopUp(), 60, "the confirmation");
-			((cnCombiMode)UnityEngine.Object.FindObjectOfType(typeof(cnCombiMode))).gameObject.SendMessage("CombiWaiting");
-			w.UntilServer("P_FE2CL_REP_PC_ITEM_COMBINATION_SUCC", 300);
+			EngineHost.Drag(721, 150, 66, 149);
+			w.UntilServer("P_FE2CL_REP_PC_TRADE_ITEM_REGISTER_SUCC");
+			Press(w, "ADD TAROS");	// its keypad shows all 150: cleared, then 50
+			Press(w, "Button \"c\"");
+			Press(w, "Button \"5\"");
+			Press(w, "Button \"0\"");
+			Press(w, "ADD TO TRADE");
+			w.UntilServer("P_FE2CL_REP_PC_TRADE_CASH_REGISTER_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("Label \"50\""), 60, "my taros put up");
+			Press(w, "SUBMIT");
+			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
+			w.Until(() => EngineHost.Screen().Contains("The trade is complete."), 100, "the trade done");
+			Press(w, "OKAY");
+			w.Frames(5);
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			Assert.Equal(200, own.iTaros);
+			Assert.DoesNotContain("wpnicon_01", EngineHost.Screen());
+		}
+	}
+
+	// Job 20, combining: Combiner Carl (among the NPCs around the start) offers COMBINE ITEMS; the
+	// training blaster dragged to the STYLE place and the spark pistol to STATS, COMBINE and OKAY,
+	// and after the NPC's four seconds the server combines them: the new item shows the blaster's
+	// look, and My Stuff holds the pistol (its id) in the blaster's slot with the blaster's id in its
+	// option's upper half, and the pistol's slot is empty.
+	[Fact]
+	public void CombinerGivesTheStatsItemTheStyleItemsLook()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			Talk(w, KeyCode.D, 38, 45, "COMBINE ITEMS");
+			Press(w, "COMBINE ITEMS");
+			w.Until(() => EngineHost.Screen().Contains("Label \"STYLE\""), 60, "the combining screen");
+			w.Frames(10);
+			EngineHost.Drag(721, 150, 314, 290);
+			w.Frames(5);
+			EngineHost.Drag(859, 150, 314, 490);
+			w.Until(() => EngineHost.Screen().Contains("Box \"<wpnicon_02>\" 38,420"), 60, "both items placed");
+			Press(w, "\"COMBINE\"");
+			w.Until(() => EngineHost.Screen().Contains("Button \"OKAY\""), 60, "the question");
+			Press(w, "OKAY");
+			w.UntilServer("P_FE2CL_REP_PC_ITEM_COMBINATION_SUCC", 600);
 			w.Until(() => EngineHost.Screen().Contains("COMBINE MORE ITEMS"), 60, "the combined item");
+			Assert.Contains("Texture \"wpnicon_01\"", EngineHost.Screen());
 
-			InventoryManagerScript.PlayerInventoryItem made = inventory.PlayerInventoryList.Find(slot1);
+			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
+			InventoryManagerScript.PlayerInventoryItem made = inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1);
 			Assert.Equal(2, made.iID);
 			Assert.Equal(1, made.iOpt >> 16);
-			Assert.Null(inventory.PlayerInventoryList.Find(slot3));
+			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 3));
 		}
+	}
+
+	// Job 20, enchanting: the spark pistol and the kit sold to the vendor give the 200 taros the
+	// enchant costs; Enchanter Ella offers ENCHANT ITEMS, the training blaster clicked in My Stuff
+	// is the item to enchant and the three weapon stones dragged to the items needed, ENCHANT and
+	// OKAY, and after four seconds the server enchants it: the blaster goes a level up (+1 on
+	// screen, its option's lower half 2) for the three stones and 200 taros.
+	[Fact]
+	public void EnchanterRaisesAnItemALevelForItsStones()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			Sell(w, (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus)), new[] { 859, 652 }, 250);
+
+			Talk(w, KeyCode.D, 23, 65, "ENCHANT ITEMS");
+			Press(w, "ENCHANT ITEMS");
+			w.Until(() => EngineHost.Screen().Contains("ITEM ENCHANT"), 60, "the enchanting screen");
+			w.Frames(10);
+			w.Click(721, 150);
+			w.Until(() => EngineHost.Screen().Contains("Label \"Weapon Enchant Stone\""), 60, "the stones asked for");
+			EngineHost.Drag(721, 219, 54, 391);
+			w.Until(() => EngineHost.Screen().Contains("Box \"<generalitemicon_03>\" 22,359"), 60, "the stones placed");
+			Press(w, "\"ENCHANT\"");
+			w.Until(() => EngineHost.Screen().Contains("Button \"OKAY\""), 60, "the question");
+			Press(w, "OKAY");
+			w.UntilServer("P_FE2CL_REP_PC_ITEM_ENCHANT_SUCC", 600);
+			w.Until(() => EngineHost.Screen().Contains("ENCHANT MORE ITEMS"), 60, "the enchanted item");
+			Assert.Contains("Label \"+1\"", EngineHost.Screen());
+
+			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
+			Assert.Equal(2, inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1).iOpt & 0xffff);
+			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 6));
+			Assert.Equal(50, ((cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus))).iTaros);
+		}
+	}
+
+	// Job 21, the cash mall: My Stuff's SHOP button opens it beside My Stuff, its tabs, list and
+	// way back laid out; its wares come from a web service at a fixed address, which is not reached,
+	// so nothing is listed and nothing bought; GO TO MY STUFF goes back, the account still unpaid.
+	[Fact]
+	public void ShopButtonOpensTheCashMallWithNothingBought()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("Button \"SHOP\""), 60, "My Stuff");
+			w.Frames(10);
+			w.Click(930, 639);
+			w.Until(() => EngineHost.Screen().Contains("HOT SELLERS"), 60, "the mall");
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.Cashmall));
+			Assert.Contains("Toggle[ ] \"VIEW ALL\"", EngineHost.Screen());
+			Press(w, "GO TO MY STUFF");
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.UserEquip), 60, "My Stuff again");
+			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
+		}
+	}
+
+	static void Loaded(InWorld w)
+	{
+		w.Until(() => JalvelorLoader.IsReadyForPlay() && w.ServerSaw("P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC"), 900, "the world loaded");
+	}
+
+	// My Stuff's items in the first row at these x sold to the vendor, who stands behind (stepped
+	// back onto, S), till the character has the taros
+	static void Sell(InWorld w, cnOwnAvatarStatus own, int[] items, int taros)
+	{
+		w.Until(() => NpcContainer.SearchNpc(ShardServer.VendorNpcId) != null, 300, "the vendor");
+		Transform me = w.Player.transform, vendor = NpcContainer.SearchNpc(ShardServer.VendorNpcId);
+		w.Until(() => { EngineHost.Key(KeyCode.S); return (vendor.position - me.position).magnitude < 0.3f; }, 100, "the vendor reached");
+		w.Click(512, 384);
+		w.Until(() => EngineHost.Screen().Contains("ENTER STORE"), 60, "the vendor's menu");
+		Press(w, "ENTER STORE");
+		w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
+		w.Frames(10);	// (it slides in)
+		foreach (int x in items)
+		{
+			int before = own.iTaros;
+			w.Click(x, 150);
+			w.Until(() => own.iTaros > before, 60, "the item sold");
+		}
+		Assert.Equal(taros, own.iTaros);
+		w.Click(1012, 74);
+		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
+	}
+
+	// one of the NPCs around the start talked to: the character steps aside (A or D) onto its line
+	// and back (S) till it stands 2 m ahead, clicks, and the NPC's menu shows the text
+	static void Talk(InWorld w, KeyCode aside, int asideFrames, int backFrames, string menu)
+	{
+		w.Hold(aside, asideFrames);
+		w.Hold(KeyCode.S, backFrames);
+		w.Click(512, 300);
+		w.Until(() => EngineHost.Screen().Contains(menu), 100, "the NPC's menu");
+	}
+
+	// a click in the middle of the last frame's button that shows the text
+	static void Press(InWorld w, string text)
+	{
+		string line = Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Button") && l.Contains(text));
+		Assert.True(line != null, "no button " + text + "\n" + EngineHost.Screen());
+		w.ClickMiddle(line);
 	}
 }
