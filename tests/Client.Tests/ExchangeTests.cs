@@ -35,23 +35,24 @@ public class ExchangeTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			Talk(w, KeyCode.A, 38, 45, "Warp Wendy");
+			Talk(w, "Warp Wendy", "Warp Wendy");
 			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");	// her place, for the character
 			Press(w, " WARP");
 			w.Until(() => EngineHost.Screen().Contains("Label \"Harbor\""), 100, "the routes");
 			w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Label \"Harbor\"")));
 			w.Frames(3);
 			Press(w, "GO NOW!");
-			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(800, 0, 2048)).magnitude < 5, 900, "the Harbor");
+			w.Until(() => w.ServerCount("-> P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC") == 2 && GameFrame.IsReadyForPlay()
+				&& (w.Player.transform.position - new Vector3(800, 0, 2048)).magnitude < 5, 900, "the Harbor loaded");	// (My Stuff's key waits for it)
 
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
 			w.Frames(10);	// (it slides in)
-			w.Click(652, 150);	// the kit
+			ClickItem(w, "generalitemicon_04");	// the kit
 			w.UntilServer("P_FE2CL_PC_STREETSTALL_REP_READY_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("OPEN STORE"), 60, "the store");
 			w.Frames(10);
-			w.Click(721, 150);	// the blaster
+			ClickItem(w, "wpnicon_01");	// the blaster
 			w.Until(() => EngineHost.Screen().Contains("Button \"ADD\""), 60, "the item's popup");
 			Press(w, "ADD");
 			foreach (string key in new[] { "5", "0", "0" })
@@ -81,14 +82,14 @@ public class ExchangeTests
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
 			w.Frames(10);
-			w.Click(652, 150);
+			ClickItem(w, "generalitemicon_04");
 			w.Until(() => EngineHost.Screen().Contains("Can't open store area."), 60, "the refusal");
 			Assert.False(w.ServerSaw("P_CL2FE_PC_STREETSTALL_REQ_READY"));
 		}
 	}
 
-	// Job 15, a trade: the spark pistol sold to the vendor behind gives 150 taros; back at the
-	// start, a click on Tess Trader, who stands before it, and INVITE TO TRADE open the trade window, where
+	// Job 15, a trade: the spark pistol sold to the vendor behind gives 150 taros; Tess Trader, who
+	// stands at the start's left, stepped up to and clicked, and INVITE TO TRADE open the trade window, where
 	// she puts up her 100 taros; the training blaster dragged from My Stuff to the first slot of my
 	// offer and 50 taros put up on the ADD TAROS keypad, SUBMIT, she accepts, and the trade is done:
 	// the blaster is hers and My Stuff shows 200 taros and no blaster.
@@ -99,24 +100,24 @@ public class ExchangeTests
 		{
 			Loaded(w);
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
-			Sell(w, own, new[] { 859 }, 150);
-			w.Hold(KeyCode.W, 10);	// back to the start, the trader 1.5 m ahead
-			w.Until(() => EngineHost.Screen().Contains("Tess Trader"), 300, "the trader in view");
+			Sell(w, own, new[] { "wpnicon_02" }, 150);
+			w.StepUpTo(Trader, 0.5f);	// (nearer than any NPC by 4 m: a player farther is no target)
 			w.Click(512, 300);
 			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 100, "the player menu");
 			Press(w, "INVITE TO TRADE");
 			w.Until(() => EngineHost.Screen().Contains("TESS TRADER's OFFER") && EngineHost.Screen().Contains("Label \"100\""), 300, "the trade window with her offer");
 			w.Frames(10);	// (it slides in)
 
-			EngineHost.Drag(721, 150, 66, 149);
+			Vector2 blaster = Item(w, "wpnicon_01");
+			EngineHost.Drag(blaster.x, blaster.y, 66, 149);
 			w.UntilServer("P_FE2CL_REP_PC_TRADE_ITEM_REGISTER_SUCC");
 			Press(w, "ADD TAROS");	// its keypad shows all 150: cleared, then 50
 			Press(w, "Button \"c\"");
 			Press(w, "Button \"5\"");
 			Press(w, "Button \"0\"");
 			Press(w, "ADD TO TRADE");
-			w.UntilServer("P_FE2CL_REP_PC_TRADE_CASH_REGISTER_SUCC");
-			w.Until(() => EngineHost.Screen().Contains("Label \"50\""), 60, "my taros put up");
+			Panel_Trade panel = (Panel_Trade)UnityEngine.Object.FindObjectOfType(typeof(Panel_Trade));
+			w.Until(() => EngineHost.Screen().Contains("Label \"50\"") && !panel.bSend, 300, "my taros put up");	// the answer in: the window takes input again
 			Press(w, "SUBMIT");
 			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("The trade is complete."), 100, "the trade done");
@@ -140,13 +141,14 @@ public class ExchangeTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			Talk(w, KeyCode.D, 38, 45, "COMBINE ITEMS");
+			Talk(w, "Combiner Carl", "COMBINE ITEMS");
 			Press(w, "COMBINE ITEMS");
 			w.Until(() => EngineHost.Screen().Contains("Label \"STYLE\""), 60, "the combining screen");
 			w.Frames(10);
-			EngineHost.Drag(721, 150, 314, 290);
+			Vector2 blaster = Item(w, "wpnicon_01"), pistol = Item(w, "wpnicon_02");
+			EngineHost.Drag(blaster.x, blaster.y, 314, 290);
 			w.Frames(5);
-			EngineHost.Drag(859, 150, 314, 490);
+			EngineHost.Drag(pistol.x, pistol.y, 314, 490);
 			w.Until(() => EngineHost.Screen().Contains("Box \"<wpnicon_02>\" 38,420"), 60, "both items placed");
 			Press(w, "\"COMBINE\"");
 			w.Until(() => EngineHost.Screen().Contains("Button \"OKAY\""), 60, "the question");
@@ -174,15 +176,16 @@ public class ExchangeTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			Sell(w, (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus)), new[] { 859, 652 }, 250);
+			Sell(w, (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus)), new[] { "wpnicon_02", "generalitemicon_04" }, 250);
 
-			Talk(w, KeyCode.D, 23, 65, "ENCHANT ITEMS");
+			Talk(w, "Enchanter Ella", "ENCHANT ITEMS");
 			Press(w, "ENCHANT ITEMS");
 			w.Until(() => EngineHost.Screen().Contains("ITEM ENCHANT"), 60, "the enchanting screen");
 			w.Frames(10);
-			w.Click(721, 150);
+			ClickItem(w, "wpnicon_01");
 			w.Until(() => EngineHost.Screen().Contains("Label \"Weapon Enchant Stone\""), 60, "the stones asked for");
-			EngineHost.Drag(721, 219, 54, 391);
+			Vector2 stones = Item(w, "generalitemicon_03");
+			EngineHost.Drag(stones.x, stones.y, 54, 391);
 			w.Until(() => EngineHost.Screen().Contains("Box \"<generalitemicon_03>\" 22,359"), 60, "the stones placed");
 			Press(w, "\"ENCHANT\"");
 			w.Until(() => EngineHost.Screen().Contains("Button \"OKAY\""), 60, "the question");
@@ -193,7 +196,7 @@ public class ExchangeTests
 
 			InventoryManagerScript inventory = (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript));
 			Assert.Equal(2, inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 1).iOpt & 0xffff);
-			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.SlotID == 6));
+			Assert.Null(inventory.PlayerInventoryList.Find(i => i.iSlotType == (int)eSlotType.eSlotType_Inventory && i.ItemType == InventoryManagerScript.sItemType.eItemType_General && i.iID == 139));	// the stones
 			Assert.Equal(50, ((cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus))).iTaros);
 		}
 	}
@@ -225,9 +228,9 @@ public class ExchangeTests
 		w.Until(() => JalvelorLoader.IsReadyForPlay() && w.ServerSaw("P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC"), 900, "the world loaded");
 	}
 
-	// My Stuff's items in the first row at these x sold to the vendor, who stands behind (stepped
-	// back onto, S), till the character has the taros
-	static void Sell(InWorld w, cnOwnAvatarStatus own, int[] items, int taros)
+	// My Stuff's items with these icons sold to the vendor, who stands behind (stepped back onto, S),
+	// till the character has the taros
+	static void Sell(InWorld w, cnOwnAvatarStatus own, string[] items, int taros)
 	{
 		w.Until(() => NpcContainer.SearchNpc(ShardServer.VendorNpcId) != null, 300, "the vendor");
 		Transform me = w.Player.transform, vendor = NpcContainer.SearchNpc(ShardServer.VendorNpcId);
@@ -237,10 +240,10 @@ public class ExchangeTests
 		Press(w, "ENTER STORE");
 		w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
 		w.Frames(10);	// (it slides in)
-		foreach (int x in items)
+		foreach (string icon in items)
 		{
 			int before = own.iTaros;
-			w.Click(x, 150);
+			ClickItem(w, icon);
 			w.Until(() => own.iTaros > before, 60, "the item sold");
 		}
 		Assert.Equal(taros, own.iTaros);
@@ -248,12 +251,43 @@ public class ExchangeTests
 		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
-	// one of the NPCs around the start talked to: the character steps aside (A or D) onto its line
-	// and back (S) till it stands 2 m ahead, clicks, and the NPC's menu shows the text
-	static void Talk(InWorld w, KeyCode aside, int asideFrames, int backFrames, string menu)
+	// the trader's avatar, once the server has shown her
+	static Transform Trader()
 	{
-		w.Hold(aside, asideFrames);
-		w.Hold(KeyCode.S, backFrames);
+		foreach (cnAvatarStatus a in UnityEngine.Object.FindObjectsOfType(typeof(cnAvatarStatus)))
+			if (a.szFirstName == "Tess") return a.transform;
+		return null;
+	}
+
+	// the middle of My Stuff's slot that shows the item's icon (its slots from 619,117), once shown
+	static Vector2 Item(InWorld w, string icon)
+	{
+		Vector2 at = Vector2.zero;
+		w.Until(() =>
+		{
+			foreach (string line in EngineHost.Screen().Split('\n'))
+			{
+				if (!line.StartsWith("Box \"<" + icon + ">\" ")) continue;
+				string[] r = line.Substring(line.LastIndexOf(' ') + 1).Split(',');
+				at = new Vector2(int.Parse(r[0]) + int.Parse(r[2]) / 2, int.Parse(r[1]) + int.Parse(r[3]) / 2);
+				if (at.x >= 619) return true;
+			}
+			return false;
+		}, 60, icon + " in My Stuff");
+		return at;
+	}
+
+	static void ClickItem(InWorld w, string icon)
+	{
+		Vector2 at = Item(w, icon);
+		w.Click(at.x, at.y);
+	}
+
+	// one of the NPCs around the start talked to: the character steps up to it (InWorld.StepUpTo) till
+	// it stands 1 m ahead, clicks, and the NPC's menu shows the text
+	static void Talk(InWorld w, string npc, string menu)
+	{
+		w.StepUpTo(() => InWorld.Npc(npc), 1);
 		w.Click(512, 300);
 		w.Until(() => EngineHost.Screen().Contains(menu), 100, "the NPC's menu");
 	}

@@ -260,6 +260,36 @@ public sealed class InWorld : IDisposable
 		}
 	}
 
+	// the NPC of that name the world shows (null till the server has shown it)
+	public static Transform Npc(string name)
+	{
+		foreach (NpcMoveController n in UnityEngine.Object.FindObjectsOfType(typeof(NpcMoveController)))
+			if (n.pStringTable != null && n.pStringTable.m_strName == name) return n.transform;
+		return null;
+	}
+
+	// up to what stands there (once the world shows it), as a player walks: sideways (A, D) till it is straight
+	// ahead, then forward or back (W, S) till it stands `ahead` m before the character
+	public void StepUpTo(Func<Transform> shown, float ahead)
+	{
+		Until(() => shown() != null, 300, "the one to step up to");
+		Transform me = Player.transform, there = shown();
+		Until(() =>
+		{
+			float side = Vector3.Dot(there.position - me.position, me.right);
+			if (Mathf.Abs(side) < 0.15f) return true;
+			EngineHost.Key(side > 0 ? KeyCode.D : KeyCode.A);
+			return false;
+		}, 300, "straight before " + there.name);
+		Until(() =>
+		{
+			float off = Vector3.Dot(there.position - me.position, me.forward) - ahead;
+			if (Mathf.Abs(off) < 0.15f) return true;
+			EngineHost.Key(off > 0 ? KeyCode.W : KeyCode.S);
+			return false;
+		}, 300, ahead + " m before " + there.name);
+	}
+
 	// what the server logged so far ("server: <- P_CL2FE_REQ_PC_MOVE (ann)", "server: -> ...")
 	public string[] ServerLog
 	{

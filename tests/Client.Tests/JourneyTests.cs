@@ -60,8 +60,7 @@ public class JourneyTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.Hold(KeyCode.A, 28);	// up to Mike, of the NPCs around the start: to the left
-			w.Hold(KeyCode.S, 77);	// and back, till he stands ahead
+			w.StepUpTo(() => InWorld.Npc("Mission Mike"), 1);	// up to Mike, of the NPCs around the start
 			w.Click(512, 300);	// the action key on the NPC in front: talk
 			w.Until(() => EngineHost.Screen().Contains("Available missions:"), 100, "Mike's missions");
 			ClickOn(w, "Button", " First Steps");
@@ -93,8 +92,7 @@ public class JourneyTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.Hold(KeyCode.A, 38);	// up to Wendy, of the NPCs around the start: to the left
-			w.Hold(KeyCode.S, 45);	// and back, till she stands ahead
+			w.StepUpTo(() => InWorld.Npc("Warp Wendy"), 1);	// up to Wendy, of the NPCs around the start
 			w.Click(512, 300);	// talk
 			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("Warp Wendy"), 100, "Wendy's menu");
