@@ -291,6 +291,25 @@ public static class Scene
                 "BankPanelContentRect", new Rect(10, 35, 420, 500), "BankContentShadowRect", new Rect(10, 35, 420, 500), "fScrollFos", 4f,
                 "mInventoryManager", Object(managers, "InventoryManagerScript"), "mInventoryManagerScript", Object(managers, "InventoryManagerScript").GetComponent("InventoryManagerScript"));
 
+            // the world map: a 1020x650 window, the map picture on its left (the click area and frame on it), the pan
+            // arrows, the zoom bar and the view buttons on its right; the zoom steps' view sizes (whole map to one tile)
+            Fields(Find("WorldMap"), "WorldMapMode", "WindowRect", new Rect(0, 0, 1020, 650), "map_picRect", new Rect(20, 60, 760, 540),
+                "ClickRect", new Rect(20, 60, 760, 540), "FrameRect", new Rect(20, 60, 760, 540), "map_OrgRect", new Rect(20, 60, 760, 540),
+                "close_butRect", new Rect(980, 10, 30, 30), "help_butRect", new Rect(945, 10, 30, 30),
+                "upButton", new Rect(880, 80, 30, 30), "dnButton", new Rect(880, 150, 30, 30), "ltButton", new Rect(845, 115, 30, 30),
+                "rtButton", new Rect(915, 115, 30, 30), "ZoomIn", new Rect(880, 200, 30, 30), "ZoomBar", new Rect(880, 235, 30, 110),
+                "ZoomButton", new Rect[] { new Rect(880, 240, 30, 30), new Rect(880, 275, 30, 30), new Rect(880, 310, 30, 30) },
+                "ZoomOut", new Rect(880, 350, 30, 30), "local_butRect", new Rect(810, 500, 180, 30), "world_map_butRect", new Rect(810, 540, 180, 30),
+                "fZoomRangeX", new float[] { 1f, 0.5f, 0.25f, 0.0625f }, "fZoomRangeY", new float[] { 1f, 0.5f, 0.25f, 0.0625f });
+
+            // the guide changer: a 1020x650 window, the four guides' boxes in a row (each centred on its GuidePos, the
+            // guide's picture standing on that point), the guide's description in its box
+            Fields(Find("Guide"), "cnGuideMode", "WindowRect", new Rect(0, 0, 1020, 650), "GWRect", new Rect(0, 0, 200, 380),
+                "CommentRect", new Rect(10, 220, 180, 140), "GuidePos", new Vector2[] { new Vector2(140, 540), new Vector2(386, 540), new Vector2(632, 540), new Vector2(878, 540) });
+
+            // the rules screen takes its close button's skin from the inventory manager
+            Set(Find("Rule"), "cnRule", "mInventoryManager", Object(managers, "InventoryManagerScript"));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

@@ -1179,7 +1179,7 @@ public partial class WorldMapMode : MonoBehaviour
 
     public Texture BlackTex;
 
-    string NameNpc;
+    string NameNpc = "";	// set on each repaint; the layout pass before the first one draws no name
 
     Vector3 MousePosition;
     bool bCursor;

@@ -11,6 +11,8 @@ internal class cnRule : MonoBehaviour
 		// Slot 0 matches FuncType.Init; ReceiveEvent indexes this array directly, so any other
 		// function number is out of range.
 		this.arrayCallFunc[0] = new cnRule.ManagerFunc(this.ReceiveInit);
+		// The close button's skin is the inventory manager's (the scene's mInventoryManager).
+		this.mInventoryManagerScript = (InventoryManagerScript)this.mInventoryManager.GetComponent(typeof(InventoryManagerScript));
 	}
 
 	public void ReceiveEvent(cnEvent myevent)
@@ -200,7 +202,7 @@ internal class cnRule : MonoBehaviour
 
 	private Rect LastComment = new Rect(20f, 630f, 600f, 30f);
 
-	private string[] strRule;
+	private string[] strRule = new string[7];
 
 	public Rect[] imgRect = new Rect[]
 	{

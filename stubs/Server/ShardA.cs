@@ -15,6 +15,7 @@ using System.Runtime.InteropServices;
 public class Npc
 {
 	public int Id, Type, Name, Team, HP, X, Y, Z, Angle;
+	public int Kind;								// the NPC table's kind (its menu's services: transport, race E-com...)
 	public int HomeX, HomeY;						// where it stands; a mob (team 2) wanders off it and back
 	public DateTime NextStep = DateTime.MinValue;
 }
@@ -53,7 +54,9 @@ public partial class World
 	public IEnumerable<Character> InWorld { get { return inWorld; } }
 	public bool Has(Character c) { return inWorld.Contains(c); }
 
-	// the first NPC table row of each name (Client/Data's NpcTable.xdt), 8 m around the start, facing it
+	public const int RingNames = 8;		// the first names stand 8 m around the start; those after them on the diagonals further out
+
+	// the first NPC table row of each name (Client/Data's NpcTable.xdt), around the start, facing it
 	public List<Npc> Npcs
 	{
 		get
@@ -66,13 +69,15 @@ public partial class World
 			{
 				int name = (int)table[i][2];
 				if (name == 0 || npcs.Exists(n => n.Name == name)) continue;	// a row with no name, or a later row of a name
-				npcs.Add(new Npc { Id = 1001 + npcs.Count, Type = (int)table[i][0], Name = name, Team = (int)table[i][4], HP = (int)table[i][12] });
+				npcs.Add(new Npc { Id = 1001 + npcs.Count, Type = (int)table[i][0], Name = name, Team = (int)table[i][4], Kind = (int)table[i][6], HP = (int)table[i][12] });
 			}
 			for (int i = 0; i < npcs.Count; i++)
 			{
-				double a = 2 * Math.PI * i / npcs.Count;
-				npcs[i].X = StartX + (int)(800 * Math.Sin(a));
-				npcs[i].Y = StartY + (int)(800 * Math.Cos(a));
+				// the ring's 8 m, or 16 m (and 4 m more each round) on the diagonals, off the line ahead of the start
+				int j = i - RingNames, radius = i < RingNames ? 800 : 1600 + 400 * (j / 4);
+				double a = i < RingNames ? 2 * Math.PI * i / Math.Min(npcs.Count, RingNames) : Math.PI / 4 + Math.PI / 2 * (j % 4);
+				npcs[i].X = StartX + (int)(radius * Math.Sin(a));
+				npcs[i].Y = StartY + (int)(radius * Math.Cos(a));
 				npcs[i].Angle = ((int)(a * 180 / Math.PI) + 180) % 360;
 				npcs[i].HomeX = npcs[i].X;
 				npcs[i].HomeY = npcs[i].Y;

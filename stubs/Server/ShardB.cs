@@ -1,6 +1,7 @@
 // Stands in for the shard's fights and nanos: the mobs it keeps about a character that has loaded
 // its world (shown to it on entering), the player's attacks on them and on other players, each mob's
-// strike back, the character's death and its revival; the character's nanos (its bank, the three
+// strike back, the character's death and its revival; its rockets and grenades (a warhead in flight
+// for each of the client's bullet ids, hitting the mobs it lands among); the character's nanos (its bank, the three
 // slots it carries them in, the one out), equipping, summoning, tuning them and their skills. Damage,
 // health and stamina are the stand-in's own numbers (the design tables are the client's): a shot
 // takes PlayerDamage, a mob's strike MobDamage, a nano skill SkillStamina of its nano's stamina.
@@ -20,6 +21,7 @@ public partial class Character
 	public sNano[] NanoBank = FirstNanos();
 	public short[] NanoSlots = { 1, 0, 0 };
 	public short ActiveNanoSlot = -1;
+	public readonly bool[] Warheads = new bool[3];	// its rockets and grenades in flight, by bullet id (the client's three)
 
 	public const short NanoStamina = 150;
 
@@ -105,7 +107,75 @@ public partial class ShardServer
 				NanoSkillUse(c, ch, p);
 				handled = true;
 				break;
+			case csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE:
+			{
+				sP_CL2FE_REQ_PC_ROCKET_STYLE_FIRE req = p.GetStructT<sP_CL2FE_REQ_PC_ROCKET_STYLE_FIRE>(0);
+				WarheadFire(c, ch, req.iSkillID, req.iX, req.iY, req.iZ, req.iToX, req.iToY, req.iToZ, false);
+				handled = true;
+				break;
+			}
+			case csDefines.P_CL2FE_REQ_PC_GRENADE_STYLE_FIRE:
+			{
+				sP_CL2FE_REQ_PC_GRENADE_STYLE_FIRE req = p.GetStructT<sP_CL2FE_REQ_PC_GRENADE_STYLE_FIRE>(0);
+				WarheadFire(c, ch, req.iSkillID, ch.X, ch.Y, ch.Z, req.iToX, req.iToY, req.iToZ, true);
+				handled = true;
+				break;
+			}
+			case csDefines.P_CL2FE_REQ_PC_ROCKET_STYLE_HIT:
+				WarheadHit(c, ch, p);
+				handled = true;
+				break;
 		}
+	}
+
+	// a rocket or grenade of the weapon in hand leaves with the first free bullet id (none free: it is
+	// not fired); the players who see the character see it fire
+	void WarheadFire(Connection c, Character ch, int skill, int x, int y, int z, int toX, int toY, int toZ, bool grenade)
+	{
+		sbyte id = (sbyte)Array.IndexOf(ch.Warheads, false);
+		if (id < 0) return;
+		ch.Warheads[id] = true;
+		sPCBullet bullet = new sPCBullet { eAT = eAttackType.eAT_Weapon, iID = ch.Equip[csDefines.EQUIP_SLOT_HAND].iID };
+		if (grenade)
+		{
+			c.Reply(csDefines.P_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC, new sP_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC { iSkillID = skill,
+				iToX = toX, iToY = toY, iToZ = toZ, iBulletID = id, Bullet = bullet, iBatteryW = ch.BatteryW });
+			Tell(ch, csDefines.P_FE2CL_PC_GRENADE_STYLE_FIRE, new sP_FE2CL_PC_GRENADE_STYLE_FIRE { iPC_ID = ch.PcId,
+				iToX = toX, iToY = toY, iToZ = toZ, iBulletID = id, Bullet = bullet });
+			return;
+		}
+		c.Reply(csDefines.P_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC, new sP_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC { iSkillID = skill,
+			iX = x, iY = y, iZ = z, iToX = toX, iToY = toY, iToZ = toZ, iBulletID = id, Bullet = bullet, iBatteryW = ch.BatteryW });
+		Tell(ch, csDefines.P_FE2CL_PC_ROCKET_STYLE_FIRE, new sP_FE2CL_PC_ROCKET_STYLE_FIRE { iPC_ID = ch.PcId,
+			iX = x, iY = y, iZ = z, iToX = toX, iToY = toY, iToZ = toZ, iBulletID = id, Bullet = bullet });
+	}
+
+	// a warhead landed (the client's report, rockets' and grenades' alike): its bullet id is free again,
+	// the mobs it names (an id and a kind each) are hit as by a shot and strike back
+	void WarheadHit(Connection c, Character ch, csSocketData p)
+	{
+		sP_CL2FE_REQ_PC_ROCKET_STYLE_HIT req = p.GetStructT<sP_CL2FE_REQ_PC_ROCKET_STYLE_HIT>(0);
+		if (req.iBulletID < 0 || req.iBulletID >= ch.Warheads.Length || !ch.Warheads[req.iBulletID]) return;
+		ch.Warheads[req.iBulletID] = false;
+		int head = Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ROCKET_STYLE_HIT));
+		List<sAttackResult> results = new List<sAttackResult>();
+		List<Mob> hit = new List<Mob>();
+		for (int i = 0; i < req.iTargetCnt; i++)
+		{
+			int id = p.GetStructT<int>(head + 8 * i);
+			Mob m = p.GetStructT<int>(head + 8 * i + 4) == (int)eCharType.eCT_MOB ? World.Mobs.Find(x => x.Id == id) : null;
+			if (m == null) continue;
+			results.Add(Hit(m, ch));
+			hit.Add(m);
+		}
+		sP_FE2CL_PC_ROCKET_STYLE_HIT landed = new sP_FE2CL_PC_ROCKET_STYLE_HIT();
+		landed.iPC_ID = ch.PcId;
+		landed.iBulletID = req.iBulletID;
+		landed.Bullet = new sPCBullet { eAT = eAttackType.eAT_Weapon, iID = ch.Equip[csDefines.EQUIP_SLOT_HAND].iID };
+		landed.iTargetCnt = results.Count;
+		ReplyList(c, csDefines.P_FE2CL_PC_ROCKET_STYLE_HIT, landed, results);
+		foreach (Mob m in hit)
+			StrikeBack(c, ch, m);
 	}
 
 	// the nano bank, ten nanos a packet, each at its place in the book

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 public partial class Character
 {
 	// the inventory slots (what LoadData hands the client as aInven); a new character carries a
-	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2)
+	// street stall kit (general item 4), a training blaster, a spark pistol and a rocket launcher (weapons 1, 2 and 4)
 	public sItemBase[] CarriedItems = StarterItems();
 	public TradeSession Trade;		// the trade it is offered, or in
 	public StreetStall Stall;		// its own stall, while it is set up or open
@@ -26,6 +26,9 @@ public partial class Character
 		items[3].iType = 0;		// (slot 2 left free)
 		items[3].iID = 2;
 		items[3].iOpt = 1;
+		items[4].iType = 0;
+		items[4].iID = 4;
+		items[4].iOpt = 1;
 		return items;
 	}
 

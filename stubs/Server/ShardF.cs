@@ -29,8 +29,10 @@ public partial class Character
 public partial class World
 {
 	long nextMailIndex = 1;
+	int nextBusId = 1;
 
 	public long NextMailIndex() { return nextMailIndex++; }
+	public int NextBusId() { return nextBusId++; }
 
 	XdtTableScript missionAndTravelTables;
 
@@ -404,7 +406,7 @@ public partial class ShardServer
 	static bool Registered(Character ch, eTransportationType type, int place)
 	{
 		if (place <= 0) return false;
-		if (type == eTransportationType.eTT_Warp) return place <= 32 && (ch.WarpLocationFlag & (1 << (place - 1))) != 0;
+		if (type != eTransportationType.eTT_Wyvern) return place <= 32 && (ch.WarpLocationFlag & (1 << (place - 1))) != 0;
 		return place <= 128 && (ch.WyvernLocationFlag[(place - 1) / 64] & (1L << ((place - 1) % 64))) != 0;
 	}
 
@@ -437,19 +439,23 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC, succ);
 	}
 
-	// a warp route of the NPC (the transportation table's row) takes the character to its end place for
-	// its cost; WARP_USE_TRANSPORTATION_FAIL 1: no such route at that NPC, 5: the end place is not
-	// registered, 7: not taros enough
+	// a route of the NPC (the transportation table's row) for its cost: a warp (move type 1) takes the
+	// character to its end place, a broomstick (2) flies it there, a bus (3) comes to its start place and
+	// drives to its end place (a bus's places are warp places, as the transport window lists them);
+	// WARP_USE_TRANSPORTATION_FAIL 1: no such route at that NPC, 5: the end place is not registered,
+	// 7: not taros enough
 	void Transport(Connection c, Character ch, sP_CL2FE_REQ_PC_WARP_USE_TRANSPORTATION req)
 	{
 		TransportationTableScript t = World.MissionAndTravelTables.m_pTransportationTable;
 		Npc npc = World.Npcs.Find(n => n.Id == req.iNPC_ID);
 		TransportationElement route = Array.Find(t.m_pTransportationData ?? new TransportationElement[0],
 			r => r != null && r.m_iVehicleID > 0 && r.m_iVehicleID == req.iTransporationID);
-		eTransportationType type = route != null && route.m_iMoveType == 1 ? eTransportationType.eTT_Warp : eTransportationType.eTT_Wyvern;
-		TransportLocationElement[] places = type == eTransportationType.eTT_Warp ? t.m_pTransportationWarpLocation : t.m_pBroomstickLocation;
-		TransportLocationElement end = route == null ? null : Array.Find(places ?? new TransportLocationElement[0], l => l != null && l.m_iLocationID == route.m_iEndLocation);
-		int error = npc == null || route == null || route.m_iNPCID != npc.Type || end == null ? 1
+		eTransportationType type = route == null || route.m_iMoveType == 1 ? eTransportationType.eTT_Warp
+			: route.m_iMoveType == 3 ? eTransportationType.eTT_Bus : eTransportationType.eTT_Wyvern;
+		TransportLocationElement[] places = (type == eTransportationType.eTT_Wyvern ? t.m_pBroomstickLocation : t.m_pTransportationWarpLocation) ?? new TransportLocationElement[0];
+		TransportLocationElement end = route == null ? null : Array.Find(places, l => l != null && l.m_iLocationID == route.m_iEndLocation);
+		TransportLocationElement start = route == null ? null : Array.Find(places, l => l != null && l.m_iLocationID == route.m_iStartLocation);
+		int error = npc == null || route == null || route.m_iNPCID != npc.Type || end == null || (type == eTransportationType.eTT_Bus && start == null) ? 1
 			: !Registered(ch, type, end.m_iLocationID) ? 5
 			: ch.Candy < route.m_iCost ? 7 : 0;
 		if (error != 0)
@@ -461,14 +467,46 @@ public partial class ShardServer
 			return;
 		}
 		ch.Candy -= route.m_iCost;
-		MoveTo(ch, end.m_iXpos, end.m_iYpos, end.m_iZpos, ch.Angle);
 		sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC succ = new sP_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC();
 		succ.eTT = type;
-		succ.iX = ch.X;
-		succ.iY = ch.Y;
-		succ.iZ = ch.Z;
+		succ.iX = (type == eTransportationType.eTT_Bus ? start : end).m_iXpos;
+		succ.iY = (type == eTransportationType.eTT_Bus ? start : end).m_iYpos;
+		succ.iZ = (type == eTransportationType.eTT_Bus ? start : end).m_iZpos;
 		succ.iCandy = ch.Candy;
 		c.Reply(csDefines.P_FE2CL_REP_PC_WARP_USE_TRANSPORTATION_SUCC, succ);
+		if (type == eTransportationType.eTT_Bus)
+		{
+			Bus(c, Array.IndexOf(t.m_pTransportationData, route), route, start, end);
+			return;
+		}
+		if (type == eTransportationType.eTT_Wyvern)
+			Fly(c, ch, route, end);
+		MoveTo(ch, end.m_iXpos, end.m_iYpos, end.m_iZpos, ch.Angle);
+	}
+
+	// the route's bus (its row in the table is its type) comes to the start place and drives to the end
+	// place at the route's speed; a character boards it by stepping onto its body
+	void Bus(Connection c, int row, TransportationElement route, TransportLocationElement start, TransportLocationElement end)
+	{
+		sTransportationAppearanceData bus = new sTransportationAppearanceData();
+		bus.eTT = eTransportationType.eTT_Bus;
+		bus.iT_ID = World.NextBusId();
+		bus.iT_Type = row;
+		bus.iX = start.m_iXpos;
+		bus.iY = start.m_iYpos;
+		bus.iZ = start.m_iZpos;
+		c.Reply(csDefines.P_FE2CL_TRANSPORTATION_ENTER, new sP_FE2CL_TRANSPORTATION_ENTER { AppearanceData = bus });
+		c.Reply(csDefines.P_FE2CL_TRANSPORTATION_MOVE, new sP_FE2CL_TRANSPORTATION_MOVE { eTT = bus.eTT, iT_ID = bus.iT_ID,
+			iToX = end.m_iXpos, iToY = end.m_iYpos, iToZ = end.m_iZpos, iSpeed = route.m_iSpeed });
+	}
+
+	// the character gets on a broomstick, flies to the end place at the route's speed and gets off there
+	void Fly(Connection c, Character ch, TransportationElement route, TransportLocationElement end)
+	{
+		c.Reply(csDefines.P_FE2CL_REP_PC_RIDING_SUCC, new sP_FE2CL_REP_PC_RIDING_SUCC { iPC_ID = ch.PcId, eRT = eRideType.eRT_Wyvern });
+		c.Reply(csDefines.P_FE2CL_PC_BROOMSTICK_MOVE, new sP_FE2CL_PC_BROOMSTICK_MOVE { iPC_ID = ch.PcId,
+			iToX = end.m_iXpos, iToY = end.m_iYpos, iToZ = end.m_iZpos, iSpeed = route.m_iSpeed });
+		c.Reply(csDefines.P_FE2CL_REP_PC_RIDING_SUCC, new sP_FE2CL_REP_PC_RIDING_SUCC { iPC_ID = ch.PcId, eRT = eRideType.eRT_None });
 	}
 
 	// a warp of the NPC's (the warp table's row) takes the character to its end for its cost;

@@ -20,9 +20,9 @@ public partial class ShardServer
 	{
 		switch (type)
 		{
-			case csDefines.P_CL2FE_REQ_EP_RACE_START: RaceStart(c, ch); handled = true; break;
+			case csDefines.P_CL2FE_REQ_EP_RACE_START: RaceStart(c, ch, p.GetStructT<sP_CL2FE_REQ_EP_RACE_START>(0).iStartEcomID); handled = true; break;
 			case csDefines.P_CL2FE_REQ_EP_GET_RING: RaceRing(c, ch, p.GetStructT<sP_CL2FE_REQ_EP_GET_RING>(0).iRingLID); handled = true; break;
-			case csDefines.P_CL2FE_REQ_EP_RACE_END: RaceEnd(c, ch); handled = true; break;
+			case csDefines.P_CL2FE_REQ_EP_RACE_END: RaceEnd(c, ch, p.GetStructT<sP_CL2FE_REQ_EP_RACE_END>(0).iEndEcomID); handled = true; break;
 			case csDefines.P_CL2FE_REQ_EP_RACE_CANCEL:
 			{
 				// the client reads no body of either answer: the failure carries an error code
@@ -50,12 +50,19 @@ public partial class ShardServer
 	// one rank lower for each 200 less, down to 5; a ring is worth 10 fusion matter
 	const int RaceLimit = 300, RingScore = 100, SecondScore = 10, RingMatter = 10;
 
-	void RaceStart(Connection c, Character ch)
+	// an E-com of the world's NPCs, of the kind (the race's start, 13, or end, 14)
+	bool IsEcom(int npcId, int kind)
 	{
-		if (ch.Racing)
+		return World.Npcs.Exists(n => n.Id == npcId && n.Kind == kind);
+	}
+
+	// START_FAIL 1: a race runs already, 2: the NPC is no start E-com
+	void RaceStart(Connection c, Character ch, int ecom)
+	{
+		if (ch.Racing || !IsEcom(ecom, (int)ePCShapeType.Racing_Start))
 		{
 			sP_FE2CL_REP_EP_RACE_START_FAIL fail = new sP_FE2CL_REP_EP_RACE_START_FAIL();
-			fail.iErrorCode = (int)csDefines.EP_RESPONES_ERROE_CODE.EP_RESPONSE_RUN_ALREADY_RUNNING;
+			fail.iErrorCode = ch.Racing ? (int)csDefines.EP_RESPONES_ERROE_CODE.EP_RESPONSE_RUN_ALREADY_RUNNING : 2;
 			c.Reply(csDefines.P_FE2CL_REP_EP_RACE_START_FAIL, fail);
 			return;
 		}
@@ -84,10 +91,10 @@ public partial class ShardServer
 	}
 
 	// the result of the race run to an end E-com within the time: its score, rank and reward, and the best race
-	void RaceEnd(Connection c, Character ch)
+	void RaceEnd(Connection c, Character ch, int ecom)
 	{
 		int time = (int)(DateTime.UtcNow - ch.RaceStart).TotalSeconds;
-		if (!ch.Racing || time > RaceLimit)
+		if (!ch.Racing || time > RaceLimit || !IsEcom(ecom, (int)ePCShapeType.Checkpoint))
 		{
 			ch.Racing = false;
 			sP_FE2CL_REP_EP_RACE_START_FAIL fail = new sP_FE2CL_REP_EP_RACE_START_FAIL();	// the client reads no body
