@@ -167,13 +167,14 @@ public class GameFrameEpContainer : MonoBehaviour
 	
 	private IEnumerator ActivateRingsThread(Vector3 vPos)
 	{
-		// Unlike Reset and Init, this neither waits for the loader nor retries, so the tile must
-		// already be registered.
+		// Unlike Reset and Init, this neither waits for the loader nor retries: a tile whose course is
+		// not registered (or that has none) is left as it is.
 		Transform epRoot = null;
 		if(0 == (int)localized.local)
 		{epRoot = SearchEpRoot(JalvelorLoader.GetPrefix((int)vPos.x / 512, (int)vPos.z / 512));}
 		else
 		{epRoot = SearchEpRoot(JalvelorLoader.GetPrefix("Map"+localized.attachFolderNameStr[(int)localized.local], (int)vPos.x / 512, (int)vPos.z / 512));}						
+		if(null == epRoot)	yield break;
 		foreach(Transform child in epRoot)
 		{
 			if(null == epRoot || null == child)	yield break;
@@ -197,6 +198,7 @@ public class GameFrameEpContainer : MonoBehaviour
 		{epRoot = SearchEpRoot(JalvelorLoader.GetPrefix((int)vPos.x / 512, (int)vPos.z / 512));}
 		else
 		{epRoot = SearchEpRoot(JalvelorLoader.GetPrefix("Map"+localized.attachFolderNameStr[(int)localized.local], (int)vPos.x / 512, (int)vPos.z / 512));}						
+		if(null == epRoot)	yield break;
 		foreach(Transform child in epRoot)
 		{
 			if(null == epRoot || null == child)	yield break;

@@ -57,6 +57,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		else if (pFlag[(int)eFlagType.StepNum] == 3 && CheckEvent((int)eCheckEvent.MoveEvent, (int)AvatarUtil.DirNum.UP))
 		{
 			StopCoroutine("BasicArrowKey");
+			InitStep(0);	// the combat chapter starts at its first step, as the other chapters' ends set it
 			InitChapter(1);
 		}
 	}

@@ -336,7 +336,8 @@ namespace UnityEngine
 		public Vector3 center;
 		public float height = 2f, radius = 0.5f, slopeLimit = 45f;
 		public CollisionFlags collisionFlags { get; private set; }
-		// the transform moves by the whole motion; only a loaded terrain's ground under it is collided (it stops on it)
+		// the transform moves by the whole motion; only a loaded terrain's ground under it is collided (it stops on it):
+		// the capsule stands on a terrain that its radius reaches over, past the terrain's edge too
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 p = transform.position + motion;
@@ -344,7 +345,7 @@ namespace UnityEngine
 			foreach (Terrain t in Object.FindObjectsOfType(typeof(Terrain)))
 			{
 				Vector3 o = t.transform.position, size = t.terrainData != null ? t.terrainData.size : Vector3.zero;
-				if (!t.enabled || p.x < o.x || p.z < o.z || p.x > o.x + size.x || p.z > o.z + size.z) continue;
+				if (!t.enabled || p.x < o.x - radius || p.z < o.z - radius || p.x > o.x + size.x + radius || p.z > o.z + size.z + radius) continue;
 				float ground = t.SampleHeight(p);
 				if (p.y <= ground && motion.y <= 0f)
 				{
