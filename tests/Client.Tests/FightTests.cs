@@ -81,4 +81,30 @@ public class FightTests
 			Assert.Equal(200, Mob().iCurHP);
 		}
 	}
+
+	// Job 26: the rocket launcher the character carries (its fifth slot), worn with a click in My Stuff,
+	// fires a rocket (target mode 5) at the held attack key: the server gives it a bullet id, it lands
+	// where its flight ends, by the mob, and its landing is taken up by the server, which hits the mob for 100.
+	[Fact]
+	public void RocketLandsByTheMobAndHitsIt()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null, 600, "the mob");
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			w.Click(945, 150);
+			w.UntilServer("-> P_FE2CL_PC_ITEM_MOVE_SUCC");
+			w.Click(1012, 74);
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
+			w.Hold(KeyCode.D, 10);	// a step aside, out of the trader's way (ShardE)
+
+			AttackUntil(w, () => w.ServerSaw("<- P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE"), "the rocket fired");
+			cnWarHeadContainer warheads = (cnWarHeadContainer)w.Player.GetComponent(typeof(cnWarHeadContainer));
+			w.Until(() => warheads.pWarHead[0] != null, 100, "the rocket in flight");
+			w.Until(() => warheads.pWarHead[0] == null, 100, "the rocket landed");
+			w.UntilServer("-> P_FE2CL_PC_ROCKET_STYLE_HIT");
+			w.Until(() => Mob().iCurHP <= 200, 100, "the mob hit");
+		}
+	}
 }

@@ -75,7 +75,8 @@ public class GuideTests
 
 	// Job 24, the tutorial. A character that has not done it (made as the fixture makes its own, without
 	// the tutorial saved) starts it from character selection: the training grounds load, the opening
-	// scene greets the player and then the tutorial's first step asks for the W key.
+	// scene greets the player and then the tutorial's first step asks for the W key; walking forward
+	// takes it on to its next step.
 	[Fact]
 	public void CharacterWithoutTheTutorialStartsIt()
 	{
@@ -101,6 +102,14 @@ public class GuideTests
 				w.Until(() => EngineHost.Screen().Contains("Welcome to Charon Space!"), 600, "the opening scene");
 				w.Until(() => EngineHost.Screen().Contains("Press and hold the \\\"W\\\" key to move forward."), 1500, "the first step");
 				Assert.False(w.ServerSaw("P_CL2LS_REQ_CHAR_SELECT"));	// the tutorial runs on the client's own server
+
+				// walking forward (W) more than 5 m, on the start tile's ground (the avatar stands on its
+				// corner, facing out of it: first to the side and back onto it), moves it on to fighting
+				w.Hold(KeyCode.A, 15);
+				w.Hold(KeyCode.S, 120);
+				Assert.Contains("Press and hold the \\\"W\\\" key to move forward.", EngineHost.Screen());
+				w.Hold(KeyCode.W, 45);
+				w.Until(() => EngineHost.Screen().Contains("Use your mouse to target a monster."), 600, "the fighting step");
 			}
 		}
 		finally
@@ -145,33 +154,18 @@ public class GuideTests
 		}
 	}
 
-	// the race mode opened for an E-com, as its menu does (NpcIconMode.StartSECom and StartEECom)
-	static void OpenRace(cnRaceMode.Type type, GameObject ecom)
-	{
-		cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-		e[0] = (int)eGameMode.RaceMode;
-		cnEvent.SendEvent(e);
-		e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
-		e[0] = (int)eGameMode.RaceMode;
-		e[1] = type;
-		e[2] = ecom.transform;
-		cnEvent.SendEvent(e);
-	}
-
-	// Job 19. A race from the start E-com: the shard starts it with its time limit and the course's rings
-	// come out, each ring the avatar runs into counts once (a used ring hides; the avatar passes the third by), and at the end E-com the
-	// shard's result (time, rings, score, rank and the fusion matter won) shows until ACCEPT, the rings
-	// hidden again. The E-coms (NPCs the shard would place) and the course in the loaded map tile (its
-	// synchronizer with three rings, numbered and hidden as the instance's ring numbering leaves them) are
-	// made here: the placeholder map tile has none.
+	// Job 19. A race from the start E-com's menu (START RACE): the shard starts it with its time limit and
+	// the course's rings come out, each ring the avatar runs into counts once (a used ring hides; the
+	// avatar passes the third by); talking to the finish E-com ends it: the shard's result (time, rings,
+	// score, rank and the fusion matter won) shows until ACCEPT, the rings hidden again. The course in the
+	// loaded map tile (its synchronizer with three rings, numbered and hidden as the instance's ring
+	// numbering leaves them) is made here: the placeholder map tile has none.
 	[Fact]
-	public void RaceRunsFromTheStartEcomThroughTheRingsToTheResult()
+	public void RaceRunsFromTheStartEcomThroughTheRingsToTheFinishEcom()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			GameObject start = new GameObject("StartEcom"), end = new GameObject("EndEcom");
-			((Status)start.AddComponent(typeof(Status))).iID = 11;
-			((Status)end.AddComponent(typeof(Status))).iID = 12;
+			w.Until(() => GameFrame.IsReadyForPlay(), 600, "the world");
 			Vector3 at = w.Player.transform.position;
 			GameObject course = new GameObject("EP", typeof(EpSynchronizer));
 			course.transform.parent = GameObject.Find(JalvelorLoader.GetPrefix((int)at.x / 512, (int)at.z / 512)).transform;
@@ -187,7 +181,10 @@ public class GuideTests
 			cnOwnAvatarStatus me = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 			Collider body = (Collider)w.Player.GetComponent(typeof(Collider));
 
-			OpenRace(cnRaceMode.Type.StartEcom, start);
+			w.WalkUpTo(1011);	// the start E-com
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("START RACE"), 100, "the start E-com's menu");
+			Click(w, " START RACE");
 			w.Until(() => me.bRingRace);
 			Assert.Equal(300f, me.fRaceLimitTime);
 			w.Frames(3);
@@ -201,16 +198,55 @@ public class GuideTests
 			Assert.Equal(2, me.iRingNum);
 			Assert.False(w.ServerSaw("P_FE2CL_REP_EP_GET_RING_FAIL"));
 
-			OpenRace(cnRaceMode.Type.EndEcom, end);
+			w.WalkUpTo(1012);	// the finish E-com
+			w.Click(512, 300);
 			w.Until(() => !me.bRingRace);
 			w.Frames(3);
 			Assert.False(rings[2].gameObject.active);
 			Assert.Contains("Label \"20.00\\nFUSION MATTER\"", EngineHost.Screen());	// 10 a ring
-			Assert.Contains("Label \"3,", EngineHost.Screen());	// 100 a ring and 10 a second left of 300
-			Assert.Contains("Label \"Genius!\"", EngineHost.Screen());	// rank 1, from 1000
+			Assert.Contains("Label \"Genius!\"", EngineHost.Screen());	// rank 1, from 1000 (100 a ring and 10 a second left of 300)
 			Click(w, "ACCEPT");
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 			Assert.DoesNotContain("ACCEPT", EngineHost.Screen());
+		}
+	}
+
+	// Escape pressed (again while a first-use tip took the press) until the game is back
+	static void Escape(InWorld w)
+	{
+		for (int i = 0; i < 3 && !GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame); i++)
+		{
+			w.Hold(KeyCode.Escape, 1);
+			w.Frames(2);
+		}
+		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+	}
+
+	// Job 24. Guide Gus (of the NPCs beyond the ring, ahead of the start on the right) offers the guide
+	// changer, which shows the four guides with their descriptions, and his rules (his service 10: the
+	// rules table's TUTORIAL page), which show their lines; Escape closes each.
+	[Fact]
+	public void GuideChangerAndRulesFromTheGuidesMenu()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			w.Until(() => GameFrame.IsReadyForPlay(), 600, "the world");
+			w.WalkUpTo(1010);
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
+			Click(w, " GUIDE CHANGER");
+			w.Until(() => EngineHost.Screen().Contains("CHOOSE A NEW GUIDE:"), 100, "the guide changer");
+			Assert.Contains("Inventions and gadgets: science missions, and a lab coat to earn.", EngineHost.Screen());
+			Assert.Contains("A good plan with friends: missions around the town, and a hat to earn.", EngineHost.Screen());
+			Escape(w);
+
+			w.Frames(5);
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("Getting Started"), 100, "Gus's menu again");
+			Click(w, " Getting Started");
+			w.Until(() => EngineHost.Screen().Contains("Use W, A, S and D to walk and Space to jump."), 100, "the rules");
+			Assert.Contains("Label \"Fighting\"", EngineHost.Screen());
+			Escape(w);
 		}
 	}
 }

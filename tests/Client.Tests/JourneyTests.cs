@@ -107,4 +107,56 @@ public class JourneyTests
 			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(800, 0, 2048)).magnitude < 5, 900, "the Harbor");
 		}
 	}
+
+	// Job 18: Broom Betty (of the NPCs beyond the ring, behind the start on the right) registers her
+	// broomstick place when talked to; her window lists the broomstick route there, and going flies the
+	// character to it (the server's ride, move and landing). Out of the training grounds, M opens the
+	// world map, which names where the character is.
+	[Fact]
+	public void BroomstickFliesTheCharacterAndTheWorldMapNamesWhereItIs()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.WalkUpTo(1009);
+			w.Click(512, 300);	// talk
+			w.Until(() => EngineHost.Screen().Contains("New transportation hub registered"), 300, "Betty's place registered");
+			ClickOn(w, "Button", " WARP");
+			w.Until(() => EngineHost.Screen().Contains("Label \"Cloud Perch\""), 100, "the broomstick routes");
+			ClickOn(w, "Label", "Cloud Perch");
+			w.Frames(3);
+			ClickOn(w, "Button", "GO NOW!");
+			w.UntilServer("-> P_FE2CL_PC_BROOMSTICK_MOVE", 300);
+			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(768, 0, 1280)).magnitude < 1
+				&& EngineHost.Screen().Contains("Label \"Null Void E Border\""), 900, "Cloud Perch");
+
+			w.Hold(KeyCode.M, 1);
+			w.Until(() => EngineHost.Screen().Contains("current location:"), 100, "the world map");
+			Assert.Contains("Label \"Null Void E Border\" 172,675", EngineHost.Screen());	// its current location
+		}
+	}
+
+	// Job 18: Bus Driver Bob registers his bus's last stop when talked to; the bus route there taken
+	// from his window brings his bus (the server's), which drives from his stop to the depot.
+	[Fact]
+	public void BusDriversBusDrivesItsRoute()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			w.WalkUpTo(1004);
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("New warp hub registered"), 300, "Bob's stop registered");
+			ClickOn(w, "Button", " WARP");
+			w.Until(() => EngineHost.Screen().Contains("Label \"Depot\""), 100, "the bus route");
+			ClickOn(w, "Label", "Depot");
+			w.Frames(3);
+			ClickOn(w, "Button", "GO NOW!");
+			w.UntilServer("-> P_FE2CL_TRANSPORTATION_MOVE", 300);
+			w.Until(() => cnBusContainer.SearchBus(1) != null, 100, "the bus");
+			Transform bus = cnBusContainer.SearchBus(1).transform;
+			Assert.True((bus.position - new Vector3(261.66f, 0, 1274.34f)).magnitude < 2);	// at Bob's stop
+			w.Until(() => (bus.position - new Vector3(301.66f, 0, 1274.34f)).magnitude < 0.1f, 600, "the bus at the depot");
+		}
+	}
 }
