@@ -11,7 +11,8 @@ public partial class Character
 	// the inventory slots (what LoadData hands the client as aInven); a new character carries a
 	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2),
 	// three health packs (general item 1), a hover board (vehicle 1), a battery (general item 2,
-	// what a nano tune takes) and three weapon enchant stones (general item 139, for the enchanter)
+	// what a nano tune takes), three weapon enchant stones (general item 139, for the enchanter)
+	// and a rocket launcher (weapon 4)
 	public sItemBase[] CarriedItems = StarterItems();
 	public TradeSession Trade;		// the trade it is offered, or in
 	public StreetStall Stall;		// its own stall, while it is set up or open
@@ -40,6 +41,9 @@ public partial class Character
 		items[7].iType = 7;
 		items[7].iID = 139;
 		items[7].iOpt = 3;
+		items[8].iType = 0;
+		items[8].iID = 4;
+		items[8].iOpt = 1;
 		return items;
 	}
 
