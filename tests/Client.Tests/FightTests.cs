@@ -124,7 +124,7 @@ public class FightTests
 		}
 	}
 
-	// Job 26: the rocket launcher the character carries (its fifth slot), worn with a click in My Stuff,
+	// Job 26: the rocket launcher the character carries (in slot 8), worn with a click in My Stuff,
 	// fires a rocket (target mode 5) at the held attack key: the server gives it a bullet id, it lands
 	// where its flight ends, by the mob, and its landing is taken up by the server, which hits the mob for 100.
 	[Fact]
@@ -135,7 +135,7 @@ public class FightTests
 			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null, 600, "the mob");
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
-			w.Click(945, 150);
+			w.Click(ItemTests.X(8), ItemTests.Y(8));
 			w.UntilServer("-> P_FE2CL_PC_ITEM_MOVE_SUCC");
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");

@@ -181,7 +181,7 @@ public class GuideTests
 			cnOwnAvatarStatus me = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 			Collider body = (Collider)w.Player.GetComponent(typeof(Collider));
 
-			w.WalkUpTo(1011);	// the start E-com
+			w.StepUpTo(() => InWorld.Npc("Start E-Com"), 1);
 			w.Click(512, 300);
 			w.Until(() => EngineHost.Screen().Contains("START RACE"), 100, "the start E-com's menu");
 			Click(w, " START RACE");
@@ -198,7 +198,7 @@ public class GuideTests
 			Assert.Equal(2, me.iRingNum);
 			Assert.False(w.ServerSaw("P_FE2CL_REP_EP_GET_RING_FAIL"));
 
-			w.WalkUpTo(1012);	// the finish E-com
+			w.StepUpTo(() => InWorld.Npc("Finish E-Com"), 1);
 			w.Click(512, 300);
 			w.Until(() => !me.bRingRace);
 			w.Frames(3);
@@ -231,7 +231,7 @@ public class GuideTests
 		using (InWorld w = InWorld.Enter())
 		{
 			w.Until(() => GameFrame.IsReadyForPlay(), 600, "the world");
-			w.WalkUpTo(1010);
+			w.StepUpTo(() => InWorld.Npc("Guide Gus"), 1);
 			w.Click(512, 300);
 			w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
 			Click(w, " GUIDE CHANGER");

@@ -288,22 +288,6 @@ public sealed class InWorld : IDisposable
 			EngineHost.Key(off > 0 ? KeyCode.W : KeyCode.S);
 			return false;
 		}, 300, ahead + " m before " + there.name);
-	// walks up to the NPC until it stands 4 m ahead (the avatar faces -z): A and D step to its side
-	// (+x, -x), then W and S (-z, +z) to its front
-	public void WalkUpTo(int npcId)
-	{
-		Until(() => NpcContainer.SearchNpc(npcId) != null, 300, "the NPC " + npcId);
-		Transform me = Player.transform, npc = NpcContainer.SearchNpc(npcId);
-		Until(() => Step(npc.position.x - me.position.x, KeyCode.A, KeyCode.D), 300, "the NPC's side");
-		Until(() => Step(me.position.z - npc.position.z - 4, KeyCode.W, KeyCode.S), 400, "the NPC's front");
-	}
-
-	// a key held this frame while the gap is more than a step either way
-	static bool Step(float gap, KeyCode closer, KeyCode back)
-	{
-		if (Mathf.Abs(gap) < 0.25f) return true;
-		EngineHost.Key(gap > 0 ? closer : back);
-		return false;
 	}
 
 	// what the server logged so far ("server: <- P_CL2FE_REQ_PC_MOVE (ann)", "server: -> ...")

@@ -7,8 +7,8 @@ using Xunit;
 public class ItemTests
 {
 	// the middle of inventory slot s in My Stuff (five a row from 619,117, 69 apart)
-	static float X(int s) { return 652 + 69 * (s % 5); }
-	static float Y(int s) { return 150 + 69 * (s / 5); }
+	internal static float X(int s) { return 652 + 69 * (s % 5); }
+	internal static float Y(int s) { return 150 + 69 * (s / 5); }
 
 	// the table number of the item in inventory slot s (0: none)
 	static int Carried(int s)

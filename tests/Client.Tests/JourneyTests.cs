@@ -116,7 +116,7 @@ public class JourneyTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.WalkUpTo(1009);
+			w.StepUpTo(() => InWorld.Npc("Broom Betty"), 1);
 			w.Click(512, 300);	// talk
 			w.Until(() => EngineHost.Screen().Contains("New transportation hub registered"), 300, "Betty's place registered");
 			ClickOn(w, "Button", " WARP");
@@ -142,7 +142,7 @@ public class JourneyTests
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.WalkUpTo(1004);
+			w.StepUpTo(() => InWorld.Npc("Bus Driver Bob"), 1);
 			w.Click(512, 300);
 			w.Until(() => EngineHost.Screen().Contains("New warp hub registered"), 300, "Bob's stop registered");
 			ClickOn(w, "Button", " WARP");
