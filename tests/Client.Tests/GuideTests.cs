@@ -222,7 +222,7 @@ public class GuideTests
 		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 	}
 
-	// Job 24. Guide Gus (of the NPCs beyond the ring, ahead of the start on the right) offers the guide
+	// Job 24. Guide Gus (of the NPCs beyond the ring, behind the start on the right) offers the guide
 	// changer, which shows the four guides with their descriptions, and his rules (his service 10: the
 	// rules table's TUTORIAL page), which show their lines; Escape closes each.
 	[Fact]

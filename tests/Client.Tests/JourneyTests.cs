@@ -106,7 +106,7 @@ public class JourneyTests
 		}
 	}
 
-	// Job 18: Broom Betty (of the NPCs beyond the ring, behind the start on the right) registers her
+	// Job 18: Broom Betty (of the NPCs beyond the ring, ahead of the start on the right) registers her
 	// broomstick place when talked to; her window lists the broomstick route there, and going flies the
 	// character to it (the server's ride, move and landing). Out of the training grounds, M opens the
 	// world map, which names where the character is.
