@@ -264,7 +264,7 @@ namespace UnityEngine
 	{
 		internal struct Control { public string kind, text; public Rect rect; }
 		sealed class Clip { public Rect rect; public Vector2 offset; }
-		internal sealed class Group { public Rect rect; public bool horizontal, knownWidth, isArea, isScroll; public float cursor, extent; }
+		internal sealed class Group { public Rect rect; public bool horizontal, knownWidth, isArea, isScroll; public float cursor, extent; public Rect view; }
 		sealed class Window { public int id; public Rect rect; public GUI.WindowFunction func; public GUIContent title; public GUISkin skin; public Color color; }
 
 		internal static Vector2 s_offset;
@@ -286,12 +286,13 @@ namespace UnityEngine
 		internal static Rect? s_focus, s_hot;
 		internal static string s_nextName, s_focusRequest;
 		internal static Dictionary<string, Rect> s_names = new Dictionary<string, Rect>();
+		internal static Dictionary<Rect, float> s_scrollContents = new Dictionary<Rect, float>();	// a layout scroll view's contents' height, by its place
 		internal static GUISkin s_defaultSkin;
 
 		internal static void Reset()
 		{
 			s_clips.Clear(); s_layout.Clear(); s_windows.Clear(); s_windowRects.Clear(); s_lastWindowRects.Clear();
-			s_controls.Clear(); s_lastScreen.Clear(); s_depth.Clear(); s_names.Clear();
+			s_controls.Clear(); s_lastScreen.Clear(); s_depth.Clear(); s_names.Clear(); s_scrollContents.Clear();
 			s_focus = s_hot = null; s_nextName = s_focusRequest = null; s_offset = Vector2.zero; s_inWindow = false;
 			s_defaultSkin = null; GUI.s_skin = null; GUI.depth = 0; Event.current = null;
 		}
@@ -683,6 +684,9 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return BeginScrollView(position, scrollPosition, viewRect, false, false); }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
 		{
+			// the engine keeps the position within the contents (at most their size less the view's)
+			scrollPosition.x = Mathf.Clamp(scrollPosition.x, 0, Math.Max(viewRect.width - position.width, 0));
+			scrollPosition.y = Mathf.Clamp(scrollPosition.y, 0, Math.Max(viewRect.height - position.height, 0));
 			Rect s = GUIState.ToScreen(position);
 			GUIState.PushClip(s, new Vector2(s.x - scrollPosition.x - viewRect.x, s.y - scrollPosition.y - viewRect.y));
 			return scrollPosition;
@@ -803,14 +807,22 @@ namespace UnityEngine
 			GUIState.Group p = GUIState.Top();
 			float h = p.horizontal ? p.rect.height : Math.Max(20f, p.rect.height - p.cursor);
 			Rect r = GUIState.GetRect(p.knownWidth ? p.rect.width : 200f, h, true, options);
-			GUI.BeginScrollView(r, scrollPosition, new Rect(0, 0, r.width - 16, r.height));
-			GUIState.s_layout.Push(new GUIState.Group { rect = new Rect(0, 0, r.width - 16, r.height), knownWidth = true, isScroll = true });
+			// the contents as tall as they were laid out in the pass before (the engine's layout pass)
+			Rect view = GUIState.ToScreen(r);
+			float contents;
+			GUIState.s_scrollContents.TryGetValue(view, out contents);
+			scrollPosition = GUI.BeginScrollView(r, scrollPosition, new Rect(0, 0, r.width - 16, Math.Max(r.height, contents)));
+			GUIState.s_layout.Push(new GUIState.Group { rect = new Rect(0, 0, r.width - 16, r.height), knownWidth = true, isScroll = true, view = view });
 			return scrollPosition;
 		}
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return BeginScrollView(scrollPosition, GUI.skin.scrollView, options); }
 		public static void EndScrollView()
 		{
-			while (GUIState.s_layout.Count > 0) { GUIState.Group g = GUIState.s_layout.Pop(); if (g.isScroll) break; }
+			while (GUIState.s_layout.Count > 0)
+			{
+				GUIState.Group g = GUIState.s_layout.Pop();
+				if (g.isScroll) { GUIState.s_scrollContents[g.view] = Math.Max(0, g.cursor - GUIState.Spacing); break; }
+			}
 			GUI.EndScrollView();
 		}
 	}
