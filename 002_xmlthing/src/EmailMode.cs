@@ -932,6 +932,9 @@ class EmailMode : MonoBehaviour
 
         ReceiveComEmail(inveventpositions);
         Logger.Log("EMAIL_SUCC sCandy.iCandy " + recv.iCandy);
+        // the postage and the taros sent are gone: the player's taros are what the server reports
+        ownstatus.iTaros = recv.iCandy;
+        NewEmail.iMaxOptCount = ownstatus.iTaros;
         SoundUtil.Playsound("Action_Sucess");
     }
 

@@ -450,6 +450,26 @@ public class Panel_NewEmail : MonoBehaviour {
 		subject  = "";
 		taros    = 0;
 		ClearList();
+		if (rectCacuBut == null)
+		{
+			// the ADD TAROS window's look, as CacuPopup's: a 260x400 box over the mail's right side (the title, the
+			// keypad of three columns: 7 8 9, 4 5 6, 1 2 3, 0 C, ADD at its foot), the inventory's buttons
+			rectCacuBox = new Rect(300, 127, 260, 400);
+			rectCacuTitle = new Rect(10, 5, 200, 20);
+			rectCacuCloseBut = new Rect(225, 5, 25, 25);
+			rectValueType = new Rect(10, 35, 240, 20);
+			rectCacuWindow = new Rect(30, 60, 200, 230);
+			rectCacuValRect = new Rect(10, 10, 180, 30);
+			rectCacuEnter = new Rect(50, 350, 160, 30);
+			rectCacuBut = new Rect[12];
+			butstyle = new GUIStyle[12];
+			int[] cell = { 9, 6, 7, 8, 3, 4, 5, 0, 1, 2, 10, 11 };	// the keys 0-9, C and the blank one, by their place
+			for (int i = 0; i < 12; i++)
+			{
+				rectCacuBut[i] = new Rect(10 + 62 * (cell[i] % 3), 50 + 44 * (cell[i] / 3), 56, 40);
+				butstyle[i] = mInventoryManagerScript.FFGuiSkin.button;
+			}
+		}
 	}
 	
 	/// <summary>

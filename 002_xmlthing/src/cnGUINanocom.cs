@@ -518,6 +518,12 @@ public class cnGUINanocom : MonoBehaviour
 			minimapMaterial = (Material)AssetLoader.Load("UIAssets/UI_minimap/MiniMap.mat", typeof(Material));
 		}
 
+		// The menu's label styles, from its skin (as the nano wheel takes its own).
+		MenuImageWindow = pMenuSkin.GetStyle("imagewindow");
+		MenuImageWindow2 = pMenuSkin.GetStyle("imagewindow2");
+		MenuCenterBox = pMenuSkin.GetStyle("centerbox");
+		MenuCenterBox2 = pMenuSkin.GetStyle("centerbox2");
+
 	}
 	
 	
