@@ -47,6 +47,11 @@ public partial class GameFrame : MonoBehaviour
 				
 				ReceivePacketToMode(myEvent);		// first receive a packet mode
 				
+				// the missions the server keeps for the character
+				cnEvent missions = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.SetLoadData);
+				missions[0] = sPC.PCLoadData2CL;
+				cnEvent.SendEvent(missions);
+				
 				GameObject objbud = GlobalManager.GetManager(14);
 				cnBuddySystemManager bud = objbud.GetComponent(typeof(cnBuddySystemManager)) as cnBuddySystemManager;
 				bud.InitList();

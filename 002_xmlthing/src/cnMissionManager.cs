@@ -33,6 +33,7 @@ public class cnMissionManager : MonoBehaviour
 		StartTask = 15,
 		SendComplete = 16,
 		GetTaskAll = 17,
+		SetLoadData = 18,			// slot 0: the entering character's load data (sPCLoadData2CL)
 		LevelUp = 19,
 		TaskStartSucc = 21,
 		TaskStartFail = 22,
@@ -112,6 +113,7 @@ public class cnMissionManager : MonoBehaviour
 		arrayCallFunc[(int)FuncType.StartTask] = new ManagerFunc(ReceiveStartTask);
 		arrayCallFunc[(int)FuncType.SendComplete] = new ManagerFunc(ReceiveSendComplete);
 		arrayCallFunc[(int)FuncType.GetTaskAll] = new ManagerFunc(ReceiveGetList);
+		arrayCallFunc[(int)FuncType.SetLoadData] = new ManagerFunc(ReceiveSetLoadData);
 		arrayCallFunc[(int)FuncType.LevelUp] = new ManagerFunc(ReceiveLevelUp);
 		arrayCallFunc[(int)FuncType.TaskStartSucc] = new ManagerFunc(ReceiveTaskStartSucc);
 		arrayCallFunc[(int)FuncType.TaskStartFail] = new ManagerFunc(ReceiveTaskFail);
@@ -394,6 +396,50 @@ public class cnMissionManager : MonoBehaviour
 				if (node.GetMe().m_iCSUEnemyID[i] == iNpc && node.m_aiCurrentRemainEnemyNum[i] > 0)
 					node.m_aiCurrentRemainEnemyNum[i]--;
 			}
+		}
+	}
+
+	/// <summary>
+	/// The character entering the world: its missions are the ones the server keeps. Each running
+	/// quest's task runs, with its kills so far (m_aKillNPCCount, of the NPC m_aKillNPCID) counted off;
+	/// the missions done are aQuestFlag's bits (mission n bit n-1, the words in turn), each kept as its
+	/// last task; the mission followed is iCurrentMissionID's, or the first running.
+	/// </summary>
+	void ReceiveSetLoadData(cnEvent myevent)
+	{
+		sPCLoadData2CL data = (sPCLoadData2CL)myevent[0];
+		ReceiveRemoveAll(myevent);
+		if (missionscript == null || missionscript.m_pMissionData == null)
+			return;
+		foreach (sRunningQuest quest in data.aRunningQuest)
+		{
+			MissionElement me = quest.m_aCurrTaskID > 0 ? FindTask(quest.m_aCurrTaskID) : null;
+			if (me == null || ActiveMission(me.m_iHMissionID) != null)
+				continue;
+			cnMissionNode task = MakeMission(me.m_iHMissionID).GetChildByTaskID(quest.m_aCurrTaskID);
+			task.Init();
+			task.SetMissionState(1);
+			for (int i = 0; i < 3; i++)
+			{
+				for (int j = 0; j < 3; j++)
+				{
+					if (me.m_iCSUEnemyID[i] > 0 && quest.m_aKillNPCID[j] == me.m_iCSUEnemyID[i])
+						task.m_aiCurrentRemainEnemyNum[i] = Mathf.Max(0, me.m_iCSUNumToKill[i] - quest.m_aKillNPCCount[j]);
+				}
+			}
+			m_ActivateMissionList.Add(task);
+			if (me.m_iHMissionID == data.iCurrentMissionID || SelectMissionTask == null)
+				SelectMissionTask = task;
+		}
+		foreach (MissionElement me in missionscript.m_pMissionData)
+		{
+			int id = me != null ? me.m_iHMissionID : 0;
+			if (id <= 0 || id > 64 * data.aQuestFlag.Length || (data.aQuestFlag[(id - 1) / 64] & (1L << ((id - 1) % 64))) == 0 || IsMissionDone(id))
+				continue;
+			cnMissionNode mission = MakeMission(id);
+			cnMissionNode last = mission.GetChildByIndex(mission.GetChildSize() - 1);
+			last.SetMissionState(2);
+			m_CompleteMissionList.Add(last);
 		}
 	}
 
