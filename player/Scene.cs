@@ -429,6 +429,13 @@ public static partial class Scene
                 "rectChatBox", new Rect(20, 490, 545, 140), "rectChatListBox", new Rect(0, 0, 545, 100), "rectChatList", new Rect(0, 0, 545, 100),
                 "rectChat", new Rect(0, 106, 440, 28), "rectChatSendBut", new Rect(450, 106, 90, 28));
 
+            // the mail list's reading pane from the window's top (the body's box where the code draws it, 50-389), under
+            // the body the attachments' row, the taros and the buttons, in the two rows its 517 high group shows
+            Fields(Find("Email"), "Panel_EmailList", "rectDataBack", new Rect(226, 0, 327, 517), "rectItemBox", new Rect(0, 392, 63, 63),
+                "rectTaros", new Rect(256, 415, 71, 17), "rectNote", new Rect(5, 392, 320, 30), "rectAllItemBut", new Rect(0, 460, 108, 26),
+                "rectTarosBut", new Rect(112, 460, 112, 26), "rectReplyBut", new Rect(228, 460, 99, 26), "rectDeleteBuddyBut", new Rect(0, 490, 108, 26),
+                "rectDeleteEmailBut", new Rect(228, 490, 99, 26));
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);
