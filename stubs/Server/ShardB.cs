@@ -1,6 +1,7 @@
 // Stands in for the shard's fights and nanos: the mobs it keeps about a character that has loaded
 // its world (shown to it on entering), the player's attacks on them and on other players, each mob's
-// strike back, the character's death and its revival; the character's nanos (its bank, the three
+// strike back, the character's death and its revival (a mob killed counts for the killer's missions, and
+// another of its kind comes where it fell); the character's nanos (its bank, the three
 // slots it carries them in, the one out), equipping, summoning, tuning them and their skills. Damage,
 // health and stamina are the stand-in's own numbers: a shot takes PlayerDamage, a mob's strike
 // MobDamage, a nano skill SkillStamina of its nano's stamina; the client's tables give the same full
@@ -57,6 +58,14 @@ public partial class World
 		Mob m = Mobs.Find(x => x.HP > 0 && Math.Abs(x.X - ch.X) < 2000 && Math.Abs(x.Y - ch.Y) < 2000);
 		if (m != null) return m;
 		m = new Mob { Id = nextMobId++, NpcType = MobType, HP = MobHP, X = ch.X, Y = ch.Y - 600, Z = ch.Z };
+		Mobs.Add(m);
+		return m;
+	}
+
+	// a new mob of a dead one's kind where it stood
+	public Mob Respawn(Mob dead)
+	{
+		Mob m = new Mob { Id = nextMobId++, NpcType = dead.NpcType, HP = MobHP, X = dead.X, Y = dead.Y, Z = dead.Z };
 		Mobs.Add(m);
 		return m;
 	}
@@ -231,6 +240,7 @@ public partial class ShardServer
 		sP_CL2FE_REQ_NANO_SKILL_USE req = p.GetStructT<sP_CL2FE_REQ_NANO_SKILL_USE>(0);
 		int head = Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_SKILL_USE));
 		List<sSkillResult_Damage> results = new List<sSkillResult_Damage>();
+		List<Mob> killed = new List<Mob>();
 		for (int i = 0; i < req.iTargetCnt; i++)
 		{
 			int target = p.GetStructT<int>(head + 4 * i);
@@ -243,6 +253,7 @@ public partial class ShardServer
 			m.HP -= r.iDamage;
 			r.iHP = m.HP;
 			results.Add(r);
+			if (r.iDamage > 0 && m.HP <= 0) killed.Add(m);
 		}
 		ch.NanoBank[id].iStamina = (short)Math.Max(0, ch.NanoBank[id].iStamina - SkillStamina);
 		sP_FE2CL_NANO_SKILL_USE_SUCC succ = new sP_FE2CL_NANO_SKILL_USE_SUCC();
@@ -259,6 +270,8 @@ public partial class ShardServer
 		succ.eST = eSkillType.eST_Damage;
 		succ.iTargetCnt = results.Count;
 		ReplyList(c, csDefines.P_FE2CL_NANO_SKILL_USE_SUCC, succ, results);
+		foreach (Mob m in killed)
+			Killed(c, ch, m);
 	}
 
 	static sNPCAppearanceData Appearance(Mob m)
@@ -305,6 +318,8 @@ public partial class ShardServer
 		ReplyList(c, csDefines.P_FE2CL_PC_ATTACK_NPCs_SUCC, succ, results);
 		foreach (Mob m in hit)
 			StrikeBack(c, ch, m);
+		for (int i = 0; i < hit.Count; i++)
+			if (results[i].iDamage > 0 && hit[i].HP <= 0) Killed(c, ch, hit[i]);
 	}
 
 	// players and mobs: each target an id and its kind (eCharType)
@@ -342,6 +357,19 @@ public partial class ShardServer
 		ReplyList(c, csDefines.P_FE2CL_PC_ATTACK_CHARs_SUCC, succ, results);
 		foreach (Mob m in hit)
 			StrikeBack(c, ch, m);
+		List<sAttackResult> mobResults = results.FindAll(r => r.eCT == (int)eCharType.eCT_NPC);
+		for (int i = 0; i < hit.Count; i++)
+			if (mobResults[i].iDamage > 0 && hit[i].HP <= 0) Killed(c, ch, hit[i]);
+	}
+
+	// a mob the character has just killed: the kill counts for its missions (ShardF.cs), and another mob of
+	// its kind comes where it stood (the dead one stays where it fell, as the client shows it)
+	void Killed(Connection c, Character ch, Mob m)
+	{
+		KilledForMissions(c, ch, m.NpcType);
+		sP_FE2CL_NPC_ENTER enter = new sP_FE2CL_NPC_ENTER();
+		enter.NPCAppearanceData = Appearance(World.Respawn(m));
+		c.Reply(csDefines.P_FE2CL_NPC_ENTER, enter);
 	}
 
 	// a mob still standing strikes the one who hit it for MobDamage

@@ -1,5 +1,7 @@
 // Stands in for the shard server's part of the jobs of group F: email (a mailbox per character, kept
-// while the stand-in runs), missions and travel. Each request is answered from that state.
+// while the stand-in runs; attachments leave the sender's inventory and go into the taker's), missions
+// (the running tasks and their kills, the missions done) and travel. Each request is answered from that
+// state, and a character entering the world gets its missions and registered places back (LoadData).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +23,9 @@ public partial class Character
 {
 	public readonly List<Mail> Mailbox = new List<Mail>();
 	public readonly List<int> RunningTasks = new List<int>();	// the running task of each mission taken
+	public readonly Dictionary<int, int[]> TaskKills = new Dictionary<int, int[]>();	// a running task's kills so far, for each of its enemies
 	public readonly List<int> DoneMissions = new List<int>();
+	public int CurrentMission;								// the mission of the task last started (the one the client follows)
 	public int WarpLocationFlag;							// the warp places registered, bit n-1 for place n
 	public readonly long[] WyvernLocationFlag = new long[2];	// and the broomstick places, 64 a word
 }
@@ -125,7 +129,9 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_NEW_EMAIL, rep);
 	}
 
-	// SEND_EMAIL_FAIL 2: no such character, 5: not taros enough for the postage and the taros sent
+	// the attachments leave the sender's inventory slots they name (a general item's count, the rest of its
+	// stack staying); SEND_EMAIL_FAIL 2: no such character, 5: not taros enough for the postage and the
+	// taros sent, 6: an attachment is not in the slot it names
 	void SendMail(Connection c, Character ch, sP_CL2FE_REQ_PC_SEND_EMAIL req)
 	{
 		Character to;
@@ -133,7 +139,9 @@ public partial class ShardServer
 		sEmailItemInfoFromCL[] items = req.aItem ?? new sEmailItemInfoFromCL[4];
 		int itemCount = Array.FindAll(items, i => i.ItemInven.iID != 0).Length;
 		int cost = MailPostage + MailPostagePerItem * itemCount + Math.Max(req.iCash, 0);
-		int error = toAccount == null ? 2 : req.iCash < 0 || ch.Candy < cost ? 5 : 0;
+		int error = toAccount == null ? 2 : req.iCash < 0 || ch.Candy < cost ? 5
+			: Array.Exists(items, i => i.ItemInven.iID != 0 && (!ch.HoldsSlot(i.iSlotNum) || ch.CarriedItems[i.iSlotNum].iID != i.ItemInven.iID
+				|| ch.CarriedItems[i.iSlotNum].iType != i.ItemInven.iType || ch.CarriedItems[i.iSlotNum].iOpt < i.ItemInven.iOpt && i.ItemInven.iType == 7)) ? 6 : 0;
 		if (error != 0)
 		{
 			sP_FE2CL_REP_PC_SEND_EMAIL_FAIL fail = new sP_FE2CL_REP_PC_SEND_EMAIL_FAIL();
@@ -143,6 +151,14 @@ public partial class ShardServer
 			return;
 		}
 		ch.Candy -= cost;
+		foreach (sEmailItemInfoFromCL i in items)
+		{
+			if (i.ItemInven.iID == 0) continue;
+			if (i.ItemInven.iType == 7 && ch.CarriedItems[i.iSlotNum].iOpt > i.ItemInven.iOpt)
+				ch.CarriedItems[i.iSlotNum].iOpt -= i.ItemInven.iOpt;
+			else
+				ch.CarriedItems[i.iSlotNum] = new sItemBase();
+		}
 		Mail mail = new Mail();
 		mail.Index = World.NextMailIndex();
 		mail.From = ch;
@@ -235,20 +251,24 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_READ_EMAIL_SUCC, succ);
 	}
 
-	// an attachment (slots 1-4) taken into an inventory slot; RECV_EMAIL_ITEM_FAIL 2: nothing there
+	// an attachment (slots 1-4) taken into an empty inventory slot, given to the client there (GIVE_ITEM_SUCC);
+	// RECV_EMAIL_ITEM_FAIL 1: the slot is not an empty one, 2: nothing there
 	void MailItem(Connection c, Character ch, sP_CL2FE_REQ_PC_RECV_EMAIL_ITEM req)
 	{
 		Mail m = FindMail(ch, req.iEmailIndex);
-		if (m == null || req.iEmailItemSlot < 1 || req.iEmailItemSlot > 4 || m.Items[req.iEmailItemSlot - 1].iID == 0)
+		int error = m == null || req.iEmailItemSlot < 1 || req.iEmailItemSlot > 4 || m.Items[req.iEmailItemSlot - 1].iID == 0 ? 2
+			: req.iSlotNum < 0 || req.iSlotNum >= ch.CarriedItems.Length || ch.HoldsSlot(req.iSlotNum) ? 1 : 0;
+		if (error != 0)
 		{
 			sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL();
 			fail.iEmailIndex = req.iEmailIndex;
 			fail.iSlotNum = req.iSlotNum;
 			fail.iEmailItemSlot = req.iEmailItemSlot;
-			fail.iErrorCode = 2;
+			fail.iErrorCode = error;
 			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_FAIL, fail);
 			return;
 		}
+		Give(c, ch, req.iSlotNum, m.Items[req.iEmailItemSlot - 1]);
 		m.Items[req.iEmailItemSlot - 1] = new sItemBase();
 		sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC();
 		succ.iEmailIndex = req.iEmailIndex;
@@ -257,17 +277,35 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC, succ);
 	}
 
+	// an item put in an inventory slot, as the client hears it
+	static void Give(Connection c, Character ch, int slot, sItemBase item)
+	{
+		ch.CarriedItems[slot] = item;
+		sP_FE2CL_REP_PC_GIVE_ITEM_SUCC give = new sP_FE2CL_REP_PC_GIVE_ITEM_SUCC();
+		give.eIL = eItemLocation.eIL_Inven;
+		give.iSlotNum = slot;
+		give.Item = item;
+		c.Reply(csDefines.P_FE2CL_REP_PC_GIVE_ITEM_SUCC, give);
+	}
+
+	// all the attachments, each into an empty inventory slot; RECV_EMAIL_ITEM_ALL_FAIL 1: not slots enough, 2: no such mail
 	void MailItems(Connection c, Character ch, long index)
 	{
 		Mail m = FindMail(ch, index);
-		if (m == null)
+		int free = 0;
+		for (int slot = 0; slot < ch.CarriedItems.Length; slot++)
+			if (!ch.HoldsSlot(slot)) free++;
+		int error = m == null ? 2 : free < Array.FindAll(m.Items, it => it.iID != 0).Length ? 1 : 0;
+		if (error != 0)
 		{
 			sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL fail = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL();
 			fail.iEmailIndex = index;
-			fail.iErrorCode = 2;
+			fail.iErrorCode = error;
 			c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_FAIL, fail);
 			return;
 		}
+		foreach (sItemBase item in m.Items)
+			if (item.iID != 0) Give(c, ch, ch.FreeCarriedSlot(null), item);
 		m.Items = new sItemBase[4];
 		sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC();
 		succ.iEmailIndex = index;
@@ -327,30 +365,46 @@ public partial class ShardServer
 			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_FAIL, fail);
 			return;
 		}
-		ch.RunningTasks.Add(iTaskNum);
+		Begin(ch, iTaskNum);
 		sP_FE2CL_REP_PC_TASK_START_SUCC succ = new sP_FE2CL_REP_PC_TASK_START_SUCC();
 		succ.iTaskNum = iTaskNum;
 		succ.iRemainTime = me.m_iSTGrantTimer;
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_SUCC, succ);
 	}
 
+	// a task is running, none of its enemies killed yet
+	void Begin(Character ch, int iTaskNum)
+	{
+		ch.RunningTasks.Add(iTaskNum);
+		ch.TaskKills[iTaskNum] = new int[3];
+		MissionElement me = World.Task(iTaskNum);
+		if (me != null) ch.CurrentMission = me.m_iHMissionID;
+	}
+
+	static void Drop(Character ch, int iTaskNum)
+	{
+		ch.RunningTasks.Remove(iTaskNum);
+		ch.TaskKills.Remove(iTaskNum);
+	}
+
 	// a running task ends: its mission goes on to the task that follows it (started as the client
-	// hears), or is complete and pays its reward (taros and fusion matter); TASK_END_FAIL 1: the task
-	// is not running
+	// hears), or is complete and pays its reward (taros, fusion matter, items); TASK_END_FAIL 1: the task
+	// is not running, 2: its enemies are not all killed
 	void EndTask(Connection c, Character ch, int iTaskNum)
 	{
-		if (!ch.RunningTasks.Contains(iTaskNum))
+		MissionElement me = World.Task(iTaskNum);
+		int error = !ch.RunningTasks.Contains(iTaskNum) || me == null ? 1 : Array.Exists(new[] { 0, 1, 2 }, i => ch.TaskKills[iTaskNum][i] < me.m_iCSUNumToKill[i]) ? 2 : 0;
+		if (error != 0)
 		{
 			sP_FE2CL_REP_PC_TASK_END_FAIL fail = new sP_FE2CL_REP_PC_TASK_END_FAIL();
 			fail.iTaskNum = iTaskNum;
-			fail.iErrorCode = 1;
+			fail.iErrorCode = error;
 			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_FAIL, fail);
 			return;
 		}
-		MissionElement me = World.Task(iTaskNum);
-		ch.RunningTasks.Remove(iTaskNum);
+		Drop(ch, iTaskNum);
 		if (me.m_iSUOutgoingTask > 0)
-			ch.RunningTasks.Add(me.m_iSUOutgoingTask);
+			Begin(ch, me.m_iSUOutgoingTask);
 		else
 			ch.DoneMissions.Add(me.m_iHMissionID);
 		sP_FE2CL_REP_PC_TASK_END_SUCC succ = new sP_FE2CL_REP_PC_TASK_END_SUCC();
@@ -375,30 +429,103 @@ public partial class ShardServer
 		RewardElement[] rewards = World.MissionAndTravelTables.m_pMissionTable.m_pRewardData;
 		if (me.m_iSUReward <= 0 || rewards == null || me.m_iSUReward >= rewards.Length || rewards[me.m_iSUReward] == null)
 			return;
-		ch.Candy += rewards[me.m_iSUReward].m_iCash;
-		ch.FusionMatter += rewards[me.m_iSUReward].m_iFusionMatter;
+		RewardElement r = rewards[me.m_iSUReward];
+		ch.Candy += r.m_iCash;
+		ch.FusionMatter += r.m_iFusionMatter * 2 / 3;	// the account is a free player's, who earns two thirds (as the journal shows it)
+		// and the items it gives whatever is chosen, each in an empty inventory slot while there is one
+		List<sItemReward> items = new List<sItemReward>();
+		for (int i = 0; i < 4; i++)
+		{
+			int slot = ch.FreeCarriedSlot(null);
+			if (r.m_iMissionRewardItemID[i] <= 0 || slot < 0) continue;
+			sItemReward item = new sItemReward();
+			item.sItem.iType = (short)r.m_iMissionRewarItemType[i];
+			item.sItem.iID = (short)r.m_iMissionRewardItemID[i];
+			item.sItem.iOpt = 1;
+			item.eIL = eItemLocation.eIL_Inven;
+			item.iSlotNum = slot;
+			ch.CarriedItems[slot] = item.sItem;
+			items.Add(item);
+		}
 		sP_FE2CL_REP_REWARD_ITEM reward = new sP_FE2CL_REP_REWARD_ITEM();
 		reward.m_iCandy = ch.Candy;
 		reward.m_iFusionMatter = ch.FusionMatter;
 		reward.m_iBatteryN = ch.BatteryN;
 		reward.m_iBatteryW = ch.BatteryW;
+		reward.iItemCnt = (sbyte)items.Count;
 		reward.iTaskID = iTaskNum;
-		c.Reply(csDefines.P_FE2CL_REP_REWARD_ITEM, reward);
+		ReplyList(c, csDefines.P_FE2CL_REP_REWARD_ITEM, reward, items);
 	}
 
 	// the player gives a mission up; TASK_STOP_FAIL 1: the task is not running
 	void StopTask(Connection c, Character ch, int iTaskNum)
 	{
-		if (!ch.RunningTasks.Remove(iTaskNum))
+		if (!ch.RunningTasks.Contains(iTaskNum))
 		{
 			sP_FE2CL_REP_PC_TASK_STOP_FAIL fail = new sP_FE2CL_REP_PC_TASK_STOP_FAIL();
 			fail.iErrorCode = 1;
 			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_FAIL, fail);
 			return;
 		}
+		Drop(ch, iTaskNum);
 		sP_FE2CL_REP_PC_TASK_STOP_SUCC succ = new sP_FE2CL_REP_PC_TASK_STOP_SUCC();
 		succ.iTaskNum = iTaskNum;
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_SUCC, succ);
+	}
+
+	// an NPC of this type killed by the character (ShardB.cs): a kill for each running task that still
+	// wants one of that type, which the client counts down
+	void KilledForMissions(Connection c, Character ch, int npcType)
+	{
+		bool counted = false;
+		foreach (int task in ch.RunningTasks)
+		{
+			MissionElement me = World.Task(task);
+			for (int i = 0; i < 3 && me != null; i++)
+			{
+				if (me.m_iCSUEnemyID[i] != npcType || ch.TaskKills[task][i] >= me.m_iCSUNumToKill[i]) continue;
+				ch.TaskKills[task][i]++;
+				counted = true;
+			}
+		}
+		if (!counted) return;
+		sP_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC kill = new sP_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC();
+		kill.iNPCID = npcType;
+		c.Reply(csDefines.P_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC, kill);
+	}
+
+	// the running tasks as the client reads them on entering: each task, its enemies and the kills
+	// made of each so far
+	sRunningQuest[] RunningQuests(Character ch)
+	{
+		sRunningQuest[] quests = new sRunningQuest[9];
+		for (int q = 0; q < quests.Length; q++)
+		{
+			quests[q].m_aKillNPCID = new int[3];
+			quests[q].m_aKillNPCCount = new int[3];
+			quests[q].m_aNeededItemID = new int[3];
+			quests[q].m_aNeededItemCount = new int[3];
+			if (q >= ch.RunningTasks.Count) continue;
+			int task = ch.RunningTasks[q];
+			quests[q].m_aCurrTaskID = task;
+			for (int i = 0; i < 3 && World.Task(task) != null; i++)
+			{
+				quests[q].m_aKillNPCID[i] = World.Task(task).m_iCSUEnemyID[i];
+				quests[q].m_aKillNPCCount[i] = ch.TaskKills[task][i];
+			}
+		}
+		return quests;
+	}
+
+	// the missions done, mission n bit n-1 (the bits of the words in turn: mission 65 is the second
+	// word's first), as the first-use flags count their tips
+	static long[] QuestFlags(Character ch)
+	{
+		long[] flags = new long[32];
+		foreach (int m in ch.DoneMissions)
+			if (m > 0 && m <= 64 * flags.Length)
+				flags[(m - 1) / 64] |= 1L << ((m - 1) % 64);
+		return flags;
 	}
 
 	static bool Registered(Character ch, eTransportationType type, int place)

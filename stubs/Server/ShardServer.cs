@@ -132,7 +132,7 @@ public partial class ShardServer
 		c.RecvKey = csSocketManager.Creat_64Bit_Key(succ.uiSvrTime, succ.iID + 1, succ.PCLoadData2CL.iFusionMatter + 1);
 	}
 
-	static sPCLoadData2CL LoadData(Character ch)
+	sPCLoadData2CL LoadData(Character ch)
 	{
 		sPCLoadData2CL d = new sPCLoadData2CL();
 		d.iUserLevel = (short)csDefines.CN_ACCOUNT_LEVEL__FREE_USER;	// its accounts are unpaid players' accounts
@@ -155,6 +155,14 @@ public partial class ShardServer
 		d.aNanoBank = (sNano[])ch.NanoBank.Clone();
 		d.aNanoSlots = (short[])ch.NanoSlots.Clone();
 		d.iActiveNanoSlotNum = ch.ActiveNanoSlot;
+		// what the character has done and seen: its missions, its registered warp places (ShardF.cs), the first-use tips (ShardG.cs)
+		d.aRunningQuest = RunningQuests(ch);
+		d.aQuestFlag = QuestFlags(ch);
+		d.iCurrentMissionID = ch.CurrentMission;
+		d.iWarpLocationFlag = ch.WarpLocationFlag;
+		d.aWyvernLocationFlag = (long[])ch.WyvernLocationFlag.Clone();
+		d.iFirstUseFlag1 = ch.FirstUseFlag1;
+		d.iFirstUseFlag2 = ch.FirstUseFlag2;
 		return d;
 	}
 
