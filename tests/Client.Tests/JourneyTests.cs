@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -6,17 +7,13 @@ using Xunit;
 public class JourneyTests
 {
 	// a click on the middle of the last frame's control of that kind and text (as EngineHost.Screen
-	// prints it: Kind "text" x,y,w,h)
+	// prints it: Kind "text" x,y,w,h), the last drawn of them (a window's over the others)
 	static void ClickOn(InWorld w, string kind, string text)
 	{
 		string head = kind + " \"" + text + "\" ";
-		foreach (string line in EngineHost.Screen().Split('\n'))
-		{
-			if (!line.StartsWith(head)) continue;
-			w.ClickMiddle(line);
-			return;
-		}
-		Assert.Fail("no " + head + "on the screen\n" + EngineHost.Screen());
+		string line = Array.FindLast(EngineHost.Screen().Split('\n'), l => l.StartsWith(head));
+		Assert.True(line != null, "no " + head + "on the screen\n" + EngineHost.Screen());
+		w.ClickMiddle(line);
 	}
 
 	static void Loaded(InWorld w)
@@ -36,7 +33,7 @@ public class JourneyTests
 			w.Until(() => EngineHost.Screen().Contains("SEND MAIL"), 100, "the mail screen");
 			ClickOn(w, "Button", "PLAYER EMAIL");
 			w.UntilServer("-> P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC");
-			w.Until(() => !((Panel_EmailList)Object.FindObjectOfType(typeof(Panel_EmailList))).bSend, 100, "the reply read");	// the screen takes input again
+			w.Until(() => !((Panel_EmailList)UnityEngine.Object.FindObjectOfType(typeof(Panel_EmailList))).bSend, 100, "the reply read");	// the screen takes input again
 			Assert.Contains("There are no messages in this folder.", EngineHost.Screen());
 
 			ClickOn(w, "Button", "SEND MAIL");
@@ -51,37 +48,249 @@ public class JourneyTests
 		}
 	}
 
-	// Job 17: Mission Mike, the mission giver among the NPCs around the start, offers his mission; the
-	// offer taken is started by the server, talking to him again ends its first task, and the
-	// journal follows the mission on to its second task.
+	// Jobs 16 and 11: mail between two players who are buddies. The sender sells its spark pistol for 150
+	// taros and adds the other player (in the world beside it) to its buddies, who accepts; its new mail
+	// goes to the buddy picked from BUDDY LIST, with a subject and a body typed in their fields, the
+	// training blaster dragged to the attachments and 50 taros put up on ADD TAROS's keypad; SEND, and My
+	// Stuff beside the mail shows 30 taros: 150 less the postage (50, and 20 an item) and the 50 sent. The
+	// other player, in its next session, reads the mail in its list, drags the blaster into My Stuff, takes
+	// the taros and deletes the mail; nothing throws on either side.
 	[Fact]
-	public void MissionTakenFromTheGiverGoesOnInTheJournal()
+	public void MailWithAnItemAndTarosGoesToABuddyWhoTakesThemAndDeletesIt()
+	{
+		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
+		{
+			w.OtherPlayer("cat", "until seconds remaining", "key Return", "until BUDDY INVITE RECEIVED", "click 432 469", "until is now your buddy");	// Accept
+			string log = SocialTests.Logged(() =>
+			{
+				Loaded(w);
+				cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+				ItemTests.Talk(w, ShardServer.VendorNpcId, "ENTER STORE");
+				w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
+				w.Frames(10);	// (it slides in)
+				w.Click(859, 150);	// the pistol sold
+				w.Until(() => own.iTaros == 150, 60, "the pistol sold");
+				w.Click(1012, 74);
+				w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
+
+				w.Until(() => EngineHost.Screen().Contains("Cal Pal"), 3000, "the other player");
+				w.Frames(30);
+				EngineHost.Key(KeyCode.Return); w.Frames(40);
+				w.Until(() => EngineHost.Screen().Contains("Toggle[ ] \"Buddy\""), 60, "the chat");
+				ClickOn(w, "Toggle[ ]", "Buddy");
+				w.Frames(5);
+				ClickOn(w, "Button", "ADD");
+				EngineHost.Type("Cal Pal"); w.Frame();
+				ClickOn(w, "Button", "ADD");
+				w.Until(() => EngineHost.Screen().Contains("\"    Cal Pal\""), 3000, "the buddy in the list");
+				EngineHost.Key(KeyCode.Return); w.Frames(40);	// the chat closed
+
+				w.Hold(KeyCode.L, 1);
+				w.Until(() => EngineHost.Screen().Contains("SEND MAIL"), 100, "the mail screen");
+				ClickOn(w, "Button", "SEND MAIL");
+				w.Until(() => EngineHost.Screen().Contains("NEW EMAIL"), 100, "the new mail");
+				w.Frames(20);	// (it slides in)
+				ClickOn(w, "Button", "BUDDY LIST");
+				w.Frames(3);
+				ClickOn(w, "Button", "Cal Pal");
+				ClickOn(w, "TextField", "");	// the subject
+				EngineHost.Type("A gift"); w.Frame();
+				w.Click(300, 400);	// the body
+				EngineHost.Type("For you."); w.Frame();
+				EngineHost.Drag(721, 150, 52, 548);	// the blaster to the first attachment
+				w.Frames(3);
+				ClickOn(w, "Button", "ADD TAROS");
+				ClickOn(w, "Button", "5");
+				ClickOn(w, "Button", "0");
+				ClickOn(w, "Button", "ADD");
+				Assert.Contains("TextField \"A gift\"", EngineHost.Screen());
+				Assert.Contains("TextArea \"For you.\"", EngineHost.Screen());
+				Assert.Contains("Box \"<wpnicon_01>\" 21,517", EngineHost.Screen());
+				Assert.Contains("Label \"70\"", EngineHost.Screen());	// the postage
+				ClickOn(w, "Button", "SEND");
+				w.UntilServer("-> P_FE2CL_REP_PC_SEND_EMAIL_SUCC (ann)");
+				w.Until(() => EngineHost.Screen().Contains("Label \"3\" 705,561"), 60, "the taros left in My Stuff");
+				Assert.Equal(30, own.iTaros);
+
+				// the other player in its next session: the mail screen's PLAYER EMAIL, the mail, the blaster dragged to My
+				// Stuff's slot 2, ACCEPT TAROS, DELETE and YES
+				w.OtherPlayer("cat", "until Null Void", "key L", "until PLAYER EMAIL", "click 92 391", "until A gift", "click 100 444", "until For you.",
+					"drag 268 615 791 150", "until \"<wpnicon_01>\" 757,117", "click 405 665", "until TAROS : 0",
+					"click 514 695", "until Delete this email?", "click 670 450", "until There are no messages in this folder.", "screen");
+				w.UntilServer("-> P_FE2CL_REP_PC_DELETE_EMAIL_SUCC (cat)", 6000);
+			});
+			w.Until(() => w.OtherSaw("There are no messages in this folder."), 3000, "the other's screen");
+			Assert.True(w.ServerSaw("-> P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC (cat)") && w.ServerSaw("-> P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC (cat)"));
+			Assert.True(w.OtherSaw("Box \"<wpnicon_01>\" 757,117"));
+			Assert.DoesNotContain("Exception", log);
+			Assert.False(w.OtherSaw("Exception"));
+		}
+	}
+
+	// Job 17: Mission Mike, the mission giver among the NPCs around the start, offers his mission; the
+	// offer taken is started by the server, and talking to him again ends its first task; the HUD
+	// follows the mission on to its second, three Spiky Slimes to defeat: each of the server's mobs shot
+	// down (another comes where it fell; the character falls too, and GO revives it) counts in it, up to
+	// 3/3. At Mike the task ends and the last one (to see him again) starts; talked to once more, his
+	// COMPLETE MISSION in the journal ends the mission, and its reward arrives: 100 taros, 33 fusion matter
+	// (two thirds of 50, as the journal shows a free player's) and the Spark Pistol in the free slot 2.
+	[Fact]
+	public void MissionTakenFollowedAndFinishedAtItsGiver()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
 			Loaded(w);
-			w.Hold(KeyCode.A, 28);	// up to Mike, of the NPCs around the start: to the left
-			w.Hold(KeyCode.S, 77);	// and back, till he stands ahead
-			w.Click(512, 300);	// the action key on the NPC in front: talk
-			w.Until(() => EngineHost.Screen().Contains("Available missions:"), 100, "Mike's missions");
-			ClickOn(w, "Button", " First Steps");
-			w.Until(() => EngineHost.Screen().Contains("ACCEPT MISSION"), 100, "the offer");
-			ClickOn(w, "Button", "ACCEPT MISSION");
-			w.UntilServer("-> P_FE2CL_REP_PC_TASK_START_SUCC");
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			string log = SocialTests.Logged(() =>
+			{
+				TakeMission(w);
+				w.Until(() => EngineHost.Screen().Contains("Spiky Slime : 0/3"), 100, "the task on the HUD");
 
-			w.Frames(10);
-			w.Click(512, 300);
-			w.Until(() => EngineHost.Screen().Contains("Active missions:"), 100, "Mike's missions taken");
-			ClickOn(w, "Button", " First Steps");	// its first task (talk to Mike) is done
-			w.UntilServer("-> P_FE2CL_REP_PC_TASK_END_SUCC");
+				for (int kill = 1; kill <= 3; kill++)
+					Kill(w, "Spiky Slime : " + kill + "/3");
 
-			w.Until(() => !EngineHost.Screen().Contains("Active missions:"), 100, "Mike's menu again");	// the answer in
-			ClickOn(w, "Button", " CLOSE");
-			w.Frames(10);
-			w.Hold(KeyCode.J, 1);	// the journal
-			w.Until(() => EngineHost.Screen().Contains("Mission Journal"), 100, "the journal");
-			Assert.Contains("Label \"Defeat 3 Spiky Slimes.\"", EngineHost.Screen());
+				Talk(w, Mike, "Active missions:");
+				ClickOn(w, "Button", " First Steps");
+				w.Until(() => w.ServerCount("-> P_FE2CL_REP_PC_TASK_START_SUCC") == 3, 300, "the kills' task ended, the last one started");
+				int frames = 0;
+				w.Until(() =>
+				{
+					if (EngineHost.Screen().Contains("COMPLETE MISSION")) return true;
+					if (frames++ % 30 == 10 && EngineHost.Screen().Contains("Button \" First Steps\"")) ClickOn(w, "Button", " First Steps");	// in his menu again, once it shows the last task
+					return false;
+				}, 300, "the mission's end in the journal");
+				ClickOn(w, "Button", "COMPLETE MISSION");
+				w.UntilServer("-> P_FE2CL_REP_PC_MISSION_COMPLETE_SUCC");
+				w.UntilServer("-> P_FE2CL_REP_REWARD_ITEM");
+				w.Until(() => own.iTaros == 100, 100, "the reward");
+				Assert.Equal(Character.FirstFusionMatter + 33, own.iFusionMatter);
+				ClickOn(w, "Button", " CLOSE");	// Mike's menu
+				w.Frames(10);
+				w.Hold(KeyCode.I, 1);
+				w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+				Assert.Contains("Box \"<wpnicon_02>\" 757,117", EngineHost.Screen());
+			});
+			Assert.DoesNotContain("Exception", log);
 		}
+	}
+
+	// Mike's mission taken, and its first task (to talk to him again) done
+	static void TakeMission(InWorld w)
+	{
+		Talk(w, Mike, "Available missions:");
+		ClickOn(w, "Button", " First Steps");
+		w.Until(() => EngineHost.Screen().Contains("ACCEPT MISSION"), 100, "the offer");
+		ClickOn(w, "Button", "ACCEPT MISSION");
+		w.UntilServer("-> P_FE2CL_REP_PC_TASK_START_SUCC");
+		w.Frames(10);
+		Talk(w, Mike, "Active missions:");
+		ClickOn(w, "Button", " First Steps");
+		w.UntilServer("-> P_FE2CL_REP_PC_TASK_END_SUCC");
+		w.Until(() => !EngineHost.Screen().Contains("Active missions:"), 100, "Mike's menu again");	// the answer in
+		ClickOn(w, "Button", " CLOSE");
+	}
+
+	// Jobs 17, 18 and 24 across sessions: what the server keeps comes back at the next login. A mission
+	// taken and one of its three kills made, Warp Wendy's place registered and the first-use tips seen
+	// (entering the world, the defeat) are as they were left: the HUD follows the mission at 1/3, Mike does
+	// not offer it again, talking to Wendy registers nothing again, and no tip seen is flagged again.
+	[Fact]
+	public void MissionWarpPlaceAndTipsSeenComeBackAtTheNextLogin()
+	{
+		using (InWorld w = InWorld.Enter())
+		{
+			Loaded(w);
+			TakeMission(w);
+			Kill(w, "Spiky Slime : 1/3");
+			Talk(w, Wendy, "Button \" WARP\"");
+			w.UntilServer("-> P_FE2CL_REP_PC_REGIST_TRANSPORTATION_LOCATION_SUCC");
+			long seen1 = cnFirstUseSysManager.iFirstUseFlag1, seen2 = cnFirstUseSysManager.iFirstUseFlag2;
+			int flagged = w.ServerCount("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET");
+
+			w.EnterAgain("ann", "Ann", "Tester");
+			Loaded(w);
+			w.Until(() => EngineHost.Screen().Contains("Spiky Slime : 1/3"), 300, "the mission on the HUD");
+			Assert.Equal(seen1, cnFirstUseSysManager.iFirstUseFlag1);
+			Assert.Equal(seen2, cnFirstUseSysManager.iFirstUseFlag2);
+			Talk(w, Mike, "Button \" CLOSE\"");
+			w.Frames(5);
+			Assert.DoesNotContain("Button \" First Steps\"", EngineHost.Screen());	// not offered again (nor to be ended here)
+			ClickOn(w, "Button", " CLOSE");
+			Talk(w, Wendy, "Button \" WARP\"");
+			w.Frames(30);
+			Assert.Equal(1, w.ServerCount("<- P_CL2FE_REQ_REGIST_TRANSPORTATION_LOCATION"));
+			Assert.Equal(flagged, w.ServerCount("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET"));
+		}
+	}
+
+	// the mob before the character shot at (its fall and GO in between, as long as it takes) till the
+	// HUD's count shows the kill
+	static void Kill(InWorld w, string count)
+	{
+		StandBefore(w, LiveMob, 3);
+		w.Until(() =>
+		{
+			if (EngineHost.Screen().Contains(count)) return true;
+			string go = Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Button \"GO\""));
+			if (GameFrame.myGameFrame.IsGameMode(eGameMode.Resurrect) && go != null)
+				w.ClickMiddle(go);	// the character fell: up again where it fell
+			else
+				EngineHost.Key(KeyCode.Mouse0);
+			return false;
+		}, 1800, count);
+	}
+
+	const int Mike = 2, Wendy = 3;	// their NPC table rows
+
+	// the NPC of that NPC table row that the server shows the character
+	static Transform Npc(int type)
+	{
+		return ((NpcContainer)UnityEngine.Object.FindObjectOfType(typeof(NpcContainer))).SearchTableID(type);
+	}
+
+	// the mob that the server keeps near the character (its mobs are numbered from 10001, as FightTests
+	// reads them) still standing: the latest of them
+	static Transform LiveMob()
+	{
+		Transform live = null;
+		foreach (System.Collections.DictionaryEntry e in ((NpcContainer)UnityEngine.Object.FindObjectOfType(typeof(NpcContainer))).GetMember())
+			if ((int)e.Key >= 10001 && ((Status)((Transform)e.Value).GetComponent(typeof(Status))).iCurHP > 0 && (live == null || (int)e.Key > NpcId(live)))
+				live = (Transform)e.Value;
+		return live;
+	}
+
+	static int NpcId(Transform npc)
+	{
+		return ((Status)npc.GetComponent(typeof(Status))).iID;
+	}
+
+	// the character walked up till it stands the distance before the place, facing it: it faces where it
+	// started facing (-z; the camera stays behind it), and steps aside (A +x, D -x) and on or back (W -z, S +z)
+	static void StandBefore(InWorld w, Func<Transform> there, float distance)
+	{
+		Transform me = w.Player.transform;
+		w.Until(() =>
+		{
+			if (there() == null) return false;	// (not in sight yet)
+			Vector3 to = there().position + new Vector3(0, 0, distance) - me.position;
+			if (Mathf.Abs(to.x) > 0.25f) EngineHost.Key(to.x > 0 ? KeyCode.A : KeyCode.D);
+			else if (Mathf.Abs(to.z) > 0.25f) EngineHost.Key(to.z < 0 ? KeyCode.W : KeyCode.S);
+			else return true;
+			return false;
+		}, 900, "the place reached");
+	}
+
+	// an NPC walked up to and talked to (a click on it, before the character), till its menu shows the text
+	static void Talk(InWorld w, int npc, string menu)
+	{
+		StandBefore(w, () => Npc(npc), 2);
+		int frames = 0;
+		w.Until(() =>
+		{
+			if (EngineHost.Screen().Contains(menu)) return true;
+			if (frames++ % 30 == 5) EngineHost.Click(512, 300);	// (again, if the first click only chose it)
+			return false;
+		}, 300, "the NPC's menu");
 	}
 
 	// Job 18: Warp Wendy, the transport keeper among the NPCs around the start, registers her place for the character

@@ -234,7 +234,7 @@ public class SocialTests
 	}
 
 	// what the game logs (its standard output) while `run` runs
-	static string Logged(Action run)
+	internal static string Logged(Action run)
 	{
 		TextWriter was = Console.Out;
 		StringWriter log = new StringWriter();
