@@ -119,6 +119,14 @@ public static class Player
     static void Frame()
     {
         EngineHost.Frame();
+        // the page's part: its HomePage, PageOut and PayPage go to another page, which unloads the game with this one
+        string left = EngineHost.PageCalls.Find(delegate(string f) { return f == "HomePage" || f == "PageOut" || f == "PayPage"; });
+        if (left != null)
+        {
+            Console.WriteLine("player: the page goes on to its " + left + "; the game ends with it");
+            EngineHost.Quit();
+            Environment.Exit(0);
+        }
         int ms = (int)(EngineHost.FrameStep * 1000) - (int)clock.ElapsedMilliseconds;
         if (ms > 0) System.Threading.Thread.Sleep(ms);
         clock.Restart();

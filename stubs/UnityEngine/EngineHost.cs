@@ -16,6 +16,9 @@ namespace UnityEngine
 		// Reset (a fresh start), written by PlayerPrefs.Save and when the application quits; null (the default): in memory only
 		public static string PrefsPath { get { return PlayerPrefs.s_path; } set { PlayerPrefs.s_path = value; PlayerPrefs.Load(); } }
 
+		// the functions of the hosting web page that the game has called (Application.ExternalCall), in order
+		public static readonly System.Collections.Generic.List<string> PageCalls = new System.Collections.Generic.List<string>();
+
 		// the application quits (its window closed): the scripts' OnApplicationQuit, then PlayerPrefs written
 		public static void Quit() { EngineCore.ApplicationQuit(); }
 
@@ -87,6 +90,7 @@ namespace UnityEngine
 			QualitySettings.masterTextureLimit = 0;
 			QualitySettings.softVegetation = false;
 			Random.rng = new System.Random(0);
+			PageCalls.Clear();
 		}
 	}
 }

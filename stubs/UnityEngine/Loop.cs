@@ -548,8 +548,8 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static void Quit() { Debug.Log("Application.Quit"); EngineCore.ApplicationQuit(); }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
-		// there is no hosting web page
-		public static void ExternalCall(string functionName, params object[] args) { }
+		// a call to the hosting web page's script: the host (EngineHost.PageCalls) plays the page
+		public static void ExternalCall(string functionName, params object[] args) { Debug.Log("Application.ExternalCall " + functionName); EngineHost.PageCalls.Add(functionName); }
 		// engine scenes are not here: loading one adds nothing, but a map tile's scene (Map_XX_YY) comes as its
 		// blank placeholder, the tile's object with a flat terrain (Terrain_XX_YY) at height 0 over its 512 m square
 		// and the tile's map attributes on it (none set)

@@ -156,7 +156,8 @@ public class SocialTests
 
 	// Job 28: with another player beside, the quit key opens the quit menu; QUIT GAME and OK on its
 	// question send the exit request, the server's answer ends the session and the other player hears the
-	// player left; nothing throws once the connection is closed (the page goes on to its home page).
+	// player left; nothing throws once the connection is closed, and the game asks its page to go on to
+	// the home page (which unloads the game: the player ends there).
 	[Fact]
 	public void QuitGameEndsTheSessionAndLeavesNothingBehind()
 	{
@@ -180,6 +181,7 @@ public class SocialTests
 					w.Frames(30);
 				});
 				Assert.DoesNotContain("Exception", log);
+				Assert.Equal("HomePage", EngineHost.PageCalls[EngineHost.PageCalls.Count - 1]);	// the page goes on to its home page, and the game with it
 			}
 		}
 		finally
