@@ -120,13 +120,19 @@ public class CacuPopup : BagicPopup
 		rectClose = new Rect(328, 8, 24, 24);
 		rectCacuWindow = new Rect(80, 75, 200, 230);
 		rectCacuValRect = new Rect(10, 10, 180, 30);
-		int[] cell = { 9, 6, 7, 8, 3, 4, 5, 0, 1, 2, 10, 11 };	// the keys 0-9, C and the blank one, by their place
+		LayKeypad(rectCacuBut, butstyle, skin.button);
+		rectCacuEnter = new Rect(100, 355, 160, 30);
+	}
+
+	// the keypad's keys 0-9, C and a blank one, in three columns (7 8 9, 4 5 6, 1 2 3, 0 C), in its window
+	public static void LayKeypad(Rect[] keys, GUIStyle[] styles, GUIStyle button)
+	{
+		int[] cell = { 9, 6, 7, 8, 3, 4, 5, 0, 1, 2, 10, 11 };	// each key's place
 		for (int i = 0; i < 12; i++)
 		{
-			rectCacuBut[i] = new Rect(10 + 62 * (cell[i] % 3), 50 + 44 * (cell[i] / 3), 56, 40);
-			butstyle[i] = skin.button;
+			keys[i] = new Rect(10 + 62 * (cell[i] % 3), 50 + 44 * (cell[i] / 3), 56, 40);
+			styles[i] = button;
 		}
-		rectCacuEnter = new Rect(100, 355, 160, 30);
 	}
 
 	public override void DrawPopup()

@@ -799,12 +799,7 @@ public class GumPopup : BagicPopup
 		rectValueType = new Rect(20, 135, 320, 20);
 		rectCacuWindow = new Rect(80, 160, 200, 230);
 		rectCacuValRect = new Rect(10, 10, 180, 30);
-		int[] cell = { 9, 6, 7, 8, 3, 4, 5, 0, 1, 2, 10, 11 };	// the keys 0-9, C and the blank one, by their place
-		for (int i = 0; i < 12; i++)
-		{
-			rectCacuBut[i] = new Rect(10 + 62 * (cell[i] % 3), 50 + 44 * (cell[i] / 3), 56, 40);
-			butstyle[i] = skin.button;
-		}
+		CacuPopup.LayKeypad(rectCacuBut, butstyle, skin.button);
 		rectCacuEnter = rectUnRegEnter = new Rect(100, 405, 160, 30);
 		for (int i = 0; i < 3; i++)
 		{

@@ -463,12 +463,7 @@ public class Panel_NewEmail : MonoBehaviour {
 			rectCacuEnter = new Rect(50, 350, 160, 30);
 			rectCacuBut = new Rect[12];
 			butstyle = new GUIStyle[12];
-			int[] cell = { 9, 6, 7, 8, 3, 4, 5, 0, 1, 2, 10, 11 };	// the keys 0-9, C and the blank one, by their place
-			for (int i = 0; i < 12; i++)
-			{
-				rectCacuBut[i] = new Rect(10 + 62 * (cell[i] % 3), 50 + 44 * (cell[i] / 3), 56, 40);
-				butstyle[i] = mInventoryManagerScript.FFGuiSkin.button;
-			}
+			CacuPopup.LayKeypad(rectCacuBut, butstyle, mInventoryManagerScript.FFGuiSkin.button);
 		}
 	}
 	
