@@ -1066,7 +1066,59 @@ public partial class EquipPopup : BagicPopup
 		info = ItemInfo();
 		ownStatue = Arg<cnOwnAvatarStatus>(arrO, 1);
 		script = Arg<InventoryManagerScript>(arrO, 2);
-		rectWindow = At(rectWindow, Pos);
+		// its look: the inventory's skin, and a 390x470 window in the middle of the screen (its tag above it; the item,
+		// its stats and facts, the price, and its buttons at its foot, where the combining's and enchanting's own are)
+		skin = script != null ? script.FFGuiSkin : GUI.skin;
+		window = equipinfo = textureTag = tryonback = skin.box;
+		close = Trash = rightTurn = leftTurn = skin.button;
+		redBox = script != null ? script.redItemBox : skin.box;
+		leftLabel = new GUIStyle(skin.label);
+		centerLabel = new GUIStyle(skin.label);
+		centerLabel.alignment = TextAnchor.MiddleCenter;
+		centerLabelYellow = new GUIStyle(centerLabel);
+		centerLabelYellow.normal.textColor = Color.yellow;
+		rightLabel = new GUIStyle(skin.label);
+		rightLabel.alignment = TextAnchor.MiddleRight;
+		colorGreen = Color.green;
+		colorRed = Color.red;
+		ValueColor();
+		rectWindow = At(new Rect(317, 134, 390, 470), Pos);
+		rectTag = new Rect(10, 0, 120, 24);
+		rectTagStr = new Rect(20, 2, 100, 20);
+		rectPop = new Rect(0, 15, 390, 455);
+		rectClose = new Rect(358, 8, 24, 24);
+		rectEquipInfo = new Rect(10, 10, 370, 84);
+		rectIcon = new Rect(20, 20, 64, 64);
+		rectName = new Rect(100, 20, 250, 24);
+		rectLevel = new Rect(100, 48, 250, 20);
+		rectComment = new Rect(20, 100, 350, 36);
+		rectOneLabel = new Rect(20, 140, 110, 20);
+		rectGroupLabel = new Rect(140, 140, 110, 20);
+		rectDefenseLabel = new Rect(260, 140, 110, 20);
+		rentalLabel = new Rect(20, 165, 350, 20);
+		rentalInfo = new Rect(20, 185, 350, 36);
+		rectInfo = new Rect(20, 225, 350, 20);
+		rectType = new Rect(20, 248, 160, 22);
+		rectRate = new Rect(20, 272, 160, 22);
+		rectRarity = new Rect(20, 296, 160, 22);
+		rectTrade = new Rect(20, 320, 160, 22);
+		rectTypeVal = new Rect(190, 248, 180, 22);
+		rectRateVal = new Rect(190, 272, 180, 22);
+		rectRarityVal = new Rect(190, 296, 180, 22);
+		rectTradeVal = new Rect(190, 320, 180, 22);
+		rectMoney = new Rect(145, 348, 100, 24);
+		rectPrice = new Rect(0, 0, 55, 24);
+		rectTaros = new Rect(0, 0, 60, 24);
+		rectTryonBut = rectWpn1But = new Rect(100, 375, 190, 28);
+		rectEquipBut = rectBuyBut = rectWpn2But = new Rect(100, 410, 190, 28);
+		rectBankBut = new Rect(170, 410, 120, 28);
+		rectTrashBut = new Rect(20, 404, 36, 36);
+		// the try-on view, right of the window: the avatar, turned by the arrows under it
+		rectTryon = new Rect(717, 134, 220, 300);
+		rectTryonRender = new Rect(10, 10, 200, 240);
+		rectTryonClose = new Rect(192, 4, 24, 24);
+		rectLeftTurn = new Rect(10, 260, 32, 32);
+		rectRightTurn = new Rect(178, 260, 32, 32);
 	}
 
     /// <summary>

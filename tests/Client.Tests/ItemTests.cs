@@ -87,9 +87,9 @@ public class ItemTests
 	}
 
 	// Job 13. The vendor standing behind the character opens her store; a click on the Spark Pistol
-	// in My Stuff sells it for its table's 150 taros; on the BUY tab a right click on her first ware
-	// buys the Training Blaster for 100, and one on the Spark Pistol (300) is refused (each as the
-	// server counts the taros).
+	// in My Stuff sells it for its table's 150 taros; on the BUY tab a click on her first ware opens
+	// its popup, whose BUY buys the Training Blaster for 100, and a right click on the Spark Pistol
+	// (300) is refused (each as the server counts the taros).
 	[Fact]
 	public void VendorBuysAndSells()
 	{
@@ -103,7 +103,9 @@ public class ItemTests
 			w.Until(() => own.iTaros == 150 && Carried(3) == 0, 60, "the pistol sold");
 			ClickOn(w, "\"BUY\"");
 			w.Until(() => EngineHost.Screen().Contains("Training Blaster"), 60, "the wares");
-			EngineHost.RightClick(280, 145);
+			w.Click(280, 145);
+			w.Until(() => EngineHost.Screen().Contains("For Sale"), 60, "the blaster's popup");
+			w.Click(512, 573);
 			w.Until(() => own.iTaros == 50 && Carried(2) == 1, 60, "the blaster bought");
 			EngineHost.RightClick(280, 225);
 			w.Until(() => EngineHost.Screen().Contains("could not be bought"), 60, "the pistol refused");
