@@ -454,6 +454,14 @@ public static partial class Scene
                 "rectTarosBut", new Rect(112, 460, 112, 26), "rectReplyBut", new Rect(228, 460, 99, 26), "rectDeleteBuddyBut", new Rect(0, 490, 108, 26),
                 "rectDeleteEmailBut", new Rect(228, 490, 99, 26));
 
+            // the bus prefab: tagged Bus (its body takes the tag when it is loaded), on its floor, a box 12 m long, 3 m wide
+            // and 0.2 m high that a character steps onto and rides (the collider its body's art would carry, which is not there)
+            GameObject busPrefab = ((Transform)Set(Object(managers, "cnBusContainer"), "cnBusContainer", "pBusPrefab", null)).gameObject;
+            busPrefab.tag = "Bus";
+            BoxCollider busFloor = (BoxCollider)busPrefab.AddComponent(typeof(BoxCollider));
+            busFloor.center = new Vector3(0, 0.1f, 0);
+            busFloor.size = new Vector3(12, 0.2f, 3);
+
             // every component's art, where the scene would have given it: blank placeholders
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 Placeholders(c);

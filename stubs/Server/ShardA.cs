@@ -2,7 +2,7 @@
 // sees around it, and the shinies it picks up. The NPCs stand where World places them (the NPC table's first row of each name, in a ring around the
 // training grounds' start); other players and NPCs within SightRange of a character are sent to it as
 // they come into sight (PC_NEW, NPC_ENTER) and taken away as they go out of it or leave (PC_EXIT,
-// NPC_EXIT); the moves, jumps and stops of a character are passed on to the players who see it, and the
+// NPC_EXIT); the moves, jumps and stops of a character (and its moves on a bus) are passed on to the players who see it, and the
 // mobs it sees wander (NPC_MOVE) as it moves. The
 // shinies (the shiny table's rows, beside the start) come and go the same way (SHINY_ENTER, SHINY_EXIT);
 // one picked up within PickupReach is gone for everyone until its regen time has passed. A character
@@ -184,6 +184,14 @@ public partial class ShardServer
 			{
 				sP_CL2FE_REQ_PC_STOP m = p.GetStructT<sP_CL2FE_REQ_PC_STOP>(0);
 				Tell(ch, csDefines.P_FE2CL_PC_STOP, new sP_FE2CL_PC_STOP { iCliTime = m.iCliTime, iX = m.iX, iY = m.iY, iZ = m.iZ, iID = ch.PcId, iSvrTime = now });
+				break;
+			}
+			case csDefines.P_CL2FE_REQ_PC_MOVETRANSPORTATION:
+			{
+				sP_CL2FE_REQ_PC_MOVETRANSPORTATION m = p.GetStructT<sP_CL2FE_REQ_PC_MOVETRANSPORTATION>(0);
+				Tell(ch, csDefines.P_FE2CL_PC_MOVETRANSPORTATION, new sP_FE2CL_PC_MOVETRANSPORTATION { iCliTime = m.iCliTime, iLcX = m.iLcX, iLcY = m.iLcY,
+					iLcZ = m.iLcZ, iX = m.iX, iY = m.iY, iZ = m.iZ, fVX = m.fVX, fVY = m.fVY, fVZ = m.fVZ, iT_ID = m.iT_ID, iAngle = m.iAngle,
+					cKeyValue = m.cKeyValue, iSpeed = m.iSpeed, iPC_ID = ch.PcId, iSvrTime = now });
 				break;
 			}
 			default:

@@ -612,7 +612,7 @@ public partial class ShardServer
 	}
 
 	// the route's bus (its row in the table is its type) comes to the start place and drives to the end
-	// place at the route's speed; a character boards it by stepping onto its body
+	// place at the route's speed; a character boards it by stepping onto its floor (then its moves come as moves on the bus)
 	void Bus(Connection c, int row, TransportationElement route, TransportLocationElement start, TransportLocationElement end)
 	{
 		sTransportationAppearanceData bus = new sTransportationAppearanceData();

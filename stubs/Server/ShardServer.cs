@@ -46,6 +46,13 @@ public partial class ShardServer
 				MoveTo(ch, m.iX, m.iY, m.iZ, ch.Angle);
 				break;
 			}
+			// a move on a bus the character rides (its place in the world and on the bus)
+			case csDefines.P_CL2FE_REQ_PC_MOVETRANSPORTATION:
+			{
+				sP_CL2FE_REQ_PC_MOVETRANSPORTATION m = p.GetStructT<sP_CL2FE_REQ_PC_MOVETRANSPORTATION>(0);
+				MoveTo(ch, m.iX, m.iY, m.iZ, m.iAngle);
+				break;
+			}
 			case csDefines.P_CL2FE_REQ_PC_EXIT:
 			{
 				sP_FE2CL_REP_PC_EXIT_SUCC succ = new sP_FE2CL_REP_PC_EXIT_SUCC();

@@ -342,17 +342,26 @@ namespace UnityEngine
 	}
 	public sealed class MeshCollider : Collider { public Mesh sharedMesh; }
 	public sealed class TerrainCollider : Collider { public TerrainData terrainData; }
+	// a box (center and size in its object's space); a character controller steps up onto its top
+	public sealed class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+	}
 	public sealed class CharacterController : Collider
 	{
 		public Vector3 center;
 		public float height = 2f, radius = 0.5f, slopeLimit = 45f;
 		public CollisionFlags collisionFlags { get; private set; }
-		// the transform moves by the whole motion; only a loaded terrain's ground under it is collided (it stops on it):
-		// the capsule stands on a terrain that its radius reaches over, past the terrain's edge too
+		const float StepOffset = 0.3f;	// the engine's default step offset
+		// the transform moves by the whole motion; only the ground under it is collided (it stops on it): a loaded
+		// terrain's, which the capsule stands on where its radius reaches over it, past the terrain's edge too, and the
+		// top of a box collider (not a trigger) that is at most the step offset above the feet before the move; what
+		// it stands on is told to the controller's object's scripts (OnControllerColliderHit)
 		public CollisionFlags Move(Vector3 motion)
 		{
-			Vector3 p = transform.position + motion;
+			Vector3 from = transform.position, p = from + motion;
 			collisionFlags = CollisionFlags.None;
+			Collider under = null;
 			foreach (Terrain t in Object.FindObjectsOfType(typeof(Terrain)))
 			{
 				Vector3 o = t.transform.position, size = t.terrainData != null ? t.terrainData.size : Vector3.zero;
@@ -362,9 +371,25 @@ namespace UnityEngine
 				{
 					p.y = ground;
 					collisionFlags = CollisionFlags.CollidedBelow;
+					TerrainCollider terrainCollider = (TerrainCollider)(t.GetComponent(typeof(TerrainCollider)) ?? t.gameObject.AddComponent(typeof(TerrainCollider)));
+					terrainCollider.terrainData = t.terrainData;
+					under = terrainCollider;
 				}
 			}
+			foreach (BoxCollider b in Object.FindObjectsOfType(typeof(BoxCollider)))
+			{
+				Vector3 l = b.transform.InverseTransformPoint(p) - b.center;
+				float top = b.transform.TransformPoint(b.center + Vector3.up * (b.size.y / 2)).y;
+				if (!b.enabled || b.isTrigger || motion.y > 0f || p.y > top || from.y + StepOffset < top
+					|| Mathf.Abs(l.x) > b.size.x / 2 + radius || Mathf.Abs(l.z) > b.size.z / 2 + radius) continue;
+				p.y = top;
+				collisionFlags = CollisionFlags.CollidedBelow;
+				under = b;
+			}
 			transform.position = p;
+			if (under != null)
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = under, point = p, normal = Vector3.up },
+					SendMessageOptions.DontRequireReceiver);
 			return collisionFlags;
 		}
 	}

@@ -329,9 +329,10 @@ public class JourneyTests
 	}
 
 	// Job 18: Bus Driver Bob registers his bus's last stop when talked to; the bus route there taken
-	// from his window brings his bus (the server's), which drives from his stop to the depot.
+	// from his window brings his bus (the server's) to his stop, where the character standing there
+	// boards it; it rides to the depot (its moves on the bus go to the server) and steps off there.
 	[Fact]
-	public void BusDriversBusDrivesItsRoute()
+	public void BusDriversBusTakesTheCharacterToTheDepot()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
@@ -349,6 +350,12 @@ public class JourneyTests
 			Transform bus = cnBusContainer.SearchBus(1).transform;
 			Assert.True((bus.position - new Vector3(261.66f, 0, 1274.34f)).magnitude < 2);	// at Bob's stop
 			w.Until(() => (bus.position - new Vector3(301.66f, 0, 1274.34f)).magnitude < 0.1f, 600, "the bus at the depot");
+			cnAvatarThirdPersonMove me = (cnAvatarThirdPersonMove)w.Player.GetComponent(typeof(cnAvatarThirdPersonMove));
+			Assert.Same(cnBusContainer.SearchBus(1), me.enCol.currentBus);		// aboard
+			Assert.True((w.Player.transform.position - bus.position).magnitude < 2);	// on its floor, at the depot
+			w.UntilServer("<- P_CL2FE_REQ_PC_MOVETRANSPORTATION", 30);
+			w.Hold(KeyCode.S, 15);		// back, off the bus onto the ground
+			w.Until(() => me.enCol.currentBus == null && w.Player.transform.position.y == 0, 100, "off the bus");
 		}
 	}
 }
