@@ -90,7 +90,7 @@ public static class ConfigurableInput
 		KeyCode.Mouse0, KeyCode.Tab, KeyCode.F, KeyCode.G, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.V,
 		KeyCode.Escape, KeyCode.O, KeyCode.F10, KeyCode.Pause, KeyCode.Return, KeyCode.Space, KeyCode.Q,
 		KeyCode.Alpha5, KeyCode.Alpha6, KeyCode.Mouse2, KeyCode.F1, KeyCode.Mouse1, KeyCode.Alpha7, KeyCode.Alpha8,
-		KeyCode.Alpha9, KeyCode.Alpha0, KeyCode.N, KeyCode.Escape, KeyCode.F12, KeyCode.Backslash,
+		KeyCode.Alpha9, KeyCode.Alpha0, KeyCode.N, KeyCode.Space, KeyCode.F12, KeyCode.Backslash,
 	};
 
 	static readonly KeyCode[] DefaultPadKeys = new KeyCode[]

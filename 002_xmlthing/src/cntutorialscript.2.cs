@@ -34,19 +34,32 @@ public partial class cntutorialscript : MonoBehaviour {
 		TextureList.Add(TD);
 	}
 
+	// A cut-scene from its start: the chapter waits (Update) and the cinematic bars and the skip prompt show
+	// until SkipEventScene ends it, puts the scene's end state and gives back the HUD and the player's camera.
+	void StartEventScene(eSceneNumber scene)
+	{
+		CurSceneNumber = scene;
+		bEventScene = true;
+		CinematicScreenFalg = true;
+		fScreenAlpha = 1.0f;
+	}
+
 	// Movement chapter: the opening cut-scene (BasicMoveEvent moves the step to 1 during its
-	// panorama and to 2 when it ends), then the arrow-key hints until the player walks forward,
-	// then the combat chapter (arrayFunc[1]).
+	// panorama and to 2 when it ends, as its skip does), then the arrow-key hints until the player
+	// walks forward, then the combat chapter (arrayFunc[1]).
 	void Chapter_02()
 	{
 		if (pFlag[(int)eFlagType.StepNum] == 0)
 		{
 			InitStep(1);
 			StartCoroutine("BasicMoveEvent");
-			CurSceneNumber = eSceneNumber.BasicMoveEvent;
+			StartEventScene(eSceneNumber.BasicMoveEvent);
 		}
 		else if (pFlag[(int)eFlagType.StepNum] == 2)
 		{
+			// the player's place in the Hyperlair from here on, by the fight the next chapter brings (where the
+			// fight's end, BasicCombatEvent_C, puts it again)
+			myuser.transform.position = new Vector3(566, -107+6, 663+18);
 			InitStep(3);
 			// InitStartChapter locked everything; walking, turning and jumping are free from here on
 			// (Chapter_05 pushes this state before it locks them for the talk).

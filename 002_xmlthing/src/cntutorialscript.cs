@@ -2699,8 +2699,6 @@ public partial class cntutorialscript : MonoBehaviour {
 		
 		EffectController.PreloadEffect(366);
 		
-		InitStep(8);
-		
 		yield return new WaitForSeconds(1.0f);
 		Transform trDdngun2 = GetNpc(1005);		
 		
@@ -2857,7 +2855,7 @@ public partial class cntutorialscript : MonoBehaviour {
 		{
 			InitStep(1);	
 			StartCoroutine("BasicCombatEvent_A");
-            CurSceneNumber = eSceneNumber.BasicCombatEvent_A;
+            StartEventScene(eSceneNumber.BasicCombatEvent_A);
 			return;
 		}
 		else if(pFlag[(int)eFlagType.StepNum] == 1 || pFlag[6] > 10 && pFlag[(int)eFlagType.StepNum] == 2)
@@ -2903,7 +2901,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			InitStep(5);
 
             StartCoroutine("BasicCombatEvent_B");
-            CurSceneNumber = eSceneNumber.BasicCombatEvent_B;
+            StartEventScene(eSceneNumber.BasicCombatEvent_B);
 			return;
 		}
 		else if (pFlag[(int)eFlagType.StepNum] == 5)
@@ -2941,7 +2939,7 @@ public partial class cntutorialscript : MonoBehaviour {
 				Destroy(Dome);
 
             StartCoroutine("BasicCombatEvent_C");
-            CurSceneNumber = eSceneNumber.BasicCombatEvent_C;
+            StartEventScene(eSceneNumber.BasicCombatEvent_C);
         }
 	}
 	
@@ -3401,7 +3399,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			AddNpc(596, 784, -82, 2694, 1009);
 			AngleNpc(291, 1009);
 			
-			CurSceneNumber = eSceneNumber.Infection_Event_A;
+			StartEventScene(eSceneNumber.Infection_Event_A);
 			StartCoroutine("Infection_Event_A");
 			return;
 		}
@@ -3534,7 +3532,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			InitStep(210);		
 			
 			StartCoroutine("Infection_Event_B");
-			CurSceneNumber = eSceneNumber.Infection_Event_B;
+			StartEventScene(eSceneNumber.Infection_Event_B);
 			return;
 		}	
 
@@ -3574,7 +3572,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			AnimationNpc("stand1", 3000);
 			
 			StartCoroutine("Infection_Event_C");
-			CurSceneNumber = eSceneNumber.Infection_Event_C;
+			StartEventScene(eSceneNumber.Infection_Event_C);
 			return;
 		}
 		else if (pFlag[(int)eFlagType.StepNum] == 13)
@@ -3798,7 +3796,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			InitStep(1);
 			
 			StartCoroutine("NanoPower_Event_A");
-			CurSceneNumber = eSceneNumber.NanoPower_Event_A;
+			StartEventScene(eSceneNumber.NanoPower_Event_A);
 			return;
 		}
 		else if (pFlag[(int)eFlagType.StepNum] == 1 || pFlag[(int)eFlagType.StepNum] == 2 && pFlag[6] > 25)
@@ -3813,7 +3811,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			InitStep(3);
 			
 			StartCoroutine("NanoPower_Event_A2");
-			CurSceneNumber = eSceneNumber.NanoPower_Event_A2;
+			StartEventScene(eSceneNumber.NanoPower_Event_A2);
 			return;
 		}
 
@@ -3910,7 +3908,7 @@ public partial class cntutorialscript : MonoBehaviour {
 			InitStep(8);
 			
 			StartCoroutine("NanoPower_Event_B");
-			CurSceneNumber = eSceneNumber.NanoPower_Event_B;
+			StartEventScene(eSceneNumber.NanoPower_Event_B);
 			
 		}
 		else if (pFlag[(int)eFlagType.StepNum] == 8)

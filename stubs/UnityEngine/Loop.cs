@@ -552,7 +552,7 @@ namespace UnityEngine
 		public static void ExternalCall(string functionName, params object[] args) { Debug.Log("Application.ExternalCall " + functionName); EngineHost.PageCalls.Add(functionName); }
 		// engine scenes are not here: loading one adds nothing, but a map tile's scene (Map_XX_YY) comes as its
 		// blank placeholder, the tile's object with a flat terrain (Terrain_XX_YY) at height 0 over its 512 m square
-		// and the tile's map attributes on it (none set)
+		// and the tile's map attributes on it (none set); the tutorial's tile its stage's floors too
 		public static void LoadLevelAdditive(string name)
 		{
 			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(name ?? "", @"^Map(.*_(\d+)_(\d+))$");
@@ -568,7 +568,31 @@ namespace UnityEngine
 			// the game's map attributes of the tile (its MapAttributeTable script): one byte a heightmap point, none set
 			Component attributes = ground.AddComponent("MapAttributeTable");
 			if (attributes != null) attributes.GetType().GetField("attributes").SetValue(attributes, new byte[4]);
+			if (name == "Map_00_00")
+				foreach (float[] f in TutorialStage)
+				{
+					GameObject floor = new GameObject("Stage", typeof(Terrain));
+					floor.transform.parent = tile.transform;
+					floor.transform.position = new Vector3(f[0], f[4], f[1]);
+					Terrain stage = (Terrain)floor.GetComponent(typeof(Terrain));
+					stage.terrainData = new TerrainData();
+					stage.terrainData.size = new Vector3(f[2], 0f, f[3]);
+				}
 		}
+		// the tutorial tile's stage, beyond its square (the scene's own floors are not here): flat ground at each height
+		// where the tutorial stands its NPCs and puts the player (x, z, width, length, height), the fight's floor
+		// reaching to the level above it, where the next NPCs stand
+		static readonly float[][] TutorialStage =
+		{
+			new float[] { 590, 430, 40, 55, -107 },		// the opening's camera marks below
+			new float[] { 595, 430, 65, 65, 0 },		// the opening's marks above
+			new float[] { 520, 600, 180, 140, -101 },	// the fight, the player from the opening's end on
+			new float[] { 590, 730, 120, 70, -82 },		// the mission givers and their monsters
+			new float[] { 555, 715, 45, 35, -92 },		// the portal's level
+			new float[] { 550, 940, 50, 55, -133 },		// the lair beyond the portal
+			new float[] { 965, 695, 15, 15, -76 },		// the first mark
+			new float[] { 900, 675, 15, 40, 11 },		// the last scene's
+		};
 		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { LoadLevelAdditive(name); return new AsynchronousOperation(); }
 		public static void PreloadAndGarbageCollect() { }
 	}

@@ -384,7 +384,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// the only thing to hit is a loaded terrain's ground (its flat placeholder, as CharacterController stops on)
+		// the only thing to hit is a loaded terrain's ground (its flat placeholder, as CharacterController stops on), the nearest
 		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, float.PositiveInfinity, -1); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, -1); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
@@ -402,15 +402,15 @@ namespace UnityEngine
 				float along = (t.SampleHeight(origin) - origin.y) / d.y;
 				Vector3 p = origin + d * along;
 				if (along < 0f || along > distance || p.x < o.x || p.z < o.z || p.x > o.x + size.x || p.z > o.z + size.z) continue;
+				if (hitInfo.collider != null && hitInfo.distance <= along) continue;
 				hitInfo.point = p;
 				hitInfo.normal = Vector3.up;
 				hitInfo.distance = along;
 				TerrainCollider ground = (TerrainCollider)(t.GetComponent(typeof(TerrainCollider)) ?? t.gameObject.AddComponent(typeof(TerrainCollider)));
 				ground.terrainData = t.terrainData;
 				hitInfo.collider = ground;
-				return true;
 			}
-			return false;
+			return hitInfo.collider != null;
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance); }
