@@ -73,10 +73,37 @@ public class GuideTests
 		return w;
 	}
 
+	// the target panel's own (the one the avatar faces), when it is a monster alive and marked for attack
+	static bool Targeted()
+	{
+		Transform target = ((CnGuiMonster_info)Object.FindObjectOfType(typeof(CnGuiMonster_info))).InfoAvatar;
+		return target != null && ((Status)target.GetComponent(typeof(Status))).iCurHP > 0
+			&& ((NpcMoveController)target.GetComponent(typeof(NpcMoveController))).pTable.m_iTeam != (int)eRelationType.Friend
+			&& ((PrintName)target.GetComponent(typeof(PrintName))).iRenderCombatIcon >= 0;
+	}
+
+	// the left mouse button clicked while the target panel shows what to shoot, else the camera turned with
+	// the mouse (the right button held and moved) a little and let settle, till the screen shows the text
+	static void ShootUntil(InWorld w, string text)
+	{
+		int settle = 0;
+		w.Until(() =>
+		{
+			if (EngineHost.Screen().Contains(text)) return true;
+			if (settle > 0) settle--;
+			else if (Targeted()) EngineHost.Key(KeyCode.Mouse0);
+			else { EngineHost.Drag(512, 600, 517, 600, 1); settle = 15; }
+			return false;
+		}, 3000, text);
+	}
+
 	// Job 24, the tutorial. A character that has not done it (made as the fixture makes its own, without
-	// the tutorial saved) starts it from character selection: the training grounds load, the opening
-	// scene greets the player and then the tutorial's first step asks for the W key; walking forward
-	// takes it on to its next step.
+	// the tutorial saved) starts it from character selection: the training grounds load and the opening
+	// scene greets the player. Each cut scene goes on at Space (the skip its screen offers) and each step as
+	// its keys are pressed: W walks on to the fight; the mouse turns onto the objects and its left button
+	// shoots the three down; the monster that comes is walked up to, strikes and is shot down; the walk to
+	// the mission giver, his name in the target panel and a click open his menu (and the tutorial asks for
+	// his mission there, which the tables don't hold).
 	[Fact]
 	public void CharacterWithoutTheTutorialStartsIt()
 	{
@@ -100,16 +127,47 @@ public class GuideTests
 
 				w.Until(() => cntutorialscript.bTutorial && GameFrame.IsReadyForPlay(), 900, "the training grounds");
 				w.Until(() => EngineHost.Screen().Contains("Welcome to Charon Space!"), 600, "the opening scene");
-				w.Until(() => EngineHost.Screen().Contains("Press and hold the \\\"W\\\" key to move forward."), 1500, "the first step");
+				Assert.Contains("Press SPACE BAR to skip.", EngineHost.Screen());
 				Assert.False(w.ServerSaw("P_CL2LS_REQ_CHAR_SELECT"));	// the tutorial runs on the client's own server
+				w.Hold(KeyCode.Space, 1);
+				w.Until(() => EngineHost.Screen().Contains("Press and hold the \\\"W\\\" key to move forward."), 300, "the first step");
 
-				// walking forward (W) more than 5 m, on the start tile's ground (the avatar stands on its
-				// corner, facing out of it: first to the side and back onto it), moves it on to fighting
-				w.Hold(KeyCode.A, 15);
-				w.Hold(KeyCode.S, 120);
-				Assert.Contains("Press and hold the \\\"W\\\" key to move forward.", EngineHost.Screen());
-				w.Hold(KeyCode.W, 45);
-				w.Until(() => EngineHost.Screen().Contains("Use your mouse to target a monster."), 600, "the fighting step");
+				w.Hold(KeyCode.W, 30);		// more than 5 m on: the fight's scene
+				w.Until(() => EngineHost.Screen().Contains("Press SPACE BAR to skip."), 300, "the fight's scene");
+				w.Hold(KeyCode.Space, 1);
+				w.Until(() => EngineHost.Screen().Contains("Use your mouse to target a monster."), 300, "the fighting step");
+				ShootUntil(w, "Click the Left Mouse button to attack. Hold the button down for continuous fire.");
+				ShootUntil(w, "Press SPACE BAR to skip.");		// the three shot down: the monster's scene
+				w.Hold(KeyCode.Space, 1);
+				w.Until(() => EngineHost.Screen().Contains("Defeat the monster."), 300, "the monster");
+				w.StepUpTo(() => NpcContainer.SearchNpc(1005), 1.5f);
+				w.Until(() => EngineHost.Screen().Contains("A monster is attacking you! Defeat it."), 300, "its strike");
+				ShootUntil(w, "Press SPACE BAR to skip.");		// the fight's end
+				w.Hold(KeyCode.Space, 1);
+
+				w.Until(() => EngineHost.Screen().Contains("Go to Numbuh Two."), 300, "the walk to the mission giver");
+				// the camera turned (the mouse) toward him, then up to him and on till he is near enough to talk to
+				Transform giver = NpcContainer.SearchNpc(1005);
+				int turn = 0;
+				w.Until(() =>
+				{
+					Vector3 to = giver.position - Camera.main.transform.position, ahead = Camera.main.transform.forward;
+					to.y = ahead.y = 0f;
+					if (Vector3.Dot(ahead.normalized, to.normalized) > 0.996f) return true;
+					if (turn-- <= 0) { EngineHost.Drag(512, 600, 513, 600, 1); turn = 10; }
+					return false;
+				}, 3000, "the camera toward him");
+				w.StepUpTo(() => giver, 7f, 1500);
+				w.Until(() =>
+				{
+					if (EngineHost.Screen().Contains("Target Numbuh Two and click the Left Mouse button to talk.")) return true;
+					EngineHost.Key(KeyCode.W);
+					return false;
+				}, 300, "the talk");
+				w.Until(() => ((CnGuiMonster_info)Object.FindObjectOfType(typeof(CnGuiMonster_info))).InfoAvatar == giver, 300, "him in the target panel");
+				w.Hold(KeyCode.Mouse0, 1);
+				w.Until(() => EngineHost.Screen().Contains("NANO STATION"), 300, "his menu");
+				w.Until(() => EngineHost.Screen().Contains("Select \\\"Transmitter Critters\\\" from mission menu."), 300, "the mission asked for");
 			}
 		}
 		finally

@@ -269,8 +269,8 @@ public sealed class InWorld : IDisposable
 	}
 
 	// up to what stands there (once the world shows it), as a player walks: sideways (A, D) till it is straight
-	// ahead, then forward or back (W, S) till it stands `ahead` m before the character
-	public void StepUpTo(Func<Transform> shown, float ahead)
+	// ahead, then forward or back (W, S) till it stands `ahead` m before the character (each in at most max frames)
+	public void StepUpTo(Func<Transform> shown, float ahead, int max = 300)
 	{
 		Until(() => shown() != null, 300, "the one to step up to");
 		Transform me = Player.transform, there = shown();
@@ -280,14 +280,14 @@ public sealed class InWorld : IDisposable
 			if (Mathf.Abs(side) < 0.15f) return true;
 			EngineHost.Key(side > 0 ? KeyCode.D : KeyCode.A);
 			return false;
-		}, 300, "straight before " + there.name);
+		}, max, "straight before " + there.name);
 		Until(() =>
 		{
 			float off = Vector3.Dot(there.position - me.position, me.forward) - ahead;
 			if (Mathf.Abs(off) < 0.15f) return true;
 			EngineHost.Key(off > 0 ? KeyCode.W : KeyCode.S);
 			return false;
-		}, 300, ahead + " m before " + there.name);
+		}, max, ahead + " m before " + there.name);
 	}
 
 	// what the server logged so far ("server: <- P_CL2FE_REQ_PC_MOVE (ann)", "server: -> ...")
