@@ -102,8 +102,8 @@ public class GuideTests
 	// scene greets the player. Each cut scene goes on at Space (the skip its screen offers) and each step as
 	// its keys are pressed: W walks on to the fight; the mouse turns onto the objects and its left button
 	// shoots the three down; the monster that comes is walked up to, strikes and is shot down; the walk to
-	// the mission giver, his name in the target panel and a click open his menu (and the tutorial asks for
-	// his mission there, which the tables don't hold).
+	// the mission giver, his name in the target panel and a click open his menu, where his mission is taken
+	// and the menu closed: the tutorial points to the mission's critter.
 	[Fact]
 	public void CharacterWithoutTheTutorialStartsIt()
 	{
@@ -168,6 +168,14 @@ public class GuideTests
 				w.Hold(KeyCode.Mouse0, 1);
 				w.Until(() => EngineHost.Screen().Contains("NANO STATION"), 300, "his menu");
 				w.Until(() => EngineHost.Screen().Contains("Select \\\"Transmitter Critters\\\" from mission menu."), 300, "the mission asked for");
+				Click(w, " Transmitter Critters");
+				w.Until(() => EngineHost.Screen().Contains("ACCEPT MISSION"), 300, "the mission's offer");
+				w.Frames(300);		// his talk, 9 s, before the tutorial asks for the accept
+				Click(w, "ACCEPT MISSION");
+				w.Until(() => EngineHost.Screen().Contains("Click the \\\"Close\\\" button."), 300, "the close asked for");
+				Click(w, " CLOSE");
+				w.Until(() => EngineHost.Screen().Contains("Follow the arrow to your mission target."), 300, "the mission's target");
+				Assert.Contains("Spiky Slime : 0/1", EngineHost.Screen());		// the mission running, its critter to defeat
 			}
 		}
 		finally
