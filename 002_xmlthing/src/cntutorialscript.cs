@@ -1097,9 +1097,14 @@ public partial class cntutorialscript : MonoBehaviour {
 					}
 				}
 				break;
-			// Counts kills, so steps can wait for a given number of deaths, e.g. 3 in Chapter_03.
+			// Counts kills, so steps can wait for a given number of deaths, e.g. 3 in Chapter_03, and
+			// reports each to the client's own server as a quest NPC's kill (no NPC named: it answers
+			// with the tutorial's critter), which the running task counts.
 			case (int)eCheckEvent.DeadNpc:
 				pEventFlag[(int)eCheckEvent.DeadNpc]++;
+				sP_CL2FE_REQ_PC_KILL_QUEST_NPCs kill = new sP_CL2FE_REQ_PC_KILL_QUEST_NPCs();
+				kill.iNPCCnt = 1;
+				SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_KILL_QUEST_NPCs)) + 4, (int)csDefines.P_CL2FE_REQ_PC_KILL_QUEST_NPCs, kill);
 				break;
 			case (int)eCheckEvent.TaskStart:
 			// Starting a task or ending a quest also releases the menu and mode-change locks.

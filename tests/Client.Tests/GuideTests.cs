@@ -97,13 +97,28 @@ public class GuideTests
 		}, 3000, text);
 	}
 
+	// the camera turned with the mouse (the right button held and moved a pixel) till it faces the one
+	static void TurnToward(InWorld w, Transform one)
+	{
+		int turn = 0;
+		w.Until(() =>
+		{
+			Vector3 to = one.position - Camera.main.transform.position, ahead = Camera.main.transform.forward;
+			to.y = ahead.y = 0f;
+			if (Vector3.Dot(ahead.normalized, to.normalized) > 0.996f) return true;
+			if (turn-- <= 0) { EngineHost.Drag(512, 600, 513, 600, 1); turn = 10; }
+			return false;
+		}, 3000, "the camera toward " + one.name);
+	}
+
 	// Job 24, the tutorial. A character that has not done it (made as the fixture makes its own, without
 	// the tutorial saved) starts it from character selection: the training grounds load and the opening
 	// scene greets the player. Each cut scene goes on at Space (the skip its screen offers) and each step as
 	// its keys are pressed: W walks on to the fight; the mouse turns onto the objects and its left button
 	// shoots the three down; the monster that comes is walked up to, strikes and is shot down; the walk to
 	// the mission giver, his name in the target panel and a click open his menu, where his mission is taken
-	// and the menu closed: the tutorial points to the mission's critter.
+	// and the menu closed: the tutorial points to the mission's critter, which is walked up to and shot
+	// down, and the mission counts its kill.
 	[Fact]
 	public void CharacterWithoutTheTutorialStartsIt()
 	{
@@ -148,15 +163,7 @@ public class GuideTests
 				w.Until(() => EngineHost.Screen().Contains("Go to Numbuh Two."), 300, "the walk to the mission giver");
 				// the camera turned (the mouse) toward him, then up to him and on till he is near enough to talk to
 				Transform giver = NpcContainer.SearchNpc(1005);
-				int turn = 0;
-				w.Until(() =>
-				{
-					Vector3 to = giver.position - Camera.main.transform.position, ahead = Camera.main.transform.forward;
-					to.y = ahead.y = 0f;
-					if (Vector3.Dot(ahead.normalized, to.normalized) > 0.996f) return true;
-					if (turn-- <= 0) { EngineHost.Drag(512, 600, 513, 600, 1); turn = 10; }
-					return false;
-				}, 3000, "the camera toward him");
+				TurnToward(w, giver);
 				w.StepUpTo(() => giver, 7f, 1500);
 				w.Until(() =>
 				{
@@ -176,6 +183,11 @@ public class GuideTests
 				Click(w, " CLOSE");
 				w.Until(() => EngineHost.Screen().Contains("Follow the arrow to your mission target."), 300, "the mission's target");
 				Assert.Contains("Spiky Slime : 0/1", EngineHost.Screen());		// the mission running, its critter to defeat
+				// turned toward the critter (by the transmitter), walked up to it and shot down: its kill counted
+				Transform critter = NpcContainer.SearchNpc(1100);
+				TurnToward(w, critter);
+				w.StepUpTo(() => critter, 6f, 1500);
+				ShootUntil(w, "Spiky Slime : 1/1");
 			}
 		}
 		finally
