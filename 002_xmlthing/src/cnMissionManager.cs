@@ -376,26 +376,54 @@ public class cnMissionManager : MonoBehaviour
 	void ReceiveCheckTaskUpdate(cnEvent myevent)
 	{
 		int iItem = (int)myevent[0];
+		ArrayList counted = new ArrayList();
 		foreach (cnMissionNode node in m_ActivateMissionList)
 		{
 			for (int i = 0; i < 3; i++)
 			{
 				if (node.GetMe().m_iCSUItemID[i] == iItem && node.m_aiCurrentRemainItemNum[i] > 0)
+				{
 					node.m_aiCurrentRemainItemNum[i]--;
+					if (!counted.Contains(node))
+						counted.Add(node);
+				}
 			}
 		}
+		EndWhereMet(counted);
 	}
 
 	void ReceiveKillQuestNpc(cnEvent myevent)
 	{
 		int iNpc = (int)myevent[0];
+		ArrayList counted = new ArrayList();
 		foreach (cnMissionNode node in m_ActivateMissionList)
 		{
 			for (int i = 0; i < 3; i++)
 			{
 				if (node.GetMe().m_iCSUEnemyID[i] == iNpc && node.m_aiCurrentRemainEnemyNum[i] > 0)
+				{
 					node.m_aiCurrentRemainEnemyNum[i]--;
+					if (!counted.Contains(node))
+						counted.Add(node);
+				}
 			}
+		}
+		EndWhereMet(counted);
+	}
+
+	/// <summary>
+	/// A task no NPC ends (ender NPC 0) ends where its counts are met: the client asks the server.
+	/// </summary>
+	void EndWhereMet(ArrayList counted)
+	{
+		foreach (cnMissionNode node in counted)
+		{
+			if (node.GetMe().m_iHTerminatorNPCID != 0 || CompleteStatus(node.GetMe().m_iHTaskID) != CompleteError.COMEON)
+				continue;
+			cnEvent end = new cnEvent((int)cnEvent.ManagerType.Mission, (int)FuncType.SendComplete);
+			end[0] = node.GetMe().m_iHTaskID;
+			end[1] = 0;
+			ReceiveSendComplete(end);
 		}
 	}
 
@@ -477,7 +505,8 @@ public class cnMissionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The server ended a task: the mission goes on to the task that follows it, or is done.
+	/// The server ended a task: the client asks it to start the task that follows (its start
+	/// reply makes it the running one), or the mission is done.
 	/// </summary>
 	void ReceiveTaskEndSucc(cnEvent myevent)
 	{
@@ -488,20 +517,18 @@ public class cnMissionManager : MonoBehaviour
 		task.SetMissionState(2);
 
 		cnMissionNode next = task.GetMe().m_iSUOutgoingTask > 0 ? task.GetParents().GetChildByTaskID(task.GetMe().m_iSUOutgoingTask) : null;
-		int index = m_ActivateMissionList.IndexOf(task);
 		if (next != null)
 		{
-			next.Init();
-			next.SetMissionState(1);
-			m_ActivateMissionList[index] = next;
+			cnEvent start = new cnEvent((int)cnEvent.ManagerType.Mission, (int)FuncType.StartTask);
+			start[0] = next.GetMe().m_iHTaskID;
+			start[1] = next.GetMe().m_iHNPCID;
+			ReceiveStartTask(start);
+			return;
 		}
-		else
-		{
-			m_ActivateMissionList.RemoveAt(index);
-			m_CompleteMissionList.Add(task);
-		}
+		m_ActivateMissionList.Remove(task);
+		m_CompleteMissionList.Add(task);
 		if (SelectMissionTask == task)
-			SelectMissionTask = next != null ? next : (m_ActivateMissionList.Count > 0 ? (cnMissionNode)m_ActivateMissionList[0] : null);
+			SelectMissionTask = m_ActivateMissionList.Count > 0 ? (cnMissionNode)m_ActivateMissionList[0] : null;
 	}
 
 	/// <summary>

@@ -389,8 +389,8 @@ public partial class ShardServer
 		ch.TaskKills.Remove(iTaskNum);
 	}
 
-	// a running task ends: its mission goes on to the task that follows it (started as the client
-	// hears), or is complete and pays its reward (taros, fusion matter, items); TASK_END_FAIL 1: the task
+	// a running task ends: its mission goes on to the task that follows it (which the client then
+	// asks to start), or is complete and pays its reward (taros, fusion matter, items); TASK_END_FAIL 1: the task
 	// is not running, 2: its enemies are not all killed
 	void EndTask(Connection c, Character ch, int iTaskNum)
 	{
@@ -405,23 +405,13 @@ public partial class ShardServer
 			return;
 		}
 		Drop(ch, iTaskNum);
-		if (me.m_iSUOutgoingTask > 0)
-			Begin(ch, me.m_iSUOutgoingTask);
-		else
+		if (me.m_iSUOutgoingTask <= 0)
 			ch.DoneMissions.Add(me.m_iHMissionID);
 		sP_FE2CL_REP_PC_TASK_END_SUCC succ = new sP_FE2CL_REP_PC_TASK_END_SUCC();
 		succ.iTaskNum = iTaskNum;
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_SUCC, succ);
-		// the task that follows is started, or the mission is complete
-		if (me.m_iSUOutgoingTask > 0)
-		{
-			sP_FE2CL_REP_PC_TASK_START_SUCC next = new sP_FE2CL_REP_PC_TASK_START_SUCC();
-			next.iTaskNum = me.m_iSUOutgoingTask;
-			MissionElement following = World.Task(me.m_iSUOutgoingTask);
-			next.iRemainTime = following != null ? following.m_iSTGrantTimer : 0;
-			c.Reply(csDefines.P_FE2CL_REP_PC_TASK_START_SUCC, next);
-		}
-		else
+		// the mission is complete (a task that follows is started as the client asks, TASK_START)
+		if (me.m_iSUOutgoingTask <= 0)
 		{
 			sP_FE2CL_REP_PC_MISSION_COMPLETE_SUCC complete = new sP_FE2CL_REP_PC_MISSION_COMPLETE_SUCC();
 			complete.iMissionNum = me.m_iHMissionID;

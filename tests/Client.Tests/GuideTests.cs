@@ -183,11 +183,25 @@ public class GuideTests
 				Click(w, " CLOSE");
 				w.Until(() => EngineHost.Screen().Contains("Follow the arrow to your mission target."), 300, "the mission's target");
 				Assert.Contains("Spiky Slime : 0/1", EngineHost.Screen());		// the mission running, its critter to defeat
-				// turned toward the critter (by the transmitter), walked up to it and shot down: its kill counted
+				// turned toward the critter (by the transmitter), walked up to it and shot down: its kill counted, the
+				// kill task ended where the kill is (no NPC ends it) and the next started, as the client asks
 				Transform critter = NpcContainer.SearchNpc(1100);
 				TurnToward(w, critter);
 				w.StepUpTo(() => critter, 6f, 1500);
-				ShootUntil(w, "Spiky Slime : 1/1");
+				ShootUntil(w, "Press \\\"Enter\\\" key to access the main menu. Then select \\\"Journal\\\".");
+				Assert.Contains("Report back to the mission giver.", EngineHost.Screen());
+				Assert.Contains("Numbuh Two: Watch out for those critters!", EngineHost.Screen());
+				w.Hold(KeyCode.Return, 1);
+				w.Until(() => EngineHost.Screen().Contains("\"JOURNAL\""), 100, "the main menu");
+				w.Frames(20);
+				Click(w, "JOURNAL");
+				w.Until(() => EngineHost.Screen().Contains("Box \"Mission Journal\""), 100, "the journal");
+				w.Frames(900);		// its parts shown in turn (13 s), till the tutorial asks to close it
+				w.Click(998, 75);		// the journal's close
+				w.Until(() => EngineHost.Screen().Contains("Go back to Numbuh Two."), 300, "the way back");
+				TurnToward(w, giver);
+				w.StepUpTo(() => giver, 7f, 1500);
+				w.Until(() => EngineHost.Screen().Contains("Talk to Numbuh Two to finish the mission."), 300, "the talk to finish");
 			}
 		}
 		finally
