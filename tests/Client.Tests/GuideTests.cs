@@ -118,7 +118,8 @@ public class GuideTests
 	// shoots the three down; the monster that comes is walked up to, strikes and is shot down; the walk to
 	// the mission giver, his name in the target panel and a click open his menu, where his mission is taken
 	// and the menu closed: the tutorial points to the mission's critter, which is walked up to and shot
-	// down, and the mission counts its kill.
+	// down, and the mission counts its kill; back at him a click, the mission in his menu and COMPLETE
+	// MISSION end it, and once his menu is closed the next chapter starts (Buttercup calls).
 	[Fact]
 	public void CharacterWithoutTheTutorialStartsIt()
 	{
@@ -202,6 +203,16 @@ public class GuideTests
 				TurnToward(w, giver);
 				w.StepUpTo(() => giver, 7f, 1500);
 				w.Until(() => EngineHost.Screen().Contains("Talk to Numbuh Two to finish the mission."), 300, "the talk to finish");
+				w.StepUpTo(() => giver, 4f, 1500);
+				w.Until(() => ((CnGuiMonster_info)Object.FindObjectOfType(typeof(CnGuiMonster_info))).InfoAvatar == giver, 300, "him in the target panel");
+				w.Hold(KeyCode.Mouse0, 1);
+				w.Until(() => EngineHost.Screen().Contains("Select \\\"Transmitter Critters\\\" from mission menu."), 300, "the mission to finish asked for");
+				Click(w, " Transmitter Critters");
+				w.Until(() => EngineHost.Screen().Contains("COMPLETE MISSION"), 300, "its reward");
+				Click(w, "COMPLETE MISSION");		// the task ended on the client's own server
+				w.Until(() => EngineHost.Screen().Contains("Click the \\\"Close\\\" button."), 300, "the close asked for");
+				Click(w, " CLOSE");
+				w.Until(() => EngineHost.Screen().Contains("Buttercup: Hey, over here!"), 300, "the next chapter");
 			}
 		}
 		finally
