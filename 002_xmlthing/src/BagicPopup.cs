@@ -64,6 +64,14 @@ public class BagicPopup
 		return arrO.Length > i ? arrO[i] as T : null;
 	}
 
+	// the skin's label style, aligned as given (the popups' centred and right-aligned labels)
+	protected static GUIStyle Label(GUISkin skin, TextAnchor alignment)
+	{
+		GUIStyle style = new GUIStyle(skin.label);
+		style.alignment = alignment;
+		return style;
+	}
+
 	protected static Rect At(Rect rect, Rect Pos)
 	{
 		if (Pos.x >= 0)

@@ -109,10 +109,8 @@ public class CacuPopup : BagicPopup
 		skin = script != null ? script.FFGuiSkin : GUI.skin;
 		dlgBack = cacuTexture = skin.box;
 		close = skin.button;
-		centerLabel = new GUIStyle(skin.label);
-		centerLabel.alignment = TextAnchor.MiddleCenter;
-		rightLabel = new GUIStyle(skin.label);
-		rightLabel.alignment = TextAnchor.MiddleRight;
+		centerLabel = Label(skin, TextAnchor.MiddleCenter);
+		rightLabel = Label(skin, TextAnchor.MiddleRight);
 		rectWindow = At(new Rect(332, 184, 360, 400), Pos);
 		rectTitle = new Rect(20, 15, 280, 24);
 		rectInfo = new Rect(20, 45, 320, 20);

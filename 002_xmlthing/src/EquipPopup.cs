@@ -1073,12 +1073,10 @@ public partial class EquipPopup : BagicPopup
 		close = Trash = rightTurn = leftTurn = skin.button;
 		redBox = script != null ? script.redItemBox : skin.box;
 		leftLabel = new GUIStyle(skin.label);
-		centerLabel = new GUIStyle(skin.label);
-		centerLabel.alignment = TextAnchor.MiddleCenter;
+		centerLabel = Label(skin, TextAnchor.MiddleCenter);
 		centerLabelYellow = new GUIStyle(centerLabel);
 		centerLabelYellow.normal.textColor = Color.yellow;
-		rightLabel = new GUIStyle(skin.label);
-		rightLabel.alignment = TextAnchor.MiddleRight;
+		rightLabel = Label(skin, TextAnchor.MiddleRight);
 		colorGreen = Color.green;
 		colorRed = Color.red;
 		ValueColor();

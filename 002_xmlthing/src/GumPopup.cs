@@ -786,10 +786,8 @@ public class GumPopup : BagicPopup
 		skin = inventory != null ? inventory.FFGuiSkin : GUI.skin;
 		dlgBack = cacuTexture = nanoBoxStyle = skin.box;
 		close = Trash = skin.button;
-		centerLabel = new GUIStyle(skin.label);
-		centerLabel.alignment = TextAnchor.MiddleCenter;
-		rightLabel = new GUIStyle(skin.label);
-		rightLabel.alignment = TextAnchor.MiddleRight;
+		centerLabel = Label(skin, TextAnchor.MiddleCenter);
+		rightLabel = Label(skin, TextAnchor.MiddleRight);
 		rectWindow = At(new Rect(332, 159, 360, 450), Pos);
 		rectIcon = new Rect(20, 20, 64, 64);
 		rectName = new Rect(100, 20, 240, 24);

@@ -376,7 +376,6 @@ public class cnMissionManager : MonoBehaviour
 	void ReceiveCheckTaskUpdate(cnEvent myevent)
 	{
 		int iItem = (int)myevent[0];
-		ArrayList counted = new ArrayList();
 		foreach (cnMissionNode node in m_ActivateMissionList)
 		{
 			for (int i = 0; i < 3; i++)
@@ -384,18 +383,15 @@ public class cnMissionManager : MonoBehaviour
 				if (node.GetMe().m_iCSUItemID[i] == iItem && node.m_aiCurrentRemainItemNum[i] > 0)
 				{
 					node.m_aiCurrentRemainItemNum[i]--;
-					if (!counted.Contains(node))
-						counted.Add(node);
+					EndWhereMet(node);
 				}
 			}
 		}
-		EndWhereMet(counted);
 	}
 
 	void ReceiveKillQuestNpc(cnEvent myevent)
 	{
 		int iNpc = (int)myevent[0];
-		ArrayList counted = new ArrayList();
 		foreach (cnMissionNode node in m_ActivateMissionList)
 		{
 			for (int i = 0; i < 3; i++)
@@ -403,28 +399,24 @@ public class cnMissionManager : MonoBehaviour
 				if (node.GetMe().m_iCSUEnemyID[i] == iNpc && node.m_aiCurrentRemainEnemyNum[i] > 0)
 				{
 					node.m_aiCurrentRemainEnemyNum[i]--;
-					if (!counted.Contains(node))
-						counted.Add(node);
+					EndWhereMet(node);
 				}
 			}
 		}
-		EndWhereMet(counted);
 	}
 
 	/// <summary>
 	/// A task no NPC ends (ender NPC 0) ends where its counts are met: the client asks the server.
+	/// Called after each count goes down, so it asks once, at the count that meets the last.
 	/// </summary>
-	void EndWhereMet(ArrayList counted)
+	void EndWhereMet(cnMissionNode node)
 	{
-		foreach (cnMissionNode node in counted)
-		{
-			if (node.GetMe().m_iHTerminatorNPCID != 0 || CompleteStatus(node.GetMe().m_iHTaskID) != CompleteError.COMEON)
-				continue;
-			cnEvent end = new cnEvent((int)cnEvent.ManagerType.Mission, (int)FuncType.SendComplete);
-			end[0] = node.GetMe().m_iHTaskID;
-			end[1] = 0;
-			ReceiveSendComplete(end);
-		}
+		if (node.GetMe().m_iHTerminatorNPCID != 0 || CompleteStatus(node.GetMe().m_iHTaskID) != CompleteError.COMEON)
+			return;
+		cnEvent end = new cnEvent((int)cnEvent.ManagerType.Mission, (int)FuncType.SendComplete);
+		end[0] = node.GetMe().m_iHTaskID;
+		end[1] = 0;
+		ReceiveSendComplete(end);
 	}
 
 	/// <summary>

@@ -405,14 +405,13 @@ public partial class ShardServer
 			return;
 		}
 		Drop(ch, iTaskNum);
-		if (me.m_iSUOutgoingTask <= 0)
-			ch.DoneMissions.Add(me.m_iHMissionID);
 		sP_FE2CL_REP_PC_TASK_END_SUCC succ = new sP_FE2CL_REP_PC_TASK_END_SUCC();
 		succ.iTaskNum = iTaskNum;
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_END_SUCC, succ);
 		// the mission is complete (a task that follows is started as the client asks, TASK_START)
 		if (me.m_iSUOutgoingTask <= 0)
 		{
+			ch.DoneMissions.Add(me.m_iHMissionID);
 			sP_FE2CL_REP_PC_MISSION_COMPLETE_SUCC complete = new sP_FE2CL_REP_PC_MISSION_COMPLETE_SUCC();
 			complete.iMissionNum = me.m_iHMissionID;
 			c.Reply(csDefines.P_FE2CL_REP_PC_MISSION_COMPLETE_SUCC, complete);
