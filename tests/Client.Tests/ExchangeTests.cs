@@ -238,7 +238,7 @@ public class ExchangeTests
 		w.Click(512, 384);
 		w.Until(() => EngineHost.Screen().Contains("ENTER STORE"), 60, "the vendor's menu");
 		Press(w, "ENTER STORE");
-		w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
+		w.Until(() => ItemTests.Inventory.InvenMode == GUIMode.eGui_Vendor && EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");	// (its wares came)
 		w.Frames(10);	// (it slides in)
 		foreach (string icon in items)
 		{

@@ -41,7 +41,7 @@ public class ItemTests
 		ClickOn(w, button);
 	}
 
-	static InventoryManagerScript Inventory { get { return (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript)); } }
+	internal static InventoryManagerScript Inventory { get { return (InventoryManagerScript)UnityEngine.Object.FindObjectOfType(typeof(InventoryManagerScript)); } }
 
 	static UserSlot Slots { get { return (UserSlot)UnityEngine.Object.FindObjectOfType(typeof(UserSlot)); } }
 

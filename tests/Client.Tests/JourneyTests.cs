@@ -66,7 +66,7 @@ public class JourneyTests
 				Loaded(w);
 				cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 				ItemTests.Talk(w, ShardServer.VendorNpcId, "ENTER STORE");
-				w.Until(() => EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");
+				w.Until(() => ItemTests.Inventory.InvenMode == GUIMode.eGui_Vendor && EngineHost.Screen().Contains("GO TO MY STUFF"), 300, "the store");	// (its wares came)
 				w.Frames(10);	// (it slides in)
 				w.Click(859, 150);	// the pistol sold
 				w.Until(() => own.iTaros == 150, 60, "the pistol sold");
