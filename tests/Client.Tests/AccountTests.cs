@@ -42,6 +42,7 @@ public class AccountTests : IDisposable
 		Assert.Equal(0, w.ServerCount("<- P_CL2LS_REQ_SERVER_SELECT"));
 
 		w.Click(750, 288);
+		Until(() => EngineHost.Screen().Contains("Label \"EMPTY\" 790,301"), "the channels' state");	// (as the server's list gives it)
 		string screen = EngineHost.Screen();
 		Assert.Contains("Label \"- Server 1 ----------------\"", screen);
 		Assert.Contains("Label \"- Channel 1  -------\" 676,301", screen);

@@ -80,7 +80,7 @@ public class MoveTests
 	{
 		using (InWorld w = InWorld.Enter())
 		{
-			w.Until(() => NpcContainer.SearchNpc(1001) != null && EngineHost.Screen().Contains("Spiky Slime"), 300, "the NPCs");
+			w.Until(() => NpcContainer.SearchNpc(1001) != null && NpcContainer.SearchNpc(1005) != null && EngineHost.Screen().Contains("Spiky Slime"), 300, "the NPCs");
 			w.Until(() => NpcContainer.SearchNpc(1001).position.y == 0f, 100, "the NPC on the ground");
 			Transform slime = NpcContainer.SearchNpc(1005);		// the table's mob
 			float home = slime.position.x;
