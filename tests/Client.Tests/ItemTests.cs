@@ -58,7 +58,7 @@ public class ItemTests
 			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
 
 			w.Click(X(1), Y(1));
-			w.Until(() => Slots.GetEquipSlots()[0] != null && Carried(1) == 0, 60, "the blaster worn");
+			w.Until(() => Slots.GetEquipSlots()[0] != null && Carried(1) == 0, 300, "the blaster worn");	// (served after the server's answers to the world's loading: its NPCs and the rest)
 			w.Click(X(3), Y(3));
 			w.Until(() => Slots.GetEquipSlots()[0].Item.iItemTableID == 2 && Carried(3) == 1, 60, "the pistol worn instead");
 			EngineHost.Drag(530, 491, X(2), Y(2));
