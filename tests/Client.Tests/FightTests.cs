@@ -18,6 +18,14 @@ public class FightTests
 		w.Until(() => { if (done()) return true; EngineHost.Key(KeyCode.Mouse0); return false; }, 900, what);
 	}
 
+	// the attack key held until the client has fired one shot (its attack cool time starts anew), then
+	// no more key till the server's answer to that shot: a key held on fires again while the answer is on its way
+	static void Shoot(InWorld w, string what)
+	{
+		float last = GameCondition.GetCoolTime(0);
+		AttackUntil(w, () => GameCondition.GetCoolTime(0) != last, what);
+	}
+
 	// up to the mob
 	static void UpToTheMob(InWorld w)
 	{
@@ -57,17 +65,20 @@ public class FightTests
 			Assert.Equal(160, Bar(76, 56));
 			Assert.Equal(160, Bar(460, 56));
 
-			AttackUntil(w, () => Mob().iCurHP == 200, "the first shot");
+			Shoot(w, "the first shot");
+			w.Until(() => Mob().iCurHP == 200, 300, "the first shot's hit");
 			w.Until(() => Bar(460, 56) == 107 && Bar(76, 56) == 80, 300, "the panels' health after a shot and a strike");
 			Assert.DoesNotContain("INVITE TO TRADE", EngineHost.Screen());
 
-			AttackUntil(w, () => me.iCurHP <= 0, "the character's fall");
+			Shoot(w, "the second shot");
+			w.Until(() => me.iCurHP <= 0, 300, "the character's fall");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.Resurrect) && EngineHost.Screen().Contains("Button \"GO\""), 300, "the defeat screen");
 			Assert.Equal(100, Mob().iCurHP);
 
 			ClickButton(w, "GO");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && me.iCurHP == 100, 300, "the revival");
-			AttackUntil(w, () => Mob() != null && Mob().iCurHP == 0, "the mob's death");
+			Shoot(w, "the third shot");
+			w.Until(() => Mob() != null && Mob().iCurHP == 0, 300, "the mob's death");
 			Assert.Equal(100, me.iCurHP);
 		}
 	}
