@@ -148,8 +148,13 @@ public class GuideTests
 				w.Hold(KeyCode.Space, 1);
 				w.Until(() => EngineHost.Screen().Contains("Press and hold the \\\"W\\\" key to move forward."), 300, "the first step");
 
-				w.Hold(KeyCode.W, 30);		// more than 5 m on: the fight's scene
-				w.Until(() => EngineHost.Screen().Contains("Press SPACE BAR to skip."), 300, "the fight's scene");
+				// W held till the fight's scene: the walk counts once a move report (each 0.3 s) finds it past 5 m
+				w.Until(() =>
+				{
+					if (EngineHost.Screen().Contains("Press SPACE BAR to skip.")) return true;
+					EngineHost.Key(KeyCode.W);
+					return false;
+				}, 300, "the fight's scene");
 				w.Hold(KeyCode.Space, 1);
 				w.Until(() => EngineHost.Screen().Contains("Use your mouse to target a monster."), 300, "the fighting step");
 				ShootUntil(w, "Click the Left Mouse button to attack. Hold the button down for continuous fire.");
