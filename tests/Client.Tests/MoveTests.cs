@@ -102,7 +102,7 @@ public class MoveTests
 		using (InWorld w = InWorld.Enter())
 		{
 			cnShinyContainer shinies = (cnShinyContainer)UnityEngine.Object.FindObjectOfType(typeof(cnShinyContainer));
-			w.Until(() => shinies.Search(2001) != null, 100, "the shiny");
+			w.Until(() => shinies.Search(2001) != null, 300, "the shiny");	// (the last of the server's answers to the loading)
 
 			w.Hold(KeyCode.D, 20);
 
