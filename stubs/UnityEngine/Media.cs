@@ -371,9 +371,7 @@ namespace UnityEngine
 				{
 					p.y = ground;
 					collisionFlags = CollisionFlags.CollidedBelow;
-					TerrainCollider terrainCollider = (TerrainCollider)(t.GetComponent(typeof(TerrainCollider)) ?? t.gameObject.AddComponent(typeof(TerrainCollider)));
-					terrainCollider.terrainData = t.terrainData;
-					under = terrainCollider;
+					under = t.GroundCollider();
 				}
 			}
 			foreach (BoxCollider b in Object.FindObjectsOfType(typeof(BoxCollider)))
@@ -431,9 +429,7 @@ namespace UnityEngine
 				hitInfo.point = p;
 				hitInfo.normal = Vector3.up;
 				hitInfo.distance = along;
-				TerrainCollider ground = (TerrainCollider)(t.GetComponent(typeof(TerrainCollider)) ?? t.gameObject.AddComponent(typeof(TerrainCollider)));
-				ground.terrainData = t.terrainData;
-				hitInfo.collider = ground;
+				hitInfo.collider = t.GroundCollider();
 			}
 			return hitInfo.collider != null;
 		}
@@ -451,6 +447,13 @@ namespace UnityEngine
 		public float basemapDistance, detailObjectDistance, heightmapPixelError;
 		public float SampleHeight(Vector3 worldPosition) { return transform.position.y; }
 		public void SetNeighbors(Terrain left, Terrain top, Terrain right, Terrain bottom) { }
+		// the collider of its ground (what a ray or a character controller hits on it), its data the terrain's
+		internal TerrainCollider GroundCollider()
+		{
+			TerrainCollider ground = (TerrainCollider)(GetComponent(typeof(TerrainCollider)) ?? gameObject.AddComponent(typeof(TerrainCollider)));
+			ground.terrainData = terrainData;
+			return ground;
+		}
 	}
 	public sealed class TerrainData : Object
 	{
