@@ -15,7 +15,7 @@ public class FightTests
 	// the attack key held until the condition holds (as long as Until waits: the server answers in its time)
 	static void AttackUntil(InWorld w, Func<bool> done, string what)
 	{
-		w.Until(() => { if (done()) return true; EngineHost.Key(KeyCode.Mouse0); return false; }, 900, what);
+		w.HoldUntil(KeyCode.Mouse0, done, 900, what);
 	}
 
 	// the attack key held until the client has fired one shot (its attack cool time starts anew), then

@@ -73,10 +73,16 @@ public class GuideTests
 		return w;
 	}
 
+	// the one the target panel shows
+	static Transform TargetPanel()
+	{
+		return ((CnGuiMonster_info)Object.FindObjectOfType(typeof(CnGuiMonster_info))).InfoAvatar;
+	}
+
 	// the target panel's own (the one the avatar faces), when it is a monster alive and marked for attack
 	static bool Targeted()
 	{
-		Transform target = ((CnGuiMonster_info)Object.FindObjectOfType(typeof(CnGuiMonster_info))).InfoAvatar;
+		Transform target = TargetPanel();
 		return target != null && ((Status)target.GetComponent(typeof(Status))).iCurHP > 0
 			&& ((NpcMoveController)target.GetComponent(typeof(NpcMoveController))).pTable.m_iTeam != (int)eRelationType.Friend
 			&& ((PrintName)target.GetComponent(typeof(PrintName))).iRenderCombatIcon >= 0;
@@ -149,12 +155,7 @@ public class GuideTests
 				w.Until(() => EngineHost.Screen().Contains("Press and hold the \\\"W\\\" key to move forward."), 300, "the first step");
 
 				// W held till the fight's scene: the walk counts once a move report (each 0.3 s) finds it past 5 m
-				w.Until(() =>
-				{
-					if (EngineHost.Screen().Contains("Press SPACE BAR to skip.")) return true;
-					EngineHost.Key(KeyCode.W);
-					return false;
-				}, 300, "the fight's scene");
+				w.HoldUntil(KeyCode.W, () => EngineHost.Screen().Contains("Press SPACE BAR to skip."), 300, "the fight's scene");
 				w.Hold(KeyCode.Space, 1);
 				w.Until(() => EngineHost.Screen().Contains("Use your mouse to target a monster."), 300, "the fighting step");
 				ShootUntil(w, "Click the Left Mouse button to attack. Hold the button down for continuous fire.");
@@ -171,13 +172,8 @@ public class GuideTests
 				Transform giver = NpcContainer.SearchNpc(1005);
 				TurnToward(w, giver);
 				w.StepUpTo(() => giver, 7f, 1500);
-				w.Until(() =>
-				{
-					if (EngineHost.Screen().Contains("Target Numbuh Two and click the Left Mouse button to talk.")) return true;
-					EngineHost.Key(KeyCode.W);
-					return false;
-				}, 300, "the talk");
-				w.Until(() => ((CnGuiMonster_info)Object.FindObjectOfType(typeof(CnGuiMonster_info))).InfoAvatar == giver, 300, "him in the target panel");
+				w.HoldUntil(KeyCode.W, () => EngineHost.Screen().Contains("Target Numbuh Two and click the Left Mouse button to talk."), 300, "the talk");
+				w.Until(() => TargetPanel() == giver, 300, "him in the target panel");
 				w.Hold(KeyCode.Mouse0, 1);
 				w.Until(() => EngineHost.Screen().Contains("NANO STATION"), 300, "his menu");
 				w.Until(() => EngineHost.Screen().Contains("Select \\\"Transmitter Critters\\\" from mission menu."), 300, "the mission asked for");
@@ -209,7 +205,7 @@ public class GuideTests
 				w.StepUpTo(() => giver, 7f, 1500);
 				w.Until(() => EngineHost.Screen().Contains("Talk to Numbuh Two to finish the mission."), 300, "the talk to finish");
 				w.StepUpTo(() => giver, 4f, 1500);
-				w.Until(() => ((CnGuiMonster_info)Object.FindObjectOfType(typeof(CnGuiMonster_info))).InfoAvatar == giver, 300, "him in the target panel");
+				w.Until(() => TargetPanel() == giver, 300, "him in the target panel");
 				w.Hold(KeyCode.Mouse0, 1);
 				w.Until(() => EngineHost.Screen().Contains("Select \\\"Transmitter Critters\\\" from mission menu."), 300, "the mission to finish asked for");
 				Click(w, " Transmitter Critters");

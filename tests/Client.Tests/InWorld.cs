@@ -260,6 +260,12 @@ public sealed class InWorld : IDisposable
 		}
 	}
 
+	// a key held down (in each frame) till the condition holds
+	public void HoldUntil(KeyCode key, Func<bool> done, int max, string what)
+	{
+		Until(() => { if (done()) return true; EngineHost.Key(key); return false; }, max, what);
+	}
+
 	// the NPC of that name the world shows (null till the server has shown it)
 	public static Transform Npc(string name)
 	{
