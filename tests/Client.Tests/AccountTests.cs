@@ -29,6 +29,29 @@ public class AccountTests : IDisposable
 			&& w.ServerCount("-> P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC") > 0;
 	}
 
+	// job 2: a wrong password for an account is refused with the message the user reads; OK, the password
+	// typed again over it and Log In get the server list
+	[Fact]
+	public void AWrongPasswordIsRefusedAndTheRightOneLogsIn()
+	{
+		w.LogIn("ann");	// the account, made with "secret"
+		w.LoginScreen();
+		w.Click(560, 336); EngineHost.Type("ann"); w.Frame();
+		w.Click(560, 376); EngineHost.Type("guess"); w.Frame();
+		w.Click(512, 449);
+		UntilScreen("Label \"Sorry, the ID and Password you have entered do not match. Please try again.\"");
+		Assert.DoesNotContain("Connect", EngineHost.Screen());
+
+		w.Click(670, 450);	// OKAY
+		w.Click(560, 376);
+		for (int i = 0; i < 5; i++) { EngineHost.Key(KeyCode.Backspace); w.Frame(); }
+		EngineHost.Type("secret"); w.Frame();
+		w.Click(512, 449);
+		UntilScreen("Connect");
+		Assert.Contains("Label \"+ Server 1 ----------------\"", EngineHost.Screen());
+		Assert.DoesNotContain("do not match", EngineHost.Screen());
+	}
+
 	// job 3: the servers and, once one is opened, its channels with the shard list's state; Connect with
 	// no channel chosen only says so; with one, the server is told and character selection follows
 	[Fact]

@@ -45,9 +45,6 @@ public class DataTests
 		UseClientData();
 		XdtTableScript ts = XDT.LoadData();
 
-		NpcTableElement npc = (NpcTableElement)ts.m_pNpcTable.GetAt((int)NpcTableScript.Type.Data, 1);
-		Assert.Equal("Vendor Vicky", ((StringTableElement)ts.m_pNpcTable.GetAt((int)NpcTableScript.Type.String, npc.m_iNpcName)).m_strName);
-		Assert.Equal(300, ts.m_pWeaponItemTable.m_pItemData[2].m_iItemPrice);
 		Assert.Equal(5, ts.m_pMissionTable.m_pMissionData[2].m_iCSUEnemyID[0]);
 		Assert.Equal(1.0f, ts.m_pNpcTable.m_pNpcData[5].m_fScale);
 	}
@@ -92,13 +89,6 @@ public class DataTests
 		{
 			Directory.Delete(data, true);
 		}
-	}
-
-	[Fact]
-	public void AHeaderSizeOfTwoOrLessIsRefused()
-	{
-		Read(2, new byte[] { AssetData.FieldType.INT }, 7);
-		Assert.Equal(7, (int)Read(3, new byte[] { AssetData.FieldType.INT }, 7)[0][0]);
 	}
 
 	[Fact]

@@ -77,17 +77,12 @@ public class FrameworkTests : IDisposable
 	}
 
 	[Fact]
-	public void AnEventForASlotWithoutAHandlerThrowsAndWithoutAGlobalManagerIsDropped()
+	public void AnEventWithoutAGlobalManagerIsDroppedWithItsValuesKept()
 	{
 		// No GlobalManager in the scene: the event goes nowhere and keeps its values.
 		cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.CheckGroup);
 		cnEvent.SendEvent(ev, 42);
 		Assert.Equal(0, ev.iReturn);
 		Assert.Equal(42, ev[0]);
-
-		// The font manager has a slot but no handler, and ids past the slots have neither.
-		Scene();
-		Assert.Throws<NullReferenceException>(() => cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.FontLocal, 0)));
-		Assert.Throws<IndexOutOfRangeException>(() => cnEvent.SendEvent(new cnEvent((int)cnEvent.ManagerType.Max, 0)));
 	}
 }

@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 // The in-world fixture of the job tests: the player's scene with the server stand-in (its own process on
-// a free 127.0.0.1 port, as in ServerTests: its csSocketManager keys are not the client's), logged in
+// a free 127.0.0.1 port: its csSocketManager keys are not the client's), logged in
 // through the login screen with a character the server holds, selected on the character selection
 // screen and taken into the world, until GameFrame's mode is the main game, ready for play (its map loaded).
 //   using (InWorld w = InWorld.Enter()) { w.Until(() => ...); ... }
@@ -120,6 +120,16 @@ public sealed class InWorld : IDisposable
 	// the scene built, the login screen: name, password, Log In (as player/login.txt), until the server selection
 	public void LogIn(string id)
 	{
+		LoginScreen();
+		Click(560, 336); EngineHost.Type(id); Frame();
+		Click(560, 376); EngineHost.Type("secret"); Frame();
+		Click(512, 449);
+		Until(() => EngineHost.Screen().Contains("Connect"), 900, "the server selection");
+	}
+
+	// the scene built as the program starts it, until the login screen takes a name and password
+	public void LoginScreen()
+	{
 		csSocketManager.Disconnect();	// the session before, if any, ended
 		EngineHost.Reset();
 		CnLoginMode.strLoginServerAddress = "";
@@ -142,10 +152,6 @@ public sealed class InWorld : IDisposable
 		Until(() => CnLoginMode.strLoginServerAddress == "127.0.0.1" && TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null
 			&& ((CnGuiLogin)UnityEngine.Object.FindObjectOfType(typeof(CnGuiLogin))).bLogInput, 900, "the login screen");
 		CnLoginMode.nLoginServerPort = Port;
-		Click(560, 336); EngineHost.Type(id); Frame();
-		Click(560, 376); EngineHost.Type("secret"); Frame();
-		Click(512, 449);
-		Until(() => EngineHost.Screen().Contains("Connect"), 900, "the server selection");
 	}
 
 	// a game static its class keeps private, put back as the program starts with it

@@ -59,10 +59,10 @@ public class ProtocolTests
 	{
 		csSocketData data = new csSocketData();
 		data.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), csDefines.P_CL2LS_REQ_CHAR_SELECT);
-		Assert.ThrowsAny<Exception>(() => data.GetStructT<sP_CL2LS_REQ_LOGIN>(0));
-		Assert.ThrowsAny<Exception>(() => data.SetStruct(new sP_CL2LS_REQ_LOGIN(), 0));
+		Assert.Throws<Exception>(() => data.GetStructT<sP_CL2LS_REQ_LOGIN>(0));
+		Assert.Throws<Exception>(() => data.SetStruct(new sP_CL2LS_REQ_LOGIN(), 0));
 		// a struct that fits at offset 0 does not fit past it
-		Assert.ThrowsAny<Exception>(() => data.GetStructT<sP_CL2LS_REQ_CHAR_SELECT>(4));
+		Assert.Throws<Exception>(() => data.GetStructT<sP_CL2LS_REQ_CHAR_SELECT>(4));
 	}
 
 	static byte[] Packet(uint type, int size)

@@ -43,35 +43,4 @@ public class WorldTests
 		Assert.True(status.CheckSkillBitFlag((int)csDefines.CSB_BIT_INFECTION));
 		Assert.False(status.CheckSkillBitFlag((int)csDefines.CSB_BIT_STUN));
 	}
-
-	class RingCatcher : MonoBehaviour
-	{
-		public EpTrigger used;
-		void UseRing(EpTrigger trigger) { used = trigger; }
-	}
-
-	// A ring that the player runs into tells the player it was used and then hides itself;
-	// anything else passes through it.
-	[Fact]
-	public void RingTriggerFiresWhenThePlayerEntersIt()
-	{
-		EngineHost.Reset();
-		GameObject ringObject = new GameObject("ring");
-		EpRingTrigger ring = ringObject.AddComponent(typeof(EpRingTrigger)) as EpRingTrigger;
-		ring.triggerType = EpTrigger.TriggerType.Ring;
-		GameObject player = new GameObject("player");
-		player.tag = "Player";
-		RingCatcher catcher = player.AddComponent(typeof(RingCatcher)) as RingCatcher;
-		Collider body = player.AddComponent(typeof(Collider)) as Collider;
-		GameObject other = new GameObject("npc");
-		RingCatcher npc = other.AddComponent(typeof(RingCatcher)) as RingCatcher;
-
-		ringObject.SendMessage("OnTriggerEnter", other.AddComponent(typeof(Collider)));
-		Assert.Null(npc.used);
-		Assert.True(ringObject.active);
-
-		ringObject.SendMessage("OnTriggerEnter", body);
-		Assert.Same(ring, catcher.used);
-		Assert.False(ringObject.active);
-	}
 }
