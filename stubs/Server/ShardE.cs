@@ -11,8 +11,8 @@ public partial class Character
 	// the inventory slots (what LoadData hands the client as aInven); a new character carries a
 	// street stall kit (general item 4), a training blaster and a spark pistol (weapons 1 and 2),
 	// three health packs (general item 1), a hover board (vehicle 1), a battery (general item 2,
-	// what a nano tune takes), three weapon enchant stones (general item 139, for the enchanter)
-	// and a rocket launcher (weapon 4)
+	// what a nano tune takes), three weapon enchant stones (general item 139, for the enchanter),
+	// a rocket launcher (weapon 4) and a grenade (weapon 5)
 	public sItemBase[] CarriedItems = StarterItems();
 	public TradeSession Trade;		// the trade it is offered, or in
 	public StreetStall Stall;		// its own stall, while it is set up or open
@@ -44,6 +44,9 @@ public partial class Character
 		items[8].iType = 0;
 		items[8].iID = 4;
 		items[8].iOpt = 1;
+		items[9].iType = 0;
+		items[9].iID = 5;
+		items[9].iOpt = 1;
 		return items;
 	}
 

@@ -26,6 +26,18 @@ public class FightTests
 		AttackUntil(w, () => GameCondition.GetCoolTime(0) != last, what);
 	}
 
+	// the key pressed, and again after a while (past the nano key's cool time: 1 s), as a user does when nothing came of it,
+	// till the condition holds; a press while the answer is on its way asks the same again
+	static void Press(InWorld w, KeyCode key, Func<bool> done, string what)
+	{
+		for (int i = 0; i < 10 && !done(); i++)
+		{
+			w.Hold(key, 1);
+			w.Frames(45);
+		}
+		w.Until(done, 300, what);
+	}
+
 	// up to the mob
 	static void UpToTheMob(InWorld w)
 	{
@@ -33,12 +45,12 @@ public class FightTests
 			w.Hold(KeyCode.W, 1);
 	}
 
-	// a click in the middle of the last frame's control of that kind and text
-	static void ClickButton(InWorld w, string text, string kind = "Button")
+	// a click in the middle of the last frame's control of that kind and text (the nth of them, from 0)
+	static void ClickButton(InWorld w, string text, string kind = "Button", int nth = 0)
 	{
-		Match m = Regex.Match(EngineHost.Screen(), "^" + kind + " \"" + Regex.Escape(text) + "\" (-?\\d+),(-?\\d+),(\\d+),(\\d+)$", RegexOptions.Multiline);
-		Assert.True(m.Success, "no " + kind + " " + text + "\n" + EngineHost.Screen());
-		w.ClickMiddle(m.Value);
+		MatchCollection m = Regex.Matches(EngineHost.Screen(), "^" + kind + " \"" + Regex.Escape(text) + "\" (-?\\d+),(-?\\d+),(\\d+),(\\d+)$", RegexOptions.Multiline);
+		Assert.True(m.Count > nth, "no " + kind + " " + text + "\n" + EngineHost.Screen());
+		w.ClickMiddle(m[nth].Value);
 	}
 
 	// the width of the health bar drawn at that place (the own panel's at 76,56, the target panel's at 460,56; 160 full)
@@ -83,11 +95,12 @@ public class FightTests
 		}
 	}
 
-	// Job 9: the server's nano book gives the character its first nano, carried in slot 1. At Vendor
-	// Vicky's NANO STATION the nano tuner shows it: UNEQUIP takes it out of slot 1, NANO 2 puts it in
-	// slot 2, and ACTIVATE tunes it to its next power (skill 2), for the character's fusion matter and
-	// battery; back in the game the nano wheel shows it in slot 2, key 2 summons it, and the nano skill
-	// key (N) fires its skill at the mob the character faces, which loses the skill's 100.
+	// Job 9: the server's nano book gives the character its first nano, carried in slot 1: key 1 summons it (its panel
+	// under the own one) and, pressed again, puts it away, and nothing throws (the nano's model is there for its dismissal).
+	// Summoned again, it is out when Vendor Vicky's NANO STATION's nano tuner shows it: UNEQUIP takes it out of slot 1
+	// and it goes back, with nothing thrown; NANO 2 puts it in slot 2, and the third power's ACTIVATE tunes it to the Guard
+	// Tune (skill 3), for the character's fusion matter and battery; back in the game the nano wheel shows it in slot 2,
+	// key 2 summons it, and the nano skill key (N) fires its skill at the mob the character faces, which loses the skill's 100.
 	[Fact]
 	public void NanoStationEquipsAndTunesANanoThatThenStrikes()
 	{
@@ -98,12 +111,21 @@ public class FightTests
 			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null && own.aNanoBank[1].iID == 1, 600, "the mob and the nano book");
 			Assert.Equal(new int[] { 1, 0, 0 }, own.iNanoSlot);
 
-			ItemTests.Talk(w, ShardServer.VendorNpcId, "NANO STATION");
-			w.Until(() => EngineHost.Screen().Contains("Box \"<nanoicon_01>\""), 300, "the nano tuner");
-			ClickButton(w, "<nanoicon_01>", "Box");
-			w.Until(() => EngineHost.Screen().Contains("Button \"UNEQUIP\""), 60, "the nano's popup");
-			ClickButton(w, "UNEQUIP");
-			w.UntilServer("-> P_FE2CL_REP_NANO_UNEQUIP_SUCC");
+			string log = SocialTests.Logged(() =>
+			{
+				Press(w, KeyCode.Alpha1, () => EngineHost.Screen().Contains("Label \"Buzz\" 64,92,"), "the nano out");
+				Press(w, KeyCode.Alpha1, () => nanos.m_pCurNano == null && !EngineHost.Screen().Contains("Label \"Buzz\" 64,92,"), "the nano put away");
+				Press(w, KeyCode.Alpha1, () => EngineHost.Screen().Contains("Label \"Buzz\" 64,92,"), "the nano out again");
+
+				ItemTests.Talk(w, ShardServer.VendorNpcId, "NANO STATION");
+				w.Until(() => EngineHost.Screen().Contains("Box \"<nanoicon_01>\""), 300, "the nano tuner");
+				ClickButton(w, "<nanoicon_01>", "Box");
+				w.Until(() => EngineHost.Screen().Contains("Button \"UNEQUIP\""), 60, "the nano's popup");
+				ClickButton(w, "UNEQUIP");
+				w.UntilServer("-> P_FE2CL_REP_NANO_UNEQUIP_SUCC");
+				w.Until(() => nanos.m_pCurNano == null, 60, "the nano gone back");
+			});
+			Assert.DoesNotContain("Exception", log);
 			w.Frames(5);
 			ClickButton(w, "<nanoicon_01>", "Box");
 			w.Until(() => EngineHost.Screen().Contains("Button \"NANO 2\""), 60, "the equip buttons");
@@ -112,10 +134,10 @@ public class FightTests
 			w.Until(() => own.iNanoSlot[1] == 1, 60, "the nano in slot 2");
 			w.Frames(5);
 			ClickButton(w, "<nanoicon_01>", "Box");
-			w.Until(() => EngineHost.Screen().Contains("Button \"ACTIVATE\""), 60, "the powers");
-			ClickButton(w, "ACTIVATE");
+			w.Until(() => EngineHost.Screen().Contains("Label \"Guard Tune\"") && EngineHost.Screen().Contains("Button \"ACTIVATE\""), 60, "the powers");
+			ClickButton(w, "ACTIVATE", "Button", 1);	// the Guard Tune's (the Speed Tune's comes first; the power the nano has shows none)
 			w.UntilServer("-> P_FE2CL_REP_NANO_TUNE_SUCC");
-			w.Until(() => own.aNanoBank[1].iSkillID == 2 && own.iFusionMatter == 0, 60, "the tuned power");
+			w.Until(() => own.aNanoBank[1].iSkillID == 3 && own.iFusionMatter == 0, 60, "the tuned power");
 			w.Frames(5);
 			w.Click(1012, 74);	// My Stuff's close button
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 120, "the game again");
@@ -135,29 +157,37 @@ public class FightTests
 		}
 	}
 
-	// Job 26: the rocket launcher the character carries (in slot 8), worn with a click in My Stuff,
-	// fires a rocket (target mode 5) at the held attack key: the server gives it a bullet id, it lands
-	// where its flight ends, by the mob, and its landing is taken up by the server, which hits the mob for 100.
-	[Fact]
-	public void RocketLandsByTheMobAndHitsIt()
+	// Job 26: the rocket launcher (slot 8, target mode 5) and the grenade (slot 9, target mode 6) the character carries,
+	// each worn with a click in My Stuff, fire at the held attack key: the server gives the rocket or grenade a bullet
+	// id, it lands where its flight ends (the grenade's an arc), by the mob, and its landing is taken up by the server,
+	// which hits the mob for 100. Held again, the weapon fires again within a few seconds (its attack delay: 1 s).
+	[Theory]
+	[InlineData(8, "ROCKET")]
+	[InlineData(9, "GRENADE")]
+	public void WarheadLandsByTheMobHitsItAndFiresAgain(int slot, string style)
 	{
 		using (InWorld w = InWorld.Enter())
 		{
 			w.Until(() => GameFrame.IsReadyForPlay() && Mob() != null, 600, "the mob");
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
-			w.Click(ItemTests.X(8), ItemTests.Y(8));
+			w.Click(ItemTests.X(slot), ItemTests.Y(slot));
 			w.UntilServer("-> P_FE2CL_PC_ITEM_MOVE_SUCC");
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 			w.Hold(KeyCode.D, 10);	// a step aside, out of the trader's way (ShardE)
 
-			AttackUntil(w, () => w.ServerSaw("<- P_CL2FE_REQ_PC_ROCKET_STYLE_FIRE"), "the rocket fired");
+			string fire = "<- P_CL2FE_REQ_PC_" + style + "_STYLE_FIRE";
+			AttackUntil(w, () => w.ServerSaw(fire), "the first fired");
 			cnWarHeadContainer warheads = (cnWarHeadContainer)w.Player.GetComponent(typeof(cnWarHeadContainer));
-			w.Until(() => warheads.pWarHead[0] != null, 100, "the rocket in flight");
-			w.Until(() => warheads.pWarHead[0] == null, 100, "the rocket landed");
+			w.Until(() => warheads.pWarHead[0] != null, 100, "the warhead in flight");
+			w.Until(() => warheads.pWarHead[0] == null, 100, "the warhead landed");
 			w.UntilServer("-> P_FE2CL_PC_ROCKET_STYLE_HIT");
 			w.Until(() => Mob().iCurHP <= 200, 100, "the mob hit");
+
+			float held = Time.time;
+			AttackUntil(w, () => w.ServerCount(fire) == 2, "the second fired");
+			Assert.InRange(GameCondition.GetCoolTime(0) - held, 0f, 3f);
 		}
 	}
 }
