@@ -2490,7 +2490,7 @@ public partial class GameFrame : MonoBehaviour
 					{
 						Transform enemy = (Transform)getlocaltsrc[0]; // cur target
 						cnAvatarStatus status = enemy.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnNanoMessage.NanoComType.eBtn_YesNo, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
+						cnGUINanocom.SendMessageBox(this.gameObject, 0, (int)cnMessageCodeTable.Code.eMsg_Trade_Offer_String, (int)cnNanoMessage.NanoComType.eBtn_Trade, pr,"TradeOffer_OK", "TradeOffer_Refusal", new string[] {status.szFirstName + " " + status.szLastName});
 					}
 				}
 				else
@@ -2611,6 +2611,20 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC:
 			{
 				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REQUEST_MAKE_BUDDY_SUCC);
+				buddyEvent[0] = myEvent[0];
+				cnEvent.SendEvent(buddyEvent);
+				break;
+			}
+			case (uint)csDefines.P_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC_TO_ACCEPTER:
+			{
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REQUEST_MAKE_BUDDY_SUCC_TO_ACCEPTER);
+				buddyEvent[0] = myEvent[0];
+				cnEvent.SendEvent(buddyEvent);
+				break;
+			}
+			case (uint)csDefines.P_FE2CL_REP_REQUEST_MAKE_BUDDY_FAIL:
+			{
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REQUEST_MAKE_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;

@@ -128,6 +128,61 @@ public partial class ShardServer
 				handled = true;
 				break;
 			}
+			// a buddy asked from the player menu (by shard id and UID): as by name, the one asked hears it
+			// (REQUEST_MAKE_BUDDY_SUCC_TO_ACCEPTER; the resident takes it at once), the asker that it went
+			// (REQUEST_MAKE_BUDDY_SUCC). REQUEST_MAKE_BUDDY_FAIL codes as the client reads them: 3 already a
+			// buddy; 1 (its "request failed") not in the world, or oneself
+			case csDefines.P_CL2FE_REQ_REQUEST_MAKE_BUDDY:
+			{
+				sP_CL2FE_REQ_REQUEST_MAKE_BUDDY req = p.GetStructT<sP_CL2FE_REQ_REQUEST_MAKE_BUDDY>(0);
+				Character to = World.InWorldByUid(req.iBuddyPCUID);
+				int error = to == null || to.PcId != req.iBuddyID || to == ch ? 1 : ch.BuddySlot(to.Style.iPC_UID) >= 0 ? 3 : 0;
+				if (error != 0)
+				{
+					sP_FE2CL_REP_REQUEST_MAKE_BUDDY_FAIL fail = new sP_FE2CL_REP_REQUEST_MAKE_BUDDY_FAIL();
+					fail.iBuddyID = req.iBuddyID;
+					fail.iBuddyPCUID = req.iBuddyPCUID;
+					fail.iErrorCode = error;
+					c.Reply(csDefines.P_FE2CL_REP_REQUEST_MAKE_BUDDY_FAIL, fail);
+				}
+				else if (to == World.Resident())
+					MakeBuddies(ch, to);
+				else if (World.SessionOf(to) != null)
+				{
+					sP_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC sent = new sP_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC();
+					sent.iRequestID = ch.PcId;
+					sent.iBuddyID = to.PcId;
+					sent.iBuddyPCUID = to.Style.iPC_UID;
+					c.Reply(csDefines.P_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC, sent);
+					sP_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC_TO_ACCEPTER ask = new sP_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC_TO_ACCEPTER();
+					ask.iRequestID = ch.PcId;
+					ask.iBuddyID = to.PcId;
+					ask.szFirstName = ch.Style.szFirstName;
+					ask.szLastName = ch.Style.szLastName;
+					World.SessionOf(to).Reply(csDefines.P_FE2CL_REP_REQUEST_MAKE_BUDDY_SUCC_TO_ACCEPTER, ask);
+				}
+				handled = true;
+				break;
+			}
+			// the answer from the player menu's request: yes makes both buddies, no tells the asker
+			// (ACCEPT_MAKE_BUDDY_FAIL 6, the client's "busy")
+			case csDefines.P_CL2FE_REQ_ACCEPT_MAKE_BUDDY:
+			{
+				sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY req = p.GetStructT<sP_CL2FE_REQ_ACCEPT_MAKE_BUDDY>(0);
+				Character asker = World.InWorldByUid(req.iBuddyPCUID);
+				if (asker != null && req.iAcceptFlag == 1)
+					MakeBuddies(asker, ch);
+				else if (asker != null && World.SessionOf(asker) != null)
+				{
+					sP_FE2CL_REP_ACCEPT_MAKE_BUDDY_FAIL fail = new sP_FE2CL_REP_ACCEPT_MAKE_BUDDY_FAIL();
+					fail.iBuddyID = ch.PcId;
+					fail.iBuddyPCUID = ch.Style.iPC_UID;
+					fail.iErrorCode = 6;
+					World.SessionOf(asker).Reply(csDefines.P_FE2CL_REP_ACCEPT_MAKE_BUDDY_FAIL, fail);
+				}
+				handled = true;
+				break;
+			}
 			case csDefines.P_CL2FE_REQ_REMOVE_BUDDY:
 			{
 				sP_CL2FE_REQ_REMOVE_BUDDY req = p.GetStructT<sP_CL2FE_REQ_REMOVE_BUDDY>(0);

@@ -101,23 +101,14 @@ public class ExchangeTests
 			Loaded(w);
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 			Sell(w, own, new[] { "wpnicon_02" }, 150);
-			w.StepUpTo(Trader, 0.5f);	// (nearer than any NPC by 4 m: a player farther is no target)
+			w.StepUpTo(() => Avatar("Tess"), 0.5f);	// (nearer than any NPC by 4 m: a player farther is no target)
 			w.Click(512, 300);
 			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 100, "the player menu");
 			Press(w, "INVITE TO TRADE");
 			w.Until(() => EngineHost.Screen().Contains("TESS TRADER's OFFER") && EngineHost.Screen().Contains("Label \"100\""), 300, "the trade window with her offer");
 			w.Frames(10);	// (it slides in)
 
-			Vector2 blaster = Item(w, "wpnicon_01");
-			EngineHost.Drag(blaster.x, blaster.y, 66, 149);
-			w.UntilServer("P_FE2CL_REP_PC_TRADE_ITEM_REGISTER_SUCC");
-			Press(w, "ADD TAROS");	// its keypad shows all 150: cleared, then 50
-			Press(w, "Button \"c\"");
-			Press(w, "Button \"5\"");
-			Press(w, "Button \"0\"");
-			Press(w, "ADD TO TRADE");
-			Panel_Trade panel = (Panel_Trade)UnityEngine.Object.FindObjectOfType(typeof(Panel_Trade));
-			w.Until(() => EngineHost.Screen().Contains("Label \"50\"") && !panel.bSend, 300, "my taros put up");	// the answer in: the window takes input again
+			PutUpBlasterAnd50Taros(w);
 			Press(w, "SUBMIT");
 			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
 			w.Until(() => EngineHost.Screen().Contains("The trade is complete."), 100, "the trade done");
@@ -128,6 +119,65 @@ public class ExchangeTests
 			Assert.Equal(200, own.iTaros);
 			Assert.DoesNotContain("wpnicon_01", EngineHost.Screen());
 		}
+	}
+
+	// Job 15 between two players: the spark pistol sold to the vendor behind gives 150 taros; stepped up to the
+	// other player, the left mouse button brings its player menu and INVITE TO TRADE asks it: it accepts in its
+	// nanocom's box (TRADE INVITE RECEIVED) and puts up its spark pistol; the training blaster and 50 taros put up,
+	// SUBMIT, it accepts, and the trade is done on both sides: My Stuff holds its pistol, no blaster and 100 taros,
+	// and its My Stuff the blaster in its free slot (the second), no pistol (the fourth) and 50 taros. A second offer it
+	// declines: "Cal Pal refused to trade.", and each My Stuff is as it was.
+	[Fact]
+	public void TradeBetweenTwoPlayersHandsOverBothOffersAndADeclineNothing()
+	{
+		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
+		{
+			w.OtherPlayer("cat", "until seconds remaining", "key Return", "until TRADE INVITE RECEIVED", "click 432 469",
+				"until ANN TESTER's OFFER", "frames 10", "drag 859 150 66 149", "until WOULD LIKE YOU TO ACCEPT THIS TRADE.", "click 284 455",
+				"until The trade is complete.", "click 670 450", "frames 5",
+				"until seconds remaining", "key Return", "until TRADE INVITE RECEIVED", "click 592 469", "frames 30", "click 930 221", "frames 20", "screen");
+			Loaded(w);
+			w.Until(() => Avatar("Cal") != null, 3000, "the other player");
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			Sell(w, own, new[] { "wpnicon_02" }, 150);
+			InviteCalToTrade(w);
+			w.Until(() => EngineHost.Screen().Contains("CAL PAL's OFFER"), 3000, "the trade window");
+			w.Frames(10);	// (it slides in)
+			PutUpBlasterAnd50Taros(w);
+			w.Until(() => EngineHost.Screen().Contains("Box \"<wpnicon_02>\" 34,297"), 3000, "its pistol in its offer");
+			Press(w, "SUBMIT");
+			w.Until(() => EngineHost.Screen().Contains("The trade is complete."), 3000, "the trade done");
+			Press(w, "OKAY");
+			MyStuffHoldsThePistolAnd100Taros(w, own);
+
+			InviteCalToTrade(w);
+			w.Until(() => EngineHost.Screen().Contains("Cal Pal refused to trade."), 3000, "the refusal");
+			MyStuffHoldsThePistolAnd100Taros(w, own);
+			w.Until(() => w.OtherSaw("Button \"SHOP\""), 3000, "the other's My Stuff");
+			Assert.True(w.OtherSaw("Box \"<wpnicon_01>\" 757,117,67,67") && w.OtherSaw("Box \"\" 826,117,67,67") && w.OtherSaw("Label \"5\" 705,561,12,20"));
+		}
+	}
+
+	// stepped up to Cal Pal (the vendor behind), the left mouse button, INVITE TO TRADE in the player menu
+	static void InviteCalToTrade(InWorld w)
+	{
+		w.StepUpTo(() => Avatar("Cal"), 1.4f);
+		w.Hold(KeyCode.Mouse0, 1);
+		w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 100, "the player menu");
+		Press(w, "INVITE TO TRADE");
+	}
+
+	// My Stuff opened (I) after the trade: the other's pistol, no blaster, 100 taros; closed
+	static void MyStuffHoldsThePistolAnd100Taros(InWorld w, cnOwnAvatarStatus own)
+	{
+		w.Frames(5);
+		w.Hold(KeyCode.I, 1);
+		w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+		Assert.Equal(100, own.iTaros);
+		Assert.Contains("wpnicon_02", EngineHost.Screen());
+		Assert.DoesNotContain("wpnicon_01", EngineHost.Screen());
+		w.Click(1012, 74);
+		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
 	// Job 20, combining: Combiner Carl (among the NPCs around the start) offers COMBINE ITEMS; the
@@ -251,12 +301,28 @@ public class ExchangeTests
 		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
-	// the trader's avatar, once the server has shown her
-	static Transform Trader()
+	// the avatar of a player (or the trader) of that first name, once the server has shown it
+	static Transform Avatar(string first)
 	{
 		foreach (cnAvatarStatus a in UnityEngine.Object.FindObjectsOfType(typeof(cnAvatarStatus)))
-			if (a.szFirstName == "Tess") return a.transform;
+			if (a.szFirstName == first) return a.transform;
 		return null;
+	}
+
+	// in the open trade window: the training blaster dragged from My Stuff to the first slot of my offer, and 50
+	// taros put up on the ADD TAROS keypad (it shows all the taros: cleared, then 50)
+	static void PutUpBlasterAnd50Taros(InWorld w)
+	{
+		Panel_Trade panel = (Panel_Trade)UnityEngine.Object.FindObjectOfType(typeof(Panel_Trade));
+		Vector2 blaster = Item(w, "wpnicon_01");
+		EngineHost.Drag(blaster.x, blaster.y, 66, 149);
+		w.Until(() => EngineHost.Screen().Contains("Box \"<wpnicon_01>\" 34,117") && !panel.bSend, 300, "the blaster in my offer");
+		Press(w, "ADD TAROS");
+		Press(w, "Button \"c\"");
+		Press(w, "Button \"5\"");
+		Press(w, "Button \"0\"");
+		Press(w, "ADD TO TRADE");
+		w.Until(() => EngineHost.Screen().Contains("Label \"50\"") && !panel.bSend, 300, "my taros put up");	// the answer in: the window takes input again
 	}
 
 	// the middle of My Stuff's slot that shows the item's icon (its slots from 619,117), once shown

@@ -115,6 +115,29 @@ public class SocialTests
 		}
 	}
 
+	// Job 11: MAKE A BUDDY in the player menu of the other player (stepped back to have it before the player, the
+	// left mouse button) asks it; its Accept in the nanocom's box (BUDDY INVITE RECEIVED) makes each the other's
+	// buddy: each buddy list (the chat's buddy tab) shows the other.
+	[Fact]
+	public void BuddyMadeFromThePlayerMenuIsListedOnBothSides()
+	{
+		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
+		{
+			w.OtherPlayer("cat", "until seconds remaining", "key Return", "until BUDDY INVITE RECEIVED", "click 432 469",
+				"until Ann Tester is now your buddy.", "frames 20", "click 90 578", "frames 5", "until     Ann Tester", "screen", "frames 300");
+			w.Until(() => EngineHost.Screen().Contains(Other), 3000, "the other player");
+			w.Hold(KeyCode.S, 15);
+			w.Frames(10);
+			w.Hold(KeyCode.Mouse0, 1);
+			ClickOn(w, " MAKE A BUDDY");
+			w.Until(() => EngineHost.Screen().Contains(Other + " is now your buddy."), 3000, "the other's yes");
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			ClickOn(w, "Buddy");
+			w.Until(() => Control("    " + Other) != null, 300, "the buddy in the list");
+			w.Until(() => w.OtherSaw("\"    Ann Tester\""), 3000, "the other player's list");
+		}
+	}
+
 	// Job 11's buddy chat and warp: in the chat's buddy tab, ADD with a name asks that player (Bob Buddy,
 	// whom the server holds in the world, says yes); the buddy shows in the list,
 	// a line typed with him chosen goes to him, WARP takes the player to him and DELETE takes him off
