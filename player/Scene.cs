@@ -248,6 +248,21 @@ public static partial class Scene
                 "timebestDataRect", new Rect(150, 220, 200, 20), "timebestPoosRect", new Rect(150, 240, 200, 20),
                 "timebestScoreRect", new Rect(150, 270, 200, 20), "rewardRect", new Rect(40, 310, 340, 20),
                 "itemBarRect", new Rect(30, 340, 360, 80), "itemRect", new Rect(40, 345, 70, 70), "ependButRect", new Rect(140, 510, 140, 30));
+            // the race rank window, a 1020x650 one centred on the screen: on its left (a group) the title, the NPC's name and the
+            // race locations, five to a page (rows of 80, 6 apart) with their page buttons; on its right (a group) the chosen
+            // location, the best score and the top ten's heads (the top ten's 100 lower), the four period tabs at its foot; its close button
+            Fields(Find("RaceRankMode"), "cnRaceRankMode", "rectRankMode", new Rect(0, 0, 1020, 650), "rectClose", new Rect(976, 69, 30, 30),
+                "rectLeftBack", new Rect(12, 69, 400, 630), "rectBeginLeftBox", new Rect(12, 69, 400, 630), "rectTitleBox", new Rect(0, 0, 400, 50),
+                "rectRankStr", new Rect(20, 10, 360, 30), "rectNpcName", new Rect(20, 60, 360, 24), "rectLocationBox", new Rect(0, 100, 400, 40),
+                "rectLocationStr", new Rect(20, 105, 360, 30), "LocRectBlack", new Rect(0, 145, 400, 440), "rectFirstLoc", new Rect(10, 150, 380, 80),
+                "rectPrevBut", new Rect(10, 590, 120, 30), "rectPage", new Rect(130, 590, 140, 30), "rectNextBut", new Rect(270, 590, 120, 30),
+                "rectBeginRightBox", new Rect(422, 69, 590, 630), "rectRightLocation", new Rect(20, 10, 120, 30), "rectRightLocationName", new Rect(140, 10, 380, 30),
+                "rectLocationFuture", new Rect(20, 45, 550, 24), "rectMybest", new Rect(20, 80, 550, 24), "rectRank", new Rect(20, 110, 60, 24),
+                "rectPlayer", new Rect(90, 110, 270, 24), "rectScore", new Rect(370, 110, 180, 24), "rectTop", new Rect(20, 180, 550, 24),
+                "vecTobpStrPos", new Vector2(0, 100), "rectBeginTabButton", new Rect(20, 560, 550, 60), "rectTabBar", new Rect(0, 0, 550, 5),
+                "rectTodayTab", new Rect(0, 10, 130, 40), "rectTodayBut", new Rect(0, 10, 130, 40), "rectWeekTab", new Rect(140, 10, 130, 40),
+                "rectWeekBut", new Rect(140, 10, 130, 40), "rectMonthTab", new Rect(280, 10, 130, 40), "rectMonthBut", new Rect(280, 10, 130, 40),
+                "rectAllTab", new Rect(420, 10, 130, 40), "rectAllBut", new Rect(420, 10, 130, 40));
 
             // the new mail panel: a 585x653 window where the mail list stands, its fields from the top, the buddy list over its left side
             Fields(Find("Email"), "Panel_NewEmail", "rectEmail", new Rect(0, 0, 585, 653), "rectEmailRect", new Rect(9, 127, 555, 517), "fScrollFos", 4f,
@@ -411,10 +426,13 @@ public static partial class Scene
 
             // the cash mall in the left window (-6,57, 585x653; the window's x is given from the screen's middle, its y as the
             // height left above and below): the tabs at its top, the chosen category and the list of wares under them, the way to My Stuff at its foot;
-            // the advertisement over it until a key
+            // the advertisement over it until a key; CATEGORIES' window (its size: the code puts it at the button's x and foot, taken
+            // as the screen's, 360,45), in the mall's width, under the button its two lists: the categories, beside them the chosen one's subcategories
             Elements(Find("Cashmall"), "CashmallGUI", "background", new Rect(518, 654, 585, 653), "hotSellersButton", new Rect(20, 15, 160, 30),
                 "viewAllButton", new Rect(190, 15, 160, 30), "CategoriesButton", new Rect(360, 15, 160, 30), "currentCategory", new Rect(20, 50, 540, 20),
-                "scrollViewBackground", new Rect(20, 75, 545, 500), "loading", new Rect(20, 75, 545, 30), "advertisment", new Rect(-6, 57, 585, 653));
+                "scrollViewBackground", new Rect(20, 75, 545, 500), "loading", new Rect(20, 75, 545, 30), "advertisment", new Rect(-6, 57, 585, 653),
+                "list", new Rect(0, 0, 220, 330), "catagoriesDropdownOne", new Rect(0, 60, 110, 270), "catagoriesDropdownOneButtonOne", new Rect(5, 65, 100, 30),
+                "catagoriesDropdownTwo", new Rect(110, 60, 110, 270), "catagoriesDropdownTwoButtonOne", new Rect(115, 65, 100, 30));
             Fields(Find("Cashmall"), "CashmallGUI", "gotoStuffButton", new Rect(40, 600, 200, 30), "itemRowHeight", 80);
 
             // the trade window in the left window (-6,57, 585x653): my offer at its top (five slots of 64, my taros, ADD TAROS,

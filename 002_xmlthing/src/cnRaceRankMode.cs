@@ -377,6 +377,8 @@ partial class cnRaceRankMode : MonoBehaviour
     ////////////////////////////////
     void InitMode(cnEvent myevent)
     {
+        mInventoryManager = GlobalManager.GetManager(11);
+        mInventoryManagerScript = (InventoryManagerScript)mInventoryManager.GetComponent(typeof(InventoryManagerScript));
         
         // A non-empty rank URL from the login mode replaces the default endpoint.
         if (CnLoginMode.rankUrl.Length > 0)

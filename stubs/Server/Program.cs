@@ -30,7 +30,7 @@ public static class Program
 }
 
 // the listener and the loop: every connection's bytes are cut into packets by csSocket, decrypted
-// with the key its session is at, and handed to the login or the shard handlers
+// with the key its session is at, and handed to the login or the shard handlers; then what has come due (World.Due)
 public class Server
 {
 	public readonly int Port;
@@ -57,6 +57,7 @@ public class Server
 				connections.Add(new Connection(listener.AcceptSocket()));
 			foreach (Connection c in connections.ToArray())
 				Serve(c);
+			World.Due();
 			Thread.Sleep(2);
 		}
 	}

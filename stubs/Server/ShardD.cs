@@ -1,7 +1,7 @@
 // Stands in for the game's shard server, its part for the items: the character's inventory, equipment and bank as its own
 // state, moving items between them (equip, unequip, bank), deleting and using them, the items a GM
 // request gives, and the vendors' stock, buying and selling for taros at the prices of the design
-// tables (read from the data folder's table files).
+// tables (read from the data folder's table files); and the guide changer's change of guide, for its fee in taros.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +12,7 @@ public partial class Character
 	// (the inventory is ShardE's CarriedItems)
 	public sItemBase[] Bank = new sItemBase[csDefines.SIZEOF_BANK_SLOT];
 	public short Mentor = 5;	// the guide a character has once past the tutorial (cntutorialscript gives 5)
+	public short MentorCount = 1;	// its guide choices, a change one more: a character in the world is past its first (the academy's, the client's count 1)
 	public List<sItemBase> SoldItems = new List<sItemBase>();	// what it sold, to buy back
 
 	// the slots of a place (null: a place this stand-in does not keep)
@@ -57,6 +58,7 @@ public partial class ShardServer
 			case csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_SELL: VendorSell(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_VENDOR_ITEM_SELL>(0)); break;
 			case csDefines.P_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY: VendorBuyBack(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY>(0)); break;
 			case csDefines.P_CL2FE_REQ_PC_BANK_OPEN: BankOpen(c, ch); break;
+			case csDefines.P_CL2FE_REQ_PC_CHANGE_MENTOR: ChangeMentor(c, ch, p.GetStructT<sP_CL2FE_REQ_PC_CHANGE_MENTOR>(0).iMentor); break;
 			case csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE: Shopkeepers(c, ch); return;
 			default: return;
 		}
@@ -328,6 +330,23 @@ public partial class ShardServer
 		succ.aBank = (sItemBase[])ch.Bank.Clone();
 		succ.iExtraBank = 0;
 		c.Reply(csDefines.P_FE2CL_REP_PC_BANK_OPEN_SUCC, succ);
+	}
+
+	// the guide changer's new guide (one of the four, 1-4) for the cost its screen shows (MENTOR_CHANGE_BASE_COST), in taros;
+	// CHANGE_MENTOR_FAIL 1: no such guide or the one it has, 2: too few taros
+	void ChangeMentor(Connection c, Character ch, short mentor)
+	{
+		int error = mentor < 1 || mentor > 4 || mentor == ch.Mentor ? 1 : ch.Candy < csDefines.MENTOR_CHANGE_BASE_COST ? 2 : 0;
+		if (error != 0)
+		{
+			c.Reply(csDefines.P_FE2CL_REP_PC_CHANGE_MENTOR_FAIL, new sP_FE2CL_REP_PC_CHANGE_MENTOR_FAIL { iMentor = mentor, iErrorCode = error });
+			return;
+		}
+		ch.Candy -= (int)csDefines.MENTOR_CHANGE_BASE_COST;
+		ch.Mentor = mentor;
+		ch.MentorCount++;
+		c.Reply(csDefines.P_FE2CL_REP_PC_CHANGE_MENTOR_SUCC, new sP_FE2CL_REP_PC_CHANGE_MENTOR_SUCC { iMentor = ch.Mentor,
+			iMentorCnt = ch.MentorCount, iFusionMatter = ch.FusionMatter });
 	}
 }
 

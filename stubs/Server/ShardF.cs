@@ -38,6 +38,20 @@ public partial class World
 	public long NextMailIndex() { return nextMailIndex++; }
 	public int NextBusId() { return nextBusId++; }
 
+	// what is to come at a time (a broomstick's flight: its next stretch, its landing), done by the server's loop once due
+	readonly List<KeyValuePair<DateTime, Action>> timed = new List<KeyValuePair<DateTime, Action>>();
+
+	public void At(DateTime when, Action what) { timed.Add(new KeyValuePair<DateTime, Action>(when, what)); }
+
+	public void Due()
+	{
+		foreach (KeyValuePair<DateTime, Action> t in timed.FindAll(d => d.Key <= DateTime.UtcNow))
+		{
+			timed.Remove(t);
+			t.Value();
+		}
+	}
+
 	XdtTableScript missionAndTravelTables;
 
 	// the game's design tables (missions, rewards, transport), read from the client's own table
@@ -616,13 +630,25 @@ public partial class ShardServer
 			iToX = end.m_iXpos, iToY = end.m_iYpos, iToZ = end.m_iZpos, iSpeed = route.m_iSpeed });
 	}
 
-	// the character gets on a broomstick, flies to the end place at the route's speed and gets off there
+	// the character gets on a broomstick and flies to the end place at the route's speed: each second it is told where to be a
+	// second later (the client flies on to each such point in a second), and once the flight is over (the route's distance
+	// at its speed) it gets off there; a character gone from its session meanwhile is told no more
 	void Fly(Connection c, Character ch, TransportationElement route, TransportLocationElement end)
 	{
 		c.Reply(csDefines.P_FE2CL_REP_PC_RIDING_SUCC, new sP_FE2CL_REP_PC_RIDING_SUCC { iPC_ID = ch.PcId, eRT = eRideType.eRT_Wyvern });
-		c.Reply(csDefines.P_FE2CL_PC_BROOMSTICK_MOVE, new sP_FE2CL_PC_BROOMSTICK_MOVE { iPC_ID = ch.PcId,
-			iToX = end.m_iXpos, iToY = end.m_iYpos, iToZ = end.m_iZpos, iSpeed = route.m_iSpeed });
-		c.Reply(csDefines.P_FE2CL_REP_PC_RIDING_SUCC, new sP_FE2CL_REP_PC_RIDING_SUCC { iPC_ID = ch.PcId, eRT = eRideType.eRT_None });
+		int x = ch.X, y = ch.Y, z = ch.Z;
+		double dx = end.m_iXpos - x, dy = end.m_iYpos - y, dz = end.m_iZpos - z;
+		int seconds = Math.Max(1, (int)Math.Ceiling(Math.Sqrt(dx * dx + dy * dy + dz * dz) / route.m_iSpeed));
+		DateTime now = DateTime.UtcNow;
+		for (int i = 1; i <= seconds; i++)
+		{
+			double part = (double)i / seconds;
+			sP_FE2CL_PC_BROOMSTICK_MOVE move = new sP_FE2CL_PC_BROOMSTICK_MOVE { iPC_ID = ch.PcId, iToX = x + (int)(dx * part),
+				iToY = y + (int)(dy * part), iToZ = z + (int)(dz * part), iSpeed = route.m_iSpeed };
+			World.At(now.AddSeconds(i - 1), () => { if (ch.Shard == c) c.Reply(csDefines.P_FE2CL_PC_BROOMSTICK_MOVE, move); });
+		}
+		World.At(now.AddSeconds(seconds), () => { if (ch.Shard == c) c.Reply(csDefines.P_FE2CL_REP_PC_RIDING_SUCC,
+			new sP_FE2CL_REP_PC_RIDING_SUCC { iPC_ID = ch.PcId, eRT = eRideType.eRT_None }); });
 	}
 
 	// a warp of the NPC's (the warp table's row) takes the character to its end for its cost;

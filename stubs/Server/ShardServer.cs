@@ -159,6 +159,7 @@ public partial class ShardServer
 		d.aEquip = (sItemBase[])ch.Equip.Clone();
 		d.aInven = (sItemBase[])ch.CarriedItems.Clone();
 		d.iMentor = ch.Mentor;
+		d.iMentorCount = ch.MentorCount;
 		d.aNanoBank = (sNano[])ch.NanoBank.Clone();
 		d.aNanoSlots = (short[])ch.NanoSlots.Clone();
 		d.iActiveNanoSlotNum = ch.ActiveNanoSlot;

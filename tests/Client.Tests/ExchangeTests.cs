@@ -202,8 +202,9 @@ public class ExchangeTests
 	}
 
 	// Job 21, the cash mall: My Stuff's SHOP button opens it beside My Stuff, its tabs, list and
-	// way back laid out; its wares come from a web service at a fixed address, which is not reached,
-	// so nothing is listed and nothing bought; GO TO MY STUFF goes back, the account still unpaid.
+	// way back laid out, and CATEGORIES its window of the categories; its wares come from a web service at a
+	// fixed address, which is not reached, so nothing is listed and nothing bought; GO TO MY STUFF goes back,
+	// the account still unpaid.
 	[Fact]
 	public void ShopButtonOpensTheCashMallWithNothingBought()
 	{
@@ -217,6 +218,11 @@ public class ExchangeTests
 			w.Until(() => EngineHost.Screen().Contains("HOT SELLERS"), 60, "the mall");
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.Cashmall));
 			Assert.Contains("Toggle[ ] \"VIEW ALL\"", EngineHost.Screen());
+			w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Toggle[ ] \"CATEGORIES\"")));
+			string window = null;
+			w.Until(() => (window = Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Window \"\" "))) != null, 30, "the categories' window");
+			string[] rect = window.Substring(window.LastIndexOf(' ') + 1).Split(',');
+			Assert.True(int.Parse(rect[2]) > 0 && int.Parse(rect[3]) > 0, window);	// sized
 			Press(w, "GO TO MY STUFF");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.UserEquip), 60, "My Stuff again");
 			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
@@ -230,7 +236,7 @@ public class ExchangeTests
 
 	// My Stuff's items with these icons sold to the vendor, who stands behind (stepped back onto, S),
 	// till the character has the taros
-	static void Sell(InWorld w, cnOwnAvatarStatus own, string[] items, int taros)
+	internal static void Sell(InWorld w, cnOwnAvatarStatus own, string[] items, int taros)
 	{
 		w.Until(() => NpcContainer.SearchNpc(ShardServer.VendorNpcId) != null, 300, "the vendor");
 		Transform me = w.Player.transform, vendor = NpcContainer.SearchNpc(ShardServer.VendorNpcId);

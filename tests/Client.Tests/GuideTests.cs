@@ -261,7 +261,8 @@ public class GuideTests
 	// Job 19. A race from the start E-com's menu (START RACE): the shard starts it with its time limit and
 	// the course's rings come out, each ring the avatar runs into counts once (a used ring hides; the
 	// avatar passes the third by); talking to the finish E-com ends it: the shard's result (time, rings,
-	// score, rank and the fusion matter won) shows until ACCEPT, the rings hidden again. The course in the
+	// score, rank and the fusion matter won) shows until ACCEPT, the rings hidden again; its RACE RANK then
+	// draws the rank window, whose close button closes it. The course in the
 	// loaded map tile (its synchronizer with three rings, numbered and hidden as the instance's ring
 	// numbering leaves them) is made here: the placeholder map tile has none.
 	[Fact]
@@ -312,6 +313,14 @@ public class GuideTests
 			Click(w, "ACCEPT");
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 			Assert.DoesNotContain("ACCEPT", EngineHost.Screen());
+
+			int frames = 0;		// (a click again while the first only chose it)
+			w.Until(() => { if (frames++ % 30 == 0) EngineHost.Click(512, 300); return EngineHost.Screen().Contains("RACE RANK"); }, 100, "the finish E-com's menu");
+			Click(w, " RACE RANK");
+			w.Until(() => EngineHost.Screen().Contains("Label \"RANKINGS\""), 100, "the rank window");
+			Assert.Contains("Button \"\" 976,69,30,30", EngineHost.Screen());	// its close button
+			w.Click(991, 84);
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && !EngineHost.Screen().Contains("RANKINGS"), 30, "the rank window closed");
 		}
 	}
 
@@ -326,23 +335,44 @@ public class GuideTests
 		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 	}
 
+	// Gus's guide changer (he stands 1 m ahead), the guides' descriptions and the cost: the guide's box ticked, CHANGE GUIDE and
+	// CONFIRM in its alert
+	static void ChangeGuide(InWorld w, string guide)
+	{
+		w.Click(512, 300);
+		w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
+		Click(w, " GUIDE CHANGER");
+		w.Until(() => EngineHost.Screen().Contains("CHOOSE A NEW GUIDE:"), 100, "the guide changer");
+		Assert.Contains("Inventions and gadgets: science missions, and a lab coat to earn.", EngineHost.Screen());
+		Assert.Contains("Label \"cost : 100\"", EngineHost.Screen());
+		string[] lines = EngineHost.Screen().Split('\n');
+		w.ClickMiddle(lines[System.Array.FindIndex(lines, System.Array.FindIndex(lines, l => l.StartsWith("Box \"" + guide + "\"")), l => l.StartsWith("Toggle["))]);
+		Click(w, "CHANGE GUIDE");
+		w.Until(() => EngineHost.Screen().Contains("Label \"ALERT\""), 100, "the alert");
+		Click(w, "CONFIRM");
+	}
+
 	// Job 24. Guide Gus (of the NPCs beyond the ring, behind the start on the right) offers the guide
-	// changer, which shows the four guides with their descriptions, and his rules (his service 10: the
-	// rules table's TUTORIAL page), which show their lines; Escape closes each.
+	// changer, which shows the four guides with their descriptions and the cost of a change: with the spark
+	// pistol sold (150 taros), a guide ticked, CHANGE GUIDE and CONFIRM, the shard changes it and the guide
+	// changer closes; another change, the taros left short of the cost, is refused (message 154), and the next
+	// login shows the first as the current guide. His rules (his service 10: the rules table's TUTORIAL page)
+	// show their lines; Escape closes each.
 	[Fact]
 	public void GuideChangerAndRulesFromTheGuidesMenu()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
 			w.Until(() => GameFrame.IsReadyForPlay(), 600, "the world");
+			ExchangeTests.Sell(w, (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus)), new[] { "wpnicon_02" }, 150);
 			w.StepUpTo(() => InWorld.Npc("Guide Gus"), 1);
-			w.Click(512, 300);
-			w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
-			Click(w, " GUIDE CHANGER");
-			w.Until(() => EngineHost.Screen().Contains("CHOOSE A NEW GUIDE:"), 100, "the guide changer");
-			Assert.Contains("Inventions and gadgets: science missions, and a lab coat to earn.", EngineHost.Screen());
-			Assert.Contains("A good plan with friends: missions around the town, and a hat to earn.", EngineHost.Screen());
-			Escape(w);
+			ChangeGuide(w, "DEXTER");
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 100, "the guide changed");
+			w.UntilServer("-> P_FE2CL_REP_PC_CHANGE_MENTOR_SUCC");
+			ChangeGuide(w, "MOJO JOJO");
+			w.Until(() => EngineHost.Screen().Contains("Your guide could not be changed."), 100, "message 154");
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+			Click(w, "OKAY");
 
 			w.Frames(5);
 			w.Click(512, 300);
@@ -351,6 +381,16 @@ public class GuideTests
 			w.Until(() => EngineHost.Screen().Contains("Use W, A, S and D to walk and Space to jump."), 100, "the rules");
 			Assert.Contains("Label \"Fighting\"", EngineHost.Screen());
 			Escape(w);
+
+			w.EnterAgain("ann", "Ann", "Tester");
+			w.StepUpTo(() => InWorld.Npc("Guide Gus"), 1);
+			w.Click(512, 300);
+			w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
+			Click(w, " GUIDE CHANGER");
+			w.Until(() => EngineHost.Screen().Contains("CURRENT GUIDE"), 100, "the guide changer");
+			string[] lines = EngineHost.Screen().Split('\n');
+			string dexter = System.Array.Find(lines, l => l.StartsWith("Box \"DEXTER\" ")), current = System.Array.Find(lines, l => l.StartsWith("Box \"CURRENT GUIDE\" "));
+			Assert.Equal(dexter.Substring(dexter.LastIndexOf(' ')).Split(',')[0], current.Substring(current.LastIndexOf(' ')).Split(',')[0]);	// over DEXTER's box
 		}
 	}
 }

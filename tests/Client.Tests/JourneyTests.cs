@@ -302,8 +302,9 @@ public class JourneyTests
 
 	// Job 18: Broom Betty (of the NPCs beyond the ring, ahead of the start on the right) registers her
 	// broomstick place when talked to; her window lists the broomstick route there, and going flies the
-	// character to it (the server's ride, move and landing). Out of the training grounds, M opens the
-	// world map, which names where the character is.
+	// character to it (the server's ride, its moves each second and its landing once the flight is over):
+	// it is seen on the broomstick between there and Cloud Perch before it lands. Out of the training
+	// grounds, M opens the world map, which names where the character is.
 	[Fact]
 	public void BroomstickFliesTheCharacterAndTheWorldMapNamesWhereItIs()
 	{
@@ -319,8 +320,12 @@ public class JourneyTests
 			w.Frames(3);
 			ClickOn(w, "Button", "GO NOW!");
 			w.UntilServer("-> P_FE2CL_PC_BROOMSTICK_MOVE", 300);
-			w.Until(() => JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - new Vector3(768, 0, 1280)).magnitude < 1
-				&& EngineHost.Screen().Contains("Label \"Null Void E Border\""), 900, "Cloud Perch");
+			cnAvatarThirdPersonMove me = (cnAvatarThirdPersonMove)w.Player.GetComponent(typeof(cnAvatarThirdPersonMove));
+			Vector3 from = w.Player.transform.position, perch = new Vector3(768, 0, 1280);	// the flight's 500 m, 25 s at its 20 m/s
+			w.Until(() => me.MoveTYPE == cnAvatarStatus.MoveType.BroomStick && (w.Player.transform.position - from).magnitude > 100
+				&& (w.Player.transform.position - perch).magnitude > 100, 3000, "the flight between");
+			w.Until(() => me.MoveTYPE == cnAvatarStatus.MoveType.None && JalvelorLoader.IsReadyForPlay() && (w.Player.transform.position - perch).magnitude < 1
+				&& EngineHost.Screen().Contains("Label \"Null Void E Border\""), 9000, "Cloud Perch");
 
 			w.Hold(KeyCode.M, 1);
 			w.Until(() => EngineHost.Screen().Contains("current location:"), 100, "the world map");
