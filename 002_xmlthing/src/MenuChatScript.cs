@@ -9,7 +9,7 @@ public partial class MenuChatScript : MonoBehaviour {
 	public List<MenuChatItem> MenuChatList;
 	public List<MenuChatItem> EmoteList;
 	public GUIStyle ActiveItem;
-	private int MenuChatButtonHeight = 20;	// the small style's row pitch (a chosen value: no file gave it one)
+	private int MenuChatButtonHeight = 24;	// the small style's row pitch: a button's 20 and the 4 the layout leaves between rows (a chosen value: no file gave it one)
 	private Vector2 Level0ListPos;
 	private Vector2 Level1ListPos;
 	private Vector2 Level2ListPos;

@@ -302,6 +302,7 @@ public partial class ShardServer
 		a.iZ = ch.Z;
 		a.iAngle = ch.Angle;
 		a.ItemEquip = (sItemBase[])ch.Equip.Clone();
+		a.Nano = NanoOut(ch);
 		return a;
 	}
 }

@@ -3,7 +3,8 @@
 // strike back, the character's death and its revival (a mob killed counts for the killer's missions, and
 // another of its kind comes where it fell); its rockets and grenades (a warhead in flight for each of the
 // client's bullet ids, hitting the mobs it lands among); the character's nanos (its bank, the three
-// slots it carries them in, the one out), equipping, summoning, tuning them and their skills. Damage,
+// slots it carries them in, the one out), equipping, summoning (the players who see it see the one out
+// come and go), tuning them and their skills. Damage,
 // health and stamina are the stand-in's own numbers: a shot takes PlayerDamage, a mob's strike
 // MobDamage, a nano skill SkillStamina of its nano's stamina; the client's tables give the same full
 // health and stamina (a level-1 character's, the mob's, a nano's battery). A tune's cost is the tables'.
@@ -223,6 +224,7 @@ public partial class ShardServer
 		ch.NanoSlots[req.iNanoSlotNum] = req.iNanoID;
 		if (succ.bNanoDeactive != 0) ch.ActiveNanoSlot = -1;
 		c.Reply(csDefines.P_FE2CL_REP_NANO_EQUIP_SUCC, succ);
+		if (succ.bNanoDeactive != 0) TellNano(ch);
 	}
 
 	void NanoUnequip(Connection c, Character ch, sP_CL2FE_REQ_NANO_UNEQUIP req)
@@ -234,9 +236,11 @@ public partial class ShardServer
 		ch.NanoSlots[req.iNanoSlotNum] = 0;
 		if (succ.bNanoDeactive != 0) ch.ActiveNanoSlot = -1;
 		c.Reply(csDefines.P_FE2CL_REP_NANO_UNEQUIP_SUCC, succ);
+		if (succ.bNanoDeactive != 0) TellNano(ch);
 	}
 
-	// the slot's nano comes out (slot -1: the nano out goes back); an empty slot is refused
+	// the slot's nano comes out (slot -1: the nano out goes back); an empty slot is refused. The players
+	// who see the character see it come and go
 	void NanoActive(Connection c, Character ch, sP_CL2FE_REQ_NANO_ACTIVE req)
 	{
 		bool ok = req.iNanoSlotNum == -1 || (req.iNanoSlotNum >= 0 && req.iNanoSlotNum < ch.NanoSlots.Length && ch.NanoSlots[req.iNanoSlotNum] > 0);
@@ -246,6 +250,19 @@ public partial class ShardServer
 		succ.iActiveNanoSlotNum = req.iNanoSlotNum;
 		succ.eCSTB___Add = eCharStatusTimeBuffID.eCSTB_None;
 		c.Reply(csDefines.P_FE2CL_REP_NANO_ACTIVE_SUCC, succ);
+		TellNano(ch);
+	}
+
+	// the nano the character has out (none: a blank one, number 0)
+	static sNano NanoOut(Character ch)
+	{
+		return ch.ActiveNanoSlot < 0 ? new sNano() : ch.NanoBank[ch.NanoSlots[ch.ActiveNanoSlot]];
+	}
+
+	// the players who see the character are told the nano it has out, or that none is
+	void TellNano(Character ch)
+	{
+		Tell(ch, csDefines.P_FE2CL_NANO_ACTIVE, new sP_FE2CL_NANO_ACTIVE { iPC_ID = ch.PcId, Nano = NanoOut(ch), eCSTB___Add = eCharStatusTimeBuffID.eCSTB_None });
 	}
 
 	// NanoTable's columns (a nano's number, its three tunes), NanoTuneTable's (a tune's number, the item
@@ -340,6 +357,7 @@ public partial class ShardServer
 		succ.eST = eSkillType.eST_Damage;
 		succ.iTargetCnt = results.Count;
 		ReplyList(c, csDefines.P_FE2CL_NANO_SKILL_USE_SUCC, succ, results);
+		if (succ.bNanoDeactive != 0) TellNano(ch);
 		foreach (Mob m in killed)
 			Killed(c, ch, m);
 	}

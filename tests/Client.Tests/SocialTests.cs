@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -11,28 +12,40 @@ public class SocialTests
 	const string Other = "Cal Pal";		// the other player's character (account "cat")
 
 	// Job 10: Return opens the chat bar, the typed line goes out on Return as free chat to all and the
-	// other player reads it under the speaker's name, as the speaker reads the other's answer; an emote
-	// picked from the chat's emote list and a menu chat phrase go out and come back, each a second time
-	// too (their first use brings a first-use tip over the menus, closed by its X).
+	// other player reads it under the speaker's name, as the speaker reads the other's answer; every emote
+	// of the chat's emote list (the dances in the Dance entry's own list) goes out, comes back and plays on
+	// both sides, by the speaker and her nano, with nothing thrown, and a menu chat phrase goes out and
+	// comes back twice (the first use of each brings a first-use tip over the menus, closed by its X).
 	[Fact]
 	public void FreeChatReachesTheOtherPlayerAndEmotesAndMenuChatGoTwice()
 	{
 		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
 		{
-			w.OtherPlayer("cat", "until Ann Tester: hello all", "key Return", "frames 20", "type hi Ann", "key Return", "frames 90");
+			w.OtherPlayer("cat", "until Ann Tester: hello all", "key Return", "frames 20", "type hi Ann", "key Return",
+				"until Ann Tester: How are you?", "screen");
 			w.Until(() => EngineHost.Screen().Contains(Other), 3000, "the other player");
 			EngineHost.Key(KeyCode.Return); w.Frames(40);
 			EngineHost.Type("hello all"); w.Frame();
 			EngineHost.Key(KeyCode.Return); w.Frame();
 			w.Until(() => EngineHost.Screen().Contains(Other + ": hi Ann"), 3000, "the other player's answer");
 
-			for (int i = 1; i <= 2; i++)
+			w.Hold(KeyCode.Alpha1, 1);		// her nano out (key 1), which plays each emote with her
+			w.UntilServer("-> P_FE2CL_REP_NANO_ACTIVE_SUCC (ann)");
+			List<MenuChatScript.MenuChatItem> list = ((MenuChatScript)((CnGuiChat)UnityEngine.Object.FindObjectOfType(typeof(CnGuiChat))).GetComponent(typeof(MenuChatScript))).EmoteList;
+			List<MenuChatScript.MenuChatItem> emotes = list.FindAll(e => !e.IsContainer);
+			string log = Logged(() =>
 			{
-				ChatMenu(w, "EMOTE");
-				ClickOn(w, "Hello");
-				w.Until(() => w.ServerCount("-> P_FE2CL_REP_PC_AVATAR_EMOTES_CHAT (ann)") == i, 300, "the emote back");
-				w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).bEmote, 100, "the emote");
-			}
+				for (int i = 1; i <= emotes.Count; i++)
+				{
+					MenuChatScript.MenuChatItem emote = emotes[i - 1];
+					ChatMenu(w, "EMOTE");
+					if (emote.Level > 0) { ClickOn(w, list.Find(e => e.ItemID == emote.ParentID).ItemText); w.Frames(40); }
+					ClickOn(w, emote.ItemText);
+					w.Until(() => w.ServerCount("-> P_FE2CL_REP_PC_AVATAR_EMOTES_CHAT (ann)") == i, 300, "the emote back: " + emote.ItemText);
+					w.Until(() => ((cnAvatarAnimation)w.Player.GetComponent(typeof(cnAvatarAnimation))).bEmote, 100, "the emote");
+				}
+			});
+			Assert.DoesNotContain("Exception", log);
 			for (int i = 1; i <= 2; i++)
 			{
 				ChatMenu(w, "MENU CHAT");
@@ -41,7 +54,39 @@ public class SocialTests
 				w.Until(() => w.ServerCount("-> P_FE2CL_REP_SEND_MENUCHAT_MESSAGE_SUCC (ann)") == i, 300, "the menu chat back");
 			}
 			w.Until(() => EngineHost.Screen().Contains("Ann Tester: How are you?"), 100, "the menu chat line");
+			w.Until(() => w.OtherSaw("Ann Tester: How are you?"), 3000, "the other player's menu chat line, after the emotes");
+			Assert.False(w.OtherSaw("Exception"), "the other player's emotes threw");
 		}
+	}
+
+	// Job 7: the nano the other player summons (its key 1) comes out beside it in the player's world (its
+	// model), is there at once when the player enters the world again (the other's appearance carries it),
+	// and goes when the other calls it back (the key again, once it reads the player's line)
+	[Fact]
+	public void TheOtherPlayersNanoIsSeenToComeAndGo()
+	{
+		using (InWorld w = InWorld.EnterWithOther("cat", "Cal", "Pal"))
+		{
+			w.OtherPlayer("cat", "until Ann Tester", "frames 30", "key Alpha1", "until Ann Tester: back", "key Alpha1", "frames 300");
+			w.Until(() => OthersNano() != null, 3000, "the other's nano");
+			w.EnterAgain("ann", "Ann", "Tester");
+			w.Until(() => OthersNano() != null, 900, "the other's nano on entering again");
+			EngineHost.Key(KeyCode.Return); w.Frames(40);
+			EngineHost.Type("back"); w.Frame();
+			EngineHost.Key(KeyCode.Return); w.Frame();
+			w.Until(() => OthersNano() == null, 3000, "the other's nano gone");
+		}
+	}
+
+	// the model of the nano out with another player in the world (null: none shown)
+	static Transform OthersNano()
+	{
+		foreach (UserMoveController other in UnityEngine.Object.FindObjectsOfType(typeof(UserMoveController)))
+		{
+			Transform nano = ((NanoContainer)other.GetComponent(typeof(NanoContainer))).m_pCurNano;
+			if (nano != null) return ((NanoAnimation)nano.GetComponent(typeof(NanoAnimation))).pModel;
+		}
+		return null;
 	}
 
 	// Jobs 11 and 27: in the chat's buddy tab, ADD with the other player's name asks it: its Accept/Decline
