@@ -101,6 +101,7 @@ public class AccountTests : IDisposable
 		EngineHost.Type("Bob"); w.Frame();
 		w.Click(660, 440);
 		Until(() => !EngineHost.Screen().Contains("Bob Tester"), "the second character gone");
+		w.UntilServer("-> P_LS2CL_REP_CHAR_DELETE_SUCC");	// (the server's log comes in as it runs)
 		Assert.Equal(1, w.ServerCount("-> P_LS2CL_REP_CHAR_DELETE_SUCC"));
 
 		w.Click(660, 160);	// the first slot

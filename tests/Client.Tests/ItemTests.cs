@@ -81,6 +81,7 @@ public class ItemTests
 
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
+			w.UntilServer("P_FE2CL_REP_PC_ITEM_DELETE_SUCC");
 			Assert.Equal(1, w.ServerCount("P_FE2CL_REP_PC_ITEM_DELETE_SUCC"));
 			Assert.True(w.ServerSaw("P_FE2CL_REP_PC_ITEM_USE_SUCC"));
 		}
