@@ -5,7 +5,7 @@ using UnityEngine;
 // The host's part of the program: the engine would load a scene and drive it; this makes the scene's
 // objects (Scene.cs), points the data folder at Client/Data and runs the frame loop over an input script:
 //   frames N | until TEXT | click X Y | rclick X Y | drag X1 Y1 X2 Y2 | rdrag X1 Y1 X2 Y2 | type TEXT
-//   | key NAME | hold NAME N | screen | quit   (# starts a comment)
+//   | key NAME | hold NAME N [TEXT] | screen | quit   (# starts a comment)
 //   scene NAME: loads a tool's scene (ToolScenes.cs), or the game's ("game"), in place of the one running; as a
 //   script's first line, instead of the game's.  send OBJECT METHOD [ARG]: the hosting web page's message to an object
 // Frames run at the engine's pace (FrameStep of real time each), so that the servers' replies come in as
@@ -71,12 +71,17 @@ public static class Player
                     EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                     Frame();
                     break;
-                case "hold":   // the key held down over N frames
-                    string[] kn = rest.Split(' ');
-                    for (int i = int.Parse(kn[1]); i > 0; i--)
+                case "hold":   // the key held down over N frames, or with TEXT till the screen shows it (at most N frames)
+                    string[] kn = rest.Split(new char[] { ' ' }, 3);
+                    for (int i = int.Parse(kn[1]); i > 0 && (kn.Length < 3 || !EngineHost.Screen().Contains(kn[2])); i--)
                     {
                         EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), kn[0], true));
                         Frame();
+                    }
+                    if (kn.Length > 2 && !EngineHost.Screen().Contains(kn[2]))
+                    {
+                        Console.Error.WriteLine("player: the screen never showed " + kn[2]);
+                        return 1;
                     }
                     break;
                 case "screen":

@@ -376,7 +376,7 @@ public class cnMissionManager : MonoBehaviour
 	void ReceiveCheckTaskUpdate(cnEvent myevent)
 	{
 		int iItem = (int)myevent[0];
-		foreach (cnMissionNode node in m_ActivateMissionList)
+		foreach (cnMissionNode node in m_ActivateMissionList.ToArray())
 		{
 			for (int i = 0; i < 3; i++)
 			{
@@ -392,7 +392,7 @@ public class cnMissionManager : MonoBehaviour
 	void ReceiveKillQuestNpc(cnEvent myevent)
 	{
 		int iNpc = (int)myevent[0];
-		foreach (cnMissionNode node in m_ActivateMissionList)
+		foreach (cnMissionNode node in m_ActivateMissionList.ToArray())
 		{
 			for (int i = 0; i < 3; i++)
 			{
@@ -407,7 +407,8 @@ public class cnMissionManager : MonoBehaviour
 
 	/// <summary>
 	/// A task no NPC ends (ender NPC 0) ends where its counts are met: the client asks the server.
-	/// Called after each count goes down, so it asks once, at the count that meets the last.
+	/// Called after each count goes down, so it asks once, at the count that meets the last; the counts go
+	/// over a copy of the running tasks, as the client's own server answers at once (the next task replaces it).
 	/// </summary>
 	void EndWhereMet(cnMissionNode node)
 	{

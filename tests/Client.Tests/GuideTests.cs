@@ -186,11 +186,13 @@ public class GuideTests
 				w.Until(() => EngineHost.Screen().Contains("Follow the arrow to your mission target."), 300, "the mission's target");
 				Assert.Contains("Spiky Slime : 0/1", EngineHost.Screen());		// the mission running, its critter to defeat
 				// turned toward the critter (by the transmitter), walked up to it and shot down: its kill counted, the
-				// kill task ended where the kill is (no NPC ends it) and the next started, as the client asks
+				// kill task ended where the kill is (no NPC ends it) and the next started, as the client asks (its own
+				// server answers at once), with nothing thrown
 				Transform critter = NpcContainer.SearchNpc(1100);
 				TurnToward(w, critter);
 				w.StepUpTo(() => critter, 6f, 1500);
-				ShootUntil(w, "Press \\\"Enter\\\" key to access the main menu. Then select \\\"Journal\\\".");
+				string log = SocialTests.Logged(() => ShootUntil(w, "Press \\\"Enter\\\" key to access the main menu. Then select \\\"Journal\\\"."));
+				Assert.DoesNotContain("Exception", log);
 				Assert.Contains("Report back to the mission giver.", EngineHost.Screen());
 				Assert.Contains("Numbuh Two: Watch out for those critters!", EngineHost.Screen());
 				w.Hold(KeyCode.Return, 1);
