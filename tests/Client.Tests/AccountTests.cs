@@ -36,9 +36,7 @@ public class AccountTests : IDisposable
 	{
 		w.LogIn("ann");	// the account, made with "secret"
 		w.LoginScreen();
-		w.Click(560, 336); EngineHost.Type("ann"); w.Frame();
-		w.Click(560, 376); EngineHost.Type("guess"); w.Frame();
-		w.Click(512, 449);
+		w.TypeLogIn("ann", "guess");
 		UntilScreen("Label \"Sorry, the ID and Password you have entered do not match. Please try again.\"");
 		Assert.DoesNotContain("Connect", EngineHost.Screen());
 

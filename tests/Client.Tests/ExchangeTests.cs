@@ -271,8 +271,8 @@ public class ExchangeTests
 			w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Toggle[ ] \"CATEGORIES\"")));
 			string window = null;
 			w.Until(() => (window = Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Window \"\" "))) != null, 30, "the categories' window");
-			string[] rect = window.Substring(window.LastIndexOf(' ') + 1).Split(',');
-			Assert.True(int.Parse(rect[2]) > 0 && int.Parse(rect[3]) > 0, window);	// sized
+			Rect rect = InWorld.RectOf(window);
+			Assert.True(rect.width > 0 && rect.height > 0, window);	// sized
 			Press(w, "GO TO MY STUFF");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.UserEquip), 60, "My Stuff again");
 			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
@@ -340,8 +340,7 @@ public class ExchangeTests
 			foreach (string line in EngineHost.Screen().Split('\n'))
 			{
 				if (!line.StartsWith("Box \"<" + icon + ">\" ")) continue;
-				string[] r = line.Substring(line.LastIndexOf(' ') + 1).Split(',');
-				at = new Vector2(int.Parse(r[0]) + int.Parse(r[2]) / 2, int.Parse(r[1]) + int.Parse(r[3]) / 2);
+				at = InWorld.RectOf(line).center;
 				if (at.x >= 619) return true;
 			}
 			return false;

@@ -337,15 +337,22 @@ public class GuideTests
 		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 	}
 
-	// Gus's guide changer (he stands 1 m ahead), the guides' descriptions and the cost: the guide's box ticked, CHANGE GUIDE and
-	// CONFIRM in its alert
-	static void ChangeGuide(InWorld w, string guide)
+	// Gus's menu (he stands 1 m ahead) and its GUIDE CHANGER, till the guide changer shows the text
+	static void OpenGuideChanger(InWorld w, string shown)
 	{
 		w.Click(512, 300);
 		w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
 		Click(w, " GUIDE CHANGER");
-		w.Until(() => EngineHost.Screen().Contains("CHOOSE A NEW GUIDE:"), 100, "the guide changer");
+		w.Until(() => EngineHost.Screen().Contains(shown), 100, "the guide changer");
+	}
+
+	// Gus's guide changer, the guides' descriptions and the cost: the guide's box ticked, CHANGE GUIDE and
+	// CONFIRM in its alert
+	static void ChangeGuide(InWorld w, string guide)
+	{
+		OpenGuideChanger(w, "CHOOSE A NEW GUIDE:");
 		Assert.Contains("Inventions and gadgets: science missions, and a lab coat to earn.", EngineHost.Screen());
+		Assert.Contains("A good plan with friends: missions around the town, and a hat to earn.", EngineHost.Screen());
 		Assert.Contains("Label \"cost : 100\"", EngineHost.Screen());
 		string[] lines = EngineHost.Screen().Split('\n');
 		w.ClickMiddle(lines[System.Array.FindIndex(lines, System.Array.FindIndex(lines, l => l.StartsWith("Box \"" + guide + "\"")), l => l.StartsWith("Toggle["))]);
@@ -386,13 +393,10 @@ public class GuideTests
 
 			w.EnterAgain("ann", "Ann", "Tester");
 			w.StepUpTo(() => InWorld.Npc("Guide Gus"), 1);
-			w.Click(512, 300);
-			w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
-			Click(w, " GUIDE CHANGER");
-			w.Until(() => EngineHost.Screen().Contains("CURRENT GUIDE"), 100, "the guide changer");
+			OpenGuideChanger(w, "CURRENT GUIDE");
 			string[] lines = EngineHost.Screen().Split('\n');
 			string dexter = System.Array.Find(lines, l => l.StartsWith("Box \"DEXTER\" ")), current = System.Array.Find(lines, l => l.StartsWith("Box \"CURRENT GUIDE\" "));
-			Assert.Equal(dexter.Substring(dexter.LastIndexOf(' ')).Split(',')[0], current.Substring(current.LastIndexOf(' ')).Split(',')[0]);	// over DEXTER's box
+			Assert.Equal(InWorld.RectOf(dexter).x, InWorld.RectOf(current).x);	// over DEXTER's box
 		}
 	}
 }

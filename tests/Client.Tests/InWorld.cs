@@ -121,10 +121,16 @@ public sealed class InWorld : IDisposable
 	public void LogIn(string id)
 	{
 		LoginScreen();
-		Click(560, 336); EngineHost.Type(id); Frame();
-		Click(560, 376); EngineHost.Type("secret"); Frame();
-		Click(512, 449);
+		TypeLogIn(id, "secret");
 		Until(() => EngineHost.Screen().Contains("Connect"), 900, "the server selection");
+	}
+
+	// on the login screen: the name and the password typed in their fields, Log In
+	public void TypeLogIn(string id, string password)
+	{
+		Click(560, 336); EngineHost.Type(id); Frame();
+		Click(560, 376); EngineHost.Type(password); Frame();
+		Click(512, 449);
 	}
 
 	// the scene built as the program starts it, until the login screen takes a name and password
@@ -252,8 +258,15 @@ public sealed class InWorld : IDisposable
 	// a click in the middle of a control of the last frame (a line of EngineHost.Screen: Kind "text" x,y,w,h)
 	public void ClickMiddle(string control)
 	{
+		Vector2 middle = RectOf(control).center;
+		Click(middle.x, middle.y);
+	}
+
+	// the rect of a screen line's control (`Kind "text" x,y,w,h`)
+	public static Rect RectOf(string control)
+	{
 		string[] r = control.Substring(control.LastIndexOf(' ') + 1).Split(',');
-		Click(float.Parse(r[0]) + float.Parse(r[2]) / 2, float.Parse(r[1]) + float.Parse(r[3]) / 2);
+		return new Rect(float.Parse(r[0]), float.Parse(r[1]), float.Parse(r[2]), float.Parse(r[3]));
 	}
 
 	// a key held down for n frames (the engine's device sees it down in each of them)
