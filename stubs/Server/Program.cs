@@ -3,9 +3,10 @@
 // csSocketManager encryption, the sP_* packet structs, the csDefines packet ids) and keeps accounts
 // and characters in memory for as long as it runs. One port serves both roles: a connection whose
 // requests are CL2LS is a login-server session, one whose requests are CL2FE a shard session (the
-// shard address it hands out is this same 127.0.0.1 and port).
+// shard address it hands out is this same 127.0.0.1 and port). The web services the client's code names
+// are answered on a second port (Web).
 //
-//   dotnet run --project stubs/Server -- [port]      (default 23000)
+//   dotnet run --project stubs/Server -- [port] [web port]      (default 23000 23080)
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -14,42 +15,46 @@ using System.Threading;
 
 public static class Program
 {
-	public const int DefaultPort = 23000;
+	public const int DefaultPort = 23000, DefaultWebPort = 23080;
 
 	public static int Main(string[] args)
 	{
-		int port = DefaultPort;
-		if (args.Length > 0 && !int.TryParse(args[0], out port))
+		int port = DefaultPort, webPort = DefaultWebPort;
+		if ((args.Length > 0 && !int.TryParse(args[0], out port)) || (args.Length > 1 && !int.TryParse(args[1], out webPort)))
 		{
-			Console.Error.WriteLine("usage: Server [port]");
+			Console.Error.WriteLine("usage: Server [port] [web port]");
 			return 2;
 		}
-		new Server(port).Run();
+		new Server(port, webPort).Run();
 		return 0;
 	}
 }
 
 // the listener and the loop: every connection's bytes are cut into packets by csSocket, decrypted
 // with the key its session is at, and handed to the login or the shard handlers; then what has come due (World.Due)
+// and the web requests waiting (Web.Serve)
 public class Server
 {
 	public readonly int Port;
 	public readonly World World = new World();
+	public readonly Web Web;
 	readonly List<Connection> connections = new List<Connection>();
 	readonly LoginServer login;
 	readonly ShardServer shard;
 
-	public Server(int port)
+	public Server(int port, int webPort)
 	{
 		Port = port;
 		login = new LoginServer(this);
 		shard = new ShardServer(this);
+		Web = new Web(webPort);
 	}
 
 	public void Run()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, Port);
 		listener.Start();
+		Web.Start();
 		Console.WriteLine("server: listening on 127.0.0.1:" + Port);
 		while (true)
 		{
@@ -58,6 +63,7 @@ public class Server
 			foreach (Connection c in connections.ToArray())
 				Serve(c);
 			World.Due();
+			Web.Serve();
 			Thread.Sleep(2);
 		}
 	}

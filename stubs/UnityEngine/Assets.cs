@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
@@ -13,7 +15,9 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-	// Reads a url: file:// urls and plain paths from the disk (a relative path from the data folder); there is no network.
+	// Reads a url: file:// urls and plain paths from the disk (a relative path from the data folder). A web address
+	// is reached only through the proxy that the http_proxy variable names (the server stand-in's web port): GET,
+	// or POST for a form or data, an https address sent to it in plain http. Without the variable there is no network.
 	public sealed class WWW : IDisposable
 	{
 		byte[] m_bytes;
@@ -21,23 +25,50 @@ namespace UnityEngine
 		string m_path;
 		public string url { get; private set; }
 
-		public WWW(string url) { Open(url); }
-		// a form: the log says which fields go where (not their values), and that an address off the machine is not reached
+		public WWW(string url) { Open(url, null); }
+		// a form: the log says which fields go where (not their values), and whether it is sent
 		public WWW(string url, WWWForm form)
 		{
-			Open(url);
+			Open(url, new FormUrlEncodedContent(form.m_fields));
 			Debug.Log("WWW: a form (" + string.Join(", ", form.m_fields.Keys) + ") for " + this.url + (m_error != null ? " is not sent: " + m_error : ""));
 		}
-		public WWW(string url, byte[] postData) { Open(url); }
-		public WWW(string url, byte[] postData, Hashtable headers) { Open(url); }
-		void Open(string url)
+		public WWW(string url, byte[] postData) { Open(url, new ByteArrayContent(postData)); }
+		public WWW(string url, byte[] postData, Hashtable headers)
+		{
+			ByteArrayContent content = new ByteArrayContent(postData);
+			foreach (DictionaryEntry h in headers) content.Headers.TryAddWithoutValidation((string)h.Key, (string)h.Value);
+			Open(url, content);
+		}
+		void Open(string url, HttpContent post)
 		{
 			this.url = url ?? "";
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
+			if (!string.IsNullOrEmpty(proxy) && (this.url.StartsWith("http://") || this.url.StartsWith("https://")))
+			{
+				Fetch(proxy, post);
+				return;
+			}
 			m_path = AssetStore.LocalPath(this.url, out m_error);
 			if (m_path == null) return;
 			if (Directory.Exists(m_path)) { m_bytes = new byte[0]; return; }
 			try { m_bytes = File.ReadAllBytes(m_path); }
 			catch (Exception e) { m_error = "Couldn't open file " + m_path + ": " + e.Message; }
+		}
+		// the request through the proxy, waited for: isDone is true when the constructor returns
+		void Fetch(string proxy, HttpContent post)
+		{
+			string plain = this.url.StartsWith("https://") ? "http://" + this.url.Substring(8) : this.url;
+			try
+			{
+				m_path = new Uri(plain).AbsolutePath;
+				using (HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(proxy), UseProxy = true }))
+				using (HttpResponseMessage reply = client.Send(new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, plain) { Content = post }))
+				{
+					m_bytes = reply.Content.ReadAsByteArrayAsync().Result;
+					if (!reply.IsSuccessStatusCode) m_error = (int)reply.StatusCode + " " + reply.ReasonPhrase;
+				}
+			}
+			catch (Exception e) { m_error = "Couldn't reach " + this.url + ": " + e.Message; }
 		}
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }

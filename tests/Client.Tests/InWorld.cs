@@ -17,7 +17,7 @@ using Xunit;
 //   using (InWorld w = InWorld.Enter()) { w.Until(() => ...); ... }
 public sealed class InWorld : IDisposable
 {
-	public readonly int Port;
+	public readonly int Port, WebPort;
 	readonly Process server;
 	readonly List<string> serverLog = new List<string>();
 
@@ -31,7 +31,9 @@ public sealed class InWorld : IDisposable
 			dir = Path.GetDirectoryName(dir);
 		EngineHost.DataPath = Path.Combine(dir, "Client", "Data");
 		Port = FreePort();
+		do WebPort = FreePort(); while (WebPort == Port);
 		server = StartServer(Port);
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + WebPort);	// the README's setting: the web addresses go to its web port
 	}
 
 	// the server up and the data folder set, nothing logged in yet
@@ -215,6 +217,7 @@ public sealed class InWorld : IDisposable
 		if (other != null && !other.HasExited) { other.Kill(); other.WaitForExit(); }
 		try { Directory.Delete(Path.Combine(Path.GetTempPath(), "other-player-" + Port), true); } catch (IOException) { }
 		try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
+		Environment.SetEnvironmentVariable("http_proxy", null);
 		EngineHost.Reset();
 		localized.bIsFontLoad = false;
 		cnSystemMessageManager.SetSysPopUp(false);	// a message box the game left open went with its objects
@@ -348,7 +351,7 @@ public sealed class InWorld : IDisposable
 
 	Process StartServer(int port)
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" " + port);
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" " + port + " " + WebPort);
 		start.RedirectStandardOutput = true;
 		start.UseShellExecute = false;
 		Process p = Process.Start(start);
