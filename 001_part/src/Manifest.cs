@@ -17,9 +17,8 @@ public class Manifest
 
     public bool Populate(string root, string[] searchPattern)
     {
-        // Starts false and is only ever kept or cleared, so as written this method never returns
-        // true.
-        bool success = false;
+        // True when the folder is there and every entry is added; a failed entry clears it.
+        bool success = Directory.Exists(root);
 
         if (content.Count > 0)
         {

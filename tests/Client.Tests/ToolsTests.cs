@@ -293,12 +293,20 @@ public class ToolsTests : IDisposable
 		Picture(Path.Combine(images, "zoneInfo_00_01.png"), 4, 2, 500);
 		File.WriteAllText(Path.Combine(m_temp, "sponsor.txt"), "file://" + Path.Combine(images, "sponsor.png") + "\n");
 
+		// built where the editor builds it, in the project's folder with the build products it always adds
+		Directory.CreateDirectory(Path.Combine(m_temp, "Assets", "_BuildProducts"));
+		foreach (string product in new[] { "xdtdatas", "worldname", "clientnpc", "all_hnpc" })
+			File.WriteAllText(Path.Combine(m_temp, "Assets", "_BuildProducts", product + ".asset"), product);
+		string cwd = Directory.GetCurrentDirectory();
+		Directory.SetCurrentDirectory(m_temp);
 		Manifest built = new Manifest();
-		built.Populate(images, new[] { "*.png" });
+		bool populated = built.Populate(images, new[] { "*.png" });
+		Directory.SetCurrentDirectory(cwd);
+		Assert.True(populated);
 		built.Serialize(Path.Combine(m_temp, "manifest.txt"));
 		Manifest manifest = new Manifest();
 		manifest.Deserialize(Path.Combine(m_temp, "manifest.txt"));
-		Assert.Equal(2, manifest.content.Count);
+		Assert.Equal(6, manifest.content.Count);
 
 		AssetPreloader.loadedTextures.Clear();	// as when the program starts
 		AssetPreloader.levelImage = null;
