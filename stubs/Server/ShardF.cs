@@ -611,7 +611,8 @@ public partial class ShardServer
 		}
 		if (type == eTransportationType.eTT_Wyvern)
 			Fly(c, ch, route, end);
-		MoveTo(ch, end.m_iXpos, end.m_iYpos, end.m_iZpos, ch.Angle);
+		else
+			MoveTo(ch, end.m_iXpos, end.m_iYpos, end.m_iZpos, ch.Angle);
 	}
 
 	// the route's bus (its row in the table is its type) comes to the start place and drives to the end
@@ -631,8 +632,8 @@ public partial class ShardServer
 	}
 
 	// the character gets on a broomstick and flies to the end place at the route's speed: each second it is told where to be a
-	// second later (the client flies on to each such point in a second), and once the flight is over (the route's distance
-	// at its speed) it gets off there; a character gone from its session meanwhile is told no more
+	// second later (the client flies on to each such point in a second) and is kept there, and once the flight is over (the
+	// route's distance at its speed) it gets off there; a character gone from its session meanwhile is told no more
 	void Fly(Connection c, Character ch, TransportationElement route, TransportLocationElement end)
 	{
 		c.Reply(csDefines.P_FE2CL_REP_PC_RIDING_SUCC, new sP_FE2CL_REP_PC_RIDING_SUCC { iPC_ID = ch.PcId, eRT = eRideType.eRT_Wyvern });
@@ -645,7 +646,8 @@ public partial class ShardServer
 			double part = (double)i / seconds;
 			sP_FE2CL_PC_BROOMSTICK_MOVE move = new sP_FE2CL_PC_BROOMSTICK_MOVE { iPC_ID = ch.PcId, iToX = x + (int)(dx * part),
 				iToY = y + (int)(dy * part), iToZ = z + (int)(dz * part), iSpeed = route.m_iSpeed };
-			World.At(now.AddSeconds(i - 1), () => { if (ch.Shard == c) c.Reply(csDefines.P_FE2CL_PC_BROOMSTICK_MOVE, move); });
+			World.At(now.AddSeconds(i - 1), () => { if (ch.Shard == c) { MoveTo(ch, move.iToX, move.iToY, move.iToZ, ch.Angle);
+				c.Reply(csDefines.P_FE2CL_PC_BROOMSTICK_MOVE, move); } });
 		}
 		World.At(now.AddSeconds(seconds), () => { if (ch.Shard == c) c.Reply(csDefines.P_FE2CL_REP_PC_RIDING_SUCC,
 			new sP_FE2CL_REP_PC_RIDING_SUCC { iPC_ID = ch.PcId, eRT = eRideType.eRT_None }); });
