@@ -88,39 +88,6 @@ public class ExchangeTests
 		}
 	}
 
-	// Job 15, a trade: the spark pistol sold to the vendor behind gives 150 taros; Tess Trader, who
-	// stands at the start's left, stepped up to and clicked, and INVITE TO TRADE open the trade window, where
-	// she puts up her 100 taros; the training blaster dragged from My Stuff to the first slot of my
-	// offer and 50 taros put up on the ADD TAROS keypad, SUBMIT, she accepts, and the trade is done:
-	// the blaster is hers and My Stuff shows 200 taros and no blaster.
-	[Fact]
-	public void TradeThroughTheTradeWindowHandsOverTheOffers()
-	{
-		using (InWorld w = InWorld.Enter())
-		{
-			Loaded(w);
-			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
-			Sell(w, own, new[] { "wpnicon_02" }, 150);
-			w.StepUpTo(() => Avatar("Tess"), 0.5f);	// (nearer than any NPC by 4 m: a player farther is no target)
-			w.Click(512, 300);
-			w.Until(() => EngineHost.Screen().Contains("INVITE TO TRADE"), 100, "the player menu");
-			Press(w, "INVITE TO TRADE");
-			w.Until(() => EngineHost.Screen().Contains("TESS TRADER's OFFER") && EngineHost.Screen().Contains("Label \"100\""), 300, "the trade window with her offer");
-			w.Frames(10);	// (it slides in)
-
-			PutUpBlasterAnd50Taros(w);
-			Press(w, "SUBMIT");
-			w.UntilServer("P_FE2CL_REP_PC_TRADE_CONFIRM_SUCC");
-			w.Until(() => EngineHost.Screen().Contains("The trade is complete."), 100, "the trade done");
-			Press(w, "OKAY");
-			w.Frames(5);
-			w.Hold(KeyCode.I, 1);
-			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
-			Assert.Equal(200, own.iTaros);
-			Assert.DoesNotContain("wpnicon_01", EngineHost.Screen());
-		}
-	}
-
 	// Job 15 between two players: the spark pistol sold to the vendor behind gives 150 taros; stepped up to the
 	// other player, the left mouse button brings its player menu and INVITE TO TRADE asks it: it accepts in its
 	// nanocom's box (TRADE INVITE RECEIVED) and puts up its spark pistol; the training blaster and 50 taros put up,
@@ -307,7 +274,7 @@ public class ExchangeTests
 		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
-	// the avatar of a player (or the trader) of that first name, once the server has shown it
+	// the avatar of a player of that first name, once the server has shown it
 	static Transform Avatar(string first)
 	{
 		foreach (cnAvatarStatus a in UnityEngine.Object.FindObjectsOfType(typeof(cnAvatarStatus)))

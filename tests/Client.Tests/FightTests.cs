@@ -26,15 +26,11 @@ public class FightTests
 		AttackUntil(w, () => GameCondition.GetCoolTime(0) != last, what);
 	}
 
-	// the key pressed, and again after a while (past the nano key's cool time: 1 s), as a user does when nothing came of it,
-	// till the condition holds; a press while the answer is on its way asks the same again
+	// the nano key pressed once, past its cool time (1 s from the request before), and its answer waited for
 	static void Press(InWorld w, KeyCode key, Func<bool> done, string what)
 	{
-		for (int i = 0; i < 10 && !done(); i++)
-		{
-			w.Hold(key, 1);
-			w.Frames(45);
-		}
+		w.Until(() => !GameCondition.IsCoolTime((int)eCoolTime.eCoolTime_NanoChange), 300, "the nano key's cool time");
+		w.Hold(key, 1);
 		w.Until(done, 300, what);
 	}
 
