@@ -250,7 +250,9 @@ public static partial class Scene
                 "itemBarRect", new Rect(30, 340, 360, 80), "itemRect", new Rect(40, 345, 70, 70), "ependButRect", new Rect(140, 510, 140, 30));
             // the race rank window, a 1020x650 one centred on the screen: on its left (a group) the title, the NPC's name and the
             // race locations, five to a page (rows of 80, 6 apart) with their page buttons; on its right (a group) the chosen
-            // location, the best score and the top ten's heads (the top ten's 100 lower), the four period tabs at its foot; its close button
+            // location, the best score and the top ten's heads (the top ten's 100 lower), the four period tabs at its foot; its close button;
+            // the own best's row (or the no-score line) under its heads, the top ten's rows and their highlight band 30 apart (a row
+            // steps its rect's height and 30, the band 30) under theirs
             Fields(Find("RaceRankMode"), "cnRaceRankMode", "rectRankMode", new Rect(0, 0, 1020, 650), "rectClose", new Rect(976, 69, 30, 30),
                 "rectLeftBack", new Rect(12, 69, 400, 630), "rectBeginLeftBox", new Rect(12, 69, 400, 630), "rectTitleBox", new Rect(0, 0, 400, 50),
                 "rectRankStr", new Rect(20, 10, 360, 30), "rectNpcName", new Rect(20, 60, 360, 24), "rectLocationBox", new Rect(0, 100, 400, 40),
@@ -262,7 +264,8 @@ public static partial class Scene
                 "vecTobpStrPos", new Vector2(0, 100), "rectBeginTabButton", new Rect(20, 560, 550, 60), "rectTabBar", new Rect(0, 0, 550, 5),
                 "rectTodayTab", new Rect(0, 10, 130, 40), "rectTodayBut", new Rect(0, 10, 130, 40), "rectWeekTab", new Rect(140, 10, 130, 40),
                 "rectWeekBut", new Rect(140, 10, 130, 40), "rectMonthTab", new Rect(280, 10, 130, 40), "rectMonthBut", new Rect(280, 10, 130, 40),
-                "rectAllTab", new Rect(420, 10, 130, 40), "rectAllBut", new Rect(420, 10, 130, 40));
+                "rectAllTab", new Rect(420, 10, 130, 40), "rectAllBut", new Rect(420, 10, 130, 40), "MyRankRect", new Rect(20, 140, 70, 24),
+                "WarnWords", new Rect(20, 140, 550, 24), "TopRankRect", new Rect(20, 250, 70, 0), "HighliteRect", new Rect(20, 250, 550, 24));
 
             // the new mail panel: a 585x653 window where the mail list stands, its fields from the top, the buddy list over its left side
             Fields(Find("Email"), "Panel_NewEmail", "rectEmail", new Rect(0, 0, 585, 653), "rectEmailRect", new Rect(9, 127, 555, 517), "fScrollFos", 4f,

@@ -1,5 +1,6 @@
 // Stands in for the game's shard server in the guide jobs (group G): the first-use tips a character has seen and the
-// races it runs through the EP courses (start, rings, end or cancel, its best race), kept per character.
+// races it runs through the EP courses (start, rings, end or cancel, its best race), kept per character, and the
+// finished races, which the web port ranks (WebRank.cs).
 using System;
 
 public partial class Character
@@ -12,6 +13,19 @@ public partial class Character
 	public readonly System.Collections.Generic.List<int> RaceRings = new System.Collections.Generic.List<int>();
 	// its best race: rank, score, rings and time (seconds)
 	public int BestRank, BestScore, BestRings, BestTime;
+}
+
+// a finished race: its runner, score and end
+public class Race
+{
+	public Character Runner;
+	public int Score;
+	public DateTime End;
+}
+
+public partial class World
+{
+	public readonly System.Collections.Generic.List<Race> Races = new System.Collections.Generic.List<Race>();
 }
 
 public partial class ShardServer
@@ -110,6 +124,7 @@ public partial class ShardServer
 		succ.iEPRank = Math.Max(1, Math.Min(5, 1 + (1000 - succ.iEPScore + 199) / 200));
 		succ.iEPRewardFM = ch.RaceRings.Count * RingMatter;
 		ch.FusionMatter += succ.iEPRewardFM;
+		World.Races.Add(new Race { Runner = ch, Score = succ.iEPScore, End = DateTime.UtcNow });
 		if (succ.iEPScore > ch.BestScore)
 		{
 			ch.BestScore = succ.iEPScore;

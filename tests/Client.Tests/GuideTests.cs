@@ -264,7 +264,7 @@ public class GuideTests
 	// the course's rings come out, each ring the avatar runs into counts once (a used ring hides; the
 	// avatar passes the third by); talking to the finish E-com ends it: the shard's result (time, rings,
 	// score, rank and the fusion matter won) shows until ACCEPT, the rings hidden again; its RACE RANK then
-	// draws the rank window, whose close button closes it. The course in the
+	// draws the rank window, today's top ten listing the race, whose close button closes it. The course in the
 	// loaded map tile (its synchronizer with three rings, numbered and hidden as the instance's ring
 	// numbering leaves them) is made here: the placeholder map tile has none.
 	[Fact]
@@ -318,8 +318,10 @@ public class GuideTests
 
 			int frames = 0;		// (a click again while the first only chose it)
 			w.Until(() => { if (frames++ % 30 == 0) EngineHost.Click(512, 300); return EngineHost.Screen().Contains("RACE RANK"); }, 100, "the finish E-com's menu");
-			Click(w, " RACE RANK");
-			w.Until(() => EngineHost.Screen().Contains("Label \"RANKINGS\""), 100, "the rank window");
+			// today's top ten, from the finished races the web port ranks: the character first with its name and score
+			string log = SocialTests.Logged(() => { Click(w, " RACE RANK"); w.Until(() => EngineHost.Screen().Contains("Label \"RANKINGS\""), 100, "the rank window"); });
+			Assert.DoesNotContain("Exception", log);
+			Assert.Contains("Label \"1\" 442,319,70,0\nLabel \"Ann Tester\" 512,319,270,0\nLabel \"" + me.iEpTopRecord_Score + "\" 782,319", EngineHost.Screen());
 			Assert.Contains("Button \"\" 976,69,30,30", EngineHost.Screen());	// its close button
 			w.Click(991, 84);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && !EngineHost.Screen().Contains("RANKINGS"), 30, "the rank window closed");
