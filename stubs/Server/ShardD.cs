@@ -1,7 +1,7 @@
 // Stands in for the game's shard server, its part for the items: the character's inventory, equipment and bank as its own
 // state, moving items between them (equip, unequip, bank), deleting and using them, the items a GM
 // request gives, and the vendors' stock, buying and selling for taros at the prices of the design
-// tables (read from the data folder's table files); and the guide changer's change of guide, for its fee in taros.
+// tables (read from the data folder's table files); and the guide changer's change of guide, for its fee in fusion matter.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -332,17 +332,17 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_BANK_OPEN_SUCC, succ);
 	}
 
-	// the guide changer's new guide (one of the four, 1-4) for the cost its screen shows (MENTOR_CHANGE_BASE_COST), in taros;
-	// CHANGE_MENTOR_FAIL 1: no such guide or the one it has, 2: too few taros
+	// the guide changer's new guide (one of the four, 1-4) for the cost its screen shows (MENTOR_CHANGE_BASE_COST), in fusion
+	// matter; CHANGE_MENTOR_FAIL 1: no such guide or the one it has, 2: too little fusion matter
 	void ChangeMentor(Connection c, Character ch, short mentor)
 	{
-		int error = mentor < 1 || mentor > 4 || mentor == ch.Mentor ? 1 : ch.Candy < csDefines.MENTOR_CHANGE_BASE_COST ? 2 : 0;
+		int error = mentor < 1 || mentor > 4 || mentor == ch.Mentor ? 1 : ch.FusionMatter < csDefines.MENTOR_CHANGE_BASE_COST ? 2 : 0;
 		if (error != 0)
 		{
 			c.Reply(csDefines.P_FE2CL_REP_PC_CHANGE_MENTOR_FAIL, new sP_FE2CL_REP_PC_CHANGE_MENTOR_FAIL { iMentor = mentor, iErrorCode = error });
 			return;
 		}
-		ch.Candy -= (int)csDefines.MENTOR_CHANGE_BASE_COST;
+		ch.FusionMatter -= (int)csDefines.MENTOR_CHANGE_BASE_COST;
 		ch.Mentor = mentor;
 		ch.MentorCount++;
 		c.Reply(csDefines.P_FE2CL_REP_PC_CHANGE_MENTOR_SUCC, new sP_FE2CL_REP_PC_CHANGE_MENTOR_SUCC { iMentor = ch.Mentor,
