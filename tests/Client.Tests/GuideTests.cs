@@ -340,8 +340,8 @@ public class GuideTests
 	// Gus's menu (he stands 1 m ahead) and its GUIDE CHANGER, till the guide changer shows the text
 	static void OpenGuideChanger(InWorld w, string shown)
 	{
-		w.Click(512, 300);
-		w.Until(() => EngineHost.Screen().Contains("GUIDE CHANGER"), 100, "Gus's menu");
+		int frames = 0;		// (a click again while the first only chose him)
+		w.Until(() => { if (frames++ % 30 == 0) EngineHost.Click(512, 300); return EngineHost.Screen().Contains("GUIDE CHANGER"); }, 100, "Gus's menu");
 		Click(w, " GUIDE CHANGER");
 		w.Until(() => EngineHost.Screen().Contains(shown), 100, "the guide changer");
 	}
@@ -361,27 +361,46 @@ public class GuideTests
 		Click(w, "CONFIRM");
 	}
 
+	// a change refused (message 154), the game back
+	static void Refused(InWorld w)
+	{
+		w.Until(() => EngineHost.Screen().Contains("Your guide could not be changed."), 100, "message 154");
+		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+		Click(w, "OKAY");
+	}
+
 	// Job 24. Guide Gus (of the NPCs beyond the ring, behind the start on the right) offers the guide
-	// changer, which shows the four guides with their descriptions and the cost of a change: with the spark
-	// pistol sold (150 taros), a guide ticked, CHANGE GUIDE and CONFIRM, the shard changes it and the guide
-	// changer closes; another change, the taros left short of the cost, is refused (message 154), and the next
-	// login shows the first as the current guide. His rules (his service 10: the rules table's TUTORIAL page)
-	// show their lines; Escape closes each.
+	// changer, which shows the four guides with their descriptions and the cost of a change in fusion
+	// matter: a guide ticked, CHANGE GUIDE and CONFIRM is refused (message 154) with the 50 a new character
+	// holds; with Mission Mike's mission done (50 more) the shard changes it and the guide changer closes, My
+	// Stuff showing the fusion matter down by the cost and the taros as they were; another change, short of
+	// the cost again, is refused, and the next login shows the first as the current guide. His rules (his
+	// service 10: the rules table's TUTORIAL page) show their lines; Escape closes each.
 	[Fact]
 	public void GuideChangerAndRulesFromTheGuidesMenu()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
 			w.Until(() => GameFrame.IsReadyForPlay(), 600, "the world");
-			ExchangeTests.Sell(w, (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus)), new[] { "wpnicon_02" }, 150);
+			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
+			w.StepUpTo(() => InWorld.Npc("Guide Gus"), 1);
+			ChangeGuide(w, "DEXTER");
+			Refused(w);
+			JourneyTests.FinishMission(w);
+			w.Until(() => own.iFusionMatter == 100, 100, "the reward");
+			int taros = own.iTaros;
+			Click(w, " CLOSE");	// Mike's menu
 			w.StepUpTo(() => InWorld.Npc("Guide Gus"), 1);
 			ChangeGuide(w, "DEXTER");
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 100, "the guide changed");
 			w.UntilServer("-> P_FE2CL_REP_PC_CHANGE_MENTOR_SUCC");
+			w.Hold(KeyCode.I, 1);
+			w.Until(() => EngineHost.Screen().Contains("EQUIPMENT"), 60, "My Stuff");
+			Assert.Contains("Label \"0/100\" 145,510", EngineHost.Screen());	// its fusion matter
+			Assert.Equal(taros, own.iTaros);
+			w.Click(1012, 74);	// closed
 			ChangeGuide(w, "MOJO JOJO");
-			w.Until(() => EngineHost.Screen().Contains("Your guide could not be changed."), 100, "message 154");
-			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
-			Click(w, "OKAY");
+			Refused(w);
 
 			w.Frames(5);
 			w.Click(512, 300);

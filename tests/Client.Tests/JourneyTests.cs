@@ -132,8 +132,8 @@ public class JourneyTests
 	// follows the mission on to its second, three Spiky Slimes to defeat: each of the server's mobs shot
 	// down (another comes where it fell; the character falls too, and GO revives it) counts in it, up to
 	// 3/3. At Mike the task ends and the last one (to see him again) starts; talked to once more, his
-	// COMPLETE MISSION in the journal ends the mission, and its reward arrives: 100 taros, 33 fusion matter
-	// (two thirds of 50, as the journal shows a free player's) and the Spark Pistol in the free slot 2.
+	// COMPLETE MISSION in the journal ends the mission, and its reward arrives: 100 taros, 50 fusion matter
+	// (two thirds of 75, as the journal shows a free player's) and the Spark Pistol in the free slot 2.
 	[Fact]
 	public void MissionTakenFollowedAndFinishedAtItsGiver()
 	{
@@ -143,27 +143,9 @@ public class JourneyTests
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 			string log = SocialTests.Logged(() =>
 			{
-				TakeMission(w);
-				w.Until(() => EngineHost.Screen().Contains("Spiky Slime : 0/3"), 100, "the task on the HUD");
-
-				for (int kill = 1; kill <= 3; kill++)
-					Kill(w, "Spiky Slime : " + kill + "/3");
-
-				Talk(w, Mike, "Active missions:");
-				ClickOn(w, "Button", " First Steps");
-				w.Until(() => w.ServerCount("-> P_FE2CL_REP_PC_TASK_START_SUCC") == 3, 300, "the kills' task ended, the last one started");
-				int frames = 0;
-				w.Until(() =>
-				{
-					if (EngineHost.Screen().Contains("COMPLETE MISSION")) return true;
-					if (frames++ % 30 == 10 && EngineHost.Screen().Contains("Button \" First Steps\"")) ClickOn(w, "Button", " First Steps");	// in his menu again, once it shows the last task
-					return false;
-				}, 300, "the mission's end in the journal");
-				ClickOn(w, "Button", "COMPLETE MISSION");
-				w.UntilServer("-> P_FE2CL_REP_PC_MISSION_COMPLETE_SUCC");
-				w.UntilServer("-> P_FE2CL_REP_REWARD_ITEM");
+				FinishMission(w);
 				w.Until(() => own.iTaros == 100, 100, "the reward");
-				Assert.Equal(Character.FirstFusionMatter + 33, own.iFusionMatter);
+				Assert.Equal(Character.FirstFusionMatter + 50, own.iFusionMatter);
 				ClickOn(w, "Button", " CLOSE");	// Mike's menu
 				w.Frames(10);
 				w.Hold(KeyCode.I, 1);
@@ -172,6 +154,30 @@ public class JourneyTests
 			});
 			Assert.DoesNotContain("Exception", log);
 		}
+	}
+
+	// Mike's mission taken, its Spiky Slimes defeated, and COMPLETE MISSION in the journal at him: its reward sent
+	internal static void FinishMission(InWorld w)
+	{
+		TakeMission(w);
+		w.Until(() => EngineHost.Screen().Contains("Spiky Slime : 0/3"), 100, "the task on the HUD");
+
+		for (int kill = 1; kill <= 3; kill++)
+			Kill(w, "Spiky Slime : " + kill + "/3");
+
+		Talk(w, Mike, "Active missions:");
+		ClickOn(w, "Button", " First Steps");
+		w.Until(() => w.ServerCount("-> P_FE2CL_REP_PC_TASK_START_SUCC") == 3, 300, "the kills' task ended, the last one started");
+		int frames = 0;
+		w.Until(() =>
+		{
+			if (EngineHost.Screen().Contains("COMPLETE MISSION")) return true;
+			if (frames++ % 30 == 10 && EngineHost.Screen().Contains("Button \" First Steps\"")) ClickOn(w, "Button", " First Steps");	// in his menu again, once it shows the last task
+			return false;
+		}, 300, "the mission's end in the journal");
+		ClickOn(w, "Button", "COMPLETE MISSION");
+		w.UntilServer("-> P_FE2CL_REP_PC_MISSION_COMPLETE_SUCC");
+		w.UntilServer("-> P_FE2CL_REP_REWARD_ITEM");
 	}
 
 	// Mike's mission taken, and its first task (to talk to him again) done
