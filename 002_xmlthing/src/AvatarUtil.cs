@@ -330,6 +330,9 @@ public class AvatarUtil
                 case (int)InventoryManagerScript.sItemType.eItemType_Head:
                     partsType = (int)TableContainer.TableObject.HatItemTable;
                     break;
+                case (int)InventoryManagerScript.sItemType.eItemType_Back:
+                    partsType = (int)TableContainer.TableObject.BackItemTable;
+                    break;
                 case (int)InventoryManagerScript.sItemType.eItemType_Vehicle:
                     partsType = (int)TableContainer.TableObject.VehicleItemTable;
                     break;

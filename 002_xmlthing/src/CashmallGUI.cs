@@ -990,7 +990,7 @@ public partial class CashmallGUI : MonoBehaviour{
 	
 	public void GetMembership(){
 		ReloadInventory();
-		cnGUINanocom nano = (cnGUINanocom)GetComponent(typeof(cnGUINanocom));
+		cnGUINanocom nano = (cnGUINanocom)FindObjectOfType(typeof(cnGUINanocom));	// (the HUD's)
 		nano.OnPayPage();
 	}
 	

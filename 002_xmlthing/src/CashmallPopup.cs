@@ -94,9 +94,57 @@ public class CashmallPopup : BagicPopup
 	{
 		depth = iDepth;
 		script = inventory;
-		CashmallGUI gui = Object.FindObjectOfType(typeof(CashmallGUI)) as CashmallGUI;
-		if (gui != null)
-			item = gui.currentPopupItem;
+		cmg = Object.FindObjectOfType(typeof(CashmallGUI)) as CashmallGUI;
+		if (cmg != null)
+			item = cmg.currentPopupItem;
+		// its look: the inventory's skin, a 290x470 window over the mall's list (left of where an equipped item's
+		// comparison opens): the item's icon, name and kind, its price in points (or FREE!), MEMBERS ONLY, its
+		// description, and BUY NOW at its foot
+		skin = script.FFGuiSkin;
+		popupbackground.style = skin.box;
+		itemName.style = itemtype.style = itemPrice.style = freeItemPrice.style = salePrice.style = membersOnly.style = icon.style = skin.label;
+		descriptionTextfield.style = new GUIStyle(skin.label);
+		descriptionTextfield.style.wordWrap = true;
+		buynowButton.style = close = skin.button;
+		popupbackground.pos = new Rect(20, 134, 290, 470);
+		rectClose = new Rect(258, 8, 24, 24);
+		icon.pos = new Rect(20, 40, 64, 64);
+		itemName.pos = new Rect(100, 40, 170, 24);
+		itemtype.pos = new Rect(100, 68, 170, 20);
+		itemPrice.pos = freeItemPrice.pos = new Rect(100, 92, 80, 20);
+		salePrice.pos = new Rect(190, 92, 80, 20);
+		membersOnly.pos = new Rect(20, 120, 250, 20);
+		descriptionTextfield.pos = new Rect(20, 150, 250, 200);
+		buynowButton.pos = new Rect(50, 420, 190, 30);
+	}
+
+	/// <summary>
+	/// The item's facts and BUY NOW, which asks the cash mall to buy it (CashmallGUI.TryToBuy:
+	/// the password first).
+	/// </summary>
+	public override void DrawPopup()
+	{
+		GUI.depth = depth;
+		GUI.BeginGroup(popupbackground.pos, popupbackground.style);
+		UpdateBut();
+		GUI.Label(icon.pos, item.Icon, icon.style);
+		GUI.Label(itemName.pos, item.Name, itemName.style);
+		GUI.Label(itemtype.pos, item.TypeName, itemtype.style);
+		if (item.CashmallPrice > 0)
+			GUI.Label(itemPrice.pos, "" + item.CashmallPrice, itemPrice.style);
+		else
+			GUI.Label(freeItemPrice.pos, TextManager.GetStr("FREE!"), freeItemPrice.style);
+		if (item.IsOnSale)
+			GUI.Label(salePrice.pos, "" + item.SaleCost, salePrice.style);
+		if (item.MemberOnly)
+			GUI.Label(membersOnly.pos, TextManager.GetStr("MEMBERS ONLY"), membersOnly.style);
+		GUI.Label(descriptionTextfield.pos, item.Description, descriptionTextfield.style);
+		if (GUI.Button(buynowButton.pos, TextManager.GetStr("BUY NOW"), buynowButton.style))
+		{
+			SoundUtil.ButtonSound();
+			cmg.TryToBuy();
+		}
+		GUI.EndGroup();
 	}
 
 	void DisplayFriendsList()

@@ -48,12 +48,14 @@ public class ConfirmPasswordGUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows the dialog at the given GUI depth; accepted runs once the password is confirmed.
+	/// Shows the dialog at the given GUI depth, for the logged-in account's user name; accepted runs
+	/// once the password is confirmed.
 	/// </summary>
 	public void ShowPopup(int iDepth, PasswordAccepted accepted)
 	{
 		depth = iDepth;
 		callback = accepted;
+		username = login.SzID;
 		password = "";
 		confirmationFailed = false;
 		init = true;

@@ -140,7 +140,9 @@ public class cnItemDisplayInfo
 		if (str != null)
 		{
 			Name = str.m_strName;
-			Description = str.m_strComment + str.m_strComment1 + str.m_strComment2;
+			foreach (string part in new string[] { str.m_strComment, str.m_strComment1, str.m_strComment2 })
+				if (part != "null")	// (an empty text, as the table file reads it)
+					Description += part;
 		}
 
 		IconElement icon = AvatarUtil.GetEquipIconElement(iItemType, iItemID, iItemOpt);
