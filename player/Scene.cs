@@ -434,6 +434,18 @@ public static partial class Scene
                 "list", new Rect(0, 0, 220, 330), "catagoriesDropdownOne", new Rect(0, 60, 110, 270), "catagoriesDropdownOneButtonOne", new Rect(5, 65, 100, 30),
                 "catagoriesDropdownTwo", new Rect(110, 60, 110, 270), "catagoriesDropdownTwoButtonOne", new Rect(115, 65, 100, 30));
             Fields(Find("Cashmall"), "CashmallGUI", "gotoStuffButton", new Rect(40, 600, 200, 30), "itemRowHeight", 80);
+            // a ware's row of the list (80 high): its bar (a click opens its popup), icon, name, category, level and price
+            Elements(Find("Cashmall"), "CashmallGUI", "itembar", new Rect(0, 0, 529, 76), "itemIcon", new Rect(6, 6, 64, 64),
+                "membersonlyicon", new Rect(6, 6, 64, 64), "itemStackCount", new Rect(6, 54, 30, 16), "itemName", new Rect(80, 6, 320, 22),
+                "itemCategory", new Rect(80, 30, 320, 20), "itemType", new Rect(80, 52, 200, 20), "membersOnly", new Rect(290, 52, 110, 20),
+                "itemPrice", new Rect(420, 6, 100, 22), "freeItemPrice", new Rect(420, 6, 100, 22), "salePrice", new Rect(420, 30, 100, 20),
+                "onSale", new Rect(420, 52, 100, 20), "limitedEdition", new Rect(420, 52, 100, 20), "lastChance", new Rect(420, 52, 100, 20));
+            // the password asked before a buy: a 500x300 window in the middle of the screen, the user name and the
+            // password under its title and text, the failure under them, CANCEL and CONTINUE at its foot
+            Elements(Find("Cashmall"), "ConfirmPasswordGUI", "window", new Rect(262, 234, 500, 300), "logo", new Rect(10, 10, 60, 60),
+                "titleLabel", new Rect(80, 15, 400, 24), "textLabel", new Rect(80, 45, 400, 40), "usernameLabel", new Rect(40, 110, 140, 24),
+                "usernameText", new Rect(190, 110, 260, 24), "passwordLabel", new Rect(40, 145, 140, 24), "passwordText", new Rect(190, 145, 260, 24),
+                "failedLabel", new Rect(40, 185, 420, 40), "cancelButton", new Rect(60, 240, 160, 32), "continueButton", new Rect(280, 240, 160, 32));
 
             // the trade window in the left window (-6,57, 585x653): my offer at its top (five slots of 64, my taros, ADD TAROS,
             // my face), the other's offer under it, SUBMIT (or ACCEPT) and who waits for whom, the chat at its foot

@@ -251,12 +251,12 @@ public class ExchangeTests
 		}
 	}
 
-	// Job 21, the cash mall: My Stuff's SHOP button opens it beside My Stuff, its tabs, list and
-	// way back laid out, and CATEGORIES its window of the categories; its wares come from a web service at a
-	// fixed address, which is not reached, so nothing is listed and nothing bought; GO TO MY STUFF goes back,
-	// the account still unpaid.
+	// Job 21, the cash mall: My Stuff's SHOP button opens it beside My Stuff, its wares from the server's web
+	// service (WebMall): HOT SELLERS, VIEW ALL and CATEGORIES' Gear / Backs; the Jet Pack's BUY NOW asks the password,
+	// a wrong one fails, the right one gets the unpaid account's answer (members only: the Premium Membership box) and
+	// nothing is bought; GO TO MY STUFF goes back, the account still unpaid, and no exception is logged
 	[Fact]
-	public void ShopButtonOpensTheCashMallWithNothingBought()
+	public void CashMallListsItsWaresAndRefusesTheUnpaidBuy()
 	{
 		using (InWorld w = InWorld.Enter())
 		{
@@ -264,17 +264,46 @@ public class ExchangeTests
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("Button \"SHOP\""), 60, "My Stuff");
 			w.Frames(10);
-			w.Click(930, 639);
-			w.Until(() => EngineHost.Screen().Contains("HOT SELLERS"), 60, "the mall");
-			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.Cashmall));
-			Assert.Contains("Toggle[ ] \"VIEW ALL\"", EngineHost.Screen());
-			w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Toggle[ ] \"CATEGORIES\"")));
-			string window = null;
-			w.Until(() => (window = Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Window \"\" "))) != null, 30, "the categories' window");
-			Rect rect = InWorld.RectOf(window);
-			Assert.True(rect.width > 0 && rect.height > 0, window);	// sized
-			Press(w, "GO TO MY STUFF");
-			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.UserEquip), 60, "My Stuff again");
+			string log = SocialTests.Logged(() =>
+			{
+				w.Click(930, 639);
+				w.Until(() => EngineHost.Screen().Contains("Label \"Top Hat\""), 60, "the hot sellers");
+				Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.Cashmall));
+				Assert.DoesNotContain("Sunglasses", EngineHost.Screen());
+				w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Toggle[ ] \"VIEW ALL\"")));
+				w.Until(() => EngineHost.Screen().Contains("Label \"Sunglasses\""), 60, "all the wares");
+				w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Toggle[ ] \"CATEGORIES\"")));
+				w.Until(() => EngineHost.Screen().Contains("Button \"Gear\""), 30, "the categories' window");
+				Press(w, "Gear");
+				w.Until(() => EngineHost.Screen().Contains("Button \"Backs\""), 30, "its subcategories");
+				Press(w, "Backs");
+				w.UntilServer("web GET mall-dev.studio.example/items/category/");
+				w.Until(() => EngineHost.Screen().Contains("Label \"Jet Pack\"") && !EngineHost.Screen().Contains("Top Hat"), 60, "the backs");
+
+				w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Label \"Jet Pack\"")));
+				w.Until(() => EngineHost.Screen().Contains("BUY NOW"), 30, "the ware's popup");
+				Action<string> buy = password =>
+				{
+					Press(w, "BUY NOW");
+					w.Until(() => EngineHost.Screen().Contains("CONFIRM PASSWORD"), 30, "the password asked");
+					EngineHost.Type(password);
+					w.Frame();
+					Press(w, "CONTINUE");
+				};
+				buy("wrong");
+				w.Until(() => EngineHost.Screen().Contains("LOGIN FAILED"), 60, "the wrong password refused");
+				Press(w, "CANCEL");
+				w.Until(() => !EngineHost.Screen().Contains("CONFIRM PASSWORD"), 30, "the password closed");
+				buy("secret");
+				w.Until(() => EngineHost.Screen().Contains("Premium Membership"), 300, "the buy refused");
+				Assert.False(w.ServerSaw("items/purchase/"));
+				Press(w, "KEEP SHOPPING");
+				w.UntilServer("-> P_FE2CL_REP_RELOAD_CHAR");
+				w.Until(() => !EngineHost.Screen().Contains("BUY NOW"), 60, "the popup closed");
+				Press(w, "GO TO MY STUFF");
+				w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.UserEquip), 60, "My Stuff again");
+			});
+			Assert.DoesNotContain("Exception", log);
 			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
 		}
 	}
