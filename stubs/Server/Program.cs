@@ -49,6 +49,7 @@ public class Server
 		shard = new ShardServer(this);
 		Web = new Web(webPort);
 		WebRank.Route(this);
+		WebMall.Route(this);
 	}
 
 	public void Run()
