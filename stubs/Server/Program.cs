@@ -48,6 +48,7 @@ public class Server
 		login = new LoginServer(this);
 		shard = new ShardServer(this);
 		Web = new Web(webPort);
+		World.RouteDownloads(Web);
 	}
 
 	public void Run()

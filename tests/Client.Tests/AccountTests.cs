@@ -22,10 +22,10 @@ public class AccountTests : IDisposable
 
 	void UntilScreen(string text) { Until(() => EngineHost.Screen().Contains(text), "a screen with " + text); }
 
-	// in the main game with the own avatar, its world loaded (the shard answered the loading's end)
+	// in the main game with the own avatar, its world loaded (the shard answered the loading's end), the upsell passed
 	bool InMainGame()
 	{
-		return GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && w.Player != null
+		return w.PassUpsell() && GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && w.Player != null
 			&& w.ServerCount("-> P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC") > 0;
 	}
 

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,20 +6,24 @@ using Xunit;
 // own store (stubs/Server/ShardE.cs answers them).
 public class ExchangeTests
 {
-	// The upsell offer: an unpaid account entering the world is shown it once (cnMainGame asks, the
-	// Upsell mode opens and marks it shown); its pages, whose pictures come from addresses not
-	// reached here, close back into the game, and the account is still unpaid.
+	// The upsell offer: an unpaid account entering the world is shown it (cnMainGame asks, the Upsell mode
+	// opens and marks it shown): its sponsor page with the sponsor's picture and its hints page with the
+	// picture of the character's zone (blank ones, which the preloader fetched from the server stand-in's web
+	// port), each passed as a user does (InWorld.Enter), back into the game; the account is still unpaid.
 	[Fact]
 	public void UnpaidAccountIsOfferedTheUpsellOnEnteringTheWorld()
 	{
-		FieldInfo display = typeof(cnMainGame).Assembly.GetType("cnUpsell").GetField("bDisplayUpsell");
-		using (InWorld w = InWorld.Enter())
+		InWorld w = null;
+		string log = SocialTests.Logged(() => w = InWorld.Enter());
+		using (w)
 		{
-			w.Until(() =>
-			{
-				if (EngineHost.Screen().Contains("CONTINUE PLAYING")) EngineHost.Click(512, 594);
-				return !(bool)display.GetValue(null) && GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame);
-			}, 600, "the upsell shown and closed");
+			Assert.Equal(2, w.Upsell.Count);
+			Assert.Contains("Texture \"sponsor\" 112,84,800,600", w.Upsell[0]);
+			Assert.Contains("Button \"CONTINUE\" 412,624,200,40", w.Upsell[0]);
+			Assert.Contains("Texture \"zoneInfo_00_02\" 112,84,800,600", w.Upsell[1]);
+			Assert.DoesNotContain("i give up", log);
+			Assert.DoesNotContain("Exception", log);
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
 		}
 	}

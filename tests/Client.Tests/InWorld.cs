@@ -88,7 +88,24 @@ public sealed class InWorld : IDisposable
 			Click(775, 613);
 			Frames(5);
 		}
-		Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
+		Until(() => PassUpsell() && GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
+	}
+
+	// the upsell's pages as they stood when passed
+	public readonly List<string> Upsell = new List<string>();
+
+	// the upsell that an unpaid account is shown on entering the world, passed as a user does: each page once it has
+	// slid into place, by its button at 512,644 (the sponsor page's CONTINUE, the hints page's CONTINUE PLAYING);
+	// true once it has opened (a page it has no picture for it skips)
+	public bool PassUpsell()
+	{
+		string screen = EngineHost.Screen();
+		if (screen.Contains("\"CONTINUE PLAYING\" 412,574,") || screen.Contains("\"CONTINUE PLAYING\" 412,624,"))
+		{
+			Upsell.Add(screen);
+			EngineHost.Click(512, 644);
+		}
+		return !(bool)typeof(cnMainGame).Assembly.GetType("cnUpsell").GetField("bDisplayUpsell").GetValue(null);
 	}
 
 	// a character the server holds, made in a session of its own: named, dressed, past the tutorial

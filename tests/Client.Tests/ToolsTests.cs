@@ -268,81 +268,61 @@ public class ToolsTests : IDisposable
 		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
-	// a picture file as the image server keeps it: a PNG of the given size, padded to length bytes
-	static void Picture(string path, int width, int height, int length)
-	{
-		byte[] b = new byte[length];
-		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(b, 0);
-		b[19] = (byte)width;
-		b[23] = (byte)height;
-		for (int i = 24; i < length; i++)
-			b[i] = (byte)(i * 7);
-		Directory.CreateDirectory(Path.GetDirectoryName(path));
-		File.WriteAllBytes(path, b);
-	}
-
-	// Job 30. The manifest of a folder of picture files holds each file's hash; the preloader's file
-	// list downloads the files its list names (file:// addresses in the data folder), whose bytes
-	// hash as the manifest says; a zone picture streams in through a RemoteFile into the preloader's
-	// cache.
+	// Job 30. The preloader's sponsor list, from its own address (reached through the http_proxy setting on the
+	// server stand-in's web port), downloads the pictures it names; a zone picture streams in from the address
+	// its image server gives through a RemoteFile into the preloader's cache and its slot; the manifest of a
+	// folder of the downloaded pictures holds each file's hash, as the bytes downloaded hash.
 	[Fact]
 	public void FilesDownloadByTheirListIntoTheCacheWithTheManifestsHashes()
 	{
-		string images = Path.Combine(DataFolderWithout(), "images");
-		Picture(Path.Combine(images, "sponsor.png"), 8, 4, 400);
-		Picture(Path.Combine(images, "zoneInfo_00_01.png"), 4, 2, 500);
-		File.WriteAllText(Path.Combine(m_temp, "sponsor.txt"), "file://" + Path.Combine(images, "sponsor.png") + "\n");
+		using (InWorld w = InWorld.Start())
+		{
+			AssetPreloader.loadedTextures.Clear();	// as when the program starts
+			AssetPreloader.levelImage = null;
+			EngineHost.LoadScene(delegate { Make("AssetPreloader", "AssetPreloader"); });
+			Frames(300, () => AssetPreloader.levelImage != null);
+			DownloadFileList list = AssetPreloader.sponsorImageList;
+			Assert.True(list.success);
+			Assert.Equal(800, AssetPreloader.sponsorImage.width);
 
-		Manifest built = new Manifest();
-		built.Populate(images, new[] { "*.png" });
-		built.Serialize(Path.Combine(m_temp, "manifest.txt"));
-		Manifest manifest = new Manifest();
-		manifest.Deserialize(Path.Combine(m_temp, "manifest.txt"));
-		Assert.Equal(2, manifest.content.Count);
+			w.UntilServer("web GET images.example/");
+			w.Frame();	// (the pictures' address read from its reply)
+			AssetPreloader.instance.GetCharInfo(0, 2, 0);	// as character selection asks for a character's tile's
+			Frames(100, () => AssetPreloader.levelImage[0] != null);
+			Assert.Equal(600, AssetPreloader.levelImage[0].height);
+			Assert.True(AssetPreloader.loadedTextures.ContainsKey("zoneInfo_00_02.png"));
 
-		AssetPreloader.loadedTextures.Clear();	// as when the program starts
-		AssetPreloader.levelImage = null;
-		EngineHost.LoadScene(delegate { Make("AssetPreloader", "AssetPreloader"); });
-		Frames(300, () => AssetPreloader.levelImage != null);	// its own image server is not reached here
-		AssetPreloader preloader = AssetPreloader.instance;
-
-		DownloadFileList list = AssetPreloader.sponsorImageList;
-		preloader.StartCoroutine(list.Download("file://" + Path.Combine(m_temp, "sponsor.txt")));
-		Frames(100, () => list.completed);
-		Assert.True(list.success);
-		Assert.Equal(manifest.content[Path.Combine(images, "sponsor.png")].hash, HashBuilder.GetChecksum(list.ToByteArray()[0]));
-		Assert.Equal(8, list.ToTextureArray()[0].width);
-
-		// a zone picture streamed as the preloader asks for one (the address its image server gives,
-		// not reached here, is a file:// one) comes into its cache and its slot
-		RemoteFileHelper picture;
-		picture.rf = (RemoteFile)preloader.gameObject.AddComponent(typeof(RemoteFile));
-		picture.url = "file://" + Path.Combine(images, "zoneInfo_00_01.png");
-		picture.filename = "zoneInfo_00_01.png";
-		picture.slot = 0;
-		picture.texture = null;
-		picture.rf.SendMessage("StreamTexture", picture);
-		Frames(100, () => AssetPreloader.levelImage[0] != null);
-		Assert.Equal(4, AssetPreloader.levelImage[0].width);
-		Assert.True(AssetPreloader.loadedTextures.ContainsKey("zoneInfo_00_01.png"));
+			string images = Path.Combine(DataFolderWithout(), "images");
+			Directory.CreateDirectory(images);
+			File.WriteAllBytes(Path.Combine(images, "sponsor.png"), list.ToByteArray()[0]);
+			Manifest built = new Manifest();
+			built.Populate(images, new[] { "*.png" });
+			built.Serialize(Path.Combine(m_temp, "manifest.txt"));
+			Manifest manifest = new Manifest();
+			manifest.Deserialize(Path.Combine(m_temp, "manifest.txt"));
+			Assert.Equal(HashBuilder.GetChecksum(list.ToByteArray()[0]), manifest.content[Path.Combine(images, "sponsor.png")].hash);
+		}
 	}
 
 	// Job 33, error report. The hosting page starts the tracking (its message to the reporter the
 	// asset loader made); each file of the loading stages is then reported to the tracking address
-	// (not reached here), up to the last one of the last stage.
+	// (the server stand-in's web port, through the http_proxy setting, logs each report's fields), up
+	// to the last one of the last stage.
 	[Fact]
 	public void ReporterReportsEachDownloadedFileOnceTheTrackingStarts()
 	{
-		Scene.Build();
-		GameObject.Find("AssetLoaderManager").SendMessage("startDownloadTracking", "TEG1");	// as player/'s `send` line
-		Reporter reporter = Reporter.Instance();
-		Assert.True(reporter.isTracking);
-		Assert.Equal("TEG1", reporter.tegid);
+		using (InWorld w = InWorld.Start())
+		{
+			Scene.Build();
+			GameObject.Find("AssetLoaderManager").SendMessage("startDownloadTracking", "TEG1");	// as player/'s `send` line
+			Reporter reporter = Reporter.Instance();
+			Assert.True(reporter.isTracking);
+			Assert.Equal("TEG1", reporter.tegid);
 
-		string log = Log(() => Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection)));
-		EngineHost.Frame();
-		Assert.Contains("WWW: a form (TEGid, ts, state, dlStep, dlStepProgress, fileName) for " + reporter.webAddress + " is not sent", log);
-		Assert.Equal("Character_Texture_npc3.resourceFile", typeof(Reporter).GetField("lastManifestName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reporter));
+			Frames(600, () => AssetLoader.IsReadyFor(AssetLoader.Mode.CharacterSelection));
+			w.UntilServer("fileName=Character_Texture_npc3.resourceFile");
+			Assert.Contains(w.ServerLog, l => l.StartsWith("server: tracking report TEGid=TEG1, ts=") && l.Contains(", state=downloading, dlStep="));
+		}
 	}
 
 	// Job 33, key configuration. The test screen lists each command's pad button; the command picked
