@@ -89,6 +89,7 @@ public sealed class InWorld : IDisposable
 			Frames(5);
 		}
 		Until(() => PassUpsell() && GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame) && Player != null && GameFrame.IsReadyForPlay(), 1800, "the main game");
+		Frame();	// (the camera, held while the upsell was up, comes back behind the avatar)
 	}
 
 	// the upsell's pages as they stood when passed
@@ -211,12 +212,16 @@ public sealed class InWorld : IDisposable
 			+ Path.Combine(dir, "script.txt") + "\" \"" + dir + "\"");
 		start.RedirectStandardOutput = start.RedirectStandardError = true;
 		start.UseShellExecute = false;
+		int from;
+		lock (otherLog) from = otherLog.Count;
 		other = Process.Start(start);
 		DataReceivedEventHandler keep = (o, e) => { if (e.Data != null) lock (otherLog) otherLog.Add(e.Data); };
 		other.OutputDataReceived += keep;
 		other.ErrorDataReceived += keep;
 		other.BeginOutputReadLine();
 		other.BeginErrorReadLine();
+		// (it answers what comes once it is past the upsell, as a player in the world does)
+		Until(() => { lock (otherLog) return otherLog.FindIndex(from, l => l.Contains("Exiting the upsell pages")) >= 0; }, 6000, "the other player past the upsell");
 	}
 
 	Process other;
