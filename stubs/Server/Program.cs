@@ -50,6 +50,7 @@ public class Server
 		Web = new Web(webPort);
 		WebRank.Route(this);
 		WebMall.Route(this);
+		World.RouteDownloads(Web);
 	}
 
 	public void Run()
