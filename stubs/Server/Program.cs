@@ -50,7 +50,7 @@ public class Server
 		Web = new Web(webPort);
 		WebRank.Route(this);
 		WebMall.Route(this);
-		World.RouteDownloads(Web);
+		WebDownloads.Route(this);
 	}
 
 	public void Run()

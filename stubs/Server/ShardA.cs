@@ -101,7 +101,7 @@ public partial class World
 		}
 	}
 
-	static string DataPath()
+	internal static string DataPath()
 	{
 		for (string dir = AppContext.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
 			if (Directory.Exists(Path.Combine(dir, "Client", "Data")))

@@ -23,7 +23,7 @@ public class Web
 		public int Status = 200;
 		public string Type = "text/xml";
 		public byte[] Body = new byte[0];
-		public static Reply Text(string text, string type = "text/xml") { return new Reply { Type = type, Body = Encoding.UTF8.GetBytes(text) }; }
+		public static Reply Text(string text, string type = "text/xml", int status = 200) { return new Reply { Status = status, Type = type, Body = Encoding.UTF8.GetBytes(text) }; }
 	}
 
 	public readonly int Port;
@@ -58,7 +58,7 @@ public class Web
 				{
 					Reply reply;
 					try { reply = Answer(Read(stream)); }
-					catch (Exception e) { reply = Reply.Text(e.Message, "text/plain"); reply.Status = 400; }
+					catch (Exception e) { reply = Reply.Text(e.Message, "text/plain", 400); }
 					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + reply.Status + (reply.Status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + reply.Type
 						+ "\r\nContent-Length: " + reply.Body.Length + "\r\nConnection: close\r\n\r\n");
 					stream.Write(head, 0, head.Length);
@@ -76,9 +76,7 @@ public class Web
 				return route.Item3(r);
 			}
 		Console.WriteLine("server: web " + r.Method + " " + r.Host + r.Path + " not found");
-		Reply none = Reply.Text("not found", "text/plain");
-		none.Status = 404;
-		return none;
+		return Reply.Text("not found", "text/plain", 404);
 	}
 
 	// the request line (a proxy's: the whole address), the headers, and a form body of Content-Length bytes

@@ -10,12 +10,13 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
-public partial class World
+public static class WebDownloads
 {
 	static readonly byte[] BlankPicture = Png(800, 600);
 
-	public void RouteDownloads(Web web)
+	public static void Route(Server server)
 	{
+		Web web = server.Web;
 		web.Route("sponsor.example", "/", Picture);
 		web.Route("images.example", "/", Picture);
 		web.Route("www.tracking.example", "/tools/scripts/", r =>
@@ -33,11 +34,9 @@ public partial class World
 			return Web.Reply.Text(folder + "sponsor.png\n", "text/plain");
 		if (r.Path.EndsWith("/images.php"))
 			return Web.Reply.Text(folder, "text/plain");
-		if (r.Path.EndsWith("/sponsor.png") || (zone.Success && File.Exists(Path.Combine(DataPath(), "Map_" + zone.Groups[1].Value + ".unity3d"))))
+		if (r.Path.EndsWith("/sponsor.png") || (zone.Success && File.Exists(Path.Combine(World.DataPath(), "Map_" + zone.Groups[1].Value + ".unity3d"))))
 			return new Web.Reply { Type = "image/png", Body = BlankPicture };
-		Web.Reply none = Web.Reply.Text("no such picture", "text/plain");
-		none.Status = 404;
-		return none;
+		return Web.Reply.Text("no such picture", "text/plain", 404);
 	}
 
 	// a valid PNG of black 8-bit RGB pixels: its header, its rows deflated (a filter byte 0 each) and its end
