@@ -240,9 +240,9 @@ public class ExchangeTests
 				w.Until(() => EngineHost.Screen().Contains("Label \"Top Hat\""), 60, "the hot sellers");
 				Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.Cashmall));
 				Assert.DoesNotContain("Sunglasses", EngineHost.Screen());
-				w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Toggle[ ] \"VIEW ALL\"")));
+				JourneyTests.ClickOn(w, "Toggle[ ]", "VIEW ALL");
 				w.Until(() => EngineHost.Screen().Contains("Label \"Sunglasses\""), 60, "all the wares");
-				w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Toggle[ ] \"CATEGORIES\"")));
+				JourneyTests.ClickOn(w, "Toggle[ ]", "CATEGORIES");
 				w.Until(() => EngineHost.Screen().Contains("Button \"Gear\""), 30, "the categories' window");
 				Press(w, "Gear");
 				w.Until(() => EngineHost.Screen().Contains("Button \"Backs\""), 30, "its subcategories");
@@ -250,7 +250,7 @@ public class ExchangeTests
 				w.UntilServer("web GET mall-dev.studio.example/items/category/");
 				w.Until(() => EngineHost.Screen().Contains("Label \"Jet Pack\"") && !EngineHost.Screen().Contains("Top Hat"), 60, "the backs");
 
-				w.ClickMiddle(Array.Find(EngineHost.Screen().Split('\n'), l => l.StartsWith("Label \"Jet Pack\"")));
+				JourneyTests.ClickOn(w, "Label", "Jet Pack");
 				w.Until(() => EngineHost.Screen().Contains("BUY NOW"), 30, "the ware's popup");
 				Action<string> buy = password =>
 				{

@@ -8,7 +8,7 @@ public class JourneyTests
 {
 	// a click on the middle of the last frame's control of that kind and text (as EngineHost.Screen
 	// prints it: Kind "text" x,y,w,h), the last drawn of them (a window's over the others)
-	static void ClickOn(InWorld w, string kind, string text)
+	internal static void ClickOn(InWorld w, string kind, string text)
 	{
 		string head = kind + " \"" + text + "\" ";
 		string line = Array.FindLast(EngineHost.Screen().Split('\n'), l => l.StartsWith(head));
