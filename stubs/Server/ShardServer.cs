@@ -187,6 +187,7 @@ public partial class ShardServer
 			rep.aEquip[i].iID = ch.Equip[i].iID;
 			rep.aEquip[i].iOpt = ch.Equip[i].iOpt;
 		}
+		rep.aInven = DataConverter.Convert(ch.CarriedItems);
 		rep.aNanoSlots = (short[])ch.NanoSlots.Clone();
 		rep.iActiveNanoSlotNum = ch.ActiveNanoSlot;
 		c.Reply(csDefines.P_FE2CL_REP_RELOAD_CHAR, rep);

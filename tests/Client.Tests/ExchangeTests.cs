@@ -224,7 +224,8 @@ public class ExchangeTests
 	// Job 21, the cash mall: My Stuff's SHOP button opens it beside My Stuff, its wares from the server's web
 	// service (WebMall): HOT SELLERS, VIEW ALL and CATEGORIES' Gear / Backs; the Jet Pack's BUY NOW asks the password,
 	// a wrong one fails, the right one gets the unpaid account's answer (members only: the Premium Membership box) and
-	// nothing is bought; GO TO MY STUFF goes back, the account still unpaid, and no exception is logged
+	// nothing is bought; GO TO MY STUFF goes back (My Stuff's items still in their slots), the account still unpaid, and
+	// no exception is logged
 	[Fact]
 	public void CashMallListsItsWaresAndRefusesTheUnpaidBuy()
 	{
@@ -234,6 +235,8 @@ public class ExchangeTests
 			w.Hold(KeyCode.I, 1);
 			w.Until(() => EngineHost.Screen().Contains("Button \"SHOP\""), 60, "My Stuff");
 			w.Frames(10);
+			string[] icons = { "wpnicon_01", "wpnicon_02", "generalitemicon_03", "generalitemicon_04" };
+			Vector2[] carried = Array.ConvertAll(icons, icon => Item(w, icon));
 			string log = SocialTests.Logged(() =>
 			{
 				w.Click(930, 639);
@@ -272,6 +275,7 @@ public class ExchangeTests
 				w.Until(() => !EngineHost.Screen().Contains("BUY NOW"), 60, "the popup closed");
 				Press(w, "GO TO MY STUFF");
 				w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.UserEquip), 60, "My Stuff again");
+				Assert.Equal(carried, Array.ConvertAll(icons, icon => Item(w, icon)));	// its items still in their slots
 			});
 			Assert.DoesNotContain("Exception", log);
 			Assert.Equal(0, CnCharSelectionMode.iPaymentFlag);
