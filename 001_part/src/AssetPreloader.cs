@@ -150,9 +150,8 @@ public class AssetPreloader : MonoBehaviour
 	public void LoadTexture (RemoteFileHelper temp)
 	{
 		Logger.Log("#####  AssetPreloader LoadTexture");
-		// Dictionary.Add throws if this file name was already added, for example when two requests
-		// for the same zone were started before either finished.
-		loadedTextures.Add(temp.filename, temp.texture);
+		// Two requests for the same zone may both finish: the later picture replaces the earlier.
+		loadedTextures[temp.filename] = temp.texture;
 		levelImage[temp.slot] = loadedTextures[temp.filename];
 	}
 	

@@ -107,6 +107,24 @@ public class AccountTests : IDisposable
 		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Ann Tester\""), "the main game with the first character");
 	}
 
+	// job 4 with two characters in one zone: the selection asks that zone's picture for both slots at once; the
+	// second selected and entered, the upsell's hints page shows the picture
+	[Fact]
+	public void TheSecondOfTwoCharactersInOneZoneEntersWithTheZonesPicture()
+	{
+		AssetPreloader.loadedTextures.Clear();	// as when the program starts: no zone picture downloaded
+		w.MakeCharacter("ann", "Ann", "Tester", 1);
+		w.MakeCharacter("ann", "Bob", "Tester", 2);
+		int asked = w.ServerCount("web GET images.example/");
+		w.LogIn("ann");
+		Until(() => w.ServerCount("web GET images.example/") > asked, "the pictures' address asked for");	// (as a user's typing gives it time)
+		w.ChooseServer();
+		UntilScreen("Label \"Bob Tester\"");
+		w.Click(660, 257);	// the second slot
+		w.Click(775, 613);	// ENTER THE GAME
+		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Bob Tester\""), "the main game with the second character");
+		Assert.Contains(w.Upsell, page => page.Contains("Texture \"zoneInfo_00_02\""));
+	}
 
 	// job 5: a new account's server choice opens character creation; the name wheel's name is checked
 	// and saved, the looks and clothes made, and the character goes into the world
