@@ -3445,9 +3445,12 @@ public partial class GameFrame : MonoBehaviour
 					myowstatus.iFatigureLevel = pak.iFatigue_Level; // int iFatigue_Level; - short fatigue %
 					myowstatus.iFatigureValue = pak.iFatigue; // int iFatigue; - how many minutes you've played, must be sent back every minute or bar turns to 0.
 					
+					sP_FE2CL_REP_REWARD_ITEM earned = pak;	// the notice shows what was earned, the packet holds the new totals
+					earned.m_iFusionMatter = fissionmatterearned;
+					earned.m_iCandy = pak.m_iCandy - myowstatus.iTaros;
 					subEvent = new cnEvent(2, 4, 15);
 					subEvent[0] = (int)eGameMode.MainGame;
-					subEvent[1] = pak;
+					subEvent[1] = earned;
 					cnEvent.SendEvent(subEvent);
 
 					myowstatus.iTaros         = pak.m_iCandy;

@@ -133,7 +133,8 @@ public class JourneyTests
 	// down (another comes where it fell; the character falls too, and GO revives it) counts in it, up to
 	// 3/3. At Mike the task ends and the last one (to see him again) starts; talked to once more, his
 	// COMPLETE MISSION in the journal ends the mission, and its reward arrives: 100 taros, 50 fusion matter
-	// (two thirds of 75, as the journal shows a free player's) and the Spark Pistol in the free slot 2.
+	// (two thirds of 75, as the journal shows a free player's) and the Spark Pistol in the free slot 2; its
+	// notice shows what was earned.
 	[Fact]
 	public void MissionTakenFollowedAndFinishedAtItsGiver()
 	{
@@ -146,6 +147,7 @@ public class JourneyTests
 				FinishMission(w);
 				w.Until(() => own.iTaros == 100, 100, "the reward");
 				Assert.Equal(Character.FirstFusionMatter + 50, own.iFusionMatter);
+				w.Until(() => EngineHost.Screen().Contains("\"FM +50  Taros +100\""), 30, "the notice of what was earned");
 				ClickOn(w, "Button", " CLOSE");	// Mike's menu
 				w.Frames(10);
 				w.Hold(KeyCode.I, 1);
