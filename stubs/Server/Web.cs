@@ -14,7 +14,6 @@ public class Web
 	public sealed class Request
 	{
 		public string Method, Host, Path;
-		public Dictionary<string, string> Query = new Dictionary<string, string>();
 		public Dictionary<string, string> Form = new Dictionary<string, string>();
 	}
 
@@ -61,8 +60,8 @@ public class Web
 					catch (Exception e) { reply = Reply.Text(e.Message, "text/plain", 400); }
 					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + reply.Status + (reply.Status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + reply.Type
 						+ "\r\nContent-Length: " + reply.Body.Length + "\r\nConnection: close\r\n\r\n");
-					stream.Write(head, 0, head.Length);
-					stream.Write(reply.Body, 0, reply.Body.Length);
+					try { stream.Write(head, 0, head.Length); stream.Write(reply.Body, 0, reply.Body.Length); }
+					catch (Exception e) { Console.WriteLine("server: web connection lost: " + e.Message); }
 				}
 			}
 	}
@@ -92,7 +91,6 @@ public class Web
 		Uri address = new Uri(line[1]);
 		r.Host = address.Host;
 		r.Path = Uri.UnescapeDataString(address.AbsolutePath);
-		Fields(address.Query.TrimStart('?'), r.Query);
 		byte[] body = new byte[length];
 		for (int read = 0; read < length; )
 		{

@@ -31,7 +31,6 @@ public static class WebMall
 		web.Route(Mall, "/items/all.xml", r => Items(w => true));
 		web.Route(Mall, "/items/category/", r => Items(w => Link(w) == r.Path.Substring(1, r.Path.Length - 5)));
 		web.Route(Mall, "/items/is_valid/", r => Valid(server.World, r.Path.Split('/')));
-		web.Route(Mall, "/items/purchase/", r => Xml("", "NOT_VALID"));	// buys nothing
 		// (cnOwnAvatarStatus puts a second slash after the base)
 		web.Route(Mall, "//transactions/user_balance/", r => Xml("<user><balance>" + Balance + "</balance></user>"));
 		web.Route(Accounts, "/", r =>

@@ -17,7 +17,7 @@ namespace UnityEngine
 {
 	// Reads a url: file:// urls and plain paths from the disk (a relative path from the data folder). A web address
 	// is reached only through the proxy that the http_proxy variable names (the server stand-in's web port): GET,
-	// or POST for a form or data, an https address sent to it in plain http. Without the variable there is no network.
+	// or POST for a form, an https address sent to it in plain http. Without the variable there is no network.
 	public sealed class WWW : IDisposable
 	{
 		byte[] m_bytes;
@@ -31,13 +31,6 @@ namespace UnityEngine
 		{
 			Open(url, new FormUrlEncodedContent(form.m_fields));
 			Debug.Log("WWW: a form (" + string.Join(", ", form.m_fields.Keys) + ") for " + this.url + (m_error != null ? " is not sent: " + m_error : ""));
-		}
-		public WWW(string url, byte[] postData) { Open(url, new ByteArrayContent(postData)); }
-		public WWW(string url, byte[] postData, Hashtable headers)
-		{
-			ByteArrayContent content = new ByteArrayContent(postData);
-			foreach (DictionaryEntry h in headers) content.Headers.TryAddWithoutValidation((string)h.Key, (string)h.Value);
-			Open(url, content);
 		}
 		void Open(string url, HttpContent post)
 		{
