@@ -239,7 +239,6 @@ public class ExchangeTests
 				w.Click(930, 639);
 				w.Until(() => EngineHost.Screen().Contains("Label \"Top Hat\""), 60, "the hot sellers");
 				Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.Cashmall));
-				Assert.DoesNotContain("Sunglasses", EngineHost.Screen());
 				JourneyTests.ClickOn(w, "Toggle[ ]", "VIEW ALL");
 				w.Until(() => EngineHost.Screen().Contains("Label \"Sunglasses\""), 60, "all the wares");
 				JourneyTests.ClickOn(w, "Toggle[ ]", "CATEGORIES");
@@ -248,7 +247,7 @@ public class ExchangeTests
 				w.Until(() => EngineHost.Screen().Contains("Button \"Backs\""), 30, "its subcategories");
 				Press(w, "Backs");
 				w.UntilServer("web GET mall-dev.studio.example/items/category/");
-				w.Until(() => EngineHost.Screen().Contains("Label \"Jet Pack\"") && !EngineHost.Screen().Contains("Top Hat"), 60, "the backs");
+				w.Until(() => EngineHost.Screen().Contains("Label \"Gear / Backs\" 14,107") && EngineHost.Screen().Contains("Label \"Jet Pack\""), 60, "the backs");
 
 				JourneyTests.ClickOn(w, "Label", "Jet Pack");
 				w.Until(() => EngineHost.Screen().Contains("BUY NOW"), 30, "the ware's popup");

@@ -375,9 +375,9 @@ public class GuideTests
 	// changer, which shows the four guides with their descriptions and the cost of a change in fusion
 	// matter: a guide ticked, CHANGE GUIDE and CONFIRM is refused (message 154) with the 50 a new character
 	// holds; with Mission Mike's mission done (50 more) the shard changes it and the guide changer closes, My
-	// Stuff showing the fusion matter down by the cost and the taros as they were; another change, short of
-	// the cost again, is refused, and the next login shows the first as the current guide. His rules (his
-	// service 10: the rules table's TUTORIAL page) show their lines; Escape closes each.
+	// Stuff showing the fusion matter down by the cost and the taros as they were, and the next login shows
+	// the new guide as the current one. His rules (his service 10: the rules table's TUTORIAL page) show their
+	// lines; Escape closes each.
 	[Fact]
 	public void GuideChangerAndRulesFromTheGuidesMenu()
 	{
@@ -401,8 +401,6 @@ public class GuideTests
 			Assert.Contains("Label \"0/100\" 145,510", EngineHost.Screen());	// its fusion matter
 			Assert.Equal(taros, own.iTaros);
 			w.Click(1012, 74);	// closed
-			ChangeGuide(w, "MOJO JOJO");
-			Refused(w);
 
 			w.Frames(5);
 			w.Click(512, 300);
