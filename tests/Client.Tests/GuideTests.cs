@@ -316,8 +316,7 @@ public class GuideTests
 			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 			Assert.DoesNotContain("ACCEPT", EngineHost.Screen());
 
-			int frames = 0;		// (a click again while the first only chose it)
-			w.Until(() => { if (frames++ % 30 == 0) EngineHost.Click(512, 300); return EngineHost.Screen().Contains("RACE RANK"); }, 100, "the finish E-com's menu");
+			OpenMenu(w, "RACE RANK", "the finish E-com's menu");
 			// today's top ten, from the finished races the web port ranks: the character first with its name and score
 			string log = SocialTests.Logged(() => { Click(w, " RACE RANK"); w.Until(() => EngineHost.Screen().Contains("Label \"RANKINGS\""), 100, "the rank window"); });
 			Assert.DoesNotContain("Exception", log);
@@ -339,11 +338,17 @@ public class GuideTests
 		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 	}
 
+	// a click on the NPC 1 m ahead, again every 30 frames while the first only chose it, till its menu shows the text
+	static void OpenMenu(InWorld w, string menu, string what)
+	{
+		int frames = 0;
+		w.Until(() => { if (frames++ % 30 == 0) EngineHost.Click(512, 300); return EngineHost.Screen().Contains(menu); }, 100, what);
+	}
+
 	// Gus's menu (he stands 1 m ahead) and its GUIDE CHANGER, till the guide changer shows the text
 	static void OpenGuideChanger(InWorld w, string shown)
 	{
-		int frames = 0;		// (a click again while the first only chose him)
-		w.Until(() => { if (frames++ % 30 == 0) EngineHost.Click(512, 300); return EngineHost.Screen().Contains("GUIDE CHANGER"); }, 100, "Gus's menu");
+		OpenMenu(w, "GUIDE CHANGER", "Gus's menu");
 		Click(w, " GUIDE CHANGER");
 		w.Until(() => EngineHost.Screen().Contains(shown), 100, "the guide changer");
 	}
@@ -363,14 +368,6 @@ public class GuideTests
 		Click(w, "CONFIRM");
 	}
 
-	// a change refused (message 154), the game back
-	static void Refused(InWorld w)
-	{
-		w.Until(() => EngineHost.Screen().Contains("Your guide could not be changed."), 100, "message 154");
-		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
-		Click(w, "OKAY");
-	}
-
 	// Job 24. Guide Gus (of the NPCs beyond the ring, behind the start on the right) offers the guide
 	// changer, which shows the four guides with their descriptions and the cost of a change in fusion
 	// matter: a guide ticked, CHANGE GUIDE and CONFIRM is refused (message 154) with the 50 a new character
@@ -387,7 +384,9 @@ public class GuideTests
 			cnOwnAvatarStatus own = (cnOwnAvatarStatus)w.Player.GetComponent(typeof(cnOwnAvatarStatus));
 			w.StepUpTo(() => InWorld.Npc("Guide Gus"), 1);
 			ChangeGuide(w, "DEXTER");
-			Refused(w);
+			w.Until(() => EngineHost.Screen().Contains("Your guide could not be changed."), 100, "message 154");
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
+			Click(w, "OKAY");
 			JourneyTests.FinishMission(w);
 			w.Until(() => own.iFusionMatter == 100, 100, "the reward");
 			int taros = own.iTaros;
