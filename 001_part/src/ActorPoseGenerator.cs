@@ -124,7 +124,10 @@ public class ActorPoseGenerator : MonoBehaviour
 		Rect NewCharButtonRect = new Rect(120, 50, 100, 20);
 		if(GUI.Button(NewCharButtonRect, "New Character"))
 		{
-			actor = null;
+			if(actor)
+				Destroy(actor);
+			actor = generator.Generate(null);
+			actor.transform.position = Camera.main.transform.position;
 		}
 		
 		Rect rect = new Rect(120, 10, 100, 20);
@@ -318,6 +321,10 @@ public class ActorPoseGenerator : MonoBehaviour
 		if(GUI.Button(femaleSexButtonRect, "Girl"))
 		{
 			generator.sex = ActorGenerator.Sex.Female;
+			if(actor)
+				Destroy(actor);
+			actor = generator.Generate(null);
+			actor.transform.position = Camera.main.transform.position;
 			bChanged = true;
 		}
 		
@@ -325,6 +332,10 @@ public class ActorPoseGenerator : MonoBehaviour
 		if(GUI.Button(maleSexButtonRect, "Boy"))
 		{
 			generator.sex = ActorGenerator.Sex.Male;
+			if(actor)
+				Destroy(actor);
+			actor = generator.Generate(null);
+			actor.transform.position = Camera.main.transform.position;
 			bChanged = true;
 		}
 		
@@ -343,8 +354,8 @@ public class ActorPoseGenerator : MonoBehaviour
 		generator.shape = skin.shape;
 		generator.height = skin.height;
 		
-		// Part or sex changes rebuild on the existing actor; a sex change refits it without
-		// replacing the body prefab.
+		// Part or sex changes rebuild on the existing actor; a sex change first replaces the
+		// body with a newly generated one.
 		if(bChanged)
 			actor = generator.Generate(actor);
 	}

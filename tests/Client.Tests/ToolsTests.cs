@@ -398,5 +398,13 @@ public class ToolsTests : IDisposable
 		Click(new Vector2(120 + 80, 30 + 10));	// the animation state slider, four fifths along
 		Assert.True(actor.animation["jump"].enabled);
 		Assert.Equal(0.8f, actor.animation["jump"].normalizedTime, 2);
+
+		// Girl builds a new body in place of the boy's; New Character in the NPC mode builds one too
+		ActorPoseGenerator tool = (ActorPoseGenerator)UnityEngine.Object.FindObjectOfType(typeof(ActorPoseGenerator));
+		Click(Find("Button", "Girl"));
+		Assert.Equal("w(Clone)", tool.actor.name);
+		Click(Find("Button", "Next Mode"));
+		Click(Find("Button", "New Character"));
+		Find("Button", "jump");	// its animations listed
 	}
 }
