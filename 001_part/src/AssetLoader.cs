@@ -374,7 +374,7 @@ public class AssetLoader : MonoBehaviour
             if (kThreadedLoading)
             {
                 // The async request is checked only once, right away. If it has not finished in
-                // that same call, null is returned and an error is logged.
+                // that same call, the asset is loaded synchronously instead.
                 AssetBundleRequest resultRequest = ab.LoadAsynchronous(assetName, t, 0);
                 if (resultRequest.isDone)
                 {
@@ -382,6 +382,9 @@ public class AssetLoader : MonoBehaviour
                 }
                 else
                 {
+                    tempResult = ab.Load(assetName, t);
+                    if (tempResult != null)
+                        return tempResult;
                     Logger.LogError("Thread Failed to load " + path + " - OBJECT WAS: " + assetName + " in " + fileName);
                     return null;
                 }
@@ -1908,10 +1911,9 @@ public class AssetLoader : MonoBehaviour
             {
                 if (data.fileName.IndexOf("Map_") >= 0 || data.fileName.IndexOf("JalvelorResources_") >= 0)
                 {
-                    // This looks up this.name, the GameObject's name, not data.fileName. A
-                    // localized map or zone name found in the manifests causes the whole entry to
-                    // be skipped.
-                    string strResult = GetLocalMapWWWName(this.name);
+                    // This looks up data.fileName. A localized map or zone name found in the
+                    // manifests causes the whole entry to be skipped.
+                    string strResult = GetLocalMapWWWName(data.fileName);
                     if (strResult != null)
                         continue;
                 }
@@ -2177,12 +2179,13 @@ public class AssetLoader : MonoBehaviour
 
         // try to load that riddled string 5 times, if it gets all the hell zaggered out on us
         int count = 0;
-        // Each retry makes a new request and waits 0.5 s before checking it again. When count goes
-        // past 5 the loop stops and the last request is kept as it is.
+        // Each retry makes a new request, waits for it, and waits 0.5 s before checking it again.
+        // When count goes past 5 the loop stops and the last request is kept as it is.
         while (www.error != null)
         {
             count++;
             www = new WWW(info.theUrl);
+            yield return www;
             if (count > 5)
                 break;
             yield return new WaitForSeconds(0.5f);
@@ -2236,6 +2239,7 @@ public class AssetLoader : MonoBehaviour
         {
             count++;
             www = new WWW(loadUrl);
+            yield return www;
             if (count > 5)
                 break;
             yield return new WaitForSeconds(0.5f);

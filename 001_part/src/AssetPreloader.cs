@@ -90,6 +90,7 @@ public class AssetPreloader : MonoBehaviour
 		{
 			++err;
 			www = new WWW(defaultURLToUse);
+			yield return www;
 			if (maxTries < err)
 			{
 				Logger.LogError("Error loading files list from " + defaultURLToUse + ": " + www.error);

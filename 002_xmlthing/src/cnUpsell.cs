@@ -95,6 +95,7 @@ partial class cnUpsell : MonoBehaviour
 			Logger.LogError("Error loading texture from "+url+": " +www.error);
 			k++;
 			www = new WWW(url);
+			yield return www;
 			if(k > 5)
 			{
 				Logger.LogError("Failed fetch "+(k+1)+" times. i give up");
@@ -116,6 +117,7 @@ partial class cnUpsell : MonoBehaviour
 			Logger.LogError("Error loading texture from "+url+": " +www.error);
 			k++;
 			www = new WWW(url);
+			yield return www;
 			if(k > 5)
 			{
 				Logger.LogError("Failed fetch "+(k+1)+" times. i give up");
@@ -165,6 +167,7 @@ partial class cnUpsell : MonoBehaviour
 			Logger.LogError("Error loading hint screen list from "+url+": " +www.error);
 			k++;
 			www = new WWW(url);
+			yield return www;
 			if(k > 5)
 			{
 				Logger.LogError("Failed url fetch "+k+" times. i give up");
