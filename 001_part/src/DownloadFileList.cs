@@ -80,13 +80,12 @@ public class DownloadFileList : MonoBehaviour
             WWW www = new WWW(url);
             yield return www;
 
-            // After the first request fails, each retry gets a new WWW that is checked only after
-            // the 0.125 s wait. With maxAttempts 5, the loop gives up when attempts reaches 6.
+            // After the first request fails, each retry waits 0.125 s, then a new WWW is awaited
+            // before it is checked. With maxAttempts 5, the loop gives up when attempts reaches 6.
             for (int attempts = 1; www.error != null; )
             {
                 Logger.LogError("Error loading files list from " + url + ": " + www.error);
                 attempts++;
-                www = new WWW(url);
                 if (maxAttempts < attempts)
                 {
                     Logger.LogError("Failed url fetch " + attempts + " times. i give up");
@@ -95,6 +94,8 @@ public class DownloadFileList : MonoBehaviour
                     yield break;
                 }
                 yield return new WaitForSeconds(0.125f);
+                www = new WWW(url);
+                yield return www;
             }
 
             // A list that arrives but is empty counts as an error, not as a list with zero files.
@@ -137,17 +138,18 @@ public class DownloadFileList : MonoBehaviour
                 {
                     Logger.LogError("Error loading file from " + url + ": " + www.error);
                     attempts++;
+                    //at least wait
+                    yield return new WaitForSeconds(0.125f);
+                    //and try again.
                     www = new WWW(url);
+                    yield return www;
                     //retry a bit before we give up ...
-                    if (maxAttempts <= attempts)
+                    if (www.error != null && maxAttempts <= attempts)
                     {
                         Logger.LogError(index + ". Failed of '" + url + "' fetch " + attempts + " times. skipping to next in the list.");
                         errorList.Add(url + ": " + www.error);
                         break;
                     }
-                    //otherwise at least wait
-                    yield return new WaitForSeconds(0.125f);
-                    //and try again.
                 }
 
                 // Files whose last request still failed, or that have no texture, are dropped
