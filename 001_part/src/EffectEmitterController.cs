@@ -199,7 +199,7 @@ public class EffectEmitterController : MonoBehaviour
 		}
 
 		// A negative maxTimer loops: its absolute value is the period and the timer wraps each
-		// cycle. A maxTimer of zero gives a zero period and the key times below divide by it.
+		// cycle. A maxTimer of zero gives no period and the emitters hold their first key.
 		float newMaxTime = maxTimer;
 		if (newMaxTime < 0)
 			newMaxTime *= -1;
@@ -218,7 +218,7 @@ public class EffectEmitterController : MonoBehaviour
 			// passed, e.g. times 0, 0.5, 1 with a 2 s period and timer 1.2 pick the key at 0.5.
 			for (int n = 0; n < particles[i].scriptKeys.Length-1; n++)
 			{
-				if (particles[i].scriptKeys[n].time*newMaxTime < timer)
+				if (newMaxTime > 0 && particles[i].scriptKeys[n].time*newMaxTime < timer)
 				{
 					s1 = particles[i].scriptKeys[n+1];
 					foundPos = n+1;
