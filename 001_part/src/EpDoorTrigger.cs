@@ -85,11 +85,12 @@ public class EpDoorTrigger : EpTrigger
 
 	void Awake()
 	{
-		// A parent without an EpSynchronizer causes an exception here.
+		// A parent without an EpSynchronizer is skipped.
 		if (transform.parent)
 		{
 			EpSynchronizer _synchronizer = transform.parent.GetComponent( typeof( EpSynchronizer ) ) as EpSynchronizer;
-			_synchronizer.AddEpTrigger( this );
+			if( _synchronizer != null )
+				_synchronizer.AddEpTrigger( this );
 		}
 	}
 

@@ -101,9 +101,9 @@ public class EpPlatformTrigger : EpTrigger
     {
         if (transform.parent)
 	    {
-            // A parent without an EpSynchronizer makes this a null dereference.
+            // A parent without an EpSynchronizer is skipped.
             EpSynchronizer synchronizer = transform.parent.GetComponent(typeof(EpSynchronizer)) as EpSynchronizer;
-            if (!synchronizer.CheckEpTrigger(this))
+            if (synchronizer != null && !synchronizer.CheckEpTrigger(this))
                 synchronizer.AddEpTrigger(this);
         }
 
