@@ -163,6 +163,9 @@ public class EpSynchronizer : MonoBehaviour{
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)vPos.x/512, (int)vPos.z/512) );
 		
+		if( babo == null)
+			return;
+		
 		Transform tGimmick = babo.transform.Find("_EpElements");
 		foreach( Transform child in tGimmick ){
 			EpTrigger et = child.GetComponent(typeof(EpTrigger)) as EpTrigger;
@@ -180,6 +183,9 @@ public class EpSynchronizer : MonoBehaviour{
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)vPos.x/512, (int)vPos.z/512) );
 		
+		if( babo == null)
+			return;
+		
 		Transform tGimmick = babo.transform.Find("_EpElements");
 		foreach( Transform child in tGimmick ){
 			EpTrigger et = child.GetComponent(typeof(EpTrigger)) as EpTrigger;
@@ -195,6 +201,9 @@ public class EpSynchronizer : MonoBehaviour{
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( (int)vPos.x/512, (int)vPos.z/512) );
 		else
 			babo =GameObject.Find( JalvelorLoader.GetPrefix( "Map" + localized.attachFolderNameStr[(int)localized.local], (int)vPos.x/512, (int)vPos.z/512) );
+		
+		if( babo == null)
+			return null;
 		
 		Transform tGimmick = babo.transform.Find("_EpElements");
 		foreach( Transform child in tGimmick ){

@@ -222,6 +222,7 @@ public class GameFrameEpContainer : MonoBehaviour
 		{epRoot = SearchEpRoot(JalvelorLoader.GetPrefix((int)vPos.x / 512, (int)vPos.z / 512));}
 		else
 		{epRoot = SearchEpRoot(JalvelorLoader.GetPrefix("Map"+localized.attachFolderNameStr[(int)localized.local], (int)vPos.x / 512, (int)vPos.z / 512));}										
+		if(null == epRoot)	return null;
 		// Returns the first trigger matching both type and object id, or null if none does.
 		foreach(Transform child in epRoot)
 		{
