@@ -18,7 +18,7 @@ public class HashBuilder : MonoBehaviour
 
         if (!string.IsNullOrEmpty(path) && File.Exists(path))
         {
-            BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open));
+            BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
             // Reading the whole file at once limits this to files under 2 GB because of the int
             // cast.
             int length = (int)reader.BaseStream.Length;

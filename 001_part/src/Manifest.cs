@@ -116,7 +116,7 @@ public class Manifest
                     int pos = (fileInfo.Name.Length - fileInfo.Extension.Length);
                     pos += (pos % 4 > 0) ? (4 - (pos % 4)) : (0);
 
-                    BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open));
+                    BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                     reader.BaseStream.Seek(40 + pos, SeekOrigin.Begin);
                     int countOfBytes = reader.ReadInt32();
                     // Only the countOfBytes bytes after the 48-byte gap are hashed, so a change
@@ -129,7 +129,7 @@ public class Manifest
             }
             else if (fileInfo.Extension == ".mat")
             {
-                BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open));
+                BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                 byte[] bytes = reader.ReadBytes((int)fileInfo.Length);
                 reader.Close();
 
