@@ -85,6 +85,7 @@ public class Logger : MonoBehaviour
 
         switch (mode)
         {
+            case Mode.Off:
             case Mode.Debug:
                 Debug.LogError(message, context);
                 break;
