@@ -77,7 +77,7 @@ public class AppearEffect : MonoBehaviour
                     col.a = Mathf.Min(1.0f, fAlpha);
                     rend.material.SetColor("_OutlineColor", col);
                 }
-                foreach (Material material in rend.sharedMaterials)
+                foreach (Material material in rend.materials)
                 {
                     if (material.HasProperty("_Color") == true)
                     {
