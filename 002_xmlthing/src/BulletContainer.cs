@@ -159,7 +159,7 @@ public class BulletContainer : MonoBehaviour
         // next entry is not skipped.
         for (int i = 0; i < BulletList.Count; i++)
         {
-            if (BulletList[i] == null)
+            if ((GameObject)BulletList[i] == null)
             {
                 // deleted bullet
                 BulletList.RemoveAt(i);
