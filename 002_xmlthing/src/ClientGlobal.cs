@@ -488,7 +488,7 @@ public struct sCAttackResult // struct name
 /// <summary>
 /// 노점 아이템 정보를 저장하는 구조체
 /// </summary>
-[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode, Size = 20)]  //size : 16, 20<= 총 사이즈 크기
+[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode, Size = 24)]  //size : 20, 24<= 총 사이즈 크기
 public struct sCNStreetStall_ItemInfo_for_Client  // structure name
 {
 	[MarshalAs(UnmanagedType.I4)]
