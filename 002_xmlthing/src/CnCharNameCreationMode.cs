@@ -665,10 +665,9 @@ public class CnCharNameCreationMode : MonoBehaviour
 								string strTemp2 = arrLastname[k];
 								string strTemp3 = strTemp2.ToLower();
 							
-								// The suffix starts one character before the prefix ends. For
-								// example, with prefix "ab" and name "abc", the suffix is "bc",
-								// not "c".
-								string strTemp4 = strLowerLast.Substring(strLastTemp2.Length-1);
+								// The suffix starts right after the prefix ends. For
+								// example, with prefix "ab" and name "abc", the suffix is "c".
+								string strTemp4 = strLowerLast.Substring(strLastTemp2.Length);
 								if(string.Compare(strTemp4, strTemp3) == 0)
 								{
 									return false;
