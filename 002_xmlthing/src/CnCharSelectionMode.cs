@@ -734,7 +734,7 @@ public class CnCharSelectionMode : MonoBehaviour {
         AssetPreloader.UnloadTexture(iSlotNum-1);
 
             // Deleting the last character switches to the -2 "no characters" state and blanks the
-            // name and level labels. Otherwise the selection moves to index 0.
+            // name and level labels. Otherwise the selection moves to the first filled slot.
             if (iCharsInArrCharacterInfo == 0)
             {
             iCurCharacterIndex = -2;
@@ -744,6 +744,14 @@ public class CnCharSelectionMode : MonoBehaviour {
             else
             {
             iCurCharacterIndex = 0;
+            for (int i = 0; i < MAX_CHARACTER; i++)
+            {
+                if (!arrCharacterInfo[i].bEmpty)
+                {
+                    iCurCharacterIndex = i;
+                    break;
+                }
+            }
         }
 
             guiSelection.ClearCharNames();

@@ -107,6 +107,26 @@ public class AccountTests : IDisposable
 		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Ann Tester\""), "the main game with the first character");
 	}
 
+	// job 4: the first of two characters deleted, the selection moves to the one left, which ENTER THE GAME
+	// takes into the world
+	[Fact]
+	public void DeletingTheFirstCharacterSelectsTheOneLeft()
+	{
+		w.MakeCharacter("ann", "Ann", "Tester", 1);
+		w.MakeCharacter("ann", "Bob", "Tester", 2);
+		w.LogIn("ann");
+		w.ChooseServer();
+		UntilScreen("ENTER THE GAME");
+		w.Click(660, 160);	// the first slot
+		w.Click(670, 541);	// DELETE CHARACTER
+		UntilScreen("Please enter your character's first name to delete");
+		EngineHost.Type("Ann"); w.Frame();
+		w.Click(660, 440);	// DELETE
+		Until(() => !EngineHost.Screen().Contains("Ann Tester"), "the first character gone");
+		w.Click(775, 613);	// ENTER THE GAME
+		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Bob Tester\""), "the main game with the character left");
+	}
+
 	// job 4 with two characters in one zone: the selection asks that zone's picture for both slots at once; the
 	// second selected and entered, the upsell's hints page shows the picture
 	[Fact]
