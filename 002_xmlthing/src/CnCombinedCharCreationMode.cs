@@ -1235,9 +1235,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			avatarFemale.SetActiveRecursively(false);
 			avatarMale.SetActiveRecursively(true);
 			playerInfo = avatarMale.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
-			// The male branch gives the camera the female transform. The female branch uses the
-			// female transform as well.
-			camera.SetAvatar(avatarFemale.transform);
+			// Each branch gives the camera the transform of the avatar it shows.
+			camera.SetAvatar(avatarMale.transform);
 			
 			
 			
