@@ -271,18 +271,22 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 				if(strOwnCompleteName == "")
 				{
 					cnSystemMessageManager.SendSystemMessageBox (gameObject, 199, "", "", null);
+					return;
 				}
 				else if(strList.Length == 1)
 				{
 					cnSystemMessageManager.SendSystemMessageBox (gameObject, 202, "", "", null);	
+					return;
 				}
 				else if(strList[0].Length > 8)
 				{
 					cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject,"","","Custom first names cannot exceed eight characters.");
+					return;
 				}
 				else if(strList[1].Length>16)
 				{
 					cnSystemMessageManager.SendSystemMessageBox(cnSystemMessageElement.Type.eMsg_Ok, gameObject,"","","Custom last names cannot exceed sixteen characters.");
+					return;
 				}
 				else
 				{
@@ -295,8 +299,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 					}
 				}
 
-				// SubmitName is reached even when one of the messages above was shown, and then
-				// both names are empty strings.
+				// SubmitName is reached only when none of the messages above was shown.
 				Logger.Log(FirstName+" "+LastName);
 				cnEvent	evt			= new cnEvent();
 				evt[0]				= FirstName;	

@@ -241,14 +241,14 @@ public class CnGuiNameCreation : MonoBehaviour
                                 pLastName += " ";
                             }
                         }
+
+                        Logger.Log(pFirstName + " " + pLastName);
+
+                        cnEvent nameEvent = new cnEvent();
+                        nameEvent[0] = pFirstName;
+                        nameEvent[1] = pLastName;
+                        nameCreationMode.SubmitName(nameEvent);
                     }
-
-                    Logger.Log(pFirstName + " " + pLastName);
-
-                    cnEvent nameEvent = new cnEvent();
-                    nameEvent[0] = pFirstName;
-                    nameEvent[1] = pLastName;
-                    nameCreationMode.SubmitName(nameEvent);
                 }
             }
             else if (localized.local == eLocal.US)
