@@ -126,9 +126,9 @@ public class CnGuiNano_info : MonoBehaviour {
 			// fCool now holds the time remaining rather than the time elapsed.
 			fCool = MaxCool-fCool;
 			
-			// Remaining time is split into sevenths and then shifted down one; e.g. with 3.5 of 7
-			// s left, floor(3.5*7/7) - 1 = 2.
-			int iCutCool = Mathf.Min(7, Mathf.FloorToInt((fCool*7)/MaxCool))-1;
+			// Remaining time is split into eighths (45-degree sectors) and then shifted down one; e.g. with 3.5 of 7
+			// s left, floor(3.5*8/7) - 1 = 3.
+			int iCutCool = Mathf.Min(7, Mathf.FloorToInt((fCool*8)/MaxCool))-1;
 			
 			float fAngleCool	= fCool * 360.0f/ MaxCool;
 			float fRemainAngle	= fAngleCool - iCutCool*45;

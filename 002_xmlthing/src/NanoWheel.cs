@@ -440,8 +440,9 @@ void DoWindow(Rect nRect)
 				ff = fm - ff;
 				
 				// The cooldown start time and length are turned into the seconds left, then the
-				// dash sweep method above is applied to the skill slot's cooldown index 6+i.
-				int idx = Mathf.Min(7, Mathf.FloorToInt(ff*7/fm)) - 1;
+				// dash sweep method above is applied to the skill slot's cooldown index 6+i, split
+				// into eighths (45-degree sectors).
+				int idx = Mathf.Min(7, Mathf.FloorToInt(ff*8/fm)) - 1;
 				float an =  ff*360/fm;
 				float idx2 = an - idx * 45;
 				
