@@ -14,9 +14,9 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 	public Rect									rectCenter;
 	public Rect									rectFirst;
 	public Rect									rectCashFirst;
-	public ArrayList							arrIconTexture;						//버프 & 디버프 
-	public ArrayList							arrCashIconTexture;
-	public ArrayList							arrCashIconTime;
+	public ArrayList							arrIconTexture = new ArrayList();						//버프 & 디버프 
+	public ArrayList							arrCashIconTexture = new ArrayList();
+	public ArrayList							arrCashIconTime = new ArrayList();
 	public Transform							myuser;
 	public Status								myuserstatus;
 	public cnOwnAvatarStatus					myuserownstatus;
@@ -24,7 +24,7 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 	public List<uint>							arrDebuffFlag;
 	public List<eCharStatusTimeBuffID>			arrBuffID;
 	public List<eCharStatusTimeBuffID>			arrDebuffID;
-	public ArrayList							arrIconTextureForNPC;
+	public ArrayList							arrIconTextureForNPC = new ArrayList();
 	public Rect									rectCenterForNPC;
 	public Rect									rectFirstForNPC;
 	public Texture								texBackPicture;
