@@ -34,7 +34,7 @@ public class CnGuiWpnOverheat : MonoBehaviour
 		{
 			// Equip slot 0 is the main weapon and slot 7 the sub weapon; an ID of 0 or below means
 			// the slot is empty.
-			if(avstatus.iEquipSlot[0] > 0)
+			if(avstatus.iEquipSlot[0] > 0 && avattack.pMainWpnOverheat != null)
 			{
 				// While OVERHEAT_INC cooldown is active, heat changes at the firing rate;
 				// otherwise at the idle rate, which the clamp at 0 suggests is negative.
@@ -64,7 +64,7 @@ public class CnGuiWpnOverheat : MonoBehaviour
 				fOverheatRatio = 0;
 			}
 
-			if(avstatus.iEquipSlot[7] > 0)
+			if(avstatus.iEquipSlot[7] > 0 && avattack.pSubWpnOverheat != null)
 			{
 				avattack.fSubWpnOverheat += Time.deltaTime*avattack.pSubWpnOverheat.m_iUnuseCool;
 				if(avattack.fSubWpnOverheat < 0)
