@@ -106,6 +106,7 @@ public class CnLoginMode : MonoBehaviour
 				yield break;
 			}
 			yield return new WaitForSeconds(0.5f);
+			yield return www;
 		}
 
 		// we better have an answer...		
@@ -180,6 +181,7 @@ public class CnLoginMode : MonoBehaviour
         		yield break;
 			}
 			yield return new WaitForSeconds(0.5f);
+			yield return www;
 		}
 
 		// we better have an answer...		
@@ -240,6 +242,7 @@ public class CnLoginMode : MonoBehaviour
 				yield break;
 			}
 			yield return new WaitForSeconds(0.5f);
+			yield return www;
 		}
 
 		// we better have an answer...  if not fallback to default urls..
@@ -285,6 +288,7 @@ public class CnLoginMode : MonoBehaviour
 				yield break;
 			}
 			yield return new WaitForSeconds( 0.5f );
+			yield return www;
 		}
 		
 		// we better have an answer...  if not fallback to default urls..

@@ -219,6 +219,7 @@ partial class cnUpsell : MonoBehaviour
 						www = new WWW(url);
 						if(k <= 5)
 							yield return new WaitForSeconds(0.5f);
+						yield return www;
 					}
 					if(k > 5 && www.error != null) Logger.LogError("Failed fetch "+k+" times. i give up");
 					if(www.error == null && www.texture != null)
