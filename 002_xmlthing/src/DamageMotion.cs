@@ -131,6 +131,8 @@ public class DamageMotion : MonoBehaviour
 		if(ftime>fMaxDamageTime)
 		{
 			bDamage = false;
+			if(Model != null)
+				Model.localScale = vLastVector;
 			return;
 		}
 		
@@ -139,6 +141,7 @@ public class DamageMotion : MonoBehaviour
 			// At ftime 0 this gives 1.0; at the end it gives 1.0 too, with two cosine cycles
 			// damping in between.
 			float fScale = (Mathf.Cos(ftime*3.14f*4/fMaxDamageTime)+1)*((fMaxDamageTime-ftime)/fMaxDamageTime)*0.05f+0.9f+(ftime/fMaxDamageTime)*0.1f;	
+			Model.localScale = vLastVector * fScale;
 		}
 	}
 }
