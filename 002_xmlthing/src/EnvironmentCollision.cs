@@ -41,7 +41,7 @@ public class EnvironmentCollision
 	
 	public 	 	EpSlopeTrigger		currentSlope			= null;						// scriptable object of current slope
 
-	private static int	terrainLayer	= LayerMask.NameToLayer("Terrain");
+	private static int	terrainLayer	= -1;
 
 
     // calculate the various vectors for platforms
@@ -176,6 +176,8 @@ public class EnvironmentCollision
 
 	public void GetTerrainCorrection ( Vector3 transformPosition, ControllerColliderHit hit )
 	{
+		if(terrainLayer < 0)
+			terrainLayer = LayerMask.NameToLayer("Terrain");
 	 	if(hit.gameObject.layer == terrainLayer)
 		{
 			Vector3 p = hit.point;
