@@ -339,14 +339,13 @@ public class EventNanoController : MonoBehaviour {
 
         if ((iPattern & (int)Pattern.SP) == (int)Pattern.SP)
         {
-            // The bob offset comes from fPatternTime, which changes only when a pattern is set or
-            // the 10-second timer restarts.
-            fHeight += Mathf.Sin(fPulsHz * fPatternTime * 3.14f) * fPulseHeight;
+            // The bob offset comes from the running time, so the height rises and falls each frame.
+            fHeight += Mathf.Sin(fPulsHz * Time.time * 3.14f) * fPulseHeight;
         }
 
         if ((iPattern & (int)Pattern.CP) == (int)Pattern.CP)
         {
-            fHeight += Mathf.Cos(fPulsHz * fPatternTime * 3.14f) * fPulseHeight;
+            fHeight += Mathf.Cos(fPulsHz * Time.time * 3.14f) * fPulseHeight;
         }
 
         vpos.y += fHeight;

@@ -329,14 +329,12 @@ public class NanoMoveController : MonoBehaviour
 		float num2 = 1.12f;
 		if ((this.iPattern & 16) == 16)
 		{
-			// The phase uses fPatternTime, the time the pattern was last chosen or renewed, not
-			// the current time, so the bob height stays fixed between renewals (up to every 10 s)
-			// instead of oscillating each frame.
-			num2 += Mathf.Sin(this.fPulsHz * this.fPatternTime * 3.14f) * this.fPulseHeight;
+			// The phase uses the running time, so the bob height rises and falls each frame.
+			num2 += Mathf.Sin(this.fPulsHz * Time.time * 3.14f) * this.fPulseHeight;
 		}
 		if ((this.iPattern & 32) == 32)
 		{
-			num2 += Mathf.Cos(this.fPulsHz * this.fPatternTime * 3.14f) * this.fPulseHeight;
+			num2 += Mathf.Cos(this.fPulsHz * Time.time * 3.14f) * this.fPulseHeight;
 		}
 		vector2.y += num2;
 		Vector3 position = base.transform.position;
