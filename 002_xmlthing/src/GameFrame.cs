@@ -237,8 +237,7 @@ public partial class GameFrame : MonoBehaviour
 
         // A prefab is instantiated only when no scene object already has its name. Either way,
         // every later lookup goes through the slot, so the scene instance replaces the prefab
-        // reference. If an object with that name already exists, however, the slot keeps the
-        // prefab asset rather than the object found in the scene.
+        // reference, including when an object with that name already exists in the scene.
         for (int iMode = 0; iMode < GameModes.Length; iMode++)
         {
             if (GameModes[iMode] != null)
@@ -247,8 +246,8 @@ public partial class GameFrame : MonoBehaviour
                 if (_findObj == null)
                 {
                     _findObj = Instantiate(GameModes[iMode]) as GameObject;
-                    GameModes[iMode] = _findObj;
                 }
+                GameModes[iMode] = _findObj;
             }
         }
         if (FirstUse != null)
@@ -257,8 +256,8 @@ public partial class GameFrame : MonoBehaviour
             if (_findObj == null)
             {
                 _findObj = Instantiate(FirstUse) as GameObject;
-                FirstUse = _findObj;
             }
+            FirstUse = _findObj;
         }
         
         // Load in the modes that has a game object
