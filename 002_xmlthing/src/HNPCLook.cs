@@ -139,7 +139,7 @@ public class HNPCLook : MonoBehaviour
 
             skinCombiner.AttachObject[1] = holderGlassMesh.result as GameObject;
             skinCombiner.Mains[1] = holderGlassTexture.result as Texture;
-            if(!hnpc.strHatTextureS.Equals("null"))
+            if(!hnpc.strGlassTextureS.Equals("null"))
                 skinCombiner.Subs[1] = holderTex.result as Texture;
             else skinCombiner.Subs[1] = null;
         }
@@ -153,7 +153,7 @@ public class HNPCLook : MonoBehaviour
 
             skinCombiner.AttachObject[4] = holderBackMesh.result as GameObject;
             skinCombiner.Mains[4] = holderBackTexture.result as Texture;
-            if(!hnpc.strHatTextureS.Equals("null"))
+            if(!hnpc.strBackTextureS.Equals("null"))
                 skinCombiner.Subs[4] = holderTex.result as Texture;
             else skinCombiner.Subs[4] = null;
         }

@@ -375,7 +375,7 @@ public class NpcMoveController : MonoBehaviour {
 
 			skinCombiner.AttachObject[1] = rh_item.result as GameObject;
 			skinCombiner.Mains[1] = rh_tex_item.result as Texture;
-			if (!hnpc.strHatTextureS.Equals("null"))
+			if (!hnpc.strGlassTextureS.Equals("null"))
 				skinCombiner.Subs[1] = rh_tex_body.result as Texture;
 			else
 				skinCombiner.Subs[1] = null;
@@ -394,7 +394,7 @@ public class NpcMoveController : MonoBehaviour {
 
 			skinCombiner.AttachObject[4] = rh_item.result as GameObject;
 			skinCombiner.Mains[4] = rh_tex_item.result as Texture;
-			if (!hnpc.strHatTextureS.Equals("null"))
+			if (!hnpc.strBackTextureS.Equals("null"))
 				skinCombiner.Subs[4] = rh_tex_body.result as Texture;
 			else
 				skinCombiner.Subs[4] = null;
