@@ -176,4 +176,12 @@ public class MegaAttackMark : MonoBehaviour
 			GameObject.Destroy(gameObject);
 		}
 	}
+
+	void OnDestroy()
+	{
+		if (mesh != null)
+		{
+			Destroy(mesh);
+		}
+	}
 }
