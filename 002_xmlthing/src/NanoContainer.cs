@@ -261,8 +261,8 @@ public class NanoContainer : MonoBehaviour
     // Animation
     public void SetEmote(int iAni)
     {
-        // Checks only the transform; pCurNanoAnimation is assumed set whenever m_pCurNano is.
-        if (m_pCurNano)
+        // Checks the transform and the animation cache, which is cleared on dismiss or withdraw.
+        if (m_pCurNano && pCurNanoAnimation)
         {
             pCurNanoAnimation.SetEmote(iAni);
         }
@@ -337,7 +337,7 @@ public class NanoContainer : MonoBehaviour
 
     public NanoElement GetNanoTable()
     {
-        if (m_pCurNano)
+        if (m_pCurNano && pCurNanoMove)
         {
             return pCurNanoMove.m_pTable;
         }
