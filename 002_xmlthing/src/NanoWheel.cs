@@ -98,7 +98,7 @@ IEnumerator CheckIcons()
 	{
 		// A slot is reloaded when its companion id changed or when the same companion now has a
 		// different skill, since the skill icon and drain type depend on the skill.
-		if(nanoids[i] != ownstatus.iNanoSlot[i] || (nanoids[i] == ownstatus.iNanoSlot[i] && nanoskillids[i] != ownstatus.aNanoBank[nanoids[i]].iSkillID))
+		if(nanoids[i] != ownstatus.iNanoSlot[i] || (nanoids[i] == ownstatus.iNanoSlot[i] && nanoids[i] > 0 && nanoskillids[i] != ownstatus.aNanoBank[nanoids[i]].iSkillID))
 		{
 			nanoids[i] = ownstatus.iNanoSlot[i];
 
