@@ -113,7 +113,7 @@ public class NpcIconMode : MonoBehaviour
         warp         = new sP_CL2FE_REQ_PC_WARP_USE_NPC();       
         transform.name = OwnName;
         arrayCallFunc[(int)FuncType.InitMode]         = InitMode;
-        arrayCallFunc[(int)FuncType.ReceivePacket]    = ReceiveEvent;
+        arrayCallFunc[(int)FuncType.ReceivePacket]    = ReceivePacket;
         arrayCallFunc[(int)FuncType.NpcWarpOK]        = NpcWarpOK;
     }
 
