@@ -1335,11 +1335,11 @@ public class NpcMoveController : MonoBehaviour {
 					continue;
 				
 
-				// evt is sent empty; the three writes below go to myevent, not to evt.
+				// evt carries two zero values and this transform as the attacker.
 				cnEvent evt = new cnEvent ();
-				myevent [0] = (int)0;
-				myevent [1] = (int)0;
-				myevent [2] = this.transform;
+				evt [0] = (int)0;
+				evt [1] = (int)0;
+				evt [2] = this.transform;
 
 				tr.SendMessage ("Damage", evt);
 				
