@@ -177,29 +177,30 @@ public class OCNanoSlot
 	protected int iNextPos;
 
     /// <summary>
-    /// Both arrays are sized from SIZEOF_NANO_BANK_SLOT when the object is made; call ResizeSlots
-    /// if that value changes later.
+    /// Both arrays are sized from SIZEOF_NANO_BANK_SLOT when the object is made, m_Nano with one
+    /// extra column; call ResizeSlots if that value changes later.
     /// </summary>
     protected OCSlotEntity[,] m_Slot = new OCSlotEntity[1, (int)csDefines.SIZEOF_NANO_BANK_SLOT];
-    protected sNano[,] m_Nano = new sNano[1, (int)csDefines.SIZEOF_NANO_BANK_SLOT];
+    protected sNano[,] m_Nano = new sNano[1, (int)csDefines.SIZEOF_NANO_BANK_SLOT + 1];
 
 	public OCNanoSlot()
 	{        
 	}
 
     /// <summary>
-    /// Copies the existing columns into arrays sized by the current SIZEOF_NANO_BANK_SLOT, keeping
+    /// Copies the existing columns into arrays sized by the current SIZEOF_NANO_BANK_SLOT (m_Nano
+    /// one column more), keeping
     /// the leading entries; a smaller size drops the trailing ones. Length of a [1, n] array is n,
     /// so the bounds check covers the single row.
     /// </summary>
     public void ResizeSlots()
     {
         OCSlotEntity[,] newSlots = new OCSlotEntity[1, csDefines.SIZEOF_NANO_BANK_SLOT];
-        sNano[,] newNanos = new sNano[1, csDefines.SIZEOF_NANO_BANK_SLOT];
+        sNano[,] newNanos = new sNano[1, csDefines.SIZEOF_NANO_BANK_SLOT + 1];
         for (uint ui = 0; ui < m_Slot.Length && ui < csDefines.SIZEOF_NANO_BANK_SLOT; ++ui)
             newSlots[0, ui] = m_Slot[0, ui];
         m_Slot = newSlots;
-        for (uint ui = 0; ui < m_Nano.Length && ui < csDefines.SIZEOF_NANO_BANK_SLOT; ++ui)
+        for (uint ui = 0; ui < m_Nano.Length && ui < csDefines.SIZEOF_NANO_BANK_SLOT + 1; ++ui)
             newNanos[0, ui] = m_Nano[0, ui];
         m_Nano = newNanos;
     }
@@ -245,7 +246,7 @@ public class OCNanoSlot
 		this.m_Slot[iRow, iColum] = new OCSlotEntity();									// Set item at row, colum
 		this.m_Slot[iRow, iColum].SlotType = (int)eSlotType.eSlotType_NanoInven;
 		// The sNano is stored one column to the right of its slot entity, so slot iColum pairs
-		// with m_Nano column iColum + 1; the last slot column has no room for that offset.
+		// with m_Nano column iColum + 1; m_Nano has one extra column to hold that offset.
 		m_Nano[iRow, iColum+1] = nanoBase;
 
 		this.m_Slot[iRow, iColum].SetSlotPos(iRow, iColum);
