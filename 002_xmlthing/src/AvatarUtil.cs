@@ -372,8 +372,6 @@ public class AvatarUtil
             iTableNum = (int)TableContainer.TableObject.QuestItemTable;
             iColumn = (int)QuestItemTableScript.Type.Icon;
             iIconID = pQuestItemEle.m_iIcon;
-            // Quest items always return null, even though the lookup above has already run.
-            return null;
         }
         else if (iItemType == (int)InventoryManagerScript.sItemType.eItemType_Chest)
         {

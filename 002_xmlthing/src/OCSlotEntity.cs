@@ -161,8 +161,6 @@ public class OCSlotEntity
 			iTableLocation	= (int)TableContainer.TableObject.QuestItemTable;
 			iIconType		= 2;
 			iIconNumber		= pT.m_iIcon;
-			// Returns before the icon lookup, so quest items keep any previous icon element.
-			return;
 		}
 		else if (itemHead.iItemType == 9)
 		{

@@ -799,9 +799,6 @@ public class cnMissionJournal : MonoBehaviour
             iTableIndex = (int)TableContainer.TableObject.QuestItemTable;
             iStringType = 2;
             iIconIndex = qie.m_iIcon;
-            // Quest items always return null, so they get no icon, and reward slots holding them
-            // are not drawn.
-            return null;
         }
         else if (iType == (int)eItemType.eItemType_Chest)
         {
