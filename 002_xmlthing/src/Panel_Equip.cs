@@ -458,7 +458,7 @@ public partial class Panel_Equip : MonoBehaviour
 		}
 		
 		// Each check below can only turn GUI.enabled off. An earlier disable is never undone
-		// before the panels are drawn, except for the explicit toggles in the quick-slot branch.
+		// before the panels are drawn.
 		if(bSend || GameFrame.bHelp)
 			GUI.enabled = false;
 		
@@ -478,17 +478,18 @@ public partial class Panel_Equip : MonoBehaviour
 		GUI.backgroundColor = c2;
 		if(localized.quickSlot == eQuickSlot.eQuick ) {
 			// The inactive panel is drawn first and disabled, then the active one is drawn
-			// enabled. Setting GUI.enabled to true here overrides any earlier disables from
-			// popups, help or animation for the active panel.
+			// with the enabled state set by the checks above, so earlier disables from
+			// popups, help or animation still apply to the active panel.
+			bool wasEnabled = GUI.enabled;
 			if(IsQuick) {
 				GUI.enabled = false;
 				DoEquipPanelNew();	
-				GUI.enabled = true;
+				GUI.enabled = wasEnabled;
 				DoQuick();
 			} else {
 				GUI.enabled = false;
 				DoQuick();
-				GUI.enabled = true;
+				GUI.enabled = wasEnabled;
 				DoEquipPanelNew();
 				
 			}
