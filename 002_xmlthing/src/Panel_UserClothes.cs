@@ -235,7 +235,7 @@ public class Panel_UserClothes : MonoBehaviour {
 
 		int i = 0;
 
-        if (ClassName[0] == "")
+        if (string.IsNullOrEmpty(ClassName[0]))
         {
             // Class names are read from the tables once and then kept for later openings.
             for (i = 0; i < 4; i++)
@@ -882,7 +882,6 @@ public class Panel_UserClothes : MonoBehaviour {
 		}
 
         GUI.color = oldColor;
-        GUI.EndGroup();
 
         // The boost strip uses fixed pixel coordinates, unlike the rate-scaled rects used
         // elsewhere.
