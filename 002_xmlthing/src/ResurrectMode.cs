@@ -487,7 +487,7 @@ public class ResurrectMode : UnityEngine.MonoBehaviour
 			}
 
 			// resu item
-			if (iResuItemSlot >= 0 && UnityEngine.GUI.Button(PhoenixButton, TextManager.GetStr("USE ITE")))
+			if (iResuItemSlot >= 0 && UnityEngine.GUI.Button(UseItemButton, TextManager.GetStr("USE ITE")))
 			{
 				SendRevivalPacket((int)ePCRegenType.ePCRegenType_HereByPhoenixItem);
 			}
