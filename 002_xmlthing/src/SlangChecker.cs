@@ -188,9 +188,11 @@ public class SlangChecker : MonoBehaviour
             }			
             else
             {
-                // A negative banlen is a white-list match; subtracting it moves ii past that word.
+                // A negative banlen is a white-list match; subtracting it, less the loop's own step,
+                // moves ii past that word.
                 // Zero leaves ii unchanged.
-                ii -= banlen;
+                if (banlen < 0)
+                    ii -= banlen + 1;
 
                 if (ii >= str.Length)
                     break;
@@ -294,7 +296,6 @@ public class SlangChecker : MonoBehaviour
 					{ break; }
 					// The black walk has failed, so a white match on the same text cancels any
 					// earlier ban length.
-					iBanLength = 0;
 					if ( pWhiteNode.bTerminate || pWhiteNode.pNext == null )
 					{
 						iBanLength = -iWhiteLength;
