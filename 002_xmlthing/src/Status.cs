@@ -979,9 +979,12 @@ public class Status : MonoBehaviour
 				if (pOwner != null)
 				{
 					// Update stamina.
-					pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina = BuffData.iStamina;
 					NanoContainer pAvatarNano = GetComponent(typeof(NanoContainer)) as NanoContainer;
-					pAvatarNano.SetCurrentStamina((int)(pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina));
+					if (pStatus.iCurActiveNanoSlot >= 0)
+					{
+						pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina = BuffData.iStamina;
+						pAvatarNano.SetCurrentStamina((int)(pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina));
+					}
 					if (BuffData.bNanoDeactive != 0)
 					{
 						pStatus.iCurActiveNanoSlot = -1;
@@ -1522,9 +1525,12 @@ public class Status : MonoBehaviour
 				if (pOwner != null)
 				{
 					// Update stamina.	
-					pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina = BuffData.iStamina;
 					NanoContainer pAvatarNano = GetComponent(typeof(NanoContainer)) as NanoContainer;
-					pAvatarNano.SetCurrentStamina((int)(pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina));
+					if (pStatus.iCurActiveNanoSlot >= 0)
+					{
+						pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina = BuffData.iStamina;
+						pAvatarNano.SetCurrentStamina((int)(pOwner.aNanoBank[pStatus.iCurActiveNanoSlot].iStamina));
+					}
 					if (BuffData.bNanoDeactive != 0)
 					{
 						pStatus.iCurActiveNanoSlot = -1;
