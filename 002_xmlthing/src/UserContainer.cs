@@ -904,9 +904,9 @@ public class UserContainer : MonoBehaviour
 
         Matrix4x4 rotation = Matrix4x4.TRS(Vector3.zero, obj.rotation, Vector3.one);
         direction = rotation.MultiplyVector(direction);
-        // The z part is zeroed after rotation, so the forward vector is projected onto the XY
-        // plane. The cone angle compared below is therefore taken in that plane.
-        direction.z = 0;
+        // The y part is zeroed after rotation, so the forward vector is projected onto the XZ
+        // plane. The cone angle compared below is therefore taken against that facing.
+        direction.y = 0;
         direction.Normalize();
 
         DictionaryEntry myEntry;
@@ -988,7 +988,7 @@ public class UserContainer : MonoBehaviour
 
         Matrix4x4 rotation = Matrix4x4.TRS(Vector3.zero, obj.rotation, Vector3.one);
         direction = rotation.MultiplyVector(direction);
-        direction.z = 0;
+        direction.y = 0;
         direction.Normalize();
 
         DictionaryEntry myEntry;
