@@ -654,6 +654,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 		}
 
 		SetAngle(move.iAngle);
+		MoveType = cnAvatarStatus.MoveType.EpSlope;
 		ani.AvatarSlope(2);
 	}
 	
@@ -1060,7 +1061,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 			}
 			return true;
 		}
-		else if( moveType == cnAvatarStatus.MoveType.EpRope){
+		else if( moveType == cnAvatarStatus.MoveType.EpRope && enCol.currentRope != null){
 			Vector3 newstartPos = new Vector3();
 			Vector3 nearestPos = new Vector3();
 			float nearestPosVParam = 0;
@@ -1144,6 +1145,7 @@ public delegate void ManagerFunc( cnEvent myevent );
 				MoveType = cnAvatarStatus.MoveType.None;
 				ani.AvatarJump();
 			}
+			return true;
 		}
         else if (moveType == cnAvatarStatus.MoveType.Dash)
         {
