@@ -2171,7 +2171,7 @@ public class cnAvatarAnimation : MonoBehaviour {
         {
             if(!mainAniState || !IndexOf(mainAniState.name, "die"))
             {
-                if(!IndexOf(mainAniState.name, "dead"))
+                if(!mainAniState || !IndexOf(mainAniState.name, "dead"))
                 {
                     CrossFade(sName , 0.15f);
                 }
@@ -2341,7 +2341,7 @@ public class cnAvatarAnimation : MonoBehaviour {
         {
             if(!mainAniState || !IndexOf(mainAniState.name, "die"))
             {
-                if(!IndexOf(mainAniState.name, "dead"))
+                if(!mainAniState || !IndexOf(mainAniState.name, "dead"))
                 {
                     actor.animation.Play(sName);
                 }
