@@ -221,6 +221,13 @@ public class cnAvatarAttack : MonoBehaviour
 			float fabc = GameCondition.GetCoolTime(0);
 			GameCondition.SetCoolTime(0, GameCondition.GetCoolTime(1));
 			GameCondition.SetCoolTime(1, fabc);
+			pMainWpn = pMainWpnItem;
+			pSubWpn = pSubWpnItem;
+			if(localized.WpnOverheat == eWpnOverheat.eUse)
+			{
+				pMainWpnOverheat = pMainWpnOveheatTemp;
+				pSubWpnOverheat = pSubWpnOveheatTemp;
+			}
 		}
 		else
 		{
@@ -232,8 +239,7 @@ public class cnAvatarAttack : MonoBehaviour
 			GameCondition.SetCoolTime(1, Time.time-handsubdelay);
 			if(localized.WpnOverheat == eWpnOverheat.eUse)
 			{
-				// The overheat rows are replaced only in this branch. A pure swap keeps the old
-				// ones.
+				// The overheat rows are replaced here and in the swap branch above.
 				pMainWpnOverheat = pMainWpnOveheatTemp;
 				pSubWpnOverheat = pSubWpnOveheatTemp;
 			}
@@ -508,7 +514,7 @@ public class cnAvatarAttack : MonoBehaviour
 						foreach(Renderer _renderer in comp)
 						{
 							if (_renderer.material.HasProperty("_Color")) {
-								Color nomalcolor = (Color)ColorList[ibcode];
+								Color nomalcolor = (Color)ColorList[ibcode++];
 								
 								Color hitcolor = nomalcolor;
 								
@@ -524,7 +530,7 @@ public class cnAvatarAttack : MonoBehaviour
 							Material[] sharedMaterials = _renderer.sharedMaterials;
 							foreach(Material _material in sharedMaterials) {
 								if (_material.HasProperty("_Color")) {
-									Color nomalcolor = (Color)ColorList[ibcode];
+									Color nomalcolor = (Color)ColorList[ibcode++];
 									
 									Color hitcolor = nomalcolor;
 										
@@ -2338,13 +2344,13 @@ public class cnAvatarAttack : MonoBehaviour
 			foreach(Renderer _renderer in comp)
 			{
 				if (_renderer.material.HasProperty("_Color")) {
-					Color color = (Color)ColorList[ibcode];
+					Color color = (Color)ColorList[ibcode++];
 					_renderer.material.SetColor("_Color", color);
 				}
 				Material[] sharedMaterials = _renderer.sharedMaterials;
 				foreach(Material _material in sharedMaterials) {
 					if (_material.HasProperty("_Color")) {
-						Color color = (Color)ColorList[ibcode];
+						Color color = (Color)ColorList[ibcode++];
 						_material.SetColor("_Color", color);
 					}
 				}
@@ -2389,6 +2395,7 @@ public class cnAvatarAttack : MonoBehaviour
 							Color nomalcolor = (Color)ColorList[ibcode];
 							
 							Color hitcolor = _renderer.material.GetColor("_Color");
+							ibcode++;
 							
 							hitcolor.g = nomalcolor.g*facolerc;
 							hitcolor.b = nomalcolor.b*facolerc;
@@ -2402,7 +2409,7 @@ public class cnAvatarAttack : MonoBehaviour
 							if (_material.HasProperty("_Color")) {
 								Color nomalcolor = (Color)ColorList[ibcode];
 								
-								Color hitcolor = (Color)ColorList[ibcode];
+								Color hitcolor = (Color)ColorList[ibcode++];
 								
 								hitcolor.g = nomalcolor.g*facolerc;
 								hitcolor.b = nomalcolor.b*facolerc;
