@@ -274,9 +274,9 @@ public class cnBusContainer : MonoBehaviour
             {
                 cnBusMoveController bmc = (cnBusMoveController)elem.Value;
 
-                // The ridden vehicle is kept whenever any entry's ID equals the incoming ID, and
-                // that matching entry itself is not destroyed.
-                if (thirdpersonmove != null && thirdpersonmove.enCol != null && thirdpersonmove.enCol.currentBus != null && bmc.iD == data.iT_ID)
+                // The ridden vehicle is kept only when it is this entry and its ID equals the
+                // incoming ID; every other entry is destroyed.
+                if (thirdpersonmove != null && thirdpersonmove.enCol != null && thirdpersonmove.enCol.currentBus == bmc && bmc != null && bmc.iD == data.iT_ID)
                 {
                     Vector3 v3Dest = new Vector3();
                     CoordUtil.ServerToClient ( ref data.iX, ref data.iY, ref data.iZ, ref v3Dest );
