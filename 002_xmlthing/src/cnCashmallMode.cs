@@ -46,6 +46,7 @@ public class cnCashmallMode : MonoBehaviour {
 	}
 	
 	public void Exit() {
+		inventoryTab.closeDialog -= CloseDlg;
 		cnEvent vEvent = new cnEvent(11, 0);
 		cnEvent.SendEvent(vEvent, new object[]{11});
 		
