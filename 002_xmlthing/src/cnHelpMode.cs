@@ -439,8 +439,9 @@ public class cnHelpMode: MonoBehaviour
                 element.iType = 1;
                 element.strDescOrFilename = strEle.m_strName;
 
-                // The text style is chosen only for sizes 1 and 4. For other sizes strStylename
-                // stays unset and FindStyle gets no known name.
+                // The text style is chosen for sizes 1 and 4. Other sizes keep the left-aligned
+                // small style.
+                element.strStylename = "HelpTextLeftSmall";
                 if (helpPageDesc.m_iSize == 1)
                 {
                     element.strStylename = "HelpTextLeftSmall";
