@@ -725,11 +725,9 @@ public class cnMainGame : MonoBehaviour {
 			mapName.ShinyIcon( shiny);
 		}
 
-		// Event.current is only set during GUI callbacks, so in Update it is often null and this
-		// branch is skipped then.
+		// The Return key-up is read from Input, which is valid in Update.
 		if(cnSystemMessageManager.IsSysPopUp() == false && 
-			Event.current != null &&
-			Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Return &&
+			Input.GetKeyUp( KeyCode.Return) &&
 			iHideMainMenu > 0 && enabled) // 툴팁, 미니게임 UI활성화 관련
 		{ // short time code
 			// The first Return after hiding only advances the counter to 2; the next one
