@@ -1535,9 +1535,9 @@ public class cnMissionJournal : MonoBehaviour
                 widerect.height += 80;
             }
 
-            // Both currencies share one 80-pixel row. The extra height is reserved only when both
-            // are present, while the drawing code advances iY by 80 when either one is present.
-            if (currentReward.m_iCash > 0 && currentReward.m_iFusionMatter > 0)
+            // Both currencies share one 80-pixel row. The extra height is reserved when either one
+            // is present, matching the drawing code, which advances iY by 80 in that case.
+            if (currentReward.m_iCash > 0 || currentReward.m_iFusionMatter > 0)
             {
                 widerect.height += 80;
             }
@@ -1999,7 +1999,7 @@ public class cnMissionJournal : MonoBehaviour
                 0 < currentMission.m_iCSUDEFNPCID)
             {
                 cnEvent c11 = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
-                c11[0] = currentMission.m_iHTerminatorNPCID;
+                c11[0] = currentMission.m_iCSUDEFNPCID;
                 cnEvent.SendEvent(c11);
 
                 if (c11[0] != null)
