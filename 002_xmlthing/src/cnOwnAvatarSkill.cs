@@ -443,9 +443,9 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 		int k = 0;
 		foreach(int e in OtherTargetList)
 		{
-			// The offsets use the size of sP_CL2FE_REQ_PC_ATTACK_CHARs, while the packet was sized
-			// and filled from sP_CL2FE_REQ_PC_SKILL_USE.
-			sock.SetStruct(e, Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ATTACK_CHARs)) + (4 * k));
+			// The offsets start after sP_CL2FE_REQ_PC_SKILL_USE, the struct the packet was sized
+			// and filled from.
+			sock.SetStruct(e, Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SKILL_USE)) + (4 * k));
 			k++;
 		}
 
@@ -526,7 +526,7 @@ public class cnOwnAvatarSkill : MonoBehaviour {
 			int k = 0;
 			foreach(int e in OtherTargetList)
 			{
-				sock.SetStruct(e, Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ATTACK_CHARs)) + (4 * k));
+				sock.SetStruct(e, Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_SKILL_USE)) + (4 * k));
 				k++;
 			}
 			
