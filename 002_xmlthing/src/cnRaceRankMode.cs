@@ -506,6 +506,8 @@ partial class cnRaceRankMode : MonoBehaviour
 
         // 서버와의 통신
 
+        if (iCurEp > 0)
+        {
         postdata = new WWWForm();
         postdata.AddField("PCUID", (int)ms.iUniqueID);
         // The EP_ID and names sent here come from the slot chosen by the search above.
@@ -515,6 +517,12 @@ partial class cnRaceRankMode : MonoBehaviour
         strAreaName = EpInfo[iCurPage * 5 + iCurEp - 1].szAreaName;
 
         StartCoroutine(LoadWww(url, postdata));
+        }
+        else
+        {
+            strLocation = "";
+            strAreaName = "";
+        }
 
         // 여기 까지 자신이 있는 지역을 명시해주고 있었으면 그 페이지 까지 넘어가도록
         // 업데이트함
