@@ -88,8 +88,10 @@ internal class cnStore : MonoBehaviour
 		this.status = (transform.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus);
 		this.mystatus = (transform.GetComponent(typeof(Status)) as Status);
 		this.panelStore.ShowWindow();
-		// These handlers are added again on every init; CloseDlg removes one copy each time it
-		// runs.
+		// These handlers are added on every init after any earlier copy is removed; CloseDlg
+		// removes them each time it runs.
+		this.inventoryTab.closeDialog -= new Panel_PCStuffScript.VoidDelegate(this.CloseDlg);
+		this.inventoryTab.clickHelp -= new Panel_PCStuffScript.VoidDelegate(this.ClickHelp);
 		this.inventoryTab.closeDialog += new Panel_PCStuffScript.VoidDelegate(this.CloseDlg);
 		this.inventoryTab.clickHelp += new Panel_PCStuffScript.VoidDelegate(this.ClickHelp);
 		this.inventoryTab.ShowWindow();
