@@ -681,7 +681,9 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
             Start();
         panelTrade.SetUser(transform, pPlayerTransform);
 
-        // Added once per Init; CloseDlg removes them, other exits do not.
+        // Added once per Init, after any copies left by an exit other than CloseDlg are removed.
+        inventoryTab.closeDialog -= new Panel_PCStuffScript.VoidDelegate(CloseDlg);
+        inventoryTab.clickHelp -= new Panel_PCStuffScript.VoidDelegate(ClickHelp);
         inventoryTab.closeDialog += new Panel_PCStuffScript.VoidDelegate(CloseDlg);
         inventoryTab.clickHelp += new Panel_PCStuffScript.VoidDelegate(ClickHelp);
 
@@ -718,6 +720,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
                 sBase.iOpt = (int)pItemElement[i].Item.iItemOpt;
                 sBase.iType = (short)pItemElement[i].Item.iItemType;
                 sBase.iTimeLimit = 0;
+                sBase.iSerial = pItemElement[i].Item.iSerial;
                 OCSlotEntity pEntity = new OCSlotEntity();
                 pEntity.SetItemBase(sBase); pEntity.SetSlotPos(0, pItemElement[i].Colum);
                 mItemList.Add(pEntity);
