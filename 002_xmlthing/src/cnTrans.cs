@@ -296,6 +296,7 @@ internal partial class cnTrans : MonoBehaviour {
                     {
                         cnSystemMessageManager.SendSystemMessageBox(gameObject, 163, "", "", null);
                     }
+                    Send(false);
                     // iReturn 1 marks the packet as handled by this mode.
                     myEvent.iReturn = 1;
                     break;
