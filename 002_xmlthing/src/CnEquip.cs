@@ -667,7 +667,7 @@ class CnEquip : MonoBehaviour
     /// <summary>
     /// Entry point of the screen. It caches the player's status components that EquipItem and
     /// UseItem read later, saves the cursor lock so Exit can restore it, and wires the close and
-    /// help handlers. Those handlers are removed again only in CloseDlg.
+    /// help handlers, after removing any copies an earlier opening left.
     /// </summary>
     public void SetEquipMode(cnEvent recEvent)
     {
@@ -689,6 +689,8 @@ class CnEquip : MonoBehaviour
         // The scroll delegate is set only here, so Update does no wheel scrolling until the screen
         // has been opened at least once.
         pDelScroll = new delScroll(inventoryTab.Scroll);
+        inventoryTab.closeDialog -= CloseDlg;
+        inventoryTab.clickHelp -= ClickHelp;
 
         switch ((eInvenMode)recEvent[0])
         {

@@ -435,6 +435,8 @@ class EmailMode : MonoBehaviour
         inventoryTab.ActiveInventoryTab = 0;
         EmailList.ShowWindow();
 
+        inventoryTab.closeDialog -= CloseDlg;
+        inventoryTab.clickHelp -= ClickHelp;
         inventoryTab.closeDialog += CloseDlg;
         inventoryTab.clickHelp += ClickHelp;
         inventoryTab.ShowWindow();

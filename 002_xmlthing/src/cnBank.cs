@@ -277,8 +277,10 @@ class cnBank : MonoBehaviour {
 		recEvent.iReturn = 1;
 		
 		inventoryTab.ActiveInventoryTab = 0;
-		// These handlers are added on every open and removed only in CloseDlg. Opening again
-		// without CloseDlg stacks duplicate handlers.
+		// These handlers are added on every open after any copies left from an earlier open are
+		// removed, so opening again without CloseDlg does not stack them.
+		inventoryTab.closeDialog -= CloseDlg;
+		inventoryTab.clickHelp -= ClickHelp;
 		inventoryTab.closeDialog += CloseDlg;
 		
 		inventoryTab.clickHelp += ClickHelp;

@@ -61,6 +61,7 @@ public partial class cnCombiMode : MonoBehaviour
         this.bCombiSucc = false;
         this.bCombiWaiting = false;
         this.tabInventory.ActiveInventoryTab = 0;
+        this.tabInventory.closeDialog -= new Panel_PCStuffScript.VoidDelegate(this.CloseDlg);
         this.tabInventory.closeDialog += new Panel_PCStuffScript.VoidDelegate(this.CloseDlg);
         this.tabInventory.ShowWindow();
         this.tabEquipment.ShowWindow();

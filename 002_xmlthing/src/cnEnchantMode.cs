@@ -49,6 +49,7 @@ public class cnEnchantMode : MonoBehaviour
 	{
 		SoundUtil.PlayUIModeSound();
 		inventoryTab.ActiveInventoryTab = 0;
+		inventoryTab.closeDialog -= CloseDlg;
 		inventoryTab.closeDialog += CloseDlg;
 		inventoryTab.ShowWindow();
 		equipmentTab.ShowWindow();

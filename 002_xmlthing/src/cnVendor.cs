@@ -745,7 +745,9 @@ class cnVendor : MonoBehaviour
 
         panelVendor.ShowWindow();
 
-        // Each opening adds handlers. CloseDlg is what removes them.
+        // Each opening drops any handlers left from an earlier opening and adds them again.
+        inventoryTab.closeDialog -= CloseDlg;
+        inventoryTab.clickHelp -= ClickHelp;
         inventoryTab.closeDialog += CloseDlg;
         inventoryTab.clickHelp += ClickHelp;
         inventoryTab.ActiveInventoryTab = 0;
