@@ -219,7 +219,7 @@ public class cnWarHead : MonoBehaviour {
 			if(skilldata.m_iEffectTarget == 1)
 			{
 				//single target using tr but also should check team and mode here..
-				Status ust = tr.GetComponent(typeof(Status)) as Status;
+				Status ust = tr ? tr.GetComponent(typeof(Status)) as Status : null;
 				
 				if(ust)
 				{
