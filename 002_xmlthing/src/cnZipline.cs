@@ -98,9 +98,8 @@ partial class cnZipline : MonoBehaviour
             ani.AvatarStand();
 
             Quaternion rotCur = tOwn.rotation;
-            // Takes the quaternion's y component, not an Euler angle, and scales it as if it were
-            // radians.
-            spp.iAngle = (int)(rotCur[1] * 180.0f / Math.PI);
+            // Takes the heading as the Euler y angle in degrees, less 180 as the other move packets send it.
+            spp.iAngle = (int)rotCur.eulerAngles.y - 180;
             CoordUtil.ClientToServer(ref spp.iX, ref spp.iY, ref spp.iZ, ref end);
             spp.fVX = Velocity.x;
             spp.fVY = Velocity.y;
@@ -129,7 +128,7 @@ partial class cnZipline : MonoBehaviour
             tOwn.position = end;
 
             Quaternion rotCur = tOwn.rotation;
-            spp.iAngle = (int)(rotCur[1] * 180.0f / Math.PI);
+            spp.iAngle = (int)rotCur.eulerAngles.y - 180;
             CoordUtil.ClientToServer(ref spp.iX, ref spp.iY, ref spp.iZ, ref end);
             spp.fVX = Velocity.x;
             spp.fVY = Velocity.y;
@@ -156,7 +155,7 @@ partial class cnZipline : MonoBehaviour
             Vector3 end = tOwn.position;
             Vector3 Start = new Vector3(end.x, tOwn.position.y, tOwn.position.z);
 
-            spp.iAngle = (int)(tOwn.rotation[1] * 180.0f / Math.PI);
+            spp.iAngle = (int)tOwn.rotation.eulerAngles.y - 180;
             CoordUtil.ClientToServer(ref spp.iX, ref spp.iY, ref spp.iZ, ref Start);
             spp.fVX = Velocity.x;
             spp.fVY = Velocity.y;
