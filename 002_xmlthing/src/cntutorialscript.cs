@@ -2992,7 +2992,8 @@ public partial class cntutorialscript : MonoBehaviour {
 		{		
 			LockInput(5, false);
 			// Talk Event
-			PushInputFilter();
+			if(pFlag[(int)eFlagType.StepNum] == 0)
+				PushInputFilter();
 			
 			LockInput(0, true);
 			LockInput(1, true);

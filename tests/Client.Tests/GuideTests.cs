@@ -173,6 +173,8 @@ public class GuideTests
 				TurnToward(w, giver);
 				w.StepUpTo(() => giver, 7f, 1500);
 				w.HoldUntil(KeyCode.W, () => EngineHost.Screen().Contains("Target Numbuh Two and click the Left Mouse button to talk."), 300, "the talk");
+				// not talking till the tutorial asks again (its line twice in the chat); the walks below still go
+				w.Until(() => EngineHost.Screen().Split("Computress: Target Numbuh Two and click the left mouse button to talk.").Length > 2, 900, "the talk asked again");
 				w.Until(() => TargetPanel() == giver, 300, "him in the target panel");
 				w.Hold(KeyCode.Mouse0, 1);
 				w.Until(() => EngineHost.Screen().Contains("NANO STATION"), 300, "his menu");
