@@ -281,8 +281,8 @@ public class csSocket : TcpClient
 				}
 
 
-				// Needs more than 8 bytes, length prefix plus type, before trying to cut a packet.
-				while ( curReadBuffsize > 8 )
+				// Needs at least 8 bytes, length prefix plus type, before trying to cut a packet.
+				while ( curReadBuffsize >= 8 )
 				{
 					if ( curReadBuffsize >= typeSkip )
 					{
