@@ -200,9 +200,11 @@ public class csSocketManager
                 ulong newIint = (ulong)Marshal.PtrToStructure(unmanagedTestArray, typeof(System.UInt64));
                 newIint = newIint ^ key;
 
+                Marshal.FreeHGlobal(unmanagedTestArray);
                 unmanagedTestArray = Marshal.AllocHGlobal((int)Size_Xor_Encrypt_Key_64bit);
                 Marshal.StructureToPtr(newIint, unmanagedTestArray, true);
                 Marshal.Copy(unmanagedTestArray, data, curpos, theOtheralsoPos);
+                Marshal.FreeHGlobal(unmanagedTestArray);
                 curpos = curpos + theOtheralsoPos;
 
                 break;
@@ -213,9 +215,11 @@ public class csSocketManager
             ulong newIint2 = (ulong)Marshal.PtrToStructure(unmanagedTestArray2, typeof(System.UInt64));
             newIint2 = newIint2 ^ key;
 
+            Marshal.FreeHGlobal(unmanagedTestArray2);
             unmanagedTestArray2 = Marshal.AllocHGlobal((int)Size_Xor_Encrypt_Key_64bit);
             Marshal.StructureToPtr(newIint2, unmanagedTestArray2, true);
             Marshal.Copy(unmanagedTestArray2, data, curpos, (int)Size_Xor_Encrypt_Key_64bit);
+            Marshal.FreeHGlobal(unmanagedTestArray2);
             curpos = curpos + (int)Size_Xor_Encrypt_Key_64bit;
 
         }
