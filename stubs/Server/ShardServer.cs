@@ -84,31 +84,31 @@ public partial class ShardServer
 			}
 			default:
 			{
-				// the requests of the in-world jobs, each group in its own Shard<Group>.cs
+				// the in-world requests, each part in its own file (ShardSight.cs, ShardFightsAndNanos.cs and the rest)
 				bool handled = false;
-				HandleA(c, ch, type, p, ref handled);
-				HandleB(c, ch, type, p, ref handled);
-				HandleC(c, ch, type, p, ref handled);
-				HandleD(c, ch, type, p, ref handled);
-				HandleE(c, ch, type, p, ref handled);
-				HandleF(c, ch, type, p, ref handled);
-				HandleG(c, ch, type, p, ref handled);
+				HandleSight(c, ch, type, p, ref handled);
+				HandleFightsAndNanos(c, ch, type, p, ref handled);
+				HandleSocial(c, ch, type, p, ref handled);
+				HandleItems(c, ch, type, p, ref handled);
+				HandleExchange(c, ch, type, p, ref handled);
+				HandleMailMissionsTravel(c, ch, type, p, ref handled);
+				HandleTipsAndRaces(c, ch, type, p, ref handled);
 				break;
 			}
 		}
-		// who and what the character sees around it, after its loading and its moves (ShardA.cs)
+		// who and what the character sees around it, after its loading and its moves (ShardSight.cs)
 		Seen(c, ch, type, p);
 	}
 
 	partial void Seen(Connection c, Character ch, uint type, csSocketData p);
 
-	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
-	partial void HandleB(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
-	partial void HandleC(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
-	partial void HandleD(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
-	partial void HandleE(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
-	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
-	partial void HandleG(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleSight(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleFightsAndNanos(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleSocial(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleItems(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleExchange(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleMailMissionsTravel(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
+	partial void HandleTipsAndRaces(Connection c, Character ch, uint type, csSocketData p, ref bool handled);
 
 	// ENTER_FAIL 1: the key was not handed out to this account
 	void Enter(Connection c, sP_CL2FE_REQ_PC_ENTER req)
@@ -163,7 +163,7 @@ public partial class ShardServer
 		d.aNanoBank = (sNano[])ch.NanoBank.Clone();
 		d.aNanoSlots = (short[])ch.NanoSlots.Clone();
 		d.iActiveNanoSlotNum = ch.ActiveNanoSlot;
-		// what the character has done and seen: its missions, its registered warp places (ShardF.cs), the first-use tips (ShardG.cs)
+		// what the character has done and seen: its missions, its registered warp places (ShardMailMissionsTravel.cs), the first-use tips (ShardTipsAndRaces.cs)
 		d.aRunningQuest = RunningQuests(ch);
 		d.aQuestFlag = QuestFlags(ch);
 		d.iCurrentMissionID = ch.CurrentMission;

@@ -1,6 +1,6 @@
 // Stands in for the race rankings' web service (CnLoginMode.rankUrl): for the PCUID and EP_ID posted, SUCCESS and, for
 // today, this week, this month and all time, that player's best score and rank and the top ten, each runner's best of
-// the finished races ShardG keeps, ranked by score, in the elements and attribute order cnRaceRankMode.LoadWww reads.
+// the finished races ShardTipsAndRaces keeps, ranked by score, in the elements and attribute order cnRaceRankMode.LoadWww reads.
 using System;
 using System.Linq;
 using System.Text;

@@ -133,6 +133,6 @@ public partial class World
 	public int PlayersIn { get { return inWorld.Count; } }
 	public void Join(Character c) { if (!inWorld.Contains(c)) inWorld.Add(c); }
 	public void Leave(Character c) { inWorld.Remove(c); Left(c); LeftGroup(c); }
-	partial void Left(Character c);		// the others who saw it are told (ShardA.cs)
-	partial void LeftGroup(Character c);	// and its group (ShardC.cs)
+	partial void Left(Character c);		// the others who saw it are told (ShardSight.cs)
+	partial void LeftGroup(Character c);	// and its group (ShardSocial.cs)
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The exchange jobs in the world: trade, combine and enchant, the shops that take money, a player's
-// own store (stubs/Server/ShardE.cs answers them).
+// own store (stubs/Server/ShardExchange.cs answers them).
 public class ExchangeTests
 {
 	// The upsell offer: an unpaid account entering the world is shown it (cnMainGame asks, the Upsell mode

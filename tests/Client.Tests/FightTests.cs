@@ -171,7 +171,7 @@ public class FightTests
 			w.UntilServer("-> P_FE2CL_PC_ITEM_MOVE_SUCC");
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
-			w.Hold(KeyCode.D, 10);	// a step aside, out of the trader's way (ShardE)
+			w.Hold(KeyCode.D, 10);	// a step aside, out of the trader's way (ShardExchange)
 
 			string fire = "<- P_CL2FE_REQ_PC_" + style + "_STYLE_FIRE";
 			AttackUntil(w, () => w.ServerSaw(fire), "the first fired");

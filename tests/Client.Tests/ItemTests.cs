@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The item jobs from the screens, with a new character's items (the server's ShardE: a street stall kit in
+// The item jobs from the screens, with a new character's items (the server's ShardExchange: a street stall kit in
 // inventory slot 0, a training blaster in 1, a spark pistol in 3, three health packs in 4, a hover board in 5)
 public class ItemTests
 {
@@ -29,7 +29,7 @@ public class ItemTests
 		Assert.Fail("no button " + text + "\n" + EngineHost.Screen());
 	}
 
-	// the NPC the server stands behind the character (ShardD), stepped back onto (S) and talked to
+	// the NPC the server stands behind the character (ShardItems), stepped back onto (S) and talked to
 	// with a click, and the button of its menu
 	internal static void Talk(InWorld w, int npc, string button)
 	{

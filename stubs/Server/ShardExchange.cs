@@ -98,7 +98,7 @@ public partial class World
 
 	public bool IsTrader(Character ch) { return ch != null && ch == trader; }
 
-	// the character in the world with this shard id (its live shard connection: SessionOf, ShardC.cs)
+	// the character in the world with this shard id (its live shard connection: SessionOf, ShardSocial.cs)
 	public Character InWorldById(int pcId)
 	{
 		return inWorld.Find(c => c.PcId == pcId);
@@ -150,7 +150,7 @@ public class StreetStall
 
 public partial class ShardServer
 {
-	partial void HandleE(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	partial void HandleExchange(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
 		switch (type)
 		{

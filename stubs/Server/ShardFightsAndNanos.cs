@@ -81,7 +81,7 @@ public partial class World
 
 public partial class ShardServer
 {
-	partial void HandleB(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	partial void HandleFightsAndNanos(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
 		switch (type)
 		{
@@ -450,7 +450,7 @@ public partial class ShardServer
 			if (mobResults[i].iDamage > 0 && hit[i].HP <= 0) Killed(c, ch, hit[i]);
 	}
 
-	// a mob the character has just killed: the kill counts for its missions (ShardF.cs), and another mob of
+	// a mob the character has just killed: the kill counts for its missions (ShardMailMissionsTravel.cs), and another mob of
 	// its kind comes where it stood (the dead one stays where it fell, as the client shows it)
 	void Killed(Connection c, Character ch, Mob m)
 	{

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 
 public partial class Character
 {
-	// (the inventory is ShardE's CarriedItems)
+	// (the inventory is ShardExchange's CarriedItems)
 	public sItemBase[] Bank = new sItemBase[csDefines.SIZEOF_BANK_SLOT];
 	public short Mentor = 5;	// the guide a character has once past the tutorial (cntutorialscript gives 5)
 	public short MentorCount = 1;	// its guide choices, a change one more: a character in the world is past its first (the academy's, the client's count 1)
@@ -44,7 +44,7 @@ public struct sItemMoveFail
 
 public partial class ShardServer
 {
-	partial void HandleD(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	partial void HandleItems(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
 		switch (type)
 		{
@@ -352,14 +352,14 @@ public partial class ShardServer
 
 // the design tables the item requests rest on, read once from the data folder's table files (the
 // layout AssetData.Reader reads): the vendors' stock and each item type's table (and, by name, the
-// nano tables a tune reads, ShardB.cs)
+// nano tables a tune reads, ShardFightsAndNanos.cs)
 public static class ItemTables
 {
 	// VendorTable's columns
 	public const int VendorNpc = 0, VendorSort = 1, VendorItemType = 2, VendorItemId = 3, VendorCost = 4;
 	// the item tables' columns
 	public const int ItemNumber = 0, ItemPrice = 4, ItemSellPrice = 5, ItemSellable = 6;
-	// EnchantTable's columns (ShardE's enchanting)
+	// EnchantTable's columns (ShardExchange's enchanting)
 	public const int EnchantGrade = 0, EnchantCost = 1, EnchantWeaponStones = 3, EnchantCostumeStones = 4;
 
 	// each item type's table (InventoryManagerScript.sItemType: hand, upper body, lower body, foot,

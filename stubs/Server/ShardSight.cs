@@ -132,7 +132,7 @@ public partial class ShardServer
 {
 	public const int PickupReach = 300;		// 3 m: how far from the shiny the server last knew the picker (a chosen value)
 
-	partial void HandleA(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	partial void HandleSight(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
 		if (type == csDefines.P_CL2FE_REQ_PC_VEHICLE_ON || type == csDefines.P_CL2FE_REQ_PC_VEHICLE_OFF)
 		{

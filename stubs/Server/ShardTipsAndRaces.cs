@@ -30,7 +30,7 @@ public partial class World
 
 public partial class ShardServer
 {
-	partial void HandleG(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	partial void HandleTipsAndRaces(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
 		switch (type)
 		{

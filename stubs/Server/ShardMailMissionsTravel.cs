@@ -108,7 +108,7 @@ public partial class ShardServer
 	const int MailsPerPage = 5;
 	const int MailPostage = 50, MailPostagePerItem = 20;	// as the new mail panel reckons it
 
-	partial void HandleF(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	partial void HandleMailMissionsTravel(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
 		switch (type)
 		{
@@ -478,7 +478,7 @@ public partial class ShardServer
 		c.Reply(csDefines.P_FE2CL_REP_PC_TASK_STOP_SUCC, succ);
 	}
 
-	// an NPC of this type killed by the character (ShardB.cs): a kill for each running task that still
+	// an NPC of this type killed by the character (ShardFightsAndNanos.cs): a kill for each running task that still
 	// wants one of that type, which the client counts down
 	void KilledForMissions(Connection c, Character ch, int npcType)
 	{

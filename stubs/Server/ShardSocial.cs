@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 public partial class ShardServer
 {
-	partial void HandleC(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
+	partial void HandleSocial(Connection c, Character ch, uint type, csSocketData p, ref bool handled)
 	{
 		switch (type)
 		{
