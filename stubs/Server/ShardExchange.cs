@@ -1,4 +1,4 @@
-// Stands in for the game's shard server in the exchange jobs (group E): a trade between two
+// Stands in for the game's shard server's part for the exchanges: a trade between two
 // characters in the world, combining two items into one, enchanting an item with materials, and a
 // character's own street stall. What they change is the character's carried items (its inventory
 // slots, CarriedItems) and its taros (Character.Candy), as the game's database would hold them.

@@ -1,4 +1,4 @@
-// Stands in for the shard server's part of the jobs of group F: email (a mailbox per character, kept
+// Stands in for the shard server's part for email (a mailbox per character, kept
 // while the stand-in runs; attachments leave the sender's inventory and go into the taker's), missions
 // (the running tasks and their kills, the missions done) and travel. Each request is answered from that
 // state, and a character entering the world gets its missions and registered places back (LoadData).

@@ -26,7 +26,7 @@ public partial class ShardServer
 				sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC succ = new sP_FE2CL_REP_PC_LOADING_COMPLETE_SUCC();
 				succ.iPC_ID = ch.PcId;
 				c.Reply(csDefines.P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC, succ);
-				goto default;	// and what the in-world jobs put around the character once its world is loaded
+				goto default;	// and what the in-world parts put around the character once its world is loaded
 			}
 			case csDefines.P_CL2FE_REQ_PC_MOVE:
 			{

@@ -1,4 +1,4 @@
-// Stands in for the game's shard server, group A (jobs 6, 7 and 26): what a character in the world
+// Stands in for the game's shard server's part for what a character in the world
 // sees around it, and the shinies it picks up. The NPCs stand where World places them (the NPC table's first row of each name, in a ring around the
 // training grounds' start); other players and NPCs within SightRange of a character are sent to it as
 // they come into sight (PC_NEW, NPC_ENTER) and taken away as they go out of it or leave (PC_EXIT,

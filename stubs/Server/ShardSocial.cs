@@ -1,4 +1,4 @@
-// Stands in for the game's shard server, group C: chat (free, menu and emotes, to all, to the group
+// Stands in for the game's shard server's part for chat (free, menu and emotes, to all, to the group
 // and to a buddy), buddies, ignoring a player, groups, system messages and quitting. What a character
 // says or does goes to every character in the world that should see it, each through its own shard
 // session. A character whose world has loaded is sent its buddy list; groups are kept while their
@@ -469,7 +469,7 @@ public partial class World
 	public const int ResidentOffset = 500;	// Bob stands 5 m from the start each way (a chosen value)
 	Character resident;
 
-	// the second player of the social jobs: Bob Buddy (account "bob"), whom the stand-in holds in the
+	// the second player for chat, buddies and groups: Bob Buddy (account "bob"), whom the stand-in holds in the
 	// world beside the start; with no session of its own it says yes to buddies and groups
 	public Character Resident()
 	{

@@ -1,4 +1,4 @@
-// Stands in for the game's shard server in the guide jobs (group G): the first-use tips a character has seen and the
+// Stands in for the game's shard server's part for the first-use tips a character has seen and the
 // races it runs through the EP courses (start, rings, end or cancel, its best race), kept per character, and the
 // finished races, which the web port ranks (WebRank.cs).
 using System;

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3, 4 and 5 from the login screen on, as player/login.txt and player/enter.txt drive them: the
+// Logging in, choosing a server and the characters from the login screen on, as player/login.txt and player/enter.txt drive them: the
 // player's scene with the server stand-in (InWorld's, on a free port), clicks and typed text only. A
 // server made by the test lives as long as the test; a second session logs in again on it.
 public class AccountTests : IDisposable
@@ -29,7 +29,7 @@ public class AccountTests : IDisposable
 			&& w.ServerCount("-> P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC") > 0;
 	}
 
-	// job 2: a wrong password for an account is refused with the message the user reads; OK, the password
+	// A wrong password for an account is refused with the message the user reads; OK, the password
 	// typed again over it and Log In get the server list
 	[Fact]
 	public void AWrongPasswordIsRefusedAndTheRightOneLogsIn()
@@ -50,7 +50,7 @@ public class AccountTests : IDisposable
 		Assert.DoesNotContain("do not match", EngineHost.Screen());
 	}
 
-	// job 3: the servers and, once one is opened, its channels with the shard list's state; Connect with
+	// The servers and, once one is opened, its channels with the shard list's state; Connect with
 	// no channel chosen only says so; with one, the server is told and character selection follows
 	[Fact]
 	public void ChoosingAServerAndChannelGoesOnToTheCharacters()
@@ -76,7 +76,7 @@ public class AccountTests : IDisposable
 		Assert.Equal(1, w.ServerCount("<- P_CL2LS_REQ_SERVER_SELECT"));
 	}
 
-	// job 4: two characters listed; the second deleted through the delete window (its first name typed:
+	// Two characters listed; the second deleted through the delete window (its first name typed:
 	// a wrong one deletes nothing), the first selected and taken into the world
 	[Fact]
 	public void ACharacterIsDeletedAndAnotherSelectedAndEntered()
@@ -107,7 +107,7 @@ public class AccountTests : IDisposable
 		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Ann Tester\""), "the main game with the first character");
 	}
 
-	// job 4: the first of two characters deleted, the selection moves to the one left, which ENTER THE GAME
+	// The first of two characters deleted, the selection moves to the one left, which ENTER THE GAME
 	// takes into the world
 	[Fact]
 	public void DeletingTheFirstCharacterSelectsTheOneLeft()
@@ -127,7 +127,7 @@ public class AccountTests : IDisposable
 		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Bob Tester\""), "the main game with the character left");
 	}
 
-	// job 4 with two characters in one zone: the selection asks that zone's picture for both slots at once; the
+	// With two characters in one zone: the selection asks that zone's picture for both slots at once; the
 	// second selected and entered, the upsell's hints page shows the picture
 	[Fact]
 	public void TheSecondOfTwoCharactersInOneZoneEntersWithTheZonesPicture()
@@ -146,7 +146,7 @@ public class AccountTests : IDisposable
 		Assert.Contains(w.Upsell, page => page.Contains("Texture \"zoneInfo_00_02\""));
 	}
 
-	// job 5: a new account's server choice opens character creation; the name wheel's name is checked
+	// A new account's server choice opens character creation; the name wheel's name is checked
 	// and saved, the looks and clothes made, and the character goes into the world
 	[Fact]
 	public void ANewCharacterIsMadeOnTheCreationScreenAndEntersTheWorld()
@@ -165,7 +165,7 @@ public class AccountTests : IDisposable
 		Assert.Equal(1, w.ServerCount("-> P_FE2CL_REP_PC_ENTER_SUCC"));
 	}
 
-	// job 5's name check: a name another account's character has is refused by the server; nothing is
+	// The name check: a name another account's character has is refused by the server; nothing is
 	// saved and the creation screen stays
 	[Fact]
 	public void ATakenNameIsRefusedOnTheCreationScreen()
@@ -184,7 +184,7 @@ public class AccountTests : IDisposable
 		Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.CombinedCharacterCreation));
 	}
 
-	// job 5's first creation screen: a character whose name was saved but not its looks is made up there
+	// The first creation screen: a character whose name was saved but not its looks is made up there
 	// when it is entered; CONTINUE saves its looks and clothes and the game goes on to select it
 	[Fact]
 	public void ANamedCharacterIsMadeUpOnTheFirstCreationScreen()

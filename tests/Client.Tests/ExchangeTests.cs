@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The exchange jobs in the world: trade, combine and enchant, the shops that take money, a player's
+// The exchanges in the world: trade, combine and enchant, the shops that take money, a player's
 // own store (stubs/Server/ShardExchange.cs answers them).
 public class ExchangeTests
 {
@@ -28,7 +28,7 @@ public class ExchangeTests
 		}
 	}
 
-	// Job 22, a player's own store: out of the training grounds (Warp Wendy's warp to the Harbor),
+	// A player's own store: out of the training grounds (Warp Wendy's warp to the Harbor),
 	// the street stall kit used in My Stuff sets the store up; the training blaster clicked in My
 	// Stuff is added and priced at 500 taros on the item popup's keypad, OPEN STORE opens the store
 	// for buyers (the kit is used up) and CLOSE STORE takes it down, back to the game.
@@ -91,7 +91,7 @@ public class ExchangeTests
 		}
 	}
 
-	// Job 15 between two players: the spark pistol sold to the vendor behind gives 150 taros; stepped up to the
+	// A trade between two players: the spark pistol sold to the vendor behind gives 150 taros; stepped up to the
 	// other player, the left mouse button brings its player menu and INVITE TO TRADE asks it: it accepts in its
 	// nanocom's box (TRADE INVITE RECEIVED) and puts up its spark pistol; the training blaster and 50 taros put up,
 	// SUBMIT, it accepts, and the trade is done on both sides: My Stuff holds its pistol, no blaster and 100 taros,
@@ -150,7 +150,7 @@ public class ExchangeTests
 		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
-	// Job 20, combining: Combiner Carl (among the NPCs around the start) offers COMBINE ITEMS; the
+	// Combining: Combiner Carl (among the NPCs around the start) offers COMBINE ITEMS; the
 	// training blaster dragged to the STYLE place and the spark pistol to STATS, COMBINE and OKAY,
 	// and after the NPC's four seconds the server combines them: the new item shows the blaster's
 	// look, and My Stuff holds the pistol (its id) in the blaster's slot with the blaster's id in its
@@ -185,7 +185,7 @@ public class ExchangeTests
 		}
 	}
 
-	// Job 20, enchanting: the spark pistol and the kit sold to the vendor give the 200 taros the
+	// Enchanting: the spark pistol and the kit sold to the vendor give the 200 taros the
 	// enchant costs; Enchanter Ella offers ENCHANT ITEMS, the training blaster clicked in My Stuff
 	// is the item to enchant and the three weapon stones dragged to the items needed, ENCHANT and
 	// OKAY, and after four seconds the server enchants it: the blaster goes a level up (+1 on
@@ -221,7 +221,7 @@ public class ExchangeTests
 		}
 	}
 
-	// Job 21, the cash mall: My Stuff's SHOP button opens it beside My Stuff, its wares from the server's web
+	// The cash mall: My Stuff's SHOP button opens it beside My Stuff, its wares from the server's web
 	// service (WebMall): HOT SELLERS, VIEW ALL and CATEGORIES' Gear / Backs; the Jet Pack's BUY NOW asks the password,
 	// a wrong one fails, the right one gets the unpaid account's answer (members only: the Premium Membership box) and
 	// nothing is bought; GO TO MY STUFF goes back (My Stuff's items still in their slots), the account still unpaid, and

@@ -56,7 +56,7 @@ public class FightTests
 		return m.Success ? int.Parse(m.Groups[1].Value) : -1;
 	}
 
-	// Job 8: the own panel shows the character's name and health, the target panel the mob in front
+	// The own panel shows the character's name and health, the target panel the mob in front
 	// (300 HP, 100 a shot); the attack key held from the start shoots the mob, whose health falls on
 	// the target panel, and it strikes back (50 a strike): the own health falls; the character falls
 	// at its second shot and the defeat screen comes; its GO revives the character at full health,
@@ -91,7 +91,7 @@ public class FightTests
 		}
 	}
 
-	// Job 9: the server's nano book gives the character its first nano, carried in slot 1: key 1 summons it (its panel
+	// The server's nano book gives the character its first nano, carried in slot 1: key 1 summons it (its panel
 	// under the own one) and, pressed again, puts it away, and nothing throws (the nano's model is there for its dismissal).
 	// Summoned again, it is out when Vendor Vicky's NANO STATION's nano tuner shows it: UNEQUIP takes it out of slot 1
 	// and it goes back, with nothing thrown; NANO 2 puts it in slot 2, and the third power's ACTIVATE tunes it to the Guard
@@ -153,7 +153,7 @@ public class FightTests
 		}
 	}
 
-	// Job 26: the rocket launcher (slot 8, target mode 5) and the grenade (slot 9, target mode 6) the character carries,
+	// The rocket launcher (slot 8, target mode 5) and the grenade (slot 9, target mode 6) the character carries,
 	// each worn with a click in My Stuff, fire at the held attack key: the server gives the rocket or grenade a bullet
 	// id, it lands where its flight ends (the grenade's an arc), by the mob, and its landing is taken up by the server,
 	// which hits the mob for 100. Held again, the weapon fires again within a few seconds (its attack delay: 1 s).

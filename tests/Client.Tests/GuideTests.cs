@@ -16,7 +16,7 @@ public class GuideTests
 		Assert.Fail("no " + text + " on the screen\n" + EngineHost.Screen());
 	}
 
-	// Job 24. Opening the inventory (I) the first time gives its first-use tip (the shard keeps it seen); its
+	// Opening the inventory (I) the first time gives its first-use tip (the shard keeps it seen); its
 	// Learn More opens the game guide at the tip's page, the next section steps through the pages and
 	// on to the next topic and back round to the first; Escape closes the guide, and F1 in the inventory opens it again.
 	[Fact]
@@ -117,7 +117,7 @@ public class GuideTests
 		}, 3000, "the camera toward " + one.name);
 	}
 
-	// Job 24, the tutorial. A character that has not done it (made as the fixture makes its own, without
+	// The tutorial. A character that has not done it (made as the fixture makes its own, without
 	// the tutorial saved) starts it from character selection: the training grounds load and the opening
 	// scene greets the player. Each cut scene goes on at Space (the skip its screen offers) and each step as
 	// its keys are pressed: W walks on to the fight; the mouse turns onto the objects and its left button
@@ -226,7 +226,7 @@ public class GuideTests
 		}
 	}
 
-	// Job 25. A character made on the creation screen plays the ship's cut scene (input off, Skip
+	// A character made on the creation screen plays the ship's cut scene (input off, Skip
 	// offered, nothing sent yet); Space skips it, and its end starts the ship's event scene, which saves
 	// the tutorial as done and selects the character to take it into the world.
 	[Fact]
@@ -262,7 +262,7 @@ public class GuideTests
 		}
 	}
 
-	// Job 19. A race from the start E-com's menu (START RACE): the shard starts it with its time limit and
+	// A race from the start E-com's menu (START RACE): the shard starts it with its time limit and
 	// the course's rings come out, each ring the avatar runs into counts once (a used ring hides; the
 	// avatar passes the third by); talking to the finish E-com ends it: the shard's result (time, rings,
 	// score, rank and the fusion matter won) shows until ACCEPT, the rings hidden again; its RACE RANK then
@@ -370,7 +370,7 @@ public class GuideTests
 		Click(w, "CONFIRM");
 	}
 
-	// Job 24. Guide Gus (of the NPCs beyond the ring, behind the start on the right) offers the guide
+	// Guide Gus (of the NPCs beyond the ring, behind the start on the right) offers the guide
 	// changer, which shows the four guides with their descriptions and the cost of a change in fusion
 	// matter: a guide ticked, CHANGE GUIDE and CONFIRM is refused (message 154) with the 50 a new character
 	// holds; with Mission Mike's mission done (50 more) the shard changes it and the guide changer closes, My

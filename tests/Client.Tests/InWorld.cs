@@ -10,7 +10,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The in-world fixture of the job tests: the player's scene with the server stand-in (its own process on
+// The in-world fixture of the tests: the player's scene with the server stand-in (its own process on
 // a free 127.0.0.1 port: its csSocketManager keys are not the client's), logged in
 // through the login screen with a character the server holds, selected on the character selection
 // screen and taken into the world, until GameFrame's mode is the main game, ready for play (its map loaded).

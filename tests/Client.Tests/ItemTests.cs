@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The item jobs from the screens, with a new character's items (the server's ShardExchange: a street stall kit in
+// Using items from the screens, with a new character's items (the server's ShardExchange: a street stall kit in
 // inventory slot 0, a training blaster in 1, a spark pistol in 3, three health packs in 4, a hover board in 5)
 public class ItemTests
 {
@@ -45,7 +45,7 @@ public class ItemTests
 
 	static UserSlot Slots { get { return (UserSlot)UnityEngine.Object.FindObjectOfType(typeof(UserSlot)); } }
 
-	// Job 12. I opens My Stuff; a click wears the blaster, one on the pistol wears it instead (the blaster back
+	// I opens My Stuff; a click wears the blaster, one on the pistol wears it instead (the blaster back
 	// in its slot), a drag from the worn slot takes it off, a drag moves the blaster to another slot, a drag onto
 	// the trash can asks (CANCEL keeps it, DELETE throws it away), and a click uses a health pack
 	// (each as the server answers); the close button goes back to the game.
@@ -87,7 +87,7 @@ public class ItemTests
 		}
 	}
 
-	// Job 13. The vendor standing behind the character opens her store; a click on the Spark Pistol
+	// The vendor standing behind the character opens her store; a click on the Spark Pistol
 	// in My Stuff sells it for its table's 150 taros; on the BUY tab a click on her first ware opens
 	// its popup, whose BUY buys the Training Blaster for 100, and a right click on the Spark Pistol
 	// (300) is refused (each as the server counts the taros).
@@ -115,7 +115,7 @@ public class ItemTests
 		}
 	}
 
-	// Job 14. Stepping back past the vendor to the banker and choosing BANK opens the vault; the
+	// Stepping back past the vendor to the banker and choosing BANK opens the vault; the
 	// blaster and the stall kit dragged from My Stuff to the vault's first two slots go in, and the
 	// blaster dragged back comes out (each as the server moves it).
 	[Fact]

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The journeys of group F through the player's scene and the server stand-in: email (job 16),
-// missions (job 17) and travel (job 18).
+// The journeys through the player's scene and the server stand-in: email,
+// missions and travel.
 public class JourneyTests
 {
 	// a click on the middle of the last frame's control of that kind and text (as EngineHost.Screen
@@ -21,7 +21,7 @@ public class JourneyTests
 		w.Until(() => JalvelorLoader.IsReadyForPlay() && w.ServerSaw("P_FE2CL_REP_PC_LOADING_COMPLETE_SUCC"), 900, "the world loaded");
 	}
 
-	// Job 16: the mailbox key opens the mail screen; its player tab lists the character's mailbox as
+	// The mailbox key opens the mail screen; its player tab lists the character's mailbox as
 	// the server holds it, and a new mail is not sent while the character lacks the postage.
 	[Fact]
 	public void MailboxShowsTheServersMailboxAndANewMailWantsItsPostage()
@@ -48,7 +48,7 @@ public class JourneyTests
 		}
 	}
 
-	// Jobs 16 and 11: mail between two players who are buddies. The sender sells its spark pistol for 150
+	// Mail between two players who are buddies. The sender sells its spark pistol for 150
 	// taros and adds the other player (in the world beside it) to its buddies, who accepts; its new mail
 	// goes to the buddy picked from BUDDY LIST, with a subject and a body typed in their fields, the
 	// training blaster dragged to the attachments and 50 taros put up on ADD TAROS's keypad; SEND, and My
@@ -127,7 +127,7 @@ public class JourneyTests
 		}
 	}
 
-	// Job 17: Mission Mike, the mission giver among the NPCs around the start, offers his mission; the
+	// Mission Mike, the mission giver among the NPCs around the start, offers his mission; the
 	// offer taken is started by the server, and talking to him again ends its first task; the HUD
 	// follows the mission on to its second, three Spiky Slimes to defeat: each of the server's mobs shot
 	// down (another comes where it fell; the character falls too, and GO revives it) counts in it, up to
@@ -198,7 +198,7 @@ public class JourneyTests
 		ClickOn(w, "Button", " CLOSE");
 	}
 
-	// Jobs 17, 18 and 24 across sessions: what the server keeps comes back at the next login. A mission
+	// Across sessions: what the server keeps comes back at the next login. A mission
 	// taken and one of its three kills made, Warp Wendy's place registered and the first-use tips seen
 	// (entering the world, the defeat) are as they were left: the HUD follows the mission at 1/3, Mike does
 	// not offer it again, talking to Wendy registers nothing again, and no tip seen is flagged again.
@@ -285,7 +285,7 @@ public class JourneyTests
 		}, 300, "the NPC's menu");
 	}
 
-	// Job 18: Warp Wendy, the transport keeper among the NPCs around the start, registers her place for the character
+	// Warp Wendy, the transport keeper among the NPCs around the start, registers her place for the character
 	// when talked to; her warp window then offers the route to that place, and going takes the
 	// character there, as the server moves it.
 	[Fact]
@@ -308,7 +308,7 @@ public class JourneyTests
 		}
 	}
 
-	// Job 18: Broom Betty (of the NPCs beyond the ring, ahead of the start on the right) registers her
+	// Broom Betty (of the NPCs beyond the ring, ahead of the start on the right) registers her
 	// broomstick place when talked to; her window lists the broomstick route there, and going flies the
 	// character to it (the server's ride, its moves each second and its landing once the flight is over):
 	// it is seen on the broomstick between there and Cloud Perch before it lands. Out of the training
@@ -341,7 +341,7 @@ public class JourneyTests
 		}
 	}
 
-	// Job 18: Bus Driver Bob registers his bus's last stop when talked to; the bus route there taken
+	// Bus Driver Bob registers his bus's last stop when talked to; the bus route there taken
 	// from his window brings his bus (the server's) to his stop, where the character standing there
 	// boards it; it rides to the depot (its moves on the bus go to the server) and steps off there.
 	[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 public class MoveTests
 {
-	// Job 6: the up arrow walks the own avatar forward with the camera keeping its place behind it, and the
+	// The up arrow walks the own avatar forward with the camera keeping its place behind it, and the
 	// server hears the moves; the mouse moved with its right button held turns the camera; Space jumps it off
 	// the ground and it lands back, the server hearing the jump; V asks to ride, which the server refuses
 	// while no vehicle is worn.
@@ -45,7 +45,7 @@ public class MoveTests
 		}
 	}
 
-	// Job 6: the hover board a new character carries, worn from My Stuff, is ridden with V (as the server
+	// The hover board a new character carries, worn from My Stuff, is ridden with V (as the server
 	// answers) and carries the avatar faster than it walks (its table's run speed, 1200, to the avatar's 600)
 	[Fact]
 	public void RideTheHoverBoardFaster()
@@ -72,7 +72,7 @@ public class MoveTests
 		}
 	}
 
-	// Job 7: the NPCs the server stands near the start come into sight with their names over them, the
+	// The NPCs the server stands near the start come into sight with their names over them, the
 	// mob wanders off its place as the avatar moves, and they go (fade out and are removed) once the
 	// avatar has walked out of the server's sight range.
 	[Fact]
@@ -94,7 +94,7 @@ public class MoveTests
 		}
 	}
 
-	// Job 26: the shiny the server lays beside the start shows; stepping right onto it picks it up: the
+	// The shiny the server lays beside the start shows; stepping right onto it picks it up: the
 	// server takes it away and answers with its reward, which the main game shows.
 	[Fact]
 	public void StepOnAShinyToPickItUp()
@@ -112,7 +112,7 @@ public class MoveTests
 		}
 	}
 
-	// Job 7: another player (a second connection) who enters the world beside the avatar comes into
+	// Another player (a second connection) who enters the world beside the avatar comes into
 	// sight with its name over it, is seen moving where it moved, and goes once it leaves the world.
 	[Fact]
 	public void AnotherPlayerComesMovesAndGoes()

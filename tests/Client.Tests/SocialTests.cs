@@ -4,14 +4,14 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The in-world jobs of group C (chat, buddies and groups, system messages, quitting), run from the
-// player's scene with the server stand-in through real keys, typing and clicks; in the job tests a second
+// The in-world social play (chat, buddies and groups, system messages, quitting), run from the
+// player's scene with the server stand-in through real keys, typing and clicks; in these tests a second
 // player (the player program with an input script, InWorld.OtherPlayer) is in the world beside it.
 public class SocialTests
 {
 	const string Other = "Cal Pal";		// the other player's character (account "cat")
 
-	// Job 10: Return opens the chat bar, the typed line goes out on Return as free chat to all and the
+	// Return opens the chat bar, the typed line goes out on Return as free chat to all and the
 	// other player reads it under the speaker's name, as the speaker reads the other's answer; every emote
 	// of the chat's emote list (the dances in the Dance entry's own list) goes out, comes back and plays on
 	// both sides, by the speaker and her nano, with nothing thrown, and a menu chat phrase goes out and
@@ -59,7 +59,7 @@ public class SocialTests
 		}
 	}
 
-	// Job 7: the nano the other player summons (its key 1) comes out beside it in the player's world (its
+	// The nano the other player summons (its key 1) comes out beside it in the player's world (its
 	// model), is there at once when the player enters the world again (the other's appearance carries it),
 	// and goes when the other calls it back (the key again, once it reads the player's line)
 	[Fact]
@@ -89,7 +89,7 @@ public class SocialTests
 		return null;
 	}
 
-	// Jobs 11 and 27: in the chat's buddy tab, ADD with the other player's name asks it: its Accept/Decline
+	// In the chat's buddy tab, ADD with the other player's name asks it: its Accept/Decline
 	// box waits, its Decline tells the asker, whose notice names the one asked; asked again it accepts and
 	// each has the other in its buddy list, also after logging in again.
 	[Fact]
@@ -121,7 +121,7 @@ public class SocialTests
 		}
 	}
 
-	// Job 11: INVITE TO GROUP in the player menu of the other player asks it; its Accept joins it to the
+	// INVITE TO GROUP in the player menu of the other player asks it; its Accept joins it to the
 	// group, which both see (the group tab, the member's window), and what each types in the group tab
 	// the other reads; the other leaves, and the group is gone. IGNORE PLAYER then has the server's
 	// answer: the menu offers UNIGNORE PLAYER.
@@ -160,7 +160,7 @@ public class SocialTests
 		}
 	}
 
-	// Job 11: MAKE A BUDDY in the player menu of the other player (stepped back to have it before the player, the
+	// MAKE A BUDDY in the player menu of the other player (stepped back to have it before the player, the
 	// left mouse button) asks it; its Accept in the nanocom's box (BUDDY INVITE RECEIVED) makes each the other's
 	// buddy: each buddy list (the chat's buddy tab) shows the other.
 	[Fact]
@@ -183,7 +183,7 @@ public class SocialTests
 		}
 	}
 
-	// Job 11's buddy chat and warp: in the chat's buddy tab, ADD with a name asks that player (Bob Buddy,
+	// Buddy chat and warp: in the chat's buddy tab, ADD with a name asks that player (Bob Buddy,
 	// whom the server holds in the world, says yes); the buddy shows in the list,
 	// a line typed with him chosen goes to him, WARP takes the player to him and DELETE takes him off
 	// the list.
@@ -222,7 +222,7 @@ public class SocialTests
 		}
 	}
 
-	// Job 28: with another player beside, the quit key opens the quit menu; QUIT GAME and OK on its
+	// With another player beside, the quit key opens the quit menu; QUIT GAME and OK on its
 	// question send the exit request, the server's answer ends the session and the other player hears the
 	// player left; nothing throws once the connection is closed, and the game asks its page to go on to
 	// the home page (which unloads the game: the player ends there).
@@ -260,7 +260,7 @@ public class SocialTests
 		}
 	}
 
-	// Job 27: a question box (the quit menu's CHANGE CHARACTER?) holds the game's input while it is
+	// A question box (the quit menu's CHANGE CHARACTER?) holds the game's input while it is
 	// up; its CANCEL takes it down and nothing is sent; its OKAY leaves the world for the server list,
 	// where nothing of the world stays drawn (no name label) and nothing throws.
 	[Fact]

@@ -127,7 +127,7 @@ public class ToolsTests : IDisposable
 		EngineHost.Frame();
 	}
 
-	// Job 23. In the world O opens the options as the scene lays them out: master volume off on the graphics
+	// In the world O opens the options as the scene lays them out: master volume off on the graphics
 	// tab; on the controls tab Jump's key, first one in use (refused with a message), then 4; applied. O closes
 	// them (and they stay closed), 4 jumps; quit, the next start loads the keys and the sound as saved.
 	[Fact]
@@ -173,7 +173,7 @@ public class ToolsTests : IDisposable
 		w.Click(p.x, p.y);
 	}
 
-	// Job 33, world loading. The test screen starts the asset lookup, waits for the free zone's
+	// World loading. The test screen starts the asset lookup, waits for the free zone's
 	// assets, loads the world at its own position and, once the world is ready to play, moves on.
 	[Fact]
 	public void TestJalvelorLoaderLoadsTheFreeZoneAndMovesOn()
@@ -188,7 +188,7 @@ public class ToolsTests : IDisposable
 		Assert.Equal(z + 30f * EngineHost.FrameStep, tester.transform.position.z, 3);
 	}
 
-	// Job 33, frame rate. The frame-rate box shows the worst rate of the last hundred frames (the
+	// Frame rate. The frame-rate box shows the worst rate of the last hundred frames (the
 	// engine here steps 30 frames a second) and the count of sounds playing.
 	[Fact]
 	public void HUDFPSShowsTheFrameRateBox()
@@ -198,7 +198,7 @@ public class ToolsTests : IDisposable
 		Assert.Contains("Label \"Sound Count : 0\"", EngineHost.Screen());
 	}
 
-	// Job 29. Where the table asset is missing, the asset loader builds it from the table files when
+	// Where the table asset is missing, the asset loader builds it from the table files when
 	// it wakes; the loaders then fetch its bundle, and the tables load from it as their users load
 	// them, rows found through the table scripts.
 	[Fact]
@@ -215,7 +215,7 @@ public class ToolsTests : IDisposable
 		Assert.Equal(300, ((ItemElement)tables.m_pWeaponItemTable.GetAt((int)EquipmentItemTableScript.Type.Data, 2)).m_iItemPrice);
 	}
 
-	// Job 32. The music tester plays the music and the ambient sound of the zone under the mouse
+	// The music tester plays the music and the ambient sound of the zone under the mouse
 	// (scaled to map coordinates), with the music zones of the data folder, faded in to the volumes
 	// of the options, and switches the music where the mouse goes into another zone.
 	[Fact]
@@ -236,7 +236,7 @@ public class ToolsTests : IDisposable
 		Assert.Contains("AudioSource: MusicSource plays lobby", log);
 	}
 
-	// Job 32, in the game. The zone's music plays; the world's ambient loop beside the start plays
+	// Music in the game. The zone's music plays; the world's ambient loop beside the start plays
 	// until the player is far from it; the menus' sounds end and are freed, so after twenty menus
 	// the next one still plays its sound.
 	[Fact]
@@ -268,7 +268,7 @@ public class ToolsTests : IDisposable
 		w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 	}
 
-	// Job 30. The preloader's sponsor list, from its own address (reached through the http_proxy setting on the
+	// The preloader's sponsor list, from its own address (reached through the http_proxy setting on the
 	// server stand-in's web port), downloads the pictures it names; a zone picture streams in from the address
 	// its image server gives through a RemoteFile into the preloader's cache and its slot; the manifest of a
 	// folder of the downloaded pictures holds each file's hash, as the bytes downloaded hash.
@@ -313,7 +313,7 @@ public class ToolsTests : IDisposable
 		}
 	}
 
-	// Job 33, error report. The hosting page starts the tracking (its message to the reporter the
+	// Error report. The hosting page starts the tracking (its message to the reporter the
 	// asset loader made); each file of the loading stages is then reported to the tracking address
 	// (the server stand-in's web port, through the http_proxy setting, logs each report's fields), up
 	// to the last one of the last stage.
@@ -334,7 +334,7 @@ public class ToolsTests : IDisposable
 		}
 	}
 
-	// Job 33, key configuration. The test screen lists each command's pad button; the command picked
+	// Key configuration. The test screen lists each command's pad button; the command picked
 	// in the list takes the next key pressed.
 	[Fact]
 	public void ConfigurableInputTestRemapsThePickedCommandsPadButton()
@@ -350,7 +350,7 @@ public class ToolsTests : IDisposable
 		Assert.DoesNotContain("SelectionGrid[x]", EngineHost.Screen());
 	}
 
-	// Job 31. The actor test screen builds its actors from the tables (the generator's parts: face,
+	// The actor test screen builds its actors from the tables (the generator's parts: face,
 	// head, shirt, pants and shoes rows 2) and dresses them; "Face +" builds the last one again with
 	// the next face.
 	[Fact]
@@ -373,7 +373,7 @@ public class ToolsTests : IDisposable
 		Assert.Equal("face_03", actors[actors.Length - 1].clothes[0].name);
 	}
 
-	// Job 31, the pose generator. Its actor is built from the tables and dressed; its buttons change
+	// The pose generator. Its actor is built from the tables and dressed; its buttons change
 	// the face and the shirt, put the weapon table's next weapon in its hand and pose it (an animation,
 	// and the point of it on the slider).
 	[Fact]
