@@ -487,7 +487,7 @@ public partial class ShardServer
 		succ.PCRegenData.iY = ch.Y;
 		succ.PCRegenData.iZ = ch.Z;
 		succ.PCRegenData.iActiveNanoSlotNum = -1;
-		succ.PCRegenData.Nanos = new sNano[3];
+		succ.PCRegenData.Nanos = new sNano[csDefines.SIZEOF_NANO_CARRY_SLOT];
 		succ.bMoveLocation = 0;
 		succ.iFusionMatter = ch.FusionMatter;
 		c.Reply(csDefines.P_FE2CL_REP_PC_REGEN_SUCC, succ);

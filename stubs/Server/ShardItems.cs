@@ -218,7 +218,7 @@ public partial class ShardServer
 			return;
 		}
 		sP_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC succ = new sP_FE2CL_REP_PC_VENDOR_TABLE_UPDATE_SUCC();
-		succ.item = new sItemVendor[20];
+		succ.item = new sItemVendor[csDefines.SIZEOF_VENDOR_TABLE_SLOT];
 		for (int i = 0; i < stock.Count && i < succ.item.Length; i++)
 		{
 			succ.item[i].iVendorID = req.iVendorID;

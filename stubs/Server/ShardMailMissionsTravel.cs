@@ -13,7 +13,7 @@ public class Mail
 	public Character From;
 	public string Subject;
 	public string Content;
-	public sItemBase[] Items = new sItemBase[4];
+	public sItemBase[] Items = new sItemBase[csDefines.SIZEOF_EMAIL_ITEM_CNT];
 	public int Cash;
 	public bool Read;
 	public DateTime Sent;
@@ -152,7 +152,7 @@ public partial class ShardServer
 	{
 		Character to;
 		Account toAccount = World.AccountForMail(req.iTo_PCUID, out to);
-		sEmailItemInfoFromCL[] items = req.aItem ?? new sEmailItemInfoFromCL[4];
+		sEmailItemInfoFromCL[] items = req.aItem ?? new sEmailItemInfoFromCL[csDefines.SIZEOF_EMAIL_ITEM_CNT];
 		int itemCount = Array.FindAll(items, i => i.ItemInven.iID != 0).Length;
 		int cost = MailPostage + MailPostagePerItem * itemCount + Math.Max(req.iCash, 0);
 		int error = toAccount == null ? 2 : req.iCash < 0 || ch.Candy < cost ? 5
@@ -182,7 +182,7 @@ public partial class ShardServer
 		mail.Content = req.szContent ?? "";
 		mail.Cash = req.iCash;
 		mail.Sent = DateTime.Now;
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < csDefines.SIZEOF_EMAIL_ITEM_CNT; i++)
 			mail.Items[i] = items[i].ItemInven;
 		to.Mailbox.Add(mail);
 
@@ -322,7 +322,7 @@ public partial class ShardServer
 		}
 		foreach (sItemBase item in m.Items)
 			if (item.iID != 0) Give(c, ch, ch.FreeCarriedSlot(null), item);
-		m.Items = new sItemBase[4];
+		m.Items = new sItemBase[csDefines.SIZEOF_EMAIL_ITEM_CNT];
 		sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC succ = new sP_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC();
 		succ.iEmailIndex = index;
 		c.Reply(csDefines.P_FE2CL_REP_PC_RECV_EMAIL_ITEM_ALL_SUCC, succ);
@@ -503,13 +503,13 @@ public partial class ShardServer
 	// made of each so far
 	sRunningQuest[] RunningQuests(Character ch)
 	{
-		sRunningQuest[] quests = new sRunningQuest[9];
+		sRunningQuest[] quests = new sRunningQuest[csDefines.SIZEOF_RQUEST_SLOT];
 		for (int q = 0; q < quests.Length; q++)
 		{
-			quests[q].m_aKillNPCID = new int[3];
-			quests[q].m_aKillNPCCount = new int[3];
-			quests[q].m_aNeededItemID = new int[3];
-			quests[q].m_aNeededItemCount = new int[3];
+			quests[q].m_aKillNPCID = new int[csDefines.SIZEOF_QUEST_NPC_SLOT];
+			quests[q].m_aKillNPCCount = new int[csDefines.SIZEOF_QUEST_NPC_SLOT];
+			quests[q].m_aNeededItemID = new int[csDefines.SIZEOF_QUEST_ITEM_SLOT];
+			quests[q].m_aNeededItemCount = new int[csDefines.SIZEOF_QUEST_ITEM_SLOT];
 			if (q >= ch.RunningTasks.Count) continue;
 			int task = ch.RunningTasks[q];
 			quests[q].m_aCurrTaskID = task;
@@ -526,7 +526,7 @@ public partial class ShardServer
 	// word's first), as the first-use flags count their tips
 	static long[] QuestFlags(Character ch)
 	{
-		long[] flags = new long[32];
+		long[] flags = new long[csDefines.SIZEOF_QUESTFLAG_NUMBER];
 		foreach (int m in ch.DoneMissions)
 			if (m > 0 && m <= 64 * flags.Length)
 				flags[(m - 1) / 64] |= 1L << ((m - 1) % 64);
