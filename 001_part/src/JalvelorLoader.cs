@@ -228,7 +228,7 @@ public class JalvelorLoader : MonoBehaviour
         {
             if (AssetLoader.kThreadedLoading)
             {
-                AsynchronousOperation op = Application.LoadLevelAdditiveAsynchronous(prefix, 0, m_LateAwakeDelay);
+                AsyncOperation op = Application.LoadLevelAdditiveAsynchronous(prefix, 0, m_LateAwakeDelay);
 
                 while (!op.isDone)
                     yield return 0;
@@ -321,7 +321,7 @@ public class JalvelorLoader : MonoBehaviour
 
             if (AssetLoader.kThreadedLoading)
             {
-                AsynchronousOperation op = Application.LoadLevelAdditiveAsynchronous(prefix, 0, m_LateAwakeDelay);
+                AsyncOperation op = Application.LoadLevelAdditiveAsynchronous(prefix, 0, m_LateAwakeDelay);
                 while (!op.isDone)
                     yield return 0;
             }
@@ -541,7 +541,7 @@ public class JalvelorLoader : MonoBehaviour
         // This counts as unloading, so no load starts while assets are being freed. It also holds
         // the ready-for-play step 2 until the collect ends.
         m_IsUnloading++;
-        AsynchronousOperation asyncOp = Resources.GarbageCollectAssets(-1);
+        AsyncOperation asyncOp = Resources.GarbageCollectAssets(-1);
         while (!asyncOp.isDone)
             yield return 0;
 
@@ -559,7 +559,7 @@ public class JalvelorLoader : MonoBehaviour
             yield break;
 
 
-        AsynchronousOperation asyncOp = Resources.GarbageCollectAssets(-1);
+        AsyncOperation asyncOp = Resources.GarbageCollectAssets(-1);
         while (!asyncOp.isDone)
             yield return 0;
 

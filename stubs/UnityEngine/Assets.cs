@@ -110,7 +110,7 @@ namespace UnityEngine
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
-	public sealed class AssetBundleRequest : AsynchronousOperation
+	public sealed class AssetBundleRequest : AsyncOperation
 	{
 		internal Object m_asset;
 		public Object asset { get { return m_asset; } }
@@ -128,7 +128,7 @@ namespace UnityEngine
 			return AssetStore.Load(AssetStore.Find(EngineHost.DataPath, rel), Path.GetFileNameWithoutExtension(assetPath), type);
 		}
 		public static void UnloadUnusedAssets() { }
-		public static AsynchronousOperation GarbageCollectAssets(int maxTime) { return new AsynchronousOperation(); }
+		public static AsyncOperation GarbageCollectAssets(int maxTime) { return new AsyncOperation(); }
 	}
 
 	internal static class AssetStore

@@ -432,7 +432,7 @@ namespace UnityEngine
 			if (c.lastFrame >= s_frame) return false;
 			if (w is WaitForSeconds) return s_time >= c.resumeAt - 1e-4f;
 			if (w is WWW) return ((WWW)w).isDone;
-			if (w is AsynchronousOperation) return ((AsynchronousOperation)w).isDone;
+			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			return true;
 		}
 		// until none is ready (a coroutine waiting on one that just ended goes on in the same frame); at the end of the frame, once each
@@ -532,7 +532,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public class AsynchronousOperation : YieldInstruction
+	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
@@ -593,7 +593,7 @@ namespace UnityEngine
 			new float[] { 965, 695, 15, 15, -76 },		// the first mark
 			new float[] { 900, 675, 15, 40, 11 },		// the last scene's
 		};
-		public static AsynchronousOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { LoadLevelAdditive(name); return new AsynchronousOperation(); }
+		public static AsyncOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { LoadLevelAdditive(name); return new AsyncOperation(); }
 		public static void PreloadAndGarbageCollect() { }
 	}
 
