@@ -228,7 +228,7 @@ public class JalvelorLoader : MonoBehaviour
         {
             if (AssetLoader.kThreadedLoading)
             {
-                AsyncOperation op = Application.LoadLevelAdditiveAsynchronous(prefix, 0, m_LateAwakeDelay);
+                AsyncOperation op = Application.LoadLevelAdditiveAsync(prefix, 0, m_LateAwakeDelay);
 
                 while (!op.isDone)
                     yield return 0;
@@ -321,7 +321,7 @@ public class JalvelorLoader : MonoBehaviour
 
             if (AssetLoader.kThreadedLoading)
             {
-                AsyncOperation op = Application.LoadLevelAdditiveAsynchronous(prefix, 0, m_LateAwakeDelay);
+                AsyncOperation op = Application.LoadLevelAdditiveAsync(prefix, 0, m_LateAwakeDelay);
                 while (!op.isDone)
                     yield return 0;
             }

@@ -593,7 +593,7 @@ namespace UnityEngine
 			new float[] { 965, 695, 15, 15, -76 },		// the first mark
 			new float[] { 900, 675, 15, 40, 11 },		// the last scene's
 		};
-		public static AsyncOperation LoadLevelAdditiveAsynchronous(string name, int priority, float lateAwakeDelay) { LoadLevelAdditive(name); return new AsyncOperation(); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name, int priority, float lateAwakeDelay) { LoadLevelAdditive(name); return new AsyncOperation(); }
 		public static void PreloadAndGarbageCollect() { }
 	}
 
