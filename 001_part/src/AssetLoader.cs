@@ -375,7 +375,7 @@ public class AssetLoader : MonoBehaviour
             {
                 // The async request is checked only once, right away. If it has not finished in
                 // that same call, the asset is loaded synchronously instead.
-                AssetBundleRequest resultRequest = ab.LoadAsynchronous(assetName, t, 0);
+                AssetBundleRequest resultRequest = ab.LoadAsync(assetName, t, 0);
                 if (resultRequest.isDone)
                 {
                     return resultRequest.asset;
@@ -546,7 +546,7 @@ public class AssetLoader : MonoBehaviour
             {
                 if (kThreadedLoading)
                 {
-                    AssetBundleRequest asset = ab.LoadAsynchronous(assetName, t, -1);
+                    AssetBundleRequest asset = ab.LoadAsync(assetName, t, -1);
                     return asset;
                 }
             }
@@ -591,7 +591,7 @@ public class AssetLoader : MonoBehaviour
             UnityEngine.Object tempResult = null;
             if (kThreadedLoading)
             {
-                AssetBundleRequest resultRequest = ab.LoadAsynchronous(assetName, t, 0);
+                AssetBundleRequest resultRequest = ab.LoadAsync(assetName, t, 0);
                 // Yields one frame per poll until the async load finishes. Unlike
                 // RequestImmediateLoad, it never gives up early.
                 while (!resultRequest.isDone)

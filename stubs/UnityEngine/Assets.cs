@@ -106,7 +106,7 @@ namespace UnityEngine
 		public Object mainAsset { get { return Load(name, typeof(Object)); } }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type) { return AssetStore.Load(m_folder == null ? null : AssetStore.Find(m_folder, name), name, type); }
-		public AssetBundleRequest LoadAsynchronous(string name, Type type, int priority) { AssetBundleRequest r = new AssetBundleRequest(); r.m_asset = Load(name, type); return r; }
+		public AssetBundleRequest LoadAsync(string name, Type type, int priority) { AssetBundleRequest r = new AssetBundleRequest(); r.m_asset = Load(name, type); return r; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
