@@ -541,7 +541,7 @@ public class JalvelorLoader : MonoBehaviour
         // This counts as unloading, so no load starts while assets are being freed. It also holds
         // the ready-for-play step 2 until the collect ends.
         m_IsUnloading++;
-        AsyncOperation asyncOp = Resources.GarbageCollectAssets(-1);
+        AsyncOperation asyncOp = Resources.UnloadUnusedAssets();
         while (!asyncOp.isDone)
             yield return 0;
 
@@ -559,7 +559,7 @@ public class JalvelorLoader : MonoBehaviour
             yield break;
 
 
-        AsyncOperation asyncOp = Resources.GarbageCollectAssets(-1);
+        AsyncOperation asyncOp = Resources.UnloadUnusedAssets();
         while (!asyncOp.isDone)
             yield return 0;
 

@@ -127,8 +127,7 @@ namespace UnityEngine
 			string rel = assetPath.StartsWith("Assets/") ? assetPath.Substring(7) : assetPath;
 			return AssetStore.Load(AssetStore.Find(EngineHost.DataPath, rel), Path.GetFileNameWithoutExtension(assetPath), type);
 		}
-		public static void UnloadUnusedAssets() { }
-		public static AsyncOperation GarbageCollectAssets(int maxTime) { return new AsyncOperation(); }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
 	internal static class AssetStore
