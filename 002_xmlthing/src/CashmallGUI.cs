@@ -701,14 +701,14 @@ public partial class CashmallGUI : MonoBehaviour{
 
 		PopupControll.HideAll();
 
-		cnEvent tevent = new cnEvent(2, 0);
+		cnEvent tevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
 
 		cnEvent.SendEvent(tevent, 7);
-		tevent = new cnEvent(2, 3, 0);
+		tevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
 		cnEvent.SendEvent(tevent, 2);
 		cnFirstUseSysManager.CheckCondition( 3 );
 
-		tevent = new cnEvent(11, 19);
+		tevent = new cnEvent((int)cnEvent.ManagerType.Inventory, 19);
 		cnEvent.SendEvent(tevent);
 	}
 	

@@ -951,7 +951,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				cnSystemMessageManager.SetFocusOUt(true);
 				
-				newEvent = new cnEvent(9, 6);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
 				cnEvent.SendEvent(newEvent);
 				WorldDataContainer.SkipUpdate(true);
 				GameFrame.bSaveResolution = false;

@@ -2960,7 +2960,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			case("/itemN"):{
             
                 // 아이템 슬롯 정보 검색
-				cnEvent e = new cnEvent(5 , 15);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User , 15);
 				e[0] = 1;
 				e[1] = 0;
 				cnEvent.SendEvent(e);
@@ -2993,7 +2993,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			case("/itemQ"):{
             
                 // 아이템 슬롯 정보 검색
-				cnEvent e = new cnEvent(5 , 15);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User , 15);
 				e[0] = eSlotType.eSlotType_Quest;
 				e[1] = 0;
 				cnEvent.SendEvent(e);
@@ -3041,7 +3041,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				GameFrame.bNanoUp = true;
 				GameFrame.iMaxNano = num;
 				
-				cnEvent e = new cnEvent(2, 25);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, 25);
 				cnEvent.SendEvent(e);
 				
 				return true;
@@ -4312,19 +4312,19 @@ public partial class CnGuiChat : MonoBehaviour{
 			cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, 7);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent(4, 9);
+			e = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent(7, 3);
+			e = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent(6, 3);
+			e = new cnEvent((int)cnEvent.ManagerType.Shiny, 3);
 			cnEvent.SendEvent(e);
 			
 			e = new cnEvent((int)cnEvent.ManagerType.User, 20);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent(9, 6);
+			e = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
 			cnEvent.SendEvent(e);
 			
 			e = new cnEvent((int)cnEvent.ManagerType.Group, 19);

@@ -846,7 +846,7 @@ public class cnEnchantMode : MonoBehaviour
 
 			// Event target 5 and argument 2 are left as they are. Index 0 is the load/save mode, 1
 			// is the location, 2 is the slot and 3 is the item data from the server.
-			cnEvent AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
+			cnEvent AddItemSlot = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iEnchantItemSlot;
@@ -858,7 +858,7 @@ public class cnEnchantMode : MonoBehaviour
 			// material was sent.
 			if ( succ.iWeaponMaterialItemSlot != -1 )
 			{
-				AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
+				AddItemSlot = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 				AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 				AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 				AddItemSlot[2] = succ.iWeaponMaterialItemSlot;
@@ -868,7 +868,7 @@ public class cnEnchantMode : MonoBehaviour
 
 			if ( succ.iDefenceMaterialItemSlot != -1 )
 			{
-				AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
+				AddItemSlot = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 				AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 				AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 				AddItemSlot[2] = succ.iDefenceMaterialItemSlot;
@@ -918,7 +918,7 @@ public class cnEnchantMode : MonoBehaviour
 				oldEnchantLevel = ( ItemFromTo.iOpt & 0xFFFF );
 			}
 
-			cnEvent AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
+			cnEvent AddItemSlot = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iEnchantItemSlot;
@@ -928,14 +928,14 @@ public class cnEnchantMode : MonoBehaviour
 
 			// Unlike the success path, both material slots are refreshed even when the server
 			// reports -1.
-			AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
+			AddItemSlot = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iWeaponMaterialItemSlot;
 			AddItemSlot[3] = succ.sWeaponMaterialItem;
 			cnEvent.SendEvent( AddItemSlot );
 
-			AddItemSlot = new cnEvent( 5, (int)UserContainer.FuncType.ReceiveSlot, 2 );
+			AddItemSlot = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2 );
 			AddItemSlot[0] = 1;	/*1:Load 0: Save*/
 			AddItemSlot[1] = 0;	/*0:Inven 1:Garden   */
 			AddItemSlot[2] = succ.iDefenceMaterialItemSlot;
