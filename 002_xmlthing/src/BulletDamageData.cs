@@ -28,7 +28,7 @@ public class BulletDamageData : MonoBehaviour
         if (cnOption.displayOption.bFloatNumber == false)
             return;
 
-        cnEvent nEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, 3);
+        cnEvent nEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.AddFloatingPt);
 
         Transform pDstObject = (Transform)myEvent[0];
         if (pDstObject != null)

@@ -701,14 +701,14 @@ public partial class CashmallGUI : MonoBehaviour{
 
 		PopupControll.HideAll();
 
-		cnEvent tevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		cnEvent tevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 
 		cnEvent.SendEvent(tevent, 7);
-		tevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+		tevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(tevent, 2);
 		cnFirstUseSysManager.CheckCondition( 3 );
 
-		tevent = new cnEvent((int)cnEvent.ManagerType.Inventory, 19);
+		tevent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.CheckVehicleFirstuse);
 		cnEvent.SendEvent(tevent);
 	}
 	

@@ -114,7 +114,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						}
 						else
 						{
-							cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+							cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 							// Flag 2 means rename an existing character, so the change request
 							// carries the PC UID; otherwise a new name is saved unless this was a
 							// check-only request.
@@ -216,12 +216,12 @@ public class CnCharNameCreationMode : MonoBehaviour
 						{
 							// Generation mode skips the confirmation and forwards the reply right
 							// away, the same two events TempNameOk sends.
-							cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+							cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 							eventMove[0] = 3;
 							myEvent.iReturn = 1;
 							cnEvent.SendEvent(eventMove);
 					
-							eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+							eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 							eventMove[0] = packetRecv;
 							eventMove[1] = guiNameCreation.bGenerate;
 							eventMove[2] = true;	// create
@@ -263,7 +263,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						}
 						else
 						{
-							cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+							cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					        sP_CL2LS_REQ_CHAR_SELECT packet2Move = new sP_CL2LS_REQ_CHAR_SELECT();
 					        packet2Move.iPC_UID = iPCUID;
 
@@ -298,7 +298,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 					    
 						if(localized.local == eLocal.chinese)
 						{
-						    eventget_shard = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 10);
+						    eventget_shard = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 10);
 						    eventget_shard[0] = 1;
 							cnEvent.SendEvent(eventget_shard);
 						    
@@ -308,7 +308,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						 }
 						else if(localized.local == eLocal.RU)
 						{
-						    eventget_shard = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 2);
+						    eventget_shard = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 2);
 							// RU passes a starting shard as the seed value; the handler may
 							// replace it.
 							eventget_shard[0] = (int)eGameMode.ServerSelection;//START SERVER NUMBER
@@ -321,7 +321,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 						// Narrowed to sbyte, so shard numbers above 127 wrap.
 						packetResponse.ShardNum = (sbyte)ShardNumber;
 
-						cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+						cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 
 					    csSocketData send = new csSocketData();
 						send.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (uint)csDefines.P_CL2LS_REQ_SHARD_SELECT);
@@ -351,17 +351,17 @@ public class CnCharNameCreationMode : MonoBehaviour
 						// enter request.
 						Int64 serialkey = packetRecv.iEnterSerialKey;
 			        
-						cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 7);
+						cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERIALKEY);
 						eventMove[0] = serialkey;
 						cnEvent.SendEvent(eventMove);
 
-						eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 11);
+						eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_SERVERPORTNUM);
 						cnEvent.SendEvent(eventMove);
 						// Event (2, 11) returns a port offset that is added to the server-provided
 						// port.
 						int port = (int)eventMove[0];
 
-						eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 0);
+						eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
 						
 						System.Text.Encoding u8encode = System.Text.Encoding.Default;
 						
@@ -377,7 +377,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 				        // then is the enter request sent.
 				        if(eventMove.iReturn == 0)
 						{
-							eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 9);	// get id
+							eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_ID);	// get id
 							cnEvent.SendEvent(eventMove);
 							String szID = (string)eventMove[0];
 
@@ -385,7 +385,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 							packetResponse.szID = szID;
 							packetResponse.iEnterSerialKey = serialkey;
 
-							eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+							eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 							csSocketData send = new csSocketData();
 							send.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (uint)csDefines.P_CL2FE_REQ_PC_ENTER);
 							send.SetStruct( packetResponse, 0);
@@ -430,13 +430,13 @@ public class CnCharNameCreationMode : MonoBehaviour
 					{
 						Logger.Log("P_FE2CL_REP_PC_ENTER_SUCC NameCreationMode");
 
-					    cnEvent eventMove2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+					    cnEvent eventMove2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 					    eventMove2[0] = 6;
 					    cnEvent.SendEvent(eventMove2);
 					    
 					    sP_FE2CL_REP_PC_ENTER_SUCC packetRecv = packet.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 					    
-					    eventMove2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+					    eventMove2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
 					    eventMove2[0] = packetRecv;
 					    cnEvent.SendEvent(eventMove2);
 					    
@@ -482,7 +482,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			{
 				guiNameCreation.bGUIEnabled = false;
 				
-				cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+				cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		        sP_CL2LS_REQ_CHECK_CHAR_NAME packetResponse = new sP_CL2LS_REQ_CHECK_CHAR_NAME();
 			    packetResponse.iFNCode = iFinalFirstNameIndex;
 				packetResponse.iLNCode = iFinalLastNameIndex;
@@ -502,7 +502,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 			// RU checks only the last name, with all name codes zeroed and an empty first name.
 			guiNameCreation.bGUIEnabled = false;
 			
-		    cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+		    cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		    sP_CL2LS_REQ_CHECK_CHAR_NAME packetResponse = new sP_CL2LS_REQ_CHECK_CHAR_NAME();
 			packetResponse.iFNCode = 0;
 			packetResponse.iLNCode = 0;
@@ -688,11 +688,11 @@ public class CnCharNameCreationMode : MonoBehaviour
 	/// </summary>
 	public void ExitNameCreation()
 	{
-		cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		eventMove[0] = 2;
 		cnEvent.SendEvent(eventMove);
 		
-		eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+		eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
 		cnEvent.SendEvent(eventMove);
 
 		SoundUtil.StopUIModeSound();
@@ -706,7 +706,7 @@ public class CnCharNameCreationMode : MonoBehaviour
 	{
 		if(iNameCheckFlag == 2)	// Change name
 		{
-			cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+			cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 	        sP_CL2LS_REQ_CHAR_SELECT packet2Move = new sP_CL2LS_REQ_CHAR_SELECT();
 	        packet2Move.iPC_UID = iPCUID;
 
@@ -719,11 +719,11 @@ public class CnCharNameCreationMode : MonoBehaviour
 		}
 		else
 		{
-		    cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		    cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		    eventMove[0] = 3;
 		    cnEvent.SendEvent(eventMove);
 	
-		    eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+		    eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 		    eventMove[0] = temp;
 		    eventMove[1] = guiNameCreation.bGenerate;
 		    eventMove[2] = true;	// create
@@ -737,16 +737,16 @@ public class CnCharNameCreationMode : MonoBehaviour
 	/// </summary>
 	void ShardSelectFail()
 	{
-		cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, 1);
+		cnEvent eventMove = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		cnEvent.SendEvent(eventMove);
 
 		if(eventMove.iReturn == 0)
 		{
-		    eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		    eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		    eventMove[0] = 1;
 		    cnEvent.SendEvent(eventMove);
 	
-		    eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 8);
+		    eventMove = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 		    cnEvent.SendEvent(eventMove);
 
 		    // Requesting exit - end page

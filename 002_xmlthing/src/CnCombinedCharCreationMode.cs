@@ -428,14 +428,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				int currentShardNum = 0;
 				if(localized.local == eLocal.US)
 				{
-					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 10);
+					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 10);
 					newEventTShardNum[0] = 1;
 					cnEvent.SendEvent(newEventTShardNum);
 					currentShardNum = (int)newEventTShardNum[0];
 				}
 				else if(localized.local == eLocal.GERMAN )
 				{
-					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 2);
+					cnEvent newEventTShardNum = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 2);
 					newEventTShardNum[0] = 27;
 					cnEvent.SendEvent(newEventTShardNum);
 					currentShardNum = (int)newEventTShardNum[0];
@@ -477,12 +477,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				long enterKey = sShardData.iEnterSerialKey;
 
 				// send iEnterSerialKey
-				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 7);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERIALKEY);
 				newEvent[0] = enterKey;
 				cnEvent.SendEvent(newEvent);
 
 				// req ip,port
-				newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 11);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_SERVERPORTNUM);
 				cnEvent.SendEvent(newEvent);
 				// The UI event fills slot [0] with a port offset, which is added to the port the
 				// server sends. For example, 23000 from the server plus an offset of 1 connects to
@@ -490,7 +490,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				int basePort = (int)newEvent[0];
 				
 				// join to FE
-				newEvent = new cnEvent((int)cnEvent.ManagerType.Network, 0);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
 				
 				// The IP arrives as a raw byte array and is decoded with the platform default
 				// encoding. Any padding bytes in the array stay in the string.
@@ -507,7 +507,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				if(newEvent.iReturn == 0)
 				{
 					// req take enter packet
-					newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 9);
+					newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_ID);
 					
 					cnEvent.SendEvent(newEvent);
 					string strPassword = (string)newEvent[0];
@@ -560,14 +560,14 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				Logger.Log("~~~ CnCombinedCharCreationMode - P_FE2CL_REP_PC_ENTER_SUCC NameCreationMode");
 
 				// set WorldID
-				cnEvent newEvent0 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+				cnEvent newEvent0 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 				newEvent0[0] = (int)6;
 				cnEvent.SendEvent(newEvent0);
 				
 				sP_FE2CL_REP_PC_ENTER_SUCC sData = (sP_FE2CL_REP_PC_ENTER_SUCC)csockData.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 				
 				// setting for loading
-				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+				cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
 				newEvent[0] = sData;
 
 				// The slot is set again before the loading event goes out, because this path can
@@ -634,12 +634,12 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	void DexterScene()
 	{
 		// Reset Focus
-		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		newEvent[0] = (int)22;
 		cnEvent.SendEvent(newEvent);
 		
 		// Play Dexter Scene CutScene
-		newEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 3, 1);
+		newEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 		newEvent[0] = sStyle.iPC_UID;
 		newEvent[1] = cnDexterShipEventScene.eEventScene.SkipToTutorial;
 		newEvent[2] = 0;		// Message
@@ -654,11 +654,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		newEvent.Clear();
 		
 		// Release Awake Mode
-		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 4);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 4);
 		newEvent[0] = (int)2;
 		cnEvent.SendEvent(newEvent);
 		
-		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 17);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
 		cnEvent.SendEvent(newEvent);
 		
 		SoundUtil.StopUIModeSound();
@@ -882,11 +882,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	/// </summary>
 	public void ExitNameCreation()
 	{
-		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		newEvent[0] = (int)2;
 		cnEvent.SendEvent(newEvent);
 		
-		cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+		cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
 		cnEvent.SendEvent(newEvent2);
 		SoundUtil.StopUIModeSound();
 		
@@ -916,11 +916,11 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+			cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 			newEvent[0] = (int)3;
 			cnEvent.SendEvent(newEvent);
 			
-			cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+			cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 			newEvent2[0] = temp;		// sData
 			newEvent2[1] = guiCreation.bGenerate;
 			newEvent2[2] = true;
@@ -936,22 +936,22 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	private void ShardSelectFail()
 	{
 		
-		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		
 		cnEvent.SendEvent(newEvent);
 		if(newEvent.iReturn == 0)
 		{
 			// MODE CHANGE
-			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 			newEvent[0] = (int)1;
 			cnEvent.SendEvent(newEvent);
-			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 8);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(newEvent);
 			if(Application.isEditor == false)
 			{
 				cnSystemMessageManager.SetFocusOUt(true);
 				
-				newEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
 				cnEvent.SendEvent(newEvent);
 				WorldDataContainer.SkipUpdate(true);
 				GameFrame.bSaveResolution = false;
@@ -985,7 +985,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// The face index is drawn from 2 to Max+1, which is the same range that GenderSelected
 			// clamps to with Max+1.
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceMMax+2);
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sFaceStyle;	
@@ -999,7 +999,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceFMax+2);
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;
 			newEvent[2] = sFaceStyle;
@@ -1016,7 +1016,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		// Table 18 gives the face name string, and table 21 later gives the hair name. Both are
 		// keyed by style ID, not by GUI index.
-		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		newEvent[0] = (int)18;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1032,7 +1032,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairMMax+2);
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sHairStyle;	
@@ -1047,7 +1047,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairFMax+2);
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = sHairStyle;	
@@ -1060,7 +1060,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		guiCreation.SetHairStyle(sHairStyle);
 
-		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		newEvent[0] = (int)21;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)sStyle.iHairStyle;
@@ -1085,7 +1085,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		int shirt1 = 3;
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shirt1;	
@@ -1098,7 +1098,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shirt1;	
@@ -1114,7 +1114,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		int pant1 = 3;
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = pant1;	
@@ -1127,7 +1127,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = pant1;	
@@ -1143,7 +1143,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		int shoes1 = 3;
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shoes1;	
@@ -1156,7 +1156,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		else
 		{
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)30;	
 			newEvent[1] = (int)0;	
 			newEvent[2] = shoes1;	
@@ -1243,7 +1243,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// Face
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceMMax)
 			{
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceMMax+1;	
@@ -1259,7 +1259,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			else
 			{
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
@@ -1271,7 +1271,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iFaceStyle = (sbyte)create.m_iFaceM;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)18;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1286,7 +1286,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iHairStyleSelected > guiCreation.iHairMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairMMax+1;	
@@ -1302,7 +1302,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
@@ -1314,7 +1314,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iHairStyle = (sbyte)create.m_iHairM;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)21;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iHairStyle;
@@ -1329,7 +1329,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShirtSelected > guiCreation.iShirtMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtMMax+1;	
@@ -1346,7 +1346,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
@@ -1364,7 +1364,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iPantsSelected > guiCreation.iPantsMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsMMax+1;	
@@ -1380,7 +1380,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
@@ -1398,7 +1398,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShoesSelected > guiCreation.iShoesMMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesMMax+1;	
@@ -1414,7 +1414,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
@@ -1439,7 +1439,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// Face
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceFMax)
 			{
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceFMax+1;	
@@ -1455,7 +1455,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			else
 			{
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
@@ -1467,7 +1467,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iFaceStyle = (sbyte)create.m_iFaceF;
 			}
 			
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)18;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
@@ -1482,7 +1482,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iHairStyleSelected > guiCreation.iHairFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairFMax+1;	
@@ -1498,7 +1498,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
@@ -1510,7 +1510,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				sStyle.iHairStyle = (sbyte)create.m_iHairF;
 			}
 			newEvent.Clear();
-			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 			newEvent[0] = (int)21;
 			newEvent[1] = (int)1;
 			newEvent[2] = (int)sStyle.iHairStyle;
@@ -1525,7 +1525,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShirtSelected > guiCreation.iShirtFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtFMax+1;	
@@ -1542,7 +1542,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
@@ -1560,7 +1560,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iPantsSelected > guiCreation.iPantsFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsFMax+1;	
@@ -1576,7 +1576,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
@@ -1594,7 +1594,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iShoesSelected > guiCreation.iShoesFMax)
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesFMax+1;	
@@ -1610,7 +1610,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent.Clear();
-				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				newEvent[0] = (int)30;	
 				newEvent[1] = (int)0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
@@ -1654,7 +1654,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	public void HairStyleSelected(int iHair)
 	{
 		int iStyle = 0;
-		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		newEvent[0] = (int)30;	
 		newEvent[1] = (int)0;	
 		newEvent[2] = iHair;	
@@ -1672,7 +1672,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			iStyle = (int)create.m_iHairF;
 		}
 		
-		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		newEvent[0] = (int)21;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)iStyle;
@@ -1723,7 +1723,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	public void FaceStyleSelected(int iFace)
 	{
 		int iStyle = 0;
-		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		newEvent[0] = (int)30;	
 		newEvent[1] = (int)0;	
 		newEvent[2] = iFace;	
@@ -1741,7 +1741,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			iStyle = (int)create.m_iFaceF;
 		}
 
-		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		newEvent[0] = (int)18;
 		newEvent[1] = (int)1;
 		newEvent[2] = (int)iStyle;

@@ -832,7 +832,7 @@ public class CnGuiCharSelection : MonoBehaviour
 						// the 2D point sent with the event. The event handler is expected to write
 						// the jalvelor name into slot 0 and the zone name into slot 1, replacing the
 						// input vector.
-						cnEvent	pEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 4);
+						cnEvent	pEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
 						Vector3	vec3ordinate = new Vector3();
 						CoordUtil.ServerToClient(ref charInfo.iX, ref charInfo.iY, ref charInfo.iZ, ref vec3ordinate);
 						Vector2	vec2ordinate = new Vector2();

@@ -2249,7 +2249,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				e[0] = ((int)eGameMode.RaceMode);
 				cnEvent.SendEvent(e);
 				
-				e = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 0);
+				e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 0);
 				e[0] = 17;
 				e[1] = cnRaceMode.Type.FailEcom;
 				e[2] = null;
@@ -2960,7 +2960,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			case("/itemN"):{
             
                 // 아이템 슬롯 정보 검색
-				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User , 15);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User , (int)UserContainer.FuncType.GetEmptySlot);
 				e[0] = 1;
 				e[1] = 0;
 				cnEvent.SendEvent(e);
@@ -2993,7 +2993,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			case("/itemQ"):{
             
                 // 아이템 슬롯 정보 검색
-				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User , 15);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User , (int)UserContainer.FuncType.GetEmptySlot);
 				e[0] = eSlotType.eSlotType_Quest;
 				e[1] = 0;
 				cnEvent.SendEvent(e);
@@ -3041,7 +3041,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				GameFrame.bNanoUp = true;
 				GameFrame.iMaxNano = num;
 				
-				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, 25);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_NANOUP);
 				cnEvent.SendEvent(e);
 				
 				return true;
@@ -3748,7 +3748,7 @@ public partial class CnGuiChat : MonoBehaviour{
 			
 			// 해당 인벤토리 슬롯에 장착
 			case("/equipitem"):{
-				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 11);
+				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 11);
 				_sEvent[0] = int.Parse(splits[1]);	// 장착할 몸통 부위
 				cnEvent.SendEvent(_sEvent);
 				
@@ -3917,7 +3917,7 @@ public partial class CnGuiChat : MonoBehaviour{
 				
 				OCSlotEntity[] itemSlot = null;
 				
-				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
+				cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 1);
 				
 				cnEvent.SendEvent(e, new object[]{2, 0});
 				itemSlot = (OCSlotEntity[])e[0];
@@ -4088,18 +4088,18 @@ public partial class CnGuiChat : MonoBehaviour{
 			{
 				int _iTargetShard = int.Parse( splits[1] );
 				
-				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 11);
+				cnEvent _sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 11);
 				_sEvent[0] = 1;
 				_sEvent[1] = ((sbyte)_iTargetShard);
 				
 				cnEvent.SendEvent(_sEvent);
 				
-				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 3);
+				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 3);
 				_sEvent[0] = 27;							// 샤드워프하고
 				_sEvent[1] = (int)_iTargetShard;				// 어떤 샤드로
 				cnEvent.SendEvent(_sEvent);
 				
-				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 25);
+				_sEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 25);
 				_sEvent[0] = (int)eGameMode.MainGame;
 				cnEvent.SendEvent(_sEvent);
 				
@@ -4309,28 +4309,28 @@ public partial class CnGuiChat : MonoBehaviour{
 		if ( mode != null )
 		{
 			//각 매니져 상태 정리
-			cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, 7);
+			cnEvent e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
+			e = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
+			e = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)cnEvent.ManagerType.Shiny, 3);
+			e = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)cnEvent.ManagerType.User, 20);
+			e = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemovePlayer);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+			e = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)cnEvent.ManagerType.Group, 19);
+			e = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.RemoveAll);
 			cnEvent.SendEvent(e);
 			
-			e = new cnEvent((int)cnEvent.ManagerType.Network, 1);
+			e = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 			cnEvent.SendEvent(e);
 			
 			e = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);

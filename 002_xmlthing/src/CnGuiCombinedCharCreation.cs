@@ -76,7 +76,7 @@ public partial class CnGuiCombinedCharCreation : MonoBehaviour
 		}
 
 		// Create Item Event
-		cnEvent	evt				= new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+		cnEvent	evt				= new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		evt[0]					= (int)TableContainer.TableObject.CreationItemTable;
 		evt[1]					= 0;
 		evt[2]					= 1;

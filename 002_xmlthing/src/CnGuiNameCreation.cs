@@ -342,7 +342,7 @@ public class CnGuiNameCreation : MonoBehaviour
     /// </summary>
     void InitNameList()
     {
-        cnEvent nameEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+        cnEvent nameEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         nameEvent[0] = (int)TableContainer.TableObject.NameTable;
         cnEvent.SendEvent(nameEvent);
         NameTableScript nameTable = (NameTableScript)nameEvent[0];

@@ -115,10 +115,10 @@ public partial class GameFrame : MonoBehaviour
 				if (pak.bookSize <= pak.elementOffset+pak.element.Length)
 				{
 					myowstatus.UpdateAttrib(null);
-				    cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 16);
+				    cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetNanoClothes);
                     cnEvent.SendEvent(subEvent);
 
-					myEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 8);
+					myEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.SetAvatar);
 					myEvent[0] = myuser;
 					cnEvent.SendEvent(myEvent);
 				}
@@ -133,7 +133,7 @@ public partial class GameFrame : MonoBehaviour
 				{
 					myowstatus.SetHP (pak.iHP);
 
-					cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, 3);
+					cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.Bullet, (int)BulletContainer.FuncType.AddFloatingPt);
 					subEvent[0] = myuser;
 					subEvent[1] = 0; // ignore crash
 					subEvent[2] = pak.iDamage;
@@ -154,7 +154,7 @@ public partial class GameFrame : MonoBehaviour
 				cnSystemMessageManager.SetFocusOUt(false);
                 sP_FE2CL_REP_PC_REGEN_SUCC sPC = sSocketData.GetStructT<sP_FE2CL_REP_PC_REGEN_SUCC>(0);
 
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 0);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 0);
                 subEvent[0] = sPC;
                 cnEvent.SendEvent(subEvent);
 				
@@ -165,16 +165,16 @@ public partial class GameFrame : MonoBehaviour
 								
                 if (sPC.bMoveLocation==1)  // 0 : NJ,  1 : ==OK
 				{
-					subEvent = new cnEvent((int)cnEvent.ManagerType.User, 7);
+					subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
 					cnEvent.SendEvent(subEvent);
 					
-					subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
+					subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 					cnEvent.SendEvent(subEvent);
 				
-					subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
+					subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 					cnEvent.SendEvent(subEvent);
 				
-					subEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, 3);
+					subEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 					cnEvent.SendEvent(subEvent);
 					
 					JalvelorLoader.GabageCollect();
@@ -560,7 +560,7 @@ public partial class GameFrame : MonoBehaviour
             {
                 sP_FE2CL_PC_REGEN pc = sSocketData.GetStructT<sP_FE2CL_PC_REGEN>(0);
 
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 8, 5);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 5);
                 subEvent[0] = pc.PCRegenDataForOtherPC.iPC_ID;
                 subEvent[1] = pc;
                 cnEvent.SendEvent(subEvent);
@@ -674,7 +674,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_SHINY_PICKUP_SUCC:
             {
 				sP_FE2CL_REP_SHINY_PICKUP_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_SHINY_PICKUP_SUCC>(0);
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 21);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 21);
                 subEvent[0] = (int)eGameMode.MainGame; // static is not generic for other currency use. but its ok for now.
                 subEvent[1] = (sP_FE2CL_REP_SHINY_PICKUP_SUCC)pc;
                 cnEvent.SendEvent(subEvent);
@@ -760,12 +760,12 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_REP_NANO_EQUIP_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_NANO_EQUIP_SUCC>(0);
 
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 3);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 3);
                 subEvent[0] = pc;
                 cnEvent.SendEvent(subEvent);
 				SoundUtil.Playsound("Nano_Equipped");
 				
-                subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 16);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetNanoClothes);
                 cnEvent.SendEvent(subEvent);
 
 				ReceivePacketToMode(myEvent);		// first receive a packet mode;
@@ -777,7 +777,7 @@ public partial class GameFrame : MonoBehaviour
 				sP_FE2CL_REP_NANO_UNEQUIP_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_NANO_UNEQUIP_SUCC>(0);
 				
 				
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 4);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 4);
                 subEvent[0] = pc;
                 cnEvent.SendEvent(subEvent);
 				SoundUtil.Playsound("Nano_Unequipped");
@@ -823,10 +823,10 @@ public partial class GameFrame : MonoBehaviour
 						}
 				}
 				
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 16);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetNanoClothes);
                 cnEvent.SendEvent(subEvent);
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 21);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 21);
                 subEvent[0] = pc;
                 cnEvent.SendEvent(subEvent);
 				
@@ -842,7 +842,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_NANO_ACTIVE_SUCC:
             {
 				sP_FE2CL_REP_NANO_ACTIVE_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_NANO_ACTIVE_SUCC>(0);
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 5);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 5);
                 subEvent[0] = pc;
                 cnEvent.SendEvent(subEvent);
 				
@@ -853,7 +853,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_NANO_ACTIVE:
             {
 				sP_FE2CL_NANO_ACTIVE pc = sSocketData.GetStructT<sP_FE2CL_NANO_ACTIVE>(0);
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 8, 7);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 7);
                 subEvent[0] = pc.iPC_ID;
                 subEvent[1] = pc;
                 cnEvent.SendEvent(subEvent);
@@ -869,12 +869,12 @@ public partial class GameFrame : MonoBehaviour
 				NanoFreeTuningMode nf = nanomode.GetComponent(typeof(NanoFreeTuningMode)) as NanoFreeTuningMode;
 				nf.bKilledFusion = true;
 				
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 20);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 20);
                 subEvent[0] = pc;
                 cnEvent.SendEvent(subEvent);
 				
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                 subEvent[0] = (int)eItemLocation.eIL_Nano;
                 subEvent[1] = 0;
                 subEvent[2] = pc.Nano.iID - 1;
@@ -884,7 +884,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				if (bNanoUp == false)
 				{
-					subEvent = new cnEvent((int)cnEvent.ManagerType.Mission, 28);
+					subEvent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.IsNanoMission);
 					cnEvent.SendEvent(subEvent);
 				}
 				else if (iMaxNano >= mystatus.iLevel)
@@ -896,7 +896,7 @@ public partial class GameFrame : MonoBehaviour
 					pkt.iNanoID = (short)cNanoData.iID;
 					pkt.iTuneID = (short)cNanoData.arrTuneInfo[0].iTuneNum;
 					
-					cnEvent SubEvent = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+					cnEvent SubEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					csSocketData PacketDataX = new csSocketData();
 					
 					PacketDataX.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_NANO_TUNE)),
@@ -916,7 +916,7 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_REP_CHARGE_NANO_STAMINA pc = sSocketData.GetStructT<sP_FE2CL_REP_CHARGE_NANO_STAMINA>(0);
 				
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 6);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 6);
                 subEvent[0] = pc;
                 cnEvent.SendEvent(subEvent);
 				
@@ -943,7 +943,7 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_ANNOUNCE_MSG pc = sSocketData.GetStructT<sP_FE2CL_ANNOUNCE_MSG>(0);
 				
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.SysMessage, 1);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.SysMessage, (int)cnSystemMessageManager.FuncType.AdminMessage);
                 subEvent[0] = pc.szAnnounceMsg;
                 subEvent[1] = (float)pc.iDuringTime;
                 cnEvent.SendEvent(subEvent);
@@ -962,20 +962,20 @@ public partial class GameFrame : MonoBehaviour
 				
 				JalvelorLoader.LoadPosition(c_pos);
 				
-				cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, 9, 8);
+				cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 8);
                 Event[0] = c_pos;
                 cnEvent.SendEvent(Event);
 				
-                Event = new cnEvent((int)cnEvent.ManagerType.User, 7);
+                Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(Event);
 
-                Event = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
+                Event = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(Event);
 
-                Event = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
+                Event = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(Event);
 
-                Event = new cnEvent((int)cnEvent.ManagerType.Shiny, 3);
+                Event = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(Event);
 
 				if (!myowstatus.bRingRace) GameFrameEpContainer.ResetRings(c_pos);
@@ -991,13 +991,13 @@ public partial class GameFrame : MonoBehaviour
 
                 cnEvent subEvent;
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.User, 7);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(subEvent);
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(subEvent);
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(subEvent);
 
                 cnBusContainer.RemoveAddBus(pc.TransportationAppearanceData);
@@ -1033,26 +1033,26 @@ public partial class GameFrame : MonoBehaviour
                 {
                     JalvelorLoader.LoadPosition(c_pos);
 
-                    subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 8);
+                    subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 8);
                     subEvent[0] = c_pos;
                     cnEvent.SendEvent(subEvent);
 
-                    subEvent = new cnEvent((int)cnEvent.ManagerType.User, 7);
+                    subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
                     cnEvent.SendEvent(subEvent);
 
-                    subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
+                    subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
                     cnEvent.SendEvent(subEvent);
 
-                    subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
+                    subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
                     cnEvent.SendEvent(subEvent);
 
-                    subEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, 3);
+                    subEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
                     cnEvent.SendEvent(subEvent);
                 }
                 
                 mymove.bEnableSendPacket = true;
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 9);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 9);
                 subEvent[0] = pc.iCandy;
                 cnEvent.SendEvent(subEvent);
 				
@@ -1072,25 +1072,25 @@ public partial class GameFrame : MonoBehaviour
 
 				JalvelorLoader.LoadPosition(c_pos);
 
-                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 8);
+                cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 8);
                 subEvent[0] = c_pos;
                 cnEvent.SendEvent(subEvent);
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.User, 7);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(subEvent);
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(subEvent);
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(subEvent);
 
-                subEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, 3);
+                subEvent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
                 cnEvent.SendEvent(subEvent);
 
 				if (myowstatus.bInsMap)
 				{
-					subEvent = new cnEvent((int)cnEvent.ManagerType.Mission, 29);
+					subEvent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.LeaveInstance);
 					cnEvent.SendEvent(subEvent);
 				}
                 
@@ -1102,7 +1102,7 @@ public partial class GameFrame : MonoBehaviour
 
                 if(pc.eIL != eItemLocation.eIL__End)
                 {
-                    subEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                    subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                     subEvent[0] = pc.eIL;
                     subEvent[1] = 0;
                     subEvent[2] = pc.iItemSlotNum;
@@ -1285,7 +1285,7 @@ public partial class GameFrame : MonoBehaviour
 						
 						SendCombatMode();
 						
-                        cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 9, 11);
+                        cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 11);
                         subevent[0] = ar;
                         cnEvent.SendEvent(subevent);
                     }
@@ -1388,7 +1388,7 @@ public partial class GameFrame : MonoBehaviour
 						
 						SendCombatMode();
 						
-                        subEvent = new cnEvent((int)cnEvent.ManagerType.User, 9, 11);
+                        subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 11);
                         subEvent[0] = ar;
                         cnEvent.SendEvent(subEvent);
                     }
@@ -1495,7 +1495,7 @@ public partial class GameFrame : MonoBehaviour
 							SendCombatMode();
 							
 	                        // hero hit from npc get recv react.
-	                        cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 9, 11);
+	                        cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 11);
 	                        subevent[0] = sar;
 	                        cnEvent.SendEvent(subevent);
 						}
@@ -1533,7 +1533,7 @@ public partial class GameFrame : MonoBehaviour
                 sP_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC bsc = sSocketData.GetStructT<sP_FE2CL_REP_PC_ROCKET_STYLE_FIRE_SUCC>(0);
 
 
-                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 9, 12);
+                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 12);
                 subevent[0] = bsc;
                 cnEvent.SendEvent(subevent);
                 
@@ -1544,7 +1544,7 @@ public partial class GameFrame : MonoBehaviour
             {
                 sP_FE2CL_PC_ROCKET_STYLE_FIRE rsc = sSocketData.GetStructT<sP_FE2CL_PC_ROCKET_STYLE_FIRE>(0);
 
-                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 8, 10);
+                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 10);
                 subevent[0] = rsc.iPC_ID;
                 subevent[1] = rsc;
                 cnEvent.SendEvent(subevent);
@@ -1556,7 +1556,7 @@ public partial class GameFrame : MonoBehaviour
                 sP_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC gsc = sSocketData.GetStructT<sP_FE2CL_REP_PC_GRENADE_STYLE_FIRE_SUCC>(0);
 
 
-                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 9, 13);
+                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 13);
                 subevent[0] = gsc;
                 cnEvent.SendEvent(subevent);
                 
@@ -1567,7 +1567,7 @@ public partial class GameFrame : MonoBehaviour
             {
                 sP_FE2CL_PC_GRENADE_STYLE_FIRE gsc = sSocketData.GetStructT<sP_FE2CL_PC_GRENADE_STYLE_FIRE>(0);
 
-                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 8, 11);
+                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 11);
                 subevent[0] = gsc.iPC_ID;
                 subevent[1] = gsc;
                 cnEvent.SendEvent(subevent);
@@ -1577,7 +1577,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_PC_ROCKET_STYLE_HIT:
             {
                 int ownerid = mystatus.iID;
-                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 8, 12);
+                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 12);
                 sP_FE2CL_PC_ROCKET_STYLE_HIT hitpacket = sSocketData.GetStructT<sP_FE2CL_PC_ROCKET_STYLE_HIT>(0);
                 subevent[0] = hitpacket.iPC_ID;
                 subevent[1] = (int)hitpacket.iBulletID;
@@ -1687,7 +1687,7 @@ public partial class GameFrame : MonoBehaviour
 
                 int ownerid = mystatus.iID;
                 sP_FE2CL_PC_GRENADE_STYLE_HIT hitpacket = sSocketData.GetStructT<sP_FE2CL_PC_GRENADE_STYLE_HIT>(0);
-                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, 8, 12);
+                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 12);
                 subevent[0] = hitpacket.iPC_ID;
                 subevent[1] = (int)hitpacket.iBulletID;
                 subevent[2] = hitpacket.Bullet;
@@ -1697,7 +1697,7 @@ public partial class GameFrame : MonoBehaviour
                     sAttackResult sourcedamage = sSocketData.GetStructT<sAttackResult>(Marshal.SizeOf(typeof(sP_FE2CL_PC_GRENADE_STYLE_HIT))
                                                                                        + Marshal.SizeOf(typeof(sAttackResult)) * i);
 
-                    cnEvent getrealrhs = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 3);
+                    cnEvent getrealrhs = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 3);
                     getrealrhs[0] = sourcedamage.iID;
                     getrealrhs[1] = sourcedamage;
                     cnEvent.SendEvent(getrealrhs);
@@ -1766,7 +1766,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC:
 			{
 				sP_FE2CL_PC_ITEM_MOVE_SUCC pc = sSocketData.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);	
-				cnEvent subev = new cnEvent((int)cnEvent.ManagerType.User, 16, 10);
+				cnEvent subev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 10);
 				
 				subev[0] = pc;
 				cnEvent.SendEvent(subev);
@@ -1909,14 +1909,14 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_REP_PC_ITEM_DELETE_SUCC:
 			{
 				sP_FE2CL_REP_PC_ITEM_DELETE_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_PC_ITEM_DELETE_SUCC>(0);
-				cnEvent getslot = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+				cnEvent getslot = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
 				cnEvent.SendEvent(getslot, new object[]{(int)eItemLocation.eIL_Inven, 0, pc.iSlotNum});
 				OCSlotEntity oldslot = (OCSlotEntity)getslot[0];
 				int tableid = oldslot.Item.iItemTableID;
 
 				sItemBase sApparent = new sItemBase();
 
-				cnEvent subev = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+				cnEvent subev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 				sApparent.iID = 0;
                 if (pc.eIL != eItemLocation.eIL__End)
                 {
@@ -1928,7 +1928,7 @@ public partial class GameFrame : MonoBehaviour
                 }
 
                 // update weight
-				subev = new cnEvent((int)cnEvent.ManagerType.Inventory, 2);
+				subev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.DeleteItem);
 				cnEvent.SendEvent(subev);
                 ReceivePacketToMode(myEvent);		// first receive a packet mode;
 				InventoryManagerScript.CheckUseQuickitem(tableid);
@@ -1940,7 +1940,7 @@ public partial class GameFrame : MonoBehaviour
 				sP_FE2CL_REP_PC_GIVE_ITEM_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_PC_GIVE_ITEM_SUCC>(0);
                 if(pc.eIL != eItemLocation.eIL__End)
                 {
-                    cnEvent subev = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                    cnEvent subev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                     subev[0] = pc.eIL;
                     subev[1] = 0;
                     subev[2] = pc.iSlotNum;
@@ -1993,7 +1993,7 @@ public partial class GameFrame : MonoBehaviour
 				playerStatus.UpdateVehicleSpd();
 				
 				
-				cnEvent powerBar = new cnEvent((int)cnEvent.ManagerType.Inventory, 15);
+				cnEvent powerBar = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetAvatarClothes);
 				cnEvent.SendEvent(powerBar);
 				
 				sP_CL2FE_REQ_NANO_ACTIVE pkt = new sP_CL2FE_REQ_NANO_ACTIVE();
@@ -2057,7 +2057,7 @@ public partial class GameFrame : MonoBehaviour
 				playerStatus.UpdateVehicleSpd();
 				
 				
-				cnEvent powerBar = new cnEvent((int)cnEvent.ManagerType.Inventory, 15);
+				cnEvent powerBar = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetAvatarClothes);
 				cnEvent.SendEvent(powerBar);
 				cnSystemMessageManager.SetFocusOUt(false);
 				
@@ -2080,7 +2080,7 @@ public partial class GameFrame : MonoBehaviour
                 {
 					if (CurrentMode == GameModes[(int)eGameMode.UserStore])
 					{
-                        cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 7);
+                        cnEvent subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 7);
                         cnEvent.SendEvent(subEvent, pc.iPC_ID, (int)pc.iState);
 					}
 
@@ -2166,7 +2166,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_GM_REP_PC_SET_VALUE:
             {
 				sP_FE2CL_GM_REP_PC_SET_VALUE pc = sSocketData.GetStructT<sP_FE2CL_GM_REP_PC_SET_VALUE>(0);
-                cnEvent cnevtOnLeveledUp = new cnEvent((int)cnEvent.ManagerType.User, 9, 15);
+                cnEvent cnevtOnLeveledUp = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 15);
                 cnevtOnLeveledUp[0] = pc;
                 cnEvent.SendEvent(cnevtOnLeveledUp);
 				
@@ -2216,7 +2216,7 @@ public partial class GameFrame : MonoBehaviour
                     else
                         pkt.iEventID = 1;
 
-                    cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.User, 8, 19);
+                    cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 19);
 
                     cnEvent.SendEvent(cnevtOnPCEvent, pkt.iPC_ID, pkt);
                 }
@@ -2321,7 +2321,7 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_PC_BUFF_UPDATE pc = sSocketData.GetStructT<sP_FE2CL_PC_BUFF_UPDATE>(0);
                     
-                cnEvent cnevtOnLeveledUp = new cnEvent((int)cnEvent.ManagerType.User, 9, 16);
+                cnEvent cnevtOnLeveledUp = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 16);
                 cnevtOnLeveledUp[0] = pc;
                 cnEvent.SendEvent(cnevtOnLeveledUp);
                     
@@ -2333,7 +2333,7 @@ public partial class GameFrame : MonoBehaviour
             {
 				sP_FE2CL_PC_CASH_BUFF_UPDATE pc = sSocketData.GetStructT<sP_FE2CL_PC_CASH_BUFF_UPDATE>(0);
                 
-                cnEvent cnevtOnLeveledUp = new cnEvent((int)cnEvent.ManagerType.User, 9, 22);
+                cnEvent cnevtOnLeveledUp = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 22);
                 cnevtOnLeveledUp[0] = pc;
                 cnEvent.SendEvent(cnevtOnLeveledUp);
 
@@ -2419,11 +2419,11 @@ public partial class GameFrame : MonoBehaviour
 				int prevrx = myowstatus.iRXCom;
 				myowstatus.iRXCom = pak.iMapNum;
 				
-				cnEvent rxcomevent = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 8);
+				cnEvent rxcomevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 8);
 				rxcomevent[0] = prevrx;
 				cnEvent.SendEvent(rxcomevent);
 				
-				rxcomevent = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 8);
+				rxcomevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 8);
 				rxcomevent[0] = pak.iMapNum;
 				cnEvent.SendEvent(rxcomevent);
 				
@@ -2453,7 +2453,7 @@ public partial class GameFrame : MonoBehaviour
 			{
 				sP_FE2CL_REP_PC_TRADE_OFFER pr = sSocketData.GetStructT<sP_FE2CL_REP_PC_TRADE_OFFER>(0);
 				
-				cnEvent getlocaltsrc = new cnEvent((int)cnEvent.ManagerType.User, 2);
+				cnEvent getlocaltsrc = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
 				getlocaltsrc[0] = pr.iID_From;
 				cnEvent.SendEvent(getlocaltsrc);
 				
@@ -2574,12 +2574,12 @@ public partial class GameFrame : MonoBehaviour
 				if (iCurMode == (int)eGameMode.MainGame)
 				{
 					sP_FE2CL_REP_PC_TRADE_OFFER_SUCC tsucc = sSocketData.GetStructT<sP_FE2CL_REP_PC_TRADE_OFFER_SUCC>(0);
-					cnEvent getin = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+					cnEvent getin = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 					getin[0] = (int)eGameMode.Pc2pc;
 					cnEvent.SendEvent(getin);
 
 					Logger.Log("P_FE2CL_REP_PC_TRADE_OFFER_SUCC");
-					getin = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+					getin = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 					cnEvent.SendEvent(getin, (int)csDefines.P_FE2CL_REP_PC_TRADE_OFFER_SUCC, tsucc);
 				}
 				else if (iCurMode == (int)eGameMode.Pc2pc)
@@ -2645,7 +2645,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_SEND_BUDDY_MENUCHAT_MESSAGE_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 4);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_BUDDY_FREECHAT_MESSAGE_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
@@ -2708,7 +2708,7 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_RECV_BUDDY_FREECHAT_MESSAGE:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 12);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REQUEST_MAKE_BUDDY_SUCC_TO_ACCEPTER);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
@@ -2722,21 +2722,21 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_SET_BUDDY_BLOCK_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 14);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_GET_BUDDY_STATE_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_RECV_BUDDY_MENUCHAT_MESSAGE:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 15);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_REMOVE_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_WARP_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 16);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SET_PC_BLOCK_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
@@ -2776,63 +2776,63 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 21);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ALL_GROUP_FREECHAT_MESSAGE_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_EMAIL_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 22);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ANY_GROUP_MENUCHAT_MESSAGE_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_EMAIL_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 23);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ANY_GROUP_FREECHAT_MESSAGE_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_BLOCK_LIST_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 24);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ANY_GROUP_MENUCHAT_MESSAGE_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_BLOCK_LIST_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 25);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.FE2CL_SEND_ANY_GROUP_FREECHAT_MESSAGE_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_CHANNEL_INFO:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 26);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_BUDDY_CHANNEL_NUM:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 27);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.P_FE2CL_REP_PC_FIND_NAME_MAKE_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_WARP_CHANNEL_SUCC:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 28);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.P_FE2CL_REP_PC_FIND_NAME_ACCEPT_BUDDY_FAIL);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_REP_PC_WARP_CHANNEL_FAIL:
 			{
-				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, 29);
+				cnEvent buddyEvent = new cnEvent((int)cnEvent.ManagerType.Buddy, (int)cnBuddySystemManager.FuncType.P_FE2CL_REP_PC_BUDDY_WARP_SAME_SHARD_SUCC);
 				buddyEvent[0] = myEvent[0];
 				cnEvent.SendEvent(buddyEvent);
 				break;
@@ -2887,14 +2887,14 @@ public partial class GameFrame : MonoBehaviour
 			}
 			case (uint)csDefines.P_FE2CL_PC_GROUP_MEMBER_STATE:
 			{
-				cnEvent groupEvent = new cnEvent((int)cnEvent.ManagerType.Group, 14);
+				cnEvent groupEvent = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.MemberState);
 				groupEvent[0] = myEvent[0];
 				cnEvent.SendEvent(groupEvent);
 				break;
 			}
 			case (uint)csDefines.P_FE2CL_PC_GROUP_BUFF_UPDATE:
 			{
-				cnEvent groupEvent = new cnEvent((int)cnEvent.ManagerType.Group, 15);
+				cnEvent groupEvent = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.BuffUpdate);
 				groupEvent[0] = myEvent[0];
 				cnEvent.SendEvent(groupEvent);
 				break;
@@ -2905,13 +2905,13 @@ public partial class GameFrame : MonoBehaviour
 				Logger.Log("sP_FE2CL_REP_PC_AVATAR_EMOTES_CHAT");
 				if (pak.iID_From == mystatus.iID)
 				{
-					cnEvent emote = new cnEvent((int)cnEvent.ManagerType.User, 9, 19);
+					cnEvent emote = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 19);
 	            	emote[0] = pak;
 	            	cnEvent.SendEvent(emote);
 				}
 				else
 				{
-					cnEvent emote = new cnEvent((int)cnEvent.ManagerType.User, 8, 14);
+					cnEvent emote = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 14);
 					emote[0] = pak.iID_From;
 					emote[1] = pak;
 					cnEvent.SendEvent(emote);
@@ -2922,7 +2922,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_PC_TASK_START_SUCC:
             {
 				sP_FE2CL_REP_PC_TASK_START_SUCC pak = sSocketData.GetStructT<sP_FE2CL_REP_PC_TASK_START_SUCC>(0);
-				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, 21); // msg task start success
+				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.TaskStartSucc); // msg task start success
 				sub[0]= pak;
 				cnEvent.SendEvent(sub);
 				
@@ -2934,7 +2934,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_PC_TASK_START_FAIL:
             {
 				sP_FE2CL_REP_PC_TASK_START_FAIL pak = sSocketData.GetStructT<sP_FE2CL_REP_PC_TASK_START_FAIL>(0);
-				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, 22); // msg task start fail
+				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.TaskStartFail); // msg task start fail
 				sub[0] = pak;
 				cnEvent.SendEvent(sub);
 
@@ -2945,7 +2945,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_PC_TASK_END_SUCC:
             {
 				sP_FE2CL_REP_PC_TASK_END_SUCC pak = sSocketData.GetStructT<sP_FE2CL_REP_PC_TASK_END_SUCC>(0);
-				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, 23); // msg task end success
+				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.TaskEndSucc); // msg task end success
 				sub[0] = pak;
 				cnEvent.SendEvent(sub);
 				
@@ -2957,7 +2957,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_PC_TASK_END_FAIL:
             {
 				sP_FE2CL_REP_PC_TASK_END_FAIL pak = sSocketData.GetStructT<sP_FE2CL_REP_PC_TASK_END_FAIL>(0);
-				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, 24); // msg task end fail
+				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.TaskEndFail); // msg task end fail
 				sub[0] = pak;
 				cnEvent.SendEvent(sub);
 				
@@ -2970,7 +2970,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_PC_TASK_STOP_SUCC:
             {
 				sP_FE2CL_REP_PC_TASK_STOP_SUCC pak = sSocketData.GetStructT<sP_FE2CL_REP_PC_TASK_STOP_SUCC>(0);
-				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, 26); // msg mission list remove single mission success
+				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.TaskStopSucc); // msg mission list remove single mission success
 				sub[0] = pak;
 				cnEvent.SendEvent(sub);
 				
@@ -2982,7 +2982,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_REP_PC_TASK_STOP_FAIL:
             {
 				sP_FE2CL_REP_PC_TASK_STOP_FAIL pak = sSocketData.GetStructT<sP_FE2CL_REP_PC_TASK_STOP_FAIL>(0);
-				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, 27); // msg mission list remove single mission fail
+				cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.TaskStopFail); // msg mission list remove single mission fail
 				sub[0] = pak;
 				cnEvent.SendEvent(sub);
 				
@@ -2994,7 +2994,7 @@ public partial class GameFrame : MonoBehaviour
 			case (uint)csDefines.P_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC:
 			{
 				sP_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC pak = sSocketData.GetStructT<sP_FE2CL_REP_PC_KILL_QUEST_NPCs_SUCC>(0);
-                cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, 4); // msg debug kill
+                cnEvent sub = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.KillQuestNpc); // msg debug kill
                 sub[0] = pak.iNPCID;
                 cnEvent.SendEvent(sub);
 				
@@ -3060,7 +3060,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_NPC_SKILL_READY:
             {
 				sP_FE2CL_NPC_SKILL_READY pc = sSocketData.GetStructT<sP_FE2CL_NPC_SKILL_READY>(0);
-                cnEvent SkillEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 5);
+                cnEvent SkillEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 5);
                 SkillEvent[0] = pc.iNPC_ID;
                 SkillEvent[1] = pc;
                 cnEvent.SendEvent(SkillEvent);
@@ -3088,7 +3088,7 @@ public partial class GameFrame : MonoBehaviour
             case (uint)csDefines.P_FE2CL_NPC_SKILL_CORRUPTION_READY:
             {
 				sP_FE2CL_NPC_SKILL_CORRUPTION_READY pc = sSocketData.GetStructT<sP_FE2CL_NPC_SKILL_CORRUPTION_READY>(0);
-                cnEvent SkillEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 6);
+                cnEvent SkillEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 6);
                 SkillEvent[0] = pc.iNPC_ID;
                 SkillEvent[1] = pc;
                 cnEvent.SendEvent(SkillEvent);
@@ -3108,7 +3108,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				if ((bool)npc)
 				{
-					cnEvent SkillEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 7);
+					cnEvent SkillEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 7);
                 	SkillEvent[0] = pc.iNPC_ID;
 	                SkillEvent[1] = pc;
 	                cnEvent.SendEvent(SkillEvent);
@@ -3202,7 +3202,7 @@ public partial class GameFrame : MonoBehaviour
 				if (NPC == null)
 					return;
 				
-                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 4);
+                cnEvent subevent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 4);
                 subevent[0]  = pc.iNPC_ID;
                 subevent[1]  = (int)pc.iBulletID;
 				subevent[2]  = pc.Bullet;
@@ -3220,7 +3220,7 @@ public partial class GameFrame : MonoBehaviour
 							if (ownerid == sourcedamage.iID)
 							{
 								// send bullet and damage first, then check if we need to send companion
-								cnEvent sub = new cnEvent((int)cnEvent.ManagerType.User, 9, 11);
+								cnEvent sub = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 11);
 								sub[0] = sourcedamage;
 								cnEvent.SendEvent(sub);
 								
@@ -3248,7 +3248,7 @@ public partial class GameFrame : MonoBehaviour
 							}
 							else
 							{
-								cnEvent getCompanion = new cnEvent((int)cnEvent.ManagerType.User, 8, 9);
+								cnEvent getCompanion = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 9);
 			                    getCompanion[0]  = sourcedamage;
 			                    cnEvent.SendEvent(getCompanion);
 								if (getCompanion.GetCount() > 0)
@@ -3261,7 +3261,7 @@ public partial class GameFrame : MonoBehaviour
 						}
 	                    else if (sourcedamage.eCT == (int)eCharType.eCT_NPC || sourcedamage.eCT == (int)eCharType.eCT_MOB)
 	                    {
-	                        cnEvent getrealrhs = new cnEvent((int)cnEvent.ManagerType.Npc, 10, 3);
+	                        cnEvent getrealrhs = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SendToElement, 3);
 	                        getrealrhs[0] = sourcedamage.iID;
 	                        getrealrhs[1] = sourcedamage;
 	                        cnEvent.SendEvent(getrealrhs);
@@ -3288,17 +3288,17 @@ public partial class GameFrame : MonoBehaviour
 				
 				
 						sP_FE2CL_REP_PC_ITEM_USE_SUCC lpPacketShopBuyItemSucc = sSocketData.GetStructT<sP_FE2CL_REP_PC_ITEM_USE_SUCC>(0);
-						cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+						cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
 						cnEvent.SendEvent(Event,1,0,lpPacketShopBuyItemSucc.iSlotNum);
 						OCSlotEntity css = (OCSlotEntity)Event[0];
 						int lidexx = css.Item.iItemTableID;
 						if(localized.cashitem == eUseCashItem.eUse)
 						{
-                            Event = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+                            Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
                             cnEvent.SendEvent(Event, 1, 0, lpPacketShopBuyItemSucc.iSlotNum);
                             OCSlotEntity ocslotent = (OCSlotEntity)Event[0];
 
-                            Event = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+                            Event = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
                             cnEvent.SendEvent(Event, TableContainer.TableObject.MessageTable);
                             MessageTableScript messagescript = (MessageTableScript)Event[0];
 
@@ -3308,7 +3308,7 @@ public partial class GameFrame : MonoBehaviour
                             string messe = AvatarUtil.PrintF(((MessageElement)messagescript.GetAt(0, (int)cnMessageCodeTable.Code.MSG_CashItemSucc)).m_szString, new string[] { itemDisplay.Name });
                             CnGuiChat.AddEventString(4, messe);
 
-                            Event = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+                            Event = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
                             cnEvent.SendEvent(Event, TableContainer.TableObject.GeneralItemTable);
                             GeneralItemTableScript itemTable = (GeneralItemTableScript)Event[0];
 
@@ -3318,18 +3318,18 @@ public partial class GameFrame : MonoBehaviour
                             {
                                 if(CurrentMode == GameModes[(int)eGameMode.UserStore])
                                 {
-                                    Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+                                    Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
                                     cnEvent.SendEvent(Event);
                                 }
 
-                                Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+                                Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
                                 cnEvent.SendEvent(Event, (int)eGameMode.UserStore);
 
-                                Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+                                Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
                                 cnEvent.SendEvent(Event, 0, null);
                             }
 						}
-						Event = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+						Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 						Event[0] = lpPacketShopBuyItemSucc.eIL;
 						Event[1] = 0;
 						Event[2] = lpPacketShopBuyItemSucc.iSlotNum;
@@ -3363,7 +3363,7 @@ public partial class GameFrame : MonoBehaviour
                                                                                    + Marshal.SizeOf(typeof(sItemReward)) * i);
 
 						Logger.Log("item reward : "+pc.sItem.iType+" id: "+pc.sItem.iID);
-						subEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+						subEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 						subEvent[0] = pc.eIL;
 						subEvent[1] = 0;
 						subEvent[2] = pc.iSlotNum;
@@ -3374,12 +3374,12 @@ public partial class GameFrame : MonoBehaviour
 						{
 							Logger.Log("Quest item receive : "+pc.sItem.iID+",npc id "+pak.iNPC_TypeID+",Task id "+pak.iTaskID);
 
-							subEvent = new cnEvent((int)cnEvent.ManagerType.Mission, 3); // msg check task update by tasktype
+							subEvent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.CheckTaskUpdate); // msg check task update by tasktype
 							subEvent[0] = pc.sItem.iID;
 							cnEvent.SendEvent(subEvent);
 							if (pak.iNPC_TypeID > 0)
 							{
-								subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 22);
+								subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 22);
 		                        subEvent[0] = (int)eGameMode.MainGame;
 		                        subEvent[1] = pak.iNPC_TypeID; 
 		                        subEvent[2] = (int)pc.sItem.iID; 
@@ -3390,7 +3390,7 @@ public partial class GameFrame : MonoBehaviour
 						}
 						else
 						{
-							subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 14);
+							subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 14);
 							subEvent[0] = (int)eGameMode.MainGame;
 							subEvent[1] = pc; 
 							cnEvent.SendEvent(subEvent);
@@ -3408,7 +3408,7 @@ public partial class GameFrame : MonoBehaviour
 
                     if (!bailmission && pak.iNPC_TypeID > 0)
                     {
-						subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 22);
+						subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 22);
                         subEvent[0] = (int)eGameMode.MainGame;
                         subEvent[1] = pak.iNPC_TypeID; 
                         subEvent[2] = -1; 
@@ -3448,7 +3448,7 @@ public partial class GameFrame : MonoBehaviour
 					sP_FE2CL_REP_REWARD_ITEM earned = pak;	// the notice shows what was earned, the packet holds the new totals
 					earned.m_iFusionMatter = fissionmatterearned;
 					earned.m_iCandy = pak.m_iCandy - myowstatus.iTaros;
-					subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 15);
+					subEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 15);
 					subEvent[0] = (int)eGameMode.MainGame;
 					subEvent[1] = earned;
 					cnEvent.SendEvent(subEvent);
@@ -3464,7 +3464,7 @@ public partial class GameFrame : MonoBehaviour
 					if (pak.m_iBatteryW > 0)
 						cnFirstUseSysManager.CheckCondition((int)cnFirstUseSysManager.eConditon.WeaponBoosts);
 					
-                    subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 2);
+                    subEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.DeleteItem);
                     cnEvent.SendEvent(subEvent);
 
                     break;
@@ -3475,7 +3475,7 @@ public partial class GameFrame : MonoBehaviour
 				SoundUtil.Playsound("Inventory_Full_Alert");
                 // show inven full msg
 			
-				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 14);
+				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 14);
 				msg[0] = (int)eGameMode.MainGame;
 				cnEvent.SendEvent(msg);
 
@@ -3590,7 +3590,7 @@ public partial class GameFrame : MonoBehaviour
 			{
                 sP_FE2CL_PC_ZIPLINE pc = sSocketData.GetStructT<sP_FE2CL_PC_ZIPLINE>(0);
                 
-				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, 8, 15);
+				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 15);
 				msg[0] = pc.iPC_ID;
 				msg[1] = pc;
 				cnEvent.SendEvent(msg);
@@ -3604,7 +3604,7 @@ public partial class GameFrame : MonoBehaviour
 			{
 				sP_FE2CL_PC_LAUNCHER pc = sSocketData.GetStructT<sP_FE2CL_PC_LAUNCHER>(0);
 
-				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, 8, 17);
+				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 17);
 				msg[0] = pc.iPC_ID;
 				msg[1] = pc;
 				cnEvent.SendEvent(msg);
@@ -3625,7 +3625,7 @@ public partial class GameFrame : MonoBehaviour
 			{
 				sP_FE2CL_PC_RIDING pc = sSocketData.GetStructT<sP_FE2CL_PC_RIDING>(0);
 
-				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, 8, 16);
+				cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 16);
 				msg[0] = pc.iPC_ID;
 				if (pc.eRT == eRideType.eRT_Wyvern)
 					msg[1] = true;
@@ -3648,7 +3648,7 @@ public partial class GameFrame : MonoBehaviour
 				}
 				else
 				{
-					cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, 8, 16);
+					cnEvent msg = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 16);
 					msg[0] = pc.iPC_ID;
 					msg[1] = true;
 					msg[2] = dest;
@@ -3678,7 +3678,7 @@ public partial class GameFrame : MonoBehaviour
 				sP_FE2CL_PC_EVENT pc = sSocketData.GetStructT<sP_FE2CL_PC_EVENT>(0);
 				Logger.Log("csDefines.P_FE2CL_PC_EVENT");
 
-                cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.User, 8, 19);
+                cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 19);
                 cnEvent.SendEvent(cnevtOnPCEvent, pc.iPC_ID, pc);
 
 				break;
@@ -3690,7 +3690,7 @@ public partial class GameFrame : MonoBehaviour
                 if (pc.iNewEmailCnt > 0)
                 {
 					Logger.Log("csDefines.P_FE2CL_REP_PC_NEW_EMAIL:");
-                    cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 19); 
+                    cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 19); 
 					cnevtOnPCEvent[0] = (int)eGameMode.MainGame;
 					cnevtOnPCEvent[1] = pc.iNewEmailCnt;
                     cnEvent.SendEvent(cnevtOnPCEvent);
@@ -3728,7 +3728,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				// update health
 				
-				cnEvent avgene = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				cnEvent avgene = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				avgene[0] = TableContainer.TableObject.AvatarTable;
 				avgene[1] = AvatarTableScript.Type.Grow;
 				if (mystatus.iLevel == 0)
@@ -3754,7 +3754,7 @@ public partial class GameFrame : MonoBehaviour
                 Logger.Log("csDefines.P_FE2CL_REP_PC_CHANGE_LEVEL_SUCC iLevel "+mystatus.iLevel+" HP "+g.m_iMaxHP);
 				myowstatus.StartCoroutine(myowstatus.NanoTimeEffect());
 				
-				cnEvent submsg = new cnEvent((int)cnEvent.ManagerType.Mission, 19); // msg mission map level up
+				cnEvent submsg = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.LevelUp); // msg mission map level up
 				submsg[0] = (int)TableContainer.TableObject.MissionTable;
 				cnEvent.SendEvent(submsg);
                 break;
@@ -3772,7 +3772,7 @@ public partial class GameFrame : MonoBehaviour
                     sP_FE2CL_PC_EVENT pkt = new sP_FE2CL_PC_EVENT();
                     pkt.iPC_ID = pc.iPC_ID;
                     pkt.iEventID = 2; // sender
-                    cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.User, 8, 19);
+                    cnEvent cnevtOnPCEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToElement, 19);
                     cnEvent.SendEvent(cnevtOnPCEvent, pkt.iPC_ID, pkt);
                 }
 				break;
@@ -3806,7 +3806,7 @@ public partial class GameFrame : MonoBehaviour
 				for (int i = 0; i < pc.iItemListCount; ++i)
 				{
 					sTimeLimitItemDeleteInfo2CL sInfo = sSocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE2CL_PC_DELETE_TIME_LIMIT_ITEM)) + i * Marshal.SizeOf(typeof(sTimeLimitItemDeleteInfo2CL)));
-					cnEvent getslot = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+					cnEvent getslot = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
 					cnEvent.SendEvent(getslot, (int)sInfo.eIL, 0, sInfo.iSlotNum);
 					OCSlotEntity slot = (OCSlotEntity)getslot[0];
 					
@@ -3836,20 +3836,20 @@ public partial class GameFrame : MonoBehaviour
 						}
 						if (!bVehicleExpired && (int)sInfo.eIL == 0)
 						{
-							cnEvent submsg = new cnEvent((int)cnEvent.ManagerType.User, 9, 14);
+							cnEvent submsg = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 14);
 				            submsg[0] = sInfo.iSlotNum;
 							submsg[1] = sApparent;
 				            cnEvent.SendEvent(submsg);
 						}
 						bVehicleExpirationFirstuse = true;
 					}
-					cnEvent updateitm = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+					cnEvent updateitm = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 					cnEvent.SendEvent(updateitm, (int)sInfo.eIL, 0, sInfo.iSlotNum, sApparent);
 				}
 				// update weight
-				cnEvent updateweight = new cnEvent((int)cnEvent.ManagerType.Inventory, 2);
+				cnEvent updateweight = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.DeleteItem);
 				cnEvent.SendEvent(updateweight);
-                cnEvent subev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 3);
+                cnEvent subev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 3);
                 cnEvent.SendEvent(subev);
 				break;
 			}
@@ -3860,13 +3860,13 @@ public partial class GameFrame : MonoBehaviour
                 sP_FE2CL_REP_PC_DISASSEMBLE_ITEM_SUCC pc = sSocketData.GetStructT<sP_FE2CL_REP_PC_DISASSEMBLE_ITEM_SUCC>(0);
 				
 				//Destroy old item
-				cnEvent getslot0 = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+				cnEvent getslot0 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
 				cnEvent.SendEvent(getslot0, (int)1, 0, pc.iNewItemSlot);
 				OCSlotEntity slot0 = (OCSlotEntity)getslot0[0];
 				int tableid0 = slot0.Item.iItemTableID;
 				
 				sItemBase sApparent0 = new sItemBase();
-				cnEvent subev0 = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+				cnEvent subev0 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 				sApparent0.iID = 0;
 				subev0[0] = (int)eItemLocation.eIL_Inven;
 				subev0[1] = 0;
@@ -3875,7 +3875,7 @@ public partial class GameFrame : MonoBehaviour
 				cnEvent.SendEvent(subev0);
 				
 				//Create new item
-				cnEvent subev1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+				cnEvent subev1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                 subev1[0] = (int)eItemLocation.eIL_Inven;
                 subev1[1] = 0;
                 subev1[2] = pc.iNewItemSlot;
@@ -3884,7 +3884,7 @@ public partial class GameFrame : MonoBehaviour
                 cnEvent.SendEvent(subev1);
 
                 // update weight
-				cnEvent subev = new cnEvent((int)cnEvent.ManagerType.Inventory, 2);
+				cnEvent subev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.DeleteItem);
 				cnEvent.SendEvent(subev);
 				InventoryManagerScript.CheckUseQuickitem(tableid0);
 				ReceivePacketToMode(myEvent);		// first receive a packet mode;

@@ -59,7 +59,7 @@ public partial class GameFrame : MonoBehaviour
 		// Does nothing in the editor, so a dropped connection there leaves the client in place.
 		if(!Application.isEditor)
 		{
-			cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+			cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
 			
 			cnEvent.SendEvent(ev);
 
@@ -75,7 +75,7 @@ public partial class GameFrame : MonoBehaviour
 
 	void InputTimeOut()
 	{
-		cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 31);
+		cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 31);
 		// The popup kind is passed as the first value of the event.
 		ev[0] = 6;
 		cnEvent.SendEvent(ev);

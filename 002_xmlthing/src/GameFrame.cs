@@ -747,12 +747,12 @@ public partial class GameFrame : MonoBehaviour
         if (hasFocus == true)
         {
             Screen.lockCursor = true;
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
             cnEvent.SendEvent(myevent);
         }
         else
         {
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
             // The release event overwrites its arguments with 24 and false before sending. The
             // lock path, by contrast, sends only the constructor value.
             myevent[0] = 24;

@@ -383,7 +383,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
             // The table event returns the equipment table for the chosen slot type in myevent[0].
             // Both lookups use row set 0.
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
             cnEvent.SendEvent(myevent,iTableType);
 			EquipmentItemTableScript table=(EquipmentItemTableScript)(myevent[0]);
             ItemElement _element = (ItemElement)(object)table.GetAt(0, iID);
@@ -420,7 +420,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 		}
 		else
         {
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
             cnEvent.SendEvent(myevent,iTableType);
 			EquipmentItemTableScript table=(EquipmentItemTableScript)(myevent[0]);
             ItemElement element = (ItemElement)(object)table.GetAt(0, iID);
@@ -547,7 +547,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         if (localized.combine == eCombine.eUse && iComp > 0)
         {
 
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
             cnEvent.SendEvent(myevent, iTableType);
             EquipmentItemTableScript table = (EquipmentItemTableScript)(myevent[0]);
             ItemElement _element = (ItemElement)(object)table.GetAt(0, iID);
@@ -582,7 +582,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         else
         {
 
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
             cnEvent.SendEvent(myevent, iTableType);
             EquipmentItemTableScript table = (EquipmentItemTableScript)(myevent[0]);
             ItemElement element = (ItemElement)(object)table.GetAt(0, iID);
@@ -620,7 +620,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 	public void GetInventorySlot()
 	{	
         OCSlotEntity[] slots = null;
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 1);
 
         cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, 0);
         slots = (OCSlotEntity[])myevent[0];
@@ -650,7 +650,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 	{
 		sItemType type;
         OCSlotEntity[] slots = null;
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 1);
 
         cnEvent.SendEvent(myevent, 0, 0);
         slots = (OCSlotEntity[])myevent[0];		
@@ -688,7 +688,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     }
                     QuickItem[i] = ownstatus.quickSlot[i].iID;
 
-                    cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 7);
+                    cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 7);
                     cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, (int)ownstatus.quickSlot[i].iID, (int)sItemType.eItemType_General);
                     int islot = (int)myevent1[0];
                     // bEmpty marks a quick slot whose item is no longer in the inventory. -1 from
@@ -716,7 +716,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         int i;
 
         OCSlotEntity[] slots;
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 1);
 
         cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Nano, 0);
         slots = (OCSlotEntity[])myevent[0];
@@ -746,7 +746,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 {
                     slots[i].LoadIconImage();
                 }
-                myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                 cnEvent.SendEvent(myevent, (int)TableContainer.TableObject.NanoTable, 0, slots[i].Item.iItemTableID);
                 NanoElement nano = (NanoElement)myevent[0];
                 Panel_PCStuffScript.LastNanoSlot = Mathf.Max(Panel_PCStuffScript.LastNanoSlot, nano.m_iNanoNumber);
@@ -759,7 +759,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 // is skipped.
                 if (i + 1 >= csDefines.SIZEOF_NANO_BANK_SLOT)
                     continue;
-                myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                 myevent[0] = (int)TableContainer.TableObject.NanoTable;
                 myevent[1] = 0;
                 myevent[2] = i+1;
@@ -767,7 +767,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 NanoElement nano = (NanoElement)myevent[0];
 
 
-                myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                 myevent[0] = (int)TableContainer.TableObject.NanoTable;
                 myevent[1] = 3;
                 myevent[2] = nano.m_iIcon1;
@@ -796,7 +796,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 	{
 		sItemType type;
         OCSlotEntity[] slots = null;
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 1);
 
         cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Bank, 0);
         slots = (OCSlotEntity[])myevent[0];
@@ -931,7 +931,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
 		}
 
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 3);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 3);
         ev[0] = 7;
         cnEvent.SendEvent(ev);
 	}
@@ -1102,7 +1102,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             
                 OCSlotEntity iteminslot = null;
 
-                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 7);
+                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 7);
 
                 cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, (int)ownstatus.quickSlot[islot].iID , (int)ownstatus.quickSlot[islot].iType);
                 int iSlot = (int)myevent1[0];
@@ -1110,7 +1110,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 // found.
                 if (iSlot > -1) // find in inventory
                 {
-                    myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+                    myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
 
                     myevent1[0] = (int)eItemLocation.eIL_Inven;
                     myevent1[1] = 0;
@@ -1126,7 +1126,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                         if (Qhead.iItemType == (int)sItemType.eItemType_General)
                         {
-                            cnEvent _myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                            cnEvent _myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                             cnEvent.SendEvent(_myevent, (int)TableContainer.TableObject.GeneralItemTable, 0, iteminslot.Item.iItemTableID);
                             GeneralItemElement useitem = (GeneralItemElement)_myevent[0];
 
@@ -1145,7 +1145,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                                 }
                                 else
                                 {
-                                    _myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+                                    _myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
                                     cnEvent.SendEvent(_myevent, TableContainer.TableObject.MessageTable);
                                     MessageTableScript table = (MessageTableScript)_myevent[0];
                                     CnGuiChat.AddEventString(4, ((MessageElement)(object)table.GetAt(0, 239)).m_szString);
@@ -1655,20 +1655,20 @@ public partial class InventoryManagerScript : MonoBehaviour
                 iSlot = 7;
 
             // send equip event
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
             cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, mClickItem.SlotID
                 , (int)eItemLocation.eIL_Equip, iSlot, mClickItem);
         }
         else
         {
-            cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+            cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
             cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
             int iSlot = (int)myevent1[0];
             // Unequipping needs a free inventory slot. -1 means the inventory is full and nothing
             // is sent.
             if (iSlot > -1)
             {
-                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                 cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Equip, mClickItem.SlotID
                 , (int)eItemLocation.eIL_Inven, iSlot, mClickItem);
             }         
@@ -1678,7 +1678,7 @@ public partial class InventoryManagerScript : MonoBehaviour
     private void SendUse(int iUseOpt)
     {
         Logger.Log("SendUse slot "+mClickItem.SlotID);
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
         cnEvent.SendEvent(myevent,mClickItem.SlotID,iUseOpt);
 
     }
@@ -1693,12 +1693,12 @@ public partial class InventoryManagerScript : MonoBehaviour
                 // Equipment is bought singly. Stackable items use the calculator count.
                 if ((int)mClickItem.ItemType < (int)sItemType.eItemType_General)
                 {
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                     cnEvent.SendEvent(myevent, mClickItem.iID, (int)mClickItem.ItemType, 0);
                 }
                 else
                 {
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                     cnEvent.SendEvent(myevent, mClickItem.iID, (int)mClickItem.ItemType, iOptCount);
                 }
             }
@@ -1706,12 +1706,12 @@ public partial class InventoryManagerScript : MonoBehaviour
             {                
                 if ((int)mClickItem.ItemType < (int)sItemType.eItemType_General && mClickItem.ItemType != sItemType.eItemType_Vehicle)
                 {
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 3);
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 3);
                     cnEvent.SendEvent(myevent, mClickItem.SlotID, mClickItem.iID,(int) mClickItem.ItemType, mClickItem.iOpt);
                 }
                 else
                 {
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 3);
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 3);
                     cnEvent.SendEvent(myevent, mClickItem.SlotID, mClickItem.iID, (int)mClickItem.ItemType, mClickItem.iOpt);
                 }
             }
@@ -1726,14 +1726,14 @@ public partial class InventoryManagerScript : MonoBehaviour
             // Equipment sells one at a time. Stackable items sell only when the count is above 0.
             if ((int)mClickItem.ItemType < (int)sItemType.eItemType_General)
             {
-                cnEvent myevent  = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+                cnEvent myevent  = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
                 cnEvent.SendEvent(myevent,  mClickItem.iID, (int)mClickItem.ItemType, mClickItem.SlotID, 1);
             }
             else
             {
                 if (iOptCount > 0)
                 {
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
                     cnEvent.SendEvent(myevent, mClickItem.iID, (int)mClickItem.ItemType, mClickItem.SlotID, iOptCount);                
                 }
             }
@@ -1747,21 +1747,21 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Bank)
             {
-                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                 cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                 int iSlot = (int)myevent1[0];
 
-                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                 cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Bank, mClickItem.SlotID
                     , (int)eItemLocation.eIL_Inven, iSlot, mClickItem);
             }
             else
             {
-                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                 cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Bank, 0);
                 int iSlot = (int)myevent1[0];
 
-                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                 cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, mClickItem.SlotID
                     , (int)eItemLocation.eIL_Bank, iSlot, mClickItem);
             }
@@ -1774,7 +1774,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         // Only inventory items can be deleted. Equipped items in Combi mode show message 258.
         if (mClickItem != null && mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
         {
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 26);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
             cnEvent.SendEvent(myevent, "DeleteItem",mClickItem);
             ShowPopupWindow = false;
             PopupWindowIsModal = false;
@@ -1792,7 +1792,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             // Only upper body, lower body, foot, general and hand items can be hammered.
             if (mClickItem.ItemType == sItemType.eItemType_UpperBody || mClickItem.ItemType == sItemType.eItemType_LowerBody || mClickItem.ItemType == sItemType.eItemType_Foot || mClickItem.ItemType == sItemType.eItemType_General || mClickItem.ItemType ==sItemType.eItemType_Hand)
             {
-                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 26);
+                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
                 cnEvent.SendEvent(myevent, "HammerItem", mClickItem);
                 ShowPopupWindow = false;
                 PopupWindowIsModal = false;
@@ -1929,11 +1929,11 @@ public partial class InventoryManagerScript : MonoBehaviour
                 else if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
                 {
 
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
 
                     cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, 0, mClickItem.SlotID);
                     OCSlotEntity slot = (OCSlotEntity)(myevent[0]);
-                    myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                    myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 
                     cnEvent.SendEvent(myevent, (int)TableContainer.TableObject.GeneralItemTable, 0, slot.Item.iItemTableID);
                     GeneralItemElement element = (GeneralItemElement)myevent[0];
@@ -2063,7 +2063,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                             break;
                     }
 
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);                    
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);                    
                         
                     if (cP == null)
                         cnEvent.SendEvent(myevent, (int)mActiveDragItem.SlotID, (int)mActiveDragItem.iID, (int)mActiveDragItem.ItemType, iOptCount, iSlot);
@@ -2872,7 +2872,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             // In vendor mode, clicking an inventory item sells one unit right away.
             if (mClickItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
             {
-                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+                cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
                 cnEvent.SendEvent(myevent, mClickItem.iID, (int)mClickItem.ItemType, mClickItem.SlotID, 1);              
             }
         }
@@ -2899,13 +2899,13 @@ public partial class InventoryManagerScript : MonoBehaviour
                         // Chests open only at or above the required level.
                         if (baseStatus.iLevel >= ChestItem.m_iLevelRequirement)
                         {
-                            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+                            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
                             cnEvent.SendEvent(myevent, mClickItem.SlotID, 0);
                         }
                     }
                     else
                     {
-                        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+                        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
 
                         cnEvent.SendEvent(myevent, (int)eItemLocation.eIL_Inven, 0, mClickItem.SlotID);
                         OCSlotEntity slot= (OCSlotEntity)(myevent[0]);
@@ -2913,7 +2913,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                         {
                             
 
-                            cnEvent _myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+                            cnEvent _myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
                             cnEvent.SendEvent(_myevent, TableContainer.TableObject.GeneralItemTable);
                             GeneralItemTableScript generaltable = (GeneralItemTableScript)(_myevent[0]);
 
@@ -2936,7 +2936,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                                     element.m_iItemType == 8 || element.m_iItemType == 7 || element.m_iItemType == 9)
                                 {
                                     // call event for item usage
-                                    cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+                                    cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
                                     cnEvent.SendEvent(myEvent, mClickItem.SlotID,0);
                                    
                                 
@@ -2950,7 +2950,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                                     // still works after the click item changes.
                                     ConfirmCallbackFunction func = delegate()
                                     {
-                                        cnEvent useEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+                                        cnEvent useEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
                                         cnEvent.SendEvent(useEvent, mConfirmItem.SlotID, 0);
                                     };
                                     if (UserContainer.ms_userContainer.IsQuestBoostActive() && element.m_iItemType == 13)
@@ -2985,7 +2985,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                                                 return;
                                             }
                                         }
-                                        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+                                        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
                                         cnEvent.SendEvent(myEvent, mClickItem.SlotID, 0);
                                     }
                                 }
@@ -2999,7 +2999,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                             if (EnableEquip((int)mClickItem.ItemType, mClickItem.iID, mClickItem.iOpt, mClickItem.serialNumber))
                             {
-                                cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                                cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 
                                 cnEvent.SendEvent(myEvent, (int)eItemLocation.eIL_Inven, mClickItem.SlotID
                                      , (int)eItemLocation.eIL_Equip, iType, mClickItem);
@@ -3129,12 +3129,12 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
             if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Inventory && iFunc >= 0)
             {
-                cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, iFunc);
+                cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, iFunc);
                 cnEvent.SendEvent(mEvent, (int)eItemLocation.eIL_Inven, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Inven, iNewSlotID, mPlayerInvItem);
             }
             else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Bank)
             {
-                cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                 cnEvent.SendEvent(mEvent, (int)eItemLocation.eIL_Bank, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Inven, iNewSlotID, mPlayerInvItem);
             }
             else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Equip)
@@ -3150,12 +3150,12 @@ public partial class InventoryManagerScript : MonoBehaviour
                     // is full.
                     ToSlotItem = null;
 
-                    cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                    cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                     cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                     int iSlot = (int)myevent1[0];
                     if (iSlot > -1)
                     {
-                        cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                        cnEvent mEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                         cnEvent.SendEvent(mEvent, (int)eItemLocation.eIL_Equip, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Inven, iSlot, mPlayerInvItem);
                     }
                 }
@@ -3168,24 +3168,24 @@ public partial class InventoryManagerScript : MonoBehaviour
             {
                 ToSlotItem = null;
 
-                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                 cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                 int iSlot = (int)myevent1[0];
                 if (iSlot > -1)
                 {
-                    cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 15);
+                    cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 15);
                     cnEvent.SendEvent(myEvent, (int)mPlayerInvItem.SlotID, iSlot);
                 }
             }
             else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Pc2pc)
             {
-                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                 cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0);
                 int iSlot = (int)myevent1[0];
                 if (iSlot > -1)
                 {
                     //send buy packet
-                    cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 5);
+                    cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 5);
                     // The ID and slot type are narrowed to short for this event.
                     cnEvent.SendEvent(myEvent, (short)mPlayerInvItem.iID, (short)mPlayerInvItem.iSlotType, mPlayerInvItem.iOpt,mPlayerInvItem.SlotID );
 
@@ -3203,7 +3203,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
             else if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Quick)
             {
-                cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 5);
+                cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 5);
                 // A zero type and zero ID clear the quick slot that was dragged out.
                 cnEvent.SendEvent(myEvent,mPlayerInvItem.SlotID, (short)0, (short)0);
             }
@@ -3230,7 +3230,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         DropTargetPositon.y = mDropSlotRect.yMin;
 
         PlayerInventoryItem pNew = PlayerInventoryList.Find(PII => (PII.iSlotType == (int)eSlotType.eSlotType_Bank && PII.SlotID == iNewSlotID));
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 
 
         if (pNew != null && pNew == mPlayerInvItem)
@@ -3249,7 +3249,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             }
             else
             {
-                ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                 cnEvent.SendEvent(ev, (int)eItemLocation.eIL_Bank, mPlayerInvItem.SlotID, (int)eItemLocation.eIL_Bank, iNewSlotID, mPlayerInvItem);           
             }
         }
@@ -3282,7 +3282,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 			if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Inventory)
             {
 
-                    cnEvent Itemevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                    cnEvent Itemevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 
                     if (mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
                         iSlot = (int)csDefines.EQUIP_SLOT_VEHICLE;
@@ -3306,7 +3306,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 					// Slot 0 moves to slot 7.
 					if(mPlayerInvItem.SlotID==0) // equip to wrist
 					{
-                        cnEvent Itemevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                        cnEvent Itemevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 
 						cnEvent.SendEvent(Itemevent,(int)eItemLocation.eIL_Equip, mPlayerInvItem.SlotID,  0,7, mPlayerInvItem);
 					}
@@ -3315,7 +3315,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 					// item that started in slot 7 takes this path.
 					if(mPlayerInvItem.SlotID==7) // wrist to equip
 					{    
-                        cnEvent Itemevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                        cnEvent Itemevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 
                         cnEvent.SendEvent(Itemevent, (int)eItemLocation.eIL_Equip, mPlayerInvItem.SlotID, 0, 0, mPlayerInvItem);
 					}
@@ -3346,7 +3346,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             return;
 
 
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 
         if (mPlayerInvItem.iSlotType != (int)eSlotType.eSlotType_Inventory)
         {
@@ -3418,7 +3418,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             int iAvail = 0;
 
-            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+            ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 
 			// Chests can never be attached to mail.
 			if(mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
@@ -3427,7 +3427,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             ItemElement element;
 			if (mPlayerInvItem.ItemType == InventoryManagerScript.sItemType.eItemType_General)
 			{
-				ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+				ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 				cnEvent.SendEvent(ev, (int)TableContainer.TableObject.GeneralItemTable, 0, mPlayerInvItem.iID);
 				GeneralItemElement item_element = (GeneralItemElement)ev[0];
 				// General items of type 3 cannot be mailed.
@@ -3508,7 +3508,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         DropTargetPositon.x = mDropSlotRect.xMin;
         DropTargetPositon.y = mDropSlotRect.yMin;
 
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 5);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 5);
         Logger.Log("PutItemInQuickSlot mNewSlotId "+iNewSlotID);
         if (mPlayerInvItem.iSlotType == (int)eSlotType.eSlotType_Inventory
             && mPlayerInvItem.ItemType == sItemType.eItemType_General)
@@ -3594,7 +3594,7 @@ public partial class InventoryManagerScript : MonoBehaviour
     public void AttachStoreItem(sItemBase itembase,int iInvSlot,int iStoreSlot,int iTaros,bool bAttach)
     {
         OCSlotEntity[] slots = null;
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 1);
 
         cnEvent.SendEvent(ev, (int)eItemLocation.eIL_Inven, 0);
         slots = (OCSlotEntity[])ev[0];
@@ -3825,7 +3825,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     GetNanoSlot();
                     NanoClothes();
                     GetEquipSlot();
-                    cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 29);
+                    cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 29);
                     newEvent[0] = 6;
                     cnEvent.SendEvent(newEvent);
                     break;
@@ -3838,7 +3838,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     GetNanoSlot();
                     NanoClothes();
                     GetEquipSlot();
-                    cnEvent newEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 29);
+                    cnEvent newEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 29);
                     newEvent1[0] = 6;
                     cnEvent.SendEvent(newEvent1);
                     break;
@@ -3857,7 +3857,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                     GetNanoSlot();
                     NanoClothes();
                     GetEquipSlot();
-                    cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 29);
+                    cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 29);
                     newEvent2[0] = 6;
                     cnEvent.SendEvent(newEvent2);
                     break;
@@ -3963,7 +3963,7 @@ public partial class InventoryManagerScript : MonoBehaviour
 
         // Tells the combine screen which slot changed. ev[2] is true on attach and false on
         // detach.
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 4);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 4);
         ev[0] = 26; 
         ev[1] = iSlotType;
         ev[2] = true;
@@ -3981,7 +3981,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         PlayerInventoryList.Add(cpmp);                
         PlayerInventoryList.Remove(mPlayerInvItem);
 
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 4);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 4);
         ev[0] = 26; 
         ev[1] = iSlotType;
         ev[2] = false;
@@ -3999,7 +3999,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         if (id > 0)
         {
             QuickInfo[islot].t = AvatarUtil.GetIconTexture(AvatarUtil.GetEquipIconElement((int)sItemType.eItemType_General, id, 1));
-            cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 7);
+            cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 7);
             cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, id, (int)sItemType.eItemType_General);
             int islott = (int)myevent1[0];
             if (islott == -1)
@@ -4027,7 +4027,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             {
                 if (id == iID)
                 {
-                    cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, 16, 7);
+                    cnEvent myevent1 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 7);
                     cnEvent.SendEvent(myevent1, (int)eItemLocation.eIL_Inven, 0, iID, (int)sItemType.eItemType_General);
 
                     int islott=(int)myevent1[0];
@@ -4097,7 +4097,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         {
             // The level and stat/look slots need a main enchant item first. This event reports
             // whether one is set.
-            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 6);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 6);
 
             cnEvent.SendEvent(ev);
             bool bResult = (bool)(ev[0]);
@@ -4113,14 +4113,14 @@ public partial class InventoryManagerScript : MonoBehaviour
 
                 if (iSlotType == (int)eSlotType.eSlotType_WpnRaw)
                 {
-                    cnEvent event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+                    cnEvent event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
                     cnEvent.SendEvent(event1);
                     iStone = (int)event1[0];
                     iCount = (int)event1[1];
                 }
                 else
                 {
-                    cnEvent event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 5);
+                    cnEvent event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 5);
                     cnEvent.SendEvent(event1);
                     iStone = (int)event1[0];
                     iCount = (int)event1[1];
@@ -4161,7 +4161,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         }
         else // stat and look slot
         {
-            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 6);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 6);
 
             cnEvent.SendEvent(ev);
             bool bResult = (bool)(ev[0]);
@@ -4173,7 +4173,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             {
                 int iStat = 0;
                 int iLook = 0;
-                cnEvent event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 7);
+                cnEvent event1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 7);
                 cnEvent.SendEvent(event1);
                 iStat = (int)event1[0];
                 iLook = (int)event1[1];
@@ -4206,7 +4206,7 @@ public partial class InventoryManagerScript : MonoBehaviour
                 return;
         }
         // Sent only when an attach succeeded, because every reject path above returns early.
-        cnEvent ev1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 3);
+        cnEvent ev1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 3);
         ev1[0] = 30; 
         ev1[1] = iSlotType;
         ev1[2] = true;
@@ -4244,7 +4244,7 @@ public partial class InventoryManagerScript : MonoBehaviour
             PlayerInventoryList.Add(newitem);
             PlayerInventoryList.Remove(mPlayerInvItem);
         }
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 3);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 3);
         ev[0] = 30; 
         ev[1] = iSlotType;
         ev[2] = false;
@@ -4294,7 +4294,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         if (localized.combine == eCombine.eUse && iComp > 0)
         {
 
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
             cnEvent.SendEvent(myevent, iTableType);
             EquipmentItemTableScript table = (EquipmentItemTableScript)(myevent[0]);
             ItemElement _element = (ItemElement)(object)table.GetAt(0, iID);
@@ -4318,7 +4318,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         }
         else
         {
-            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+            cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
             cnEvent.SendEvent(myevent, iTableType);
             EquipmentItemTableScript table = (EquipmentItemTableScript)(myevent[0]);
             ItemElement element = (ItemElement)(object)table.GetAt(0, iID);

@@ -166,7 +166,7 @@ public class NanoContainer : MonoBehaviour
                 // Range(0, 3) excludes 3, so the suffix is 1 to 3, picking one of the
                 // "_NanDismiss01".."03" clips.
                 int iRandom = UnityEngine.Random.Range(0, 3) + 1;
-                cnEvent Eve = new cnEvent((int)cnEvent.ManagerType.TableManager, 2);
+                cnEvent Eve = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetEngNanoNameData);
                 Eve[0] = pCurNanoMove.m_pTable.m_iNanoName;
                 Eve[1] = null;
                 // The event replaces Eve[0] with a string name, which the cast below depends on.

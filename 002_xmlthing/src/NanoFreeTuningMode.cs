@@ -244,7 +244,7 @@ public class NanoFreeTuningMode : MonoBehaviour
 			ui.bGUIEnabled = true;
 			ui.bShow = false;
 			
-			cnEvent eventis = new cnEvent((int)cnEvent.ManagerType.Mission, 28);
+			cnEvent eventis = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.IsNanoMission);
 			cnEvent.SendEvent(eventis);
 			// A zero return ends the mode with the event saved from the server reply.
 			if (eventis.iReturn == 0)
@@ -262,7 +262,7 @@ public class NanoFreeTuningMode : MonoBehaviour
 		setcam[3] = 0.6f;
 		cnPlayerCamera cam = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
 		cam.SetSubTarget(setcam);
-		cnEvent eventFade = new cnEvent((int)cnEvent.ManagerType.MainFrame, 15);
+		cnEvent eventFade = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
 		eventFade[0] = eFadeType.In;
 	}
 	
@@ -295,13 +295,13 @@ public class NanoFreeTuningMode : MonoBehaviour
 				iNanoCreatePhase = 6;
 				fStartTimer = Time.time;
 
-				cnEvent live = new cnEvent((int)cnEvent.ManagerType.MainFrame,4,29);
+				cnEvent live = new cnEvent((int)cnEvent.ManagerType.MainFrame,(int)cnGameModeEvent.SEND_TO_MODE,29);
 				live[0] = 6;
 				cnEvent.SendEvent(live);
 				break;
 			case 822083622:
 			case 822083667:
-				cnEvent live1 = new cnEvent((int)cnEvent.ManagerType.MainFrame,4,29);
+				cnEvent live1 = new cnEvent((int)cnEvent.ManagerType.MainFrame,(int)cnGameModeEvent.SEND_TO_MODE,29);
 				live1[0] = 6;
 				cnEvent.SendEvent(live1);
 
@@ -335,7 +335,7 @@ public class NanoFreeTuningMode : MonoBehaviour
 	{
 		StartCoroutine(LoadEffect());
 
-		cnEvent getMyCharacter = new cnEvent((int)cnEvent.ManagerType.User, 10);
+		cnEvent getMyCharacter = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 		cnEvent.SendEvent(getMyCharacter);
 		myuser = (Transform)getMyCharacter[0];
 		
@@ -470,7 +470,7 @@ public class NanoFreeTuningMode : MonoBehaviour
 		// The argument is an index into the current creature's tune list and must be in its range.
 		pakTune.iTuneID = (short)ui.curNanoInfo.arrTuneInfo[i].iTuneNum;
 
-		cnEvent cl2FEEvent = new cnEvent((int)cnEvent.ManagerType.Network,2); // 3: SOCKET_MANAGER, 2: SendPacket
+		cnEvent cl2FEEvent = new cnEvent((int)cnEvent.ManagerType.Network,(int)cnNetworkManager.FuncType.SendPacket); // 3: SOCKET_MANAGER, 2: SendPacket
 		csSocketData sendPakData = new csSocketData();
 		// The packet size comes from the marshalled struct layout, so field changes to the struct
 		// change the size sent.
@@ -490,7 +490,7 @@ public class NanoFreeTuningMode : MonoBehaviour
 		if (pNewNano != null)
 			Destroy(pNewNano);
 		
-		cnEvent eventEnd = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+		cnEvent eventEnd = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(eventEnd);
 		
 		// Reset so the next session skips the creation sequence unless the flag is set again.

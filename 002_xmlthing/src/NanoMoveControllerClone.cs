@@ -68,7 +68,7 @@ public class NanoMoveControllerClone : MonoBehaviour
     {
         int tableID = Info.iNanoID;//copy current id
 
-        cnEvent NanoSearchFuncPacket = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+        cnEvent NanoSearchFuncPacket = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         // The event slot carries the request code in and the table object back out, so slot 0 is
         // read again after SendEvent.
         NanoSearchFuncPacket[0] = (object)9;//load

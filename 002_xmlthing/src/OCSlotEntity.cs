@@ -120,7 +120,7 @@ public class OCSlotEntity
             {
                 ID = itemHead.iItemTableID;
             }
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 			cnEvent.SendEvent(	e, new object[] {iTable, 0, ID} );
             
 			ItemElement pI = (ItemElement)e[0];
@@ -131,7 +131,7 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 19)
 		{
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 0 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable );
 			e[0] = (int)TableContainer.TableObject.NanoTable;
 			cnEvent.SendEvent( e );
 			NanoTableScript pNanoTable = (NanoTableScript)e[0];
@@ -148,7 +148,7 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 8)
 		{
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 0 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable );
 			e[0] = (int)TableContainer.TableObject.QuestItemTable;
 			cnEvent.SendEvent( e );
 			QuestItemTableScript pTable = (QuestItemTableScript)e[0];
@@ -164,7 +164,7 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 9)
 		{
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 			e[0] = (int)TableContainer.TableObject.ChestItemTable;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
@@ -178,7 +178,7 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 24)
 		{
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 			e[0] = (int)TableContainer.TableObject.NanoTable;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
@@ -192,7 +192,7 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 30)
 		{
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 			e[0] = (int)TableContainer.TableObject.NpcTable;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
@@ -206,7 +206,7 @@ public class OCSlotEntity
 		}
 		else if (itemHead.iItemType == 27)
 		{
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 			e[0] = (int)TableContainer.TableObject.SkillTable;;
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
@@ -220,7 +220,7 @@ public class OCSlotEntity
 		}
         else if (itemHead.iItemType == 138)     // buff tool
         {
-            e = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+            e = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             e[0] = (int)TableContainer.TableObject.SkillTable;
             e[1] = 1;       // buff skill
             e[2] = itemHead.iItemTableID;
@@ -234,7 +234,7 @@ public class OCSlotEntity
         }
 		else
 		{
-			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+			e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 			e[0] = (int)TableContainer.TableObject.GeneralItemTable; // Chest, Potion 
 			e[1] = 0;
 			e[2] = itemHead.iItemTableID;
@@ -247,7 +247,7 @@ public class OCSlotEntity
 		}
 
 		// Final lookup keyed by the table chosen above, the icon type and icon number.
-		e = new cnEvent( (int)cnEvent.ManagerType.TableManager, 1 );
+		e = new cnEvent( (int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
 		e[0] = iTableLocation;
 		e[1] = iIconType;
 		e[2] = iIconNumber;

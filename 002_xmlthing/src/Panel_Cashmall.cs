@@ -346,7 +346,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 							if (PII.ItemType < InventoryManagerScript.sItemType.eItemType_General)
 							{
 								Logger.Log("TempItem.ItemType < InventoryManagerScript.sItemType.eItemType_General");
-								cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+								cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 								cnEvent.SendEvent(cnEvent, new object[]
 								{
 									PII.iID,
@@ -366,7 +366,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 							if (PII.ItemType < InventoryManagerScript.sItemType.eItemType_General && PII.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
 							{
 								Logger.Log("TempItem.ItemType < InventoryManagerScript.sItemType.eItemType_General");
-								cnEvent cnEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 3);
+								cnEvent cnEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 3);
 								cnEvent.SendEvent(cnEvent2, new object[]
 								{
 									PII.SlotID + 1,
@@ -378,7 +378,7 @@ public partial class Panel_Cashmall : MonoBehaviour
 							else
 							{
 								Logger.Log("TempItem.ItemType < InventoryManagerScript.sItemType.eItemType_General");
-								cnEvent cnEvent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 3);
+								cnEvent cnEvent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 3);
 								cnEvent.SendEvent(cnEvent3, new object[]
 								{
 									PII.SlotID + 1,
@@ -535,20 +535,20 @@ public partial class Panel_Cashmall : MonoBehaviour
 	/// </summary>
 	private void OnGoToStuff()
 	{
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 5);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 5);
 		cnEvent.SendEvent(cnEvent);
-		cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		cnEvent.SendEvent(cnEvent, new object[]
 		{
 			7
 		});
-		cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+		cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		cnEvent.SendEvent(cnEvent, new object[]
 		{
 			2
 		});
 		cnFirstUseSysManager.CheckCondition(3);
-		cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 19);
+		cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.CheckVehicleFirstuse);
 		cnEvent.SendEvent(cnEvent);
 	}
 

@@ -89,7 +89,7 @@ public class PopupControll
             if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
             {
                 Logger.Log("Shwo Chest Item");
-                var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+                var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
                 // The event is used as a request and reply. After SendEvent, ev[0] holds the chest
                 // table. An item iID that is not in m_pItemData makes the lookup fail.
                 cnEvent.SendEvent(ev, (int) TableContainer.TableObject.ChestItemTable);
@@ -141,7 +141,7 @@ public class PopupControll
             Logger.Log("bank " + item.ItemType);
             if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
             {
-                var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+                var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
                 cnEvent.SendEvent(ev, (int) TableContainer.TableObject.ChestItemTable);
                 var chestTable = (ChestItemTableScript) ev[0];
                 var data = chestTable.m_pItemData[item.iID];
@@ -254,7 +254,7 @@ public class PopupControll
 
             if (item.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
             {
-                var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+                var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
                 cnEvent.SendEvent(ev, (int) TableContainer.TableObject.ChestItemTable);
                 var chestTable = (ChestItemTableScript) ev[0];
                 var data = chestTable.m_pItemData[item.iID];
@@ -398,16 +398,16 @@ public class PopupControll
                     // The event asks whether the enchant target is a weapon. The two follow-up
                     // events fetch the soul stone item id and the enchant item id, which select
                     // enchant code 2 or 3. Any other general item gets code 1.
-                    var ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 6);
+                    var ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 6);
                     cnEvent.SendEvent(ev);
                     var isWeapon = (bool) ev[0];
 
                     if (isWeapon)
                     {
-                        ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+                        ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
                         cnEvent.SendEvent(ev);
                         var soulStonItem = (int) ev[0];
-                        ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 5);
+                        ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 5);
                         cnEvent.SendEvent(ev);
                         var enchantItem = (int) ev[0];
 
@@ -599,7 +599,7 @@ public class PopupControll
         var item = (InventoryManagerScript.PlayerInventoryItem) arrO[0];
         if (iUiMode == (int) GUIMode.eGui_Equip)
         {
-            var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+            var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(ev, (int) TableContainer.TableObject.GeneralItemTable, 0, item.iID);
             var itemInfo = (GeneralItemElement) ev[0];
 
@@ -677,7 +677,7 @@ public class PopupControll
 
         if (iUiMode == (int) GUIMode.eGui_Trade)
         {
-            var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+            var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(ev, (int) TableContainer.TableObject.GeneralItemTable, 0, item.iID);
             var itemInfo = (GeneralItemElement) ev[0];
 
@@ -703,7 +703,7 @@ public class PopupControll
 
         if (iUiMode == (int) GUIMode.eGui_Vendor)
         {
-            var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+            var ev = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(ev, (int) TableContainer.TableObject.GeneralItemTable, 0, item.iID);
             var itemInfo = (GeneralItemElement) ev[0];
 

@@ -38,7 +38,7 @@ public class TuringPopup : BagicPopup {
 	private void SendUse( int iUseOpt )
 	{
 		Logger.Log("SendUse slot " + mClickItem.SlotID);
- 		cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 2);
+ 		cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
 		cnEvent.SendEvent(ev, mClickItem.SlotID, iUseOpt);
 	}
 	
@@ -113,7 +113,7 @@ public class TuringPopup : BagicPopup {
 					GUI.enabled = bState;							
 					if ( GUI.Button( rectTrashBut, "", adf ) )
 					{
-						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 26);
+						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
 						cnEvent.SendEvent( ev, "DeleteItem", mClickItem );
 						PopupControll.HidePopup(this);									
 						SoundUtil.ButtonSound();
@@ -139,7 +139,7 @@ public class TuringPopup : BagicPopup {
 				{
 					if (GUI.Button( rectEquipBut, TextManager.GetStr("UNREGIST")))
 					{
-						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 3);
+						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 3);
 						cnEvent.SendEvent(ev, mClickItem.BankSlotID);
 						PopupControll.HidePopup(this);
 					}
@@ -148,7 +148,7 @@ public class TuringPopup : BagicPopup {
 				{
 					if ( GUI.Button( rectEquipBut, TextManager.GetStr("BUY ITEM") ) )
 					{
-						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
 						cnEvent.SendEvent(ev, mClickItem.BankSlotID, mClickItem.iTaros);
 						PopupControll.HidePopup(this);
 					}
@@ -223,7 +223,7 @@ public class TuringPopup : BagicPopup {
 			if (popupType != (int)cnItemDisplayInfo.PopupType.eMyInventory)
 			if ( GUI.Button( rectTrashBut, "", adf ) )
 			{
-				cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 26);
+				cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
 				cnEvent.SendEvent( ev, "DeleteItem", mClickItem );
 				PopupControll.HidePopup(this);									
 				SoundUtil.ButtonSound();
@@ -243,7 +243,7 @@ public class TuringPopup : BagicPopup {
 					}
 					if ( GUI.Button( rectTrashBut, "", adf ) )
 					{
-						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 26);
+						cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
 						cnEvent.SendEvent( ev, "DeleteItem", mClickItem );
 						PopupControll.HidePopup(this);									
 						SoundUtil.ButtonSound();
@@ -286,7 +286,7 @@ public class TuringPopup : BagicPopup {
 				}
 				if ( GUI.Button( rectTrashBut, "", adf ) )
 				{
-					cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 26);
+					cnEvent	ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT_CALLFUNC);
 					cnEvent.SendEvent( ev, "DeleteItem", mClickItem );
 					PopupControll.HidePopup(this);									
 					SoundUtil.ButtonSound();
@@ -316,30 +316,30 @@ public class TuringPopup : BagicPopup {
                         // of 0.
                         if (mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Vehicle)
                         {
-                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                             cnEvent.SendEvent(ev, mClickItem.iID, (int)mClickItem.ItemType, 0, mClickItem.iTimeLimit);
                         }
                         else if (mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Chest)
                         {
-                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                             cnEvent.SendEvent(ev, mClickItem.iID, (int)mClickItem.ItemType, 0, mClickItem.iTimeLimit);
                         }
                         else
                         {
-                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                             cnEvent.SendEvent(ev, mClickItem.iID, (int)mClickItem.ItemType, 0, mClickItem.iTimeLimit);
                         }
                     }
                     else if (mClickItem.ItemType <= InventoryManagerScript.sItemType.eItemType_Vehicle && mClickItem.ItemType == InventoryManagerScript.sItemType.eItemType_Vehicle)
                     {
-                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 3);
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 3);
                         // Slot IDs are sent one-based here, while SendUse and SendBank send SlotID
                         // unchanged.
                         cnEvent.SendEvent(ev, mClickItem.SlotID + 1, mClickItem.iID, (int)mClickItem.ItemType, mClickItem.iOpt);
                     }
                     else
                     {
-                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 3);
+                        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 3);
                         cnEvent.SendEvent(ev, mClickItem.SlotID + 1, mClickItem.iID, (int)mClickItem.ItemType, mClickItem.iOpt);
                     }
                 }
@@ -353,7 +353,7 @@ public class TuringPopup : BagicPopup {
                 // slot type is sent from the inventory to the vault.
                 if (mClickItem.iSlotType == 3)
                 {
-                    cnEvent ev2 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                    cnEvent ev2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                     cnEvent.SendEvent(ev2, 1, 0);
                     // The lookup event writes the chosen free slot into ev2[0]; a negative value
                     // means the target container has no room, so no move request is sent.
@@ -364,7 +364,7 @@ public class TuringPopup : BagicPopup {
                     }
                     else
                     {
-                        ev2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                        ev2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                         Logger.Log("click slot " + mClickItem.SlotID + " inven slot " + iBagSlot);
                         // Argument order is source container, source slot, destination container,
                         // destination slot. Here the vault (3) is the source and the inventory (1)
@@ -374,7 +374,7 @@ public class TuringPopup : BagicPopup {
                 }
                 else
                 {
-                    cnEvent ev2 = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                    cnEvent ev2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                     cnEvent.SendEvent(ev2, 3, 0);
                     int iBagSlot = (int)ev2[0];
                     if (iBagSlot < 0)
@@ -383,7 +383,7 @@ public class TuringPopup : BagicPopup {
                     }
                     else
                     {
-                        ev2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+                        ev2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
                         Logger.Log("click slot " + mClickItem.SlotID + " bank slot " + iBagSlot);
                         cnEvent.SendEvent(ev2, 1, mClickItem.SlotID, 3, iBagSlot, mClickItem);
                     }

@@ -116,12 +116,12 @@ public partial class UnequipPopup : BagicPopup
 			if(iEquipOpt > 0)
 				Slot = (int)InventoryManagerScript.sItemType.eItemType_BackupWeapon;
 
-			cnEvent _Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+			cnEvent _Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 			cnEvent.SendEvent(_Event, 1, mClickItem.SlotID, 0, Slot, mClickItem);
 		}
 		else
 		{
-			cnEvent _Event = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+			cnEvent _Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
 			cnEvent.SendEvent(_Event, 1, 0);
 
 			// SendEvent writes its result into slot 0 of the event. Any value below zero means
@@ -130,7 +130,7 @@ public partial class UnequipPopup : BagicPopup
 
 			if(forUnequip > -1)
 			{
-				_Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 1);
+				_Event = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
 				cnEvent.SendEvent(_Event, 0, mClickItem.SlotID, 1, forUnequip, mClickItem);
 			}
 		}

@@ -254,7 +254,7 @@ public class UserContainer : MonoBehaviour
         sP_CL2FE_REQ_PERSIST_CHAR pinfo = new sP_CL2FE_REQ_PERSIST_CHAR();
         pinfo.PCID = playerStatus.iID;
 
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 
         csSocketData packet = new csSocketData();
         packet.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_PERSIST_CHAR)),
@@ -272,7 +272,7 @@ public class UserContainer : MonoBehaviour
         sP_CL2FE_REQ_RELOAD_CHAR pinfo = new sP_CL2FE_REQ_RELOAD_CHAR();
         pinfo.PCID = playerStatus.iID;
 
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 
         csSocketData packet = new csSocketData();
         packet.InitPacket(System.Runtime.InteropServices.Marshal.SizeOf(typeof(sP_CL2FE_REQ_RELOAD_CHAR)),

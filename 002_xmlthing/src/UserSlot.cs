@@ -400,7 +400,7 @@ public class UserSlot : MonoBehaviour
 
         // The equip-change notice is sent before the slot is written, so listeners that read
         // m_Equip during the event still see the old item.
-        myevent = new cnEvent((int)cnEvent.ManagerType.User, 9, 14);
+        myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 14);
         myevent[0] = info.iEquipSlotNum;
         myevent[1] = info.EquipSlotItem;
         cnEvent.SendEvent(myevent);
@@ -448,7 +448,7 @@ public class UserSlot : MonoBehaviour
             // below.
             if (item.eFrom == eItemLocation.eIL_Equip)
             {
-                myevent = new cnEvent((int)cnEvent.ManagerType.User, 9, 14);
+                myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 14);
                 myevent[0] = iGEquipIdx;
                 myevent[1] = gEquipItem;
                 cnEvent.SendEvent(myevent);
@@ -515,7 +515,7 @@ public class UserSlot : MonoBehaviour
             
             m_Equip.SetEntity(iGEquipIdx, gEquipItem);
 
-            myevent = new cnEvent((int)cnEvent.ManagerType.User, 9, 14);
+            myevent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.SendToPlayer, 14);
             myevent[0] = iGEquipIdx;
             myevent[1] = gEquipItem;
             cnEvent.SendEvent(myevent);
@@ -585,13 +585,13 @@ public class UserSlot : MonoBehaviour
                     // slot item itself. The mentor check here accepts only MENTOR_NONE.
                     if(localized.combine == eCombine.eUse && tempitemcode>0)
                     {
-                        recEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                        recEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                         recEvent[0] = type;
                         recEvent[1] = 0;
                         recEvent[3] = tempitemcode;
                         cnEvent.SendEvent(recEvent);
                         ItemElement csInvenItem = (ItemElement)recEvent[0];
-                        recEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                        recEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                         recEvent[0] = type;
                         recEvent[1] = 0;
                         recEvent[3] = tempEntity.Item.iItemTableID;
@@ -621,7 +621,7 @@ public class UserSlot : MonoBehaviour
                     }
                     else
                     {
-                        recEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                        recEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                         recEvent[0] = type;
                         recEvent[1] = 0;
                         recEvent[3] = tempEntity.Item.iItemTableID;

@@ -54,7 +54,7 @@ public partial class WorldMapMode : MonoBehaviour
 	// Use this for initialization
 	void Start()
     {
-        cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 0);
+        cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ClientNpcData);
         cnEvent.SendEvent(MyEvent);
         ClientNPCs =  (MiniMapNpc)MyEvent[0];
 	}
@@ -259,7 +259,7 @@ public partial class WorldMapMode : MonoBehaviour
             // Escape closes the map only when the queried event returns 1. Q always closes it.
             if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
             {
-                cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 24);
+                cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
                 cnEvent.SendEvent(MyEvent);
                 int iHonjiStateMode = MyEvent.iReturn;
 
@@ -548,7 +548,7 @@ public partial class WorldMapMode : MonoBehaviour
             GameObject.Destroy(pSndObject);
         }
         Screen.lockCursor = bCursor;
-        cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+        cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 
         cnEvent.SendEvent(MyEvent);
 
@@ -576,7 +576,7 @@ public partial class WorldMapMode : MonoBehaviour
                         if (GUI.Button(help_butRect, "", GUI.skin.GetStyle("Help")))
             {
                 SoundUtil.ButtonSound();
-                cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 21);
+                cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
                 cnEvent.SendEvent(MyEvent, new object[] { 15 });
             }
 
@@ -745,7 +745,7 @@ public partial class WorldMapMode : MonoBehaviour
 
                         Vector2 vPos = new Vector2(vMouse.x * 8192, vMouse.y * 8192);
 
-                        cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 4);
+                        cnEvent MyEvent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.GetPtJalvelorName);
                         MyEvent[0] = vPos;
                         cnEvent.SendEvent(MyEvent);
 

@@ -1184,7 +1184,7 @@ public class cnAvatarAnimation : MonoBehaviour {
         }
 
         // Event request whose slot 0 is replaced by the animation table that AvatarEmote reads.
-        cnEvent _event = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+        cnEvent _event = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		_event[0] = (object)0;
         cnEvent.SendEvent(_event);
 		aniscript = (AnimationTableScript)_event[0]; 
@@ -2197,7 +2197,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
 		actor_skin.LinkObjectActive (ActorSkinCombiner.AttachName.RightPistol, false);
 
-    	cnEvent _event = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+    	cnEvent _event = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
 		_event[0] = (object)3;
 		_event[1] = (object)0;
 		_event[2] = (object)iEmote;

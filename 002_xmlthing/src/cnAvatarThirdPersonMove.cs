@@ -1264,7 +1264,7 @@ public partial class cnAvatarThirdPersonMove : MonoBehaviour {
             cnZipline ride = GetComponent(typeof(cnZipline)) as cnZipline;
             if (ride == null)
                 ride = gameObject.AddComponent(typeof(cnZipline)) as cnZipline;
-            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.GlobalManager, 0, (int)cnZipline.FuncType.Init);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.GlobalManager, (int)GlobalManager.FuncType.GetManager, (int)cnZipline.FuncType.Init);
             ev[0] = zipline;
             ride.ReceiveEvent(ev);
             SetMoveType(cnAvatarStatus.MoveType.EpZipline);

@@ -159,7 +159,7 @@ class cnBank : MonoBehaviour {
 			// This fills the bank slots from the server's aBank array.
 			cnEvent.SendEvent(vEvent2, new object[]{(int)eItemLocation.eIL_Bank, 0, readData.aBank});
 			
-			vEvent2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+			vEvent2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 			cnEvent.SendEvent(vEvent2, new object[]{1});
 			
 			// This clears the lock set when the open request was sent.
@@ -188,7 +188,7 @@ class cnBank : MonoBehaviour {
 		
 		case (uint)csDefines.P_FE2CL_PC_ITEM_MOVE_SUCC: {
 			sP_FE2CL_PC_ITEM_MOVE_SUCC readData = sockdata.GetStructT<sP_FE2CL_PC_ITEM_MOVE_SUCC>(0);
-			cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 1);
+			cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.ReceiveItemMove);
 			// The move is applied locally only after the server confirms it. The request itself
 			// does not change the slots.
 			cnEvent.SendEvent(vEvent, new object[]{(int)readData.eFrom, readData.iFromSlotNum, (int)readData.eTo, readData.iToSlotNum});
@@ -240,14 +240,14 @@ class cnBank : MonoBehaviour {
 	}
 	
 	public void BankOut() {
-		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 		cnEvent.SendEvent(vEvent, new object[]{11});
 		Send(false);
 		
 		// This restores the cursor lock saved in ReceiveBankStart.
 		Screen.lockCursor = bOldLockCursor;
 		
-		vEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+		vEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(vEvent);
 		
 		SoundUtil.StopUIModeSound();

@@ -47,12 +47,12 @@ public class cnCashmallMode : MonoBehaviour {
 	
 	public void Exit() {
 		inventoryTab.closeDialog -= CloseDlg;
-		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 		cnEvent.SendEvent(vEvent, new object[]{11});
 		
 		Screen.lockCursor = bOldLockCursor;
 		
-		vEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+		vEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(vEvent);
 		SoundUtil.StopUIModeSound();
 		
@@ -152,7 +152,7 @@ public class cnCashmallMode : MonoBehaviour {
 		equipmentTab.ShowWindow();
 		inventoryTab.ShowWindow();
 		
-		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+		cnEvent vEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 		cnEvent.SendEvent(vEvent, new object[]{10});
 	}
 

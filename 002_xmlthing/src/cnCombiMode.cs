@@ -243,7 +243,7 @@ public partial class cnCombiMode : MonoBehaviour
         // and the screen exits only if the event reports 0 in its first element.
         if (!this.bSend)
         {
-            cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 0xd);
+            cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
             cnEvent.SendEvent(event2);
             this.tabInventory.closeDialog -= new Panel_PCStuffScript.VoidDelegate(this.CloseDlg);
             if (((int) event2[0]) == 0)
@@ -299,7 +299,7 @@ public partial class cnCombiMode : MonoBehaviour
         // passes 4 seconds, so the NPC's "in_make_out" animation plays first.
         this.bCombiWaiting = true;
         this.fCombiTimer = 0f;
-        cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Npc, 3);
+        cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
         event2[0] = 3219;
         cnEvent.SendEvent(event2);
         if (event2[0] != null)
@@ -355,7 +355,7 @@ public partial class cnCombiMode : MonoBehaviour
             SoundUtil.Playsound("CrocPot_success");
             this.bCombiSucc = true;
             this.mInventoryManagerScript.ownstatus.iTaros = succ.iCandy;
-            cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.User, 0x10, 2);
+            cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
             event2[0] = 1;
             event2[1] = 0;
             event2[2] = succ.iNewItemSlot;
@@ -365,14 +365,14 @@ public partial class cnCombiMode : MonoBehaviour
             base2 = new sItemBase();
             // This second update writes an item with iID 0 into iStatItemSlot, which empties the
             // consumed stat item's slot.
-            event2 = new cnEvent((int)cnEvent.ManagerType.User, 0x10, 2);
+            event2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
             base2.iID = 0;
             event2[0] = 1;
             event2[1] = 0;
             event2[2] = succ.iStatItemSlot;
             event2[3] = base2;
             cnEvent.SendEvent(event2);
-            event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 2);
+            event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.DeleteItem);
             cnEvent.SendEvent(event2);
         }
         else if (succ.iSuccessFlag == 0)
@@ -431,12 +431,12 @@ public partial class cnCombiMode : MonoBehaviour
     bCombiSucc = false;
     Send(false);
     Exit();
-    cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+    cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
     cnEvent.SendEvent(event2, 7);
-    event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+    event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
     cnEvent.SendEvent(event2, 2);
     cnFirstUseSysManager.CheckCondition(3);
-    event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 0x13);
+    event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.CheckVehicleFirstuse);
     cnEvent.SendEvent(event2);
     }
 
@@ -459,7 +459,7 @@ public partial class cnCombiMode : MonoBehaviour
             cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ITEM_COMBINATION)), 318767256, request);
             this.Send(true);
         }
-        cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Npc, 3);
+        cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.SearchTableID);
         event2[0] = 3219;
         cnEvent.SendEvent(event2);
         if (event2[0] != null)
@@ -473,11 +473,11 @@ public partial class cnCombiMode : MonoBehaviour
 
     private void Exit()
     {
-        cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+        cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
         cnEvent.SendEvent(event2, 11);
         // The cursor lock is restored to bOldLockCursor on every exit path.
         Screen.lockCursor = this.bOldLockCursor;
-        event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+        event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(event2);
         this.Send(false);
         SoundUtil.StopUIModeSound();
@@ -517,14 +517,14 @@ public partial class cnCombiMode : MonoBehaviour
         }
         if (ConfigurableInput.GetKeyDown((ConfigurableInput.Key) 4))
         {
-            cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0x18);
+            cnEvent event2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(event2);
             // The cancel key exits only when not busy, the event returns 1, no popup is open and
             // the follow-up event reports 0.
             if ((!this.bSend && (event2.iReturn == 1)) && !cnSystemMessageManager.IsSysPopUp())
             {
                 event2.Clear();
-                event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 13);
+                event2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
                 cnEvent.SendEvent(event2);
                 if (((int) event2[0]) == 0)
                 {

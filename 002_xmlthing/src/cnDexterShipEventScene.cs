@@ -242,7 +242,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         bRenderHologram = true;
 
         HologramSound = LoopSound("Machine_Running");
-		cnEvent FadeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 15);
+		cnEvent FadeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
 		FadeEvent[0] = eFadeType.WIn;
 		cnEvent.SendEvent(FadeEvent);
 		
@@ -892,7 +892,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         for (int i = 0; i < 100; i++)
             bTalkFalg[i] = false;
 			
-		cnEvent FadeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 15);
+		cnEvent FadeEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
 		FadeEvent[0] = eFadeType.WIn;
 		cnEvent.SendEvent(FadeEvent);		
     }
@@ -928,7 +928,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         {
             case eEventScene.NameCreate:
                 {
-                    cnEvent FadeEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 15);
+                    cnEvent FadeEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FADE_IN_OUT);
                     FadeEvent1[0] = eFadeType.In;
                     cnEvent.SendEvent(FadeEvent1);
 					
@@ -938,14 +938,14 @@ public class cnDexterShipEventScene : MonoBehaviour
                     if (PlayerCamera)
                         Destroy(PlayerCamera.gameObject);
 
-                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+                    cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                     cnEvent.SendEvent(myevent);
 
-                    cnEvent shipEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+                    cnEvent shipEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
                     shipEvent[0] = 4;
                     cnEvent.SendEvent(shipEvent);
 
-                    shipEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+                    shipEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
                     shipEvent[0] = iEmptySlot;
                     shipEvent[1] = 0;
                     shipEvent[2] = 0L;
@@ -989,11 +989,11 @@ public class cnDexterShipEventScene : MonoBehaviour
     /// </summary>
     void StartTutorial()
     {
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
         myevent[0] = 6;
         cnEvent.SendEvent(myevent);
 
-        myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 13);
+        myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 13);
         myevent[0] = 6;
         myevent[1] = userObject;
 		myevent[2] = iPC_UID;
@@ -1003,7 +1003,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         if (PlayerCamera)
             Destroy(PlayerCamera.gameObject);
 
-        myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+        myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(myevent);
 
         SoundUtil.StopAllSound();
@@ -1030,7 +1030,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         while (!JalvelorLoader.IsReadyForPlay() || !GameFrame.IsReadyForPlay())
             yield return 0;
         
-        cnEvent specialselect = new cnEvent((int)cnEvent.ManagerType.Network, 3);
+        cnEvent specialselect = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.VServerFlag);
         specialselect[0] = false;
         cnEvent.SendEvent(specialselect);
         GameFrame.JalvelorReady();
@@ -1047,7 +1047,7 @@ public class cnDexterShipEventScene : MonoBehaviour
         cnEvent.SendPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_CHAR_SELECT)), (int)csDefines.P_CL2LS_REQ_CHAR_SELECT, packet1);
 
 
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.Mission, 32);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.RemoveAll);
         cnEvent.SendEvent(myevent);
 
         cnOption.graphicOption.Apply();
@@ -1055,11 +1055,11 @@ public class cnDexterShipEventScene : MonoBehaviour
 
     void GoToGuideSelection()
     {
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
         myevent[0] = 21;
         cnEvent.SendEvent(myevent);
 
-        myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+        myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
         myevent[0] = 0;
         cnEvent.SendEvent(myevent);
     }
@@ -1082,7 +1082,7 @@ public class cnDexterShipEventScene : MonoBehaviour
 		if (PlayerCamera)
             Destroy(PlayerCamera.gameObject);
         cnEvent myevent;
-        myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+        myevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(myevent);
     }
 
@@ -1117,7 +1117,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         int iShardNum = 0;
                         if (localized.local == eLocal.US)
                         {
-                            cnEvent myEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 10);
+                            cnEvent myEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 10);
                             myEvent1[0] = 1;
                             cnEvent.SendEvent(myEvent1);
 
@@ -1125,7 +1125,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         }
                         else if (localized.local == eLocal.KOREA)
                         {
-                            cnEvent myEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 2);
+                            cnEvent myEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 2);
                             myEvent1[0] = 27;
                             cnEvent.SendEvent(myEvent1);
 
@@ -1138,7 +1138,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         sP_CL2LS_REQ_SHARD_SELECT packet = new sP_CL2LS_REQ_SHARD_SELECT();
                         packet.ShardNum = (sbyte)iShardNum;
 
-                        cnEvent sendEvent = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+                        cnEvent sendEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                         csSocketData mySocket = new csSocketData();
 
                         mySocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2LS_REQ_SHARD_SELECT)), (int)csDefines.P_CL2LS_REQ_SHARD_SELECT);
@@ -1159,17 +1159,17 @@ public class cnDexterShipEventScene : MonoBehaviour
                         // sent in the PC enter request.
                         long iKey = packet.iEnterSerialKey;
 
-                        cnEvent keyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 7);
+                        cnEvent keyEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_SERIALKEY);
                         keyEvent[0] = iKey;
                         cnEvent.SendEvent(keyEvent);
                     
-                        cnEvent myEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 11);
+                        cnEvent myEvent1 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_SERVERPORTNUM);
                         cnEvent.SendEvent(myEvent1);
 
                         int iPort = 0;
                         iPort = (int)myEvent1[0];
                     
-                        cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.Network, 0);
+                        cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Connect);
 
                         System.Text.Encoding myEncode = System.Text.Encoding.Default;
 
@@ -1185,7 +1185,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                         // = 1 is set on myEvent either way.
                         if (myEvent2.iReturn == 0)
                         {
-                            cnEvent myEvent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 9);
+                            cnEvent myEvent3 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_ID);
                             cnEvent.SendEvent(myEvent3);
 
                             string strID = (string)myEvent3[(int)MyInfo.DateType.ACCOUNTID];
@@ -1194,7 +1194,7 @@ public class cnDexterShipEventScene : MonoBehaviour
                             outPacket.szID = strID;
                             outPacket.iEnterSerialKey = packet.iEnterSerialKey;
 
-                            cnEvent sendEvent = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+                            cnEvent sendEvent = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
                             csSocketData mySocket = new csSocketData();
 
                             mySocket.InitPacket(Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ENTER)), (int)csDefines.P_CL2FE_REQ_PC_ENTER);
@@ -1233,13 +1233,13 @@ public class cnDexterShipEventScene : MonoBehaviour
                     break;
                 case (int)csDefines.P_FE2CL_REP_PC_ENTER_SUCC:
                     {
-                        cnEvent specialselect = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+                        cnEvent specialselect = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
                         specialselect[0] = 6;
                         cnEvent.SendEvent(specialselect);
 
                         sP_FE2CL_REP_PC_ENTER_SUCC packet = socket.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
 
-                        cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 4);
+                        cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 4);
                         myEvent2[0] = packet;
                         cnEvent.SendEvent(myEvent2);
 
@@ -1259,20 +1259,20 @@ public class cnDexterShipEventScene : MonoBehaviour
     /// </summary>
     void ShardSelectFail()
     {        
-        cnEvent eventInfo = new cnEvent((int)cnEvent.ManagerType.Network, 1);
+        cnEvent eventInfo = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
         cnEvent.SendEvent(eventInfo);
         if (eventInfo.iReturn == 0)
         {
-            eventInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+            eventInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
             eventInfo[0] = 1;
             cnEvent.SendEvent(eventInfo);
 
-            eventInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 8);
+            eventInfo = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
             cnEvent.SendEvent(eventInfo);
             if (!Application.isEditor)
             {
 				cnSystemMessageManager.SetFocusOUt(true);
-                cnEvent eventMsg = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+                cnEvent eventMsg = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
                 cnEvent.SendEvent(eventMsg);
 
                 WorldDataContainer.SkipUpdate(true);

@@ -135,13 +135,13 @@ public class cnFirstUseSysManager : MonoBehaviour
 				if( iCond <= 64 )
 				{
 					evtNew.Clear();
-					evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 16);
+					evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_ADD);
 					evtNew[0] = (object)iCond;
 					cnEvent.SendEvent(evtNew);
 					long iTargetFlag = 1L << (iCond - 1);
 					iFirstUseFlag1 |= iTargetFlag;
 					evtNew.Clear();
-					evtNew = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+					evtNew = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 
 					sp2c p = default(sp2c);
 					p.iFlagCode = iCond;
@@ -155,13 +155,13 @@ public class cnFirstUseSysManager : MonoBehaviour
 				else
 				{
 					evtNew.Clear();
-					evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 16);
+					evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_ADD);
 					evtNew[0] = (object)iCond;
 					cnEvent.SendEvent(evtNew);
 					long iTargetFlag = 1L << ((iCond-64) - 1);
 					iFirstUseFlag2 |= iTargetFlag;
 					evtNew.Clear();
-					evtNew = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+					evtNew = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 					
 					sp2c p = default(sp2c);
 					p.iFlagCode = iCond;

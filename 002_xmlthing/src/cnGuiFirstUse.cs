@@ -146,11 +146,11 @@ public class cnGuiFirstUse : MonoBehaviour
 	{
 		cnEvent evtNew = null;
 		
-		evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 0);
+		evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		evtNew[0] = (object)((int)eGameMode.Guide);
 		cnEvent.SendEvent(evtNew);
 		
-		evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+		evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 		evtNew[0] = (object)0;
 		cnEvent.SendEvent(evtNew);
 	}
@@ -181,7 +181,7 @@ public class cnGuiFirstUse : MonoBehaviour
 		else
 		{
 						
-			cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 2);
+			cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
 			cnEvent.SendEvent(evtNew);
 			// Slot 0 is read back after sending, so the handler fills it in with the current event
 			// type.
@@ -239,7 +239,7 @@ public class cnGuiFirstUse : MonoBehaviour
 		StopFirstUseSound();
 		
 		Logger.Log("OnMoreInfo");
-        cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 20);
+        cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_ACADEMY);
 		evtNew[0] = sCurInfo.iLinkHelpPageMain;
 		evtNew[1] = sCurInfo.iLinkHelpPageSub;
 		cnEvent.SendEvent(evtNew);
@@ -255,7 +255,7 @@ public class cnGuiFirstUse : MonoBehaviour
             {
 				sHintInfo compInfo = queHints.Dequeue();
 				
-				cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 2);
+				cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
 				cnEvent.SendEvent(evtNew);
 				int iEvent = (int)evtNew[0];
 				// This tests the hint still held in sCurInfo, not the one just dequeued. A
@@ -279,7 +279,7 @@ public class cnGuiFirstUse : MonoBehaviour
             }
         }
 
-        cnEvent evtNewGet = new cnEvent((int)cnEvent.ManagerType.MainFrame, 23);
+        cnEvent evtNewGet = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_HELP_ONOFF);
         cnEvent.SendEvent(evtNewGet);
     }
 
@@ -291,7 +291,7 @@ public class cnGuiFirstUse : MonoBehaviour
 		}
 		else
 		{
-			cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 19);
+			cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE);
 			evtNew[0] = 1;
 			evtNew[1] = 0;
 			cnEvent.SendEvent( evtNew );
@@ -315,7 +315,7 @@ public class cnGuiFirstUse : MonoBehaviour
         {
 			sHintInfo compInfo = queHints.Dequeue();
 			
-			cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, 2);
+			cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
 			cnEvent.SendEvent(evtNew);
 			int iEvent = (int)evtNew[0];
 			if ((iEvent != (int)eGameMode.MainGame) &&

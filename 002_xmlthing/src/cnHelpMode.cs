@@ -102,7 +102,7 @@ public class cnHelpMode: MonoBehaviour
         guiHelp.helpMode = GetComponent(typeof(cnHelpMode)) as cnHelpMode;
 
         //get big title number
-        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(helpTableEvent, 33);
         HelpTableScript helpTable = (HelpTableScript)helpTableEvent[0];
         if (helpTable == null)
@@ -115,7 +115,7 @@ public class cnHelpMode: MonoBehaviour
         guiHelp.arrBigTitile = new string[guiHelp.iNumBigTitle];
 
         //init event
-        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         // Skips index 0, which is the subject entry; arrBigTitile[0] stays null.
         for (int i = 1; i < guiHelp.iNumBigTitle; i++)
         {
@@ -145,7 +145,7 @@ public class cnHelpMode: MonoBehaviour
         SmallTitleSelected(iSelectedSmallTitle);
 
 
-        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 2);
+        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
         cnEvent.SendEvent(helpTableEvent);
         int eventOutInt = (int)helpTableEvent[0];
         // Only when the query returns 6 are the two music events sent, both tagged with 6 and the
@@ -153,11 +153,11 @@ public class cnHelpMode: MonoBehaviour
         if (eventOutInt == 6)
         {
             //music!
-            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 1);
+            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 1);
             helpTableEvent[0] = 6;
             cnEvent.SendEvent(helpTableEvent);
 
-            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 23);
+            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 23);
             helpTableEvent[0] = 6;
             helpTableEvent[1] = false;
             cnEvent.SendEvent(helpTableEvent);
@@ -177,7 +177,7 @@ public class cnHelpMode: MonoBehaviour
         guiHelp.helpMode = GetComponent(typeof(cnHelpMode)) as cnHelpMode;
 
         //get big title number
-        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(helpTableEvent, 33);
         HelpTableScript helpTable = (HelpTableScript)helpTableEvent[0];
         if (helpTable == null)
@@ -190,7 +190,7 @@ public class cnHelpMode: MonoBehaviour
         guiHelp.arrBigTitile = new string[guiHelp.iNumBigTitle];
 
         //init event
-        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         for (int i = 1; i < guiHelp.iNumBigTitle; i++)
         {
             helpTableEvent[0] = 33;//help
@@ -216,17 +216,17 @@ public class cnHelpMode: MonoBehaviour
         SmallTitleSelected(iSelectedSmallTitle);
 
 
-        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 2);
+        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
         cnEvent.SendEvent(helpTableEvent);
         int eventOutInt = (int)helpTableEvent[0];
         if (eventOutInt == 6)
         {
             //music!
-            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 1);
+            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 1);
             helpTableEvent[0] = 6;
             cnEvent.SendEvent(helpTableEvent);
 
-            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 23);
+            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 23);
             helpTableEvent[0] = 6;
             helpTableEvent[1] = false;
             cnEvent.SendEvent(helpTableEvent);
@@ -244,7 +244,7 @@ public class cnHelpMode: MonoBehaviour
         guiHelp.helpMode = GetComponent(typeof(cnHelpMode)) as cnHelpMode;
 
         //get first use entry
-        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         helpTableEvent[0] = 31;
         helpTableEvent[1] = 0;
         helpTableEvent[2] = (int)myevent[0];
@@ -258,7 +258,7 @@ public class cnHelpMode: MonoBehaviour
         // The first-use element is read out before the event is cleared and replaced.
         helpTableEvent.Clear();
 
-        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
         cnEvent.SendEvent(helpTableEvent, 33);
         HelpTableScript helpTable = (HelpTableScript)helpTableEvent[0];
         if (helpTable == null)
@@ -271,7 +271,7 @@ public class cnHelpMode: MonoBehaviour
         guiHelp.arrBigTitile = new string[guiHelp.iNumBigTitle];
 
         //init event
-        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         for (int i = 1; i < guiHelp.iNumBigTitle; i++)
         {
             helpTableEvent[0] = 33;//help
@@ -295,17 +295,17 @@ public class cnHelpMode: MonoBehaviour
         SmallTitleSelected(iSelectedSmallTitle);
 
 
-        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 2);
+        helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
         cnEvent.SendEvent(helpTableEvent);
         int eventOutInt = (int)helpTableEvent[0];
         if (eventOutInt == 6)
         {
             //music!
-            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 1);
+            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 1);
             helpTableEvent[0] = 6;
             cnEvent.SendEvent(helpTableEvent);
 
-            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 4, 23);
+            helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 23);
             helpTableEvent[0] = 6;
             helpTableEvent[1] = false;
             cnEvent.SendEvent(helpTableEvent);
@@ -316,7 +316,7 @@ public class cnHelpMode: MonoBehaviour
     public void EndMode(ConfigurableInput.Key keyVal)
     {
         //second stage of new UI
-        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 22);
+        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.DISABLE_HELP_GUIDE);
         // The key is passed along so the receiver can tell Escape from pause.
         cnEvent.SendEvent(helpTableEvent, (int)keyVal);
     }
@@ -324,7 +324,7 @@ public class cnHelpMode: MonoBehaviour
     //selected title changed
     public void BigTitleSelected(int iBigTitle)
     {
-        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         helpTableEvent[0] = 33;//help
         helpTableEvent[1] = 0;//get HelpTableElement by requesting big title
         helpTableEvent[2] = iBigTitle;//request where the title start to make list at big game title button
@@ -367,7 +367,7 @@ public class cnHelpMode: MonoBehaviour
         iSelectedSmallTitle = iSmallTitle;
 
         //get what small title button is pointing
-        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+        cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         helpTableEvent[0] = 33;//help
         helpTableEvent[1] = 0;//get HelpTableElement by requesting big title
         helpTableEvent[2] = iSelectedBigTitle;//request where the title start to make list at big game title button
@@ -488,7 +488,7 @@ public class cnHelpMode: MonoBehaviour
                 iSelectedBigTitle = iBigTitleMax - 1;
 
                 //need to get max of small title
-                cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                cnEvent helpTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                 helpTableEvent[0] = 33;//help
                 helpTableEvent[1] = 0;
                 helpTableEvent[2] = iSelectedBigTitle;//request where the title start to make list at big game title button

@@ -297,7 +297,7 @@ public class cnMainGame : MonoBehaviour {
 		}
 
 		// 지도에 표시된 마커 토글 이벤트
-		cnEvent minimap_mChange = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 4, 1);
+		cnEvent minimap_mChange = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 1);
 		minimap_mChange[0] = 16;
 		minimap_mChange[1] = nano.bViewWayPoint;
 		minimap_mChange[2] = nano.WayPointpt;
@@ -330,7 +330,7 @@ public class cnMainGame : MonoBehaviour {
 		
 		// The receiver writes the created avatar Transform back into slot 0, which is read right
 		// after SendEvent returns, so this call must complete synchronously.
-		cnEvent createuser = new cnEvent( (int)cnEvent.ManagerType.User, 11);
+		cnEvent createuser = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.CreatePlayer);
 		createuser[0] = FromEvent[0];
 		cnEvent.SendEvent( createuser);
 		
@@ -341,19 +341,19 @@ public class cnMainGame : MonoBehaviour {
 		// 따로 코딩해야 할 곳은 추가적으로 메시지 셋을 실행한다.
 		EpPlatformTrigger.SetPlayer( myuser);
 		
-		cnEvent mapnamec = new cnEvent( (int)cnEvent.ManagerType.Mission, 11);
+		cnEvent mapnamec = new cnEvent( (int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.SetAvatar);
 		mapnamec[0] = myuser;
 		cnEvent.SendEvent( mapnamec);
 
 		mapName.SetAvatar( myuser);
 		
-		cnEvent expc = new cnEvent( (int)cnEvent.ManagerType.Group, 0);
+		cnEvent expc = new cnEvent( (int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.SetAvatar);
 		expc[0] = myuser;
 		cnEvent.SendEvent( expc);
 		
 		SoundUtil.SetPlayer(myuser);
 		
-		cnEvent effectc = new cnEvent( (int)cnEvent.ManagerType.MainWorld, 8);
+		cnEvent effectc = new cnEvent( (int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.SetAvatar);
 		effectc[0] = myuser;
 		cnEvent.SendEvent( effectc);
 
@@ -441,13 +441,13 @@ public class cnMainGame : MonoBehaviour {
 			channel = getPacket.GetStructT<sP_FE2CL_REP_PC_WARP_CHANNEL_SUCC>(0);  
 			// After a channel warp succeeds, four follow-up events are sent in this fixed order to
 			// reset the other managers for the new channel.
-			cnEvent evtmsg = new cnEvent( (int)cnEvent.ManagerType.User, 7 ); 
+			cnEvent evtmsg = new cnEvent( (int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll ); 
 			cnEvent.SendEvent( evtmsg );
-			evtmsg = new cnEvent( (int)cnEvent.ManagerType.Npc, 9 );
+			evtmsg = new cnEvent( (int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll );
 			cnEvent.SendEvent( evtmsg );
-			evtmsg = new cnEvent( (int)cnEvent.ManagerType.Bus, 3 );
+			evtmsg = new cnEvent( (int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll );
 			cnEvent.SendEvent( evtmsg );
-			evtmsg = new cnEvent( (int)cnEvent.ManagerType.Shiny, 3 );
+			evtmsg = new cnEvent( (int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll );
 			cnEvent.SendEvent( evtmsg );
 			break;
 		case (uint)csDefines.P_FE2CL_TEXT_MESSAGE:
@@ -624,7 +624,7 @@ public class cnMainGame : MonoBehaviour {
 		Screen.lockCursor = true;
 
 		// Asks another manager for room data once the scene has started.
-		cnEvent roomFinder = new cnEvent( (int)cnEvent.ManagerType.Inventory, 15);
+		cnEvent roomFinder = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SetAvatarClothes);
 		cnEvent.SendEvent( roomFinder);
 
 	}
@@ -771,7 +771,7 @@ public class cnMainGame : MonoBehaviour {
 		// obj must be a boxed int group member ID; any other type throws on the cast.
 		int iID = (int)obj;
 		// 회수 오케이 되었을 때 회수를 진행 시킨다.
-		cnEvent reqevent	= new cnEvent( (int)cnEvent.ManagerType.Network, 2);
+		cnEvent reqevent	= new cnEvent( (int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		sP_CL2FE_REQ_WARP_USE_RECALL S;
 		S.iGroupMemberID = iID;
 
@@ -799,7 +799,7 @@ public class cnMainGame : MonoBehaviour {
 	void RecallNo(object obj)
 	{
 		int iID = (int)obj;
-		cnEvent reqevent	= new cnEvent( (int)cnEvent.ManagerType.Network, 2);
+		cnEvent reqevent	= new cnEvent( (int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		sP_CL2FE_REQ_WARP_USE_RECALL S;
 		// A member ID of 0 sends the refusal of the recall.
 		S.iGroupMemberID = 0;
@@ -828,7 +828,7 @@ public class cnMainGame : MonoBehaviour {
 
 	IEnumerator SendMessage(string funcName)
 	{
-		cnEvent param = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 27);
+		cnEvent param = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_EXIT_TYPE);
 		cnEvent.SendEvent( param);
 
 		int recvType = (int)param[0];
@@ -845,7 +845,7 @@ public class cnMainGame : MonoBehaviour {
 	}
 	void ReceiveToQuitLogOut(cnEvent myevent) {
 
-		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, 28);
+		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_EXIT_TYPE);
 		// Holds the connection layer before the exit request so the following packets are handled
 		// in order.
 		cnEvent.SendEvent(holdCL, 10001);
@@ -863,7 +863,7 @@ public class cnMainGame : MonoBehaviour {
 	}
 	void ReceiveToCharacter(cnEvent myevent) {
 
-		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, 28);
+		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_EXIT_TYPE);
 		cnEvent.SendEvent(holdCL, 10001);
 
 		// P_FE2CL_REP_PC_EXIT_SUCC will out player channel.
@@ -877,7 +877,7 @@ public class cnMainGame : MonoBehaviour {
 
 	void ReceiveToShardWarp(cnEvent myevent) {
 
-		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, 28);
+		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_EXIT_TYPE);
 		cnEvent.SendEvent(holdCL, 10001);
 		
 		// P_FE2CL_REP_PC_EXIT_SUCC will out player channel.
@@ -891,7 +891,7 @@ public class cnMainGame : MonoBehaviour {
 
 	void ReceiveToQuit(cnEvent myevent) {
 
-		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, 28);
+		cnEvent holdCL = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SET_EXIT_TYPE);
 		cnEvent.SendEvent(holdCL, 10001);
 
 		// P_FE2CL_REP_PC_EXIT_SUCC will out player channel.
@@ -937,10 +937,10 @@ public class cnMainGame : MonoBehaviour {
 		if( (cnUpsell.bDisplayUpsell == true) && 
 		   (myowstatus.bInsMap == false) ) {
 			
-			cnEvent eventOpen = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 0 );			
+			cnEvent eventOpen = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE );			
 			cnEvent.SendEvent( eventOpen, 25 );
 			
-			cnEvent upsellcall = new cnEvent((int)cnEvent.ManagerType.MainFrame, 3, 0);
+			cnEvent upsellcall = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 0);
 			cnEvent.SendEvent(upsellcall, myStatus.iLevel);
 		}
 	}

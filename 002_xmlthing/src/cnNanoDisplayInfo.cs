@@ -64,22 +64,22 @@ public class cnNanoDisplayInfo
 
 		// Each table is fetched by sending an event with a numeric id. The reply puts the table in
 		// slot 0.
-		cnEvent NanoTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+		cnEvent NanoTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		cnEvent.SendEvent(NanoTableEvent, 9);
 		NanoTableScript	pNanoTable = (NanoTableScript)NanoTableEvent[0];
 
 		NanoElement pNanoData = pNanoTable.m_pNanoData[iID];
 		StringTableElement pNanoStringData = pNanoTable.m_pNanoStringData[pNanoData.m_iNanoName];
 
-		cnEvent AvatarTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+		cnEvent AvatarTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		cnEvent.SendEvent(AvatarTableEvent, 1);
 		AvatarTableScript pAvatarTable = (AvatarTableScript)AvatarTableEvent[0];
 
-		cnEvent ItemTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+		cnEvent ItemTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		cnEvent.SendEvent(ItemTableEvent, 27);
 		GeneralItemTableScript pItemTable = (GeneralItemTableScript)ItemTableEvent[0];
 		
-		cnEvent SkillTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+		cnEvent SkillTableEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		cnEvent.SendEvent(SkillTableEvent, 12);
 		SkillTableScript pSkillTable = (SkillTableScript)SkillTableEvent[0];
 

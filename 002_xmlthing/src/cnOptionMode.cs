@@ -293,7 +293,7 @@ public class cnOptionMode : MonoBehaviour
     private void Exit()
     {
         Screen.lockCursor = this.bCursor;
-        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+        cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(myevent);
         this.FreeAssets();
     }
@@ -1975,7 +1975,7 @@ public class cnOptionMode : MonoBehaviour
                     // The cancel key first raises a confirmation event. iReturn is read right
                     // after SendEvent, so the handler must set it synchronously. Only a return of
                     // 1 leads on to OnCancel.
-                    cnEvent confirmEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 24);
+                    cnEvent confirmEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
                     cnEvent.SendEvent(confirmEvent);
                     if (confirmEvent.iReturn == 1)
                     {

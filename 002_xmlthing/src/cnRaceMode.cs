@@ -113,7 +113,7 @@ public class cnRaceMode : MonoBehaviour
 		{
 			return;
 		}
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 24);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 		cnEvent.SendEvent(cnEvent);
 		// The mode closes only if the receiver of that event sets iReturn to 1.
 		if (cnEvent.iReturn == 1)
@@ -195,7 +195,7 @@ public class cnRaceMode : MonoBehaviour
 				owstatus.iEpTopRecord_Time = structT2.iEPTopTime;
 				if (structT2.RewardItem.eIL != eItemLocation.eIL__End)
 				{
-					cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+					cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 					cnEvent[0] = structT2.RewardItem.eIL;
 					cnEvent[1] = 0;
 					cnEvent[2] = structT2.RewardItem.iSlotNum;
@@ -206,7 +206,7 @@ public class cnRaceMode : MonoBehaviour
 					if (structT2.RewardItem.iSlotNum >= 0)
 					{
 						cnEvent.SendEvent(cnEvent);
-						cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 2);
+						cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.DeleteItem);
 						cnEvent.SendEvent(cnEvent);
 					}
 					cnFirstUseSysManager.CheckCondition(2);
@@ -246,28 +246,28 @@ public class cnRaceMode : MonoBehaviour
 
 	private void DeleteEndECom()
 	{
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 13);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.DelIconType);
 		cnEvent[0] = 14;
 		cnEvent.SendEvent(cnEvent);
 	}
 
 	private void MakeEndECom()
 	{
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 12);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.MakeIconType);
 		cnEvent[0] = 14;
 		cnEvent.SendEvent(cnEvent);
 	}
 
 	private void DeleteStartECom()
 	{
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 13);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.DelIconType);
 		cnEvent[0] = 13;
 		cnEvent.SendEvent(cnEvent);
 	}
 
 	private void MakeStrtECom()
 	{
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, 12);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.MakeIconType);
 		cnEvent[0] = 13;
 		cnEvent.SendEvent(cnEvent);
 	}
@@ -333,7 +333,7 @@ public class cnRaceMode : MonoBehaviour
 		cnPlayerCamera cnPlayerCamera = Camera.main.GetComponent(typeof(cnPlayerCamera)) as cnPlayerCamera;
 		cnPlayerCamera.EndSubTarget();
 		Screen.lockCursor = bCursor;
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(cnEvent);
 	}
 
@@ -449,7 +449,7 @@ public class cnRaceMode : MonoBehaviour
 		position3.y = ((float)Screen.height - position3.height) / 2f;
 		GUI.BeginGroup(position3, backStyle);
 		Color color = GUI.color;
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, 0);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTable);
 		cnEvent[0] = 5;
 		cnEvent.SendEvent(cnEvent);
 		InstanceTableScript instanceTableScript = (InstanceTableScript)cnEvent[0];

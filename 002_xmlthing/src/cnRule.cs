@@ -69,7 +69,7 @@ internal class cnRule : MonoBehaviour
 		// (2, 24) returns 1.
 		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL) && !cnSystemMessageManager.IsSysPopUp() && ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 24);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 			cnEvent.SendEvent(cnEvent);
 			if (cnEvent.iReturn == 1)
 			{
@@ -166,7 +166,7 @@ internal class cnRule : MonoBehaviour
 	{
 		// Puts back the saved cursor lock state before the close event is sent.
 		Screen.lockCursor = this.bOldLockCursor;
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(cnEvent);
 	}
 

@@ -55,13 +55,13 @@ internal class cnStore : MonoBehaviour
 	private void ReceiveExit()
 	{
 		// The 11,0 event carries 11 here, while the success replies carry 6.
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 		cnEvent.SendEvent(cnEvent, new object[]
 		{
 			11
 		});
 		Screen.lockCursor = this.bOldLockCursor;
-		cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+		cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
 		cnEvent.SendEvent(cnEvent);
 		SoundUtil.StopUIModeSound();
 		this.panelStore.FreeAssets();
@@ -81,7 +81,7 @@ internal class cnStore : MonoBehaviour
 		this.inventoryTab.ActiveInventoryTab = 0;
 		// The (5,10) event returns the local avatar's transform in slot 0, and all three status
 		// components are read from it.
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, 10);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
 		cnEvent.SendEvent(cnEvent);
 		Transform transform = (Transform)cnEvent[0];
 		this.ownstatus = (transform.GetComponent(typeof(cnOwnAvatarStatus)) as cnOwnAvatarStatus);
@@ -151,14 +151,14 @@ internal class cnStore : MonoBehaviour
 		}
 		if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 24);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
 			cnEvent.SendEvent(cnEvent);
 			// Escape only exits when no request is pending, the (2,24) event returns 1, no popup
 			// is open, and the (11,13) query returns 0.
 			if (!this.bSend && cnEvent.iReturn == 1 && !cnSystemMessageManager.IsSysPopUp())
 			{
 				cnEvent.Clear();
-				cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 13);
+				cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 				cnEvent.SendEvent(cnEvent);
 				if ((int)cnEvent[0] == 0)
 				{
@@ -215,7 +215,7 @@ internal class cnStore : MonoBehaviour
 		// Nothing happens while a request is pending.
 		if (!this.bSend)
 		{
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 13);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 			cnEvent.SendEvent(cnEvent);
 			this.inventoryTab.closeDialog -= new Panel_PCStuffScript.VoidDelegate(this.CloseDlg);
 			this.inventoryTab.clickHelp -= new Panel_PCStuffScript.VoidDelegate(this.ClickHelp);
@@ -253,7 +253,7 @@ internal class cnStore : MonoBehaviour
 			this.panelStore.SetReady(readySucc);
 			this.iMaxSlot = readySucc.iItemListCountMax;
 			Logger.Log("P_FE2CL_PC_STREETSTALL_REP_READY_SUCC iMaxSlot " + this.iMaxSlot);
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 			cnEvent.SendEvent(cnEvent, new object[]
 			{
 				6
@@ -292,7 +292,7 @@ internal class cnStore : MonoBehaviour
 				sCNStreetStall_ItemInfo_for_Client itemInfo = csSocketData.GetStructT<sCNStreetStall_ItemInfo_for_Client>(Marshal.SizeOf(typeof(sP_FE2CL_PC_STREETSTALL_REP_ITEM_LIST)) + Marshal.SizeOf(typeof(sCNStreetStall_ItemInfo_for_Client)) * i);
 				this.panelStore.SetListItem(itemInfo);
 			}
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 			cnEvent.SendEvent(cnEvent, new object[]
 			{
 				6
@@ -345,13 +345,13 @@ internal class cnStore : MonoBehaviour
 			// The buyer's currency is set to the server's value instead of being adjusted locally,
 			// and the bought item goes into the inventory slot the server named.
 			this.ownstatus.iTaros = buyerSucc.iPC_Candy;
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 			cnEvent[0] = 1;
 			cnEvent[1] = 0;
 			cnEvent[2] = buyerSucc.iPC_ItemInvenSlotNum;
 			cnEvent[3] = buyerSucc.PC_Item;
 			cnEvent.SendEvent(cnEvent);
-			cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+			cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 			cnEvent.SendEvent(cnEvent, new object[]
 			{
 				6
@@ -369,7 +369,7 @@ internal class cnStore : MonoBehaviour
 			// inventory slot with the item the server returned.
 			this.ownstatus.iTaros = sellerSucc.iStreetStallPC_Candy;
 			this.panelStore.SellItem(sellerSucc.iItemListNum);
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 			cnEvent[0] = 1;
 			cnEvent[1] = 0;
 			cnEvent[2] = sellerSucc.iStreetStallPC_ItemInvenSlotNum;
@@ -390,13 +390,13 @@ internal class cnStore : MonoBehaviour
 			Logger.Log("P_FE2CL_PC_STREETSTALL_REP_SALE_START_SUCC ");
 			sP_FE2CL_PC_STREETSTALL_REP_SALE_START_SUCC saleStartSucc = csSocketData.GetStructT<sP_FE2CL_PC_STREETSTALL_REP_SALE_START_SUCC>(0);
 			this.Send(false);
-			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+			cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 			cnEvent[0] = 1;
 			cnEvent[1] = 0;
 			cnEvent[2] = saleStartSucc.iStreetStallItemInvenSlotNum;
 			cnEvent[3] = saleStartSucc.OpenItem;
 			cnEvent.SendEvent(cnEvent);
-			cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+			cnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
 			cnEvent.SendEvent(cnEvent, new object[]
 			{
 				6
@@ -482,7 +482,7 @@ internal class cnStore : MonoBehaviour
 		}));
 		// The (5,16,6) event is queried for an empty inventory slot; a negative result means there
 		// is none, and the buy is then dropped without any message.
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
 		cnEvent.SendEvent(cnEvent, new object[]
 		{
 			1,
@@ -558,7 +558,7 @@ internal class cnStore : MonoBehaviour
 
 	private void ClickHelp()
 	{
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 21);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
 		cnEvent.SendEvent(cnEvent, new object[]
 		{
 			24

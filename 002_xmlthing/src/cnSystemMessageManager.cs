@@ -25,7 +25,7 @@ public class cnSystemMessageManager : MonoBehaviour
 	public static cnSystemMessageElement SendSystemMessageBox( GameObject pMode, int iStrNum, string funcName1 = "", string funcName2 = "", params string[] stringlist )
 	{
 		Logger.Log( "SendSystemMessageBox " );
-		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, 0 );
+		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, (int)cnSystemMessageManager.FuncType.MessageBox );
 		cnEvent[0] = iStrNum;
 		cnEvent[1] = " ";
 		cnEvent[2] = funcName1;
@@ -42,7 +42,7 @@ public class cnSystemMessageManager : MonoBehaviour
 	public static cnSystemMessageElement SendSystemMessageBox( GameObject pMode, int iStrNum, int iIconIndex, string funcName1, string funcName2, params string[] stringlist )
 	{
 		Logger.Log( "SendSystemMessageBox " );
-		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, 0 );
+		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, (int)cnSystemMessageManager.FuncType.MessageBox );
 		cnEvent[0] = iStrNum;
 		cnEvent[1] = " ";
 		cnEvent[2] = funcName1;
@@ -57,7 +57,7 @@ public class cnSystemMessageManager : MonoBehaviour
 	public static cnSystemMessageElement SendSystemMessageBox( cnSystemMessageElement.Type iButtontype, GameObject pMode, string funcName1, string funcName2, string outstring )
 	{
 		Logger.Log( "SendSystemMessageBox " );
-		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, 0 );
+		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, (int)cnSystemMessageManager.FuncType.MessageBox );
 		// Failure types are folded into plain Ok or OkCancel before queueing; the range check
 		// relies on the failure members being consecutive in the enum.
 		if ( iButtontype >= cnSystemMessageElement.Type.eMsg_FaileOk && iButtontype <= cnSystemMessageElement.Type.eMsg_FaileOkCancel )
@@ -88,7 +88,7 @@ public class cnSystemMessageManager : MonoBehaviour
 	public static cnSystemMessageElement SendSystemMessageBox(GameObject pMode, string funcName1, string funcName2, string outstring, string button1String, float button1Width, string button2String, float button2Width, Rect windowRect )
 	{
 		Logger.Log("SendSystemMessageBox ");
-		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.SysMessage, 0);
+		cnEvent cnEvent = new cnEvent((int)cnEvent.ManagerType.SysMessage, (int)cnSystemMessageManager.FuncType.MessageBox);
 		cnEvent[0] = -1;
 		cnEvent[1] = outstring;
 		cnEvent[2] = funcName1;
@@ -107,7 +107,7 @@ public class cnSystemMessageManager : MonoBehaviour
 	public static cnSystemMessageElement SendSystemMessageBox( cnSystemMessageElement.Type iButtontype, int iIconIndex, GameObject pMode, string funcName1, string funcName2, string outstring )
 	{
 		Logger.Log( "SendSystemMessageBox " );
-		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, 0 );
+		cnEvent cnEvent = new cnEvent( (int)cnEvent.ManagerType.SysMessage, (int)cnSystemMessageManager.FuncType.MessageBox );
 		if ( iButtontype >= cnSystemMessageElement.Type.eMsg_FaileOk && iButtontype <= cnSystemMessageElement.Type.eMsg_FaileOkCancel )
 		{
 			if ( iButtontype == cnSystemMessageElement.Type.eMsg_FaileOk )

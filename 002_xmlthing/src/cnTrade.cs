@@ -94,13 +94,13 @@ class cnTrade : MonoBehaviour
 
         if (ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
         {
-            cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 24);
+            cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
             cnEvent.SendEvent(myEvent);
             // Cancel only closes the trade when no request is pending and the first query returns
             // 1.
             if (!bSend && myEvent.iReturn == 1)
             {
-                myEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 13);
+                myEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
                 cnEvent.SendEvent(myEvent);
                 // Same check as CloseDlg: the cancel request goes out only when the query result
                 // is 0.
@@ -139,7 +139,7 @@ class cnTrade : MonoBehaviour
         if (bSend)
             return;
 
-        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 13);
+        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
         cnEvent.SendEvent(myEvent);
         // Unsubscribes the handlers Init added, so a later Init does not add them twice.
         inventoryTab.closeDialog -= new Panel_PCStuffScript.VoidDelegate(CloseDlg);
@@ -207,7 +207,7 @@ class cnTrade : MonoBehaviour
                             // Marks that the partner ended the offer, so a later reply carrying
                             // our own ID does not run TradeOut a second time.
                             bOfferCancel = true;
-                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, 2);
+                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
                             cnEvent.SendEvent(myEvent2, new object[] { iTo });
                             Transform pPlayerTransform = (Transform)myEvent2[0];
                             // The partner can be out of view; then the message uses a placeholder
@@ -240,7 +240,7 @@ class cnTrade : MonoBehaviour
                         else
                         {
                             bOfferCancel = true;
-                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, 2);
+                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
                             cnEvent.SendEvent(myEvent2, new object[] { iTo });
                             Transform pPlayerTransform = (Transform)myEvent2[0];
                             if (pPlayerTransform)
@@ -266,7 +266,7 @@ class cnTrade : MonoBehaviour
                         else
                         {
                             bOfferCancel = true;
-                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, 2);
+                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
                             cnEvent.SendEvent(myEvent2, new object[] { iTo });
 
                             Transform pPlayerTransform = (Transform)myEvent2[0];
@@ -314,7 +314,7 @@ class cnTrade : MonoBehaviour
                         else
                         {
                             bOfferCancel = true;
-                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, 2);
+                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
                             // Unlike the other cancel cases this looks up the requester, not iTo.
                             cnEvent.SendEvent(myEvent2, new object[] { packet.iID_Request });
 
@@ -342,7 +342,7 @@ class cnTrade : MonoBehaviour
                         else
                         {
                             bOfferCancel = true;
-                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, 2);
+                            cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
                             cnEvent.SendEvent(myEvent2, new object[] { iTo });
 
                             Transform pPlayerTransform = (Transform)myEvent2[0];
@@ -365,7 +365,7 @@ class cnTrade : MonoBehaviour
                         // applied next.
                         ownstatus.iTaros = packet.iCandy;
 
-                        cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, 16, 12);
+                        cnEvent myEvent2 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 12);
                         cnEvent.SendEvent(myEvent2, new object[] { packet.Item });
                         // Cleared before TradeOut so the snapshot items are not written back over
                         // the traded inventory.
@@ -406,7 +406,7 @@ class cnTrade : MonoBehaviour
                                 if (packet.InvenItem.iOpt == 0)
                                     myItem.iID = 0;
 
-                                cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                                cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                                 cnEvent.SendEvent(SetEvent, new object[] { 1, 0, packet.InvenItem.iInvenNum, myItem });
                             }
                             else
@@ -416,22 +416,22 @@ class cnTrade : MonoBehaviour
                                 myItem.iOpt = packet.InvenItem.iOpt;
                                 myItem.iTimeLimit = 0;
 
-                                cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                                cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                                 cnEvent.SendEvent(SetEvent, new object[] { 1, 0, packet.TradeItem.iInvenNum, myItem });
                             }
 
-                            cnEvent SetEvent2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 7);
+                            cnEvent SetEvent2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.RegisterItem);
                             // The first argument is 0 for this player's side and 1 for the
                             // partner's side of the trade panel.
                             cnEvent.SendEvent(SetEvent2, new object[] { 0, (int)packet.TradeItem.iID, (int)packet.TradeItem.iType, packet.TradeItem.iSlotNum, packet.TradeItem.iOpt, 0, 0 });
 
-                            SetEvent2 = new cnEvent((int)cnEvent.ManagerType.Inventory, 6);
+                            SetEvent2 = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                             cnEvent.SendEvent(SetEvent2);
                         }
                         else
                         {
                             Logger.Log("csDefines.P_FE2CL_REP_PC_TRADE_ITEM_REGISTER_SUCC: other");
-                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 7);
+                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.RegisterItem);
                             cnEvent.SendEvent(SetEvent, new object[] { 1, (int)packet.TradeItem.iID, (int)packet.TradeItem.iType, packet.TradeItem.iSlotNum, packet.TradeItem.iOpt, 0, 0 });
                         }
                         // Any register or unregister clears the submit state, so both players
@@ -463,18 +463,18 @@ class cnTrade : MonoBehaviour
                             myItem.iTimeLimit = 0;
                             Logger.Log("ReceiveUnregistSucc id " + packet.TradeItem.iID + " type " + packet.TradeItem.iType + " opt " + packet.TradeItem.iOpt + " invennum " + packet.TradeItem.iInvenNum + " slotnum " + packet.TradeItem.iSlotNum
                             + " id " + packet.InvenItem.iID + " type " + packet.InvenItem.iType + " opt " + packet.InvenItem.iOpt + " invennum " + packet.InvenItem.iInvenNum + " slotnum " + packet.InvenItem.iSlotNum);
-                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                             cnEvent.SendEvent(SetEvent, new object[] { 1, 0, packet.InvenItem.iInvenNum, myItem });
 
-                            SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 8);
+                            SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UnRegisterItem);
                             cnEvent.SendEvent(SetEvent, new object[] { 0, (int)packet.TradeItem.iID, (int)packet.TradeItem.iType, packet.TradeItem.iSlotNum, packet.TradeItem.iOpt });
 
-                            SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 6);
+                            SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                             cnEvent.SendEvent(SetEvent);
                         }
                         else
                         {
-                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 8);
+                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.UnRegisterItem);
                             cnEvent.SendEvent(SetEvent, new object[] { 1, (int)packet.TradeItem.iID, (int)packet.TradeItem.iType, packet.TradeItem.iSlotNum, packet.TradeItem.iOpt });
                         }
 
@@ -550,7 +550,7 @@ class cnTrade : MonoBehaviour
                             sTimeLimitItemDeleteInfo2CL details =
 mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE2CL_PC_DELETE_TIME_LIMIT_ITEM))
 + Marshal.SizeOf(typeof(sTimeLimitItemDeleteInfo2CL)) * i);
-                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+                            cnEvent SetEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
                             cnEvent.SendEvent(SetEvent, new object[] { details.eIL, 0, details.iSlotNum });
                         }
                         break;
@@ -627,7 +627,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
 
         cnFirstUseSysManager.CheckCondition(34);
 
-        cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, 10);
+        cnEvent Event = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(Event);
 
         Transform transform = (Transform)Event[0];
@@ -635,7 +635,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
         status = transform.GetComponent(typeof(cnAvatarStatus)) as cnAvatarStatus;
         baseStatus = transform.GetComponent(typeof(Status)) as Status;
 
-        Event = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+        Event = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
         Panel_Trade tradePanel = GetComponent(typeof(Panel_Trade)) as Panel_Trade;
         // The money cap is taken from the currency held when the trade opens.
         tradePanel.iMaxMoney = ownstatus.iTaros;
@@ -671,7 +671,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
         else
             iID = iTo;
 
-        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.User, 2);
+        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.Search);
         cnEvent.SendEvent(myEvent, new object[] { iID });
 
         Transform pPlayerTransform = (Transform)myEvent[0];
@@ -700,7 +700,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
         mcScript.EmoteMenuPos.y = 100;
 
         OCSlotEntity[] pItemElement = null;
-        cnEvent getItemEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 1);
+        cnEvent getItemEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 1);
         cnEvent.SendEvent(getItemEvent, new object[] { 1, 0 });
 
         pItemElement = (OCSlotEntity[])getItemEvent[0];
@@ -838,17 +838,17 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
     /// </summary>
     public void TradeOut()
     {
-        cnEvent List = new cnEvent((int)cnEvent.ManagerType.Inventory, 13);
+        cnEvent List = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
         cnEvent.SendEvent(List);
 
-        cnEvent returnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, 0);
+        cnEvent returnEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.StartGUIMode);
         cnEvent.SendEvent(returnEvent, new object[] { 11 });
 
         Send(false);
 
         Screen.lockCursor = bOldLockCursor;
 
-        returnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+        returnEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(returnEvent);
 
         // Each saved item is written back to its column, keeping the serial.
@@ -861,7 +861,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
             pBase.iTimeLimit = 0;
             pBase.iSerial = pEntity.Item.iSerial;
 
-            returnEvent = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+            returnEvent = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
 
             cnEvent.SendEvent(returnEvent, new object[] { 1, 0, pEntity.Colum, pBase });
         }
@@ -896,7 +896,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
 
     private void ClickHelp()
     {
-        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, 21);
+        cnEvent myEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.INIT_HELP_GUIDE_FIELDOFJUDGEMENT);
         cnEvent.SendEvent(myEvent, new object[] { 34 });
     }
 

@@ -300,14 +300,14 @@ partial class cnUpsell : MonoBehaviour
 		if(ConfigurableInput.GetKeyDown(ConfigurableInput.Key.CANCEL))
 		{
             //player open menu
-             cnEvent me = new cnEvent((int)cnEvent.ManagerType.MainFrame, 24);
+             cnEvent me = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CLOSE_FIRSTUSECONPUTRESS);
              cnEvent.SendEvent(me);
              if(me.iReturn == 1)
              {
 				 if(cnSystemMessageManager.IsSysPopUp()==false)
 				 {
 					 me.Clear();
-					 me = new cnEvent((int)cnEvent.ManagerType.Inventory, 13);
+					 me = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit);
 					 cnEvent.SendEvent(me);
 			
 					 // Exit only when the reply's first value is 0 and no system popup is showing.
@@ -504,35 +504,35 @@ partial class cnUpsell : MonoBehaviour
 	/// </summary>
 	private void OnPayPage() 
 	{
-		cnEvent registMy = new cnEvent((int)cnEvent.ManagerType.Network, 1);
+		cnEvent registMy = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.Disconnect);
 		cnEvent.SendEvent(registMy);
 
-        registMy = new cnEvent((int)cnEvent.ManagerType.User, 7);
+        registMy = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemoveAll);
         cnEvent.SendEvent(registMy);
 
-		registMy = new cnEvent((int)cnEvent.ManagerType.Npc, 9);
+		registMy = new cnEvent((int)cnEvent.ManagerType.Npc, (int)NpcContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(registMy);
 
-		registMy = new cnEvent((int)cnEvent.ManagerType.Bus, 3);
+		registMy = new cnEvent((int)cnEvent.ManagerType.Bus, (int)cnBusContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(registMy);			
 
-		registMy = new cnEvent((int)cnEvent.ManagerType.Shiny, 3);
+		registMy = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
 		cnEvent.SendEvent(registMy);
 
-        registMy = new cnEvent((int)cnEvent.ManagerType.User, 20);
+        registMy = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.RemovePlayer);
         cnEvent.SendEvent(registMy);
 
-        registMy = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+        registMy = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
         cnEvent.SendEvent(registMy);
 		
-		registMy = new cnEvent((int)cnEvent.ManagerType.MainFrame, 17);
+		registMy = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
         cnEvent.SendEvent(registMy);		
 					
 		if(!Application.isEditor)
 		{
 			cnSystemMessageManager.SetFocusOUt(true);
 
-            registMy = new cnEvent((int)cnEvent.ManagerType.MainWorld, 6);
+            registMy = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);
             cnEvent.SendEvent(registMy);
 			
 			WorldDataContainer.SkipUpdate(true);
@@ -547,7 +547,7 @@ partial class cnUpsell : MonoBehaviour
 	
 	public void GoToTimeLab()
 	{
-		cnEvent registMy = new cnEvent((int)cnEvent.ManagerType.Network, 2);
+		cnEvent registMy = new cnEvent((int)cnEvent.ManagerType.Network, (int)cnNetworkManager.FuncType.SendPacket);
 		
 		sP_CL2FE_REQ_PC_TIME_TO_GO_WARP gotPacket = new sP_CL2FE_REQ_PC_TIME_TO_GO_WARP();
 		
@@ -588,7 +588,7 @@ partial class cnUpsell : MonoBehaviour
 	{
         Screen.lockCursor = bOldLockCursor;
 
-        cnEvent registMy = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+        cnEvent registMy = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
         cnEvent.SendEvent(registMy);
 
         FreeAssets();

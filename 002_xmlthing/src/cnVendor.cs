@@ -87,7 +87,7 @@ class cnVendor : MonoBehaviour
     {
         // Asks the inventory for the slot entity at the slot number in recEvent[0]. The result
         // comes back in ev[0].
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
         cnEvent.SendEvent(ev, 1, 0, (int)recEvent[0]);
         OCSlotEntity item = (OCSlotEntity)ev[0];
         
@@ -297,7 +297,7 @@ class cnVendor : MonoBehaviour
                         // client.
                         item.iTimeLimit = 0;
                         
-                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                         cnEvent.SendEvent(inventory_ev, 1, 0, pRecBuf.iInvenSlotNum, item);
 
                         // The server's candy total replaces the local value outright, with no
@@ -306,10 +306,10 @@ class cnVendor : MonoBehaviour
                         // Range(0, 2) on integers returns 0 or 1, so this plays Money_Transfer01
                         // or Money_Transfer02.
                         SoundUtil.Playsound("Money_Transfer0" + ((int)(UnityEngine.Random.Range(0, 2) + 1)).ToString());
-                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, 4);
+                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.ResBuyItem);
                         cnEvent.SendEvent(inventory_ev, item);
 
-                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, 6);
+                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                         cnEvent.SendEvent(inventory_ev);
 
                         myEvent.iReturn = 1;
@@ -339,13 +339,13 @@ class cnVendor : MonoBehaviour
                         sP_FE2CL_REP_PC_VENDOR_ITEM_BUY_SUCC pRecBuf = packet.GetStructT<sP_FE2CL_REP_PC_VENDOR_ITEM_BUY_SUCC>(0);
 
                         sItemBase item = pRecBuf.Item;
-                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                         cnEvent.SendEvent(inventory_ev, 1, 0, pRecBuf.iInvenSlotNum, item);
 
                         ownstatus.iTaros = pRecBuf.iCandy;
                         SoundUtil.Playsound("Money_Transfer0" + ((int)(UnityEngine.Random.Range(0, 2) + 1)).ToString());
 
-                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, 6);
+                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                         cnEvent.SendEvent(inventory_ev);
                         myEvent.iReturn = 1;
 
@@ -367,7 +367,7 @@ class cnVendor : MonoBehaviour
                         ownstatus.iBatteryNano = pRecBuf.iBatteryN;
                         ownstatus.iBatteryWpn = pRecBuf.iBatteryW;
 
-                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, 6);
+                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.InitSlot);
                         cnEvent.SendEvent(inventory_ev);
                         myEvent.iReturn = 1;
 
@@ -395,13 +395,13 @@ class cnVendor : MonoBehaviour
                             item.iID = 0;
                         }
 
-                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.User, 16, 2);
+                        cnEvent inventory_ev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 2);
                         cnEvent.SendEvent(inventory_ev, 1, 0, pRecBuf.iInvenSlotNum, item);
 
                         ownstatus.iTaros = pRecBuf.iCandy;
                         SoundUtil.Playsound("Money_Transfer0" + ((int)(UnityEngine.Random.Range(0, 2) + 1)).ToString());
 
-                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, 3);
+                        inventory_ev = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.SellItem);
                         // The original sold item, not the remainder, is passed on, presumably to
                         // the buy-back list.
                         cnEvent.SendEvent(inventory_ev, pRecBuf.Item);
@@ -438,7 +438,7 @@ class cnVendor : MonoBehaviour
         int iOpt = (int)recEvent[2];
         int iTimeLimit = (int)recEvent[3];
 
-        cnEvent invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+        cnEvent invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
         cnEvent.SendEvent(invenSlotEv, 0, 1);
         int iFreeSlot = (int)invenSlotEv[0];
 
@@ -450,7 +450,7 @@ class cnVendor : MonoBehaviour
         }
         else
         {
-            invenSlotEv = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+            invenSlotEv = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
             cnEvent.SendEvent(invenSlotEv, (int)TableContainer.TableObject.GeneralItemTable,
                                 (int)GeneralItemTableScript.Type.Data, iItemID);
             GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
@@ -478,7 +478,7 @@ class cnVendor : MonoBehaviour
     /// <param name="iSlot">인벤 슬롯 번호</param>
     public void Buy(int iItemID, int iItemType, int iOpt, int iSlot, int iTimeLimit)
     {
-        cnEvent invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+        cnEvent invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
         // The free-slot query is repeated here, and its result overwrites the iSlot argument set
         // below.
         cnEvent.SendEvent(invenSlotEv, eSlotType.eSlotType_Inventory, 0);
@@ -534,7 +534,7 @@ class cnVendor : MonoBehaviour
         spc2cs.Item.iOpt = iOpt;
         spc2cs.Item.iTimeLimit = iTimeLimit;
 
-        invenSlotEv = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+        invenSlotEv = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
         cnEvent.SendEvent(invenSlotEv, TableContainer.TableObject.GeneralItemTable,
                             GeneralItemTableScript.Type.Data, iItemID);
         GeneralItemElement item = (GeneralItemElement)invenSlotEv[0];
@@ -544,7 +544,7 @@ class cnVendor : MonoBehaviour
             // a free one.
             if (item.m_iBatteryRecharge == 0)
             {
-                invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+                invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
                 cnEvent.SendEvent(invenSlotEv, eSlotType.eSlotType_Inventory, 0);
                 if ((int)invenSlotEv[0] == -1)
                 { // no free slot
@@ -587,7 +587,7 @@ class cnVendor : MonoBehaviour
     /// <param name="iItemType">아이템 종류</param>
     public void RecentBuy(int iRow, int iItemID, int iItemType, int iOpt)
     {
-        cnEvent invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, 16, 6);
+        cnEvent invenSlotEv = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 6);
         cnEvent.SendEvent(invenSlotEv, eSlotType.eSlotType_Inventory, 0);
         sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY spc2cs = new sP_CL2FE_REQ_PC_VENDOR_ITEM_RESTORE_BUY();
         spc2cs.iNPC_ID = iVendorID;
@@ -658,7 +658,7 @@ class cnVendor : MonoBehaviour
             // Both give the sell flag.
             if (iItemType == 7)
             {
-                cnEvent tableInvenEv = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                cnEvent tableInvenEv = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                 cnEvent.SendEvent(tableInvenEv, AvatarUtil.ItemTypeToTableType(iItemType),
                                 GeneralItemTableScript.Type.Data, iItemID);
                 GeneralItemElement item = (GeneralItemElement)tableInvenEv[0];
@@ -666,13 +666,13 @@ class cnVendor : MonoBehaviour
             }
             else 
             {
-                cnEvent tableInvenEv = new cnEvent((int)cnEvent.ManagerType.TableManager, 1);
+                cnEvent tableInvenEv = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
                 cnEvent.SendEvent(tableInvenEv, AvatarUtil.ItemTypeToTableType(iItemType),
                                 EquipmentItemTableScript.Type.Data, iItemID);
                 ItemElement item = (ItemElement)tableInvenEv[0];
                 iSell = item.m_iSellAble;
 
-                cnEvent equipOpenEv = new cnEvent((int)cnEvent.ManagerType.User, 16, 0);
+                cnEvent equipOpenEv = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
                 cnEvent.SendEvent(equipOpenEv, (int)eSlotType.eSlotType_Inventory, 0, iItemSlotNum);
                 OCSlotEntity entity = (OCSlotEntity)equipOpenEv[0];
             }
@@ -709,7 +709,7 @@ class cnVendor : MonoBehaviour
     {
         SoundUtil.PlayUIModeSound();
 
-        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User, 10);
+        cnEvent ev = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.GetPlayer);
         cnEvent.SendEvent(ev);
         Transform own = (Transform)ev[0];
         // Both status components come from the player's own transform. The buy and sell handlers

@@ -148,7 +148,7 @@ public class cnVirtualServer : MonoBehaviour {
 		// Unlike SendPacket, this forwards the client's own request data unchanged, with 6 as the
 		// first argument, so the handler on the other end processes it as if the server had
 		// answered.
-		cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 4, 12 );
+		cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 12 );
 		myEvent[0] = 6;
 		myEvent[1] = data;
 		cnEvent.SendEvent( myEvent );
@@ -160,7 +160,7 @@ public class cnVirtualServer : MonoBehaviour {
 	{
 		// Tutorial guidance is raised by number; the same number may come from several requests,
 		// such as 1 for both jump and run.
-		cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, 4, 11 );
+		cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 11 );
 		myEvent[0] = 6;
 		myEvent[1] = iType;
 		cnEvent.SendEvent( myEvent );
@@ -179,7 +179,7 @@ public class cnVirtualServer : MonoBehaviour {
 		cnOwnAvatarStatus myOwnPlayerStatus = myTrans .GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
 
 		// 서버에 완료된 미션 정보를 받아옴
-		cnEvent eventReply = new cnEvent( (int)cnEvent.ManagerType.Mission, 0 );		// offset필요없음.
+		cnEvent eventReply = new cnEvent( (int)cnEvent.ManagerType.Mission, (int)cnMissionManager.FuncType.GetList );		// offset필요없음.
 		// The mission list is read from the event after SendEvent returns, so the handler must
 		// fill slot 0 synchronously before this line reads it.
 		cnEvent.SendEvent( eventReply );

@@ -112,7 +112,7 @@ partial class cnZipline : MonoBehaviour
             cnEvent.SendPacket(
                Marshal.SizeOf(typeof(sP_CL2FE_REQ_PC_ZIPLINE)), (int)csDefines.P_CL2FE_REQ_PC_ZIPLINE, spp);
 
-            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, 1);
+            cnEvent ev = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CHANGE_GAMEMODE);
             cnEvent.SendEvent(ev);
             enabled = false;
         }
