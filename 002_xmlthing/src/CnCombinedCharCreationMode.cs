@@ -268,7 +268,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					}
 				}
 				
-				myEvent.iReturn = (int)1;
+				myEvent.iReturn = 1;
 			}
 			break;
 		case (int)csDefines.P_LS2CL_REP_CHECK_CHAR_NAME_FAIL:
@@ -311,7 +311,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					}
 				}
 
-				myEvent.iReturn = (int)1;
+				myEvent.iReturn = 1;
 			}
 			break;
 		case (int)csDefines.P_LS2CL_REP_SAVE_CHAR_NAME_SUCC:
@@ -361,7 +361,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				
 				string message = string.Format("sP_LS2CL_REP_SAVE_CHAR_NAME_FAIL : {0}",sData.iErrorCode);
 				Logger.Log(message);
-				myEvent.iReturn = (int)1;
+				myEvent.iReturn = 1;
 			}
 			break;
 		case (int)csDefines.P_LS2CL_REP_CHANGE_CHAR_NAME_SUCC:
@@ -453,7 +453,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				
 				newEvent[0] = sData;
 				cnEvent.SendEvent(newEvent);
-				myEvent.iReturn = (int)1;
+				myEvent.iReturn = 1;
 				// The GUI is unlocked only once the shard request has been sent.
 				guiCreation.bGUIEnabled = true;
 				
@@ -527,7 +527,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 					cnEvent.SendEvent(newEvent);
 					Logger.Log("~~~ CnCombinedCharCreationMode - P_CL2FE_REQ_PC_ENTER");	
 				}
-				myEvent.iReturn = (int)1;
+				myEvent.iReturn = 1;
 			}
 			break;
 		case (int)csDefines.P_LS2CL_REP_SHARD_SELECT_FAIL:
@@ -561,7 +561,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 
 				// set WorldID
 				cnEvent newEvent0 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-				newEvent0[0] = (int)6;
+				newEvent0[0] = 6;
 				cnEvent.SendEvent(newEvent0);
 				
 				sP_FE2CL_REP_PC_ENTER_SUCC sData = (sP_FE2CL_REP_PC_ENTER_SUCC)csockData.GetStructT<sP_FE2CL_REP_PC_ENTER_SUCC>(0);
@@ -581,7 +581,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				GameFrame.uiClientTime = GameFrame.ClientTime;
 
 				guiCreation.bGUIEnabled = true;
-				myEvent.iReturn = (int)1;
+				myEvent.iReturn = 1;
 			}
 			break;
 		}
@@ -635,7 +635,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	{
 		// Reset Focus
 		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-		newEvent[0] = (int)22;
+		newEvent[0] = 22;
 		cnEvent.SendEvent(newEvent);
 		
 		// Play Dexter Scene CutScene
@@ -655,7 +655,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		
 		// Release Awake Mode
 		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, 4);
-		newEvent[0] = (int)2;
+		newEvent[0] = 2;
 		cnEvent.SendEvent(newEvent);
 		
 		newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.FIRST_USE_CLEAR);
@@ -702,9 +702,9 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 				newEvent[0] = strFirst;
 				newEvent[1] = strLast;
 				// Typed names are sent with zeros in place of the three name-table indices.
-				newEvent[2] = (int)0;
-				newEvent[3] = (int)0;
-				newEvent[4] = (int)0;
+				newEvent[2] = 0;
+				newEvent[3] = 0;
+				newEvent[4] = 0;
 				
 				FinalNameCheck(newEvent);
 			}
@@ -744,9 +744,9 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			
 			newEvent[0] = "";
 			newEvent[1] = strLast;
-			newEvent[2] = (int)0;
-			newEvent[3] = (int)0;
-			newEvent[4] = (int)0;
+			newEvent[2] = 0;
+			newEvent[3] = 0;
+			newEvent[4] = 0;
 			
 			FinalNameCheck(newEvent);
 		}
@@ -883,7 +883,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	public void ExitNameCreation()
 	{
 		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-		newEvent[0] = (int)2;
+		newEvent[0] = 2;
 		cnEvent.SendEvent(newEvent);
 		
 		cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 2);
@@ -917,7 +917,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-			newEvent[0] = (int)3;
+			newEvent[0] = 3;
 			cnEvent.SendEvent(newEvent);
 			
 			cnEvent newEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 1);
@@ -943,7 +943,7 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			// MODE CHANGE
 			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
-			newEvent[0] = (int)1;
+			newEvent[0] = 1;
 			cnEvent.SendEvent(newEvent);
 			newEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, 8);
 			cnEvent.SendEvent(newEvent);
@@ -986,8 +986,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			// clamps to with Max+1.
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceMMax+2);
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = sFaceStyle;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1000,8 +1000,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sFaceStyle = UnityEngine.Random.Range(2,guiCreation.iFaceFMax+2);
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;
+			newEvent[0] = 30;	
+			newEvent[1] = 0;
 			newEvent[2] = sFaceStyle;
 			
 			cnEvent.SendEvent(newEvent);
@@ -1017,8 +1017,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		// Table 18 gives the face name string, and table 21 later gives the hair name. Both are
 		// keyed by style ID, not by GUI index.
 		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-		newEvent[0] = (int)18;
-		newEvent[1] = (int)1;
+		newEvent[0] = 18;
+		newEvent[1] = 1;
 		newEvent[2] = (int)sStyle.iFaceStyle;
 			
 		cnEvent.SendEvent(newEvent);
@@ -1033,8 +1033,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairMMax+2);
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = sHairStyle;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1048,8 +1048,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		{
 			sHairStyle = UnityEngine.Random.Range(2,guiCreation.iHairFMax+2);
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = sHairStyle;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1061,8 +1061,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		guiCreation.SetHairStyle(sHairStyle);
 
 		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-		newEvent[0] = (int)21;
-		newEvent[1] = (int)1;
+		newEvent[0] = 21;
+		newEvent[1] = 1;
 		newEvent[2] = (int)sStyle.iHairStyle;
 			
 		cnEvent.SendEvent(newEvent);
@@ -1086,8 +1086,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = shirt1;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1099,8 +1099,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = shirt1;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1115,8 +1115,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = pant1;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1128,8 +1128,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = pant1;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1144,8 +1144,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		if(sStyle.iGender == (sbyte)eGender.MALE)
 		{
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = shoes1;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1157,8 +1157,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		else
 		{
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)30;	
-			newEvent[1] = (int)0;	
+			newEvent[0] = 30;	
+			newEvent[1] = 0;	
 			newEvent[2] = shoes1;	
 			
 			cnEvent.SendEvent(newEvent);
@@ -1244,8 +1244,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceMMax)
 			{
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iFaceMMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1260,8 +1260,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
 			
 				cnEvent.SendEvent(newEvent);
@@ -1272,8 +1272,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			newEvent.Clear();
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)18;
-			newEvent[1] = (int)1;
+			newEvent[0] = 18;
+			newEvent[1] = 1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
 			
 			cnEvent.SendEvent(newEvent);
@@ -1287,8 +1287,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iHairMMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1303,8 +1303,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
 			
 				cnEvent.SendEvent(newEvent);
@@ -1315,8 +1315,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			newEvent.Clear();
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)21;
-			newEvent[1] = (int)1;
+			newEvent[0] = 21;
+			newEvent[1] = 1;
 			newEvent[2] = (int)sStyle.iHairStyle;
 			
 			cnEvent.SendEvent(newEvent);
@@ -1330,8 +1330,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShirtMMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1347,8 +1347,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1365,8 +1365,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iPantsMMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1381,8 +1381,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1399,8 +1399,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShoesMMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1415,8 +1415,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1440,8 +1440,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			if(guiCreation.iFaceStyleSelected > guiCreation.iFaceFMax)
 			{
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iFaceFMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1456,8 +1456,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			else
 			{
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iFaceStyleSelected;
 			
 				cnEvent.SendEvent(newEvent);
@@ -1468,8 +1468,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)18;
-			newEvent[1] = (int)1;
+			newEvent[0] = 18;
+			newEvent[1] = 1;
 			newEvent[2] = (int)sStyle.iFaceStyle;
 			
 			cnEvent.SendEvent(newEvent);
@@ -1483,8 +1483,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iHairFMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1499,8 +1499,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iHairStyleSelected;
 			
 				cnEvent.SendEvent(newEvent);
@@ -1511,8 +1511,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			}
 			newEvent.Clear();
 			newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-			newEvent[0] = (int)21;
-			newEvent[1] = (int)1;
+			newEvent[0] = 21;
+			newEvent[1] = 1;
 			newEvent[2] = (int)sStyle.iHairStyle;
 			
 			cnEvent.SendEvent(newEvent);
@@ -1526,8 +1526,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShirtFMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1543,8 +1543,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShirtSelected;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1561,8 +1561,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iPantsFMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1577,8 +1577,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iPantsSelected;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1595,8 +1595,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShoesFMax+1;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1611,8 +1611,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 			{
 				newEvent.Clear();
 				newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-				newEvent[0] = (int)30;	
-				newEvent[1] = (int)0;	
+				newEvent[0] = 30;	
+				newEvent[1] = 0;	
 				newEvent[2] = guiCreation.iShoesSelected;	
 			
 				cnEvent.SendEvent(newEvent);
@@ -1655,8 +1655,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	{
 		int iStyle = 0;
 		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-		newEvent[0] = (int)30;	
-		newEvent[1] = (int)0;	
+		newEvent[0] = 30;	
+		newEvent[1] = 0;	
 		newEvent[2] = iHair;	
 			
 		cnEvent.SendEvent(newEvent);
@@ -1673,8 +1673,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 		
 		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-		newEvent[0] = (int)21;
-		newEvent[1] = (int)1;
+		newEvent[0] = 21;
+		newEvent[1] = 1;
 		newEvent[2] = (int)iStyle;
 			
 		cnEvent.SendEvent(newEvent);
@@ -1724,8 +1724,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 	{
 		int iStyle = 0;
 		cnEvent newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-		newEvent[0] = (int)30;	
-		newEvent[1] = (int)0;	
+		newEvent[0] = 30;	
+		newEvent[1] = 0;	
 		newEvent[2] = iFace;	
 			
 		cnEvent.SendEvent(newEvent);
@@ -1742,8 +1742,8 @@ public class CnCombinedCharCreationMode:MonoBehaviour {
 		}
 
 		newEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData);
-		newEvent[0] = (int)18;
-		newEvent[1] = (int)1;
+		newEvent[0] = 18;
+		newEvent[1] = 1;
 		newEvent[2] = (int)iStyle;
 			
 		cnEvent.SendEvent(newEvent);

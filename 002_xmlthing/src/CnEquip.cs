@@ -417,7 +417,7 @@ class CnEquip : MonoBehaviour
                         // panels. ReceiveItemMove sees from == to and returns without sending
                         // anything.
                         cnEvent callEvent = new cnEvent((int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.ReceiveItemMove);
-                        cnEvent.SendEvent(callEvent, new object[] { (int)-1, 0, (int)-1, 0 });
+                        cnEvent.SendEvent(callEvent, new object[] { -1, 0, -1, 0 });
 
                         Send(false);
                         break;
@@ -748,7 +748,7 @@ class CnEquip : MonoBehaviour
 		
 		// Slot type 1 is the inventory. The slot number is in recEvent[0], and recEvent[1] and [2]
 		// carry the companion flag and the companion slot.
-		cnEvent.SendEvent(cMyEvent, (int)1, 0, (int)recEvent[0]);
+		cnEvent.SendEvent(cMyEvent, 1, 0, (int)recEvent[0]);
 
 		OCSlotEntity slotEntity = (OCSlotEntity)cMyEvent[0];
 

@@ -131,8 +131,8 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 
 		// Slot 1 = -1 clears the shortcut highlight before any nano-slot buff sets it again.
 		cnEvent SetBuffIconEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
-		SetBuffIconEvent[0] = (int)6;
-		SetBuffIconEvent[1] = (int)-1;
+		SetBuffIconEvent[0] = 6;
+		SetBuffIconEvent[1] = -1;
 		cnEvent.SendEvent(SetBuffIconEvent);
 		
 		// Debuffs are added first, so they always come before buffs in the row.
@@ -158,22 +158,22 @@ public class CnGuiSkillBuffIcon : MonoBehaviour
 				if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT1)//아치
 				{
 					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
-					SetBuffIconEvent2[0] = (int)6;
-					SetBuffIconEvent2[1] = (int)0;
+					SetBuffIconEvent2[0] = 6;
+					SetBuffIconEvent2[1] = 0;
 					cnEvent.SendEvent(SetBuffIconEvent2);
 				}
 				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT2)//퍼즈		
 				{
 					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
-					SetBuffIconEvent2[0] = (int)6;
-					SetBuffIconEvent2[1] = (int)1;
+					SetBuffIconEvent2[0] = 6;
+					SetBuffIconEvent2[1] = 1;
 					cnEvent.SendEvent(SetBuffIconEvent2);
 				}
 				else if(arrBuffFlag[i] == csDefines.CSB_BIT_STIMPAKSLOT3)//힙
 				{
 					cnEvent SetBuffIconEvent2 = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_MODE, (int)cnMainGame.FuncType.NanoWheelGumBallUpdate);
-					SetBuffIconEvent2[0] = (int)6;
-					SetBuffIconEvent2[1] = (int)2;
+					SetBuffIconEvent2[0] = 6;
+					SetBuffIconEvent2[1] = 2;
 					cnEvent.SendEvent(SetBuffIconEvent2);				
 				}
 				else//나머지 아무거나 (buff일때)

@@ -3861,7 +3861,7 @@ public partial class GameFrame : MonoBehaviour
 				
 				//Destroy old item
 				cnEvent getslot0 = new cnEvent((int)cnEvent.ManagerType.User, (int)UserContainer.FuncType.ReceiveSlot, 0);
-				cnEvent.SendEvent(getslot0, (int)1, 0, pc.iNewItemSlot);
+				cnEvent.SendEvent(getslot0, 1, 0, pc.iNewItemSlot);
 				OCSlotEntity slot0 = (OCSlotEntity)getslot0[0];
 				int tableid0 = slot0.Item.iItemTableID;
 				

@@ -630,7 +630,7 @@ public partial class GameFrame : MonoBehaviour
             {
                 sP_CL2FE_REQ_PC_LOADING_COMPLETE info;
                 info = new sP_CL2FE_REQ_PC_LOADING_COMPLETE();
-                info.iPC_ID = (int)0;
+                info.iPC_ID = 0;
 
                 cnEvent.SendPacket(Marshal.SizeOf(info),(int)csDefines.P_CL2FE_REQ_PC_LOADING_COMPLETE,(object)info);
                 Logger.LogWarning("@@ SEND sP_CL2FE_REQ_PC_LOADING_COMPLETE  ");

@@ -258,7 +258,7 @@ public partial class InventoryManagerScript : MonoBehaviour
         public      int                 iTaros;
         public      int                 iTimeLimit;
         public      Texture2D           icon;          // icon of item
-        public      sSerialNumber       serialNumber = new sSerialNumber((int)0);
+        public      sSerialNumber       serialNumber = new sSerialNumber(0);
         public      int                 iOpt;
         public      int                 iExtraDataType; // 3 marks a combined item
 

@@ -1466,7 +1466,7 @@ public class Panel_EmailList : MonoBehaviour
                         {
                             ArrayList List = (ArrayList)ev[1];
                             ev = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.SEND_TO_ELEMENT, (int)EmailMode.FuncType.ArrangeItem );
-                            if( bDownButton == false ) cnEvent.SendEvent(ev, (int)-1, 0, List ); 
+                            if( bDownButton == false ) cnEvent.SendEvent(ev, -1, 0, List ); 
                             bDownButton = true;
                         }
                         else

@@ -450,8 +450,8 @@ public delegate void ManagerFunc( cnEvent myevent );
 				if (attacked == null)
 					continue;
 				cnEvent myEvent = new cnEvent();
-				myEvent[0] = (int)0;
-				myEvent[1] = (int)0;
+				myEvent[0] = 0;
+				myEvent[1] = 0;
 				myEvent[2] = transform;
 				attacked.SendMessage("Damage", myEvent, SendMessageOptions.DontRequireReceiver);
 				StartCoroutine( LoadEffect(BulletEffect.m_iSuccScript, attacked.position + new Vector3(0f, 1f, 0f), attacked.rotation, BulletEffect.m_fSuccModelScale * 0.5f, attacked) );

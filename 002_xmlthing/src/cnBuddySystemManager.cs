@@ -460,7 +460,7 @@ public class cnBuddySystemManager : MonoBehaviour
         cnEvent.SendEvent(newevent);
 
         newevent = new cnEvent((int)cnEvent.ManagerType.Shiny, (int)cnShinyContainer.FuncType.RemoveAll);
-        newevent[0] = (int)1;
+        newevent[0] = 1;
         cnEvent.SendEvent(newevent);
 
         newevent = new cnEvent((int)cnEvent.ManagerType.MainWorld, (int)WorldDataContainer.FuncType.ResetMusic);

@@ -2405,7 +2405,7 @@ public class cnGUINanocom : MonoBehaviour
 
 		cnEvent pEvent = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.CREATE_GAMEMODE);
 		pEvent[0] = (int)eGameMode.QuitMenu;
-		pEvent[1] = (bool)true;
+		pEvent[1] = true;
 		cnEvent.SendEvent(pEvent);
 	}
 	

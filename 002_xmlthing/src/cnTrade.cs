@@ -732,7 +732,7 @@ mySocketData.GetStructT<sTimeLimitItemDeleteInfo2CL>(Marshal.SizeOf(typeof(sP_FE
     {
         // The event has to carry a boxed long; the amount is then cut down to int.
         long money = (long)recEvent[0];
-        SetTrade((int)0, (int)0, (int)0, (int)money, (int)0);
+        SetTrade(0, 0, 0, (int)money, 0);
     }
 
     private void ReceiveConfirm(cnEvent myevent)

@@ -287,7 +287,7 @@ class cnVendor : MonoBehaviour
                     break;
                 case csDefines.P_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_SUCC:
                     {
-                        sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_SUCC pRecBuf = packet.GetStructT<sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_SUCC>((int)0);
+                        sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_SUCC pRecBuf = packet.GetStructT<sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_SUCC>(0);
                        
                         sItemBase item = new sItemBase();
                         item.iID = pRecBuf.Item.iID;
@@ -318,7 +318,7 @@ class cnVendor : MonoBehaviour
                     break;
                 case csDefines.P_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL:
                     {
-                        sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL pRecvBuf = packet.GetStructT<sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL>((int)0);
+                        sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL pRecvBuf = packet.GetStructT<sP_FE2CL_REP_PC_VENDOR_ITEM_RESTORE_BUY_FAIL>(0);
                         Logger.Log("buy fail " + pRecvBuf.iErrorCode);
 
                         cnSystemMessageManager.SendSystemMessageBox(this.gameObject, 23);

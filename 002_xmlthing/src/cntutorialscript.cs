@@ -1678,7 +1678,7 @@ public partial class cntutorialscript : MonoBehaviour {
 	Transform AddNpc(float x, float y, float z, int itype, int iID)
 	{
 		cnEvent tempEvent = new cnEvent((int)cnEvent.ManagerType.TableManager, (int)TableContainer.FuncType.GetTableData );
-		tempEvent[0] = (int)10;
+		tempEvent[0] = 10;
 		tempEvent[1] = 0;
 		tempEvent[2] = itype;
 		cnEvent.SendEvent(tempEvent);	
