@@ -178,8 +178,8 @@ public class cnGUINanocom : MonoBehaviour
 	private int right;
 	private float fnRatio;
 	private Rect tnRect;
-	private float xxx;
-	private float yyy;
+	private float fTileCoverX;
+	private float fTileCoverY;
 	private Rect nnRect;
 	private Rect mnRect;
 	private Rect nnRect2;
@@ -1379,12 +1379,12 @@ public class cnGUINanocom : MonoBehaviour
 
 		mnRect = nRect;
 		
-		// xxx and yyy are the fractions of the view that this tile covers. The screen rectangle is
+		// fTileCoverX and fTileCoverY are the fractions of the view that this tile covers. The screen rectangle is
 		// shrunk by the same fractions, so each piece keeps the same world-to-pixel scale.
-		xxx = nnRect.width / tnRect.width;
-		mnRect.width -= (1.0f - xxx) * nRect.width;
-		yyy = nnRect.height / tnRect.height;
-		mnRect.height -= (1.0f - yyy) * nRect.height;
+		fTileCoverX = nnRect.width / tnRect.width;
+		mnRect.width -= (1.0f - fTileCoverX) * nRect.width;
+		fTileCoverY = nnRect.height / tnRect.height;
+		mnRect.height -= (1.0f - fTileCoverY) * nRect.height;
 
 		Texture aMap ;
 		
@@ -1408,11 +1408,11 @@ public class cnGUINanocom : MonoBehaviour
 		
 		// The alpha decal is scaled and offset by the same fractions so that the round mask joins
 		// up seamlessly across the separately drawn pieces.
-		minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * xxx, fnRatio * yyy));
+		minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * fTileCoverX, fnRatio * fTileCoverY));
 		minimapMat.SetTextureOffset("_MainTex", new Vector2(nnRect.x, nnRect.y));
 		minimapMat.SetTexturePivot("_MainTex", Vector2.zero);
-		minimapMat.SetTextureScale("_DecalTex", new Vector2(xxx, yyy));
-		minimapMat.SetTextureOffset("_DecalTex", new Vector2(0, 1.0f-yyy));
+		minimapMat.SetTextureScale("_DecalTex", new Vector2(fTileCoverX, fTileCoverY));
+		minimapMat.SetTextureOffset("_DecalTex", new Vector2(0, 1.0f-fTileCoverY));
 		minimapMat.SetTexturePivot("_DecalTex", Vector2.zero);
 		if(MinimapAlpha != null)
 			minimapMat.SetTexture("_DecalTex", MinimapAlpha);
@@ -1438,9 +1438,9 @@ public class cnGUINanocom : MonoBehaviour
 			mnRect = nRect;
 			
 			
-			xxx = nnRect2.width / tnRect.width;
-			mnRect.width -= (1.0f - xxx) * nRect.width;
-			yyy = nnRect2.height / tnRect.height;
+			fTileCoverX = nnRect2.width / tnRect.width;
+			mnRect.width -= (1.0f - fTileCoverX) * nRect.width;
+			fTileCoverY = nnRect2.height / tnRect.height;
 			// yskip is the screen height already used by the first tile. The second row of tiles
 			// starts there and fills the rest of nRect.
 			yskip = (nnRect.height/tnRect.height) * nRect.height;
@@ -1460,10 +1460,10 @@ public class cnGUINanocom : MonoBehaviour
 				aMap = MapTexture[ldx];
 			}
 		
-			minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * xxx, fnRatio * yyy));
+			minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * fTileCoverX, fnRatio * fTileCoverY));
 			minimapMat.SetTextureOffset("_MainTex", new Vector2(nnRect2.x, nnRect2.y));
 			minimapMat.SetTexturePivot("_MainTex", Vector2.zero);
-			minimapMat.SetTextureScale("_DecalTex", new Vector2(xxx, yyy));
+			minimapMat.SetTextureScale("_DecalTex", new Vector2(fTileCoverX, fTileCoverY));
 			minimapMat.SetTextureOffset("_DecalTex", new Vector2(0, 0));
 			minimapMat.SetTexturePivot("_DecalTex", Vector2.zero);
 
@@ -1489,15 +1489,15 @@ public class cnGUINanocom : MonoBehaviour
 			mnRect = nRect;
 			
 			
-			xxx = nnRect2.width / tnRect.width;
+			fTileCoverX = nnRect2.width / tnRect.width;
 			// xskip is the screen width already used by the left column. Later right-column pieces
 			// start after it, and the right-top piece reuses this value.
 			xskip = (nnRect.width/tnRect.width) * nRect.width;
 			mnRect.x += xskip;
 			mnRect.width = nRect.width - xskip;
 			
-			yyy = nnRect2.height / tnRect.height;
-			mnRect.height -= (1.0f - yyy) * nRect.height;
+			fTileCoverY = nnRect2.height / tnRect.height;
+			mnRect.height -= (1.0f - fTileCoverY) * nRect.height;
 			
 			
 			ldx = (3-j) * 4 + i;
@@ -1512,13 +1512,13 @@ public class cnGUINanocom : MonoBehaviour
 				aMap = MapTexture[ldx];
 			}
 
-			minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * xxx, fnRatio * yyy));
+			minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * fTileCoverX, fnRatio * fTileCoverY));
 			minimapMat.SetTextureOffset("_MainTex", new Vector2(nnRect2.x, nnRect2.y));
 			minimapMat.SetTexturePivot("_MainTex", Vector2.zero);
 			// The decal for the right column uses the part of the mask that the left column did
 			// not cover.
-			minimapMat.SetTextureScale("_DecalTex", new Vector2(1.0f-nnRect.width/tnRect.width, yyy));
-			minimapMat.SetTextureOffset("_DecalTex", new Vector2(nnRect.width/tnRect.width, 1.0f-yyy));
+			minimapMat.SetTextureScale("_DecalTex", new Vector2(1.0f-nnRect.width/tnRect.width, fTileCoverY));
+			minimapMat.SetTextureOffset("_DecalTex", new Vector2(nnRect.width/tnRect.width, 1.0f-fTileCoverY));
 			minimapMat.SetTexturePivot("_DecalTex", Vector2.zero);
 
 
@@ -1542,10 +1542,10 @@ public class cnGUINanocom : MonoBehaviour
 				mnRect = nRect;
 				
 				
-				xxx = nnRect2.width / tnRect.width;
+				fTileCoverX = nnRect2.width / tnRect.width;
 				mnRect.x += xskip;
 				mnRect.width = nRect.width - xskip;
-				yyy = nnRect2.height / tnRect.height;
+				fTileCoverY = nnRect2.height / tnRect.height;
 				yskip =  (nnRect.height/tnRect.height) * nRect.height;
 				mnRect.y += yskip;
 				mnRect.height = nRect.height - yskip;
@@ -1563,10 +1563,10 @@ public class cnGUINanocom : MonoBehaviour
 					aMap = MapTexture[ldx];
 				}
 				
-				minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * xxx, fnRatio * yyy));
+				minimapMat.SetTextureScale("_MainTex", new Vector2(fnRatio * fTileCoverX, fnRatio * fTileCoverY));
 				minimapMat.SetTextureOffset("_MainTex", new Vector2(nnRect2.x, nnRect2.y));
 				minimapMat.SetTexturePivot("_MainTex", Vector2.zero);
-				minimapMat.SetTextureScale("_DecalTex", new Vector2(1.0f-nnRect.width/tnRect.width, yyy));
+				minimapMat.SetTextureScale("_DecalTex", new Vector2(1.0f-nnRect.width/tnRect.width, fTileCoverY));
 				minimapMat.SetTextureOffset("_DecalTex", new Vector2(nnRect.width/tnRect.width, 0));
 				minimapMat.SetTexturePivot("_DecalTex", Vector2.zero);
 				
@@ -1741,10 +1741,10 @@ public class cnGUINanocom : MonoBehaviour
 					if(bEdge)
 					{
 
-						float xxx = (npcRect.x + npcRect.width/2.0f - (mapRect.x + mapRect.width/2.0f)) / mapRect.width;
-						float yyy = (npcRect.y + npcRect.height/2.0f - (mapRect.y + mapRect.height/2.0f))/ mapRect.height;
+						float fTileCoverX = (npcRect.x + npcRect.width/2.0f - (mapRect.x + mapRect.width/2.0f)) / mapRect.width;
+						float fTileCoverY = (npcRect.y + npcRect.height/2.0f - (mapRect.y + mapRect.height/2.0f))/ mapRect.height;
 						
-						float fAngle =  Mathf.Atan2(yyy, xxx)*180.0f/3.14f  + 90.0f;
+						float fAngle =  Mathf.Atan2(fTileCoverY, fTileCoverX)*180.0f/3.14f  + 90.0f;
 						
 						float fang = fAngle;
 						// Each rotation about a pivot is undone straight after drawing, because
