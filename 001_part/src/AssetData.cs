@@ -819,7 +819,7 @@ public class AssetData {
 			int count = 0;
 			InstanceElement instancedata = new InstanceElement();
 			// Some columns are skipped by advancing count without reading. The skip amounts 1, 1,
-			// 1, 5 and 8 keep the later reads aligned with the file columns.
+			// 2, 5 and 8 keep the later reads aligned with the file columns.
 			count++;
 			instancedata.m_iZoneX = (int)insdata[i][count++];
 			instancedata.m_iZoneY = (int)insdata[i][count++];
