@@ -181,7 +181,7 @@ internal partial class cnQuit : MonoBehaviour
         cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
                                       (int)cnGameModeEvent.SEND_TO_MODE,
                                       (int)cnMainGame.FuncType.ToCharacter);
-        ConfirmBox(myevent, (string)ButtonName[0]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
+        ConfirmBox(myevent, (string)ButtonName[0]);    // OK/No box: OK sends this to the main game (cnQuit.Window.cs)
     }
 
     void OnQuit()
@@ -191,7 +191,7 @@ internal partial class cnQuit : MonoBehaviour
         cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
                                       (int)cnGameModeEvent.SEND_TO_MODE,
                                       (int)cnMainGame.FuncType.ToQuit);
-        ConfirmBox(myevent, (string)ButtonName[1]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
+        ConfirmBox(myevent, (string)ButtonName[1]);    // OK/No box: OK sends this to the main game (cnQuit.Window.cs)
     }
 
     void OnQuitLogOut()
@@ -201,7 +201,7 @@ internal partial class cnQuit : MonoBehaviour
         cnEvent myevent = new cnEvent((int)cnEvent.ManagerType.MainFrame,
                                       (int)cnGameModeEvent.SEND_TO_MODE,
                                       (int)cnMainGame.FuncType.ToQuitLogOut);
-        ConfirmBox(myevent, (string)ButtonName[2]);    // OK/No box: OK sends this to the main game (cnQuit.2.cs)
+        ConfirmBox(myevent, (string)ButtonName[2]);    // OK/No box: OK sends this to the main game (cnQuit.Window.cs)
     }
 
     void Exit()
