@@ -126,7 +126,7 @@ public class cnVirtualServer : MonoBehaviour {
 				sdata.SetStruct(TimeBuffTick, 0);
 				sdata.SetStruct(TimeBuffDamage, Marshal.SizeOf (typeof (sP_FE2CL_CHAR_TIME_BUFF_TIME_TICK)) );
 				
-				cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
+				cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET );
 				myEvent[0] = sdata;
 				cnEvent.SendEvent( myEvent );
 			}
@@ -138,7 +138,7 @@ public class cnVirtualServer : MonoBehaviour {
 		sdata.InitPacket(iSize, iPackID);
 		sdata.SetStruct(Packet, 0);		
 
-		cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
+		cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET );
 		myEvent[0] = sdata;
 		cnEvent.SendEvent( myEvent );
 	}
@@ -247,7 +247,7 @@ public class cnVirtualServer : MonoBehaviour {
             sdata.SetStruct( itemTo, Marshal.SizeOf( typeof( sP_FE2CL_REP_REWARD_ITEM ) ) );
 
 
-            cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
+            cnEvent myEvent = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET );
             myEvent[0] = sdata;
             cnEvent.SendEvent( myEvent );
 		}
@@ -394,7 +394,7 @@ public class cnVirtualServer : MonoBehaviour {
 
 					}
 
-					cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
+					cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET );
 					myEvent2[0] = sdata;
 					cnEvent.SendEvent( myEvent2 );
 				}
@@ -427,7 +427,7 @@ public class cnVirtualServer : MonoBehaviour {
 						sdata.SetStruct( Target, Marshal.SizeOf( typeof( sP_FE2CL_NANO_SKILL_USE_SUCC ) ) );
 					}
 					
-					cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
+					cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET );
 					myEvent2[0] = sdata;
 					cnEvent.SendEvent( myEvent2 );
 				}
@@ -500,7 +500,7 @@ public class cnVirtualServer : MonoBehaviour {
 					sdata2.SetStruct( AttackResult, Marshal.SizeOf( typeof( sP_FE2CL_PC_ATTACK_NPCs_SUCC ) ) + Marshal.SizeOf( typeof( sAttackResult ) ) * i );
 				}
 
-				cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnNetworkManager.FuncType.Max );
+				cnEvent myEvent2 = new cnEvent( (int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.RECEIVE_PACKET );
 				myEvent2[0] = sdata2;
 				cnEvent.SendEvent( myEvent2 );
 
