@@ -76,10 +76,11 @@ public class AccountTests : IDisposable
 		Assert.Equal(1, w.ServerCount("<- P_CL2LS_REQ_SERVER_SELECT"));
 	}
 
-	// Two characters listed; the second deleted through the delete window (its first name typed:
-	// a wrong one deletes nothing), the first selected and taken into the world
+	// Two characters listed; the first deleted through the delete window (its first name typed:
+	// a wrong one deletes nothing), the selection moves to the one left, which ENTER THE GAME takes
+	// into the world
 	[Fact]
-	public void ACharacterIsDeletedAndAnotherSelectedAndEntered()
+	public void ACharacterIsDeletedAndTheOneLeftSelectedAndEntered()
 	{
 		w.MakeCharacter("ann", "Ann", "Tester", 1);
 		w.MakeCharacter("ann", "Bob", "Tester", 2);
@@ -89,40 +90,19 @@ public class AccountTests : IDisposable
 		Assert.Contains("Label \"Bob Tester\"", EngineHost.Screen());
 		Assert.Contains("Label \"NULL VOID - TRAINING GROUNDS\"", EngineHost.Screen());	// where the first one is
 
-		w.Click(660, 257);	// the second slot
+		w.Click(660, 160);	// the first slot
 		w.Click(670, 541);	// DELETE CHARACTER
 		UntilScreen("Please enter your character's first name to delete");
-		EngineHost.Type("Ann"); w.Frame();
+		EngineHost.Type("Bob"); w.Frame();
 		w.Click(660, 440);	// DELETE, with another character's name
 		w.Frames(30);
 		Assert.Equal(0, w.ServerCount("<- P_CL2LS_REQ_CHAR_DELETE"));
-		EngineHost.Type("Bob"); w.Frame();
+		EngineHost.Type("Ann"); w.Frame();
 		w.Click(660, 440);
-		Until(() => !EngineHost.Screen().Contains("Bob Tester"), "the second character gone");
+		Until(() => !EngineHost.Screen().Contains("Ann Tester"), "the first character gone");
 		w.UntilServer("-> P_LS2CL_REP_CHAR_DELETE_SUCC");	// (the server's log comes in as it runs)
 		Assert.Equal(1, w.ServerCount("-> P_LS2CL_REP_CHAR_DELETE_SUCC"));
 
-		w.Click(660, 160);	// the first slot
-		w.Click(775, 613);	// ENTER THE GAME
-		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Ann Tester\""), "the main game with the first character");
-	}
-
-	// The first of two characters deleted, the selection moves to the one left, which ENTER THE GAME
-	// takes into the world
-	[Fact]
-	public void DeletingTheFirstCharacterSelectsTheOneLeft()
-	{
-		w.MakeCharacter("ann", "Ann", "Tester", 1);
-		w.MakeCharacter("ann", "Bob", "Tester", 2);
-		w.LogIn("ann");
-		w.ChooseServer();
-		UntilScreen("ENTER THE GAME");
-		w.Click(660, 160);	// the first slot
-		w.Click(670, 541);	// DELETE CHARACTER
-		UntilScreen("Please enter your character's first name to delete");
-		EngineHost.Type("Ann"); w.Frame();
-		w.Click(660, 440);	// DELETE
-		Until(() => !EngineHost.Screen().Contains("Ann Tester"), "the first character gone");
 		w.Click(775, 613);	// ENTER THE GAME
 		Until(() => InMainGame() && EngineHost.Screen().Contains("Label \"Bob Tester\""), "the main game with the character left");
 	}
