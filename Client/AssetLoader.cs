@@ -2023,8 +2023,8 @@ public class AssetLoader : MonoBehaviour
     /// The staged startup sequence. It waits for the base URL, gets the manifest if none was
     /// assigned, then downloads the free-zone maps, tutorial, UI, free zone, character creation,
     /// shaders, and character selection. After that it waits for ms_LoadFreezone, then downloads
-    /// the paid zone. Each stage starts only after the previous one has finished. A failed stage
-    /// stops the sequence for good.
+    /// the paid zone. Each stage starts only after the previous one has finished. A failed stage,
+    /// or no manifest, stops the sequence for good.
     /// </summary>
     private IEnumerator Start()
     {
@@ -2038,16 +2038,18 @@ public class AssetLoader : MonoBehaviour
         {
             WWWInfo info = new WWWInfo(GetFullUrl("Manifest.resourceFile"));
             yield return StartCoroutine(Get(info));
-            // The bundle is read before info.error is checked.
+            // A failed download gives no bundle, and so no manifest.
             AssetBundle bundle = info.www.assetBundle;
-            m_AssetBundleManifest = bundle.mainAsset as CachingManifest;
+            if (bundle != null)
+                m_AssetBundleManifest = bundle.mainAsset as CachingManifest;
 
             // The static copy is refreshed here too, because Awake set it while
             // m_AssetBundleManifest could still be null.
             CachingManifest.singleton = m_AssetBundleManifest;
-            if (info.error)
+            if (m_AssetBundleManifest == null)
             {
                 Logger.LogError("Failed to DL the manifest!!!");
+                yield break;
             }
         }
 
