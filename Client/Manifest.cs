@@ -142,8 +142,9 @@ public class Manifest
                     for (int j = 0; j < str.Length; j++)
                     {
                         // Only files that actually contain the marker reach the zeroing step; if
-                        // no match is found pos stays 0.
-                        if (bytes[i + j] != str[j])
+                        // no match is found pos stays 0. A partial match at the file's end stops
+                        // at the last byte.
+                        if (i + j >= bytes.Length || bytes[i + j] != str[j])
                             break;
                         if (j == str.Length - 1)
                         {

@@ -271,7 +271,8 @@ public class ToolsTests : IDisposable
 	// The preloader's sponsor list, from its own address (reached through the http_proxy setting on the
 	// server stand-in's web port), downloads the pictures it names; a zone picture streams in from the address
 	// its image server gives through a RemoteFile into the preloader's cache and its slot; the manifest of a
-	// folder of the downloaded pictures holds each file's hash, as the bytes downloaded hash.
+	// folder of the downloaded pictures holds each file's hash, as the bytes downloaded hash, and a material's
+	// entry, though its last bytes begin the name that a material's hash looks for.
 	[Fact]
 	public void FilesDownloadByTheirListIntoTheCacheWithTheManifestsHashes()
 	{
@@ -295,6 +296,9 @@ public class ToolsTests : IDisposable
 			string images = Path.Combine(DataFolderWithout(), "images");
 			Directory.CreateDirectory(images);
 			File.WriteAllBytes(Path.Combine(images, "sponsor.png"), list.ToByteArray()[0]);
+			// and a material whose last bytes are the start of the name "_AmbColor", which its hash looks for
+			string material = "a material with no ambient colour, only _AmbCo";
+			File.WriteAllText(Path.Combine(images, "plain.mat"), material);
 			// built where the editor builds it, in the project's folder with the build products it always adds
 			Directory.CreateDirectory(Path.Combine(m_temp, "Assets", "_BuildProducts"));
 			foreach (string product in new[] { "xdtdatas", "worldname", "clientnpc", "all_hnpc" })
@@ -302,14 +306,16 @@ public class ToolsTests : IDisposable
 			string cwd = Directory.GetCurrentDirectory();
 			Directory.SetCurrentDirectory(m_temp);
 			Manifest built = new Manifest();
-			bool populated = built.Populate(images, new[] { "*.png" });
+			bool populated = built.Populate(images, new[] { "*.png", "*.mat" });
 			Directory.SetCurrentDirectory(cwd);
 			Assert.True(populated);
 			built.Serialize(Path.Combine(m_temp, "manifest.txt"));
 			Manifest manifest = new Manifest();
 			manifest.Deserialize(Path.Combine(m_temp, "manifest.txt"));
-			Assert.Equal(5, manifest.content.Count);
+			Assert.Equal(6, manifest.content.Count);
 			Assert.Equal(HashBuilder.GetChecksum(list.ToByteArray()[0]), manifest.content[Path.Combine(images, "sponsor.png")].hash);
+			Assert.Equal(material.Length, manifest.content[Path.Combine(images, "plain.mat")].fileSize);
+			Assert.NotEmpty(manifest.content[Path.Combine(images, "plain.mat")].hash);
 		}
 	}
 
