@@ -218,8 +218,9 @@ class EmailMode : MonoBehaviour
 
     #region CLOSE DLG
     /// <summary>
-    /// Closing is ignored while a request is pending. The close and help handlers are removed
-    /// before Exit so that opening the screen again does not add them twice.
+    /// Closing is ignored while a request is pending, and outside the list view it only hides the
+    /// popup. The close and help handlers are removed before Exit, and only then, so that they keep
+    /// working while the screen stays open.
     /// </summary>
     private void CloseDlg()
     {
@@ -230,11 +231,11 @@ class EmailMode : MonoBehaviour
 
             NewEmail.HidePopup();
 
-            inventoryTab.closeDialog -= CloseDlg;
-            inventoryTab.clickHelp -= ClickHelp;
             if ((int)EmailmodeEvent[0] == (int)Panel_EmailList.Mode.Init)
             {
                 /// EMAIL MODE(Email List)에서 닫기를 누른 경우
+                inventoryTab.closeDialog -= CloseDlg;
+                inventoryTab.clickHelp -= ClickHelp;
                 Exit();
             }
         }
@@ -252,7 +253,7 @@ class EmailMode : MonoBehaviour
 
     /// <summary>
     /// Every reply that ends a pending request calls Send(false) to enable the GUI again. ITEM_MOVE
-    /// and ITEM_DELETE_SUCC leave the pending state unchanged.
+    /// leaves the pending state unchanged.
     /// </summary>
     public void ReceivePacket(cnEvent myEvent)
     {
@@ -301,6 +302,7 @@ class EmailMode : MonoBehaviour
                 break;
             case (uint)csDefines.P_FE2CL_REP_PC_ITEM_DELETE_SUCC:
                 myEvent.iReturn = 1;
+                Send(false);
                 break;
             case (uint)csDefines.P_FE2CL_REP_PC_ITEM_DELETE_FAIL:
                 Send(false);

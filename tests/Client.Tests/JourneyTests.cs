@@ -22,7 +22,9 @@ public class JourneyTests
 	}
 
 	// The mailbox key opens the mail screen; its player tab lists the character's mailbox as
-	// the server holds it, and a new mail is not sent while the character lacks the postage.
+	// the server holds it; an item deleted in My Stuff beside it leaves the screen working; a new mail
+	// is not sent while the character lacks the postage; My Stuff's close button leaves the new mail
+	// open and, from the list, closes the screen.
 	[Fact]
 	public void MailboxShowsTheServersMailboxAndANewMailWantsItsPostage()
 	{
@@ -35,6 +37,12 @@ public class JourneyTests
 			w.UntilServer("-> P_FE2CL_REP_PC_RECV_EMAIL_PAGE_LIST_SUCC");
 			w.Until(() => !((Panel_EmailList)UnityEngine.Object.FindObjectOfType(typeof(Panel_EmailList))).bSend, 100, "the reply read");	// the screen takes input again
 			Assert.Contains("There are no messages in this folder.", EngineHost.Screen());
+			w.Frames(10);	// (My Stuff slides in)
+			EngineHost.Drag(ItemTests.X(1), ItemTests.Y(1), 984, 664);	// the blaster into My Stuff's trash, DELETE
+			w.Until(() => EngineHost.Screen().Contains("Button \"DELETE\""), 60, "the delete question");
+			ClickOn(w, "Button", "DELETE");
+			w.UntilServer("-> P_FE2CL_REP_PC_ITEM_DELETE_SUCC");
+			w.Until(() => !((Panel_EmailList)UnityEngine.Object.FindObjectOfType(typeof(Panel_EmailList))).bSend, 100, "the delete's reply read");
 
 			ClickOn(w, "Button", "SEND MAIL");
 			w.Until(() => EngineHost.Screen().Contains("NEW EMAIL"), 100, "the new mail");
@@ -45,6 +53,18 @@ public class JourneyTests
 			w.Frames(5);
 			Assert.True(cnSystemMessageManager.IsSysPopUp());
 			Assert.False(w.ServerSaw("P_CL2FE_REQ_PC_SEND_EMAIL"));
+
+			// OKAY; My Stuff's close button leaves the new mail open, its CANCEL goes back to the list, and the close
+			// button, clicked again, closes the mail screen
+			ClickOn(w, "Button", "OKAY");
+			w.Frames(5);
+			w.Click(1012, 74);
+			w.Frames(5);
+			Assert.Contains("Button \"NEW EMAIL\"", EngineHost.Screen());
+			ClickOn(w, "Button", "CANCEL");
+			w.Until(() => !EngineHost.Screen().Contains("Button \"NEW EMAIL\""), 60, "the list");
+			w.Click(1012, 74);
+			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
 		}
 	}
 
