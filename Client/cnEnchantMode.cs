@@ -173,11 +173,11 @@ public class cnEnchantMode : MonoBehaviour
 		{
 			cnEvent closemsg = new cnEvent( (int)cnEvent.ManagerType.Inventory, (int)InventoryManagerScript.FuncType.PopupExit );
 			cnEvent.SendEvent( closemsg );
-			inventoryTab.closeDialog -= CloseDlg;
 			// The inventory handler writes its dialog-mode state into closemsg[0]. The screen
-			// exits only when that value is 0, but the close handler is unsubscribed either way.
+			// exits only when that value is 0, and only then is the close handler unsubscribed.
 			if ( (int)closemsg[0] == 0 )
 			{
+				inventoryTab.closeDialog -= CloseDlg;
 				Exit();
 			}
 		}
@@ -787,13 +787,13 @@ public class cnEnchantMode : MonoBehaviour
 		Transform player = UserContainer.GetPlayer();
 		cnOwnAvatarStatus avatar = player.GetComponent( typeof( cnOwnAvatarStatus ) ) as cnOwnAvatarStatus;
 
-		// This changes the attached item's iOpt directly by adding 1 to the level, before the
-		// preview popup gets the item.
-		EnchantItem.iOpt += 1;
+		// The preview popup gets a copy of the attached item one level up; the item itself keeps
+		// its level.
+		InventoryManagerScript.PlayerInventoryItem PreviewItem = new InventoryManagerScript.PlayerInventoryItem( EnchantItem.iSlotType, EnchantItem.SlotID, EnchantItem.Name, EnchantItem.iTimeLimit, EnchantItem.serialNumber.Bits, EnchantItem.icon, EnchantItem.ItemType, EnchantItem.iID, EnchantItem.iOpt + 1, EnchantItem.IsEquipped );
 		int popupID = (int)GUIMode.eGui_EnchantPreview;
 		int nOpt = 21;
 		Rect dummyRect = new Rect( -1, -1, 0, 0 );
-		PopupControll.Popup( popupID, nOpt, dummyRect, 7, new object[] { EnchantItem, avatar, mInventoryManagerScript } );
+		PopupControll.Popup( popupID, nOpt, dummyRect, 7, new object[] { PreviewItem, avatar, mInventoryManagerScript } );
 	}
 
 	public void ReceiveEnchant(cnEvent myevent)

@@ -187,9 +187,10 @@ public class ExchangeTests
 
 	// Enchanting: the spark pistol and the kit sold to the vendor give the 200 taros the
 	// enchant costs; Enchanter Ella offers ENCHANT ITEMS, the training blaster clicked in My Stuff
-	// is the item to enchant and the three weapon stones dragged to the items needed, ENCHANT and
-	// OKAY, and after four seconds the server enchants it: the blaster goes a level up (+1 on
-	// screen, its option's lower half 2) for the three stones and 200 taros.
+	// is the item to enchant and the three weapon stones dragged to the items needed; PREVIEW, opened
+	// and closed twice, leaves the item at its level (no +1 on it); ENCHANT and OKAY, and after four
+	// seconds the server enchants it: the blaster goes a level up (+1 on screen, its option's lower
+	// half 2) for the three stones and 200 taros.
 	[Fact]
 	public void EnchanterRaisesAnItemALevelForItsStones()
 	{
@@ -207,6 +208,14 @@ public class ExchangeTests
 			Vector2 stones = Item(w, "generalitemicon_03");
 			EngineHost.Drag(stones.x, stones.y, 54, 391);
 			w.Until(() => EngineHost.Screen().Contains("Box \"<generalitemicon_03>\" 22,359"), 60, "the stones placed");
+			for (int i = 0; i < 2; i++)	// PREVIEW, and the preview's close button
+			{
+				Press(w, "PREVIEW");
+				w.Until(() => PopupControll.IsShowPopup(), 60, "the preview");
+				w.Click(687, 169);
+				w.Until(() => !PopupControll.IsShowPopup(), 60, "the preview closed");
+			}
+			Assert.DoesNotContain("Label \"+", EngineHost.Screen());
 			Press(w, "\"ENCHANT\"");
 			w.Until(() => EngineHost.Screen().Contains("Button \"OKAY\""), 60, "the question");
 			Press(w, "OKAY");
