@@ -3272,8 +3272,8 @@ public partial class GameFrame : MonoBehaviour
 								subevent[3 + i] = RealRHS;
 							}
 						}
-						cnEvent.SendEvent(subevent);
 					}
+					cnEvent.SendEvent(subevent);
 				}
 				else if (pc.Bullet.eAT == eAttackType.eAT_Skill)
 				{
