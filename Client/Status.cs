@@ -1463,7 +1463,7 @@ public class Status : MonoBehaviour
 
 					// Getting the name of the person who asked to recall.
 					cnEvent FindFirstPcNameEvent = new cnEvent((int)cnEvent.ManagerType.Group, (int)cnGroupManager.FuncType.FindPcName);
-					FindFirstPcNameEvent[0] = iUniqueID;
+					FindFirstPcNameEvent[0] = iTargetId;
 					cnEvent.SendEvent(FindFirstPcNameEvent);
 					sPCGroupMemberInfo FindFirstPcNameResult = (sPCGroupMemberInfo)FindFirstPcNameEvent[0];
 					if (FindFirstPcNameResult.szFirstName != null)

@@ -101,16 +101,16 @@ public class cnGroupManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Slot 0: a PC UID (long). Answers in slot 0 the member's info, or an empty one (szFirstName
-	/// null) when no member has that UID.
+	/// Slot 0: a player id (iPC_ID). Answers in slot 0 the member's info, or an empty one
+	/// (szFirstName null) when no member has that id.
 	/// </summary>
 	void ReceiveFindPcName(cnEvent myevent)
 	{
-		long iUID = (long)myevent[0];
+		int iID = (int)myevent[0];
 		myevent[0] = new sPCGroupMemberInfo();
 		for (int i = 0; i < m_iGroupSize; i++)
 		{
-			if ((long)m_sGroupInfo[i].iPCUID == iUID)
+			if (m_sGroupInfo[i].iPC_ID == iID)
 				myevent[0] = m_sGroupInfo[i];
 		}
 	}
