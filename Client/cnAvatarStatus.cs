@@ -525,8 +525,7 @@ public class cnAvatarStatus : MonoBehaviour
 
         bSetAvatarLook = false;
 
-        // Marks that a full look has been built at least once. EquipItem then stops waiting on the
-        // load flag.
+        // Marks that a full look has been built at least once.
         bFirstSetting = true;
     }
 
@@ -1833,9 +1832,9 @@ public class cnAvatarStatus : MonoBehaviour
             }
         }
 
-        // Waits only while a load is running and the first full look has not finished. Once
-        // bFirstSetting is true, an equip change goes ahead even if another load is flagged.
-        while (bSetAvatarLook && !bFirstSetting)
+        // Waits while another look build or equip change is loading, since they all share the
+        // name arrays below and the load flag.
+        while (bSetAvatarLook)
         {
             yield return new WaitForSeconds(1.0f);
         }
