@@ -32,7 +32,6 @@ public class MusicController : MonoBehaviour
 	static bool musicRunning = false;
 	static bool ambientRunning = false;
 	
-	float currentVolumeModifier = 0;
 	public MusicDataStorage musicDataStorage;
 	/// <summary>
 	/// Per-index earliest time a clip may start again; NegativeInfinity means it may play right
@@ -283,6 +282,7 @@ public class MusicController : MonoBehaviour
 			if (ac == null) yield return 0;
 
 			bool doFadeInOut = false;
+			float currentVolumeModifier = 1.0f;
 			// An ambient source already on a clip whose name is part of songName swaps without a
 			// fade.
 			if(audioSource && audioSource.clip && audioSource == ambientAudio && songName.Contains(audioSource.clip.name))
@@ -293,8 +293,7 @@ public class MusicController : MonoBehaviour
 				doFadeInOut = true; 
 				for(int i = 0; i < 10; ++i) // fade out for 0.5s
 				{
-					// currentVolumeModifier is a shared field that carries over between calls, so
-					// the fade runs from its last value, not from 1.
+					// Each fade keeps its own modifier, so it runs from 1 down to 0 and back to 1.
 					currentVolumeModifier -= 0.1f;
 					audioSource.volume = volume * currentVolumeModifier;
 					

@@ -216,20 +216,31 @@ public class ToolsTests : IDisposable
 	}
 
 	// The music tester plays the music and the ambient sound of the zone under the mouse
-	// (scaled to map coordinates), with the music zones of the data folder, faded in to the volumes
-	// of the options, and switches the music where the mouse goes into another zone.
+	// (scaled to map coordinates), with the music zones of the data folder, faded in from silence to the
+	// volumes of the options, and switches the music where the mouse goes into another zone.
 	[Fact]
 	public void MusicTesterPlaysAndSwitchesTheZonesMusic()
 	{
 		Loaded();
 		Scene.Load("MusicTester");
 		AudioSource musicSource = GameObject.Find("MusicSource").audio, ambientSource = GameObject.Find("AmbientSource").audio;
+		float least = 0;
+		bool rising = false;
+		// each frame's volumes: the lowest of them and whether the music stood between silence and full
+		Func<bool, bool> heard = delegate(bool until)
+		{
+			least = Math.Min(least, Math.Min(musicSource.volume, ambientSource.volume));
+			rising |= musicSource.volume > 0 && musicSource.volume < cnOption.soundOption.GetMusicVolume();
+			return until;
+		};
 		EngineHost.Click(22, 768 - 87);	// (253, 1000) on the map: the free zone
-		Frames(200, () => musicSource.clip != null && ambientSource.isPlaying);
+		Frames(200, () => heard(musicSource.clip != null && ambientSource.isPlaying));
 		Assert.Equal("freezone", musicSource.clip.name);
 		Assert.Equal("wind", ambientSource.clip.name);
-		// faded in to the options' volumes
-		Frames(100, () => musicSource.volume == cnOption.soundOption.GetMusicVolume() && ambientSource.volume == cnOption.soundOption.GetAmbientVolume());
+		// faded in to the options' volumes, rising from silence, never below it
+		Frames(100, () => heard(musicSource.volume == cnOption.soundOption.GetMusicVolume() && ambientSource.volume == cnOption.soundOption.GetAmbientVolume()));
+		Assert.Equal(0, least, 4);
+		Assert.True(rising);
 
 		EngineHost.Click(0.1f, 767.9f);	// (1.15, 1.15): the lobby
 		string log = Log(() => Frames(200, () => musicSource.clip.name == "lobby"));
