@@ -127,8 +127,7 @@ public class cnCutSceneManager: MonoBehaviour
 	private static cnCutSceneManager instance;
 	
 	/// <summary>
-	/// The fallback path creates a MonoBehaviour with new, which has no GameObject and never runs
-	/// Awake. Normally instance comes from Awake.
+	/// Normally instance comes from Awake; read before it, the scene's manager is found.
 	/// </summary>
 	public static cnCutSceneManager Instance
 	{
@@ -136,7 +135,7 @@ public class cnCutSceneManager: MonoBehaviour
 		{
 			if(instance == null)
 			{	
-				instance				= new cnCutSceneManager();	
+				instance				= FindObjectOfType(typeof(cnCutSceneManager)) as cnCutSceneManager;	
 			}
 			
 			return instance;
