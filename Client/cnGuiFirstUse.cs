@@ -123,7 +123,7 @@ public class cnGuiFirstUse : MonoBehaviour
 			
 			GUI.color = Color.white;
 			
-			if( Input.GetKeyDown( KeyCode.Escape ) || GUI.Button(new Rect( 209, MidPoint - 21, 16, 16 ), "", HUDSkin.GetStyle("closebutton")) )
+			if( (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Escape) || GUI.Button(new Rect( 209, MidPoint - 21, 16, 16 ), "", HUDSkin.GetStyle("closebutton")) )
 			{
 				OnExitPressed();
 			}
@@ -258,10 +258,10 @@ public class cnGuiFirstUse : MonoBehaviour
 				cnEvent evtNew = new cnEvent((int)cnEvent.ManagerType.MainFrame, (int)cnGameModeEvent.GET_CURRENT_MODE);
 				cnEvent.SendEvent(evtNew);
 				int iEvent = (int)evtNew[0];
-				// This tests the hint still held in sCurInfo, not the one just dequeued. A
-				// deferred hint goes to the back of the queue, so the order rotates.
+				// The dequeued hint is tested as AddToIconArray tests a new one. A deferred hint
+				// goes to the back of the queue, so the order rotates.
 				if ((iEvent != (int)eGameMode.MainGame) &&
-					((sCurInfo.iTableID == 2) || (sCurInfo.iTableID == 62) || (sCurInfo.iTableID == 63) || (sCurInfo.iTableID == 11) || (sCurInfo.iTableID == 15)))
+					((compInfo.iTableID == 2) || (compInfo.iTableID == 62) || (compInfo.iTableID == 63) || (compInfo.iTableID == 11) || (compInfo.iTableID == 15)))
 				{
 					// Set directly instead of through SetDrawTip, so the texture is kept and the
 					// skip option is not applied here.
@@ -319,7 +319,7 @@ public class cnGuiFirstUse : MonoBehaviour
 			cnEvent.SendEvent(evtNew);
 			int iEvent = (int)evtNew[0];
 			if ((iEvent != (int)eGameMode.MainGame) &&
-				((sCurInfo.iTableID == 2) || (sCurInfo.iTableID == 62) || (sCurInfo.iTableID == 63) || (sCurInfo.iTableID == 11) || (sCurInfo.iTableID == 15)))
+				((compInfo.iTableID == 2) || (compInfo.iTableID == 62) || (compInfo.iTableID == 63) || (compInfo.iTableID == 11) || (compInfo.iTableID == 15)))
 			{
 				queHints.Enqueue( compInfo );
 			}

@@ -16,8 +16,10 @@ public class GuideTests
 		Assert.Fail("no " + text + " on the screen\n" + EngineHost.Screen());
 	}
 
-	// Opening the inventory (I) the first time gives its first-use tip (the shard keeps it seen); its
-	// Learn More opens the game guide at the tip's page, the next section steps through the pages and
+	// Opening the inventory (I) the first time gives its first-use tip (the shard keeps it seen), which waits
+	// while My Stuff is up: Escape closes My Stuff, and the tip shows in the game. The nano book (B), opened
+	// and closed by its X while that tip shows, gives its own, which waits behind it till one Escape closes the
+	// first. Its Learn More opens the game guide at the tip's page, the next section steps through the pages and
 	// on to the next topic and back round to the first; Escape closes the guide, and F1 in the inventory opens it again.
 	[Fact]
 	public void FirstUseTipLeadsIntoTheGameGuide()
@@ -25,9 +27,21 @@ public class GuideTests
 		using (InWorld w = InWorld.Enter())
 		{
 			w.Hold(KeyCode.I, 1);
+			w.UntilServer("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET");
+			w.Frames(20);
+			Assert.DoesNotContain("Learn More", EngineHost.Screen());
+			w.Hold(KeyCode.Escape, 1);
+			Assert.True(GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame));
 			w.Until(() => EngineHost.Screen().Contains("Learn More"));
 			Assert.Contains("Drag items to equip them.", EngineHost.Screen());
-			w.UntilServer("<- P_CL2FE_REQ_PC_FIRST_USE_FLAG_SET");
+			w.Hold(KeyCode.B, 1);
+			w.Frames(20);
+			w.Click(1012, 74);	// the nano book's X
+			w.Frames(5);
+			Assert.Contains("Drag items to equip them.", EngineHost.Screen());
+			w.Hold(KeyCode.Escape, 1);
+			Assert.Contains("Nano Book: open the Game Guide to learn more.", EngineHost.Screen());
+			Assert.DoesNotContain("Drag items to equip them.", EngineHost.Screen());
 
 			Click(w, "Learn More");
 			w.Frame();
@@ -329,10 +343,11 @@ public class GuideTests
 		}
 	}
 
-	// Escape pressed (again while a first-use tip took the press) until the game is back
+	// Escape pressed (again while a first-use tip, shown or waiting behind the one shown, took the press) until
+	// the game is back
 	static void Escape(InWorld w)
 	{
-		for (int i = 0; i < 3 && !GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame); i++)
+		for (int i = 0; i < 5 && !GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame); i++)
 		{
 			w.Hold(KeyCode.Escape, 1);
 			w.Frames(2);
