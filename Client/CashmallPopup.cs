@@ -167,12 +167,12 @@ public class CashmallPopup : BagicPopup
 				false, 
 				true);
 
-				// The loop draws a fixed 25 rows, all at the same rectangle and all from the first
-				// buddy entry, whatever m_iBuddyListNum holds.
-				for (int iLoop = 0; iLoop < 25; iLoop++)
+				// One row for each of the m_iBuddyListNum buddy entries, each one entry height
+				// below the last.
+				for (int iLoop = 0; iLoop < pBuddyMngr.m_iBuddyListNum; iLoop++)
 				{
-					Rect testRect = new Rect(0, 0, buddyList.pos.width - 19, buddyListEntry.pos.height);
-					GUI.Button(testRect, pBuddyMngr.m_sBuddyList[0].szFirstName + " " + pBuddyMngr.m_sBuddyList[0].szLastName, buddyListEntry.style);	
+					Rect testRect = new Rect(0, iLoop * buddyListEntry.pos.height, buddyList.pos.width - 19, buddyListEntry.pos.height);
+					GUI.Button(testRect, pBuddyMngr.m_sBuddyList[iLoop].szFirstName + " " + pBuddyMngr.m_sBuddyList[iLoop].szLastName, buddyListEntry.style);	
 
 				}
 
@@ -362,9 +362,8 @@ public class CashmallPopup : BagicPopup
 			foreach (CashmallGUI.DisplayItem di in item.bundledItems)
 			{
 				// The high 16 bits of iOpt hold an alternate item id; when combining is on and
-				// that field is nonzero it replaces iID. The test reads the bundle's iOpt while
-				// the value written comes from each bundled item.
-				if (localized.combine == eCombine.eUse && ((item.iOpt >> 16) & 0xffff) > 0)
+				// that field of the bundled item is nonzero it replaces its iID.
+				if (localized.combine == eCombine.eUse && ((di.iOpt >> 16) & 0xffff) > 0)
 				{
 					cnAvatarTry.iEquipSlot[(int) AvatarUtil.GetItemTypeToSlotNumber(di.iType)] = di.iOpt >> 16;
 				}
