@@ -43,7 +43,6 @@ public class cnAvatarStatus : MonoBehaviour
     public int iAniStyle;
 
     private bool bSetAvatarLook = false;
-    private bool bFirstSetting = false;
 
     public sbyte iNameCheck;
     public string m_szSkinTextureName;
@@ -524,9 +523,6 @@ public class cnAvatarStatus : MonoBehaviour
         SwordTrailUtility.SetSwordTrails(transform, "Stag", false);
 
         bSetAvatarLook = false;
-
-        // Marks that a full look has been built at least once.
-        bFirstSetting = true;
     }
 
 
@@ -712,7 +708,6 @@ public class cnAvatarStatus : MonoBehaviour
         // finished model.
         bLoadComplete = true;
 
-        bFirstSetting = true;
         SwordTrailUtility.SetSwordTrails(transform, "Stag", false);
 
         bSetAvatarLook = false;
