@@ -38,48 +38,6 @@ public class StartTests : IDisposable
 		Assert.True(Tables());
 	}
 
-	// The manifest's download fails (the data folder has no manifest): the asset loader logs it and loads no
-	// more, and the login screen comes up all the same.
-	[Fact]
-	public void AFailedManifestDownloadIsLoggedAndTheLoginScreenStillComesUp()
-	{
-		string data = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string f in Directory.GetFileSystemEntries(EngineHost.DataPath))
-		{
-			if (Path.GetFileName(f) == "Manifest.resourceFile")
-				continue;
-			string link = Path.Combine(data, Path.GetFileName(f));
-			if (Directory.Exists(f))
-				Directory.CreateSymbolicLink(link, f);
-			else
-				File.CreateSymbolicLink(link, f);
-		}
-		EngineHost.DataPath = data;
-		try
-		{
-			string log = SocialTests.Logged(() =>
-			{
-				Scene.Build();
-				for (int i = 0; i < 600 && !EngineHost.Screen().Contains("Button \"Log In\""); i++)
-					EngineHost.Frame();
-				// the loader asks for the manifest once the login screen has looked up the assets' address
-				for (int i = 0; i < 100; i++)
-					EngineHost.Frame();
-			});
-			Assert.Contains("Failed to DL the manifest!!!", log);
-			Assert.DoesNotContain("Exception", log);
-			Assert.Contains("Button \"Log In\"", EngineHost.Screen());
-		}
-		finally
-		{
-			// the links go, not what they point at
-			foreach (string f in Directory.GetFileSystemEntries(data))
-				if (Directory.Exists(f)) Directory.Delete(f); else File.Delete(f);
-			Directory.Delete(data);
-		}
-	}
-
 	static bool Tables()
 	{
 		return TableContainer.GetTable((int)TableContainer.TableObject.FilterTable) != null;

@@ -215,6 +215,25 @@ public class ToolsTests : IDisposable
 		Assert.Equal(300, ((ItemElement)tables.m_pWeaponItemTable.GetAt((int)EquipmentItemTableScript.Type.Data, 2)).m_iItemPrice);
 	}
 
+	// The manifest's download fails (the data folder has no manifest): the asset loader logs it and loads no
+	// more, and the login screen comes up all the same.
+	[Fact]
+	public void AFailedManifestDownloadIsLoggedAndTheLoginScreenStillComesUp()
+	{
+		DataFolderWithout("Manifest.resourceFile/Manifest.asset");
+		string log = Log(() =>
+		{
+			Scene.Build();
+			Frames(600, () => EngineHost.Screen().Contains("Button \"Log In\""));
+			// the loader asks for the manifest once the login screen has looked up the assets' address
+			for (int i = 0; i < 100; i++)
+				EngineHost.Frame();
+		});
+		Assert.Contains("Failed to DL the manifest!!!", log);
+		Assert.DoesNotContain("Exception", log);
+		Assert.Contains("Button \"Log In\"", EngineHost.Screen());
+	}
+
 	// The music tester plays the music and the ambient sound of the zone under the mouse
 	// (scaled to map coordinates), with the music zones of the data folder, faded in from silence to the
 	// volumes of the options, and switches the music where the mouse goes into another zone.
