@@ -2656,8 +2656,8 @@ public class cnAvatarAnimation : MonoBehaviour {
     }
 
     /// <summary>
-    /// For attacks, sets the clip speed to fMaxPlayTime / length, but only when fMaxPlayTime is
-    /// below the clip length. For example, with max 1 s and length 2 s, the speed becomes 0.5.
+    /// For attacks, sets the clip speed to length / fMaxPlayTime, but only when fMaxPlayTime is
+    /// below the clip length. For example, with max 1 s and length 2 s, the speed becomes 2.
     /// </summary>
     public void SetAniTypeSpeed(eAniType type, float fMaxPlayTime, string name)
     {
@@ -2672,7 +2672,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
                     if(fMaxPlayTime < state.length)
                     {
-                        state.speed = fMaxPlayTime / state.length; //몇초에 돌릴지 계산(속도)
+                        state.speed = state.length / fMaxPlayTime; //몇초에 돌릴지 계산(속도)
                     }
                 }
                 break;
@@ -2681,9 +2681,9 @@ public class cnAvatarAnimation : MonoBehaviour {
 
     /// <summary>
     /// Scales every attackN and attackNupper clip until the first missing N. The limit is
-    /// iDelayTime × 0.1 s, and the speed is (limit / length) × 0.9, applied only when the limit is
+    /// iDelayTime × 0.1 s, and the speed is length / (limit × 0.9), applied only when the limit is
     /// shorter. For example, iDelayTime 10 gives a 1 s limit; with a 2 s clip the speed becomes
-    /// 0.45. On a vehicle, nothing changes.
+    /// 2 / 0.9 ≈ 2.22. On a vehicle, nothing changes.
     /// </summary>
     public void ChangeAniSpeed()
     {
@@ -2711,7 +2711,7 @@ public class cnAvatarAnimation : MonoBehaviour {
         
                     if(avatarstatus.CurAttrib.iDelayTime * 0.1f < state.length)
                     {
-                        state.speed = (avatarstatus.CurAttrib.iDelayTime * 0.1f / state.length) * 0.9f; //몇초에 돌릴지 계산(속도)
+                        state.speed = state.length / (avatarstatus.CurAttrib.iDelayTime * 0.1f * 0.9f); //몇초에 돌릴지 계산(속도)
                     }
                     else
                     {
@@ -2724,7 +2724,7 @@ public class cnAvatarAnimation : MonoBehaviour {
                 AnimationState state = actor.animation[sName];
                 if(avatarstatus.CurAttrib.iDelayTime * 0.1f < state.length)
                 {
-                    state.speed = (avatarstatus.CurAttrib.iDelayTime * 0.1f / state.length) * 0.9f; //몇초에 돌릴지 계산(속도)
+                    state.speed = state.length / (avatarstatus.CurAttrib.iDelayTime * 0.1f * 0.9f); //몇초에 돌릴지 계산(속도)
                 }
                 else
                 {
@@ -2746,7 +2746,7 @@ public class cnAvatarAnimation : MonoBehaviour {
 
                     if(avatarstatus.CurAttrib.iDelayTime * 0.1f < state.length)
                     {
-                        state.speed = (avatarstatus.CurAttrib.iDelayTime * 0.1f / state.length) * 0.9f; //몇초에 돌릴지 계산(속도)
+                        state.speed = state.length / (avatarstatus.CurAttrib.iDelayTime * 0.1f * 0.9f); //몇초에 돌릴지 계산(속도)
                     }
                     else
                     {
@@ -2759,7 +2759,7 @@ public class cnAvatarAnimation : MonoBehaviour {
                 AnimationState state = actor.animation[sName];
                 if(avatarstatus.CurAttrib.iDelayTime * 0.1f < state.length)
                 {
-                    state.speed = (avatarstatus.CurAttrib.iDelayTime * 0.1f / state.length) * 0.9f; //몇초에 돌릴지 계산(속도)
+                    state.speed = state.length / (avatarstatus.CurAttrib.iDelayTime * 0.1f * 0.9f); //몇초에 돌릴지 계산(속도)
                 }
                 else
                 {
