@@ -613,9 +613,9 @@ class CnEquip : MonoBehaviour
 				
 				// Add conditional to keep left/right footstep depths from clashing
 
-				if (EquipPos == (int)csDefines.EQUIP_SLOT_VEHICLE && entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle)
+				if (EquipPos == (int)csDefines.EQUIP_SLOT_HAND_EX && entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Hand)
 				{
-					move.iToSlotNum = (int)csDefines.EQUIP_SLOT_VEHICLE;
+					move.iToSlotNum = (int)csDefines.EQUIP_SLOT_HAND_EX;
 				}
 				else if (entity.Item.iItemType == (int)InventoryManagerScript.sItemType.eItemType_Vehicle)
 				{

@@ -47,8 +47,9 @@ public class ItemTests
 
 	// I opens My Stuff; a click wears the blaster, one on the pistol wears it instead (the blaster back
 	// in its slot), a drag from the worn slot takes it off, a drag moves the blaster to another slot, a drag onto
-	// the trash can asks (CANCEL keeps it, DELETE throws it away), and a click uses a health pack
-	// (each as the server answers); the close button goes back to the game.
+	// the trash can asks (CANCEL keeps it, DELETE throws it away), a click uses a health pack and a drag
+	// onto the slot below the weapon's wears the pistol as the second weapon (each as the server answers);
+	// the close button goes back to the game.
 	[Fact]
 	public void InventoryWearsMovesDeletesAndUsesItems()
 	{
@@ -78,6 +79,8 @@ public class ItemTests
 
 			w.Click(X(4), Y(4));
 			w.Until(() => Slots.GetInventory()[4].Item.iItemOpt == 2, 60, "a health pack used");
+			EngineHost.Drag(X(1), Y(1), 530, 553);
+			w.Until(() => Slots.GetEquipSlots()[7] != null && Carried(1) == 0, 60, "the pistol worn as the second weapon");
 
 			w.Click(1012, 74);
 			w.Until(() => GameFrame.myGameFrame.IsGameMode(eGameMode.MainGame), 60, "the game");
