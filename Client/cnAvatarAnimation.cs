@@ -69,6 +69,11 @@ public class cnAvatarAnimation : MonoBehaviour {
     float fCurUpperTime;
     float fCurMainTime;
 
+    AnimationState delayUpperState;
+    AnimationState delayMainState;
+    float fUpperSpeed;
+    float fMainSpeed;
+
     bool bMainDelay=false;
 
     string PrevAniName = "";
@@ -2446,15 +2451,20 @@ public class cnAvatarAnimation : MonoBehaviour {
 
     /// <summary>
     /// Pauses the attack for fTime seconds (hit-stop). Speed is set to 0 and the time is pinned
-    /// each frame in Update. The main clip is paused only when it is an attack.
+    /// each frame in Update. The main clip is paused only when it is an attack. The paused clips
+    /// are kept with their speeds, which Update gives back to them even when other clips have
+    /// taken their place meanwhile.
     /// </summary>
     public void Delay(float fTime)
     {
         bDlelay = true;
         fDelayTime = fTime;
         
+        delayUpperState = upperAniState;
+
         if(upperAniState)
         {
+            fUpperSpeed = upperAniState.speed;
             upperAniState.normalizedSpeed = 0f;
             fCurUpperTime = upperAniState.time;
             
@@ -2467,6 +2477,8 @@ public class cnAvatarAnimation : MonoBehaviour {
 		   {
 		 		bMainDelay = true;
 			   
+		   		delayMainState = mainAniState;
+		   		fMainSpeed = mainAniState.speed;
 		   		fCurMainTime = mainAniState.time;
 		   		mainAniState.normalizedSpeed = 0f;
 			   
@@ -2560,18 +2572,18 @@ public class cnAvatarAnimation : MonoBehaviour {
         {
             fDelayTime -= Time.deltaTime;
 
-            // After the delay, the paused clips resume at normal speed. Until then, their time is
-            // held at the saved position.
+            // After the delay, the paused clips resume at the speed they had. Until then, their time
+            // is held at the saved position.
             if(fDelayTime < 0)
             {
-                if(upperAniState )
+                if(delayUpperState )
                 {
-                    upperAniState.normalizedSpeed = 1f;
+                    delayUpperState.speed = fUpperSpeed;
                 }
 
-                if(mainAniState && bMainDelay)
+                if(delayMainState && bMainDelay)
                 {
-                    mainAniState.normalizedSpeed = 1f;
+                    delayMainState.speed = fMainSpeed;
                 }
 
                 bDlelay = false;

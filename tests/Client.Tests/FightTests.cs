@@ -58,7 +58,8 @@ public class FightTests
 
 	// The own panel shows the character's name and health, the target panel the mob in front
 	// (300 HP, 100 a shot); the attack key held from the start shoots the mob, whose health falls on
-	// the target panel, and it strikes back (50 a strike): the own health falls; the character falls
+	// the target panel (a step forward in the hit's hit-stop leaves the attack clip playing on after it),
+	// and it strikes back (50 a strike): the own health falls; the character falls
 	// at its second shot and the defeat screen comes; its GO revives the character at full health,
 	// and the next shot kills the mob.
 	[Fact]
@@ -74,6 +75,11 @@ public class FightTests
 			Assert.Equal(160, Bar(460, 56));
 
 			Shoot(w, "the first shot");
+			AnimationState attack = avatar.Model.animation["attack1"];
+			w.Until(() => attack.speed == 0f, 60, "the hit-stop");
+			w.Hold(KeyCode.W, 1);
+			w.Frames(10);
+			Assert.Equal(1f, attack.speed);
 			w.Until(() => Mob().iCurHP == 200, 300, "the first shot's hit");
 			w.Until(() => Bar(460, 56) == 107 && Bar(76, 56) == 80, 300, "the panels' health after a shot and a strike");
 			Assert.DoesNotContain("INVITE TO TRADE", EngineHost.Screen());
