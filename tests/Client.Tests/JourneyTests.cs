@@ -139,9 +139,10 @@ public class JourneyTests
 					"click 514 695", "until Delete this email?", "click 670 450", "until There are no messages in this folder.", "screen");
 				w.UntilServer("-> P_FE2CL_REP_PC_DELETE_EMAIL_SUCC (cat)", 6000);
 			});
-			w.Until(() => w.OtherSaw("There are no messages in this folder."), 3000, "the other's screen");
+			// (its screen's lines come in one by one: My Stuff's come after the mail screen's)
+			w.Until(() => w.OtherSaw("There are no messages in this folder.") && w.OtherSaw("Box \"<wpnicon_01>\" 757,117"), 3000,
+				"the other's screen, the blaster in My Stuff's slot 2");
 			Assert.True(w.ServerSaw("-> P_FE2CL_REP_PC_RECV_EMAIL_ITEM_SUCC (cat)") && w.ServerSaw("-> P_FE2CL_REP_PC_RECV_EMAIL_CANDY_SUCC (cat)"));
-			Assert.True(w.OtherSaw("Box \"<wpnicon_01>\" 757,117"));
 			Assert.DoesNotContain("Exception", log);
 			Assert.False(w.OtherSaw("Exception"));
 		}
